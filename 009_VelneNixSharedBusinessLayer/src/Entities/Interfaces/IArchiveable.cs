@@ -1,0 +1,7 @@
+namespace VelneNix.Shared.BusinessLayer.Entities.Interfaces
+{
+    public interface IArchiveable
+    {
+        bool IsArchived { get; set; }
+    }
+}

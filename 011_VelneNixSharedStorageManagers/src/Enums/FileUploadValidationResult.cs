@@ -1,0 +1,14 @@
+namespace VelneNix.Shared.StorageManagers.Enums
+{
+    public enum FileUploadValidationResult
+    {
+        /// <summary>
+        /// The zero value is the default of the type, so an unassigned result reads as
+        /// InvalidFileType, not Success.
+        /// </summary>
+        InvalidFileType = 0,
+        Success = 1,
+        Error = 2,
+        InvalidFileMagicNumbers = 3
+    }
+}
