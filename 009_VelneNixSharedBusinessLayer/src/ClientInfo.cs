@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Xml.Serialization;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Base;
+using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 
 namespace VelneNix.Shared.BusinessLayer

@@ -9,7 +9,6 @@ using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.BusinessLayer.Audit.Interfaces;
 using VelneNix.Shared.BusinessLayer.Cache.Interfaces;
 using VelneNix.Shared.BusinessLayer.Cache.Base;
-using VelneNix.Shared.BusinessLayer.Email.Managers;
 using VelneNix.Shared.BusinessLayer.Email.Interface;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.User.Managers;

@@ -149,7 +149,7 @@ namespace VelneNix.Shared.BusinessLayer.EntityManagers
       if (!validFile)
       {
         validationMessages = new List<string> { StaticProxy.Local.GetString("Shared", "InvalidFileUploaded") };
-        return FileUploadValidationResult.InvalidMagicNumber;
+        return FileUploadValidationResult.InvalidFileMagicNumbers;
       }
 
       // -1 means no limit. The check uses >= because the new file would be added to those already
@@ -160,7 +160,7 @@ namespace VelneNix.Shared.BusinessLayer.EntityManagers
         return FileUploadValidationResult.TooManyFiles;
       }
 
-      return FileUploadValidationResult.Valid;
+      return FileUploadValidationResult.Success;
     }
 
     #endregion

@@ -7,7 +7,7 @@ namespace VelneNix.Shared.BusinessLayer.Logging
 	/// <summary>
 	/// ILogger backed by NLog. Every entry goes through the logger named after this class.
 	/// </summary>
-	public class NLogger : ILogger
+	public class NLogger : Interfaces.ILogger
 	{
 		private Logger _logger;
 

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using VelneNix.Shared.BusinessLayer.Data;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.Managers;
 using VelneNix.Shared.BusinessLayer.Objects;
 
 namespace VelneNix.Shared.BusinessLayer.ObjectCollections

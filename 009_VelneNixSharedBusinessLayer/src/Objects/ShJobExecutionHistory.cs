@@ -8,7 +8,6 @@ using VelneNix.Shared.BusinessLayer.Extensions;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.ObjectCollections;
 using System;
-using VelneNix.Shared.BusinessLayer.StorageManagers;
 
 namespace VelneNix.Shared.BusinessLayer.Objects
 {

@@ -5,7 +5,6 @@ using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.ObjectCollections;
-using VelneNix.Shared.BusinessLayer.Common;
 
 namespace VelneNix.Shared.BusinessLayer.Objects
 {

@@ -4,21 +4,17 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using NLog;
 using VelneNix.Shared.BusinessLayer.Audit.Enumeration;
-using VelneNix.Shared.BusinessLayer.Common;
 using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Interfaces;
-using VelneNix.Shared.BusinessLayer.Integration;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.BusinessLayer.Principals;
-using VelneNix.Shared.BusinessLayer.Principals.Xml;
 using Newtonsoft.Json;
 using VelneNix.Shared.BusinessLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Extensions;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Enums;
-using VelneNix.Shared.BusinessLayer.StorageManagers;
 
 namespace VelneNix.Shared.BusinessLayer.Objects
 {

@@ -8,6 +8,10 @@ namespace VelneNix.Shared.StorageManagers.Enums
         /// </summary>
         FileNotExists = 0,
         Success = 1,
-        Error = 2
+        Error = 2,
+        /// <summary>
+        /// The file name points outside the entity's directory.
+        /// </summary>
+        AccessForbidden = 3
     }
 }

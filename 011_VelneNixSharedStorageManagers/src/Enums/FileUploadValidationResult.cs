@@ -9,6 +9,10 @@ namespace VelneNix.Shared.StorageManagers.Enums
         InvalidFileType = 0,
         Success = 1,
         Error = 2,
-        InvalidFileMagicNumbers = 3
+        InvalidFileMagicNumbers = 3,
+        /// <summary>
+        /// The directory already holds the maximal number of files.
+        /// </summary>
+        TooManyFiles = 4
     }
 }

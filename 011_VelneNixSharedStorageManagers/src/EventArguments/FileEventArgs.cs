@@ -17,7 +17,8 @@ namespace VelneNix.Shared.StorageManagers.EventArguments
         {
             Upload = 0,
             Delete = 1,
-            Download = 2
+            Download = 2,
+            Move = 3
         }
     }
 }

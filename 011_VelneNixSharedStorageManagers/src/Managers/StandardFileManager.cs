@@ -677,7 +677,7 @@ namespace VelneNix.Shared.StorageManagers.Managers
 
         public virtual FileStream CreateFileStreamForWrite(string fullFilePath)
         {
-            return new FileStream(fullFilePath, FileMode.Open, FileAccess.Write);
+            return new FileStream(fullFilePath, FileMode.Create, FileAccess.Write);
         }
 
         public virtual void FlushWorkbook(string fullFilePath, IWorkbook workbook)

@@ -624,6 +624,52 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.NonDb
             return true;
         }
 
+        /// <summary>
+        /// AddValue's checks, then the value goes in at index instead of at the end.
+        /// </summary>
+        public bool AddValueAtIndex(int index, string strValue)
+        {
+            if (Definition == null || Container == null || index < 0 || index > ValueCount)
+            {
+                return false;
+            }
+
+            if ((string.IsNullOrEmpty(strValue) && Definition.IsRequired) || !IsValueValid(strValue) || HasValue(strValue) || MaxValueCount < ValueCount + 1)
+            {
+                return false;
+            }
+
+            Values.Items.Insert(index, new ShAttributeValue(Container, Definition, strValue, null));
+            return true;
+        }
+
+        /// <summary>
+        /// Overwrites the value at index in place.
+        /// </summary>
+        public bool SetValueAtIndex(int index, string strValue)
+        {
+            if (Definition == null || Values == null || index < 0 || index >= ValueCount || !IsValueValid(strValue))
+            {
+                return false;
+            }
+
+            Values[index].Value = strValue;
+            return true;
+        }
+
+        /// <summary>
+        /// RemoveValue(string)'s rule for this value object: refused below MinValueCount.
+        /// </summary>
+        public bool RemoveValue(ShAttributeValue value)
+        {
+            if (Definition == null || Container == null || value == null || ValueCount - 1 < MinValueCount)
+            {
+                return false;
+            }
+
+            return Values.Remove(value);
+        }
+
         public bool IsValueValid(string strValue)
         {
             if (Definition == null)

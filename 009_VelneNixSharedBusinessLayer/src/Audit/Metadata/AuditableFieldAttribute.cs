@@ -1,4 +1,3 @@
-using VelneNix.Shared.BusinessLayer.ExceptionTreatment;
 using System;
 
 namespace VelneNix.Shared.BusinessLayer.Audit.Metadata

@@ -1,12 +1,9 @@
 using VelneNix.Shared.BusinessLayer.Audit.Enumeration;
-using VelneNix.Shared.BusinessLayer.Audit.Exceptions;
 using VelneNix.Shared.BusinessLayer.Audit.Metadata;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Helpers;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Interfaces;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
-using VelneNix.Shared.BusinessLayer.Managers;
 using VelneNix.Shared.BusinessLayer.Principals;
-using VelneNix.Shared.BusinessLayer.Reflection;
 using System;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;

@@ -4,7 +4,6 @@ using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.SS.Util;
 using NPOI.XSSF.UserModel;
-using VelneNix.Localization;
 using VelneNix.Shared.BusinessLayer.Entities.Interfaces;
 using VelneNix.Shared.BusinessLayer.Enums;
 using System;

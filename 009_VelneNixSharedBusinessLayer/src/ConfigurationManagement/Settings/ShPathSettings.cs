@@ -15,7 +15,7 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings
     /// <summary>
     /// Representes the Path section of the Configuration files
     /// </summary>
-    [Serializable, XmlRoot("Path"), AuditableEntity(EntityType = EntityType.Settings, Operation = AuditableAction.Update, IsNotifyEnabled = false, IsBrowsable = false)]
+    [Serializable, XmlRoot("Path"), AuditableEntity(EntityType = ShAuditEntityType.Settings, Operation = AuditableAction.Update, IsNotifyEnabled = false, IsBrowsable = false)]
     public class ShPathSettings : ShSettingsBase, IPathSettings
     {
         /// <summary>

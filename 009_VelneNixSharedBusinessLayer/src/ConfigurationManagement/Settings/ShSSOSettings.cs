@@ -12,7 +12,7 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings
     /// <summary>
     /// Represents the the SSO provider configuration
     /// </summary>
-    [Serializable, XmlRoot("SSOConfiguration"), AuditableEntity(EntityType = EntityType.Configuration, Operation = AuditableAction.Update, IsNotifyEnabled = false, IsBrowsable = false)]
+    [Serializable, XmlRoot("SSOConfiguration"), AuditableEntity(EntityType = ShAuditEntityType.Configuration, Operation = AuditableAction.Update, IsNotifyEnabled = false, IsBrowsable = false)]
     public class ShSSOSettings : ShSettingsBase
     {
         /// <summary>

@@ -183,7 +183,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 					// The order comes from ExportableAttribute.OrderNumber. It is also the order
 					// of the values that MapExportablePropertiesToReader returns.
 					exportableProperties	= this.GetAllPropertiesMarkedWithAttribute(typeof(ExportableAttribute))
-                                                                                        .OrderBy(field => ((ExportableAttribute) field.Attribute).OrderNumber);
+                                                                                        .OrderBy(@field => ((ExportableAttribute) @field.Attribute).OrderNumber);
 				}
 
 				return exportableProperties;
@@ -228,12 +228,12 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 				{
 					var uniqueId = new StringBuilder();
 
-					foreach (var field in KeyFields)
+					foreach (var @field in KeyFields)
 					{
 						// Each key value is written with a trailing separator, so two keys 12 and
 						// 7 give "12_7_" and the trim leaves "12_7". A null key value throws here,
 						// because ToString is called on it.
-						uniqueId.Append(string.Format(UNIQUE_KEY_FORMAT, field.Field.GetValue(this).ToString()));
+						uniqueId.Append(string.Format(UNIQUE_KEY_FORMAT, @field.Field.GetValue(this).ToString()));
 					}
 
 					// Trim removes separators at both ends, so a key value that itself starts or
@@ -364,9 +364,9 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
                 if (this.IsDeleteAuditTrailEnabled)
                 {
                     // An action set by the caller before the operation takes precedence, and only
-                    // NotSet is replaced by the default. The field is never reset here, so a value
+                    // None is replaced by the default. The field is never reset here, so a value
                     // set once carries into later operations on the same instance.
-                    if (this.auditAction == VelneNix.Shared.BusinessLayer.Audit.Enumeration.AuditableAction.NotSet)
+                    if (this.auditAction == VelneNix.Shared.BusinessLayer.Audit.Enumeration.AuditableAction.None)
                     {
                         this.auditAction =  VelneNix.Shared.BusinessLayer.Audit.Enumeration.AuditableAction.Delete;
                     }
@@ -398,7 +398,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
             // type enables update auditing.
             if (this.exists && this.IsUpdateAuditTrailEnabled)
             {
-                if (this.auditAction == VelneNix.Shared.BusinessLayer.Audit.Enumeration.AuditableAction.NotSet)
+                if (this.auditAction == VelneNix.Shared.BusinessLayer.Audit.Enumeration.AuditableAction.None)
                 {
                     this.auditAction    =  VelneNix.Shared.BusinessLayer.Audit.Enumeration.AuditableAction.Update;
                 }
@@ -422,7 +422,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
             // enabled for the type.
             if (this.exists && this.IsCreateAuditTrailEnabled)
             {
-                if (this.auditAction == VelneNix.Shared.BusinessLayer.Audit.Enumeration.AuditableAction.NotSet)
+                if (this.auditAction == VelneNix.Shared.BusinessLayer.Audit.Enumeration.AuditableAction.None)
                 {
                     this.auditAction    = VelneNix.Shared.BusinessLayer.Audit.Enumeration.AuditableAction.Create;
                 }
@@ -839,11 +839,11 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 
             // The folder and the file limit are both taken from the file path attribute. The file
             // manager fills validationMessages through ref.
-            var validationResult	= StaticProxy.FileManager.UploadFile(file, FilePath, MaximalNumberOfFiles, ref validationMessages);
+            var validationResult	= StaticProxy.FileManager.UploadFile(file, FilePath, MaximalNumberOfFiles, out validationMessages);
 
 			// Subscribers are notified only after a successful upload. Failures are reported only
 			// through the result and the messages.
-			if (validationResult == FileUploadValidationResult.SUCCESS)
+			if (validationResult == FileUploadValidationResult.Success)
 			{
 				if (this.FileUpload != null)
 				{
@@ -874,7 +874,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 		    var validationResult	= StaticProxy.FileManager.UploadFile(fileContents, fileName, FilePath,
                                                                          MaximalNumberOfFiles, out fileMetadata, out validationMessages);
 
-			if (validationResult == FileUploadValidationResult.SUCCESS)
+			if (validationResult == FileUploadValidationResult.Success)
 			{
 				if (this.FileUpload != null)
 				{
@@ -903,7 +903,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 
 			// Temporary files go under the root path and are keyed by the guid, independent of any
 			// entity instance. No event is raised, because no entity exists yet.
-			var validationResult	= StaticProxy.FileManager.UploadTempFile(file, guidFilePath, ShPathSettings.GetRootPath(), 5, ref validationMessages);
+			var validationResult	= StaticProxy.FileManager.UploadTempFile(file, guidFilePath, ShPathSettings.GetRootPath(), 5, out validationMessages);
 
             return validationResult;        
 		}
@@ -917,11 +917,11 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
             bool isAttached;
 
             // isAttached comes from the file manager and is passed on in the event.
-            FileDeleteValidationResult validationResult = StaticProxy.FileManager.DeleteFile(filename, FilePath, out isAttached, ref validationMessages);
+            FileDeleteValidationResult validationResult = StaticProxy.FileManager.DeleteFile(filename, FilePath, out isAttached, out validationMessages);
 
             switch (validationResult)
             {
-                case FileDeleteValidationResult.SUCCESS:
+                case FileDeleteValidationResult.Success:
 					if (this.FileDelete != null)
 					{
 						this.FileDelete(this, new StorageManagers.EventArguments.FileEventArgs
@@ -936,12 +936,12 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 					break;
 
 
-                case FileDeleteValidationResult.DOES_NOT_EXIST:
+                case FileDeleteValidationResult.FileNotExists:
                     validationMessages  = new List<string>();
                     validationMessages.Add(string.Format(StaticProxy.Local.GetString("Shared", "Documents_FileDoesNotExist_Message"), filename));
                     break;
 
-                case FileDeleteValidationResult.ERROR:
+                case FileDeleteValidationResult.Error:
                     validationMessages  = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_DeleteDocumentError_Message"));
                     break;
@@ -958,16 +958,16 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 
             bool isAttached;
 
-            FileDeleteValidationResult validationResult = StaticProxy.FileManager.DeleteTempFile(filename, guidFilePath, ShPathSettings.GetRootPath(), out isAttached, ref validationMessages);
+            FileDeleteValidationResult validationResult = StaticProxy.FileManager.DeleteTempFile(filename, guidFilePath, ShPathSettings.GetRootPath(), out isAttached, out validationMessages);
 
             switch (validationResult)
             {
-                case FileDeleteValidationResult.DOES_NOT_EXIST:
+                case FileDeleteValidationResult.FileNotExists:
                     validationMessages  = new List<string>();
                     validationMessages.Add(string.Format(StaticProxy.Local.GetString("Shared", "Documents_FileDoesNotExist_Message"), filename));
                     break;
 
-                case FileDeleteValidationResult.ERROR:
+                case FileDeleteValidationResult.Error:
                     validationMessages  = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_DeleteDocumentError_Message"));
                     break;
@@ -984,7 +984,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
             // success with null messages.
             if (guidFilePath == Guid.Empty)
             {
-                return FileMoveValidationResult.SUCCESS;
+                return FileMoveValidationResult.Success;
             }
 
             List<FileMetadata> copiedFiles				                                    = new List<FileMetadata>();
@@ -994,25 +994,25 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
                                                                                                     CopyFromTempToEntityDirectory(guidFilePath,
                                                                                                                                   ShPathSettings.GetRootPath(),
                                                                                                                                   FilePath,
-                                                                                                                                  out copiedFiles,
+                                                                                                                                  ref copiedFiles,
                                                                                                                                   out validationMessages);
 
             switch (validationResult)
             {
-                case FileMoveValidationResult.SUCCESS:
+                case FileMoveValidationResult.Success:
                     // Upload events are raised only after all files have been copied into the
                     // entity folder.
                     RaiseTempFilesUploaded(guidFilePath, copiedFiles);
                     break;
 
-                case FileMoveValidationResult.DOES_NOT_EXIST:
+                case FileMoveValidationResult.FileNotExists:
                     // The file manager's messages are replaced by one localized message on
-                    // DOES_NOT_EXIST and on ERROR.
+                    // FileNotExists and on Error.
                     validationMessages  = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_FolderDoesNotExist_Message"));
                     break;
 
-                case FileMoveValidationResult.ERROR:
+                case FileMoveValidationResult.Error:
                     validationMessages  = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_CopyDocumentError_Message"));
                     break;
@@ -1031,7 +1031,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 			{
                 validationMessages  = new List<string>();
                 validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_ParentEntityDoesNotExist_Message"));
-			    return FileCopyValidationResult.ERROR;
+			    return FileCopyValidationResult.Error;
 			}
 
             List<FileMetadata> copiedFiles              	                                = new List<FileMetadata>();
@@ -1042,13 +1042,13 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
                                                                                                     FileManager.
                                                                                                     CopyDirectory(parent.FilePath,
                                                                                                                   FilePath,
-                                                                                                                  out copiedFiles,
+                                                                                                                  ref copiedFiles,
                                                                                                                   out validationMessages,
                                                                                                                   removeParentFiles);
 
             switch (validationResult)
             {
-                case FileCopyValidationResult.SUCCESS:
+                case FileCopyValidationResult.Success:
 					// Copied files are reported as uploads to this entity and not as moves.
 					foreach (var file in copiedFiles)
 					{
@@ -1068,12 +1068,12 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 
                     break;
 
-                case FileCopyValidationResult.DOES_NOT_EXIST:
+                case FileCopyValidationResult.FileNotExists:
                     validationMessages  = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_FolderDoesNotExist_Message"));
                     break;
 
-                case FileCopyValidationResult.ERROR:
+                case FileCopyValidationResult.Error:
                     validationMessages  = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_CopyDocumentError_Message"));
                     break;
@@ -1087,14 +1087,14 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 		    validationMessages                      = null;
 
 		    // The size limit is passed through to the file manager. A breach of it comes back as
-		    // DIRECTORY_EXCEPTION.
+		    // DirectorySizeLimitBreached.
 		    FileMoveValidationResult validationResult   = StaticProxy.FileManager.ChangeAttachedStatus(fileName, FilePath,
                                                                                                        isAttached, maximumAttachmentFilesSize,
                                                                                                        out validationMessages);
 
             switch (validationResult)
             {
-                case FileMoveValidationResult.SUCCESS:
+                case FileMoveValidationResult.Success:
 					if (this.FileMove != null)
 					{
 						this.FileMove(this, new StorageManagers.EventArguments.FileEventArgs
@@ -1108,17 +1108,17 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
                     
 					break;
 
-                case FileMoveValidationResult.DOES_NOT_EXIST:
+                case FileMoveValidationResult.FileNotExists:
                     validationMessages  = new List<string>();
                     validationMessages.Add(string.Format(StaticProxy.Local.GetString("Shared", "Documents_FileDoesNotExist_Message"), fileName));
                     break;
 
-                case FileMoveValidationResult.ERROR:
+                case FileMoveValidationResult.Error:
                     validationMessages  = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_MoveDocumentError_Message"));
                     break;
 
-                case FileMoveValidationResult.DIRECTORY_EXCEPTION:
+                case FileMoveValidationResult.DirectorySizeLimitBreached:
                     validationMessages  = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_DirectorySizeLimitBreached_Message"));
                     break;
@@ -1139,15 +1139,15 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
             // and do not create a new one.
             switch (validationResult)
             {
-                case FileMoveValidationResult.DOES_NOT_EXIST:
+                case FileMoveValidationResult.FileNotExists:
                     validationMessages.Add(string.Format(StaticProxy.Local.GetString("Shared", "Documents_FileDoesNotExist_Message"), fileName));
                     break;
 
-                case FileMoveValidationResult.ERROR:
+                case FileMoveValidationResult.Error:
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_MoveDocumentError_Message"));
                     break;
 
-                case FileMoveValidationResult.DIRECTORY_EXCEPTION:
+                case FileMoveValidationResult.DirectorySizeLimitBreached:
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_DirectorySizeLimitBreached_Message"));
                     break;
             }
@@ -1179,7 +1179,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
         var result     = StaticProxy.FileManager.DownloadFile(fileName, FilePath, out fullPath, out validationMessages);
 
 			// In this overload the event fires only after a successful download.
-			if (result == FileDownloadValidationResult.SUCCESS)
+			if (result == FileDownloadValidationResult.Success)
 			{
 				if (this.FileDownload != null)
 				{
@@ -1196,12 +1196,12 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 			{
 				// On a failure result, the file manager's messages are replaced by one localized
 				// message.
-				case FileDownloadValidationResult.DOES_NOT_EXIST:
+				case FileDownloadValidationResult.FileNotExists:
 					validationMessages      = new List<string>();
                     validationMessages.Add(string.Format(StaticProxy.Local.GetString("Shared", "Documents_FileDoesNotExist_Message"), fileName));
 					break;
 
-				case FileDownloadValidationResult.ERROR:
+				case FileDownloadValidationResult.Error:
 					validationMessages      = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_FileDownloadError_Message"));
 					break;
@@ -1216,12 +1216,12 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 
 			switch (result)
 			{
-				case FileDownloadValidationResult.DOES_NOT_EXIST:
+				case FileDownloadValidationResult.FileNotExists:
 					validationMessages      = new List<string>();
                     validationMessages.Add(string.Format(StaticProxy.Local.GetString("Shared", "Documents_FileDoesNotExist_Message"), fileName));
 					break;
 
-				case FileDownloadValidationResult.ERROR:
+				case FileDownloadValidationResult.Error:
 					validationMessages      = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_FileDownloadError_Message"));
 					break;

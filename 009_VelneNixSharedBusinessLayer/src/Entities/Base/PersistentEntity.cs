@@ -251,7 +251,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
                     // The ordering only applies to the value returned on the first call. The
                     // cached field keeps the unordered query, so every later call returns
                     // properties in reflection order, not by OrderNumber.
-                    return this.exportableProperties.OrderBy(field => ((ExportableAttribute)field.Attribute).OrderNumber);
+                    return this.exportableProperties.OrderBy(@field => ((ExportableAttribute)@field.Attribute).OrderNumber);
                 }
 
                 return this.exportableProperties;
@@ -1299,11 +1299,11 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
                         });
                     }
                     break;
-                case FileDeleteValidationResult.FileDoesNotExist:
+                case FileDeleteValidationResult.FileNotExists:
                     validationMessages = new List<string>();
                     validationMessages.Add(string.Format(StaticProxy.Local.GetString("Shared", "Documents_FileDoesNotExist_Message"), filename));
                     break;
-                case FileDeleteValidationResult.DeleteError:
+                case FileDeleteValidationResult.Error:
                     validationMessages = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_DeleteDocumentError_Message"));
                     break;
@@ -1322,11 +1322,11 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
             {
                 // The temp delete raises no event, because temp files belong to no entity and so
                 // have no audit trail.
-                case FileDeleteValidationResult.FileDoesNotExist:
+                case FileDeleteValidationResult.FileNotExists:
                     validationMessages = new List<string>();
                     validationMessages.Add(string.Format(StaticProxy.Local.GetString("Shared", "Documents_FileDoesNotExist_Message"), filename));
                     break;
-                case FileDeleteValidationResult.DeleteError:
+                case FileDeleteValidationResult.Error:
                     validationMessages = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_DeleteDocumentError_Message"));
                     break;
@@ -1346,7 +1346,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
             }
 
             List<FileMetadata> copiedFiles = new List<FileMetadata>();
-            var result = StaticProxy.FileManager.CopyFromTempToEntityDirectory(guidFilePath, ShPathSettings.GetRootPath(), this.FilePath, out copiedFiles, out validationMessages);
+            var result = StaticProxy.FileManager.CopyFromTempToEntityDirectory(guidFilePath, ShPathSettings.GetRootPath(), this.FilePath, ref copiedFiles, out validationMessages);
             switch (result)
             {
                 case FileMoveValidationResult.Success:
@@ -1354,11 +1354,11 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
                     // per file instead of one per batch.
                     this.RaiseTempFilesUploaded(guidFilePath, copiedFiles);
                     break;
-                case FileMoveValidationResult.FileDoesNotExist:
+                case FileMoveValidationResult.FileNotExists:
                     validationMessages = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_FolderDoesNotExist_Message"));
                     break;
-                case FileMoveValidationResult.CopyError:
+                case FileMoveValidationResult.Error:
                     validationMessages = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_CopyDocumentError_Message"));
                     break;
@@ -1379,17 +1379,17 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
             // entity directory.
             var filePath = Path.Combine(this.FilePath, revisionNumber);
             List<FileMetadata> copiedFiles = new List<FileMetadata>();
-            var result = StaticProxy.FileManager.CopyFromTempToEntityDirectory(guidFilePath, ShPathSettings.GetRootPath(), filePath, out copiedFiles, out validationMessages);
+            var result = StaticProxy.FileManager.CopyFromTempToEntityDirectory(guidFilePath, ShPathSettings.GetRootPath(), filePath, ref copiedFiles, out validationMessages);
             switch (result)
             {
                 case FileMoveValidationResult.Success:
                     this.RaiseTempFilesUploaded(guidFilePath, copiedFiles);
                     break;
-                case FileMoveValidationResult.FileDoesNotExist:
+                case FileMoveValidationResult.FileNotExists:
                     validationMessages = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_FolderDoesNotExist_Message"));
                     break;
-                case FileMoveValidationResult.CopyError:
+                case FileMoveValidationResult.Error:
                     validationMessages = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_CopyDocumentError_Message"));
                     break;
@@ -1405,13 +1405,13 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
             {
                 validationMessages = new List<string>();
                 validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_ParentEntityDoesNotExist_Message"));
-                return FileCopyValidationResult.CopyError;
+                return FileCopyValidationResult.Error;
             }
 
             List<FileMetadata> copiedFiles = new List<FileMetadata>();
             // When removeParentFiles is set, the parent's files may be removed after copying. The
             // upload events are raised only for this entity, not for the parent.
-            var result = StaticProxy.FileManager.CopyDirectory(parent.FilePath, this.FilePath, out copiedFiles, out validationMessages, removeParentFiles);
+            var result = StaticProxy.FileManager.CopyDirectory(parent.FilePath, this.FilePath, ref copiedFiles, out validationMessages, removeParentFiles);
             switch (result)
             {
                 case FileCopyValidationResult.Success:
@@ -1431,11 +1431,11 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
                         }
                     }
                     break;
-                case FileCopyValidationResult.FileDoesNotExist:
+                case FileCopyValidationResult.FileNotExists:
                     validationMessages = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_FolderDoesNotExist_Message"));
                     break;
-                case FileCopyValidationResult.CopyError:
+                case FileCopyValidationResult.Error:
                     validationMessages = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_CopyDocumentError_Message"));
                     break;
@@ -1461,15 +1461,15 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
                         });
                     }
                     break;
-                case FileMoveValidationResult.FileDoesNotExist:
+                case FileMoveValidationResult.FileNotExists:
                     validationMessages = new List<string>();
                     validationMessages.Add(string.Format(StaticProxy.Local.GetString("Shared", "Documents_FileDoesNotExist_Message"), fileName));
                     break;
-                case FileMoveValidationResult.CopyError:
+                case FileMoveValidationResult.Error:
                     validationMessages = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_MoveDocumentError_Message"));
                     break;
-                case FileMoveValidationResult.LimitBreached:
+                case FileMoveValidationResult.DirectorySizeLimitBreached:
                     validationMessages = new List<string>();
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_DirectorySizeLimitBreached_Message"));
                     break;
@@ -1484,16 +1484,16 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
             var result = StaticProxy.FileManager.ChangeTempAttachedStatus(fileName, guidFilePath, ShPathSettings.GetRootPath(), isAttached, maximumAttachmentFilesSize, out validationMessages);
             switch (result)
             {
-                case FileMoveValidationResult.FileDoesNotExist:
+                case FileMoveValidationResult.FileNotExists:
                     // Unlike the other methods, this one adds to the list returned by the file
                     // manager instead of creating a new list, so it depends on that out value not
                     // being null.
                     validationMessages.Add(string.Format(StaticProxy.Local.GetString("Shared", "Documents_FileDoesNotExist_Message"), fileName));
                     break;
-                case FileMoveValidationResult.CopyError:
+                case FileMoveValidationResult.Error:
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_MoveDocumentError_Message"));
                     break;
-                case FileMoveValidationResult.LimitBreached:
+                case FileMoveValidationResult.DirectorySizeLimitBreached:
                     validationMessages.Add(StaticProxy.Local.GetString("Shared", "Documents_DirectorySizeLimitBreached_Message"));
                     break;
             }
@@ -1544,7 +1544,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 
             switch (result)
             {
-                case FileDownloadValidationResult.FileDoesNotExist:
+                case FileDownloadValidationResult.FileNotExists:
                     validationMessages = new List<string>();
                     validationMessages.Add(string.Format(StaticProxy.Local.GetString("Shared", "Documents_FileDoesNotExist_Message"), fileName));
                     break;
@@ -1571,7 +1571,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
             var result = StaticProxy.FileManager.DownloadTempFile(fileName, guidFilePath, ShPathSettings.GetRootPath(), out fullPath, out validationMessages);
             switch (result)
             {
-                case FileDownloadValidationResult.FileDoesNotExist:
+                case FileDownloadValidationResult.FileNotExists:
                     validationMessages = new List<string>();
                     validationMessages.Add(string.Format(StaticProxy.Local.GetString("Shared", "Documents_FileDoesNotExist_Message"), fileName));
                     break;

@@ -13,7 +13,6 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
     using BusinessLayer.Comparers;
     using BusinessLayer.DAL;
     using DAL.Base;
-    using DAL.Procedure;
     using Entities.Interfaces;
     using Metadata;
 

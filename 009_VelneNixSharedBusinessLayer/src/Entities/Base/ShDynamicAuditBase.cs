@@ -7,12 +7,9 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
     using BusinessLayer.Audit.Enumeration;
     using BusinessLayer.Entities.Base;
     using BusinessLayer.Interfaces;
-    using BusinessLayer.Reporting;
-    using BusinessLayer.Security;
     using BusinessLayer.Audit.Interfaces;
     using Metadata;
     using DAL;
-    using BusinessLayer.Entities.Configuration;
 
     /// <summary>
     /// Represents a <see cref="DynamicPersistentEntity"/> but also holds metadata related with user-audit
