@@ -237,6 +237,7 @@ namespace VelneNix.Shared.BusinessLayer.Objects
 				using (DatabaseAccessContext context = DatabaseAccessContext.CreateTransactionContext())
 				{
 					saved = Save();
+					context.Transaction.Commit();
 				}
 				if (saved)
 				{
@@ -274,6 +275,7 @@ namespace VelneNix.Shared.BusinessLayer.Objects
 				using (DatabaseAccessContext context = DatabaseAccessContext.CreateTransactionContext())
 				{
 					updated = Update();
+					context.Transaction.Commit();
 				}
 				if (updated)
 				{

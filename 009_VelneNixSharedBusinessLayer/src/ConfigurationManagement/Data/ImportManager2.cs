@@ -733,8 +733,10 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data
 					sheet.RemoveRow(row);
 					// Deletions run from the highest index down, so each removal and upward shift
 					// leaves the indices still to be removed unchanged. Example: deleting rows 3
-					// and 7 removes 7 first, then 3, and rows below 3 move up by one.
-					sheet.ShiftRows(rowIndex + 1, sheet.LastRowNum, -1);
+					// and 7 removes 7 first, then 3, and rows below 3 move up by one. The last row has
+					// none below it to move.
+					if (rowIndex < sheet.LastRowNum)
+						sheet.ShiftRows(rowIndex + 1, sheet.LastRowNum, -1);
 				}
 			}
 		}

@@ -1,0 +1,54 @@
+using System;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
+using VelneNix.Shared.BusinessLayer.Objects;
+using VelneNix.Shared.BusinessLayer.Principals;
+using VelneNix.Shared.BusinessLayer.Principals.Exceptions;
+using Xunit;
+
+namespace VelneNix.Tests.Shared
+{
+    [Collection(SharedSettingsCollection.Name)]
+    public class SettingsAndLicenceTests
+    {
+        public SettingsAndLicenceTests()
+        {
+            SharedSettings.Use();
+        }
+
+        [Fact]
+        public void SettingsAreReadFromTheClientAndApplicationFolders()
+        {
+            var settings = ShConfigurationManager.Instance;
+
+            Assert.Equal("Server=localhost;Database=velnenix", settings.ConnectionStrings.GetByName("default"));
+            Assert.Null(settings.ConnectionStrings.GetByName("other"));
+            Assert.Equal("UTC", settings.General.TimeZone.Id);
+            Assert.Equal(new[] { ".pdf", ".txt" }, settings.General.AllowedFileTypes);
+            Assert.Equal(SharedSettings.PublicKeyXml, settings.Keys.PublicKeyXml);
+            // No Mapping.config: the defaults stand in.
+            Assert.NotNull(settings.Mapping);
+        }
+
+        /// <summary>
+        /// A user whose row is not there; loading it needs no database.
+        /// </summary>
+        private class UnsavedUser : ShUser
+        {
+            public override bool Load() => false;
+        }
+
+        [Theory]
+        [InlineData("<IsSuspended>true</IsSuspended>", typeof(LicencesSuspendedException))]
+        [InlineData("<IsLicenceCheckOn>true</IsLicenceCheckOn><LicenceStartDate>2020-01-01T00:00:00</LicenceStartDate><LicenceDaysPeriod>30</LicenceDaysPeriod>", typeof(LicenceExpiredException))]
+        // A running licence lets the login on to the user checks.
+        [InlineData("<IsLicenceCheckOn>true</IsLicenceCheckOn><LicenceStartDate>2020-01-01T00:00:00</LicenceStartDate><LicenceDaysPeriod>99999</LicenceDaysPeriod>", typeof(InactiveUserException))]
+        public void LoginIsRefusedWhileTheLicenceIsSuspendedOrTheTrialExpired(string licenceStatus, Type refusal)
+        {
+            SharedSettings.SetLicenceStatus(licenceStatus);
+
+            var exception = Record.Exception(() => SitePrincipal.CreateAndValidateAccount(new UnsavedUser(), "secret", true));
+
+            Assert.IsType(refusal, exception);
+        }
+    }
+}
