@@ -236,7 +236,7 @@ namespace VelneNix.Shared.ServiceLayer.Base
 
         public virtual FileDeleteValidationResult DeleteFile(string filename, out List<string> validationMessages)
         {
-            return DeleteFile(filename, out validationMessages);
+            return ((PersistentEntity)Target).DeleteFile(filename, out validationMessages);
         }
 
         public virtual FileMoveValidationResult ChangeAttachmentStatus(string fileName, bool isAttached, int maximumAttachmentFilesSize, out List<string> validationMessages)

@@ -65,7 +65,7 @@ namespace VelneNix.Shared.ServiceLayer.ObjectCollections
         {
             // The filter and its args are passed on as given; how many args each filter needs, and
             // their order, is decided by the collection.
-            var documents = new ShDocumentCollection(filter, args);
+            var documents = new ShDocumentCollection((ShDocumentCollection.Filter)filter, args);
             // This is applied after the filter, so paging and ordering work within the filtered
             // set.
             Base.Utils.SetLoadParameters(descriptor, documents);

@@ -59,7 +59,7 @@ namespace VelneNix.Shared.ServiceLayer.ObjectCollections
 		{
 			// The meaning of args depends on filter; they are passed straight to the business
 			// collection without being checked.
-			VelneNix_BusinessLayer_ObjectCollections.ShAuditTrailCollection auditTrails = new VelneNix_BusinessLayer_ObjectCollections.ShAuditTrailCollection(filter, args);
+			VelneNix_BusinessLayer_ObjectCollections.ShAuditTrailCollection auditTrails = new VelneNix_BusinessLayer_ObjectCollections.ShAuditTrailCollection((VelneNix_BusinessLayer_ObjectCollections.ShAuditTrailCollection.Filter)filter, args);
 			VelneNix_ServiceLayer_Base.Utils.SetLoadParameters(descriptor, auditTrails);
 
 			bool result = auditTrails.Load();

@@ -55,7 +55,7 @@ namespace VelneNix.Shared.ServiceLayer.ObjectCollections
         public static IEnumerable<ShSlJobDefinition> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
             // How args are read depends on the filter; with All they may be left empty.
-            var jobDefinitions = new ShJobDefinitionCollection(filter, args);
+            var jobDefinitions = new ShJobDefinitionCollection((ShJobDefinitionCollection.Filter)filter, args);
             Base.Utils.SetLoadParameters(descriptor, jobDefinitions);
             // The descriptor settings applied just above limit this filtered load too.
             if (jobDefinitions.Load())

@@ -53,9 +53,11 @@ namespace VelneNix.Shared.ServiceLayer.ObjectCollections
         /// <returns>a collection of jobDefinitionParameterss</returns>
         public static IEnumerable<ShSlJobDefinitionParameters> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            // The filter and args go straight to the collection, which decides how many args each
-            // filter needs.
-            var jobDefinitionParameterss = new ShJobDefinitionParametersCollection(filter, args);
+            // The two Filter enums differ, so the filter is matched by name; a name the business layer
+            // lacks stays at its first member, All, which is also what its collection loads for one.
+            // The args go straight to the collection, which decides how many each filter needs.
+            System.Enum.TryParse(filter.ToString(), out ShJobDefinitionParametersCollection.Filter blFilter);
+            var jobDefinitionParameterss = new ShJobDefinitionParametersCollection(blFilter, args);
             // Settings are applied after the filter, so paging and ordering work on the filtered
             // rows.
             Base.Utils.SetLoadParameters(descriptor, jobDefinitionParameterss);

@@ -56,7 +56,7 @@ namespace VelneNix.Shared.ServiceLayer.ObjectCollections
         {
             // With ByJobDefinition, the args tell the collection which job definition to match;
             // the collection reads them.
-            var jobExecutionHistorys = new ShJobExecutionHistoryCollection(filter, args);
+            var jobExecutionHistorys = new ShJobExecutionHistoryCollection((ShJobExecutionHistoryCollection.Filter)filter, args);
             Base.Utils.SetLoadParameters(descriptor, jobExecutionHistorys);
             // The filtered load also follows the paging and ordering set from the descriptor.
             if (jobExecutionHistorys.Load())

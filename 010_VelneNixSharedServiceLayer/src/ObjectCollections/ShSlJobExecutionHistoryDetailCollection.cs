@@ -40,7 +40,7 @@ namespace VelneNix.Shared.ServiceLayer.ObjectCollections
         {
             // The filter and its arguments go to the business collection as given; how many
             // arguments each filter value needs is decided there, not checked here.
-            var details = new ShJobExecutionHistoryDetailCollection(filter, args);
+            var details = new ShJobExecutionHistoryDetailCollection((ShJobExecutionHistoryDetailCollection.Filter)filter, args);
             Utils.SetLoadParameters(descriptor, details);
 
             var result = details.Load();

@@ -47,7 +47,7 @@ namespace VelneNix.Shared.ServiceLayer.ObjectCollections
 
         public static IEnumerable<ShSlSchedule> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var schedules = new ShScheduleCollection(filter, args);
+            var schedules = new ShScheduleCollection((ShScheduleCollection.Filter)filter, args);
             Utils.SetLoadParameters(descriptor, schedules);
 
             var result = schedules.Load();

@@ -46,7 +46,7 @@ namespace VelneNix.Shared.ServiceLayer.ObjectCollections
 
         public static IEnumerable<ShSlScheduleRecurrence> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var applicationVersions = new ShScheduleRecurrenceCollection(filter, args);
+            var applicationVersions = new ShScheduleRecurrenceCollection((ShScheduleRecurrenceCollection.Filter)filter, args);
             Utils.SetLoadParameters(descriptor, applicationVersions);
 
             var result = applicationVersions.Load();

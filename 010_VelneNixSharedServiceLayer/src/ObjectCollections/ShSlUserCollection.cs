@@ -49,7 +49,7 @@ namespace VelneNix.Shared.ServiceLayer.ObjectCollections
         {
             // BySearchParameters needs its search values in args; All and AllActive may need none.
             // Checking them is left to ShUserCollection.
-            var users = new ShUserCollection(filter, args);
+            var users = new ShUserCollection((ShUserCollection.Filter)filter, args);
             Utils.SetLoadParameters(descriptor, users);
 
             var result = users.Load();

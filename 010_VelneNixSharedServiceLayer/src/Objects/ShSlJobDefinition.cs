@@ -353,12 +353,12 @@ namespace VelneNix.Shared.ServiceLayer.Objects
 
         public ValidationResult Create(out List<string> validationMessages)
         {
-            return Target.Create(out validationMessages);
+            return (ValidationResult)Target.Create(out validationMessages);
         }
 
         public ValidationResult Update(out List<string> validationMessages)
         {
-            return Target.Update(out validationMessages);
+            return (ValidationResult)Target.Update(out validationMessages);
         }
 
         /// <summary>
@@ -367,7 +367,7 @@ namespace VelneNix.Shared.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            return Target.Archive(out validationMessages);
+            return (ValidationResult)Target.Archive(out validationMessages);
         }
 
         #endregion

@@ -7,7 +7,6 @@ using VelneNix_ServiceLayer_Objects = VelneNix.Shared.ServiceLayer.Objects;
 using VelneNix_ServiceLayer_Base = VelneNix.Shared.ServiceLayer.Base;
 using VelneNix_ServiceLayer_ObjectCollections = VelneNix.Shared.ServiceLayer.ObjectCollections;
 using VelneNix_ServiceLayer_Descriptors = VelneNix.Shared.ServiceLayer.Descriptors;
-using VelneNix_ServiceLayer_Exceptions = VelneNix.Shared.ServiceLayer.Exceptions;
 
 namespace VelneNix.Shared.ServiceLayer.Objects
 {
@@ -41,8 +40,8 @@ namespace VelneNix.Shared.ServiceLayer.Objects
 		public TimeSpan Duration => Target.Duration;
 		public ExecutionResult Result
 		{
-			get => Target.Result;
-			set => Target.Result = value;
+			get => (ExecutionResult)Target.Result;
+			set => Target.Result = (VelneNix_BusinessLayer_Objects.ShJobExecutionHistory.ExecutionResult)value;
 		}
 		public string Value
 		{
@@ -118,7 +117,7 @@ namespace VelneNix.Shared.ServiceLayer.Objects
         /// <param name="validationMessages">Output parameter that is set should any validation checks fail. This will hold messages to the user that give meaning to the validation result.</param>
         /// <returns>ValidationResult enum status, whether save was successful or not.</returns>
         public ValidationResult Create(out List<string> validationMessages)
-		{ return Target.Create(out validationMessages); }
+		{ return (ValidationResult)Target.Create(out validationMessages); }
 
 		/// <summary>
 		/// Updates an existing JobExecutionHistory's values.  This method assumes the Id field already has a value for an existing JobExecutionHistory.
@@ -126,7 +125,7 @@ namespace VelneNix.Shared.ServiceLayer.Objects
 		/// <param name="validationMessages">Output parameter that is set should any validation checks fail. This will hold messages to the user that give meaning to the validation result.</param>
 		/// <returns>ValidationResult enum status, whether update was successful or not.</returns>
 		public ValidationResult Update(out List<string> validationMessages)
-		{ return Target.Update(out validationMessages); }
+		{ return (ValidationResult)Target.Update(out validationMessages); }
 		#endregion
 
 		#region Cast Overloads

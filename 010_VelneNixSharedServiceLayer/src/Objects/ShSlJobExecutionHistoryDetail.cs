@@ -1,14 +1,12 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using VelneNix_BusinessLayer_Objects = VelneNix.Shared.BusinessLayer.Objects;
-using VelneNix_Orm_Attributes = VelneNix.Shared.BusinessLayer.Orm.Attributes;
 using VelneNix_BusinessLayer_Enums = VelneNix.Shared.BusinessLayer.Enums;
 using VelneNix_BusinessLayer_Interfaces = VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix_ServiceLayer_Objects = VelneNix.Shared.ServiceLayer.Objects;
 using VelneNix_ServiceLayer_Base = VelneNix.Shared.ServiceLayer.Base;
 using VelneNix_ServiceLayer_ObjectCollections = VelneNix.Shared.ServiceLayer.ObjectCollections;
 using VelneNix_ServiceLayer_Descriptors = VelneNix.Shared.ServiceLayer.Descriptors;
-using VelneNix_ServiceLayer_Exceptions = VelneNix.Shared.ServiceLayer.Exceptions;
 
 namespace VelneNix.Shared.ServiceLayer.Objects
 {

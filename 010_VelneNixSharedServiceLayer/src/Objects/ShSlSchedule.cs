@@ -6,7 +6,6 @@ using VelneNix_ServiceLayer_Objects = VelneNix.Shared.ServiceLayer.Objects;
 using VelneNix_ServiceLayer_Base = VelneNix.Shared.ServiceLayer.Base;
 using VelneNix_ServiceLayer_ObjectCollections = VelneNix.Shared.ServiceLayer.ObjectCollections;
 using VelneNix_ServiceLayer_Descriptors = VelneNix.Shared.ServiceLayer.Descriptors;
-using VelneNix_ServiceLayer_Exceptions = VelneNix.Shared.ServiceLayer.Exceptions;
 
 namespace VelneNix.Shared.ServiceLayer.Objects
 {

@@ -8,10 +8,7 @@ using VelneNix_ServiceLayer_Objects = VelneNix.Shared.ServiceLayer.Objects;
 using VelneNix_ServiceLayer_Base = VelneNix.Shared.ServiceLayer.Base;
 using VelneNix_ServiceLayer_ObjectCollections = VelneNix.Shared.ServiceLayer.ObjectCollections;
 using VelneNix_ServiceLayer_Descriptors = VelneNix.Shared.ServiceLayer.Descriptors;
-using VelneNix_ServiceLayer_Exceptions = VelneNix.Shared.ServiceLayer.Exceptions;
-using VelneNix_ServiceLayer_IoC = VelneNix.Shared.ServiceLayer.IoC;
 using VelneNix_ServiceLayer_Email = VelneNix.Shared.ServiceLayer.Email;
-using VelneNix_ServiceLayer_Validation = VelneNix.Shared.ServiceLayer.Validation;
 using System.ComponentModel.DataAnnotations;
 
 namespace VelneNix.Shared.ServiceLayer.Objects

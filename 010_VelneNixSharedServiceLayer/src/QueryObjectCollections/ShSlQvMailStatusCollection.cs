@@ -41,7 +41,7 @@ namespace VelneNix.Shared.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<VelneNix.Shared.ServiceLayer.QueryObjects.ShSlQvMailStatus> Load(string connectionString, Descriptors.SlObjectCollectionDescriptor descriptor, ShSlQvMailStatusCollection.Filter filter, params object[] args)
         {
-            VelneNix.Shared.WebCommon.QueryObjectCollections.ShQvMailStatusCollection itemCollection = new VelneNix.Shared.WebCommon.QueryObjectCollections.ShQvMailStatusCollection(connectionString, filter, args);
+            VelneNix.Shared.WebCommon.QueryObjectCollections.ShQvMailStatusCollection itemCollection = new VelneNix.Shared.WebCommon.QueryObjectCollections.ShQvMailStatusCollection(connectionString, (VelneNix.Shared.WebCommon.QueryObjectCollections.ShQvMailStatusCollection.Filter)filter, args);
             SetLoadParameters(descriptor, itemCollection);
             bool result = ((BusinessLayer.Entities.Base.DynamicPersistentEntityCollection<BusinessLayer.QueryObjects.ShQvMailStatus>)(itemCollection)).Load();
             ((Descriptors.SlObjectCollectionDescriptor)(descriptor)).RowCount = (result ? ((BusinessLayer.DAL.Base.DynamicDbObjectCollection<BusinessLayer.QueryObjects.ShQvMailStatus>)(itemCollection)).RowCount : 0);

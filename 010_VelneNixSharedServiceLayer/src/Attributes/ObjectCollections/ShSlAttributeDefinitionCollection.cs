@@ -4,7 +4,6 @@ using VelneNix.Shared.BusinessLayer.Attributes.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Attributes.Objects;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using System.Data;
-using VelneNix.Shared.BusinessLayer.Attributes.Objects.ShEnums;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 
 namespace VelneNix.Shared.ServiceLayer.Attributes.ObjectCollections
@@ -60,7 +59,7 @@ namespace VelneNix.Shared.ServiceLayer.Attributes.ObjectCollections
 
         public static IEnumerable<ShSlAttributeDefinition> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            ShAttributeDefinitionCollection shAttributeDefinitionCollection = new ShAttributeDefinitionCollection(filter, args);
+            ShAttributeDefinitionCollection shAttributeDefinitionCollection = new ShAttributeDefinitionCollection((ShAttributeDefinitionCollection.Filter)filter, args);
             SetLoadParameters(descriptor, shAttributeDefinitionCollection);
 
             bool loaded = shAttributeDefinitionCollection.Load();

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using VelneNix.Shared.BusinessLayer.Attributes.Objects.ShEnums;
 using VelneNix.Shared.BusinessLayer.Attributes.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Attributes.Objects;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
@@ -40,7 +39,7 @@ namespace VelneNix.Shared.ServiceLayer.Attributes.ObjectCollections
         /// </summary>
         public static IEnumerable<ShSlAttributeListValue> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            ShAttributeListValueCollection ShAttributeListValueCollection = new ShAttributeListValueCollection(filter, args);
+            ShAttributeListValueCollection ShAttributeListValueCollection = new ShAttributeListValueCollection((ShAttributeListValueCollection.Filter)filter, args);
             SetLoadParameters(descriptor, ShAttributeListValueCollection);
 
             bool loaded = ShAttributeListValueCollection.Load();

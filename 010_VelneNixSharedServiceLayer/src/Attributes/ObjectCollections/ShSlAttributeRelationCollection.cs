@@ -39,7 +39,7 @@ namespace VelneNix.Shared.ServiceLayer.Attributes.ObjectCollections
         /// </summary>
         public static IEnumerable<ShSlAttributeRelation> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            ShAttributeRelationCollection ShAttributeRelationCollection = new ShAttributeRelationCollection(filter, args);
+            ShAttributeRelationCollection ShAttributeRelationCollection = new ShAttributeRelationCollection((ShAttributeRelationCollection.Filter)filter, args);
             SetLoadParameters(descriptor, ShAttributeRelationCollection);
 
             bool loaded = ShAttributeRelationCollection.Load();

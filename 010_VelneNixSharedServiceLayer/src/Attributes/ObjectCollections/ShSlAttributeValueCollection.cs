@@ -34,7 +34,7 @@ namespace VelneNix.Shared.ServiceLayer.Attributes.ObjectCollections
 
 		public static IEnumerable<ShSlAttributeValue> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			var collection = new ShAttributeValueCollection(filter, args);
+			var collection = new ShAttributeValueCollection((ShAttributeValueCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, collection);
 
 			var ok = collection.Load();

@@ -34,7 +34,7 @@ namespace VelneNix.Shared.ServiceLayer.Attributes.Objects
         /// </summary>
         public ShSlAttributeListValue(Filter filter, params Object[] args)
         {
-            targetEntity = new ShAttributeListValue(filter, args);
+            targetEntity = new ShAttributeListValue((ShAttributeListValue.Filter)filter, args);
         }
 
         #endregion

@@ -86,8 +86,8 @@ namespace VelneNix.Shared.ServiceLayer.Attributes.Objects
         [Required]
         public RelationType Type
         {
-            get { return Target.Type; }
-            set { Target.Type = value; }
+            get { return (RelationType)Target.Type; }
+            set { Target.Type = (ShAttributeRelation.RelationType)value; }
         }
 
         public String Value

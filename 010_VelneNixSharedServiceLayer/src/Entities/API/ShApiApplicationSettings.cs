@@ -1,5 +1,3 @@
-using VelneNix.Shared.BusinessLayer.Audit.Entities;
-using VelneNix.Shared.BusinessLayer.Audit.Mapping;
 using VelneNix.Shared.BusinessLayer.Audit.Metadata;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;

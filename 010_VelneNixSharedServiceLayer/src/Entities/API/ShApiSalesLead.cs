@@ -1,5 +1,3 @@
-using VelneNix.Shared.BusinessLayer.Audit.Entities;
-using VelneNix.Shared.BusinessLayer.Audit.Mapping;
 using VelneNix.Shared.BusinessLayer.Audit.Metadata;
 
 namespace VelneNix.Shared.ServiceLayer.Entities.API
