@@ -61,7 +61,7 @@ namespace VelneNix.Enterprise.Common.Infrastructure
                 object currency_cash = filterContext.HttpContext.Cache[CURRENCY_CASH_KEY];
                 if (currency_cash == null)
                 {
-                    CurrencyCollection currs = new CurrencyCollection(CurrencyCollection.Filter.None);
+                    CurrencyCollection currs = new CurrencyCollection(CurrencyCollection.Filter.All);
                     // Presumably -1 loads every row; only an empty result matters here.
                     currs.RowsPerPage = -1;
                     currs.Load();
@@ -88,7 +88,7 @@ namespace VelneNix.Enterprise.Common.Infrastructure
                 object number_scheme_cash = filterContext.HttpContext.Cache[NUMBERSCHEME_CASH_KEY];
                 if (number_scheme_cash == null)
                 {
-                    NumberSchemeCollection number_schemes = new NumberSchemeCollection(NumberSchemeCollection.Filter.None);
+                    NumberSchemeCollection number_schemes = new NumberSchemeCollection(NumberSchemeCollection.Filter.All);
                     bool loaded = number_schemes.Load();
                     NumberScheme purchase_scheme = number_schemes.FirstOrDefault(x => x.Type == NumberScheme.SchemeType.Purchase);
                     NumberScheme sales_scheme = number_schemes.FirstOrDefault(x => x.Type == NumberScheme.SchemeType.Sales);

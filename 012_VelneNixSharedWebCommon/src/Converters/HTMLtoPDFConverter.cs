@@ -1,6 +1,6 @@
 using NReco.PdfGenerator;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using System;
 using System.IO;
 

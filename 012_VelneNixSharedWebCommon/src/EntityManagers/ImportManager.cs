@@ -8,6 +8,7 @@ using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Shared;
+using VelneNix.Shared.BusinessLayer.Utilities.Excel;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -62,9 +63,9 @@ namespace VelneNix.Shared.WebCommon.EntityManagers
             {
                 case ImportFormat.CSV:
                     return ImportFromCSV(columnNames);
-                case ImportFormat.ExcelXLS:
+                case ImportFormat.XLS:
                     throw new NotSupportedException();
-                case ImportFormat.ExcelXLSX:
+                case ImportFormat.XLSX:
                     return ImportFromExcelX(columnNames, templatePath);
                 default:
                     throw new NotSupportedException();
@@ -130,7 +131,7 @@ namespace VelneNix.Shared.WebCommon.EntityManagers
 
                             // AutoSizeColumn may shrink a wide template column; the original width
                             // is restored when it was larger.
-                            int originalWidth = sheet.GetColumnWidth(i);
+                            int originalWidth = (int)sheet.GetColumnWidth(i);
                             sheet.AutoSizeColumn(i);
                             if (originalWidth > sheet.GetColumnWidth(i))
                             {

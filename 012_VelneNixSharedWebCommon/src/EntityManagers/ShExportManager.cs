@@ -1,7 +1,8 @@
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using VelneNix.Shared.BusinessLayer;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.ReportLibrary.ExportManager;
 using System;
 using System.Collections.Generic;

@@ -48,12 +48,12 @@ namespace VelneNix.Shared.WebCommon.Localization
                 // The culture-specific file is tried first. For folder "C:\Res\", name "Orders"
                 // and culture "de-DE" this gives "C:\Res\Orders.de-DE.resx". Plain concatenation
                 // means the configured path must end with a separator.
-                var resourceFileName = string.Format("{0}{1}.{2}.resx", ShPathSettings.Instance.GetPath(ShPathSettings.PathType.Application, ResXKey), resourceName, culture.Name);
+                var resourceFileName = string.Format("{0}{1}.{2}.resx", ShPathSettings.Instance.GetPath(ShPathSettings.PathType.Folder, ResXKey), resourceName, culture.Name);
 
                 // Falls back to the neutral "Orders.resx". A parent culture such as "de" is never
                 // tried.
                 if (!File.Exists(resourceFileName))
-                    resourceFileName = string.Format("{0}.resx", Path.Combine(ShPathSettings.Instance.GetPath(ShPathSettings.PathType.Application, ResXKey), resourceName));
+                    resourceFileName = string.Format("{0}.resx", Path.Combine(ShPathSettings.Instance.GetPath(ShPathSettings.PathType.Folder, ResXKey), resourceName));
 
                 // The file is read on every call and released at once, so no handle stays open.
                 using (var resourceSet = new ResXResourceSet(resourceFileName))
@@ -81,10 +81,10 @@ namespace VelneNix.Shared.WebCommon.Localization
                 string resource;
 
                 // Same lookup as the overload above, but using the calling thread's UI culture.
-                var resourceFileName = string.Format("{0}{1}.{2}.resx", ShPathSettings.Instance.GetPath(ShPathSettings.PathType.Application, ResXKey), resourceName, Thread.CurrentThread.CurrentUICulture.Name);
+                var resourceFileName = string.Format("{0}{1}.{2}.resx", ShPathSettings.Instance.GetPath(ShPathSettings.PathType.Folder, ResXKey), resourceName, Thread.CurrentThread.CurrentUICulture.Name);
 
                 if (!File.Exists(resourceFileName))
-                    resourceFileName = string.Format("{0}.resx", Path.Combine(ShPathSettings.Instance.GetPath(ShPathSettings.PathType.Application, ResXKey), resourceName));
+                    resourceFileName = string.Format("{0}.resx", Path.Combine(ShPathSettings.Instance.GetPath(ShPathSettings.PathType.Folder, ResXKey), resourceName));
 
                 using (var resourceSet = new ResXResourceSet(resourceFileName))
                 {

@@ -1,7 +1,7 @@
 using VelneNix.Shared.BusinessLayer;
 using System.Web.Mvc;
 using System.ComponentModel;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 
 namespace VelneNix.Shared.WebCommon.Metadata
 {

@@ -1,5 +1,5 @@
 using VelneNix.Shared.BusinessLayer;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using System;
 using System.Collections.Generic;
 using System.Net;

@@ -10,7 +10,7 @@ using System.Web;
 using Newtonsoft.Json;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Principals;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using System.IO;
 using System.Net;
 using System.Net.Http.Formatting;

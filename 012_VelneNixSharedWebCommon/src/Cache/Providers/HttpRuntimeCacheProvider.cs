@@ -54,5 +54,39 @@ namespace VelneNix.Shared.WebCommon.Cache.Providers
         {
             Cache.Remove(key);
         }
+
+        public override void InvalidateAll()
+        {
+            // The keys are gathered first, since removing entries while enumerating the cache
+            // would change it under the enumerator.
+            var keys = new System.Collections.Generic.List<string>();
+            foreach (System.Collections.DictionaryEntry entry in Cache)
+                keys.Add((string)entry.Key);
+            foreach (string key in keys)
+                Cache.Remove(key);
+        }
+
+        public override T GetWithSet<T>(string key, ICacheFunction<T> getFunc)
+        {
+            return GetWithSet(key, getFunc, initialCacheExpirationTime);
+        }
+
+        /// <summary>
+        /// On a miss, getFunc's result is stored with the given expiry and returned. A null
+        /// result is not stored, so the next call runs getFunc again.
+        /// </summary>
+        public override T GetWithSet<T>(string key, ICacheFunction<T> getFunc, int cacheExpirationTime)
+        {
+            T data = Get<T>(key);
+
+            if (data == null)
+            {
+                data = getFunc.Invoke();
+                if (data != null)
+                    Set(key, data, cacheExpirationTime);
+            }
+
+            return data;
+        }
     }
 }
