@@ -18,6 +18,15 @@ namespace VelneNix.Shared.BusinessLayer.EntityManagers
 
         private const string CURRENT_USER_HTTP_TRANSACTION_CONTEXT = "CurrentUserTransactionContext";
 
+        /// <summary>
+        /// The request is System.Web's: this namespace also holds the ASP.NET Core HttpContext
+        /// accessor, which the name would otherwise find first.
+        /// </summary>
+        private static class HttpContext
+        {
+            public static System.Web.HttpContext Current => System.Web.HttpContext.Current;
+        }
+
         #endregion Private Static Fields
 
         #region Public Methods
