@@ -16,7 +16,7 @@ if [ -z "$pgbin" ]; then
 fi
 
 # PostgreSQL refuses to run as root: as root, it runs as the postgres user the package made.
-as_pg() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$@"; fi; }
+as_pg() { if [ "$(id -u)" = 0 ]; then (cd / && runuser -u postgres -- "$@"); else "$@"; fi; }
 if ! as_pg "$pgbin/pg_ctl" -D "$PG_DATA" status >/dev/null 2>&1; then
   if [ ! -f "$PG_DATA/PG_VERSION" ]; then
     mkdir -p "$PG_DATA"
