@@ -20,8 +20,8 @@ $$;
 
 -- The collection's page: PageNumber from 1, RowsPerPage 0 for all rows, OrderBy a column (Id when
 -- null), OrderDirection 1 ascending or 2 descending; RowCount is every row.
-CREATE FUNCTION shared."Schedule_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text,
-    "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
+CREATE FUNCTION shared."Schedule_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
     SELECT count(*) INTO "RowCount" FROM shared."Schedule";

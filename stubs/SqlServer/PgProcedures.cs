@@ -4,7 +4,9 @@ using Npgsql;
 
 namespace VelneNix.Stubs.SqlServer;
 
-public sealed record RpcParameter(string Name, bool IsOutput, TdsType Type, object Value)
+/// <summary>A parameter of an RPC call; IsDefault when the client sent no value (null), so that
+/// the function's default applies, as the procedure's would.</summary>
+public sealed record RpcParameter(string Name, bool IsOutput, bool IsDefault, TdsType Type, object Value)
 {
     public string BareName => Name.TrimStart('@');
 }
@@ -31,7 +33,13 @@ sealed class ResultSet
         while (reader.Read())
         {
             var row = new object[reader.FieldCount];
-            for (var i = 0; i < row.Length; i++) row[i] = reader.IsDBNull(i) ? null : reader.GetValue(i);
+            for (var i = 0; i < row.Length; i++)
+                row[i] = reader.IsDBNull(i) ? null : reader.GetValue(i) switch
+                {
+                    DateOnly date => date.ToDateTime(TimeOnly.MinValue),
+                    TimeOnly time => time.ToTimeSpan(),
+                    var value => value,
+                };
             set.Rows.Add(row);
         }
         return set;
@@ -199,7 +207,7 @@ public static class PgProcedures
         {
             var argument = function.Arguments.FirstOrDefault(a => Is(a.Name, parameter.BareName) && a.Mode != 't')
                 ?? throw new SqlError(8145, $"{parameter.Name} is not a parameter for procedure {procedure}.");
-            if (!argument.IsInput) continue;
+            if (!argument.IsInput || parameter.IsDefault) continue;
             given.Add(argument);
             command.Parameters.Add(new NpgsqlParameter { Value = parameter.Value ?? DBNull.Value });
             arguments.Add($"{Quote(argument.Name)} => ${command.Parameters.Count}::{argument.Type}");

@@ -205,9 +205,9 @@ public sealed class TdsSession
             {
                 var name = Encoding.Unicode.GetString(d, p + 1, d[p] * 2);
                 p += 1 + d[p] * 2;
-                var isOutput = (d[p++] & 0x01) != 0;
+                var status = d[p++];
                 var type = TdsType.Read(d, ref p);
-                parameters.Add(new RpcParameter(name, isOutput, type, type.ReadValue(d, ref p)));
+                parameters.Add(new RpcParameter(name, (status & 0x01) != 0, (status & 0x02) != 0, type, type.ReadValue(d, ref p)));
             }
             if (p < d.Length) p++;
             PgProcedures.Call(this, procedure, parameters, w);
