@@ -120,7 +120,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             Sage100,
             Exact,
             PunchOut,
-            NetSuite
+            NetSuite,
+            ExternalChanges
         }
 
         public enum Filter

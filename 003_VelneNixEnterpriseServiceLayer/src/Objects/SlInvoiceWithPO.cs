@@ -941,6 +941,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             Unpost
         }
 
+        public enum SearchInvoicesFilter
+        {
+            SearchInvoicesFilterForExport
+        }
+
         #endregion
     }
 

@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Threading.Tasks;
 using VelneNix.Enterprise.BusinessLayer;
 using VelneNix.Enterprise.BusinessLayer.Base;
 using VelneNix.Integration.Api;
 using VelneNix.Integration.Api.Managers;
-using VelneNix.Integration.Common.Importers;
 using VelneNix.Integration.Common.Metadata;
 using SlExternalReference = VelneNix.Enterprise.ServiceLayer.Objects.SlExternalReference;
 using SlIntegrationHistory = VelneNix.Enterprise.ServiceLayer.Objects.SlIntegrationHistory;
@@ -17,6 +18,14 @@ namespace VelneNix.Integration.Base
     {
 
         public abstract string DefaultExportFormat { get; }
+
+        public abstract Task<IMethodResult> Export(string format);
+
+        public abstract Task<IMethodResult> Export(string format, NameValueCollection criteria);
+
+        public abstract Task<IMethodResult> Export(string format, int filter, params object[] args);
+
+        public abstract Task<IMethodResult> MarkAsPosted(string csvInvoiceIds);
 
         #region IIntegrationManager Members
 
@@ -77,7 +86,7 @@ namespace VelneNix.Integration.Base
 
             // Returns null when validation fails, so callers must check before passing the result
             // to CreateIntegrationDetail, which reads history.Id.
-            if (integration.Create() == SlIntegrationHistory.ValidationResult.Ok) return integration;
+            if (integration.Create() == SlIntegrationHistory.ValidationResult.Success) return integration;
             return null;
         }
 
@@ -101,7 +110,7 @@ namespace VelneNix.Integration.Base
 
             // Null on validation failure; a failed detail does not roll back or mark its parent
             // history.
-            if (integrationDetail.Create() == SlIntegrationHistoryDetail.ValidationResult.Ok) return integrationDetail;
+            if (integrationDetail.Create() == SlIntegrationHistoryDetail.ValidationResult.Success) return integrationDetail;
             return null;
         }
     }

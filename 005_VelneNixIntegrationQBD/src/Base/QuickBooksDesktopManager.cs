@@ -52,7 +52,7 @@ namespace VelneNix.Integration.QBD.Base
             item.ValidationResultMessage = validationResultMessage;
             item.ValidationMessages = validationMessages;
             item.ObjectDetails = objectDetails;            
-            if (item.Create() == SlIntegrationHistoryDetail.ValidationResult.Ok)
+            if (item.Create() == SlIntegrationHistoryDetail.ValidationResult.Success)
             {
                 return item;
             }

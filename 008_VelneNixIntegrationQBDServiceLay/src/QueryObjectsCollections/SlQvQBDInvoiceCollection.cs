@@ -21,12 +21,11 @@ namespace VelneNix.Integration.QBD.ServiceLayer.QueryObjectsCollections
         }
 
         /// <summary>
-        /// Scoped to the current user via the ByCompanyCode filter, with the user id as its
-        /// argument.
+        /// Scoped to the current user via the All filter, with the user id as its argument.
         /// </summary>
         public static IEnumerable<SlQvQBDInvoice> Load(SlObjectCollectionDescriptor descriptor)
         {
-            QvQBDInvoiceCollection invoices = new QvQBDInvoiceCollection(QvQBDInvoiceCollection.Filter.ByCompanyCode, User.CurrentUser.Id);
+            QvQBDInvoiceCollection invoices = new QvQBDInvoiceCollection(QvQBDInvoiceCollection.Filter.All, User.CurrentUser.Id);
 
             SetLoadParameters(descriptor, invoices);
 
@@ -47,7 +46,7 @@ namespace VelneNix.Integration.QBD.ServiceLayer.QueryObjectsCollections
         /// </summary>
         public static IEnumerable<SlQvQBDInvoice> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params Object[] args)
         {
-            QvQBDInvoiceCollection invoices = new QvQBDInvoiceCollection(filter, args);
+            QvQBDInvoiceCollection invoices = new QvQBDInvoiceCollection((QvQBDInvoiceCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, invoices);
 

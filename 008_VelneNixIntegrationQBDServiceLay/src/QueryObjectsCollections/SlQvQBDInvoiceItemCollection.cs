@@ -21,9 +21,8 @@ namespace VelneNix.Integration.QBD.ServiceLayer.QueryObjectsCollections
 
         public static IEnumerable<SlQvQBDInvoiceItem> Load(SlObjectCollectionDescriptor descriptor)
         {
-            // Lines are scoped to the current user through the ByCompanyCode filter with the user
-            // id.
-            QvQBDInvoiceItemCollection invoices = new QvQBDInvoiceItemCollection(QvQBDInvoiceItemCollection.Filter.ByCompanyCode, User.CurrentUser.Id);
+            // Lines are scoped to the current user through the All filter with the user id.
+            QvQBDInvoiceItemCollection invoices = new QvQBDInvoiceItemCollection(QvQBDInvoiceItemCollection.Filter.All, User.CurrentUser.Id);
 
             SetLoadParameters(descriptor, invoices);
 
@@ -43,7 +42,7 @@ namespace VelneNix.Integration.QBD.ServiceLayer.QueryObjectsCollections
         /// </summary>
         public static IEnumerable<SlQvQBDInvoiceItem> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params Object[] args)
         {
-            QvQBDInvoiceItemCollection invoices = new QvQBDInvoiceItemCollection(filter, args);
+            QvQBDInvoiceItemCollection invoices = new QvQBDInvoiceItemCollection((QvQBDInvoiceItemCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, invoices);
 

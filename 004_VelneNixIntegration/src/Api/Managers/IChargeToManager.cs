@@ -1,0 +1,9 @@
+namespace VelneNix.Integration.Api.Managers
+{
+    /// <summary>
+    /// Exchanges charge-to accounts with the accounting package.
+    /// </summary>
+    public interface IChargeToManager : IIntegrationManager
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VelneNix.Integration.Api.Managers
+{
+    /// <summary>
+    /// Exchanges companies with the accounting package.
+    /// </summary>
+    public interface ICompanyManager : IIntegrationManager
+    {
+    }
+}

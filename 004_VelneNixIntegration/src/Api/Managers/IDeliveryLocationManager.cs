@@ -1,0 +1,9 @@
+namespace VelneNix.Integration.Api.Managers
+{
+    /// <summary>
+    /// Exchanges delivery locations with the accounting package.
+    /// </summary>
+    public interface IDeliveryLocationManager : IIntegrationManager
+    {
+    }
+}

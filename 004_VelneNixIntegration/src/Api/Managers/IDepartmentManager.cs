@@ -1,0 +1,9 @@
+namespace VelneNix.Integration.Api.Managers
+{
+    /// <summary>
+    /// Exchanges departments with the accounting package.
+    /// </summary>
+    public interface IDepartmentManager : IIntegrationManager
+    {
+    }
+}

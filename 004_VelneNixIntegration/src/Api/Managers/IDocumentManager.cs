@@ -1,0 +1,9 @@
+namespace VelneNix.Integration.Api.Managers
+{
+    /// <summary>
+    /// Exchanges documents with the accounting package.
+    /// </summary>
+    public interface IDocumentManager : IIntegrationManager
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VelneNix.Integration.Api.Managers
+{
+    /// <summary>
+    /// Exchanges general ledger codes with the accounting package.
+    /// </summary>
+    public interface IGeneralLedgerManager : IIntegrationManager
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VelneNix.Integration.Api.Managers
+{
+    /// <summary>
+    /// Exchanges suppliers with the accounting package.
+    /// </summary>
+    public interface ISupplierManager : IIntegrationManager
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace VelneNix.Integration.Api.Managers
+{
+    /// <summary>
+    /// Exchanges tax codes with the accounting package.
+    /// </summary>
+    public interface ITaxManager : IIntegrationManager
+    {
+    }
+}

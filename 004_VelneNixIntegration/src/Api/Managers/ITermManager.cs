@@ -1,0 +1,9 @@
+namespace VelneNix.Integration.Api.Managers
+{
+    /// <summary>
+    /// Exchanges payment terms with the accounting package.
+    /// </summary>
+    public interface ITermManager : IIntegrationManager
+    {
+    }
+}
