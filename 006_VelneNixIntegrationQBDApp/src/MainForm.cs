@@ -218,6 +218,7 @@ namespace VelneNix.Integration.QBD.App
             // PrepopulateFormData fills the combo boxes before it selects stored values, because
             // SelectedItem only matches strings already in Items.
             PrepopulateFormData();
+            SetMenuVisibility();
         }
 
         private void SetComboBoxItems()
@@ -240,7 +241,7 @@ namespace VelneNix.Integration.QBD.App
             {
                 try
                 {
-                    using (var response = await WebClient.ApiCallAsync(new Uri(ConfigurationManager.AppSettings["latestVersionUrl"]), false, HttpMethod.Post.ToString(), null))
+                    using (var response = await WebClient.ApiCallAsync(new Uri(ConfigurationManager.AppSettings["latestVersionUrl"]), false, HttpMethod.Post.ToString(), (object)null))
                     {
                         if (response.StatusCode == HttpStatusCode.OK)
                         {
@@ -293,7 +294,7 @@ namespace VelneNix.Integration.QBD.App
             {
                 string cachedCompanyCode = null;
 
-                if (ConfigurationHelper.GetPCCompanyCodeByQBDCompanyName(ref errors, companyName, ref cachedCompanyCode))
+                if (ConfigurationHelper.GetPCCompanyCodeByQBDCompanyName(ref errors, companyName, out cachedCompanyCode))
                 {
                     if (showDialogtoEnterCompanyCode)
                     {
@@ -306,6 +307,7 @@ namespace VelneNix.Integration.QBD.App
 
                             if (ConfigurationHelper.SaveCompanyData(ref errors, companyName, companyCode))
                             {
+                                SetMenuVisibility();
                                 return true;
                             }
                             else
@@ -364,6 +366,10 @@ namespace VelneNix.Integration.QBD.App
 
         private void SetMenuVisibility()
         {
+            // The QuickBooks menu item opens this importer, so it is offered once a company code is cached.
+            var errors = new List<string>();
+            int count = 0;
+            quickBooksUIIntegrationToolStripMenuItem.Visible = ConfigurationHelper.GetCachedCompanyCodesCount(ref errors, ref count) && count > 0;
         }
 
         private void PrepopulateFormData()
@@ -372,7 +378,7 @@ namespace VelneNix.Integration.QBD.App
 
             var errors = new List<string>();
 
-            if (ConfigurationHelper.LoadConfigurationData(ref errors, ref username, ref password, ref loadInvoicesFromPCUrl, ref markInvoicesAsPostedInPCUrl, ref addPONumberAsItemNamePrefix, ref importClassAs, ref importCustomerJobAs))
+            if (ConfigurationHelper.LoadConfigurationData(ref errors, out username, out password, out loadInvoicesFromPCUrl, out markInvoicesAsPostedInPCUrl, out addPONumberAsItemNamePrefix, out importClassAs, out importCustomerJobAs))
             {
                 txtUsername.Text = username;
                 txtPassword.Text = password;
@@ -393,8 +399,8 @@ namespace VelneNix.Integration.QBD.App
                 }
                 else
                 {
-                    // No stored value selects Undefined.
-                    cbImportClassAs.SelectedItem = ConfigurationHelper.ImportClassAs.Undefined.ToString();
+                    // No stored value selects Select.
+                    cbImportClassAs.SelectedItem = ConfigurationHelper.ImportClassAs.Select.ToString();
                 }
 
                 if (importCustomerJobAs != null)
@@ -409,7 +415,7 @@ namespace VelneNix.Integration.QBD.App
                 }
                 else
                 {
-                    cbImportCustomerJobAs.SelectedItem = ConfigurationHelper.ImportCustomerJobAs.Undefined.ToString();
+                    cbImportCustomerJobAs.SelectedItem = ConfigurationHelper.ImportCustomerJobAs.Select.ToString();
                 }
             }
             else

@@ -12,7 +12,7 @@ namespace VelneNix.Integration.QBD.Objects
     public class QBDData
     {
         #region Properties
-        private List<QBDInvoice> invoices;
+        private List<QBDInvoice> invoices = new List<QBDInvoice>();
         [XmlElement("Invoices")]
         public List<QBDInvoice> Invoices
         {
@@ -20,7 +20,7 @@ namespace VelneNix.Integration.QBD.Objects
             set { invoices = value; }
         }
 
-        private List<QBDInvoiceItem> invoiceItems;
+        private List<QBDInvoiceItem> invoiceItems = new List<QBDInvoiceItem>();
         [XmlElement("InvoiceItems")]
         public List<QBDInvoiceItem> InvoiceItems
         {
@@ -31,7 +31,7 @@ namespace VelneNix.Integration.QBD.Objects
         #region Methods
         /// <summary>
         /// Links each line to its invoice. First throws when a line's InvoiceId has no matching
-        /// invoice, and a missing list (null) throws as well.
+        /// invoice. Both lists start empty, so a reply with no invoices gives empty lists.
         /// </summary>
         internal void SetInvoicesToInvoiceItems()
         {

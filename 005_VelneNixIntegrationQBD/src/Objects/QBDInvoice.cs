@@ -28,7 +28,7 @@ namespace VelneNix.Integration.QBD.Objects
         private string invoiceDateString;
         /// <summary>
         /// XmlIgnore makes the serializer skip this member, so OrderDate is never read from the XML
-        /// and InvoiceDate only works if this is set in code.
+        /// and InvoiceDate then reads InvoiceDateFixedFormat.
         /// </summary>
         [XmlIgnore]
         [XmlElement("OrderDate")]
@@ -47,8 +47,8 @@ namespace VelneNix.Integration.QBD.Objects
         }
 
         /// <summary>
-        /// Parses with the current culture and throws instead of returning a default. The
-        /// DateTime.Now start value is always overwritten.
+        /// The service sends only InvoiceDateFixedFormat; InvoiceDateString, when set in code, is
+        /// parsed with the current culture. Throws instead of returning a default.
         /// </summary>
         [XmlIgnore]
         public DateTime InvoiceDate
@@ -56,6 +56,7 @@ namespace VelneNix.Integration.QBD.Objects
             get
             {
                 DateTime invoiceDate = DateTime.Now;
+                if (invoiceDateString == null) return InvoiceDateFixedFormat;
                 if (DateTime.TryParse(invoiceDateString, out invoiceDate))
                 {
                     return invoiceDate;
