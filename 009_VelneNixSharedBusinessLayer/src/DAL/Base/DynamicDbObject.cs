@@ -109,9 +109,9 @@ namespace VelneNix.Shared.BusinessLayer.DAL.Base
             {
                 deleteResult = this.InternalDelete(tableName, keyFields, DynamicDatabaseAccessContext.GetCurrentContext(transactionId));
             }
-            // Deleted is raised even when no row was affected. Handlers get false in that case
-            // rather than no notification.
-            if (this.Deleted != null) this.Deleted(this, new ObjectChangeArguments(deleteResult > 0));
+            // Deleted is raised even when no row was affected. Exists tells the handlers whether
+            // the row is still there, so it is false after a delete.
+            if (this.Deleted != null) this.Deleted(this, new ObjectChangeArguments(deleteResult <= 0));
             return deleteResult > 0;
         }
 
@@ -131,7 +131,7 @@ namespace VelneNix.Shared.BusinessLayer.DAL.Base
             {
                 deleteResult = await this.InternalDeleteAsync(tableName, keyFields, DynamicDatabaseAccessContext.GetCurrentContext(transactionId));
             }
-            if (this.Deleted != null) this.Deleted(this, new ObjectChangeArguments(deleteResult > 0));
+            if (this.Deleted != null) this.Deleted(this, new ObjectChangeArguments(deleteResult <= 0));
             return deleteResult > 0;
         }
         /// <summary>
