@@ -1,5 +1,5 @@
 using System;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 
 namespace VelneNix.Enterprise.Common.Infrastructure
 {
