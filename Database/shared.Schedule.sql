@@ -18,8 +18,8 @@ LANGUAGE sql AS $$
     SELECT * FROM shared."Schedule" s WHERE s."Id" = "Schedule_Get"."Id"
 $$;
 
--- The collection's page: PageNumber from 1, RowsPerPage 0 for all rows, OrderBy a column (Id when
--- null), OrderDirection 1 ascending or 2 descending; RowCount is every row.
+-- The collection's page: PageNumber from 1, RowsPerPage -1 (or 0) for all rows, OrderBy a column (Id
+-- when null), OrderDirection 1 ascending or 2 descending; RowCount is every row.
 CREATE FUNCTION shared."Schedule_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
@@ -27,7 +27,8 @@ BEGIN
     SELECT count(*) INTO "RowCount" FROM shared."Schedule";
     OPEN "Rows" FOR EXECUTE format('SELECT * FROM shared."Schedule" ORDER BY %I %s LIMIT $1 OFFSET $2',
             coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING nullif("RowsPerPage", 0), ("PageNumber" - 1) * "RowsPerPage";
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
 END
 $$;
 

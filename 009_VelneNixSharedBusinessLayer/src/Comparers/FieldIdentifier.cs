@@ -77,7 +77,7 @@ namespace VelneNix.Shared.BusinessLayer.Comparers
         {
             get
             {
-                return field;
+                return this.field;
             }
         }
 
