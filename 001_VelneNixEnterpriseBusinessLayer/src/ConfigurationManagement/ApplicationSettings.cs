@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using VelneNix.Enterprise.BusinessLayer.Configurations;
 using Newtonsoft.Json;
-using VelneNix.Enterprise.BusinessLayer.Objects.FleetImport;
 using VelneNix.Enterprise.BusinessLayer.Objects;
+using static VelneNix.Enterprise.BusinessLayer.Objects.FleetImport;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
-using VelneNix.Shared.BusinessLayer.DbCredentials;
 using VelneNix.Shared.BusinessLayer.Localization;
-using VelneNix.Shared.BusinessLayer.XmlSettings;
 
 namespace VelneNix.Enterprise.BusinessLayer.ConfigurationManagement
 {

@@ -1,13 +1,9 @@
 using System;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Base;
-using VelneNix.Shared.BusinessLayer.ConfigurationManagement.PFManagement.Exceptions;
-using VelneNix.Shared.BusinessLayer.Audit.Entries;
 using VelneNix.Shared.BusinessLayer.Audit.Enumeration;
 using VelneNix.Shared.BusinessLayer.Audit.Metadata;
-using VelneNix.Shared.BusinessLayer.Audit.ObjectExtensions;
 using VelneNix.Shared.BusinessLayer.Objects;
 using System.Xml.Serialization;
-using VelneNix.Shared.BusinessLayer.Objects.Base;
 
 namespace VelneNix.Enterprise.BusinessLayer.ConfigurationManagement
 {

@@ -1,15 +1,10 @@
 using System.Xml.Serialization;
-using VelneNix.Shared.BusinessLayer.Audit.Entries;
 using VelneNix.Shared.BusinessLayer.Audit.Enumeration;
 using VelneNix.Shared.BusinessLayer.Audit.Metadata;
-using VelneNix.Shared.BusinessLayer.Audit.ObjectExtensions;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Base;
-using VelneNix.Shared.BusinessLayer.ConfigurationManagement.PFManagement.Exceptions;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.BusinessLayer.DAL;
-using VelneNix.Shared.BusinessLayer.DAL.ObjectExtensions;
 using VelneNix.Shared.BusinessLayer.Objects;
-using VelneNix.Shared.BusinessLayer.Objects.Base;
 
 namespace VelneNix.Enterprise.BusinessLayer.ConfigurationManagement
 {

@@ -3,7 +3,7 @@ using System.Net;
 using System.Text;
 using VelneNix.Shared.BusinessLayer.Email.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;

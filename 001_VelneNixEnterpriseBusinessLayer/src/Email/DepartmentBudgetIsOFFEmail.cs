@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Mail;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.BusinessLayer.Email.Base;
 using VelneNix.Shared.StorageManagers.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;

@@ -1,6 +1,6 @@
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.Email.Base;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.StorageManagers.Base;
 using System.Collections.Generic;
 using System.Net.Mail;

@@ -10,9 +10,8 @@ using VelneNix.Shared.BusinessLayer.Attributes.Enums;
 using VelneNix.Shared.BusinessLayer.Attributes.TypedValues;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Email;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.WebCommon.Extensions;
-using VelneNix.Enterprise.BusinessLayer.ObjectCollections.Bases;
 using VelneNix.Shared.BusinessLayer.Email.Base;
 
 namespace VelneNix.Enterprise.BusinessLayer.Email

@@ -9,7 +9,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
 
     using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
     using VelneNix.Enterprise.BusinessLayer.Objects;
-    using VelneNix.Enterprise.BusinessLayer.Reports;
     using VelneNix.Shared.BusinessLayer;
     using VelneNix.Shared.BusinessLayer.Attributes.Enums;
     using VelneNix.Shared.BusinessLayer.Attributes.NonDb;

@@ -15,7 +15,7 @@ using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.BusinessLayer.Email.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.ServiceLayer.Principals;
 using VelneNix.Shared.StorageManagers.Base;
 using VelneNix.Shared.WebCommon.Extensions;

@@ -4,7 +4,6 @@ using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Email;
 using VelneNix.Shared.BusinessLayer.Email.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.QueryObjectsCollections;
 using VelneNix.Shared.WebCommon.Extensions;
 using System;
 using System.Linq;

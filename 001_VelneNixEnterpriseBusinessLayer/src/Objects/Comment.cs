@@ -14,7 +14,7 @@ using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 
 namespace VelneNix.Enterprise.BusinessLayer.Objects
 {

@@ -6,18 +6,15 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     using System.ComponentModel.DataAnnotations.Schema;
     using System.Linq;
     using BusinessLayer.Base;
-    using Diagnostics;
     using VelneNix.Shared.BusinessLayer.Audit.Enumeration;
     using VelneNix.Shared.BusinessLayer.Audit.Metadata;
     using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-    using Shared.BusinessLayer.Attributes.Interfaces;
-    using Shared.BusinessLayer.Entities.Base;
-    using Shared.BusinessLayer.Entities.Interfaces;
-    using Shared.BusinessLayer.Interfaces;
-    using Shared.BusinessLayer.ReadModels.Builders;
-    using Shared.BusinessLayer.Utilities;
+    using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
+    using VelneNix.Shared.BusinessLayer.Entities.Base;
+    using VelneNix.Shared.BusinessLayer.Entities.Interfaces;
+    using VelneNix.Shared.BusinessLayer.Interfaces;
     using BusinessLayer.Interfaces;
-    using StorageManagers.Interfaces;
+    using VelneNix.Shared.StorageManagers.Interfaces;
 
     public partial class Department : IntegrationBase, ISinglePrimaryKeyEntity, IHierarchical<Department>, IAttributeContainer,
         IGuidIdentifiable

@@ -18,8 +18,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     using VelneNix.Shared.BusinessLayer.Entities.Metadata;
     using VelneNix.Shared.BusinessLayer.Interfaces;
     using VelneNix.Shared.BusinessLayer.Objects;
-    using VelneNix.Shared.BusinessLayer.Preferences.CustomActions.Utils;
-    using VelneNix.Shared.BusinessLayer.StaticProxy;
+    using static VelneNix.Shared.BusinessLayer.StaticProxy;
     using VelneNix.Shared.ServiceLayer.Attributes.Objects;
     using System;
     using System.ComponentModel.DataAnnotations.Schema;

@@ -9,7 +9,6 @@ using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Entities.Interfaces;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.OperatingSystem.DateAndTime.Clock;
 using VelneNix.Shared.WebCommon.Extensions;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;

@@ -7,7 +7,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 	using VelneNix.Shared.BusinessLayer.Entities.Interfaces;
 	using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 	using VelneNix.Shared.BusinessLayer.Interfaces;
-	using VelneNix.Shared.BusinessLayer.StaticProxy;
+	using static VelneNix.Shared.BusinessLayer.StaticProxy;
 	using System.Collections.Generic;
 	using System.Linq;
 

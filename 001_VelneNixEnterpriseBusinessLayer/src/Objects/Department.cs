@@ -2,17 +2,14 @@ using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Enterprise.BusinessLayer.Base;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
-using VelneNix.Shared.BusinessLayer.Audit.Context;
 using VelneNix.Shared.BusinessLayer.Audit.Enumeration;
 using VelneNix.Shared.BusinessLayer.Audit.Metadata;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
-using VelneNix.Shared.BusinessLayer.Convention;
 using VelneNix.Shared.BusinessLayer.Entities.Interfaces;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Exceptions;
-using VelneNix.Shared.BusinessLayer.Helpers;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.WebCommon.Extensions;
 
 namespace VelneNix.Enterprise.BusinessLayer.Objects
@@ -25,7 +22,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         /// returns null, not an empty string, when there is no period start and no previous data,
         /// or when previous data exists and nothing differs. Callers must accept a null result.
         /// </summary>
-        private string GetFinancialYearAuditTrailMessage(Department department, Account financialYearAccount, Account previousData)
+        private string GetFinancialYearAuditTrailMessage(Department department, Account financialYearAccount, Account previousData = null)
         {
             // Starts as null. Interpolating null yields an empty string, so the first append needs
             // no special case.

@@ -1,8 +1,6 @@
 using System;
 using VelneNix.Shared.BusinessLayer.DAL;
-using VelneNix.Shared.BusinessLayer.Queries;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
-using VelneNix.Shared.BusinessLayer.Utils;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using System.Data.SqlClient;
 using System.Data;
 

@@ -1,8 +1,6 @@
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Shared.BusinessLayer.DAL;
-using VelneNix.Shared.BusinessLayer.Queries;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
-using VelneNix.Shared.BusinessLayer.Utils;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using System.Data;
 using System.Data.SqlClient;
 

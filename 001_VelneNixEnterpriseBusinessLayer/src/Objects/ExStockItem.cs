@@ -1,7 +1,5 @@
 using VelneNix.Shared.BusinessLayer.DAL;
-using VelneNix.Shared.BusinessLayer.Queries;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
-using VelneNix.Shared.BusinessLayer.Utils;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using System.Data.SqlClient;
 using System.Data;
 

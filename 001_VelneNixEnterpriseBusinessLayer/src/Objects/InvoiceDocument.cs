@@ -6,7 +6,7 @@ using VelneNix.Enterprise.BusinessLayer.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.StorageManagers.EventArguments;
 
 namespace VelneNix.Enterprise.BusinessLayer.Objects

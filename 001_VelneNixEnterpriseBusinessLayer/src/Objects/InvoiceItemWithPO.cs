@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 
 namespace VelneNix.Enterprise.BusinessLayer.Objects
 {

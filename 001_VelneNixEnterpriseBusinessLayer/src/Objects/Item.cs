@@ -16,7 +16,6 @@ using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
 using VelneNix.Shared.BusinessLayer.Attributes.Objects;
 using VelneNix.Shared.BusinessLayer.Audit.Enumeration;
 using VelneNix.Shared.BusinessLayer.Audit.Metadata;
-using VelneNix.Shared.BusinessLayer.Common;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
 using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.Entities.Base;

@@ -13,7 +13,7 @@ using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Shared.BusinessLayer.Exceptions;
 using VelneNix.Shared.BusinessLayer.Email.Base;

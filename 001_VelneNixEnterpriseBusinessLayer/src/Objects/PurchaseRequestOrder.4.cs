@@ -12,19 +12,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
     using Newtonsoft.Json;
 
-    using VelneNix.Enterprise.BusinessLayer.DataAccess;
     using VelneNix.Enterprise.BusinessLayer.Interfaces;
     using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
     using VelneNix.Enterprise.BusinessLayer.QueryObjects;
     using VelneNix.Enterprise.BusinessLayer.Shared.Managers;
-    using VelneNix.Enterprise.BusinessLayer.StaticProxy;
     using VelneNix.Shared.BusinessLayer.Audit.Metadata;
     using VelneNix.Shared.BusinessLayer.DAL;
     using VelneNix.Shared.BusinessLayer.DAL.Base;
     using VelneNix.Shared.BusinessLayer.Entities.Base;
     using VelneNix.Shared.BusinessLayer.Exceptions;
     using VelneNix.Shared.BusinessLayer.Interfaces;
-    using VelneNix.Shared.BusinessLayer.StaticProxy;
+    using static VelneNix.Shared.BusinessLayer.StaticProxy;
     using VelneNix.Shared.WebCommon.Extensions;
 
     using ShProxy = VelneNix.Shared.BusinessLayer.StaticProxy;

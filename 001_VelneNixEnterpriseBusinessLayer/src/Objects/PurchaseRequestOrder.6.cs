@@ -6,7 +6,6 @@ using System.Linq;
 using Newtonsoft.Json;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
-using VelneNix.Enterprise.BusinessLayer.ObjectProxies;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
 using VelneNix.Shared.BusinessLayer.Audit;
@@ -17,12 +16,6 @@ using VelneNix.Shared.BusinessLayer.DAL.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.Interfaces.Objects;
-using VelneNix.Shared.BusinessLayer.Models.Job;
-using VelneNix.Shared.BusinessLayer.Notifications.Description;
-using VelneNix.Shared.BusinessLayer.Notifications.Objects;
-using VelneNix.Shared.BusinessLayer.SessionManagers;
-using VelneNix.Shared.BusinessLayer.StaticData.Enums;
 
 namespace VelneNix.Enterprise.BusinessLayer.Objects
 {

@@ -6,26 +6,19 @@ using System.Linq;
 using System.Web.UI;
 using System.Xml;
 using Newtonsoft.Json;
-using VelneNix.Enterprise.BusinessLayer.Client;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.BusinessLayer.DAL.ObjectExtensions;
-using VelneNix.Enterprise.BusinessLayer.Exchange;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Shared;
-using VelneNix.Enterprise.BusinessLayer.Shared.Attributes;
 using VelneNix.Enterprise.BusinessLayer.Shared.ControlTag;
 using VelneNix.Shared.BusinessLayer.Attributes;
 using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-using VelneNix.Shared.BusinessLayer.Helpers;
 using StaticProxy = VelneNix.Shared.BusinessLayer.StaticProxy;
 
 namespace VelneNix.Enterprise.BusinessLayer.Objects
 {
-  [Table("Purchase_Request_Order")]
-  [FilePathAttibute("PurchaseOrders", 5)]
-  [UrlPath("PurchaseOrder/View")]
   public partial class PurchaseRequestOrder : ShAuditBase, Interfaces.IApprovable, Interfaces.IGuidIdentifiable
   {
     public ApproveValidationResult CompleteChanges(out List<string> validationMessages)

@@ -4,20 +4,13 @@ using System.Linq;
 using System.Web;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
-using VelneNix.Enterprise.BusinessLayer.Scheduler;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.DAL;
-using VelneNix.Shared.BusinessLayer.Entities.Attributes;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-using VelneNix.Shared.BusinessLayer.Interfaces.Plugins;
-using VelneNix.Shared.BusinessLayer.Plugins;
-using VelneNix.Shared.BusinessLayer.ServiceLayer.Connections;
-using VelneNix.Shared.BusinessLayer.ServiceLayer.Messages;
 using VelneNix.Shared.BusinessLayer.Shared;
 using VelneNix.Shared.WebCommon.Extensions;
-using VelneNix.Enterprise.BusinessLayer.Shared.MessageSigning;
 
 
 namespace VelneNix.Enterprise.BusinessLayer.Objects

@@ -1,31 +1,16 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using VelneNix.Enterprise.BusinessLayer.Exceptions;
-using VelneNix.Enterprise.BusinessLayer.Filters;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
 using VelneNix.Shared.BusinessLayer.Audit.Metadata;
-using VelneNix.Shared.BusinessLayer.Common;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-using VelneNix.Shared.BusinessLayer.Entities.Util;
 using VelneNix.Shared.BusinessLayer.Exceptions;
-using VelneNix.Shared.BusinessLayer.Filters;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Enterprise.BusinessLayer.TypeHandling;
-using VelneNix.Enterprise.BusinessLayer.ViewData;
-using VelneNix.Enterprise.BusinessLayer.Interfaces.RestEmail;
-using VelneNix.Enterprise.BusinessLayer.Services;
-using VelneNix.Enterprise.BusinessLayer.TransactionParameters;
 using NodaTime;
-using VelneNix.Shared.BusinessLayer.Converters.Metadata;
-using VelneNix.Enterprise.BusinessLayer.OrderChangeLog;
-using VelneNix.Enterprise.BusinessLayer.PurchaseRequestOrderEditStrategies;
 using VelneNix.Shared.BusinessLayer.Audit;
-using VelneNix.Enterprise.BusinessLayer.EnterpriseSettings;
-using VelneNix.Enterprise.BusinessLayer.Integration;
 
 namespace VelneNix.Enterprise.BusinessLayer.Objects
 {

@@ -1,27 +1,16 @@
 using Newtonsoft.Json;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
-using VelneNix.Enterprise.BusinessLayer.Search;
-using VelneNix.Enterprise.BusinessLayer.Search.Results;
 using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
 using VelneNix.Shared.BusinessLayer.Attributes.Objects;
 using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
-using VelneNix.Shared.BusinessLayer.DAL.Exceptions;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.BusinessLayer.ObjectCollections;
-using VelneNix.Shared.BusinessLayer.Search.Interfaces;
-using VelneNix.Shared.BusinessLayer.Query.Conditions;
-using VelneNix.Shared.BusinessLayer.Query;
-using VelneNix.Shared.BusinessLayer.Search;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
-using VelneNix.Shared.ServiceLayer.Utilities;
-using VelneNix.Shared.ServiceLayer.Utilities.Extensions;
-using VelneNix.Shared.StorageManagers.Objects;
-using VelneNix.Shared.StorageManagers.Objects.Exceptions;
 using VelneNix.Shared.WebCommon.Extensions;
 using System;
 using System.Collections.Generic;
@@ -31,7 +20,6 @@ using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.ComponentModel.DataAnnotations;
-using VelneNix.Shared.BusinessLayer.Attributes.Other;
 
 namespace VelneNix.Enterprise.BusinessLayer.Objects
 {

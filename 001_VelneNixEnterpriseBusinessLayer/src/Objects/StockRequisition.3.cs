@@ -15,8 +15,6 @@ using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.Objects.Exports;
-using VelneNix.Shared.BusinessLayer.Services;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 
 namespace VelneNix.Enterprise.BusinessLayer.Objects

@@ -7,24 +7,15 @@ using System.ComponentModel;
 using Newtonsoft.Json.Linq;
 
 using VelneNix.Enterprise.BusinessLayer.Base;
-using VelneNix.Enterprise.BusinessLayer.Helpers;
-using VelneNix.Enterprise.BusinessLayer.Objects.Base;
-using VelneNix.Enterprise.BusinessLayer.Extensions;
-using VelneNix.Enterprise.BusinessLayer.Grids;
-using VelneNix.Enterprise.BusinessLayer.Handlers;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
-using VelneNix.Enterprise.BusinessLayer.Repositories;
-using VelneNix.Enterprise.BusinessLayer.Repositories.Interfaces;
 using VelneNix.Shared.BusinessLayer.Audit.Metadata;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Exceptions;
 using VelneNix.Shared.BusinessLayer.Extensions;
-using VelneNix.Shared.BusinessLayer.Grids;
 using VelneNix.Shared.BusinessLayer.ObjectCollections;
-using VelneNix.Shared.BusinessLayer.Repositories;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.StorageManagers.EventArguments;
 
 namespace VelneNix.Enterprise.BusinessLayer.Objects

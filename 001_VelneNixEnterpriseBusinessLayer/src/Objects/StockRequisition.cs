@@ -6,10 +6,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 	using System.Linq;
 	using NodaTime;
 	using VelneNix.Enterprise.BusinessLayer;
-	using VelneNix.Enterprise.BusinessLayer.DataLayer;
-	using VelneNix.Enterprise.BusinessLayer.Enums;
-	using VelneNix.Enterprise.BusinessLayer.ExternalMappings;
-	using VelneNix.Enterprise.BusinessLayer.Helper;
 	using VelneNix.Enterprise.BusinessLayer.Interfaces;
 	using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 	using VelneNix.Enterprise.BusinessLayer.Resources;
@@ -20,7 +16,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 	using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 	using VelneNix.Shared.BusinessLayer.Enums;
 	using VelneNix.Shared.BusinessLayer.Interfaces;
-	using VelneNix.Shared.Dto.Enums;
 
 	/// <summary>
 	/// Represent the Stock Requisition entity.

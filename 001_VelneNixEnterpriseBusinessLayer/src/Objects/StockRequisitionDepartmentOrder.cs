@@ -6,14 +6,13 @@ using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 
 using VelneNix.Enterprise.BusinessLayer.Base;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using System.Xml.Linq;
-using VelneNix.Enterprise.BusinessLayer.Objects.Implementation.Backups;
 using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
 using VelneNix.Shared.BusinessLayer.Attributes.Objects;
 using VelneNix.Shared.BusinessLayer.Entities.Base;

@@ -12,7 +12,6 @@ using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-using VelneNix.Shared.BusinessLayer.StorageManagers;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using VelneNix.Enterprise.BusinessLayer.Enumeration;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;

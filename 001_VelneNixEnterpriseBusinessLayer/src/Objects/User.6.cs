@@ -7,22 +7,16 @@ using System.Text;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;
 using Newtonsoft.Json.Linq;
-using VelneNix.Enterprise.BusinessLayer.Attributes;
-using VelneNix.Enterprise.BusinessLayer.GraphServices;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Attributes.Base;
-using VelneNix.Shared.BusinessLayer.Attributes.Reference;
 using VelneNix.Shared.BusinessLayer.Audit.Enumeration;
 using VelneNix.Shared.BusinessLayer.Audit.Metadata;
-using VelneNix.Shared.BusinessLayer.DAL.Filter;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.Messages.Email;
 using VelneNix.Shared.BusinessLayer.Objects;
-using VelneNix.Shared.Helper.Utils;
 
 namespace VelneNix.Enterprise.BusinessLayer.Objects
 {

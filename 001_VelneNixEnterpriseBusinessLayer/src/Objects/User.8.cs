@@ -1,43 +1,22 @@
 namespace VelneNix.Enterprise.BusinessLayer.Objects {
     using System;
     using System.ComponentModel.DataAnnotations.Schema;
-    using VelneNix.Shared.BusinessLayer.ApplicationShare;
-    using VelneNix.Shared.BusinessLayer.CD.Configuration;
     using VelneNix.Shared.BusinessLayer.Entities.Base;
     using VelneNix.Shared.BusinessLayer.Entities.Metadata;
     using VelneNix.Shared.BusinessLayer.Exceptions;
     using VelneNix.Shared.BusinessLayer.Interfaces;
-    using VelneNix.Shared.BusinessLayer.Notification;
     using VelneNix.Shared.BusinessLayer.Objects;
-    using VelneNix.Shared.BusinessLayer.ObjCollections;
-    using VelneNix.Shared.BusinessLayer.Validation;
-    using VelneNix.Shared.StorageManagers.DatabaseStorageManager;
     using VelneNix.Shared.BusinessLayer.Audit.Enumeration;
     using VelneNix.Shared.BusinessLayer.Audit.Metadata;
 
     using Newtonsoft.Json;
-    using VelneNix.Shared.WebCommon.Configuration;
-    using VelneNix.Shared.ServiceLayer.RestApi;
     using System.Net.Http;
-    using VelneNix.Shared.BusinessLayer.TimeUtils;
     using NodaTime;
     using System.Web.Hosting;
-    using VelneNix.Shared.BusinessLayer.NotificationBll.Configuration;
     using VelneNix.Shared.WebCommon.Helpers;
-    using VelneNix.Shared.BusinessLayer.FileUtils;
-    using VelneNix.Shared.BusinessLayer.Helpers.Extensions.Collection;
-    using VelneNix.Shared.BusinessLayer.Helpers;
-    using VelneNix.Shared.BusinessLayer.Helpers.Extensions.String;
 
     using OtpNet;
     using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
-    using VelneNix.Shared.WebCommon.Models;
-    using VelneNix.Shared.ServiceLayer.ThirdPartyCommunication.Push;
-    using VelneNix.Shared.ServiceLayer.ThirdPartyCommunication.FCM;
-    using VelneNix.Shared.BusinessLayer.EventsLogging;
-    using VelneNix.Shared.BusinessLayer.EventReaders.Conditions;
-    using VelneNix.Shared.BusinessLayer.Metric;
-    using VelneNix.Shared.ServiceLayer.RpcApi;
 
     public partial class User : ShAuditBase, IUser, IDisposable, Interfaces.IGroup, ISinglePrimaryKeyEntity, IAttributeContainer, Interfaces.IGuidIdentifiable {
         #region Enums
