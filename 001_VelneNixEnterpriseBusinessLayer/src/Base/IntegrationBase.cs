@@ -117,6 +117,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Base
         [RelatedType("VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrderItem")]
         PurchaseOrderItem = 58,
         PeopleSoftSettings = 59,
+        UsrQuickBooksConfiguration = 60,
         /// <summary>
         /// Values from 100 upward are spaced in hundreds, apart from the settings group numbered 33
         /// to 59.

@@ -5,7 +5,7 @@ using VelneNix.Integration.Base;
 using VelneNix.Integration.Common;
 using VelneNix.Integration.Common.Metadata;
 using VelneNix.Integration.QBD.Exporters;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using System;
 using System.Collections.Generic;

@@ -7,6 +7,7 @@ namespace VelneNix.Shared.WebCommon.Enums
     {
         Generic = 1,
         NativeAPI = 2,
-        Sage = 3
+        Sage = 3,
+        DataExchange = 4
     }
 }

@@ -33,6 +33,7 @@ namespace VelneNix.Shared.BusinessLayer.Audit.Enumeration
         MoveFile = 16,
         ChangePassword,
         LogOut,
-        Comment
+        Comment,
+        User
     };
 }
