@@ -19,15 +19,14 @@ namespace VelneNix.Tests.Data
     /// Database/ConnectionStrings.config. The database is PostgreSQL behind the SQL Server stand-in,
     /// started by stubs/SqlServer/start.sh.
     /// </summary>
-    [Collection("Database")]
+    [Collection(VelneNix.Tests.Shared.SharedSettingsCollection.Name)]
     public class PersistentEntityTests
     {
         static PersistentEntityTests()
         {
-            SettingsHelper.ConfigFolderLocation = Path.Combine(RepositoryRoot(), "Database");
+            VelneNix.Tests.Shared.SharedSettings.Use();
             ShUser.CurrentUser = new ShUser(1);
             StaticProxy.UserManager = new DefaultUserManager();
-            StaticProxy.FileManager = new StandardFileManager();
         }
 
         internal static string RepositoryRoot()

@@ -20,7 +20,7 @@ namespace VelneNix.Tests.Shared
         {
             var settings = ShConfigurationManager.Instance;
 
-            Assert.Equal("Server=localhost;Database=velnenix", settings.ConnectionStrings.GetByName("default"));
+            Assert.Contains("Initial Catalog=VelneNix;", settings.ConnectionStrings.GetByName("default"));
             Assert.Null(settings.ConnectionStrings.GetByName("other"));
             Assert.Equal("UTC", settings.General.TimeZone.Id);
             Assert.Equal(new[] { ".pdf", ".txt" }, settings.General.AllowedFileTypes);

@@ -44,7 +44,8 @@ namespace VelneNix.Tests.Shared
             }
 
             Write(ClientFolder, "Client.config", "<ClientApp><General><TimeZoneId>UTC</TimeZoneId><AllowedFileTypes>.pdf,.txt</AllowedFileTypes></General></ClientApp>");
-            Write(ClientFolder, "ConnectionStrings.config", "<ConnectionStrings><Connections><ConnectionString Name=\"Default\" Connection=\"Server=localhost;Database=velnenix\" /></Connections></ConnectionStrings>");
+            // The data layer's connection, as shipped: the SQL Server stand-in on this machine.
+            File.Copy(Path.Combine(VelneNix.Tests.Data.PersistentEntityTests.RepositoryRoot(), "Database", "ConnectionStrings.config"), Path.Combine(ClientFolder, "ConnectionStrings.config"));
             Write(ClientFolder, "LicenceStatus.config", "<LicenceStatus><IsSuspended>false</IsSuspended></LicenceStatus>");
             Write(ApplicationFolder, "Application.config", "<Application><FileMagicNumbers>.pdf(25-50-44-46),.txt(*)</FileMagicNumbers></Application>");
             Write(ApplicationFolder, "Keys.config", "<Keys><PublicKeyXml>" + System.Security.SecurityElement.Escape(PublicKeyXml) + "</PublicKeyXml><PrivateAndPublicKeyXml>" + System.Security.SecurityElement.Escape(PrivateAndPublicKeyXml) + "</PrivateAndPublicKeyXml></Keys>");
