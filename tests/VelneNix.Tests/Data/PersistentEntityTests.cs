@@ -69,7 +69,7 @@ namespace VelneNix.Tests.Data
             Assert.True(expected.Load());
             Assert.True(page.Load());
             Assert.Equal(expected.Count, page.RowCount);
-            Assert.Equal(expected.Skip(2).Take(2).Select(s => s.Id), page.Select(s => s.Id));
+            Assert.Equal(expected.Skip(2).Take(2).Select(s => s.StartDate), page.Select(s => s.StartDate));
             Assert.Contains(others[1].Id, expected.Select(s => s.Id));
 
             loaded.EndDate = start.AddHours(1);
