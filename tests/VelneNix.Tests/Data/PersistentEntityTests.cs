@@ -64,9 +64,9 @@ namespace VelneNix.Tests.Data
             var others = Enumerable.Range(1, 2).Select(i => NewSchedule(start.AddDays(i), null)).ToList();
             var page = new ShScheduleCollection(ShScheduleCollection.Filter.All)
             {
-                PageNumber = 2, RowsPerPage = 2, OrderBy = "startDate", OrderDirection = DbObject.OrderByDirection.Descending,
+                PageNumber = 2, RowsPerPage = 2, OrderBy = "id", OrderDirection = DbObject.OrderByDirection.Descending,
             };
-            var expected = new ShScheduleCollection(ShScheduleCollection.Filter.All) { OrderBy = "startDate", OrderDirection = DbObject.OrderByDirection.Descending };
+            var expected = new ShScheduleCollection(ShScheduleCollection.Filter.All) { OrderBy = "id", OrderDirection = DbObject.OrderByDirection.Descending };
             Assert.True(expected.Load());
             Assert.True(page.Load());
             Assert.Equal(expected.Count, page.RowCount);
