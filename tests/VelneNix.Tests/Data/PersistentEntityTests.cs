@@ -2,13 +2,15 @@ using System;
 using System.IO;
 using System.Linq;
 using VelneNix.Shared.BusinessLayer;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Helpers;
 using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
 using VelneNix.Shared.BusinessLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Objects;
+using VelneNix.Shared.BusinessLayer.User.Interfaces;
 using VelneNix.Shared.BusinessLayer.User.Managers;
-using VelneNix.Shared.StorageManagers.Managers;
+using VelneNix.Tests.Shared;
 using Xunit;
 
 namespace VelneNix.Tests.Data
@@ -17,17 +19,40 @@ namespace VelneNix.Tests.Data
     /// 009's persistent entities in the database: ShSchedule through its own Save, Load, Update and
     /// Delete, ShScheduleCollection and DatabaseAccessContext, on the connection of the shipped
     /// Database/ConnectionStrings.config. The database is PostgreSQL behind the SQL Server stand-in,
-    /// started by stubs/SqlServer/start.sh.
+    /// started by stubs/SqlServer/start.sh. The settings are process-wide, so these tests share the
+    /// SharedSettings collection and switch its client folder to Database/ while they run.
     /// </summary>
-    [Collection("Database")]
-    public class PersistentEntityTests
+    [Collection(SharedSettingsCollection.Name)]
+    public class PersistentEntityTests : IDisposable
     {
-        static PersistentEntityTests()
+        private readonly string sharedFolder;
+        private readonly IUserManager sharedUserManager;
+
+        public PersistentEntityTests()
         {
-            SettingsHelper.ConfigFolderLocation = Path.Combine(RepositoryRoot(), "Database");
+            SharedSettings.Use();
+            sharedFolder = SettingsHelper.ConfigFolderLocation;
+            sharedUserManager = StaticProxy.UserManager;
+            UseSettingsFolder(Path.Combine(RepositoryRoot(), "Database"));
             ShUser.CurrentUser = new ShUser(1);
             StaticProxy.UserManager = new DefaultUserManager();
-            StaticProxy.FileManager = new StandardFileManager();
+        }
+
+        public void Dispose()
+        {
+            UseSettingsFolder(sharedFolder);
+            ShUser.CurrentUser = null;
+            StaticProxy.UserManager = sharedUserManager;
+        }
+
+        /// <summary>
+        /// Settings are read again from the folder now set, as they are once their check interval
+        /// has passed.
+        /// </summary>
+        private static void UseSettingsFolder(string folder)
+        {
+            SettingsHelper.ConfigFolderLocation = folder;
+            ShConfigurationManager.Instance.ConnectionStrings.LastCheck = DateTime.MinValue;
         }
 
         internal static string RepositoryRoot()
