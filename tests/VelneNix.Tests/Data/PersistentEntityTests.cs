@@ -2,15 +2,13 @@ using System;
 using System.IO;
 using System.Linq;
 using VelneNix.Shared.BusinessLayer;
-using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Helpers;
 using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
 using VelneNix.Shared.BusinessLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Objects;
-using VelneNix.Shared.BusinessLayer.User.Interfaces;
 using VelneNix.Shared.BusinessLayer.User.Managers;
-using VelneNix.Tests.Shared;
+using VelneNix.Shared.StorageManagers.Managers;
 using Xunit;
 
 namespace VelneNix.Tests.Data
@@ -19,40 +17,16 @@ namespace VelneNix.Tests.Data
     /// 009's persistent entities in the database: ShSchedule through its own Save, Load, Update and
     /// Delete, ShScheduleCollection and DatabaseAccessContext, on the connection of the shipped
     /// Database/ConnectionStrings.config. The database is PostgreSQL behind the SQL Server stand-in,
-    /// started by stubs/SqlServer/start.sh. The settings are process-wide, so these tests share the
-    /// SharedSettings collection and switch its client folder to Database/ while they run.
+    /// started by stubs/SqlServer/start.sh.
     /// </summary>
-    [Collection(SharedSettingsCollection.Name)]
-    public class PersistentEntityTests : IDisposable
+    [Collection(VelneNix.Tests.Shared.SharedSettingsCollection.Name)]
+    public class PersistentEntityTests
     {
-        private readonly string sharedFolder;
-        private readonly IUserManager sharedUserManager;
-
-        public PersistentEntityTests()
+        static PersistentEntityTests()
         {
-            SharedSettings.Use();
-            sharedFolder = SettingsHelper.ConfigFolderLocation;
-            sharedUserManager = StaticProxy.UserManager;
-            UseSettingsFolder(Path.Combine(RepositoryRoot(), "Database"));
+            VelneNix.Tests.Shared.SharedSettings.Use();
             ShUser.CurrentUser = new ShUser(1);
             StaticProxy.UserManager = new DefaultUserManager();
-        }
-
-        public void Dispose()
-        {
-            UseSettingsFolder(sharedFolder);
-            ShUser.CurrentUser = null;
-            StaticProxy.UserManager = sharedUserManager;
-        }
-
-        /// <summary>
-        /// Settings are read again from the folder now set, as they are once their check interval
-        /// has passed.
-        /// </summary>
-        private static void UseSettingsFolder(string folder)
-        {
-            SettingsHelper.ConfigFolderLocation = folder;
-            ShConfigurationManager.Instance.ConnectionStrings.LastCheck = DateTime.MinValue;
         }
 
         internal static string RepositoryRoot()
