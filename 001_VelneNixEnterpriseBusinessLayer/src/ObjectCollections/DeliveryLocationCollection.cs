@@ -2,7 +2,7 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
 {
     using VelneNix.Enterprise.BusinessLayer.Objects; 
     using VelneNix.Shared.BusinessLayer.Entities.Base;
-    using VelneNix.Shared.BusinessLayer.StaticProxy; 
+    using static VelneNix.Shared.BusinessLayer.StaticProxy; 
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VelneNix.Shared.BusinessLayer.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.ServiceLayer;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.Shared;

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
-using VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrder;
+using static VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrder;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
-using VelneNix.Enterprise.BusinessLayer.Objects.Supplier;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Supplier;
 using System.Data;
 
 namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections

@@ -4,7 +4,7 @@ using System.Data;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Objects.Supplier;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Supplier;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Entities.Base;

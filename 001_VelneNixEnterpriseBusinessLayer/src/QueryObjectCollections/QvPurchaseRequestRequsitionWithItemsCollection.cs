@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
-using VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrder;
-using VelneNix.Enterprise.BusinessLayer.Objects.Supplier;
+using static VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrder;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Supplier;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 

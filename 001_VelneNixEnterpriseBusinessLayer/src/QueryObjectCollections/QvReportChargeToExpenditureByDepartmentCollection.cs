@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VelneNix.Enterprise.BusinessLayer.Objects.User;
+using static VelneNix.Enterprise.BusinessLayer.Objects.User;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Shared.BusinessLayer.Entities.Base;

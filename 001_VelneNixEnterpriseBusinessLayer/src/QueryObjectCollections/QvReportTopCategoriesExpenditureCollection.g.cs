@@ -9,7 +9,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
     using VelneNix.Enterprise.BusinessLayer.Shared;
     using VelneNix.Shared.BusinessLayer.Entities.Base;
     using VelneNix.Shared.BusinessLayer.Interfaces;
-    using VelneNix.Shared.BusinessLayer.StaticProxy;
+    using static VelneNix.Shared.BusinessLayer.StaticProxy;
 
     using T = VelneNix.Enterprise.BusinessLayer.QueryObjects.QvReportTopCategoriesExpenditure;
 

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
-using VelneNix.Enterprise.BusinessLayer.Objects.Shipment;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Shipment;
 using System;
 
 namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections

@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
-using VelneNix.Enterprise.BusinessLayer.Objects.Account;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Account;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 

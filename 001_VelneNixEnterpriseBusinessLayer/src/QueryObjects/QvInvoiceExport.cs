@@ -5,8 +5,8 @@ using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Objects.Invoice;
-using VelneNix.Enterprise.BusinessLayer.Objects.Supplier;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Invoice;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Supplier;
 
 
 namespace VelneNix.Enterprise.BusinessLayer.QueryObjects

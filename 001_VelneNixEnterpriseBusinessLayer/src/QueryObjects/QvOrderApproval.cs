@@ -5,7 +5,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 	using System;
 	using System.ComponentModel.DataAnnotations.Schema;
 	using Objects;
-	using Objects.ApprovalRule;
+	using static Objects.ApprovalRule;
 
     /// <summary>
     /// Each instance is one row of the qvOrderApproval view. All fields are private and exposed

@@ -1,6 +1,6 @@
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrder;
-using VelneNix.Enterprise.BusinessLayer.Objects.Supplier;
+using static VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrder;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Supplier;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using System;

@@ -1,10 +1,10 @@
-using VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrder;
+using static VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrder;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-using VelneNix.Enterprise.BusinessLayer.Objects.Supplier;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Supplier;
 
 namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 {

@@ -1,8 +1,8 @@
 namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 {
     using System;
-    using VelneNix.Enterprise.BusinessLayer.Objects.Account;
-    using VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrder;
+    using static VelneNix.Enterprise.BusinessLayer.Objects.Account;
+    using static VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrder;
     using VelneNix.Shared.BusinessLayer.Entities;
     using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 

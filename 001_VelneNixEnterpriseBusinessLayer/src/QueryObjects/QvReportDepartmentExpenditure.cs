@@ -1,4 +1,4 @@
-using VelneNix.Enterprise.BusinessLayer.Objects.Account;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Account;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using System;

@@ -2,7 +2,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 {
     using System;
     using System.ComponentModel.DataAnnotations.Schema;
-    using VelneNix.Enterprise.BusinessLayer.Objects.Account;
+    using static VelneNix.Enterprise.BusinessLayer.Objects.Account;
     using VelneNix.Shared.BusinessLayer.Entities;
     using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 

@@ -2,7 +2,7 @@ using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
-using VelneNix.Enterprise.BusinessLayer.Objects.Account;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Account;
 
 namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 {

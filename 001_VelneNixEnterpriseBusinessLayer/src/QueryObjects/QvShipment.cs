@@ -6,9 +6,9 @@ using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Composite;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Objects.Shipment;
-using VelneNix.Enterprise.BusinessLayer.Objects.Stock;
-using VelneNix.Enterprise.BusinessLayer.Objects.StockRequisition;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Shipment;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Stock;
+using static VelneNix.Enterprise.BusinessLayer.Objects.StockRequisition;
 
 namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 {

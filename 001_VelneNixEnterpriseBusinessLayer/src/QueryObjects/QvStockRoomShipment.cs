@@ -2,7 +2,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 {
 	using System;
 	using System.ComponentModel.DataAnnotations.Schema;
-	using VelneNix.Enterprise.BusinessLayer.Objects.Shipment;
+	using static VelneNix.Enterprise.BusinessLayer.Objects.Shipment;
 	using VelneNix.Shared.BusinessLayer.Entities;
 	using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 

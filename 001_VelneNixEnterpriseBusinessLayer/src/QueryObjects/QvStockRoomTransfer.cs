@@ -1,5 +1,5 @@
-using VelneNix.Enterprise.BusinessLayer.Objects.Shipment;
-using VelneNix.Enterprise.BusinessLayer.Objects.StockRequisition;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Shipment;
+using static VelneNix.Enterprise.BusinessLayer.Objects.StockRequisition;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using System;

@@ -9,7 +9,7 @@ using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Objects.Permission;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Permission;
 
 namespace VelneNix.Enterprise.BusinessLayer.QueryObjects {
     /// <summary>

@@ -1,0 +1,197 @@
+using System;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Shared.BusinessLayer.Entities.Base;
+using VelneNix.Shared.BusinessLayer.Interfaces;
+
+namespace VelneNix.Enterprise.BusinessLayer.Objects
+{
+    /// <summary>
+    /// A permission granted to a group.
+    /// </summary>
+    [Table("GroupPermission")]
+    public class GroupPermission : ShAuditBase, ISinglePrimaryKeyEntity
+    {
+        #region Fields
+
+        [Key, Column("Id")]
+        private int id;
+        [Column("AccessType")]
+        private Permission.PermissionAccessType accessType;
+        private Group group;
+        [Column("GroupId")]
+        private int groupId;
+        private GroupPermissionCategoryCollection groupPermissionCategories;
+        private GroupPermissionCompanyCollection groupPermissionCompanies;
+        private GroupPermissionDepartmentCollection groupPermissionDepartments;
+        private GroupPermissionLocationCollection groupPermissionLocations;
+        [Column("IsActive")]
+        private bool isActive;
+        [Column("IsDeleted")]
+        private bool isDeleted;
+        [Column("ObjectType")]
+        private Permission.PermissionObjectType objectType;
+        [Column("Operation")]
+        private Permission.PermissionOperation operation;
+        private Permission permission;
+        [Column("PermissionId")]
+        private int permissionId;
+
+        #endregion
+
+        #region Constructors
+
+        public GroupPermission()
+        {
+        }
+
+        public GroupPermission(int id)
+        {
+            this.id = id;
+        }
+
+        #endregion
+
+        #region Properties
+
+        public int Id => id;
+
+        public Permission.PermissionAccessType AccessType
+        {
+            get { return accessType; }
+            set { accessType = value; }
+        }
+
+        public Group Group
+        {
+            get
+            {
+                if (group == null && groupId != 0)
+                {
+                    group = new Group(groupId);
+                }
+
+                return group;
+            }
+            set
+            {
+                groupId = value?.Id ?? 0;
+                group = value;
+            }
+        }
+
+        public int GroupId
+        {
+            get { return groupId; }
+            set { groupId = value; }
+        }
+
+        public GroupPermissionCategoryCollection GroupPermissionCategories
+        {
+            get
+            {
+                if (groupPermissionCategories == null && Id != 0)
+                {
+                    groupPermissionCategories = new GroupPermissionCategoryCollection(GroupPermissionCategoryCollection.Filter.ByGroupPermission, Id);
+                }
+
+                return groupPermissionCategories;
+            }
+            set { groupPermissionCategories = value; }
+        }
+
+        public GroupPermissionCompanyCollection GroupPermissionCompanies
+        {
+            get
+            {
+                if (groupPermissionCompanies == null && Id != 0)
+                {
+                    groupPermissionCompanies = new GroupPermissionCompanyCollection(GroupPermissionCompanyCollection.Filter.ByGroupPermission, Id);
+                }
+
+                return groupPermissionCompanies;
+            }
+            set { groupPermissionCompanies = value; }
+        }
+
+        public GroupPermissionDepartmentCollection GroupPermissionDepartments
+        {
+            get
+            {
+                if (groupPermissionDepartments == null && Id != 0)
+                {
+                    groupPermissionDepartments = new GroupPermissionDepartmentCollection(GroupPermissionDepartmentCollection.Filter.ByGroupPermission, Id);
+                }
+
+                return groupPermissionDepartments;
+            }
+            set { groupPermissionDepartments = value; }
+        }
+
+        public GroupPermissionLocationCollection GroupPermissionLocations
+        {
+            get
+            {
+                if (groupPermissionLocations == null && Id != 0)
+                {
+                    groupPermissionLocations = new GroupPermissionLocationCollection(GroupPermissionLocationCollection.Filter.ByGroupPermission, Id);
+                }
+
+                return groupPermissionLocations;
+            }
+            set { groupPermissionLocations = value; }
+        }
+
+        public bool IsActive
+        {
+            get { return isActive; }
+            set { isActive = value; }
+        }
+
+        public bool IsDeleted
+        {
+            get { return isDeleted; }
+            set { isDeleted = value; }
+        }
+
+        public Permission.PermissionObjectType ObjectType
+        {
+            get { return objectType; }
+            set { objectType = value; }
+        }
+
+        public Permission.PermissionOperation Operation
+        {
+            get { return operation; }
+            set { operation = value; }
+        }
+
+        public Permission Permission
+        {
+            get
+            {
+                if (permission == null && permissionId != 0)
+                {
+                    permission = new Permission(permissionId);
+                }
+
+                return permission;
+            }
+            set
+            {
+                permissionId = value?.Id ?? 0;
+                permission = value;
+            }
+        }
+
+        public int PermissionId
+        {
+            get { return permissionId; }
+            set { permissionId = value; }
+        }
+
+        #endregion
+    }
+}

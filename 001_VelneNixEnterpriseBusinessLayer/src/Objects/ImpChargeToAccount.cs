@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+using VelneNix.Shared.BusinessLayer;
+using VelneNix.Shared.BusinessLayer.DAL;
+using VelneNix.Shared.BusinessLayer.Entities.Base;
+using VelneNix.Shared.BusinessLayer.Entities.Metadata;
+using VelneNix.Shared.BusinessLayer.Interfaces;
+
+namespace VelneNix.Enterprise.BusinessLayer.Objects
+{
+    /// <summary>
+    /// A staged charge-to row of a data import.
+    /// </summary>
+    [Table("ImpChargeToAccount")]
+    public class ImpChargeToAccount : PersistentEntity, ISinglePrimaryKeyEntity
+    {
+        #region Fields
+
+        [Key, Column("Id")]
+        private int id;
+        [Column("ChargeName")]
+        private string chargeName;
+        [Column("CompanyCode")]
+        private string companyCode;
+        [Column("CompanyName")]
+        private string companyName;
+        [Column("DeliveryLocationName")]
+        private string deliveryLocationName;
+        [Column("Description")]
+        private string description;
+        [Column("ErrorMessage")]
+        private string errorMessage;
+        [Column("ImpAction")]
+        private string impAction;
+        [Column("IsActive")]
+        private string isActive;
+        [Column("IsArchive")]
+        private string isArchive;
+        [VirtualColumn("IsValid")]
+        private bool isValid;
+        [Column("IsValidated")]
+        private bool isValidated;
+
+        #endregion
+
+        #region Constructors
+
+        public ImpChargeToAccount()
+        {
+        }
+
+        public ImpChargeToAccount(int id)
+        {
+            this.id = id;
+        }
+
+        #endregion
+
+        #region Properties
+
+        public int Id => id;
+
+        public string ChargeName
+        {
+            get { return chargeName; }
+            set { chargeName = value; }
+        }
+
+        public string CompanyCode
+        {
+            get { return companyCode; }
+            set { companyCode = value; }
+        }
+
+        public string CompanyName
+        {
+            get { return companyName; }
+            set { companyName = value; }
+        }
+
+        public string DeliveryLocationName
+        {
+            get { return deliveryLocationName; }
+            set { deliveryLocationName = value; }
+        }
+
+        public string Description
+        {
+            get { return description; }
+            set { description = value; }
+        }
+
+        public string ErrorMessage
+        {
+            get { return errorMessage; }
+            set { errorMessage = value; }
+        }
+
+        public string ImpAction
+        {
+            get { return impAction; }
+            set { impAction = value; }
+        }
+
+        public string IsActive
+        {
+            get { return isActive; }
+            set { isActive = value; }
+        }
+
+        public string IsArchive
+        {
+            get { return isArchive; }
+            set { isArchive = value; }
+        }
+
+        public bool IsValid => isValid;
+
+        public bool IsValidated
+        {
+            get { return isValidated; }
+            set { isValidated = value; }
+        }
+
+        #endregion
+
+        #region Methods
+
+        public ValidationResult Update(out List<string> validationMessages)
+        {
+            validationMessages = new List<string>();
+
+            if (!CanUpdate())
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "ImpChargeToAccount_NoPermissions_Message"));
+                return ValidationResult.NoPermissions;
+            }
+
+            using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
+            {
+                try
+                {
+                    if (!Update())
+                    {
+                        dbContext.Transaction.Rollback();
+                        validationMessages.Add(StaticProxy.Local.GetString("Admin", "ImpChargeToAccount_EditError_Message"));
+                        return ValidationResult.Error;
+                    }
+
+                    dbContext.Transaction.Commit();
+                    return ValidationResult.Success;
+                }
+                catch (Exception ex)
+                {
+                    dbContext.Transaction.Rollback();
+                    StaticProxy.Logger.Log(ex);
+                    validationMessages.Add(StaticProxy.Local.GetString("Admin", "ImpChargeToAccount_EditError_Message"));
+                    return ValidationResult.Error;
+                }
+            }
+        }
+
+        #endregion
+
+        public enum ValidationResult
+        {
+            NoPermissions,
+            Error,
+            Success
+        }
+    }
+}
