@@ -2,6 +2,7 @@ using VelneNix.Enterprise.BusinessLayer.Base;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
 using System;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Base
 {
@@ -39,11 +40,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Base
         {
             get
             {
-                return Target.Integration;
+                return (Objects.SlExternalReference.IntegrationType)Target.Integration;
             }
             set
             {
-                Target.Integration = value;
+                Target.Integration = EnumMap.ByName<BusinessLayer.Objects.ExternalReference.IntegrationType>(value);
             }
         }
 

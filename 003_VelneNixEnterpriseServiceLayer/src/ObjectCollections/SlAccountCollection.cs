@@ -50,7 +50,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// <returns>Account collection.</returns>
         public static IEnumerable<SlAccount> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            AccountCollection accounts = new AccountCollection(filter, args);
+            AccountCollection accounts = new AccountCollection((AccountCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, accounts);
 

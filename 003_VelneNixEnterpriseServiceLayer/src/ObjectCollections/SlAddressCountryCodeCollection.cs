@@ -33,7 +33,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
 		public static IEnumerable<SlAddressCountryCode> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			var addressCountryCodes=new BusinessLayer.ObjectCollections.AddressCountryCodeCollection(filter, args);
+			var addressCountryCodes=new BusinessLayer.ObjectCollections.AddressCountryCodeCollection((BusinessLayer.ObjectCollections.AddressCountryCodeCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, addressCountryCodes);
 			var result = addressCountryCodes.Load();
 			// Unlike the paging methods, Load does not write PageNumber back to the descriptor.

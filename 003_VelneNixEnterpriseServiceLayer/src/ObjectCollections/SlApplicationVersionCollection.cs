@@ -56,7 +56,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         }
         public static IEnumerable<SlApplicationVersion> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            ApplicationVersionCollection col = new ApplicationVersionCollection(filter, args);
+            ApplicationVersionCollection col = new ApplicationVersionCollection((ApplicationVersionCollection.Filter)filter, args);
             SetLoadParameters(descriptor, col);
             bool loaded = col.Load();
             descriptor.RowCount = loaded ? col.RowCount : 0;

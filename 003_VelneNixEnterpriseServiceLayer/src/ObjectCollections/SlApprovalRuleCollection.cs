@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using System.Data;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Support;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
-using VelneNix.Shared.ServiceLayer.Collections.Support;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
@@ -49,7 +47,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
     public static IEnumerable<SlApprovalRule> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
     {
-      ApprovalRuleCollection approvals = new ApprovalRuleCollection(filter, args);
+      ApprovalRuleCollection approvals = new ApprovalRuleCollection((ApprovalRuleCollection.Filter)filter, args);
       SetLoadParameters(descriptor, approvals);
 
       bool retVal = approvals.Load();

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Support;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.ServiceLayer.Descriptors;
@@ -43,7 +42,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
     public static IEnumerable<SlApprovalRuleStep> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
     {
-      ApprovalRuleStepCollection approvalRules = new ApprovalRuleStepCollection(filter, args);
+      ApprovalRuleStepCollection approvalRules = new ApprovalRuleStepCollection((ApprovalRuleStepCollection.Filter)filter, args);
 
       SetLoadParameters(descriptor, approvalRules);
 

@@ -48,7 +48,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlApprovalRuleStepUser> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            ApprovalRuleStepUserCollection approvalRuleStepUsers = new ApprovalRuleStepUserCollection(filter, args);
+            ApprovalRuleStepUserCollection approvalRuleStepUsers = new ApprovalRuleStepUserCollection((ApprovalRuleStepUserCollection.Filter)filter, args);
             SetLoadParameters(descriptor, approvalRuleStepUsers);
             bool retrieved = approvalRuleStepUsers.Load();
 

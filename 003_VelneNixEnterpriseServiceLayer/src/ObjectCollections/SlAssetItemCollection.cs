@@ -47,7 +47,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections {
         /// </summary>
         public static IEnumerable<SlAssetItem> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-            AssetItemCollection itemsCollection = new AssetItemCollection(filter, args);
+            AssetItemCollection itemsCollection = new AssetItemCollection((AssetItemCollection.Filter)filter, args);
             SetLoadParameters(descriptor, itemsCollection);
 
             var result = itemsCollection.Load();

@@ -48,7 +48,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         public static IEnumerable<SlAssetItemDistribution> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
             //Init parameters
-            AssetItemDistributionCollection collection = new AssetItemDistributionCollection(filter, args);
+            AssetItemDistributionCollection collection = new AssetItemDistributionCollection((AssetItemDistributionCollection.Filter)filter, args);
             SetLoadParameters(descriptor, collection);
 
             // Load info

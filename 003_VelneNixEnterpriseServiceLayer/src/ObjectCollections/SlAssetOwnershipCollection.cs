@@ -26,7 +26,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections {
 		public static IEnumerable<SlAssetOwnership> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object [] args) {
 			// The filter and its arguments go to the business collection; the arguments must match
 			// what the chosen filter expects.
-			var itemsCollection = new AssetOwnershipCollection(filter, args);
+			var itemsCollection = new AssetOwnershipCollection((AssetOwnershipCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, itemsCollection);
 
 			descriptor.RowCount = itemsCollection.Load() ? itemsCollection.RowCount : 0;

@@ -25,7 +25,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections {
 		}
 
 		public static IEnumerable<SlAssetUsage> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object [] args) {
-			var itemsCollection = new AssetUsageCollection(filter, args);
+			var itemsCollection = new AssetUsageCollection((AssetUsageCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, itemsCollection);
 
 			descriptor.RowCount = itemsCollection.Load() ? itemsCollection.RowCount : 0;

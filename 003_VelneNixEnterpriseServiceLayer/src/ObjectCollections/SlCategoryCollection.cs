@@ -128,7 +128,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // The args must match the chosen Filter; for example ByIdCollection and
             // AllowedParentCategories take ids, and the autocomplete filters take a term.
-            var collection = new CategoryCollection(filter, args);
+            var collection = new CategoryCollection((CategoryCollection.Filter)filter, args);
             SetLoadParameters(descriptor, collection);
 
             var success = collection.Load();

@@ -63,7 +63,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// <returns>ChargeTo collection.</returns>
         public static IEnumerable<SlChargeTo> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            ChargeToCollection chargeTos = new ChargeToCollection(filter, args);
+            ChargeToCollection chargeTos = new ChargeToCollection((ChargeToCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, chargeTos);
 

@@ -48,7 +48,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections {
         public static IEnumerable<SL.SlComment> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args) {
             // The args passed with the filter are handed on unchanged; their number and order must
             // match the filter.
-            BLL.CommentCollection comments = new BLL.CommentCollection(filter, args);
+            BLL.CommentCollection comments = new BLL.CommentCollection((BLL.CommentCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, comments);
             bool loaded = comments.Load();

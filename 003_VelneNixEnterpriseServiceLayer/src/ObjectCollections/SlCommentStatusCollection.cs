@@ -27,7 +27,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
 		public static IEnumerable<SlCommentStatus> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			var comments=new BusinessLayer.ObjectCollections.CommentStatusCollection(filter, args);
+			var comments=new BusinessLayer.ObjectCollections.CommentStatusCollection((BusinessLayer.ObjectCollections.CommentStatusCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, comments);
 			var result = comments.Load();
 			descriptor.RowCount=result ? comments.RowCount : 0;

@@ -54,7 +54,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // The filter and args go straight to the business collection, which decides how many
             // args each Filter value expects and in what order.
-            var companies = new CompanyCollection(filter, args);
+            var companies = new CompanyCollection((CompanyCollection.Filter)filter, args);
             SetLoadParameters(descriptor, companies);
 
             var loaded = companies.Load();

@@ -61,7 +61,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// <returns>Currency collection.</returns>
         public static IEnumerable<SlCurrency> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            CurrencyCollection currencies = new CurrencyCollection(filter, args);
+            CurrencyCollection currencies = new CurrencyCollection((CurrencyCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, currencies);
 

@@ -33,7 +33,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 	    
 		public static IEnumerable<SlCurrencyRateAuditTrail> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			var CurrencyRateAuditTrails=new BusinessLayer.ObjectCollections.CurrencyRateAuditTrailCollection(filter, args);
+			var CurrencyRateAuditTrails=new BusinessLayer.ObjectCollections.CurrencyRateAuditTrailCollection((BusinessLayer.ObjectCollections.CurrencyRateAuditTrailCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, CurrencyRateAuditTrails);
 			var result = CurrencyRateAuditTrails.Load();
 			descriptor.RowCount=result ? CurrencyRateAuditTrails.RowCount : 0;

@@ -90,7 +90,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlDeliveryLocation> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            BlDeliveryLocationCollection deliveryLocations = new BlDeliveryLocationCollection(filter, args);
+            BlDeliveryLocationCollection deliveryLocations = new BlDeliveryLocationCollection((BlDeliveryLocationCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, deliveryLocations);
 

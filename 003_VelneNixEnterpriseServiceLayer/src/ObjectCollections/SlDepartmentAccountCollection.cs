@@ -49,7 +49,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlDepartmentAccount> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var departmentAccounts = new DepartmentAccountCollection(filter, args);
+            var departmentAccounts = new DepartmentAccountCollection((DepartmentAccountCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, departmentAccounts);
 

@@ -80,7 +80,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             Filter filter, 
             params object[] args)
         {
-            var collection = new DepartmentBudgetAuditTrailCollection(filter, args);
+            var collection = new DepartmentBudgetAuditTrailCollection((DepartmentBudgetAuditTrailCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, collection);
 

@@ -103,7 +103,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlDepartment> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            BlDepartmentCollection departments = new BlDepartmentCollection(filter, args);
+            BlDepartmentCollection departments = new BlDepartmentCollection((BlDepartmentCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, departments);
 

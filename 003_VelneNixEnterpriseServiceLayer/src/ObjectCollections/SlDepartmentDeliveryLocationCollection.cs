@@ -66,7 +66,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // Args are forwarded unchanged; a DefaultLocationByDepartment or ByDepartment filter
             // needs its department argument here.
-            var collection = new DepartmentDeliveryLocationCollection(filter, args);
+            var collection = new DepartmentDeliveryLocationCollection((DepartmentDeliveryLocationCollection.Filter)filter, args);
             SetLoadParameters(descriptor, collection);
 
             var success = collection.Load();

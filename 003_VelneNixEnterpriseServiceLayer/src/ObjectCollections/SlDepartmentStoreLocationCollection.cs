@@ -43,7 +43,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
         public static IEnumerable<SlDepartmentStoreLocation> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var departmentStoreLocations = new DepartmentStoreLocationCollection(filter, args);
+            var departmentStoreLocations = new DepartmentStoreLocationCollection((DepartmentStoreLocationCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, departmentStoreLocations);
 

@@ -84,7 +84,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // args must match the filter. BySupplyLocation, ByDepartment and
             // DefaultLocationByDepartment each read a single id at args[0].
-            DepartmentSupplyLocationCollection itens = new DepartmentSupplyLocationCollection(filter, args);
+            DepartmentSupplyLocationCollection itens = new DepartmentSupplyLocationCollection((DepartmentSupplyLocationCollection.Filter)filter, args);
             SetLoadParameters(descriptor, itens);
 
             // The filtered query runs with the sorting and paging set just above.

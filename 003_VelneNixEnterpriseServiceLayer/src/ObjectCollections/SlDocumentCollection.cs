@@ -70,7 +70,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         public static IEnumerable<SlDocument> Load(SlObjectCollectionDescriptor descriptor, Filter filter,
             params object[] args)
         {
-            var documents = new DocumentCollection(filter, args);
+            var documents = new DocumentCollection((DocumentCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, documents);
 

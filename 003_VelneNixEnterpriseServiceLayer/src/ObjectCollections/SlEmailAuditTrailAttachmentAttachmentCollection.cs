@@ -60,7 +60,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlEmailAuditTrailAttachment> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            EmailAuditTrailAttachmentCollection EmailAuditTrailAttachments = new EmailAuditTrailAttachmentCollection(filter, args);
+            EmailAuditTrailAttachmentCollection EmailAuditTrailAttachments = new EmailAuditTrailAttachmentCollection((EmailAuditTrailAttachmentCollection.Filter)filter, args);
 
             SlEmailAuditTrailAttachmentAttachmentCollection.SetLoadParameters(descriptor, EmailAuditTrailAttachments);
 

@@ -67,7 +67,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlEmailAuditTrail> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            EmailAuditTrailCollection emailAuditTrails = new EmailAuditTrailCollection(filter, args);
+            EmailAuditTrailCollection emailAuditTrails = new EmailAuditTrailCollection((EmailAuditTrailCollection.Filter)filter, args);
 
             SlEmailAuditTrailCollection.SetLoadParameters(descriptor, emailAuditTrails);
 

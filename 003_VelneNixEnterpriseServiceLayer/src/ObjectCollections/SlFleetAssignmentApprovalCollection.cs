@@ -54,7 +54,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		/// </summary>
 		public static IEnumerable<SlFleetAssignmentApproval> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			FleetAssignmentApprovalCollection approvals = new FleetAssignmentApprovalCollection(filter, args);
+			FleetAssignmentApprovalCollection approvals = new FleetAssignmentApprovalCollection((FleetAssignmentApprovalCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, approvals);
 
 			bool loaded = approvals.Load();

@@ -52,7 +52,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		/// </summary>
 		public static IEnumerable<SlFleetAssignmentAuditTrail> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			FleetAssignmentAuditTrailCollection auditTrails = new FleetAssignmentAuditTrailCollection(filter, args);
+			FleetAssignmentAuditTrailCollection auditTrails = new FleetAssignmentAuditTrailCollection((FleetAssignmentAuditTrailCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, auditTrails);
 
 			bool loaded = auditTrails.Load();

@@ -71,7 +71,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		/// </summary>
 		public static IEnumerable<SlFleetAssignment> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			FleetAssignmentCollection assignments = new FleetAssignmentCollection(filter, args);
+			FleetAssignmentCollection assignments = new FleetAssignmentCollection((FleetAssignmentCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, assignments);
 
 			bool loaded = assignments.Load();

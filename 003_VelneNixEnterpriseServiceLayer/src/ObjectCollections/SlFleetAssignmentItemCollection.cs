@@ -67,7 +67,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlFleetAssignmentItem> Load(SlObjectCollectionDescriptor descriptor, SlFleetAssignmentItemCollection.Filter filter, params object[] args)
         {
-            FleetAssignmentItemCollection items = new FleetAssignmentItemCollection(filter, args);
+            FleetAssignmentItemCollection items = new FleetAssignmentItemCollection((FleetAssignmentItemCollection.Filter)filter, args);
 
             // Defines load command attributes
             SetLoadParameters(descriptor, items);

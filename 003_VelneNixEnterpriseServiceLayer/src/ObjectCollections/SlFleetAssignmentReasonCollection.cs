@@ -61,7 +61,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlFleetAssignmentReason> Load(SlObjectCollectionDescriptor descriptor, SlFleetAssignmentReasonCollection.Filter filter, params object[] args)
         {
-            FleetAssignmentReasonCollection reasons = new FleetAssignmentReasonCollection(filter, args);
+            FleetAssignmentReasonCollection reasons = new FleetAssignmentReasonCollection((FleetAssignmentReasonCollection.Filter)filter, args);
 
             // Defines load command attributes
             SetLoadParameters(descriptor, reasons);
@@ -81,7 +81,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlFleetAssignmentReason> Load(SlFleetAssignmentReasonCollection.Filter filter, params object[] args)
         {
-            FleetAssignmentReasonCollection reasons = new FleetAssignmentReasonCollection(filter, args);
+            FleetAssignmentReasonCollection reasons = new FleetAssignmentReasonCollection((FleetAssignmentReasonCollection.Filter)filter, args);
 
             // Retrieves data
             if (!reasons.Load())  return null;

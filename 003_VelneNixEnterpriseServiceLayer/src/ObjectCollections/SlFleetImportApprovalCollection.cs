@@ -46,7 +46,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         public static IEnumerable<SlFleetImportApproval> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
             //Init parameters
-            FleetImportApprovalCollection approvalCollection = new FleetImportApprovalCollection(filter, args);
+            FleetImportApprovalCollection approvalCollection = new FleetImportApprovalCollection((FleetImportApprovalCollection.Filter)filter, args);
             SetLoadParameters(descriptor, approvalCollection);
 
             // Load info

@@ -66,7 +66,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<Objects.SlFleetImportAuditTrail> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var fleetImportAuditTrails = new FleetImportAuditTrailCollection(filter, args);
+            var fleetImportAuditTrails = new FleetImportAuditTrailCollection((FleetImportAuditTrailCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, fleetImportAuditTrails);
 

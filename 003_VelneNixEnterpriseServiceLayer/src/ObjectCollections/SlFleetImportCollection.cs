@@ -80,7 +80,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<Objects.SlFleetImport> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var fleetImports = new FleetImportCollection(filter, args);
+            var fleetImports = new FleetImportCollection((FleetImportCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, fleetImports);
 

@@ -5,6 +5,7 @@ using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
 using VelneNix.Shared.ServiceLayer.Descriptors;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections {
 	/// <summary>
@@ -27,7 +28,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections {
 		}
 
 		public static IEnumerable<SlFleetItem> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object [] args) {
-			var itemsCollection = new FleetItemCollection(filter, args);
+			var itemsCollection = new FleetItemCollection(EnumMap.ByName<FleetItemCollection.Filter>(filter), args);
 			SetLoadParameters(descriptor, itemsCollection);
 
 			descriptor.RowCount = itemsCollection.Load() ? itemsCollection.RowCount : 0;

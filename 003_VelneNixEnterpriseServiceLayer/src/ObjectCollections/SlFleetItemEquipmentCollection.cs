@@ -61,7 +61,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlFleetItemEquipment> Load(SlObjectCollectionDescriptor descriptor, SlFleetItemEquipmentCollection.Filter filter, params object[] args)
         {
-            FleetItemEquipmentCollection items = new FleetItemEquipmentCollection(filter, args);
+            FleetItemEquipmentCollection items = new FleetItemEquipmentCollection((FleetItemEquipmentCollection.Filter)filter, args);
 
             // Defines load command attributes
             SetLoadParameters(descriptor, items);

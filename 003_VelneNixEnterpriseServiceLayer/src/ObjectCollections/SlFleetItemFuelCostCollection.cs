@@ -61,7 +61,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         public static IEnumerable<SlFleetItemFuelCost> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
             //Init parameters
-            FleetItemFuelCostCollection fuelCostCollection = new FleetItemFuelCostCollection(filter, args);
+            FleetItemFuelCostCollection fuelCostCollection = new FleetItemFuelCostCollection((FleetItemFuelCostCollection.Filter)filter, args);
             SetLoadParameters(descriptor, fuelCostCollection);
 
             // Load info

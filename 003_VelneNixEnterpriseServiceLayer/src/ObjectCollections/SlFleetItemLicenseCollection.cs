@@ -46,7 +46,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlFleetItemLicense> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            FleetItemLicenseCollection licenses = new FleetItemLicenseCollection(filter, args);
+            FleetItemLicenseCollection licenses = new FleetItemLicenseCollection((FleetItemLicenseCollection.Filter)filter, args);
             SetLoadParameters(descriptor, licenses);
             bool retrieved = licenses.Load();
 

@@ -48,7 +48,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlFleetItemMaintenance> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            FleetItemMaintenanceCollection maintenances = new FleetItemMaintenanceCollection(filter, args);
+            FleetItemMaintenanceCollection maintenances = new FleetItemMaintenanceCollection((FleetItemMaintenanceCollection.Filter)filter, args);
             SetLoadParameters(descriptor, maintenances);
             bool retrieved = maintenances.Load();
 

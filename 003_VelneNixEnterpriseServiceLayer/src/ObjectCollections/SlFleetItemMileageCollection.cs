@@ -50,7 +50,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // The filter and its arguments are passed straight to the database collection. The
             // number and order of args must match what that filter expects there.
-            var FleetItemMileages = new FleetItemMileageCollection(filter, args);
+            var FleetItemMileages = new FleetItemMileageCollection((FleetItemMileageCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, FleetItemMileages);
 

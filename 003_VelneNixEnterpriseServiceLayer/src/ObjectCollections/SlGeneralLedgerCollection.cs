@@ -52,7 +52,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             // Each Filter value expects its own args. For example, ByCompany and
             // BySearchParametersAndCompanyIdList go through the same params array, and the
             // business collection interprets it.
-            var generalLedgers = new GeneralLedgerCollection(filter, args);
+            var generalLedgers = new GeneralLedgerCollection((GeneralLedgerCollection.Filter)filter, args);
             SetLoadParameters(descriptor, generalLedgers);
 
             var loaded = generalLedgers.Load();

@@ -85,7 +85,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         public static IEnumerable<SlGroup> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params Object[] args)
         {
             // Create Object Collection
-            GroupCollection groups = new GroupCollection(filter, args);
+            GroupCollection groups = new GroupCollection((GroupCollection.Filter)filter, args);
             
             // Setup load parameters
             SetLoadParameters(descriptor, groups);

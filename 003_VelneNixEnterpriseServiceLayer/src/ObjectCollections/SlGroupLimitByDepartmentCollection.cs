@@ -3,6 +3,7 @@ using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using System.Collections.Generic;
 using System.Data;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 {
@@ -112,7 +113,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		/// </summary>
 		public static IEnumerable<SlGroupLimitByDepartment> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			GroupLimitByDepartmentCollection results = new GroupLimitByDepartmentCollection(filter, args);
+			GroupLimitByDepartmentCollection results = new GroupLimitByDepartmentCollection(EnumMap.ByName<GroupLimitByDepartmentCollection.Filter>(filter), args);
 
 			SetLoadParameters(descriptor, results);
 

@@ -88,7 +88,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // args depends on the filter. ByGroupPermission reads a group permission name at
             // args[0], and ByGroup reads a permission name at args[0].
-            GroupPermissionCategoryCollection itens = new GroupPermissionCategoryCollection(filter, args);
+            GroupPermissionCategoryCollection itens = new GroupPermissionCategoryCollection((GroupPermissionCategoryCollection.Filter)filter, args);
             SetLoadParameters(descriptor, itens);
 
             // The load runs with the filter from the constructor and the paging set above.

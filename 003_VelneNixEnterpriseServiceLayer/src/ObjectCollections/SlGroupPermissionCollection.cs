@@ -5,7 +5,6 @@ using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.Common.Enterprise;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
-using VelneNix.Shared.SL.Base;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Shared.StorageManagers;
 using System.Collections.Generic;
@@ -43,7 +42,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		/// </summary>
 		public static IEnumerable<SlGroupPermission> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			GroupPermissionCollection collection = new GroupPermissionCollection(filter, args);
+			GroupPermissionCollection collection = new GroupPermissionCollection((GroupPermissionCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, collection);
 			bool result = collection.Load();

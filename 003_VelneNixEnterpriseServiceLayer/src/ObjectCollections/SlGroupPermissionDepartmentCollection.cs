@@ -5,7 +5,6 @@ using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.Common.Enterprise;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
-using VelneNix.Shared.SL.Base;
 using VelneNix.Shared.StorageManagers;
 using System.Collections.Generic;
 using System.Data;
@@ -45,7 +44,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		/// </summary>
 		public static IEnumerable<SlGroupPermissionDepartment> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			GroupPermissionDepartmentCollection collection = new GroupPermissionDepartmentCollection(filter, args);
+			GroupPermissionDepartmentCollection collection = new GroupPermissionDepartmentCollection((GroupPermissionDepartmentCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, collection);
 			bool result = collection.Load();

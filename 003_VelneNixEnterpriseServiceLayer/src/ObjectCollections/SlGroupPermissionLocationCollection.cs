@@ -56,7 +56,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // The filter and args go straight to the database collection. args must supply what
             // the chosen filter needs, in the order it reads them.
-            var groupPermissionLocations = new GroupPermissionLocationCollection(filter, args);
+            var groupPermissionLocations = new GroupPermissionLocationCollection((GroupPermissionLocationCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, groupPermissionLocations);
 

@@ -60,7 +60,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<Objects.SlHeatMap> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var heatMaps = new HeatMapCollection(filter, args);
+            var heatMaps = new HeatMapCollection((HeatMapCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, heatMaps);
 

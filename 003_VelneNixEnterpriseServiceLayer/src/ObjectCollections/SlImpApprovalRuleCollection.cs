@@ -3,7 +3,6 @@ using System.Data;
 
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
-using VelneNix.Shared.BusinessLayer.Filters.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Exceptions;
 
@@ -64,7 +63,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // The filter and its arguments go straight to the business collection; this class does
             // not check that args match the filter.
-            var impARs = new ImpApprovalRuleCollection(filter, args);
+            var impARs = new ImpApprovalRuleCollection((ImpApprovalRuleCollection.Filter)filter, args);
             SetLoadParameters(descriptor, impARs);
             var result = impARs.Load();
             descriptor.RowCount = result ? impARs.RowCount : 0;

@@ -3,7 +3,6 @@ using System.Data;
 
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
-using VelneNix.Shared.BusinessLayer.Filters.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Exceptions;
 
@@ -65,7 +64,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // The filter and its args are handed to the business collection unchecked. Their
             // number and types must suit the chosen filter.
-            var impChargeToAccounts = new ImpChargeToAccountCollection(filter, args);
+            var impChargeToAccounts = new ImpChargeToAccountCollection((ImpChargeToAccountCollection.Filter)filter, args);
             SetLoadParameters(descriptor, impChargeToAccounts);
             var result = impChargeToAccounts.Load();
             descriptor.RowCount = result ? impChargeToAccounts.RowCount : 0;

@@ -3,7 +3,6 @@ using System.Data;
 
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
-using VelneNix.Shared.BusinessLayer.Filters.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Exceptions;
 
@@ -62,7 +61,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         public static IEnumerable<Objects.SlImpDeliveryLocation> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
             // Filter arguments are passed as given, with no check here that they fit the filter.
-            var impDLs = new ImpDeliveryLocationCollection(filter, args);
+            var impDLs = new ImpDeliveryLocationCollection((ImpDeliveryLocationCollection.Filter)filter, args);
             SetLoadParameters(descriptor, impDLs);
             var result = impDLs.Load();
             descriptor.RowCount = result ? impDLs.RowCount : 0;

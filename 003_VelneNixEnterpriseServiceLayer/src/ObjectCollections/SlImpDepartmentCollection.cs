@@ -147,7 +147,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		{
 			// The filter and args are passed to the business collection constructor. With
 			// ByIdCollection or ByError, args must match what that filter expects.
-			ImpDepartmentCollection impDepartments = new ImpDepartmentCollection(filter, args);
+			ImpDepartmentCollection impDepartments = new ImpDepartmentCollection((ImpDepartmentCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, impDepartments);
 			bool result = impDepartments.Load();
 			// Unlike NextPage and PreviousPage, this overload does not copy PageNumber back to the

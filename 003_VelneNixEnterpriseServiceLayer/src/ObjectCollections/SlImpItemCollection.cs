@@ -145,7 +145,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		{
 			// The filter and args go to the business collection constructor. The args must fit the
 			// chosen filter.
-			ImpItemCollection impItems = new ImpItemCollection(filter, args);
+			ImpItemCollection impItems = new ImpItemCollection((ImpItemCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, impItems);
 			bool result = impItems.Load();
 			// This overload leaves the descriptor's PageNumber unchanged.

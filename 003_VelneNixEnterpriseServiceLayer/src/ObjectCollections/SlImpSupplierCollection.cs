@@ -85,7 +85,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlImpSupplier> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            ImpSupplierCollection ImpSupplierCollection = new ImpSupplierCollection(filter, args);
+            ImpSupplierCollection ImpSupplierCollection = new ImpSupplierCollection((ImpSupplierCollection.Filter)filter, args);
             SetLoadParameters(descriptor, ImpSupplierCollection);
 
             bool result = ImpSupplierCollection.Load();

@@ -63,7 +63,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
         public static IEnumerable<SlImpUser> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            ImpUserCollection ImpUserCollection = new ImpUserCollection(filter, args);
+            ImpUserCollection ImpUserCollection = new ImpUserCollection((ImpUserCollection.Filter)filter, args);
             SetLoadParameters(descriptor, ImpUserCollection);
 
             bool result = ImpUserCollection.Load();

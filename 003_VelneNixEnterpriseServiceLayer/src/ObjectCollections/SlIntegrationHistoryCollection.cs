@@ -58,7 +58,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // args are passed as given. For BySearchParameters they must match what the database
             // collection reads for that filter.
-            var integrationHistoryList = new IntegrationHistoryCollection(filter, args);
+            var integrationHistoryList = new IntegrationHistoryCollection((IntegrationHistoryCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, integrationHistoryList);
 

@@ -59,7 +59,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlObject> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var IntegrationHistoryDetails = new BlCollection(filter, args);
+            var IntegrationHistoryDetails = new BlCollection((BlCollection.Filter)filter, args);
             SetLoadParameters(descriptor, IntegrationHistoryDetails);
 
             var success = IntegrationHistoryDetails.Load();

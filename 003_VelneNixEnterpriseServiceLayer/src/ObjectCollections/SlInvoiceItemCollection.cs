@@ -99,7 +99,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // The filter and args are handed over unchecked. ByPurchaseOrderItem, for example,
             // needs an argument identifying one purchase order item.
-            InvoiceItemCollection invoiceItems = new InvoiceItemCollection(filter, args);
+            InvoiceItemCollection invoiceItems = new InvoiceItemCollection((InvoiceItemCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, invoiceItems);
 

@@ -45,7 +45,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlInvoiceItemWithPO> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            InvoiceItemWithPOCollection invoiceItems = new InvoiceItemWithPOCollection(filter, args);
+            InvoiceItemWithPOCollection invoiceItems = new InvoiceItemWithPOCollection((InvoiceItemWithPOCollection.Filter)filter, args);
             SetLoadParameters(descriptor, invoiceItems);
             if (invoiceItems.Load())
             {

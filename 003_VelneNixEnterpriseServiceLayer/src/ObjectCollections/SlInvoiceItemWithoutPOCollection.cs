@@ -46,7 +46,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlInvoiceItemWithoutPO> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            InvoiceItemWithoutPOCollection invoiceItems = new InvoiceItemWithoutPOCollection(filter, args);
+            InvoiceItemWithoutPOCollection invoiceItems = new InvoiceItemWithoutPOCollection((InvoiceItemWithoutPOCollection.Filter)filter, args);
             SetLoadParameters(descriptor, invoiceItems);
             if (invoiceItems.Load())
             {

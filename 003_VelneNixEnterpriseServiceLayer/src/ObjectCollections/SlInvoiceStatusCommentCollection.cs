@@ -90,7 +90,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // For ByInvoice, args must carry what the business collection expects for an invoice.
             // They are passed along without being checked.
-            InvoiceStatusCommentCollection statusComments = new InvoiceStatusCommentCollection(filter, args);
+            InvoiceStatusCommentCollection statusComments = new InvoiceStatusCommentCollection((InvoiceStatusCommentCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, statusComments);
 

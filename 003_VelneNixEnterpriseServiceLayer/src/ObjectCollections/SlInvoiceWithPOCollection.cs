@@ -56,7 +56,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlInvoice> Load(SlObjectCollectionDescriptor descriptor, SlInvoiceWithPOCollection.Filter filter, params object[] args)
         {
-            var invoices = new InvoiceCollection(filter, args);
+            var invoices = new InvoiceCollection((InvoiceCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, invoices);
 
@@ -130,7 +130,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static bool MarkAsPosted(SlObjectCollectionDescriptor descriptor, SlInvoiceWithPOCollection.Filter filter, params object[] args)
         {
-            return InvoiceCollection.MarkAsPosted(filter, args);
+            return InvoiceCollection.MarkAsPosted((InvoiceCollection.Filter)filter, args);
         }
         #endregion
 

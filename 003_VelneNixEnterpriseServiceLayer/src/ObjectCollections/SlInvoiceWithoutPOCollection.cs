@@ -53,7 +53,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlInvoice> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            InvoiceCollection invoices = new InvoiceCollection(filter, args);
+            InvoiceCollection invoices = new InvoiceCollection((InvoiceCollection.Filter)filter, args);
             SetLoadParameters(descriptor, invoices);
             if (invoices.Load())
             {
@@ -138,7 +138,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         public static bool MarkAsPosted(SlObjectCollectionDescriptor descriptor,
                                 Filter filter, params object[] args)
         {
-            return InvoiceCollection.MarkAsPosted(filter, args);
+            return InvoiceCollection.MarkAsPosted((InvoiceCollection.Filter)filter, args);
         }
 
         #endregion

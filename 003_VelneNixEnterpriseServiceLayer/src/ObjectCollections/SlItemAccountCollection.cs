@@ -56,7 +56,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlItemAccount> Load(SlObjectCollectionDescriptor descriptor, SlItemAccountCollection.Filter filter, params object[] args)
         {
-            var collection = new ItemAccountCollection(filter, args);
+            var collection = new ItemAccountCollection((ItemAccountCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, collection);
 

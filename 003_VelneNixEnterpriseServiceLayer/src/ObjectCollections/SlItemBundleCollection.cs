@@ -6,6 +6,7 @@ using VelneNix.Shared.ServiceLayer.Descriptors;
 
 using System.Collections.Generic;
 using System.Data;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 {
@@ -48,7 +49,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlItemBundle> Load(SlObjectCollectionDescriptor descriptor, SlItemBundleCollection.Filter filter, params object[] args)
         {
-            var items = new ItemBundleCollection(filter, args);
+            var items = new ItemBundleCollection(EnumMap.ByName<ItemBundleCollection.Filter>(filter), args);
             SetLoadParameters(descriptor, items);
 
             var loaded = items.Load();

@@ -4,23 +4,16 @@ using System.Data;
 using System.Collections;
 using System.Collections.Generic;
 
-using VelneNix.Shared.Definitions;
-using VelneNix.Shared.Definitions.Meta;
-using VelneNix.Shared.Definitions.Constants;
-using VelneNix.Shared.Definitions.Exceptions;
 
-using VelneNix.Shared.BusinessLayer.Facade.Base;
-using VelneNix.Shared.BusinessLayer.Entities.Security;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 
 using VelneNix.Shared.ServiceLayer.Descriptors;
 
-using VelneNix.Enterprise.BusinessLayer.Map;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Facade;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 {
@@ -116,7 +109,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		{
 			// Filter and args go to the business collection unchanged; their number, order and
 			// types must match what that filter expects, and no check is made here.
-			ItemBundleItemSupplierItemCollection itembundleitemsupplieritems = new ItemBundleItemSupplierItemCollection(filter, args);
+			ItemBundleItemSupplierItemCollection itembundleitemsupplieritems = new ItemBundleItemSupplierItemCollection(EnumMap.ByName<ItemBundleItemSupplierItemCollection.Filter>(filter), args);
 
 			// Paging is applied after the filter is set in the constructor, so the page is taken
 			// from the filtered rows.

@@ -1,4 +1,3 @@
-using VelneNix.Enterprise.ServiceLayer.Common;
 using VelneNix.Shared.ServiceLayer;
 using System.Collections.Generic;
 using System.Data;
@@ -56,7 +55,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // The filter and its arguments go to the business collection as they are. The number,
             // order and types of args must match what that filter expects.
-            var categoryCollection = new BlItemCategoryCollection(filter, args);
+            var categoryCollection = new BlItemCategoryCollection((BlItemCategoryCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, categoryCollection);
 

@@ -84,7 +84,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlItem> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            BlItemCollection items = new BlItemCollection(filter, args);
+            BlItemCollection items = new BlItemCollection((BlItemCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, items);
 

@@ -36,7 +36,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // How args is read depends on the filter. For example, ByItem presumably takes the
             // item key as its argument, which is checked inside the business collection.
-            var itemControlTagCollection = new ItemControlTagCollection(filter, args);
+            var itemControlTagCollection = new ItemControlTagCollection((ItemControlTagCollection.Filter)filter, args);
             SetLoadParameters(descriptor, itemControlTagCollection);
 
             var loaded = itemControlTagCollection.Load();

@@ -36,7 +36,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
         public static IEnumerable<SlItemMaker> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var makers = new BusinessLayer.ObjectCollections.ItemMakerCollection(filter, args);
+            var makers = new BusinessLayer.ObjectCollections.ItemMakerCollection((BusinessLayer.ObjectCollections.ItemMakerCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, makers);
 
@@ -53,7 +53,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlItemMaker> Load(Filter filter, params object[] args)
         {
-            var makers = new BusinessLayer.ObjectCollections.ItemMakerCollection(filter, args);
+            var makers = new BusinessLayer.ObjectCollections.ItemMakerCollection((BusinessLayer.ObjectCollections.ItemMakerCollection.Filter)filter, args);
 
             bool hasRows = makers.Load();
 

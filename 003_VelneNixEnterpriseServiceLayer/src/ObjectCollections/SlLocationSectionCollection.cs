@@ -103,7 +103,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // The filter decides how many entries args needs, as listed on the Filter enum. For
             // example, ByLocationAndItem reads args[0] as LocationId and args[1] as ItemId.
-            LocationSectionCollection itens = new LocationSectionCollection(filter, args);
+            LocationSectionCollection itens = new LocationSectionCollection((LocationSectionCollection.Filter)filter, args);
             // Sorting and paging are applied after the filter is set, so the filtered query is the
             // one that gets ordered and paged.
             SetLoadParameters(descriptor, itens);

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VelneNix.Shared.BusinessLayer.DAL.Descriptors;
-using VelneNix.Shared.BusinessLayer.Entities.Descriptors;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
@@ -88,7 +86,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         public static IEnumerable<SlMasterCurrency> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
             // Load master currency collection.
-            MasterCurrencyCollection masterCurrencies = new MasterCurrencyCollection(filter, args);
+            MasterCurrencyCollection masterCurrencies = new MasterCurrencyCollection((MasterCurrencyCollection.Filter)filter, args);
             // The filter and its arguments are fixed when the collection is built, while paging
             // and sorting come from the descriptor. Both together shape the query.
             SetLoadParameters(descriptor, masterCurrencies);

@@ -4,20 +4,12 @@ using System.Data;
 using System.Collections;
 using System.Collections.Generic;
 
-using VelneNix.Shared.Definitions;
-using VelneNix.Shared.Definitions.Meta;
-using VelneNix.Shared.Definitions.Constants;
-using VelneNix.Shared.Definitions.Exceptions;
 
-using VelneNix.Shared.BusinessLayer.Facade.Base;
-using VelneNix.Shared.BusinessLayer.Entities.Security;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 
 using VelneNix.Shared.ServiceLayer.Descriptors;
 
-using VelneNix.Enterprise.BusinessLayer.Map;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Facade;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 
 using VelneNix.Enterprise.ServiceLayer.Objects;
@@ -112,7 +104,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		{
 			// Filter and args are passed through unchanged; for BySearchParameters the args must
 			// match what that filter expects, with no check here.
-			NotificationChannelCollection notificationChannels = new NotificationChannelCollection(filter, args);
+			NotificationChannelCollection notificationChannels = new NotificationChannelCollection((NotificationChannelCollection.Filter)filter, args);
 
 			// Paging is applied to the filtered query, so the page is taken from the filtered
 			// rows.

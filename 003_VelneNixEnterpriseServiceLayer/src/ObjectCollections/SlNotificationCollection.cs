@@ -6,20 +6,12 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Threading;
 
-using VelneNix.Shared.Definitions;
-using VelneNix.Shared.Definitions.Meta;
-using VelneNix.Shared.Definitions.Constants;
-using VelneNix.Shared.Definitions.Exceptions;
 
-using VelneNix.Shared.BusinessLayer.Facade.Base;
-using VelneNix.Shared.BusinessLayer.Entities.Security;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 
 using VelneNix.Shared.ServiceLayer.Descriptors;
 
-using VelneNix.Enterprise.BusinessLayer.Map;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Facade;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 
 using VelneNix.Enterprise.ServiceLayer.Objects;
@@ -154,7 +146,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		{
 			// Filter and args are passed through unchanged; for ByUISearchParameters the args must
 			// match what that filter expects.
-			NotificationCollection notifications = new NotificationCollection(filter, args);
+			NotificationCollection notifications = new NotificationCollection((NotificationCollection.Filter)filter, args);
 
 			// Paging is applied to the filtered query.
 			SetLoadParameters(descriptor, notifications);
@@ -197,7 +189,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		{
 			// The cancellation token comes before args because a params array must be the last
 			// parameter.
-			NotificationCollection notifications = new NotificationCollection(filter, args);
+			NotificationCollection notifications = new NotificationCollection((NotificationCollection.Filter)filter, args);
 
 			// Parameters are set before the await, so the descriptor is only read on the calling
 			// side.

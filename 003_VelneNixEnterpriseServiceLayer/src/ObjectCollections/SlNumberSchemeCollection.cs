@@ -1,8 +1,6 @@
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
-using VelneNix.Shared.BusinessLayer.Enumerations;
-using VelneNix.Shared.ServiceLayer.Constants;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using System;
 using System.Collections.Generic;
@@ -139,7 +137,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         public static IEnumerable<SlNumberScheme> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
             // Load number scheme collection.
-            NumberSchemeCollection numberSchemes = new NumberSchemeCollection(filter, args);
+            NumberSchemeCollection numberSchemes = new NumberSchemeCollection((NumberSchemeCollection.Filter)filter, args);
             // Filters such as ByTableName and BySearchParameters take their values through args,
             // and those values are fixed at construction. All and AllValid expect no arguments.
             SetLoadParameters(descriptor, numberSchemes);

@@ -118,7 +118,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             // The filter and its arguments go straight to the business collection. The number and
             // types of args must suit the chosen filter, for example a purchase order key for
             // ByPurchaseOrder.
-            OrderAuditTrailCollection auditTrails = new OrderAuditTrailCollection(filter, args);
+            OrderAuditTrailCollection auditTrails = new OrderAuditTrailCollection((OrderAuditTrailCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, auditTrails);
 

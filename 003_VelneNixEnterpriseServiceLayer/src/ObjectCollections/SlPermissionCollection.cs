@@ -71,7 +71,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         public static IEnumerable<SlPermission> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params Object[] args)
         {
             // Create Object Collection
-            PermissionCollection permissions = new PermissionCollection(filter, args);
+            PermissionCollection permissions = new PermissionCollection((PermissionCollection.Filter)filter, args);
 
             // Setup load parameters
             SetLoadParameters(descriptor, permissions);

@@ -58,7 +58,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlPurchaseOrderApproval> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            PurchaseOrderApprovalCollection approvals = new PurchaseOrderApprovalCollection(filter, args);
+            PurchaseOrderApprovalCollection approvals = new PurchaseOrderApprovalCollection((PurchaseOrderApprovalCollection.Filter)filter, args);
             SetLoadParameters(descriptor, approvals);
 
             bool result = approvals.Load();

@@ -3,6 +3,7 @@ using VelneNix.Shared.BusinessLayer;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using System.Collections.Generic;
 using System.Data;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 {
@@ -43,7 +44,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlPurchaseOrderDetails> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            BusinessLayer.ObjectCollections.PurchaseOrderDetailsCollection PurchaseOrderDetails = new BusinessLayer.ObjectCollections.PurchaseOrderDetailsCollection(filter, args);
+            BusinessLayer.ObjectCollections.PurchaseOrderDetailsCollection PurchaseOrderDetails = new BusinessLayer.ObjectCollections.PurchaseOrderDetailsCollection(EnumMap.ByName<BusinessLayer.ObjectCollections.PurchaseOrderDetailsCollection.Filter>(filter), args);
 
             SetLoadParameters(descriptor, PurchaseOrderDetails);
 

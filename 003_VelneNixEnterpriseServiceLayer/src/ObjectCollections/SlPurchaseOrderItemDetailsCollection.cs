@@ -3,6 +3,7 @@ using VelneNix.Shared.BusinessLayer;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using System.Collections.Generic;
 using System.Data;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 {
@@ -43,7 +44,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlPurchaseOrderItemDetails> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            BusinessLayer.ObjectCollections.PurchaseOrderItemDetailsCollection PurchaseOrderItemDetails = new BusinessLayer.ObjectCollections.PurchaseOrderItemDetailsCollection(filter, args);
+            BusinessLayer.ObjectCollections.PurchaseOrderItemDetailsCollection PurchaseOrderItemDetails = new BusinessLayer.ObjectCollections.PurchaseOrderItemDetailsCollection(EnumMap.ByName<BusinessLayer.ObjectCollections.PurchaseOrderItemDetailsCollection.Filter>(filter), args);
 
             SetLoadParameters(descriptor, PurchaseOrderItemDetails);
 

@@ -43,7 +43,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlPurchaseOrderReceiving> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            BusinessLayer.ObjectCollections.PurchaseOrderReceivingCollection purchaseOrderReceiving = new BusinessLayer.ObjectCollections.PurchaseOrderReceivingCollection(filter, args);
+            BusinessLayer.ObjectCollections.PurchaseOrderReceivingCollection purchaseOrderReceiving = new BusinessLayer.ObjectCollections.PurchaseOrderReceivingCollection((BusinessLayer.ObjectCollections.PurchaseOrderReceivingCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, purchaseOrderReceiving);
 

@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.Data;
 
 using VelneNix.Shared.ServiceLayer.Descriptors;
-using VelneNix.Shared.ServiceLayer.EntityBuilders.Base;
 
 using VelneNix.Enterprise.ServiceLayer.Objects;
 
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
-using VelneNix.Enterprise.ServiceLayer.EntityBuilders.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections {
@@ -42,7 +40,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections {
         /// </summary>
         public static IEnumerable<SlPurchaseOrderReceivingDetails> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args) {
             PurchaseOrderReceivingDetailsCollection busPurchaseOrderReceivingDetailss =
-                new PurchaseOrderReceivingDetailsCollection(filter, args);
+                new PurchaseOrderReceivingDetailsCollection((PurchaseOrderReceivingDetailsCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, busPurchaseOrderReceivingDetailss);
 

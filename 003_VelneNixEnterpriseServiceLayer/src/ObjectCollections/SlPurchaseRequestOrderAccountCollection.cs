@@ -52,7 +52,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlPurchaseRequestOrderAccount> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            PurchaseRequestOrderAccountCollection accounts = new PurchaseRequestOrderAccountCollection(filter, args);
+            PurchaseRequestOrderAccountCollection accounts = new PurchaseRequestOrderAccountCollection((PurchaseRequestOrderAccountCollection.Filter)filter, args);
             SetLoadParameters(descriptor, accounts);
 
             bool result = accounts.Load();

@@ -90,7 +90,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlPurchaseRequestOrder> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            PurchaseRequestOrderCollection orders = new PurchaseRequestOrderCollection(filter, args);
+            PurchaseRequestOrderCollection orders = new PurchaseRequestOrderCollection((PurchaseRequestOrderCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, orders);
             

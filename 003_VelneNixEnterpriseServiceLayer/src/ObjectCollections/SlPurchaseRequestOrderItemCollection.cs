@@ -63,7 +63,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlPurchaseRequestOrderItem> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            PurchaseRequestOrderItemCollection items = new PurchaseRequestOrderItemCollection(filter, args);
+            PurchaseRequestOrderItemCollection items = new PurchaseRequestOrderItemCollection((PurchaseRequestOrderItemCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, items);
 

@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.Data;
 
 using VelneNix.Shared.ServiceLayer.Descriptors;
-using VelneNix.Shared.ServiceLayer.EntityBuilders.Base;
 
 using VelneNix.Enterprise.ServiceLayer.Objects;
 
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
-using VelneNix.Enterprise.ServiceLayer.EntityBuilders.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections {
@@ -45,7 +43,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections {
 
         public static IEnumerable<SlPurchaseRequestOrderItemWorksOrderItem> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args) {
             PurchaseRequestOrderItemWorksOrderItemCollection busPurchaseRequestOrderItemWorksOrderItems =
-                new PurchaseRequestOrderItemWorksOrderItemCollection(filter, args);
+                new PurchaseRequestOrderItemWorksOrderItemCollection((PurchaseRequestOrderItemWorksOrderItemCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, busPurchaseRequestOrderItemWorksOrderItems);
 

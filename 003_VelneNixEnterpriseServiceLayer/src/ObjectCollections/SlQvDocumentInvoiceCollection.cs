@@ -53,7 +53,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
         public static IEnumerable<SlQvDocumentInvoice> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var companyCollection = new QvDocumentInvoiceCollection(filter, args);
+            var companyCollection = new QvDocumentInvoiceCollection((QvDocumentInvoiceCollection.Filter)filter, args);
             SetLoadParameters(descriptor, companyCollection);
             if (companyCollection.Load())
             {

@@ -63,7 +63,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
         public static IEnumerable<SlReport> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var reports = new ReportCollection(filter, args);
+            var reports = new ReportCollection((ReportCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, reports);
 
@@ -80,7 +80,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static async Task<IEnumerable<SlReport>> LoadAsync(SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, Filter filter, params object[] args)
         {
-            var reports = new ReportCollection(filter, args);
+            var reports = new ReportCollection((ReportCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, reports);
 

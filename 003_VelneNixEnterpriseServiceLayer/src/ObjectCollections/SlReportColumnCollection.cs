@@ -52,7 +52,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
         public static IEnumerable<SlReportColumn> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var reportColumns = new ReportColumnCollection(filter, args);
+            var reportColumns = new ReportColumnCollection((ReportColumnCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, reportColumns);
 

@@ -55,7 +55,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections {
         /// Loads a collection of ReportFavorite entities based on specified collection descriptor and filters.
         /// </summary>
         public static IEnumerable<SL.SlReportFavorite> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args) {
-            BLL.ReportFavoriteCollection reportFavorites = new BLL.ReportFavoriteCollection(filter, args);
+            BLL.ReportFavoriteCollection reportFavorites = new BLL.ReportFavoriteCollection((BLL.ReportFavoriteCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, reportFavorites);
             bool loaded = reportFavorites.Load();

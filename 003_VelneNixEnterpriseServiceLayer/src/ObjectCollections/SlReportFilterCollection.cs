@@ -67,7 +67,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		/// </summary>
 		public static IEnumerable<SlReportFilter> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			ReportFilterCollection results = new ReportFilterCollection(filter, args);
+			ReportFilterCollection results = new ReportFilterCollection((ReportFilterCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, results);
 

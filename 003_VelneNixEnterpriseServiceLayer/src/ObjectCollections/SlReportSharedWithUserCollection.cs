@@ -66,7 +66,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		/// </summary>
 		public static IEnumerable<SlReportSharedWithUser> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			ReportSharedWithUserCollection results = new ReportSharedWithUserCollection(filter, args);
+			ReportSharedWithUserCollection results = new ReportSharedWithUserCollection((ReportSharedWithUserCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, results);
 

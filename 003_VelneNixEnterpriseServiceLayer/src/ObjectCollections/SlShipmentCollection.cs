@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
-using VelneNix.Shared.DataAccess.DataMappers.Base.Objects;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Shared.WebCommon.Enums;
 
@@ -75,7 +74,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             (SlObjectCollectionDescriptor descriptor, Filter filter,
              params object[] args)
         {
-            ShipmentCollection items = new ShipmentCollection(filter, args);
+            ShipmentCollection items = new ShipmentCollection((ShipmentCollection.Filter)filter, args);
             SetLoadParameters(descriptor, items);
 
             bool loaded = items.Load();

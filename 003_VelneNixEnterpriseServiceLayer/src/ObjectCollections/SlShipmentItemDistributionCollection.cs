@@ -58,7 +58,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
     /// </summary>
     public static IEnumerable<SlShipmentItemDistribution> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
     {
-      ShipmentItemDistributionCollection collection = new ShipmentItemDistributionCollection(filter, args);
+      ShipmentItemDistributionCollection collection = new ShipmentItemDistributionCollection((ShipmentItemDistributionCollection.Filter)filter, args);
 
       SetLoadParameters(descriptor, collection);
 

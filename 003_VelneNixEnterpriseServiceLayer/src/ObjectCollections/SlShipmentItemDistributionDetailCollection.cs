@@ -50,7 +50,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
     /// </summary>
     public static IEnumerable<SlShipmentItemDistributionDetail> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
     {
-      ShipmentItemDistributionDetailCollection collection = new ShipmentItemDistributionDetailCollection(filter, args);
+      ShipmentItemDistributionDetailCollection collection = new ShipmentItemDistributionDetailCollection((ShipmentItemDistributionDetailCollection.Filter)filter, args);
 
       SetLoadParameters(descriptor, collection);
 

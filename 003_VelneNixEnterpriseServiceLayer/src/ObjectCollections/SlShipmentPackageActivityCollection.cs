@@ -50,7 +50,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
     /// </summary>
     public static IEnumerable<SlShipmentPackageActivity> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
     {
-      ShipmentPackageActivityCollection collection = new ShipmentPackageActivityCollection(filter, args);
+      ShipmentPackageActivityCollection collection = new ShipmentPackageActivityCollection((ShipmentPackageActivityCollection.Filter)filter, args);
 
       SetLoadParameters(descriptor, collection);
 

@@ -58,7 +58,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		{
             // The filter and its arguments go straight to the business collection; with Filter.All
             // no arguments are expected.
-            var collection = new BusinessLayer.ShipmentPackageCollection(filter, args);
+            var collection = new BusinessLayer.ShipmentPackageCollection((ShipmentPackageCollection.Filter)filter, args);
             SetLoadParameters(descriptor, collection);
 			bool result = collection.Load();
 			descriptor.RowCount = result ? collection.RowCount : 0;

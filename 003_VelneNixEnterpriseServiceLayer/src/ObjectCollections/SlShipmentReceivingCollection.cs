@@ -65,7 +65,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		{
             // The filter and its arguments go straight to the business collection, so the argument
             // list must match what the chosen filter expects.
-            var collection = new BusinessLayer.ShipmentReceivingCollection(filter, args);
+            var collection = new BusinessLayer.ShipmentReceivingCollection((ShipmentReceivingCollection.Filter)filter, args);
             SetLoadParameters(descriptor, collection);
 			bool result = collection.Load();
 			descriptor.RowCount = result ? collection.RowCount : 0;

@@ -69,7 +69,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		{
             // The filter and its arguments go straight to the business collection, so the number
             // and order of arguments must match the chosen filter.
-            var collection = new BusinessLayer.ShipmentReceivingDistributionCollection(filter, args);
+            var collection = new BusinessLayer.ShipmentReceivingDistributionCollection((ShipmentReceivingDistributionCollection.Filter)filter, args);
             SetLoadParameters(descriptor, collection);
 			bool result = collection.Load();
 			descriptor.RowCount = result ? collection.RowCount : 0;

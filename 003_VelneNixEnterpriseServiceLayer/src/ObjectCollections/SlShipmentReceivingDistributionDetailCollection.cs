@@ -83,7 +83,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		{
 			// The filter and its args go straight to the business collection; their number and
 			// types must match what that filter expects.
-			var collection = new ShipmentReceivingDistributionDetailCollection(filter, args);
+			var collection = new ShipmentReceivingDistributionDetailCollection((ShipmentReceivingDistributionDetailCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, collection);
 

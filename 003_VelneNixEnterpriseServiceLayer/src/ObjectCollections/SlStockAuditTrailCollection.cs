@@ -55,7 +55,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
         public static IEnumerable<SlStockAuditTrail> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            BlStockAuditTrailCollection auditTrails = new BlStockAuditTrailCollection(filter, args);
+            BlStockAuditTrailCollection auditTrails = new BlStockAuditTrailCollection((BlStockAuditTrailCollection.Filter)filter, args);
             SetLoadParameters(descriptor, auditTrails);
 
             bool flag = auditTrails.Load();

@@ -64,7 +64,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             Filter filter,
             params object[] args)
         {
-            var collection = new StockCollection(filter, args);
+            var collection = new StockCollection((StockCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, collection);
 

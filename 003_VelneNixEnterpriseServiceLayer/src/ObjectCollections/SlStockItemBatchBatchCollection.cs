@@ -61,7 +61,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		{
 			// The filter and args go unchanged to StockItemBatchCollection; only Filter.All is
 			// declared in this type.
-			var collection = new StockItemBatchCollection(filter, args);
+			var collection = new StockItemBatchCollection((StockItemBatchCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, collection);
 

@@ -83,7 +83,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // The filter and args go straight to the business collection; the number and types of
             // args must match what that filter expects there.
-            var collection = new StockItemCollection(filter, args);
+            var collection = new StockItemCollection((StockItemCollection.Filter)filter, args);
             SetLoadParameters(descriptor, collection);
 
             var success = collection.Load();

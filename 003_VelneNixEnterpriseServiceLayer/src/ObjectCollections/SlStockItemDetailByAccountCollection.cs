@@ -59,7 +59,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		{
 			// The filter and args go unchanged to StockItemDetailByAccountCollection and must suit
 			// the filter given.
-			var collection = new StockItemDetailByAccountCollection(filter, args);
+			var collection = new StockItemDetailByAccountCollection((StockItemDetailByAccountCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, collection);
 

@@ -41,7 +41,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SL.SlStockItemDistribution> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var collection = new StockItemDistributionCollection(filter, args);
+            var collection = new StockItemDistributionCollection((StockItemDistributionCollection.Filter)filter, args);
             SetLoadParameters(descriptor, collection);
 
             var success = collection.Load();

@@ -41,7 +41,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
         public static IEnumerable<SlStockItemDistributionDetail> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            BlStockItemDistributionDetailCollection itemsCollection = new BlStockItemDistributionDetailCollection(filter, args);
+            BlStockItemDistributionDetailCollection itemsCollection = new BlStockItemDistributionDetailCollection((BlStockItemDistributionDetailCollection.Filter)filter, args);
             SetLoadParameters(descriptor, itemsCollection);
 
             bool flag = itemsCollection.Load();

@@ -43,7 +43,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SL.SlStockItemInstanceInfo> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var collection = new StockItemInstanceInfoCollection(filter, args);
+            var collection = new StockItemInstanceInfoCollection((StockItemInstanceInfoCollection.Filter)filter, args);
             SetLoadParameters(descriptor, collection);
 
             var success = collection.Load();

@@ -33,7 +33,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // The filter and its arguments go straight to the business-layer constructor; which
             // args each filter expects is decided there.
-            StockItemStockRequisitionItemDistributionCollection collection = new StockItemStockRequisitionItemDistributionCollection(filter, args);
+            StockItemStockRequisitionItemDistributionCollection collection = new StockItemStockRequisitionItemDistributionCollection((StockItemStockRequisitionItemDistributionCollection.Filter)filter, args);
             SetLoadParameters(descriptor, collection);
             bool success = collection.Load();
             descriptor.RowCount = success ? collection.RowCount : 0;

@@ -59,7 +59,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             Filter filter,
             params object[] args)
         {
-            var collection = new StockQueueCollection(filter, args);
+            var collection = new StockQueueCollection((StockQueueCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, collection);
 

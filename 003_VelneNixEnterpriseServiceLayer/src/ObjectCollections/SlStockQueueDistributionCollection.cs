@@ -28,7 +28,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
         public static IEnumerable<Objects.SlStockQueueDistribution> Load(SlObjectCollectionDescriptor descriptor, SlStockQueueDistributionCollection.Filter filter, params object[] args)
         {
-            StockQueueDistributionCollection collection = new StockQueueDistributionCollection(filter, args);
+            StockQueueDistributionCollection collection = new StockQueueDistributionCollection((StockQueueDistributionCollection.Filter)filter, args);
             SetLoadParameters(descriptor, collection);
             bool success = collection.Load();
             descriptor.RowCount = success ? collection.RowCount : 0;

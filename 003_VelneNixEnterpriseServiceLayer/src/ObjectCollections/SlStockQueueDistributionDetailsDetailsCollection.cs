@@ -31,7 +31,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // The filter and args go unchanged to the business-layer constructor, which decides
             // how args are read.
-            StockQueueDistributionDetailsCollection collection = new StockQueueDistributionDetailsCollection(filter, args);
+            StockQueueDistributionDetailsCollection collection = new StockQueueDistributionDetailsCollection((StockQueueDistributionDetailsCollection.Filter)filter, args);
             SetLoadParameters(descriptor, collection);
             bool success = collection.Load();
             descriptor.RowCount = success ? collection.RowCount : 0;

@@ -72,7 +72,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlStockQueueDocument> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var collection = new StockQueueDocumentCollection(filter, args);
+            var collection = new StockQueueDocumentCollection((StockQueueDocumentCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, collection);
 

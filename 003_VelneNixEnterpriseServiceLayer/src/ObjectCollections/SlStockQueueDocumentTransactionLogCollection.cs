@@ -46,7 +46,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlStockQueueDocumentTransactionLog> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var collection = new StockQueueDocumentTransactionLogCollection(filter, args);
+            var collection = new StockQueueDocumentTransactionLogCollection((StockQueueDocumentTransactionLogCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, collection);
 

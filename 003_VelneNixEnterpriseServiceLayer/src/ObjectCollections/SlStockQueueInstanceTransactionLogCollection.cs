@@ -46,7 +46,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlStockQueueInstanceTransactionLog> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var collection = new StockQueueInstanceTransactionLogCollection(filter, args);
+            var collection = new StockQueueInstanceTransactionLogCollection((StockQueueInstanceTransactionLogCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, collection);
 

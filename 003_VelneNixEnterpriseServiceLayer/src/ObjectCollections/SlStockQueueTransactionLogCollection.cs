@@ -2,7 +2,7 @@ using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Descriptors;
-using VelneNix.Enterprise.BusinessLayer.Objects.StockQueue;
+using static VelneNix.Enterprise.BusinessLayer.Objects.StockQueue;
 using VelneNix.Shared.WebCommon.Enums;
 using System.Collections.Generic;
 using System.Data;
@@ -69,7 +69,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlStockQueueTransactionLog> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            StockQueueTransactionLogCollection items = new StockQueueTransactionLogCollection(filter, args);
+            StockQueueTransactionLogCollection items = new StockQueueTransactionLogCollection((StockQueueTransactionLogCollection.Filter)filter, args);
             SetLoadParameters(descriptor, items);
 
             bool operationResult = items.Load();

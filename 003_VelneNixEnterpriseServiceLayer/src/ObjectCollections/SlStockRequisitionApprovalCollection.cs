@@ -57,7 +57,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         public static IEnumerable<SlStockRequisitionApproval> Load(Shared.ServiceLayer.Descriptors.SlObjectCollectionDescriptor descriptor,
             Filter filter, params Object[] args)
         {
-            StockRequisitionApprovalCollection approvals = new StockRequisitionApprovalCollection(filter, args);
+            StockRequisitionApprovalCollection approvals = new StockRequisitionApprovalCollection((StockRequisitionApprovalCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, approvals);
 

@@ -62,7 +62,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlStockRequisitionAuditTrail> Load(Shared.ServiceLayer.Descriptors.SlObjectCollectionDescriptor descriptor, Filter filter, params Object[] args)
         {
-            StockRequisitionAuditTrailCollection auditTrails = new StockRequisitionAuditTrailCollection(filter, args);
+            StockRequisitionAuditTrailCollection auditTrails = new StockRequisitionAuditTrailCollection((StockRequisitionAuditTrailCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, auditTrails);
 

@@ -75,7 +75,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             Filter filter,
             params object[] args)
         {
-            var requisitions = new StockRequisitionCollection(filter, args);
+            var requisitions = new StockRequisitionCollection((StockRequisitionCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, requisitions);
 

@@ -4,6 +4,7 @@ using System.Data;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 {
@@ -51,7 +52,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         public static IEnumerable<SlStockRequisitionItem> Load(Shared.ServiceLayer.Descriptors.SlObjectCollectionDescriptor descriptor,
             Filter filter, params Object[] args)
         {
-			StockRequisitionItemCollection items = new StockRequisitionItemCollection(filter, args);
+			StockRequisitionItemCollection items = new StockRequisitionItemCollection(EnumMap.ByName<StockRequisitionItemCollection.Filter>(filter), args);
 
             SetLoadParameters(descriptor, items);
 

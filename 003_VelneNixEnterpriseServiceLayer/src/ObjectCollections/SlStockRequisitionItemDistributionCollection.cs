@@ -40,7 +40,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SL.SlStockRequisitionItemDistribution> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var collection = new StockRequisitionItemDistributionCollection(filter, args);
+            var collection = new StockRequisitionItemDistributionCollection((StockRequisitionItemDistributionCollection.Filter)filter, args);
             SetLoadParameters(descriptor, collection);
 
             var success = collection.Load();

@@ -38,7 +38,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
         public static IEnumerable<SlStockRequisitionItemDistributionDetail> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            BlStockRequisitionItemDistributionDetailCollection itemsCollection = new BlStockRequisitionItemDistributionDetailCollection(filter, args);
+            BlStockRequisitionItemDistributionDetailCollection itemsCollection = new BlStockRequisitionItemDistributionDetailCollection((BlStockRequisitionItemDistributionDetailCollection.Filter)filter, args);
             SetLoadParameters(descriptor, itemsCollection);
 
             bool flag = itemsCollection.Load();

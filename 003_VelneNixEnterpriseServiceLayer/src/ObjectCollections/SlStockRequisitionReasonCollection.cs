@@ -36,7 +36,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
         public static IEnumerable<SlStockRequisitionReason> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            StockRequisitionReasonCollection reasons = new StockRequisitionReasonCollection(filter, args);
+            StockRequisitionReasonCollection reasons = new StockRequisitionReasonCollection((StockRequisitionReasonCollection.Filter)filter, args);
             SetLoadParameters(descriptor, reasons);
             var loaded = reasons.Load();
             descriptor.RowCount = loaded ? reasons.RowCount : 0;
@@ -55,7 +55,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlStockRequisitionReason> Load(Filter filter, params object[] args)
         {
-            StockRequisitionReasonCollection reasons = new StockRequisitionReasonCollection(filter, args);
+            StockRequisitionReasonCollection reasons = new StockRequisitionReasonCollection((StockRequisitionReasonCollection.Filter)filter, args);
             var loaded = reasons.Load();
             if (loaded)
             {

@@ -6,6 +6,7 @@ using VelneNix.Shared.ServiceLayer.Descriptors;
 using BlCollection = VelneNix.Enterprise.BusinessLayer.ObjectCollections.SupplierApprovalCollection;
 using BlObject = VelneNix.Enterprise.BusinessLayer.Objects.SupplierApproval;
 using SlObject = VelneNix.Enterprise.ServiceLayer.Objects.SlSupplierApproval;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 {
@@ -55,7 +56,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlObject> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var approvals = new BlCollection(filter, args);
+            var approvals = new BlCollection(EnumMap.ByName<BlCollection.Filter>(filter), args);
             SetLoadParameters(descriptor, approvals);
 
             var success = approvals.Load();

@@ -1,16 +1,13 @@
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
-using VelneNix.Shared.BusinessLayer.DAL.Descriptors;
-using VelneNix.Shared.BusinessLayer.Entities.Descriptors;
-using VelneNix.Shared.BusinessLayer.Enumerations;
-using VelneNix.Shared.ServiceLayer.Constants;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.Data;
 using System.Linq;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 {    
@@ -75,7 +72,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         public static IEnumerable<SlSupplierCode> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
             // Load supplier code collection.
-            SupplierCodeCollection collection = new SupplierCodeCollection(filter, args);
+            SupplierCodeCollection collection = new SupplierCodeCollection(EnumMap.ByName<SupplierCodeCollection.Filter>(filter), args);
             // The filter and its args are fixed at construction. BySupplier and ByCOmpany take
             // their values through args.
             SetLoadParameters(descriptor, collection);

@@ -4,7 +4,6 @@ using System.Data;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
-using VelneNix.Shared.BusinessLayer.Enumerations;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
@@ -112,7 +111,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlSupplier> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            SupplierCollection suppliers = new SupplierCollection(filter, args);
+            SupplierCollection suppliers = new SupplierCollection((SupplierCollection.Filter)filter, args);
             SetLoadParameters(descriptor, suppliers);
             if (suppliers.Load())
             {

@@ -90,7 +90,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         }
         public static IEnumerable<SlSupplierItem> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            SupplierItemCollection col = new SupplierItemCollection(filter, args);
+            SupplierItemCollection col = new SupplierItemCollection((SupplierItemCollection.Filter)filter, args);
             SetLoadParameters(descriptor, col);
             bool loaded = col.Load();
             descriptor.RowCount = loaded ? col.RowCount : 0;

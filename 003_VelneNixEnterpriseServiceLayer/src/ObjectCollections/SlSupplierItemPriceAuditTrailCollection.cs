@@ -55,7 +55,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlSupplierItemPriceAuditTrail> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            SupplierItemPriceAuditTrailCollection items = new SupplierItemPriceAuditTrailCollection(filter, args);
+            SupplierItemPriceAuditTrailCollection items = new SupplierItemPriceAuditTrailCollection((SupplierItemPriceAuditTrailCollection.Filter)filter, args);
             SetLoadParameters(descriptor, items);
 
             Boolean operationResult = items.Load();

@@ -58,7 +58,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlTax> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            blEntCollections.TaxCollection taxes = new blEntCollections.TaxCollection(filter, args);
+            blEntCollections.TaxCollection taxes = new blEntCollections.TaxCollection((blEntCollections.TaxCollection.Filter)filter, args);
             SetLoadParameters(descriptor, taxes);
             if (taxes.Load())
             {

@@ -46,7 +46,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections {
         public static IEnumerable<SL.SlTemplate> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args) {
             // Filter and args go straight to the business collection; args must match what the
             // chosen filter expects.
-            BLL.TemplateCollection collection = new BLL.TemplateCollection(filter, args);
+            BLL.TemplateCollection collection = new BLL.TemplateCollection((BLL.TemplateCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, collection);
             bool loaded = collection.Load();

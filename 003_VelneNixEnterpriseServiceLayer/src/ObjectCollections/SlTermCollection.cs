@@ -47,7 +47,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlTerm> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            blEntCollections.TermCollection terms = new blEntCollections.TermCollection(filter, args);
+            blEntCollections.TermCollection terms = new blEntCollections.TermCollection((blEntCollections.TermCollection.Filter)filter, args);
             SetLoadParameters(descriptor, terms);
             if (terms.Load())
             {

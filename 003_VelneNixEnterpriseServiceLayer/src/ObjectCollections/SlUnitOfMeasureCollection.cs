@@ -67,7 +67,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
     public static IEnumerable<SlUnitOfMeasure> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
     {
-      UnitOfMeasureCollection uoms = new UnitOfMeasureCollection(filter, args);
+      UnitOfMeasureCollection uoms = new UnitOfMeasureCollection((UnitOfMeasureCollection.Filter)filter, args);
 
       SetLoadParameters(descriptor, uoms);
 

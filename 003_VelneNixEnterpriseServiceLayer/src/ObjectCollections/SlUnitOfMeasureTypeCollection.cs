@@ -40,7 +40,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
         public static IEnumerable<SlUnitOfMeasureType> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            UnitOfMeasureTypeCollection uomTypes = new UnitOfMeasureTypeCollection(filter, args);
+            UnitOfMeasureTypeCollection uomTypes = new UnitOfMeasureTypeCollection((UnitOfMeasureTypeCollection.Filter)filter, args);
             SetLoadParameters(descriptor, uomTypes);
 
             bool operationResult = uomTypes.Load();
@@ -63,7 +63,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlUnitOfMeasureType> Load(Filter filter, params object[] args)
         {
-            UnitOfMeasureTypeCollection uomTypes = new UnitOfMeasureTypeCollection(filter, args);
+            UnitOfMeasureTypeCollection uomTypes = new UnitOfMeasureTypeCollection((UnitOfMeasureTypeCollection.Filter)filter, args);
 
             bool operationResult = uomTypes.Load();
 

@@ -46,7 +46,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlUserApplication> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            ApplicationCollection col = new ApplicationCollection(filter, args);
+            ApplicationCollection col = new ApplicationCollection((ApplicationCollection.Filter)filter, args);
             SetLoadParameters(descriptor, col);
             bool loaded = col.Load();
             descriptor.RowCount = loaded ? col.RowCount : 0;

@@ -7,8 +7,6 @@ using System.Data;
 
 using BusinessLayerUserBccEmailDetailCollection = VelneNix.Enterprise.BusinessLayer.ObjectCollections.UserBccEmailDetailCollection;
 
-using VelneNix.Shared.BusinessLayer.DAL.Database;
-using VelneNix.Shared.BusinessLayer.DAL.Data;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 
@@ -69,7 +67,7 @@ public static class SlUserBccEmailDetailCollection
     public static IEnumerable<SlUserBccEmailDetail> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
     {
         // The args are forwarded unchecked. Their count and order must suit the chosen filter.
-        var items = new BusinessLayerUserBccEmailDetailCollection(filter, args);
+        var items = new BusinessLayerUserBccEmailDetailCollection((BusinessLayerUserBccEmailDetailCollection.Filter)filter, args);
 
         SetLoadParameters(descriptor, items);
 

@@ -7,8 +7,6 @@ using System.Data;
 
 using BusinessLayerUserBccEmailHeaderCollection = VelneNix.Enterprise.BusinessLayer.ObjectCollections.UserBccEmailHeaderCollection;
 
-using VelneNix.Shared.BusinessLayer.DAL.Database;
-using VelneNix.Shared.BusinessLayer.DAL.Data;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 
@@ -71,7 +69,7 @@ public static class SlUserBccEmailHeaderCollection
     {
         // The filter and its arguments go to the collection constructor before the paging values
         // are applied.
-        var items = new BusinessLayerUserBccEmailHeaderCollection(filter, args);
+        var items = new BusinessLayerUserBccEmailHeaderCollection((BusinessLayerUserBccEmailHeaderCollection.Filter)filter, args);
             
         SetLoadParameters(descriptor, items);
 

@@ -7,8 +7,6 @@ using System.Data;
 
 using BusinessLayerUserCollection = VelneNix.Enterprise.BusinessLayer.ObjectCollections.UserCollection;
 
-using VelneNix.Shared.BusinessLayer.DAL.Database;
-using VelneNix.Shared.BusinessLayer.DAL.Data;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 
@@ -200,7 +198,7 @@ public static class SlUserCollection
     /// </summary>
     public static IEnumerable<SlUser> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
     {
-        var users = new BusinessLayerUserCollection(filter, args);
+        var users = new BusinessLayerUserCollection((BusinessLayerUserCollection.Filter)filter, args);
             
         SetLoadParameters(descriptor, users);
 

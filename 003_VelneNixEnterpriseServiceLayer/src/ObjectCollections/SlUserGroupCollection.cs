@@ -50,7 +50,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlUserGroup> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            ShUserGroupCollection collection = new ShUserGroupCollection(filter, args);
+            ShUserGroupCollection collection = new ShUserGroupCollection((ShUserGroupCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, collection);
 

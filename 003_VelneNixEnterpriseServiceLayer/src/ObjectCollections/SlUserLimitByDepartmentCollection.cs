@@ -1,4 +1,3 @@
-using VelneNix.Enterprise.ServiceLayer.Common;
 using VelneNix.Shared.ServiceLayer;
 using System;
 using System.Collections.Generic;
@@ -8,6 +7,7 @@ using BlUserLimitByDepartmentCollection = VelneNix.Enterprise.BusinessLayer.Obje
 using BlUserLimitByDepartment = VelneNix.Enterprise.BusinessLayer.Objects.UserLimitByDepartment;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 {
@@ -133,7 +133,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // The filter and its args are passed through unchanged. For ByDepartment or
             // ValidByUser, args must carry what the business collection expects for that filter.
-            var limitsByDepartments = new BlUserLimitByDepartmentCollection(filter, args);
+            var limitsByDepartments = new BlUserLimitByDepartmentCollection(EnumMap.ByName<BlUserLimitByDepartmentCollection.Filter>(filter), args);
 
             SetLoadParameters(descriptor, limitsByDepartments);
 

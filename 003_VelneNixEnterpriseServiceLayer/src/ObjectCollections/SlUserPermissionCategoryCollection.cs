@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using VelneNix.Enterprise.ServiceLayer.Objects;
-using VelneNix.Enterprise.ServiceLayer.Common;
 
 namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 {
@@ -75,7 +74,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             // args go to the business collection with the filter. Their count and types must match
             // the chosen filter, such as a user for ByUser.
-            var userPermissionCategories = new BlUserPermissionCategoryCollection(filter, args);
+            var userPermissionCategories = new BlUserPermissionCategoryCollection((BlUserPermissionCategoryCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, userPermissionCategories);
 

@@ -76,7 +76,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         public static IEnumerable<SlUserPermission> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params Object[] args)
         {
             // Create Object Collection
-            UserPermissionCollection userPermissions = new UserPermissionCollection(filter, args);
+            UserPermissionCollection userPermissions = new UserPermissionCollection((UserPermissionCollection.Filter)filter, args);
 
             // Setup load parameters
             SetLoadParameters(descriptor, userPermissions);

@@ -63,7 +63,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlUserPermissionCompany> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            UserPermissionCompanyCollection userPermissionCompany = new UserPermissionCompanyCollection(filter, args);
+            UserPermissionCompanyCollection userPermissionCompany = new UserPermissionCompanyCollection((UserPermissionCompanyCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, userPermissionCompany);
 

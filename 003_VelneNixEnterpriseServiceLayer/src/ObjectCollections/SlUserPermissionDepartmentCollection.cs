@@ -6,7 +6,6 @@ using VelneNix.Enterprise.Common.Enterprise;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
 using VelneNix.Shared.ServiceLayer.Descriptors;
-using VelneNix.Shared.SL.Base;
 using VelneNix.Shared.StorageManagers;
 using System.Collections.Generic;
 using System.Data;
@@ -44,7 +43,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		/// </summary>
 		public static IEnumerable<SlUserPermissionDepartment> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			UserPermissionDepartmentCollection collection = new UserPermissionDepartmentCollection(filter, args);
+			UserPermissionDepartmentCollection collection = new UserPermissionDepartmentCollection((UserPermissionDepartmentCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, collection);
 			bool result = collection.Load();

@@ -54,7 +54,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlObject> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var posiitons = new BlCollection(filter, args);
+            var posiitons = new BlCollection((BlCollection.Filter)filter, args);
             SetLoadParameters(descriptor, posiitons);
 
             var success = posiitons.Load();

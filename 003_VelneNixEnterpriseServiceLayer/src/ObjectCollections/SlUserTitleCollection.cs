@@ -44,7 +44,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
         public static IEnumerable<SlUserTitle> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var reasons = new UserTitleCollection(filter, args);
+            var reasons = new UserTitleCollection((UserTitleCollection.Filter)filter, args);
             SetLoadParameters(descriptor, reasons);
             if (reasons.Load())
             {
@@ -63,7 +63,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlUserTitle> Load(Filter filter, params object[] args)
         {
-            var reasons = new UserTitleCollection(filter, args);
+            var reasons = new UserTitleCollection((UserTitleCollection.Filter)filter, args);
             if (reasons.Load())
             {
                 return FillList(reasons);

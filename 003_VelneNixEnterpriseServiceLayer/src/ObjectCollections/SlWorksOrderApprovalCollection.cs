@@ -63,7 +63,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlWorksOrderApproval> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            WorksOrderApprovalCollection approvals = new WorksOrderApprovalCollection(filter, args);
+            WorksOrderApprovalCollection approvals = new WorksOrderApprovalCollection((WorksOrderApprovalCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, approvals);
 

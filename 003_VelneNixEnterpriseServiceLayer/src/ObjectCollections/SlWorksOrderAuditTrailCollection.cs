@@ -71,7 +71,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// </summary>
         public static IEnumerable<SlWorksOrderAuditTrail> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            WorksOrderAuditTrailCollection auditTrailCollection = new WorksOrderAuditTrailCollection(filter, args);
+            WorksOrderAuditTrailCollection auditTrailCollection = new WorksOrderAuditTrailCollection((WorksOrderAuditTrailCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, auditTrailCollection);
 

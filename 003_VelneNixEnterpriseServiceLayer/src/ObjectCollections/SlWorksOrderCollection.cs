@@ -76,7 +76,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             (SlObjectCollectionDescriptor descriptor, Filter filter,
             params object[] args)
         {
-            WorksOrderCollection orders = new WorksOrderCollection(filter, args);
+            WorksOrderCollection orders = new WorksOrderCollection((WorksOrderCollection.Filter)filter, args);
             SetLoadParameters(descriptor, orders);
 
             bool loaded = orders.Load();

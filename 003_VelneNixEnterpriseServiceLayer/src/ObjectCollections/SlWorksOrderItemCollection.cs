@@ -81,7 +81,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             (SlObjectCollectionDescriptor descriptor, Filter filter,
             params object[] args)
         {
-            WorksOrderItemCollection items = new WorksOrderItemCollection(filter, args);
+            WorksOrderItemCollection items = new WorksOrderItemCollection((WorksOrderItemCollection.Filter)filter, args);
             SetLoadParameters(descriptor, items);
 
             bool loaded = items.Load();

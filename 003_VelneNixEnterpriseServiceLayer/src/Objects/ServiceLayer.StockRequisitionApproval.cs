@@ -2,6 +2,7 @@ using System;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.ServiceLayer.Base;
 using BlEnterprise = VelneNix.Enterprise.BusinessLayer;
+using VelneNix.Enterprise.ServiceLayer.Base;
 namespace VelneNix.Enterprise.ServiceLayer.Objects {
     /// <summary>
     /// Holds no state of its own. Every property reads and writes Target, so a change here is a
@@ -16,9 +17,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects {
         public int UserId { get { return Target.UserId; } set { Target.UserId = value; } }
         public DateTime Date { get { return Target.Date; } set { Target.Date = value; } }
         public string Notes { get { return Target.Notes; } set { Target.Notes = value; } }
-        public SlApprovalRule.ApprovalRuleType ApprovalType { get { return Target.ApprovalType; } set { Target.ApprovalType = value; } }
+        public SlApprovalRule.ApprovalRuleType ApprovalType { get { return (SlApprovalRule.ApprovalRuleType)Target.ApprovalType; } set { Target.ApprovalType = (BlEnterprise.Objects.ApprovalRule.ApprovalRuleType)value; } }
         public int ApprovalRuleStepId { get { return Target.ApprovalRuleStepId; } set { Target.ApprovalRuleStepId = value; } }
-        public ApprovalStatus Status { get { return Target.Status; } set { Target.Status = value; } }
+        public ApprovalStatus Status { get { return EnumMap.ByName<ApprovalStatus>(Target.Status); } set { Target.Status = (BlEnterprise.Objects.StockRequisitionApproval.ApprovalStatus)value; } }
         public int? AsProxyOf { get { return Target.AsProxyOf; } set { Target.AsProxyOf = value; } }
         public string AsProxyOfFullName { get { return Target.AsProxyOfFullName; } set { Target.AsProxyOfFullName = value; } }
         public string AsProxyOfEmailId { get { return Target.AsProxyOfEmailId; } set { Target.AsProxyOfEmailId = value; } }

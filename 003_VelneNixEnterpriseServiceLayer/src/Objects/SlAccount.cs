@@ -36,7 +36,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         #region Returned Fields
 
         public int Id => Target.Id;
-        public AccountGroup Group { get => Target.Group; set => Target.Group = value; }
+        public AccountGroup Group { get => (AccountGroup)Target.Group; set => Target.Group = (Account.AccountGroup)value; }
         public string Name { get => Target.Name; set => Target.Name = value; }
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public bool Active { get => Target.IsActive; set => Target.IsActive = value; }
 
-        public FinancialPeriodTypeEnum FinancialPeriodType { get => Target.FinancialPeriodType; set => Target.FinancialPeriodType = value; }
+        public FinancialPeriodTypeEnum FinancialPeriodType { get => (FinancialPeriodTypeEnum)Target.FinancialPeriodType; set => Target.FinancialPeriodType = (Account.FinancialPeriodTypeEnum)value; }
 
         /// <summary>
         /// These figures have getters only, so model binding cannot set them. They are always read

@@ -111,7 +111,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlAddressCountryCode(Filter filter, params object[] args)
         {
-            targetEntity = new AddressCountryCode(filter, args);
+            targetEntity = new AddressCountryCode((AddressCountryCode.Filter)filter, args);
         }
 
         protected internal SlAddressCountryCode(AddressCountryCode addressCountryCode)
@@ -127,21 +127,21 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             // The result and the messages both come straight from the business object. This
             // wrapper adds no checks of its own.
-            ValidationResult result = Target.Create(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Create(out validationMessages);
 
             return result;
         }
 
         public ValidationResult Update(out List<String> validationMessages)
         {
-            ValidationResult result = Target.Update(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Update(out validationMessages);
 
             return result;
         }
 
         public ValidationResult Archive(out List<String> validationMessages)
         {
-            ValidationResult result = Target.Archive(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Archive(out validationMessages);
             
             return result;
         }

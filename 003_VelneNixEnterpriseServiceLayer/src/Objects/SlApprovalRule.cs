@@ -29,19 +29,19 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		public int? EditParentRuleId { get { return Target.EditParentRuleId; } set { Target.EditParentRuleId = value; } }
 		public int? EditByUserId { get { return Target.EditByUserId; } set { Target.EditByUserId = value; } }
 		public int EditRevisionNumber { get { return Target.EditRevisionNumber; } set { Target.EditRevisionNumber = value; } }
-		public StatusOfRule Status { get { return Target.Status; } set { Target.Status = value; } }
+		public StatusOfRule Status { get { return (StatusOfRule)Target.Status; } set { Target.Status = (ApprovalRule.StatusOfRule)value; } }
 		public string DepartmentName { get { return Target.DepartmentName; } set { Target.DepartmentName = value; } }
 		public int NumberOfRequiredApprovers { get { return Target.NumberOfRequiredApprovers; } }
 		public int NumberOfSteps { get { return Target.NumberOfSteps; } }
 		public int? EditChildRuleId { get { return Target.EditChildRuleId; } set { Target.EditChildRuleId = value; } }
-		public ApprovalProcessType ProcessType { get { return Target.ProcessType; } set { Target.ProcessType = value; } }
+		public ApprovalProcessType ProcessType { get { return (ApprovalProcessType)Target.ProcessType; } set { Target.ProcessType = (ApprovalRule.ApprovalProcessType)value; } }
 		public int LastEditRevisionNumber { get { return Target.LastEditRevisionNumber; } set { Target.LastEditRevisionNumber = value; } }
 		public bool NewVersionDialogPopup { get { return Target.NewVersionDialogPopup; } set { Target.NewVersionDialogPopup = value; } }
 		public bool NewVersionConfirmed { get { return Target.NewVersionConfirmed; } set { Target.NewVersionConfirmed = value; } }
-		public ApprovalRuleObject ApprovalRuleObjectId { get { return Target.ApprovalRuleObjectId; } set { Target.ApprovalRuleObjectId = value; } }
+		public ApprovalRuleObject ApprovalRuleObjectId { get { return (ApprovalRuleObject)Target.ApprovalRuleObjectId; } set { Target.ApprovalRuleObjectId = (ApprovalRule.ApprovalRuleObject)value; } }
 		public string DepartmentCode { get { return Target.DepartmentCode; } }
 		public string CompanyCode { get { return Target.CompanyCode; } }
-		public StatusOfRule NewVersionStatus { get { return Target.NewVersionStatus; } set { Target.NewVersionStatus = value; } }
+		public StatusOfRule NewVersionStatus { get { return (StatusOfRule)Target.NewVersionStatus; } set { Target.NewVersionStatus = (ApprovalRule.StatusOfRule)value; } }
 
 		public bool IsLatestDefaultDepartment
 		{
@@ -212,7 +212,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
 		public SlApprovalRule(Filter filter, params object[] args)
 		{
-			targetEntity = new ApprovalRule(filter, args);
+			targetEntity = new ApprovalRule((ApprovalRule.Filter)filter, args);
 		}
 
 		public SlApprovalRule(ApprovalRule approvalRule) : base(approvalRule) { }
@@ -270,17 +270,17 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public ValidationResult Create(out List<string> validationMessages)
 		{
-			return Target.Create(out validationMessages);
+			return (ValidationResult)Target.Create(out validationMessages);
 		}
 
 		public ValidationResult Update(out List<string> validationMessages)
 		{
-			return Target.Update(out validationMessages);
+			return (ValidationResult)Target.Update(out validationMessages);
 		}
 
 		public ValidationResult Archive(out List<string> validationMessages)
 		{
-			return Target.Archive(out validationMessages);
+			return (ValidationResult)Target.Archive(out validationMessages);
 		}
 
 		/// <summary>

@@ -26,7 +26,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		[Range(0, int.MaxValue)]
 		public int StepNumber { get { return Target.StepNumber; } set { Target.StepNumber = value; } }
 		[Required]
-		public SlApprovalRule.ApprovalRuleType StepType { get { return Target.StepType; } set { Target.StepType = value; } }
+		public SlApprovalRule.ApprovalRuleType StepType { get { return (SlApprovalRule.ApprovalRuleType)Target.StepType; } set { Target.StepType = (BusinessLayer.Objects.ApprovalRule.ApprovalRuleType)value; } }
 		/// <summary>
 		/// SlApprovalRule reads this when working out approvers left, subtracting the step's
 		/// Approved approvals from it.
@@ -52,7 +52,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 			set { Target.ApprovalRule = value; }
 		}
 
-		public SlApprovalRule.ApprovalProcessType ProcessType { get { return Target.ProcessType; } }
+		public SlApprovalRule.ApprovalProcessType ProcessType { get { return (SlApprovalRule.ApprovalProcessType)Target.ProcessType; } }
 
 		#endregion
 
@@ -82,7 +82,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public SlApprovalRuleStep(Filter filter, params object[] args)
 		{
-			targetEntity = new ApprovalRuleStep(filter, args);
+			targetEntity = new ApprovalRuleStep((ApprovalRuleStep.Filter)filter, args);
 		}
 
 		/// <summary>
@@ -97,17 +97,17 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
 		public ValidationResult Create(out List<string> validationMessages)
 		{
-			return Target.Create(out validationMessages);
+			return (ValidationResult)Target.Create(out validationMessages);
 		}
 
 		public ValidationResult Update(out List<string> validationMessages)
 		{
-			return Target.Update(out validationMessages);
+			return (ValidationResult)Target.Update(out validationMessages);
 		}
 
 		public ValidationResult Archive(out List<string> validationMessages)
 		{
-			return Target.Archive(out validationMessages);
+			return (ValidationResult)Target.Archive(out validationMessages);
 		}
 
 		#endregion

@@ -52,12 +52,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
 		public ValidationResult Create(out List<string> validationMessages)
 		{
-			return Target.Create(out validationMessages);
+			return (ValidationResult)Target.Create(out validationMessages);
 		}
 
 		public ValidationResult Update(out List<string> validationMessages)
 		{
-			return Target.Update(out validationMessages);
+			return (ValidationResult)Target.Update(out validationMessages);
 		}
 
 		/// <summary>
@@ -66,7 +66,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public ValidationResult Delete(out List<string> validationMessages)
 		{
-			return Target.Delete(out validationMessages);
+			return (ValidationResult)Target.Delete(out validationMessages);
 		}
 
 		#endregion

@@ -1,3 +1,4 @@
+using VelneNix.Enterprise.ServiceLayer.Base;
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
     #region Usings
@@ -194,7 +195,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlAssetItem(Filter filter, params object[] args)
         {
-            this.targetEntity = new AssetItem(filter, args);
+            this.targetEntity = new AssetItem((AssetItem.Filter)filter, args);
         }
 
         #endregion Constructors
@@ -211,17 +212,17 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Save(out List<string> validationMessages, Guid guid = default)
         {
-            return Target.Save(out validationMessages, guid);
+            return EnumMap.ByName<ValidationResult>(Target.Save(out validationMessages, guid));
         }
 
         public ValidationResult Update(string changes, out List<string> validationMessages)
         {
-            return Target.Update(changes, out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Update(changes, out validationMessages));
         }
 
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            return Target.Archive(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Archive(out validationMessages));
         }
 
         public IEnumerable<ShSlAttribute> GetAttributes()

@@ -8,22 +8,15 @@ using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
 using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
-using VelneNix.Shared.BusinessLayer.DataTables;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Utilities;
-using VelneNix.Shared.BusinessLayer.Utilities.Misc;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
-using VelneNix.Enterprise.BusinessLayer.Constants;
-using DbRetType=VelneNix.Shared.ServiceLayer.Enums.DbRetType;
-using VelneNix.Shared.ServiceLayer.ConfigurationManagement.References.Enums;
-using VelneNix.Shared.ServiceLayer.ConfigurationManagement.References;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
-using VelneNix.Enterprise.ServiceLayer.Misc;
 using VelneNix.Shared.BusinessLayer.Constants;
-using VelneNix.Shared.ServiceLayer.Filters;
+using VelneNix.Enterprise.ServiceLayer.Base;
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
 	/// <summary>Represent a service layer asset ownership object.</summary>
@@ -79,7 +72,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		public OwnershipType Type
         {
 			// Type has no setter here, so it cannot be changed through this wrapper.
-			get { return Target.Type; }
+			get { return (OwnershipType)Target.Type; }
 		}
 
         /// <summary>The target object's user.</summary>
@@ -139,7 +132,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public ValidationResult Update(out List<string> validationMessages)
         {
-			return Target.Update(out validationMessages);
+			return EnumMap.ByName<ValidationResult>(Target.Update(out validationMessages));
 		}
 
 		#endregion

@@ -9,26 +9,14 @@ using System.Data.Common;
 using System.ComponentModel.DataAnnotations;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Interfaces;
-using VelneNix.Shared.BusinessLayer.Entities.ObjectAttributes;
-using VelneNix.Shared.BusinessLayer.Rules;
-using VelneNix.Shared.ServiceLayer.ObjectAttributes;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.ServiceLayer;
-using VelneNix.Shared.StorageManagers.Database;
-using VelneNix.Shared.StorageManagers.Database.Filters;
-using VelneNix.Shared.StorageManagers.Database.Orders;
-using VelneNix.Enterprise.StorageManagers;
-using VelneNix.Shared.ProcessManager;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
-using VelneNix.Enterprise.BusinessLayer.Authorization;
-using VelneNix.Enterprise.BusinessLayer.Rules;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
-using VelneNix.Enterprise.ServiceLayer.Security;
-using VelneNix.Enterprise.Common.Integration;
-using VelneNix.Enterprise.Common.Integration.Objects;
 using VelneNix.Shared.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.Common.Infrastructure;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -235,7 +223,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public SlCategory(Filter filter, params object[] args)
         {
-			this.targetEntity = new Category(filter, args) ;
+			this.targetEntity = new Category((Category.Filter)filter, args) ;
 		}
 
 		public SlCategory(Guid guid)
@@ -276,30 +264,30 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		{
             var validationResult = Target.Create(out validationMessages) ;
 
-			if (validationResult == SlCategory.ValidationResult.Success)
+			if (validationResult == (Category.ValidationResult)SlCategory.ValidationResult.Success)
                 base.NotifyOnCreate();
 
-            return validationResult;
+            return EnumMap.ByName<ValidationResult>(validationResult);
 		}
 
         public SlCategory.ValidationResult Update(out List<string> validationMessages)
         {
             var validationResult = Target.Update(out validationMessages) ;
 
-            if (validationResult == SlCategory.ValidationResult.Success)
+            if (validationResult == (Category.ValidationResult)SlCategory.ValidationResult.Success)
                 base.NotifyOnUpdate();
 
-            return validationResult;
+            return EnumMap.ByName<ValidationResult>(validationResult);
         }
 
         public SlCategory.ValidationResult Archive(out List<string> validationMessages)
         {
             var validationResult = Target.Archive(out validationMessages) ;
 
-            if (validationResult == SlCategory.ValidationResult.Success)
+            if (validationResult == (Category.ValidationResult)SlCategory.ValidationResult.Success)
                 base.NotifyOnArchive();
 
-            return validationResult;
+            return EnumMap.ByName<ValidationResult>(validationResult);
         }
 
 

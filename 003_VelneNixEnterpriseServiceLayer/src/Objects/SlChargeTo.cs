@@ -11,7 +11,6 @@ using AttributesNonDb = VelneNix.Shared.BusinessLayer.Attributes.NonDb;
 using ConfigurationManagementData = VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
 using Interfaces = VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
 using VelneNix.Enterprise.Common.Infrastructure;
-using BusinessLayerCommon = VelneNix.Shared.BusinessLayer.Common;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -91,7 +90,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlChargeTo(Filter filter, params object[] args)
         {
-            targetEntity = new ChargeTo(filter, args);
+            targetEntity = new ChargeTo((ChargeTo.Filter)filter, args);
         }
 
         protected internal SlChargeTo(ChargeTo chargeTo)
@@ -175,10 +174,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             // NotifyOnCreate runs only on Success. NoPermissions, NameNotUnique and Error return
             // without notifying, with any messages left in validationMessages.
             var response = Target.Create(out validationMessages);
-            if (response == ValidationResult.Success)
+            if (response == (ChargeTo.ValidationResult)ValidationResult.Success)
                 NotifyOnCreate();
 
-            return response;
+            return (ValidationResult)response;
         }
 
         /// <summary>
@@ -189,10 +188,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             // As with Create, NotifyOnUpdate runs only when the update succeeds.
             var response = Target.Update(out validationMessages);
-            if (response == ValidationResult.Success)
+            if (response == (ChargeTo.ValidationResult)ValidationResult.Success)
                 NotifyOnUpdate();
 
-            return response;
+            return (ValidationResult)response;
         }
 
         /// <summary>
@@ -203,10 +202,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             // As with Create, NotifyOnArchive runs only when the archive succeeds.
             var response = Target.Archive(out validationMessages);
-            if (response == ValidationResult.Success)
+            if (response == (ChargeTo.ValidationResult)ValidationResult.Success)
                 NotifyOnArchive();
 
-            return response;
+            return (ValidationResult)response;
         }
 
         #endregion

@@ -130,7 +130,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlComment(Filter filter, params object[] args)
         {
-            targetEntity = new Comment(filter, args);
+            targetEntity = new Comment((Comment.Filter)filter, args);
         }
 
         protected internal SlComment(Comment comment)
@@ -206,7 +206,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             // SlTemplate, no notification is raised here after success.
             var result = Target.Create(out validationMessages, true);
             
-            return result;
+            return (ValidationResult)result;
         }
     }
 }

@@ -395,11 +395,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             get
             {
-                return Target.EmailSenderTypeForNotifications;
+                return (EmailSenderType)Target.EmailSenderTypeForNotifications;
             }
             set
             {
-                Target.EmailSenderTypeForNotifications = value;
+                Target.EmailSenderTypeForNotifications = (Company.EmailSenderType)value;
             }
         }
 
@@ -423,7 +423,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             }
             set
             {
-                Target.EmailSenderTypeForSupplierMail = value.Value;
+                Target.EmailSenderTypeForSupplierMail = (Company.EmailSenderType?)value.Value;
             }
         }
 
@@ -431,11 +431,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             get
             {
-                return Target.MonthlyPricingPlan;
+                return (MontlyPricinPlan)Target.MonthlyPricingPlan;
             }
             set
             {
-                Target.MonthlyPricingPlan = value;
+                Target.MonthlyPricingPlan = (Company.MontlyPricinPlan)value;
             }
         }
 
@@ -694,7 +694,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public SlCompany(Filter filter, params object[] args)
             : base()
         {
-            this.targetEntity = new Company(filter, args);
+            this.targetEntity = new Company((Company.Filter)filter, args);
         }
 
         /// <summary>

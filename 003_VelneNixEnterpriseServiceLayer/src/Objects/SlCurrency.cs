@@ -178,7 +178,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public SlCurrency(Filter filter, params object[] args)
             : base()
         {
-            this.targetEntity = new Currency(filter, args);
+            this.targetEntity = new Currency((Currency.Filter)filter, args);
         }
 
         /// <summary>

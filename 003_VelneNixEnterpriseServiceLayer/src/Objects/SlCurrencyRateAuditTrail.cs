@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -94,7 +95,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlCurrencyRateAuditTrail(Filter filter, params object[] args)
         {
-            targetEntity = new CurrencyRateAuditTrail(filter, args);
+            targetEntity = new CurrencyRateAuditTrail((CurrencyRateAuditTrail.Filter)filter, args);
         }
 
         protected internal SlCurrencyRateAuditTrail(CurrencyRateAuditTrail currencyRateAuditTrail)
@@ -124,7 +125,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public SlCurrencyRateAuditTrail.ValidationResult Create(out List<string> validationMessages)
         {
             // Target.Create already returns this wrapper's enum, so no mapping happens here.
-            return Target.Create(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Create(out validationMessages));
         }
 
         #endregion

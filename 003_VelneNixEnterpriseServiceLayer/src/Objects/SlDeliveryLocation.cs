@@ -269,12 +269,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             get
             {
-                return this.Target.Type;
+                return (DeliveryLocationType)this.Target.Type;
             }
 
             set
             {
-                this.Target.Type = value;
+                this.Target.Type = (DeliveryLocation.DeliveryLocationType)value;
             }
         }
 
@@ -590,7 +590,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             // This does not chain to a base constructor that takes an id; the entity is built from
             // the filter, and DeliveryLocation reads args according to the chosen filter.
-            this.targetEntity = new DeliveryLocation(filter, args);
+            this.targetEntity = new DeliveryLocation((DeliveryLocation.Filter)filter, args);
         }
 
         public SlDeliveryLocation(Guid guid)
@@ -641,7 +641,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public new ValidationResult Create(out List<String> validationMessages)
         {
-            ValidationResult result = this.Target.Create(out validationMessages);
+            ValidationResult result = (ValidationResult)this.Target.Create(out validationMessages);
 
             if (result == ValidationResult.Success)
                 this.NotifyOnCreate();
@@ -655,7 +655,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public new ValidationResult Update(out List<String> validationMessages)
         {
-            ValidationResult result = this.Target.Update(out validationMessages);
+            ValidationResult result = (ValidationResult)this.Target.Update(out validationMessages);
 
             if (result == ValidationResult.Success)
                 this.NotifyOnUpdate();
@@ -668,7 +668,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public new ValidationResult Archive(out List<String> validationMessages)
         {
-            ValidationResult result = this.Target.Archive(out validationMessages);
+            ValidationResult result = (ValidationResult)this.Target.Archive(out validationMessages);
 
             if (result == ValidationResult.Success)
                 this.NotifyOnArchive();

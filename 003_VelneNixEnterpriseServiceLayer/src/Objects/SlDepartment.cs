@@ -150,8 +150,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public DepartmentType Type
         {
-            get => Target.Type;
-            set => Target.Type = value;
+            get => (DepartmentType)Target.Type;
+            set => Target.Type = (ShDepartment.DepartmentType)value;
         }
         
         public string ParentDepartmentName => Target.ParentDepartmentName;
@@ -164,8 +164,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlAccount.FinancialPeriodTypeEnum CurrentFinancialPeriodType
         {
-            get => Target.CurrentFinancialPeriodType;
-            set => Target.CurrentFinancialPeriodType = value;
+            get => (SlAccount.FinancialPeriodTypeEnum)Target.CurrentFinancialPeriodType;
+            set => Target.CurrentFinancialPeriodType = (Account.FinancialPeriodTypeEnum)value;
         }
 
         /// <summary>
@@ -295,7 +295,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlDepartment(Filter filter, params object[] args)
         {
-            targetEntity = new ShDepartment(filter, args);
+            targetEntity = new ShDepartment((ShDepartment.Filter)filter, args);
         }
 
         /// <summary>
@@ -354,7 +354,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Create(out List<string> validationMessages)
         {
-            ValidationResult validationResult = Target.Create(out validationMessages);
+            ValidationResult validationResult = (ValidationResult)Target.Create(out validationMessages);
             if (validationResult == ValidationResult.Success) NotifyOnCreate();
             return validationResult;
         }
@@ -364,7 +364,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Update(out List<string> validationMessages)
         {
-            ValidationResult validationResult = Target.Update(out validationMessages);
+            ValidationResult validationResult = (ValidationResult)Target.Update(out validationMessages);
             if (validationResult == ValidationResult.Success) NotifyOnUpdate();
             return validationResult;
         }
@@ -374,7 +374,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult SimpleUpdate(out List<string> validationMessages)
         {
-            ValidationResult validationResult = Target.SimpleUpdate(out validationMessages);
+            ValidationResult validationResult = (ValidationResult)Target.SimpleUpdate(out validationMessages);
             if (validationResult == ValidationResult.Success) NotifyOnUpdate();
             return validationResult;
         }
@@ -384,7 +384,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            ValidationResult validationResult = Target.Archive(out validationMessages);
+            ValidationResult validationResult = (ValidationResult)Target.Archive(out validationMessages);
             if (validationResult == ValidationResult.Success) NotifyOnArchive();
             return validationResult;
         }

@@ -173,9 +173,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
             // NotifyOnCreate runs only after the business create returns Success. On Error or
             // NoPermissions no notification is sent.
-            if (result == ValidationResult.Success) NotifyOnCreate();
+            if (result == (DepartmentBudgetAuditTrail.ValidationResult)ValidationResult.Success) NotifyOnCreate();
 
-            return result;
+            return (ValidationResult)result;
         }
         
         #endregion

@@ -3,23 +3,10 @@ using System.Security.Permissions;
 using System.Data.Common;
 using System.ComponentModel.DataAnnotations;
 using VelneNix.Shared.BusinessLayer.Entities;
-using VelneNix.Shared.BusinessLayer.Entities.ObjectAttributes;
-using VelneNix.Shared.BusinessLayer.Rules;
-using VelneNix.Shared.ServiceLayer.ObjectAttributes;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.ServiceLayer;
-using VelneNix.Shared.StorageManagers.Database;
-using VelneNix.Shared.StorageManagers.Database.Filters;
-using VelneNix.Shared.StorageManagers.Database.Orders;
-using VelneNix.Enterprise.StorageManagers;
-using VelneNix.Shared.ProcessManager;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Authorization;
-using VelneNix.Enterprise.BusinessLayer.Rules;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
-using VelneNix.Enterprise.ServiceLayer.Security;
-using VelneNix.Enterprise.Common.Integration;
-using VelneNix.Enterprise.Common.Integration.Objects;
 using VelneNix.Shared.ServiceLayer.ObjectCollections;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects

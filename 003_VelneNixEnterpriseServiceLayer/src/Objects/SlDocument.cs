@@ -176,7 +176,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public SlDocument(Filter filter, params object[] args)
         {
-			this.targetEntity = new BlDocument(filter, args);
+			this.targetEntity = new BlDocument((BlDocument.Filter)filter, args);
         }
 
 		#endregion SlDocument Constructors
@@ -187,28 +187,28 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		{
 			// The result is returned unchanged. Unlike SlReportFavorite, no notification follows
 			// success.
-			ValidationResult result = this.Target.Create(out validationMessages);
+			ValidationResult result = (ValidationResult)this.Target.Create(out validationMessages);
             
 			return result;
 		}
 
 		public ValidationResult Update(out List<string> validationMessages)
 		{
-			ValidationResult result = this.Target.Update(out validationMessages);
+			ValidationResult result = (ValidationResult)this.Target.Update(out validationMessages);
 
 			return result;
         }
 
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            return this.Target.Archive(out validationMessages);
+            return (ValidationResult)this.Target.Archive(out validationMessages);
         }
         /// <summary>
         /// Reverses Archive. Both results come straight from the business entity.
         /// </summary>
         public ValidationResult Unarchive(out List<string> validationMessages)
         {
-            return this.Target.Unarchive(out validationMessages);
+            return (ValidationResult)this.Target.Unarchive(out validationMessages);
         }
 
         #endregion SlDocument Public Functions

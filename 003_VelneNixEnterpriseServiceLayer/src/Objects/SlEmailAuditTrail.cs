@@ -118,12 +118,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlEmailAuditTrail.ValidationResult Save(out List<String> validationMessages)
         {
-            return Target.Save(out validationMessages);
+            return (ValidationResult)Target.Save(out validationMessages);
         }
 
         public SlEmailAuditTrail.ValidationResult Update(out List<String> validationMessages)
         {
-            return Target.Update(out validationMessages);
+            return (ValidationResult)Target.Update(out validationMessages);
         }
 
         #endregion Public methods

@@ -3,6 +3,7 @@ using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.ServiceLayer.Base;
 using System;
 using System.Collections.Generic;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -92,12 +93,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlEmailAuditTrailAttachment.ValidationResult Save(out List<String> validationMessages)
         {
-            return Target.Save(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Save(out validationMessages));
         }
 
         public SlEmailAuditTrailAttachment.ValidationResult Update(out List<String> validationMessages)
         {
-            return Target.Update(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Update(out validationMessages));
         }
 
         #endregion Public methods

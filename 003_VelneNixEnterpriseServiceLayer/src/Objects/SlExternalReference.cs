@@ -3,6 +3,7 @@ using VelneNix.Enterprise.BusinessLayer.Base;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -29,7 +30,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlExternalReference(Filter filter, params object[] args)
         {
-            targetEntity = new ExternalReference(filter, args);
+            targetEntity = new ExternalReference(EnumMap.ByName<EntityType>(filter), args);
         }
 
         /// <summary>
@@ -54,7 +55,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Create(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Create(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Create(out validationMessages);
 
             if (result == ValidationResult.Success)
                 NotifyOnCreate();
@@ -64,7 +65,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Update(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Update(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Update(out validationMessages);
 
             if (result == ValidationResult.Success)
                 NotifyOnUpdate();
@@ -142,8 +143,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public IntegrationType Integration
         {
-            get { return Target.Integration; }
-            set { Target.Integration = value; }
+            get { return (IntegrationType)Target.Integration; }
+            set { Target.Integration = EnumMap.ByName<ExternalReference.IntegrationType>(value); }
         }
 
         public EntityType Object
@@ -172,8 +173,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlIntegrationHistory.IntegrationOperation Operation
         {
-            get { return Target.Operation; }
-            set { Target.Operation = value; }
+            get { return (SlIntegrationHistory.IntegrationOperation)Target.Operation; }
+            set { Target.Operation = (IntegrationHistory.IntegrationOperation)value; }
         }
 
         #endregion

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using VelneNix.Enterprise.BusinessLayer;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.BusinessLayer.Email;
-using VelneNix.Enterprise.BusinessLayer.Email.Objects;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
@@ -16,6 +15,7 @@ using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.ServiceLayer.Descriptors;
+using VelneNix.Shared.BusinessLayer.DAL.Base;
 using StaticProxy = VelneNix.Shared.BusinessLayer.StaticProxy;
 using StorageManagers = VelneNix.Shared.StorageManagers;
 using ObjectType = VelneNix.Enterprise.BusinessLayer.Base.EntityType;
@@ -84,12 +84,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             get
             {
-                return Target.Status;
+                return (FleetAssignmentStatus)Target.Status;
             }
 
             set
             {
-                Target.Status = value;
+                Target.Status = (FleetAssignment.FleetAssignmentStatus)value;
             }
         }
 
@@ -98,12 +98,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             get
             {
-                return Target.Type;
+                return (FleetAssignmentType)Target.Type;
             }
 
             set
             {
-                Target.Type = value;
+                Target.Type = (FleetAssignment.FleetAssignmentType)value;
             }
         }
 
@@ -654,13 +654,13 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             get
             {
-                return Target.EditStatus;
+                return (FleetAssignmentEditStatus)Target.EditStatus;
             }
 
 
             set
             {
-                Target.EditStatus = value;
+                Target.EditStatus = (FleetAssignment.FleetAssignmentEditStatus)value;
             }
         }
 
@@ -790,7 +790,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             get
             {
-                return Target.TypeOfAssignee;
+                return (AssigneeType)Target.TypeOfAssignee;
             }
 
         }
@@ -1198,7 +1198,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             if (base.Target.Id != 0)
             {
                 SlObjectCollectionDescriptor descriptor = new SlObjectCollectionDescriptor();
-                descriptor.OrderDirection = SlObjectCollectionDescriptor.OrderByDirection.Asc;
+                descriptor.OrderDirection = DbObject.OrderByDirection.Asc;
                 descriptor.PageNumber = 1;
                 descriptor.RowsPerPage = -1;
                 // Sorts on first and last name joined with no separator. For example, first name
@@ -1219,7 +1219,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             // limited to the current step.
             if (base.Target.Id != 0)
             {
-                return SlUserCollection.Load(new SlObjectCollectionDescriptor { OrderDirection = SlObjectCollectionDescriptor.OrderByDirection.Asc, PageNumber = 1, RowsPerPage = -1, OrderBy = "UM.user_firstname+UM.user_lastname" }, SlUserCollection.Filter.FleetAssignmentAllApprovers, Id);
+                return SlUserCollection.Load(new SlObjectCollectionDescriptor { OrderDirection = DbObject.OrderByDirection.Asc, PageNumber = 1, RowsPerPage = -1, OrderBy = "UM.user_firstname+UM.user_lastname" }, SlUserCollection.Filter.FleetAssignmentAllApprovers, Id);
             }
             else
                 return null;
@@ -1231,7 +1231,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             // Capital rules map to CapitalExpenditureApprove, and every other rule type maps to
             // SpecialFinanceApprove. There is no unsaved check here, and CurrentApprovalRuleStep
             // must be set or reading its Id throws.
-            return SlUserCollection.Load(new SlObjectCollectionDescriptor { OrderDirection = SlObjectCollectionDescriptor.OrderByDirection.Asc, PageNumber = 1, RowsPerPage = -1, OrderBy = "UM.user_firstname+UM.user_lastname" }, SlUserCollection.Filter.FleetAssignmentSpecificApprovers, Id, approvalRuleType == SlApprovalRule.ApprovalRuleType.Capital ? Permission.PermissionObjectType.CapitalExpenditureApprove : Permission.PermissionObjectType.SpecialFinanceApprove, CurrentApprovalRuleStep.Id);
+            return SlUserCollection.Load(new SlObjectCollectionDescriptor { OrderDirection = DbObject.OrderByDirection.Asc, PageNumber = 1, RowsPerPage = -1, OrderBy = "UM.user_firstname+UM.user_lastname" }, SlUserCollection.Filter.FleetAssignmentSpecificApprovers, Id, approvalRuleType == SlApprovalRule.ApprovalRuleType.Capital ? Permission.PermissionObjectType.CapitalExpenditureApprove : Permission.PermissionObjectType.SpecialFinanceApprove, CurrentApprovalRuleStep.Id);
         }
 
         /// <MetaDataID>{dfbf4f71-bb46-4b32-9c46-59fa0ab31ed8}</MetaDataID>
@@ -1239,7 +1239,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             // The rule type is passed as its integer value and no step is given, so the list is
             // not narrowed to the current step.
-            return SlUserCollection.Load(new SlObjectCollectionDescriptor { OrderDirection = SlObjectCollectionDescriptor.OrderByDirection.Asc, PageNumber = 1, RowsPerPage = -1, OrderBy = "UM.user_firstname+UM.user_lastname" }, SlUserCollection.Filter.FleetAssignmentAllSpecificApprovers, Id, (int)approvalRuleType);
+            return SlUserCollection.Load(new SlObjectCollectionDescriptor { OrderDirection = DbObject.OrderByDirection.Asc, PageNumber = 1, RowsPerPage = -1, OrderBy = "UM.user_firstname+UM.user_lastname" }, SlUserCollection.Filter.FleetAssignmentAllSpecificApprovers, Id, (int)approvalRuleType);
         }
 
         /// <MetaDataID>{f21d7780-335f-4df8-b443-2e6808b74c9a}</MetaDataID>
@@ -1310,7 +1310,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             // Sets the target directly rather than through a base constructor. The filter and args
             // are handed to the business entity as given.
-            targetEntity = new FleetAssignment(filter, args);
+            targetEntity = new FleetAssignment((FleetAssignment.Filter)filter, args);
         }
         /// <MetaDataID>{5dd272ce-8fd4-414e-8313-03b717022990}</MetaDataID>
         public bool Save(out List<string> validationMessages, Guid guid = default(Guid))
@@ -1337,7 +1337,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             // returned.
             var result = Target.Approve(out validationMessages);
             HandleApprovalResult(ref result);
-            return result;
+            return (ApproveValidationResult)result;
         }
 
         /// <MetaDataID>{f89eff5c-7d37-4453-8b9d-7af1f642b501}</MetaDataID>
@@ -1389,7 +1389,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             var result = Target.Forward(out validationMessages, comment);
             // Every forwarded approver is emailed whatever EmailNotificationsEnabled says. Only
             // the requester's notice depends on that setting.
-            if (result == ForwardValidationResult.Success)
+            if (result == (FleetAssignment.ForwardValidationResult)ForwardValidationResult.Success)
             {
                 foreach (FleetAssignmentApproval entity in Target.ForwardForApprovals)
                 {
@@ -1416,7 +1416,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             }
 
             // Checked on its own. For Error no email is sent at all.
-            if (result == ForwardValidationResult.RequiredListedApproversError)
+            if (result == (FleetAssignment.ForwardValidationResult)ForwardValidationResult.RequiredListedApproversError)
             {
                 // Compared upper-cased, so emails that differ only in case count as the same user.
                 // Both emails must be non-null or ToUpper throws. This notice is sent whatever
@@ -1428,7 +1428,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 }
             }
 
-            return result;
+            return (ForwardValidationResult)result;
         }
 
         /// <MetaDataID>{95556c0f-e536-4e7a-877b-0e84cbc2f0b6}</MetaDataID>
@@ -1533,10 +1533,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             // Emailed only on Success, regardless of EmailNotificationsEnabled. The requester is
             // left out when they are the rejecter. The comments go as the last positional
             // argument, after four nulls.
-            if (result == ApproveValidationResult.Success)
+            if (result == (FleetAssignment.ApproveValidationResult)ApproveValidationResult.Success)
                 EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.RequisitionRejected, Target.Id, Target.RequestedEmail != Target.RejectedByEmail && this.IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null, null, null, null, null, comments);
 
-            return result;
+            return (ApproveValidationResult)result;
         }
 
         /// <MetaDataID>{f2b4effa-9109-42e6-9b7c-c13666f78e9a}</MetaDataID>
@@ -1638,7 +1638,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <MetaDataID>{d9cbdd82-b857-43c7-a3ff-886cfd007c22}</MetaDataID>
         public bool CanApproveSpecific(SlApprovalRule.ApprovalRuleType itemControlTag)
         {
-            return Target.CanApproveSpecific(itemControlTag);
+            return Target.CanApproveSpecific((ApprovalRule.ApprovalRuleType)itemControlTag);
         }
 
         /// <MetaDataID>{ff8fd713-5755-4324-b50f-4c3ceb62a745}</MetaDataID>

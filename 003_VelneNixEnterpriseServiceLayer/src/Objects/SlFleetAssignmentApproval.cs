@@ -1,17 +1,10 @@
 using Newtonsoft.Json.Linq;
-using VelneNix.Enterprise.BusinessLayer.BusinessServices;
-using VelneNix.Enterprise.BusinessLayer.Businesses;
-using VelneNix.Enterprise.BusinessLayer.Entities.ApprovalManagement;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.Common.Utils;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.Utils;
-using VelneNix.Shared.ServiceLayer.Auths;
 using VelneNix.Shared.ServiceLayer.Base;
-using VelneNix.Shared.ServiceLayer.Dtos;
 using VelneNix.Shared.StorageManagers;
 using VelneNix.Shared.WebCommon;
 using System;
@@ -65,8 +58,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlApprovalRule.ApprovalRuleType ApprovalType
         {
-            get { return Target.ApprovalType; }
-            set { Target.ApprovalType = value; }
+            get { return (SlApprovalRule.ApprovalRuleType)Target.ApprovalType; }
+            set { Target.ApprovalType = (ApprovalRule.ApprovalRuleType)value; }
         }
 
         public int ApprovalRuleStepId
@@ -77,8 +70,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlFleetAssignmentApproval.ApprovalStatus Status
         {
-            get { return Target.Status; }
-            set { Target.Status = value; }
+            get { return (ApprovalStatus)Target.Status; }
+            set { Target.Status = (FleetAssignmentApproval.ApprovalStatus)value; }
         }
 
         public int? AsProxyOf

@@ -1,13 +1,7 @@
 using Newtonsoft.Json.Linq;
-using VelneNix.Enterprise.BusinessLayer.BusinessServices;
-using VelneNix.Enterprise.BusinessLayer.Businesses;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Rules;
-using VelneNix.Enterprise.Common.Utils;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
-using VelneNix.Shared.BusinessLayer.Utils;
-using VelneNix.Shared.ServiceLayer.Auths;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.StorageManagers;
 using VelneNix.Shared.WebCommon;
@@ -44,8 +38,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlFleetAssignmentEvent Event   
         {
-            get { return Target.FleetAssignmentEventId; }
-            set { Target.FleetAssignmentEventId = value; }
+            get { return (SlFleetAssignmentEvent)Target.FleetAssignmentEventId; }
+            set { Target.FleetAssignmentEventId = (FleetAssignmentAuditTrail.FleetAssignmentEvent)value; }
         }
 
         public DateTime EventDate
@@ -177,7 +171,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlFleetAssignmentAuditTrail(int fleetAssignmentId, SlFleetAssignmentEvent fleetAssignmentEventId)
         {
-            targetEntity = new FleetAssignmentAuditTrail(fleetAssignmentId, fleetAssignmentEventId);
+            targetEntity = new FleetAssignmentAuditTrail(fleetAssignmentId, (FleetAssignmentAuditTrail.FleetAssignmentEvent)fleetAssignmentEventId);
         }
 
         protected internal SlFleetAssignmentAuditTrail(FleetAssignmentAuditTrail auditTrail)

@@ -1,15 +1,9 @@
 using Newtonsoft.Json.Linq;
-using VelneNix.Enterprise.BusinessLayer.BusinessServices;
-using VelneNix.Enterprise.BusinessLayer.Businesses;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Rules;
-using VelneNix.Enterprise.Common.Utils;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.Utils;
-using VelneNix.Shared.ServiceLayer.Auths;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.StorageManagers;
 using VelneNix.Shared.WebCommon;

@@ -1,16 +1,8 @@
 using Newtonsoft.Json.Linq;
-using VelneNix.Enterprise.BusinessLayer.BusinessServices;
-using VelneNix.Enterprise.BusinessLayer.Businesses;
-using VelneNix.Enterprise.BusinessLayer.Entities;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.Common.Utils;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
-using VelneNix.Shared.BusinessLayer.Utils;
-using VelneNix.Shared.ServiceLayer.Auths;
 using VelneNix.Shared.ServiceLayer.Base;
-using VelneNix.Shared.ServiceLayer.Dtos;
-using VelneNix.Shared.ServiceLayer.Utilities;
 using VelneNix.Shared.StorageManagers;
 using VelneNix.Shared.WebCommon;
 using System;
@@ -62,8 +54,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlFleetAssignment.FleetAssignmentType Type
         {
-            get { return Target.Type; }
-            set { Target.Type = value; }
+            get { return (SlFleetAssignment.FleetAssignmentType)Target.Type; }
+            set { Target.Type = (FleetAssignment.FleetAssignmentType)value; }
         }
 
         public bool IsDeleted

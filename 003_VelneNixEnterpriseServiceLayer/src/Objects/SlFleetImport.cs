@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
-using VelneNix.Enterprise.BusinessLayer.Constants;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
@@ -236,8 +235,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public FleetImportStatus Status
         {
-            get { return Target.Status; }
-            set { Target.Status = value; }
+            get { return (FleetImportStatus)Target.Status; }
+            set { Target.Status = (FleetImport.FleetImportStatus)value; }
         }
 
         /// <summary>
@@ -246,8 +245,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public FleetImportType Type
         {
-            get { return Target.Type; }
-            set { Target.Type = value; }
+            get { return (FleetImportType)Target.Type; }
+            set { Target.Type = (FleetImport.FleetImportType)value; }
         }
 
         /// <summary>
@@ -256,8 +255,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public FleetImportSubType SubType
         {
-            get { return Target.SubType; }
-            set { Target.SubType = value; }
+            get { return (FleetImportSubType)Target.SubType; }
+            set { Target.SubType = (FleetImport.FleetImportSubType)value; }
         }
 
         /// <summary>
@@ -622,8 +621,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public FleetImportEditStatus EditStatus
         {
-            get { return Target.EditStatus; }
-            set { Target.EditStatus = value; }
+            get { return (FleetImportEditStatus)Target.EditStatus; }
+            set { Target.EditStatus = (FleetImport.FleetImportEditStatus)value; }
         }
 
         /// <summary>
@@ -1005,7 +1004,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             // The implicit base() constructor runs first. The entity is then replaced by the one
             // the business layer builds from the filter and its arguments, so Target reflects that
             // lookup. ByFleetImportNumber is the only filter defined here.
-            targetEntity = new FleetImport(filter, args);
+            targetEntity = new FleetImport((FleetImport.Filter)filter, args);
         }
 
         #endregion
@@ -1053,7 +1052,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             // raw result can therefore come back as Success or as Approve, depending on the
             // configuration at that time.
             HandleApprovalResult(ref result);
-            return result;
+            return (ApproveValidationResult)result;
         }
 
         /// <summary>
@@ -1133,7 +1132,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public int GetNumberOfApproversForApprovalTypeLeft(SlApprovalRule.ApprovalRuleType approvalRuleType, bool forceAtLeastOneFinancial = true)
         {
-            return Target.GetNumberOfApproversForApprovalTypeLeft(approvalRuleType, forceAtLeastOneFinancial);
+            return Target.GetNumberOfApproversForApprovalTypeLeft((ApprovalRule.ApprovalRuleType)approvalRuleType, forceAtLeastOneFinancial);
         }
 
         /// <summary>
@@ -1164,7 +1163,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             // Approve and Authorize are not turned into Success on this path.
             var result = Target.Reject(out validationMessages, comments);
 
-            return result;
+            return (ApproveValidationResult)result;
         }
 
         /// <summary>

@@ -72,8 +72,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             // Same enum as the approvalRuleType argument of
             // SlFleetImport.GetNumberOfApproversForApprovalTypeLeft.
-            get { return Target.ApprovalType; }
-            set { Target.ApprovalType = value; }
+            get { return (SlApprovalRule.ApprovalRuleType)Target.ApprovalType; }
+            set { Target.ApprovalType = (ApprovalRule.ApprovalRuleType)value; }
         }
 
         /// <summary>

@@ -100,7 +100,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlFleetImportApprovalRule(Filter filter, params Object[] args)
         {
-            targetEntity = new FleetImportApprovalRule(filter, args);
+            targetEntity = new FleetImportApprovalRule((FleetImportApprovalRule.Filter)filter, args);
         }
 
         #endregion
@@ -109,12 +109,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlFleetImportApprovalRule.ValidationResult Create(out List<String> validationMessages)
         {
-            return Target.Create(out validationMessages);
+            return (ValidationResult)Target.Create(out validationMessages);
         }
 
         public SlFleetImportApprovalRule.ValidationResult Update(out List<String> validationMessages)
         {
-            return Target.Update(out validationMessages);
+            return (ValidationResult)Target.Update(out validationMessages);
         }
 
         /// <summary>
@@ -123,7 +123,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlFleetImportApprovalRule.ValidationResult Archive(out List<String> validationMessages)
         {
-            return Target.Archive(out validationMessages);
+            return (ValidationResult)Target.Archive(out validationMessages);
         }
 
         #endregion

@@ -23,7 +23,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlFleetImportAuditTrail(int fleetImportId, SlFleetImportEvent fleetImportEventId)
         {
-            targetEntity = new FleetImportAuditTrail(fleetImportId, fleetImportEventId);
+            targetEntity = new FleetImportAuditTrail(fleetImportId, (FleetImportAuditTrail.FleetImportEvent)fleetImportEventId);
         }
 
         protected internal SlFleetImportAuditTrail(FleetImportAuditTrail auditTrail)
@@ -119,8 +119,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlFleetImportEvent Event
         {
-            get { return Target.FleetImportEventId; }
-            set { Target.FleetImportEventId = value; }
+            get { return (SlFleetImportEvent)Target.FleetImportEventId; }
+            set { Target.FleetImportEventId = (FleetImportAuditTrail.FleetImportEvent)value; }
         }
 
         public DateTime EventDate

@@ -8,23 +8,17 @@ using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
 using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
-using VelneNix.Shared.BusinessLayer.DataTables;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Utilities;
-using VelneNix.Shared.BusinessLayer.Utilities.Misc;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.StorageManagers.Base;
 using VelneNix.Shared.StorageManagers.Enums;
-using VelneNix.Enterprise.BusinessLayer.Constants;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
-using DbRetType=VelneNix.Shared.ServiceLayer.Enums.DbRetType;
-using VelneNix.Shared.ServiceLayer.ConfigurationManagement.References.Enums;
-using VelneNix.Shared.ServiceLayer.ConfigurationManagement.References;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
-using VelneNix.Enterprise.ServiceLayer.Misc;
+using VelneNix.Enterprise.ServiceLayer.Base;
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
 	/// <summary>Represent a service layer fleet item object.</summary>
@@ -381,7 +375,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public SlFleetItem(Filter filter, params object[] args)
         {
-			targetEntity = new FleetItem(filter, args);
+			targetEntity = new FleetItem((FleetItem.Filter)filter, args);
 		}
 
 		#endregion
@@ -399,18 +393,18 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		public ValidationResult Save(out List<string> validationMessages, Guid guid = new Guid())
         {
 			// guid is passed through unchanged when the caller supplies none.
-			return Target.Save(out validationMessages, guid);
+			return EnumMap.ByName<ValidationResult>(Target.Save(out validationMessages, guid));
 		}
 
 		public ValidationResult Update(out List<string> validationMessages)
         {
-			return Target.Update(out validationMessages);
+			return EnumMap.ByName<ValidationResult>(Target.Update(out validationMessages));
 		}
 
 		/// <summary>Archive the fleet item so it can no longer be used.</summary>
 		public ValidationResult Archive(out List<string> validationMessages)
         {
-			return Target.Archive(out validationMessages);
+			return EnumMap.ByName<ValidationResult>(Target.Archive(out validationMessages));
 		}
 
 		/// <summary>Load and return all the attributes associated with the current fleet item object.</summary>

@@ -67,11 +67,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
     {
       get
       {
-        return Target.InputType;
+        return (FuelCostInputType)Target.InputType;
       }
       set
       {
-        Target.InputType = value;
+        Target.InputType = (FleetItemFuelCost.FuelCostInputType)value;
       }
     }
 

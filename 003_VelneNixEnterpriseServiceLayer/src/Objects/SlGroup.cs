@@ -4,7 +4,6 @@ using System.ComponentModel.DataAnnotations;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
-using VelneNix.Enterprise.ServiceLayer.VelneNixWS;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.ServiceLayer.Base;
@@ -83,8 +82,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
 		public SlUser.EnterpriseLicence EnterpriseLicenceType
 		{
-			get { return Target.EnterpriseLicenceType; }
-			set { Target.EnterpriseLicenceType = value; }
+			get { return (SlUser.EnterpriseLicence)Target.EnterpriseLicenceType; }
+			set { Target.EnterpriseLicenceType = (User.EnterpriseLicence)value; }
 		}
 
 		public SlAccount Account
@@ -341,7 +340,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public SlGroup(Filter filter, params object[] args)
 		{
-			targetEntity = new Group(filter, args);
+			targetEntity = new Group((Group.Filter)filter, args);
 		}
 
 		public SlGroup(Guid guid, Guid companyGuid)
@@ -387,28 +386,28 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		public ValidationResult Create(out List<string> validationMessages)
 		{
 			var result = Target.Create(out validationMessages);
-			if (result == ValidationResult.Success)
+			if (result == (Group.ValidationResult)ValidationResult.Success)
 				NotifyOnCreate();
 
-			return result;
+			return (ValidationResult)result;
 		}
 
 		public ValidationResult Update(out List<string> validationMessages)
 		{
 			var result = Target.Update(out validationMessages);
-			if (result == ValidationResult.Success)
+			if (result == (Group.ValidationResult)ValidationResult.Success)
 				NotifyOnUpdate();
 
-			return result;
+			return (ValidationResult)result;
 		}
 
 		public ValidationResult Archive(out List<string> validationMessages)
 		{
 			var result = Target.Archive(out validationMessages);
-			if (result == ValidationResult.Success)
+			if (result == (Group.ValidationResult)ValidationResult.Success)
 				NotifyOnArchive();
 
-			return result;
+			return (ValidationResult)result;
 		}
 
 		/// <summary>

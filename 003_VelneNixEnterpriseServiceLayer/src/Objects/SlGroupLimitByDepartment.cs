@@ -34,7 +34,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlGroupLimitByDepartment(Filter filter, params object[] args)
         {
-            targetEntity = new GroupLimitByDepartment(filter, args);
+            targetEntity = new GroupLimitByDepartment((GroupLimitByDepartment.Filter)filter, args);
         }
 
         #endregion
@@ -43,7 +43,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Create(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Create(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Create(out validationMessages);
 
             if (result == ValidationResult.Success)
                 NotifyOnCreate();
@@ -53,7 +53,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Update(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Update(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Update(out validationMessages);
 
             if (result == ValidationResult.Success)
                 NotifyOnUpdate();
@@ -63,7 +63,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Archive(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Archive(out validationMessages);
 
             if (result == ValidationResult.Success)
                 NotifyOnUpdate();

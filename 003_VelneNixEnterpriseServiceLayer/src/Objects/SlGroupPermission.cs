@@ -1,11 +1,11 @@
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
-using VelneNix.Enterprise.ServiceLayer.VelneNixWS;
 using VelneNix.Shared.ServiceLayer.Base;
 using System.Collections.Generic;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.BusinessLayer.Entities;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -72,17 +72,17 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public SlPermission.PermissionOperation Operation
 		{
-			get { return Target.Operation; }
+			get { return (SlPermission.PermissionOperation)Target.Operation; }
 		}
 
 		public SlPermission.PermissionObjectType ObjectType
 		{
-			get { return Target.ObjectType; }
+			get { return EnumMap.ByName<SlPermission.PermissionObjectType>(Target.ObjectType); }
 		}
 
 		public SlPermission.PermissionAccessType AccessType
 		{
-			get { return Target.AccessType; }
+			get { return (SlPermission.PermissionAccessType)Target.AccessType; }
 		}
 
 		public SlGroup Group
@@ -100,9 +100,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 				// through the Permission getter. This keeps Operation, ObjectType and AccessType
 				// in step with the permission just stored.
 				Target.Permission = value;
-				Target.Operation = Permission.Operation;
-				Target.ObjectType = Permission.ObjectType;
-				Target.AccessType = Permission.AccessType;
+				Target.Operation = (BusinessLayer.Objects.Permission.PermissionOperation)Permission.Operation;
+				Target.ObjectType = (BusinessLayer.Objects.Permission.PermissionObjectType)Permission.ObjectType;
+				Target.AccessType = (BusinessLayer.Objects.Permission.PermissionAccessType)Permission.AccessType;
 			}
 		}
 

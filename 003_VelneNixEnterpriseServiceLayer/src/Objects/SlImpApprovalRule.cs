@@ -147,7 +147,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlImpApprovalRule.ValidationResult Update(out List<String> validationMessages)
         {
-            return Target.Update(out validationMessages);
+            return (ValidationResult)Target.Update(out validationMessages);
         }
 
         #endregion

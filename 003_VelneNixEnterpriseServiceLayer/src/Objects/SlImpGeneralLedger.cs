@@ -95,7 +95,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlImpGeneralLedger.ValidationResult Update(out List<String> validationMessages)
         {
-            return Target.Update(out validationMessages);
+            return (ValidationResult)Target.Update(out validationMessages);
         }
 
         #endregion

@@ -66,7 +66,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlImpOrderBatchActions.ValidationResult Update(out List<String> validationMessages)
         {
-            return Target.Update(out validationMessages);
+            return (ValidationResult)Target.Update(out validationMessages);
         }
 
         #endregion

@@ -81,7 +81,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Update(out List<string> validationMessage)
         {
-            ValidationResult result = Target.Update(out validationMessage);
+            ValidationResult result = (ValidationResult)Target.Update(out validationMessage);
             // Cleared after every update, whatever the result; if Target.Update throws, this line
             // is skipped and the old value stays.
             NotificationChannel.AllNotificationChannels = null;
@@ -94,7 +94,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Import(out List<string> validationMessages, int currentUserId)
         {
-            ValidationResult result = Target.Import(out validationMessages, currentUserId);
+            ValidationResult result = (ValidationResult)Target.Import(out validationMessages, currentUserId);
             // Cleared after each import on the same terms as in Update.
             NotificationChannel.AllNotificationChannels = null;
 

@@ -1,8 +1,9 @@
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Enterprise.BusinessLayer.Base;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.BusinessLayer.Interfaces;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -60,8 +61,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlExternalReference.IntegrationType Integration
         {
-            get { return Target.Integration; }
-            set { Target.Integration = value; }
+            get { return (SlExternalReference.IntegrationType)Target.Integration; }
+            set { Target.Integration = EnumMap.ByName<ExternalReference.IntegrationType>(value); }
         }
         public EntityType Object
         {
@@ -70,8 +71,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         }
         public IntegrationOperation Operation
         {
-            get { return Target.Operation; }
-            set { Target.Operation = value; }
+            get { return (IntegrationOperation)Target.Operation; }
+            set { Target.Operation = (IntegrationHistory.IntegrationOperation)value; }
         }
         public string Message
         {
@@ -194,7 +195,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Create()
         {
-            return Target.Create();
+            return EnumMap.ByName<ValidationResult>(Target.Create());
         }
 
         #endregion

@@ -105,7 +105,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Create()
         {
-            return Target.Create();
+            return (ValidationResult)Target.Create();
         }
 
         #endregion

@@ -131,8 +131,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public DateTime? PostingDate { get => Target.PostingDate; set => Target.PostingDate = value; }
 
-        public StatusApproval ApprovalStatus { get => Target.ApprovalStatus; set => Target.ApprovalStatus = value; }
-        public StatusPosted PostedStatus { get => Target.PostedStatus; set => Target.PostedStatus = value; }
+        public StatusApproval ApprovalStatus { get => (StatusApproval)Target.ApprovalStatus; set => Target.ApprovalStatus = (Invoice.StatusApproval)value; }
+        public StatusPosted PostedStatus { get => (StatusPosted)Target.PostedStatus; set => Target.PostedStatus = (Invoice.StatusPosted)value; }
         public bool IsDeleted { get => Target.IsDeleted; set => Target.IsDeleted = value; }
         public int? SupplierId { get => Target.SupplierId; set => Target.SupplierId = value; }
         public bool ExportedToSage { get => Target.ExportedToSage; set => Target.ExportedToSage = value; }
@@ -171,7 +171,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// Exposes the entity's TwinfieldPeriod under the name Period.
         /// </summary>
         public DateTime? Period { get => Target.TwinfieldPeriod; set => Target.TwinfieldPeriod = value; }
-        public IntegrationActions IntegrationAction { get => Target.IntegrationAction; set => Target.IntegrationAction = value; }
+        public IntegrationActions IntegrationAction { get => (IntegrationActions)Target.IntegrationAction; set => Target.IntegrationAction = (Invoice.IntegrationActions)value; }
         public Guid Guid { get => Target.Guid; set => Target.Guid = value; }
         public bool NonPOInvoice { get => Target.NonPOInvoice; set => Target.NonPOInvoice = value; }
         public bool IgnoreCanLoadPermissions { get => Target.IgnoreCanLoadPermissions; set => Target.IgnoreCanLoadPermissions = value; }

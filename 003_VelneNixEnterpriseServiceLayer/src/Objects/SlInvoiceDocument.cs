@@ -70,7 +70,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public SlInvoiceDocument(SlInvoiceDocument.Filter filter, params object[] args)
 		{
-			this.targetEntity = new InvoiceDocument(filter, args);
+			this.targetEntity = new InvoiceDocument((InvoiceDocument.Filter)filter, args);
 		}
 
 		public static implicit operator Entities.InvoiceDocument(SlInvoiceDocument slInvoiceDocument)

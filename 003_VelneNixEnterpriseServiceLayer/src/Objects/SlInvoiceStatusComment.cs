@@ -33,14 +33,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlInvoice.StatusPosted PostingStatus
         {
-            get { return Target.PostingStatus; }
-            set { Target.PostingStatus = value; }
+            get { return (SlInvoice.StatusPosted)Target.PostingStatus; }
+            set { Target.PostingStatus = (Entities.Invoice.StatusPosted)value; }
         }
 
         public SlInvoice.StatusApproval ApprovalStatus
         {
-            get { return Target.ApprovalStatus; }
-            set { Target.ApprovalStatus = value; }
+            get { return (SlInvoice.StatusApproval)Target.ApprovalStatus; }
+            set { Target.ApprovalStatus = (Entities.Invoice.StatusApproval)value; }
         }
 
         public int UserId

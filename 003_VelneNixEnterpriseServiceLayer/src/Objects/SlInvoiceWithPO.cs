@@ -12,7 +12,6 @@ using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Shared.ServiceLayer.Descriptors;
-using VelneNix.Shared.ServiceLayer.Entities.Interfaces;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -119,14 +118,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public StatusApproval ApprovalStatus
         {
-            get { return Target.ApprovalStatus; }
-            set { Target.ApprovalStatus = value; }
+            get { return (StatusApproval)Target.ApprovalStatus; }
+            set { Target.ApprovalStatus = (Invoice.StatusApproval)value; }
         }
 
         public StatusPosted PostedStatus
         {
-            get { return Target.PostedStatus; }
-            set { Target.PostedStatus = value; }
+            get { return (StatusPosted)Target.PostedStatus; }
+            set { Target.PostedStatus = (Invoice.StatusPosted)value; }
         }
 
         public bool IsDeleted
@@ -335,11 +334,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             get
             {
-                return Target.IntegrationAction;
+                return (IntegrationActions)Target.IntegrationAction;
             }
             set
             {
-                Target.IntegrationAction = value;
+                Target.IntegrationAction = (Invoice.IntegrationActions)value;
             }
         }
 

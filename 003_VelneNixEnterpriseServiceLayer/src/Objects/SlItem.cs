@@ -365,7 +365,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlItem(Filter filter, params object[] args)
         {
-            targetEntity = new Entities.Item(filter, args);
+            targetEntity = new Entities.Item((Entities.Item.Filter)filter, args);
         }
 
         public SlItem(Guid guid)
@@ -415,21 +415,21 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Create(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Create(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Create(out validationMessages);
             if (result == ValidationResult.Success) NotifyOnCreate();
             return result;
         }
 
         public ValidationResult Update(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Update(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Update(out validationMessages);
             if (result == ValidationResult.Success) NotifyOnUpdate();
             return result;
         }
 
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Archive(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Archive(out validationMessages);
             if (result == ValidationResult.Success) NotifyOnArchive();
             return result;
         }

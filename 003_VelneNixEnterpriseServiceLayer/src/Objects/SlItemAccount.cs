@@ -6,6 +6,7 @@ using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Entities.Interfaces;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.ServiceLayer.Descriptors;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects {
 
@@ -127,7 +128,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects {
 		/// lookup.
 		/// </summary>
 		public SlItemAccount(SlItemAccount.Filter filter, params object[] args) {
-			targetEntity = new ItemAccount(filter, args);
+			targetEntity = new ItemAccount((ItemAccount.Filter)filter, args);
 		}
 
 		#region implicit Operators
@@ -149,36 +150,36 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects {
 
 			// Notification and cache reset happen only on Success. Any other code leaves the
 			// cached flag as it was.
-			if (validationCode == ValidationResult.Success) {
+			if (validationCode == (ItemAccount.ValidationResult)ValidationResult.Success) {
 				NotifyOnCreate();
 				// A saved change can alter IsOperatorAvailable or validity, so the cached flag is
 				// dropped.
 				atLeastOneOperatorExists = null;
 			}
 
-			return validationCode;
+			return EnumMap.ByName<ValidationResult>(validationCode);
 		}
 
 		public ValidationResult Update(out List<string> validationMessages) {
 			var validationCode = Target.Update(out validationMessages);
 
-			if (validationCode == ValidationResult.Success) {
+			if (validationCode == (ItemAccount.ValidationResult)ValidationResult.Success) {
 				NotifyOnUpdate();
 				atLeastOneOperatorExists = null;
 			}
 
-			return validationCode;
+			return EnumMap.ByName<ValidationResult>(validationCode);
 		}
 
 		public ValidationResult Archive(out List<string> validationMessages) {
 			var validationCode = Target.Archive(out validationMessages);
 
-			if (validationCode == ValidationResult.Success) {
+			if (validationCode == (ItemAccount.ValidationResult)ValidationResult.Success) {
 				NotifyOnArchive();
 				atLeastOneOperatorExists = null;
 			}
 
-			return validationCode;
+			return EnumMap.ByName<ValidationResult>(validationCode);
 		}
 
 		public void AddChild(SlItemAccount child) {

@@ -53,7 +53,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects {
 
         public bool IsDelete { set { Target.IsDelete = value; } get { return Target.IsDelete; } }
 
-        public ItemBundleType Type { set { Target.Type = value; } get { return Target.Type; } }
+        public ItemBundleType Type { set { Target.Type = (ItemBundle.ItemBundleType)value; } get { return (ItemBundleType)Target.Type; } }
 
         public int? SupplierId { set { Target.SupplierId = value; } get { return Target.SupplierId; } }
 
@@ -73,11 +73,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects {
 
         // Predefined filter constructor
         public SlItemBundle(Filter filter, params object[] args) {
-            targetEntity = new ItemBundle(filter, args);
+            targetEntity = new ItemBundle((ItemBundle.Filter)filter, args);
         }
 
         public ValidationResult Create(out List<string> validationMessages) {
-			ValidationResult validationCode = Target.Create(out validationMessages);
+			ValidationResult validationCode = (ValidationResult)Target.Create(out validationMessages);
 
 			if (validationCode == ValidationResult.Success) NotifyOnCreate();
 
@@ -85,7 +85,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects {
 		}
 
 		public ValidationResult Update(out List<string> validationMessages) {
-			ValidationResult validationCode = Target.Update(out validationMessages);
+			ValidationResult validationCode = (ValidationResult)Target.Update(out validationMessages);
 
 			if (validationCode == ValidationResult.Success) NotifyOnUpdate();
 
@@ -93,7 +93,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects {
 		}
 
 		public ValidationResult Archive(out List<string> validationMessages) {
-			ValidationResult validationCode = Target.Archive(out validationMessages);
+			ValidationResult validationCode = (ValidationResult)Target.Archive(out validationMessages);
 
 			if (validationCode == ValidationResult.Success) NotifyOnArchive();
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -32,12 +33,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Create(out List<string> validationMessages)
         {
-            return Target.Create(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Create(out validationMessages));
         }
 
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            return Target.Archive(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Archive(out validationMessages));
         }
 
         public static implicit operator ItemMaker(SlItemMaker slObject)

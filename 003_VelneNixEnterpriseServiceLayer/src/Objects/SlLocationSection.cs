@@ -1,6 +1,7 @@
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
 using System.Collections.Generic;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects;
 
@@ -113,8 +114,8 @@ public class SlLocationSection : SlObject<LocationSection>
 
 	public LocationSectionType Type
 	{
-		get => Target.Type;
-		set => Target.Type = value;
+		get => (LocationSectionType)Target.Type;
+		set => Target.Type = (LocationSection.LocationSectionType)value;
 	}
 
 	/// <summary>
@@ -167,7 +168,7 @@ public class SlLocationSection : SlObject<LocationSection>
 	public ValidationResult Create(out List<string> validationMessages)
 	{
 		var validationResult = Target.Create(out validationMessages);
-		return validationResult;
+		return EnumMap.ByName<ValidationResult>(validationResult);
 	}
 
 	/// <summary>
@@ -178,7 +179,7 @@ public class SlLocationSection : SlObject<LocationSection>
 	public ValidationResult Update(out List<string> validationMessages)
 	{
 		var validationResult = Target.Update(out validationMessages);
-		return validationResult;
+		return EnumMap.ByName<ValidationResult>(validationResult);
 	}
 
 	/// <summary>
@@ -189,7 +190,7 @@ public class SlLocationSection : SlObject<LocationSection>
 	public ValidationResult Archive(out List<string> validationMessages)
 	{
 		var validationResult = Target.Archive(out validationMessages);
-		return validationResult;
+		return EnumMap.ByName<ValidationResult>(validationResult);
 	}
 
 	/// <summary>

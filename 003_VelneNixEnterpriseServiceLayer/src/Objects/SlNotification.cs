@@ -7,7 +7,7 @@ using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.Shared.ExNotifications;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.ServiceLayer.Base;
 
 
@@ -136,8 +136,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public NotificationTypes Type
         {
-            get { return Target.Type; }
-            set { Target.Type = value; }
+            get { return (NotificationTypes)Target.Type; }
+            set { Target.Type = (Notification.NotificationTypes)value; }
         }
 
         public int UserId

@@ -134,7 +134,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Create(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Create(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Create(out validationMessages);
             if (result == ValidationResult.Success)
             {
                 NotifyOnCreate();
@@ -147,7 +147,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Update(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Update(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Update(out validationMessages);
             if (result == ValidationResult.Success)
             {
                 NotifyOnUpdate();

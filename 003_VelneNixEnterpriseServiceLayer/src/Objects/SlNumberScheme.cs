@@ -55,8 +55,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SchemeType Type
         {
-            get { return Target.Type; }
-            set { Target.Type = value; }
+            get { return (SchemeType)Target.Type; }
+            set { Target.Type = (Entities.NumberScheme.SchemeType)value; }
         }
 
         public bool IsCompanyCodeIncluded
@@ -130,7 +130,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlNumberScheme(Filter filter, params object[] args)
         {
-            targetEntity = new Entities.NumberScheme(filter, args);
+            targetEntity = new Entities.NumberScheme((Entities.NumberScheme.Filter)filter, args);
         }
 
         /// <summary>
@@ -139,21 +139,21 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Create(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Create(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Create(out validationMessages);
             if (result == ValidationResult.Success) NotifyOnCreate();
             return result;
         }
 
         public ValidationResult Update(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Update(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Update(out validationMessages);
             if (result == ValidationResult.Success) NotifyOnUpdate();
             return result;
         }
 
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Archive(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Archive(out validationMessages);
             if (result == ValidationResult.Success) NotifyOnArchive();
             return result;
         }

@@ -1,6 +1,7 @@
 using Entities = VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
 using System;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -28,8 +29,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlOrderEvent Event
         {
-            get { return Target.Event; }
-            set { Target.Event = value; }
+            get { return EnumMap.ByName<SlOrderEvent>(Target.Event); }
+            set { Target.Event = (Entities.OrderAuditTrail.OrderEvent)value; }
         }
 
         public DateTime EventDate
@@ -113,7 +114,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlOrderAuditTrail(int purchaseRequestOrderId, SlOrderEvent eventOrder)
         {
-            targetEntity = new Entities.OrderAuditTrail(purchaseRequestOrderId, eventOrder);
+            targetEntity = new Entities.OrderAuditTrail(purchaseRequestOrderId, (Entities.OrderAuditTrail.OrderEvent)eventOrder);
         }
 
         protected internal SlOrderAuditTrail(Entities.OrderAuditTrail auditTrail) : base(auditTrail)

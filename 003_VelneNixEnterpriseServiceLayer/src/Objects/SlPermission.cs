@@ -2,6 +2,7 @@ using System.ComponentModel.DataAnnotations;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -174,22 +175,22 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         [Required]
         public PermissionOperation Operation
         {
-            get { return Target.Operation; }
-            set { Target.Operation = value; }
+            get { return (PermissionOperation)Target.Operation; }
+            set { Target.Operation = (Permission.PermissionOperation)value; }
         }
 
         [Required]
         public PermissionObjectType ObjectType
         {
-            get { return Target.ObjectType; }
-            set { Target.ObjectType = value; }
+            get { return EnumMap.ByName<PermissionObjectType>(Target.ObjectType); }
+            set { Target.ObjectType = (Permission.PermissionObjectType)value; }
         }
 
         [Required]
         public PermissionAccessType AccessType
         {
-            get { return Target.AccessType; }
-            set { Target.AccessType = value; }
+            get { return (PermissionAccessType)Target.AccessType; }
+            set { Target.AccessType = (Permission.PermissionAccessType)value; }
         }
 
         public bool IsActive

@@ -4,6 +4,7 @@ using VelneNix.Shared.ServiceLayer.Base;
 using System;
 using System.ComponentModel;
 using System.ComponentModel.DataAnnotations;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -58,13 +59,13 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public string Notes { get => Target.Notes; set => Target.Notes = value; }
 
         [DisplayName("Approval Rule Type")]
-        public SlApprovalRule.ApprovalRuleType ApprovalType { get => Target.ApprovalType; set => Target.ApprovalType = value; }
+        public SlApprovalRule.ApprovalRuleType ApprovalType { get => (SlApprovalRule.ApprovalRuleType)Target.ApprovalType; set => Target.ApprovalType = (ApprovalRule.ApprovalRuleType)value; }
 
         [DisplayName("Approval Rule Step Id")]
         public int ApprovalRuleStepId { get => Target.ApprovalRuleStepId; set => Target.ApprovalRuleStepId = value; }
 
         [DisplayName("Approval Status")]
-        public ApprovalStatus Status { get => Target.Status; set => Target.Status = value; }
+        public ApprovalStatus Status { get => EnumMap.ByName<ApprovalStatus>(Target.Status); set => Target.Status = (PurchaseOrderApproval.ApprovalStatus)value; }
 
         [DisplayName("As proxy of")]
         public int? AsProxyOf { get => Target.AsProxyOf; set => Target.AsProxyOf = value; }

@@ -62,11 +62,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             get
             {
-                return Target.ActionType;
+                return (ActionTypeEnum)Target.ActionType;
             }
             set
             {
-                Target.ActionType = value;
+                Target.ActionType = (PurchaseOrderReceiving.ActionTypeEnum)value;
             }
         }
 
@@ -171,7 +171,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlPurchaseOrderReceiving(Filter filter, params object[] args)
         {
-            targetEntity = new PurchaseOrderReceiving(filter, args);
+            targetEntity = new PurchaseOrderReceiving((PurchaseOrderReceiving.Filter)filter, args);
         }
         protected internal SlPurchaseOrderReceiving(PurchaseOrderReceiving purchaseOrderReceiving) : base(purchaseOrderReceiving)
         {

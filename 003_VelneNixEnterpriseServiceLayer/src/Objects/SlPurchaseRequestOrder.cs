@@ -15,7 +15,7 @@ using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Shared.StorageManagers.Base;
@@ -189,8 +189,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public PaidBy DeliveryPaidBy
         {
-            get { return Target.DeliveryPaidBy; }
-            set { Target.DeliveryPaidBy = value; }
+            get { return (PaidBy)Target.DeliveryPaidBy; }
+            set { Target.DeliveryPaidBy = (PurchaseRequestOrder.PaidBy)value; }
         }
 
         public DateTime DeliveryDate
@@ -264,8 +264,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public PurchaseOrderStatus Status
         {
-            get { return Target.Status; }
-            set { Target.Status = value; }
+            get { return (PurchaseOrderStatus)Target.Status; }
+            set { Target.Status = (PurchaseRequestOrder.PurchaseOrderStatus)value; }
         }
 
         public int RequestedById
@@ -487,8 +487,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public PurchaseOrderEditStatus EditStatus
         {
-            get { return Target.EditStatus; }
-            set { Target.EditStatus = value; }
+            get { return (PurchaseOrderEditStatus)Target.EditStatus; }
+            set { Target.EditStatus = (PurchaseRequestOrder.PurchaseOrderEditStatus)value; }
         }
 
         public int? EditPendingChangeId
@@ -639,8 +639,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SupplierAcceptStatus SupplierPOStatus
         {
-            get { return Target.SupplierPOStatus; }
-            set { Target.SupplierPOStatus = value; }
+            get { return (SupplierAcceptStatus)Target.SupplierPOStatus; }
+            set { Target.SupplierPOStatus = (PurchaseRequestOrder.SupplierAcceptStatus)value; }
         }
 
         public DateTime? ConfirmedDeliveryDate
@@ -1225,7 +1225,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlPurchaseRequestOrder(Filter filter, params object[] args)
         {
-            targetEntity = new PurchaseRequestOrder(filter, args);
+            targetEntity = new PurchaseRequestOrder((PurchaseRequestOrder.Filter)filter, args);
         }
 
         #endregion
@@ -1411,7 +1411,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ApproveValidationResult Approve(out List<string> validationMessages, Guid uniqueIdentifier)
         {
-            ApproveValidationResult approveValidationResult = Target.Approve(out validationMessages);
+            ApproveValidationResult approveValidationResult = (ApproveValidationResult)Target.Approve(out validationMessages);
             HandleApprovalResult(ref approveValidationResult, validationMessages, uniqueIdentifier);
             return approveValidationResult;
         }
@@ -1422,7 +1422,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ApproveValidationResult CompleteChanges(out List<string> validationMessages, Guid uniqueIdentifier)
         {
-            ApproveValidationResult approveValidationResult = Target.CompleteChanges(out validationMessages);
+            ApproveValidationResult approveValidationResult = (ApproveValidationResult)Target.CompleteChanges(out validationMessages);
             return approveValidationResult;
         }
 
@@ -1493,7 +1493,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ForwardValidationResult Forward(out List<string> validationMessages, string comment, SlApprovalRule.ApprovalRuleType approvalType)
         {
-            ForwardValidationResult result = Target.Forward(out validationMessages, comment);
+            ForwardValidationResult result = (ForwardValidationResult)Target.Forward(out validationMessages, comment);
 
             // Status is read after Target.Forward has run, so this flag reflects the status the
             // forward left behind. It only decides which documents are attached to the approver
@@ -1905,7 +1905,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ApproveValidationResult Reject(out List<string> validationMessages, string comments)
         {
-            ApproveValidationResult approveValidationResult = Target.Reject(out validationMessages, comments);
+            ApproveValidationResult approveValidationResult = (ApproveValidationResult)Target.Reject(out validationMessages, comments);
             SlNotification slnotification = new SlNotification();
             string emailReceipent = Target.RequestedEmail;
             if (SplitRecipients(Target.RequestedEmail, Target.RejectedByEmail))
@@ -1927,7 +1927,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ApproveValidationResult SendOrderBackToRequester(out List<string> validationMessages, string comments)
         {
-            ApproveValidationResult approveValidationResult = Target.SendOrderBackToRequester(out validationMessages, comments);
+            ApproveValidationResult approveValidationResult = (ApproveValidationResult)Target.SendOrderBackToRequester(out validationMessages, comments);
             SlNotification slnotification = new SlNotification();
             string emailReceipent = Target.RequestedEmail;
             if (SplitRecipients(Target.RequestedEmail, Target.RejectedByEmail))
@@ -2140,7 +2140,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         }
         public bool CanApproveSpecific(SlApprovalRule.ApprovalRuleType approvalRuleType)
         {
-            return this.Target.CanApproveSpecific(approvalRuleType);
+            return this.Target.CanApproveSpecific((ApprovalRule.ApprovalRuleType)approvalRuleType);
         }
         public bool CanEnterGoodsReceived()
         {

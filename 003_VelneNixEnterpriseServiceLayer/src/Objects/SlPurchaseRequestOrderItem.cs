@@ -9,7 +9,6 @@ using VelneNix.Enterprise.Common;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.Attributes.Data;
 using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
 using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;

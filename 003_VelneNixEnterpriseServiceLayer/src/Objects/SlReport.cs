@@ -1,16 +1,13 @@
 using System.ComponentModel.DataAnnotations;
 using VelneNix.Enterprise.BusinessLayer.Localization;
 using VelneNix.Enterprise.Common;
-using VelneNix.Enterprise.Common.Resources.Enums.Texts;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
-using VelneNix.Enterprise.ServiceLayer.Services;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.ServiceLayer.Base;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using VelneNix.Enterprise.Common.Extensions;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Enterprise.Common.Infrastructure.ReportAttributes;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
@@ -70,8 +67,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public PlaceholderType Placeholder
         {
-            get { return Target.Placeholder; }
-            set { Target.Placeholder = value; }
+            get { return (PlaceholderType)Target.Placeholder; }
+            set { Target.Placeholder = (BusinessLayer.Objects.Report.PlaceholderType)value; }
         }
 
         public bool IncludeTitle
@@ -112,8 +109,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ExportFormat DefaultExportFormat
         {
-            get { return Target.DefaultExportFormat; }
-            set { Target.DefaultExportFormat = value; }
+            get { return (ExportFormat)Target.DefaultExportFormat; }
+            set { Target.DefaultExportFormat = (BusinessLayer.Objects.Report.ExportFormat)value; }
         }
 
         /// <summary>
@@ -193,7 +190,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Create(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Create(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Create(out validationMessages);
 
             if (result == ValidationResult.Success)
                 NotifyOnCreate();
@@ -206,7 +203,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Update(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Update(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Update(out validationMessages);
 
             if (result == ValidationResult.Success)
                 NotifyOnUpdate();
@@ -219,7 +216,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Archive(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Archive(out validationMessages);
 
             if (result == ValidationResult.Success)
                 NotifyOnArchive();

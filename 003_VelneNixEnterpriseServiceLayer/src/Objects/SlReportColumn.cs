@@ -1,5 +1,4 @@
 using VelneNix.Enterprise.Common;
-using VelneNix.Enterprise.Common.Extensions;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Interfaces;
@@ -136,7 +135,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Create(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Create(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Create(out validationMessages);
 
             if (result == ValidationResult.Success)
                 NotifyOnCreate();
@@ -146,7 +145,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Update(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Update(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Update(out validationMessages);
 
             if (result == ValidationResult.Success)
                 NotifyOnUpdate();
@@ -156,7 +155,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Archive(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Archive(out validationMessages);
 
             if (result == ValidationResult.Success)
                 NotifyOnArchive();

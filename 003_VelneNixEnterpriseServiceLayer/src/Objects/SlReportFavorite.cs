@@ -91,7 +91,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Create(out List<string> validationMessages)
         {
-            ValidationResult result = this.Target.Create(out validationMessages);
+            ValidationResult result = (ValidationResult)this.Target.Create(out validationMessages);
 
             // Notification follows only a successful create. No other result notifies.
             if (result == ValidationResult.Success)
@@ -102,7 +102,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Update(out List<string> validationMessages)
         {
-            ValidationResult result = this.Target.Update(out validationMessages);
+            ValidationResult result = (ValidationResult)this.Target.Update(out validationMessages);
 
             // No notification runs on validation failure or on missing permission.
             if (result == ValidationResult.Success)
@@ -113,7 +113,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Delete(out List<string> validationMessages)
         {
-            ValidationResult result = this.Target.Delete(out validationMessages);
+            ValidationResult result = (ValidationResult)this.Target.Delete(out validationMessages);
 
             // Only a successful delete notifies, and it uses the same hook as Update.
             if (result == ValidationResult.Success)

@@ -47,7 +47,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Create(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Create(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Create(out validationMessages);
 
             if (result == ValidationResult.Success)
                 NotifyOnCreate();
@@ -57,7 +57,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Update(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Update(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Update(out validationMessages);
 
             if (result == ValidationResult.Success)
                 NotifyOnUpdate();
@@ -67,7 +67,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            ValidationResult result = Target.Archive(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Archive(out validationMessages);
 
             if (result == ValidationResult.Success)
                 NotifyOnArchive();

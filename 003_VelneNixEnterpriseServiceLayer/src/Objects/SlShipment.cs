@@ -1,8 +1,8 @@
+using VelneNix.Enterprise.ServiceLayer.Base;
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
     using VelneNix.Enterprise.BusinessLayer.Objects;
     using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
-    using VelneNix.Shared.BusinessLayer.Core;
     using VelneNix.Shared.BusinessLayer.Entities.Base;
     using VelneNix.Shared.ServiceLayer.Base;
     using VelneNix.Shared.WebCommon.Extensions;
@@ -71,11 +71,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             get
             {
-                return this.Target.ShipmentProvider;
+                return (ShipmentDeliveryProvider)this.Target.ShipmentProvider;
             }
             set
             {
-                this.Target.ShipmentProvider = value;
+                this.Target.ShipmentProvider = (BlShipment.ShipmentDeliveryProvider)value;
             }
         }
 
@@ -110,11 +110,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             get
             {
-                return this.Target.ShipmentStatus;
+                return EnumMap.ByName<Status>(this.Target.ShipmentStatus);
             }
             set
             {
-                this.Target.ShipmentStatus = value;
+                this.Target.ShipmentStatus = (BlShipment.Status)value;
             }
         }
 
@@ -427,7 +427,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlShipment(Filter filter, params object[] args)
         {
-            this.targetEntity = new BlShipment(filter, args);
+            this.targetEntity = new BlShipment((BlShipment.Filter)filter, args);
         }
 
         #endregion Constructors
@@ -493,17 +493,17 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult Create(out List<string> validationMessages)
         {
-            return this.Target.Create(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(this.Target.Create(out validationMessages));
         }
 
         public ValidationResult Update(out List<string> validationMessages)
         {
-            return this.Target.Update(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(this.Target.Update(out validationMessages));
         }
 
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            return this.Target.Archive(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(this.Target.Archive(out validationMessages));
         }
 
         // Save - validate the current shipment and save it

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.Common;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -348,12 +349,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Create(out List<string> validationMessages)
         {
-            return Target.Create(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Create(out validationMessages));
         }
 
         public ValidationResult Update(out List<string> validationMessages)
         {
-            return Target.Update(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Update(out validationMessages));
         }
 
         /// <summary>
@@ -361,7 +362,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            return Target.Archive(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Archive(out validationMessages));
         }
 
         public bool Delete()

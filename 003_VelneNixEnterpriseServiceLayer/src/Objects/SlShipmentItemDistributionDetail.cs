@@ -1,3 +1,4 @@
+using VelneNix.Enterprise.ServiceLayer.Base;
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
     using VelneNix.Shared.ServiceLayer.Base;
@@ -187,7 +188,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlShipmentItemDistributionDetail.ValidationResult Update(out List<string> validationMessages)
         {
-            return this.Target.Update(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(this.Target.Update(out validationMessages));
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using VelneNix.Enterprise.ServiceLayer.Base;
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
     using System.Collections.Generic;
@@ -136,17 +137,17 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlShipmentPackage.ValidationResult Create(out List<string> validationMessages)
         {
-            return this.Target.Create(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(this.Target.Create(out validationMessages));
         }
 
         public SlShipmentPackage.ValidationResult Update(out List<string> validationMessages)
         {
-            return this.Target.Update(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(this.Target.Update(out validationMessages));
         }
 
         public SlShipmentPackage.ValidationResult Archive(out List<string> validationMessages)
         {
-            return this.Target.Archive(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(this.Target.Archive(out validationMessages));
         }
         #endregion SlShipmentPackage Public Functions
 

@@ -1,3 +1,4 @@
+using VelneNix.Enterprise.ServiceLayer.Base;
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
     using VelneNix.Shared.ServiceLayer.Base;
@@ -125,17 +126,17 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlShipmentPackageActivity.ValidationResult Create(out List<string> validationMessages)
         {
-            return this.Target.Create(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(this.Target.Create(out validationMessages));
         }
 
         public SlShipmentPackageActivity.ValidationResult Update(out List<string> validationMessages)
         {
-            return this.Target.Update(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(this.Target.Update(out validationMessages));
         }
 
         public SlShipmentPackageActivity.ValidationResult Archive(out List<string> validationMessages)
         {
-            return this.Target.Archive(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(this.Target.Archive(out validationMessages));
         }
 
         #endregion SlShipmentPackageActivity Public Functions

@@ -4,6 +4,7 @@ using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -142,7 +143,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public new ValidationResult Update(out List<String> validationMessages)
 		{
-			return base.Target.Update(out validationMessages);
+			return EnumMap.ByName<ValidationResult>(base.Target.Update(out validationMessages));
 		}
 
         public Boolean Save(out List<String> validationMessages, Guid guid = new Guid())

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -89,7 +90,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public new ValidationResult Update(out List<String> validationMessages)
         {
-            return base.Target.Update(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(base.Target.Update(out validationMessages));
         }
 
         #endregion

@@ -6,25 +6,13 @@ using System.Security.Permissions;
 using System.Data.Common;
 using System.ComponentModel.DataAnnotations;
 using VelneNix.Shared.BusinessLayer.Entities;
-using VelneNix.Shared.BusinessLayer.Entities.ObjectAttributes;
-using VelneNix.Shared.BusinessLayer.Rules;
-using VelneNix.Shared.ServiceLayer.ObjectAttributes;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.ServiceLayer;
-using VelneNix.Shared.StorageManagers.Database;
-using VelneNix.Shared.StorageManagers.Database.Filters;
-using VelneNix.Shared.StorageManagers.Database.Orders;
-using VelneNix.Enterprise.StorageManagers;
-using VelneNix.Shared.ProcessManager;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
-using VelneNix.Enterprise.BusinessLayer.Authorization;
-using VelneNix.Enterprise.BusinessLayer.Rules;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
-using VelneNix.Enterprise.ServiceLayer.Security;
-using VelneNix.Enterprise.Common.Integration;
-using VelneNix.Enterprise.Common.Integration.Objects;
 using VelneNix.Shared.ServiceLayer.ObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -154,17 +142,17 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
 		public SlStock.ValidationResult Create(out List<string> validationMessages)
 		{
-			return Target.Create(out validationMessages);
+			return EnumMap.ByName<ValidationResult>(Target.Create(out validationMessages));
 		}
 
         public SlStock.ValidationResult Update(out List<string> validationMessages)
         {
-            return Target.Update(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Update(out validationMessages));
         }
 
         public SlStock.ValidationResult Archive(out List<string> validationMessages)
         {
-            return Target.Archive(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Archive(out validationMessages));
         }
 
 		/// <summary>

@@ -5,6 +5,7 @@ using System.Reflection;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -23,8 +24,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public StockRequisitionEvent Event
         {
-            get => Target.StockRequisitionEventId;
-            set => Target.StockRequisitionEventId = value;
+            get => EnumMap.ByName<StockRequisitionEvent>(Target.StockRequisitionEventId);
+            set => Target.StockRequisitionEventId = (StockAuditTrail.StockRequisitionEvent)value;
         }
 
         public int? StockRequisitionId

@@ -6,24 +6,12 @@ using System.Security.Permissions;
 using System.Data.Common;
 using System.ComponentModel.DataAnnotations;
 using VelneNix.Shared.BusinessLayer.Entities;
-using VelneNix.Shared.BusinessLayer.Entities.ObjectAttributes;
-using VelneNix.Shared.BusinessLayer.Rules;
-using VelneNix.Shared.ServiceLayer.ObjectAttributes;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.ServiceLayer;
-using VelneNix.Shared.StorageManagers.Database;
-using VelneNix.Shared.StorageManagers.Database.Filters;
-using VelneNix.Shared.StorageManagers.Database.Orders;
-using VelneNix.Enterprise.StorageManagers;
-using VelneNix.Shared.ProcessManager;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Authorization;
-using VelneNix.Enterprise.BusinessLayer.Rules;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
-using VelneNix.Enterprise.ServiceLayer.Security;
-using VelneNix.Enterprise.Common.Integration;
-using VelneNix.Enterprise.Common.Integration.Objects;
 using VelneNix.Shared.ServiceLayer.ObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -203,17 +191,17 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             // targetEntity is assigned directly here rather than through a base constructor
             // overload.
-            targetEntity = new StockItem(filter, args);
+            targetEntity = new StockItem((StockItem.Filter)filter, args);
         }
 
         public SlStockItem.ValidationResult Create(out List<string> validationMessages)
         {
-            return Target.Create(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Create(out validationMessages));
         }
 
         public SlStockItem.ValidationResult Update(out List<string> validationMessages)
         {
-            return Target.Update(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Update(out validationMessages));
         }
 
         /// <summary>
@@ -222,7 +210,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlStockItem.ValidationResult Delete(out List<string> validationMessages)
         {
-            return Target.Delete(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Delete(out validationMessages));
         }
 
         public bool Delete()

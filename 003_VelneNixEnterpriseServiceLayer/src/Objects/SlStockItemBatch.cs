@@ -104,7 +104,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             // Assigns the entity directly after the base parameterless constructor has run,
             // instead of passing it to a base constructor.
-            this.targetEntity = new StockItemBatch(filter, args);
+            this.targetEntity = new StockItemBatch((StockItemBatch.Filter)filter, args);
         }
 
         #endregion
@@ -117,12 +117,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public new ValidationResult Create(out List<String> validationMessages)
         {
-            return Target.Create(out validationMessages);
+            return (ValidationResult)Target.Create(out validationMessages);
         }
 
         public new ValidationResult Update(out List<String> validationMessages)
         {
-            return Target.Update(out validationMessages);
+            return (ValidationResult)Target.Update(out validationMessages);
         }
 
         #endregion

@@ -5,6 +5,7 @@ using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.ServiceLayer.Base;
 using System.ComponentModel.DataAnnotations;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -99,7 +100,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlStockItemDetailByAccount(Filter filter, params object[] args)
         {
-            this.targetEntity = new StockItemDetailByAccount(filter, args);
+            this.targetEntity = new StockItemDetailByAccount((StockItemDetailByAccount.Filter)filter, args);
         }
 
         #endregion
@@ -112,12 +113,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public new ValidationResult Create(out List<String> validationMessages)
         {
-            return Target.Create(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Create(out validationMessages));
         }
 
         public new ValidationResult Update(out List<String> validationMessages)
         {
-            return base.Target.Update(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(base.Target.Update(out validationMessages));
         }
 
         #endregion

@@ -3,6 +3,7 @@ using VelneNix.Shared.ServiceLayer.Base;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects;
 
@@ -178,7 +179,7 @@ public class SlStockItemDistribution : SlAuditBase<StockItemDistribution>
 	/// </summary>
 	public SlStockItemDistribution(Filter filter, params object[] args)
 	{
-		targetEntity = new StockItemDistribution(filter, args);
+		targetEntity = new StockItemDistribution((StockItemDistribution.Filter)filter, args);
 	}
 
 	public enum ValidationResult
@@ -192,17 +193,17 @@ public class SlStockItemDistribution : SlAuditBase<StockItemDistribution>
 
 	public ValidationResult Create(out List<string> validationMessages)
 	{
-		return Target.Create(out validationMessages);
+		return EnumMap.ByName<ValidationResult>(Target.Create(out validationMessages));
 	}
 
 	public ValidationResult Update(out List<string> validationMessages)
 	{
-		return Target.Update(out validationMessages);
+		return EnumMap.ByName<ValidationResult>(Target.Update(out validationMessages));
 	}
 
 	public ValidationResult Archive(out List<string> validationMessages)
 	{
-		return Target.Archive(out validationMessages);
+		return EnumMap.ByName<ValidationResult>(Target.Archive(out validationMessages));
 	}
 
 	/// <summary>

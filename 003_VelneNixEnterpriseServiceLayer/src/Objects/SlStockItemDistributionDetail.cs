@@ -6,6 +6,7 @@ using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -162,7 +163,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <returns>Validation result of the save</returns>
         public ValidationResult Update(out List<string> validationMessages)
         {
-            return Target.Update(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Update(out validationMessages));
         }
 
         #endregion

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -71,7 +72,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlStockItemStockRequisitionItemDistribution(Filter filter, params object[] args)
         {
-            this.targetEntity = new StockItemStockRequisitionItemDistribution(filter, args);
+            this.targetEntity = new StockItemStockRequisitionItemDistribution((StockItemStockRequisitionItemDistribution.Filter)filter, args);
         }
 
 
@@ -85,7 +86,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ValidationResult Update(String changes, out List<String> validationMessages)
         {
-            return base.Target.Update(changes, out validationMessages);
+            return EnumMap.ByName<ValidationResult>(base.Target.Update(changes, out validationMessages));
         }
 
         #endregion

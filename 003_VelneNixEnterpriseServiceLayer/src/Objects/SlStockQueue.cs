@@ -6,24 +6,12 @@ using System.Security.Permissions;
 using System.Data.Common;
 using System.ComponentModel.DataAnnotations;
 using VelneNix.Shared.BusinessLayer.Entities;
-using VelneNix.Shared.BusinessLayer.Entities.ObjectAttributes;
-using VelneNix.Shared.BusinessLayer.Rules;
-using VelneNix.Shared.ServiceLayer.ObjectAttributes;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.ServiceLayer;
-using VelneNix.Shared.StorageManagers.Database;
-using VelneNix.Shared.StorageManagers.Database.Filters;
-using VelneNix.Shared.StorageManagers.Database.Orders;
-using VelneNix.Enterprise.StorageManagers;
-using VelneNix.Shared.ProcessManager;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Authorization;
-using VelneNix.Enterprise.BusinessLayer.Rules;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
-using VelneNix.Enterprise.ServiceLayer.Security;
-using VelneNix.Enterprise.Common.Integration;
-using VelneNix.Enterprise.Common.Integration.Objects;
 using VelneNix.Shared.ServiceLayer.ObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -38,8 +26,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		[Required]
 		public SlStockQueue.StockQueueAction Action
 		{
-			get { return Target.Action; }
-			set { Target.Action = value ; }
+			get { return EnumMap.ByName<StockQueueAction>(Target.Action); }
+			set { Target.Action = (StockQueue.StockQueueAction)value ; }
 		}
 
 		[Required]
@@ -140,7 +128,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
 		public SlStockQueue.ValidationResult Create(out List<string> validationMessages)
 		{
-			return Target.Create(out validationMessages);
+			return EnumMap.ByName<ValidationResult>(Target.Create(out validationMessages));
 		}
 
         /// <summary>

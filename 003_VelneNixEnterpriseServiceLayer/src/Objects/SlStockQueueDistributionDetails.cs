@@ -4,6 +4,7 @@ using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -66,7 +67,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public new ValidationResult Create(out List<string> validationMessages)
         {
-            return Target.Create(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Create(out validationMessages));
         }
 
         /// <summary>

@@ -5,6 +5,7 @@ using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -93,7 +94,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public ValidationResult Create(out List<string> validationMessages)
         {
             // The business object's result is returned unchanged; nothing is mapped here.
-            return Target.Create(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Create(out validationMessages));
         }
      
 

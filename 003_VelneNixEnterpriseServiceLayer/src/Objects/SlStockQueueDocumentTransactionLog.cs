@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -69,7 +70,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public ValidationResult Create(out List<string> validationMessages)
         {
             // Only Create is supported; Update and Archive always throw NotSupportedException.
-            return Target.Create(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Create(out validationMessages));
         }
 
         public ValidationResult Update(out List<string> validationMessages)

@@ -31,6 +31,7 @@ using VelneNix.Shared.WebCommon.Extensions;
 using ISinglePrimaryKeyEntity = VelneNix.Shared.BusinessLayer.Interfaces.ISinglePrimaryKeyEntity;
 using IAttributeContainer = VelneNix.Shared.BusinessLayer.Attributes.Interfaces.IAttributeContainer;
 using EntityType = VelneNix.Enterprise.BusinessLayer.Base.EntityType;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -99,8 +100,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <value>The status.</value>
         public StockRequisitionStatus Status
         {
-            get { return Target.Status; }
-            set { Target.Status = value; }
+            get { return (StockRequisitionStatus)Target.Status; }
+            set { Target.Status = EnumMap.ByName<StockRequisition.StockRequisitionStatus>(value); }
         }
 
         /// <summary>
@@ -109,8 +110,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <value>The requistion.</value>
         public StockRequisitionType Type
         {
-            get { return Target.Type; }
-            set { Target.Type = value; }
+            get { return (StockRequisitionType)Target.Type; }
+            set { Target.Type = (StockRequisition.StockRequisitionType)value; }
         }
 
         /// <summary>
@@ -553,8 +554,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public StockRequisitionEditStatus EditStatus
         {
-            get { return Target.EditStatus; }
-            set { Target.EditStatus = value; }
+            get { return (StockRequisitionEditStatus)Target.EditStatus; }
+            set { Target.EditStatus = (StockRequisition.StockRequisitionEditStatus)value; }
         }
 
         /// <summary>
@@ -1340,7 +1341,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public SlStockRequisition(Filter filter, params object[] args)
         {
             // Stores the filter arguments.
-            targetEntity = new VelneNix.Enterprise.BusinessLayer.Objects.StockRequisition(filter, args);
+            targetEntity = new VelneNix.Enterprise.BusinessLayer.Objects.StockRequisition((StockRequisition.Filter)filter, args);
         }
 
         /// <summary>
@@ -1351,7 +1352,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             // The factory picks the entity for the given type. The parameterless constructor
             // leaves that to the base class.
-            targetEntity = StockRequisitionFactory.CreateStockRequisition(type);
+            targetEntity = StockRequisitionFactory.CreateStockRequisition((StockRequisition.StockRequisitionType)type);
         }
 
         #endregion
@@ -1475,7 +1476,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             // Approve then runs on whatever the factory returns for this requisition.
             targetEntity = StockRequisitionFactory.CreateStockRequisition(Target);
             // Approve
-            ApproveValidationResult result = Target.Approve(out validationMessages);
+            ApproveValidationResult result = (ApproveValidationResult)Target.Approve(out validationMessages);
             // Handle notifications based on the approve status
             HandleApprovalResult(ref result);
             // The result is returned unchanged after notifications. Callers see the business-layer
@@ -1623,7 +1624,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public ForwardValidationResult Forward(out List<string> validationMessages, string comment, SlApprovalRule.ApprovalRuleType approvalType)
         {
             // Forward
-            ForwardValidationResult result = Target.Forward(out validationMessages, comment);
+            ForwardValidationResult result = (ForwardValidationResult)Target.Forward(out validationMessages, comment);
             // Status is read after Target.Forward has run, so this reflects the state the forward
             // left behind. It decides which documents are attached.
             bool isStockRequisition = Status == StockRequisitionStatus.StockRequisition || Status == StockRequisitionStatus.Forwarded;
@@ -1759,7 +1760,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public ApproveValidationResult Reject(out List<string> validationMessages, string comments)
         {
             // Reject user for own requisition
-            ApproveValidationResult result = Target.Reject(out validationMessages, comments);
+            ApproveValidationResult result = (ApproveValidationResult)Target.Reject(out validationMessages, comments);
 
             SlNotification notification = new SlNotification();
 
@@ -1825,7 +1826,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public ApproveValidationResult Cancel(out List<string> validationMessages, string reasonForCancelling)
         {
             // Cancel user for own requisition
-            ApproveValidationResult result = Target.Cancel(out validationMessages, reasonForCancelling);
+            ApproveValidationResult result = (ApproveValidationResult)Target.Cancel(out validationMessages, reasonForCancelling);
 
             SlNotification notification = new SlNotification();
 
@@ -1975,7 +1976,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public bool CanApproveSpecific(SlApprovalRule.ApprovalRuleType approvalRuleType)
         {
-            return Target.CanApproveSpecific(approvalRuleType);
+            return Target.CanApproveSpecific((ApprovalRule.ApprovalRuleType)approvalRuleType);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -66,8 +67,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlStockRequisitionAuditTrail.StockRequisitionEvent Event
         {
-            get { return Target.StockRequisitionEventId; }
-            set { Target.StockRequisitionEventId = value; }
+            get { return EnumMap.ByName<StockRequisitionEvent>(Target.StockRequisitionEventId); }
+            set { Target.StockRequisitionEventId = (StockRequisitionAuditTrail.StockRequisitionEvent)value; }
         }
 
         public DateTime EventDate
@@ -137,7 +138,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public string UnitOfMeasure => Target.UnitOfMEasure;
 
-        public SlStockRequisition.StockRequisitionType RequisitionType => Target.RequisitionType;
+        public SlStockRequisition.StockRequisitionType RequisitionType => (SlStockRequisition.StockRequisitionType)Target.RequisitionType;
 
         public string RequisitionNumber => Target.RequisitionNumber;
 
@@ -157,9 +158,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public string ItemMaker => Target.ItemMaker;
 
-        public SlStockRequisition.StockRequisitionStatus StockRequisitionStatus => Target.StockRequisitionStatus;
+        public SlStockRequisition.StockRequisitionStatus StockRequisitionStatus => (SlStockRequisition.StockRequisitionStatus)Target.StockRequisitionStatus;
 
-        public SlStockRequisition.QueueStatus StockRequisitionStockQueueStatus => Target.StockRequisitionStockQueueStatus;
+        public SlStockRequisition.QueueStatus StockRequisitionStockQueueStatus => (SlStockRequisition.QueueStatus)Target.StockRequisitionStockQueueStatus;
 
 
 
@@ -201,7 +202,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlStockRequisitionAuditTrail(int stockRequisitionId, SlStockRequisitionAuditTrail.StockRequisitionEvent stockRequisitionEventId)
         {
-            targetEntity = new StockRequisitionAuditTrail(stockRequisitionId, stockRequisitionEventId);
+            targetEntity = new StockRequisitionAuditTrail(stockRequisitionId, (StockRequisitionAuditTrail.StockRequisitionEvent)stockRequisitionEventId);
         }
 
         protected internal SlStockRequisitionAuditTrail(StockRequisitionAuditTrail auditTrail) : base(auditTrail)

@@ -4,6 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -175,7 +176,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <returns>Validation result of the save</returns>
         public ValidationResult Create(out List<string> validationMessages)
         {
-            return Target.Create(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Create(out validationMessages));
         }
 
         /// <summary>
@@ -185,7 +186,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <returns>Validation result of the save</returns>
         public ValidationResult Update(out List<string> validationMessages)
         {
-            return Target.Update(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Update(out validationMessages));
         }
 
         /// <summary>
@@ -195,7 +196,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <returns>Validation result of the save</returns>
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            return Target.Archive(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Archive(out validationMessages));
         }
 
         #endregion

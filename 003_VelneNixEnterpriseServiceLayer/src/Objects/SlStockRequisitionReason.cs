@@ -3,6 +3,7 @@ using System.ComponentModel.DataAnnotations;
 
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -33,8 +34,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlStockRequisition.StockRequisitionType Type
         {
-            get => Target.Type;
-            set => Target.Type = value;
+            get => (SlStockRequisition.StockRequisitionType)Target.Type;
+            set => Target.Type = (StockRequisition.StockRequisitionType)value;
         }
 
         public bool IsDeleted
@@ -70,7 +71,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <returns>Validation result of the save</returns>
         public ValidationResult Create(out List<string> validationMessages)
         {
-            return Target.Create(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Create(out validationMessages));
         }
 
         /// <summary>
@@ -80,7 +81,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <returns>Validation result of the save</returns>
         public ValidationResult Archive(out List<string> validationMessages)
         {
-            return Target.Archive(out validationMessages);
+            return EnumMap.ByName<ValidationResult>(Target.Archive(out validationMessages));
         }
 
         #endregion

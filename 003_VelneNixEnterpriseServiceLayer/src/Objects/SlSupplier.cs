@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Enterprise.BusinessLayer.Email;
-using VelneNix.Enterprise.BusinessLayer.Expressions;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Shared;
@@ -21,9 +20,6 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Web;
-using ShCountryCollection = VelneNix.Shared.BusinessLayer.ObjectCollections.ShCountryCollection;
-using ShState = VelneNix.Shared.BusinessLayer.Objects.ShState;
-using ShStateCollection = VelneNix.Shared.BusinessLayer.ObjectCollections.ShStateCollection;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -390,22 +386,22 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             get
             {
-                return Target.FederalSunshineReportingClasification;
+                return (FederalSunshineClasification)Target.FederalSunshineReportingClasification;
             }
             set
             {
-                Target.FederalSunshineReportingClasification = value;
+                Target.FederalSunshineReportingClasification = (Supplier.FederalSunshineClasification)value;
             }
         }
         public StatusOfApproval ApprovalStatus
         {
             get
             {
-                return Target.ApprovalStatus;
+                return (StatusOfApproval)Target.ApprovalStatus;
             }
             set
             {
-                Target.ApprovalStatus = value;
+                Target.ApprovalStatus = (Supplier.StatusOfApproval)value;
             }
         }
         public string AuthorizedByName
@@ -714,7 +710,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlSupplier(Filter filter, params object[] args)
         {
-            targetEntity = new Supplier(filter, args);
+            targetEntity = new Supplier((Supplier.Filter)filter, args);
         } 
         /// <summary>
         /// Looks the supplier up by its own guid together with the guid of its company.
@@ -868,10 +864,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 out validationMessages,
                 guid);
 
-            if (toReturn == ValidationResult.Success)
+            if (toReturn == (Supplier.ValidationResult)ValidationResult.Success)
                 NotifyOnCreate();
 
-            return toReturn;
+            return (ValidationResult)toReturn;
         }
         /// <summary>
         /// The creating user and the basic supplier fields are passed through to the business
@@ -891,10 +887,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 supplierOnlineCatalogURL,
                 guid);
 
-            if (toReturn == ValidationResult.Success)
+            if (toReturn == (Supplier.ValidationResult)ValidationResult.Success)
                 NotifyOnCreate();
 
-            return toReturn;
+            return (ValidationResult)toReturn;
         }
         public ValidationResult Update(out List<string> validationMessages,
             Guid guid = new Guid())
@@ -903,10 +899,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 out validationMessages,
                 guid);
 
-            if (toReturn == ValidationResult.Success)
+            if (toReturn == (Supplier.ValidationResult)ValidationResult.Success)
                 NotifyOnUpdate();
 
-            return toReturn;
+            return (ValidationResult)toReturn;
         }
         /// <summary>
         /// checkForCodes is passed through unchanged. Success triggers the same update notice as
@@ -918,10 +914,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             var toReturn = Target.SimpleUpdate(
                 out validationMessages, checkForCodes);
 
-            if (toReturn == ValidationResult.Success)
+            if (toReturn == (Supplier.ValidationResult)ValidationResult.Success)
                 NotifyOnUpdate();
 
-            return toReturn;
+            return (ValidationResult)toReturn;
         }
         /// <summary>
         /// The archive notice is sent only on Success.
@@ -930,10 +926,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             var toReturn = Target.Archive(out validationMessages);
 
-            if (toReturn == ValidationResult.Success)
+            if (toReturn == (Supplier.ValidationResult)ValidationResult.Success)
                 NotifyOnArchive();
 
-            return toReturn;
+            return (ValidationResult)toReturn;
         }
         public bool CanBeArchived() 
         {
@@ -1023,7 +1019,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             SlNotification util = new SlNotification();
 
             var toReturn = Target.Forward(out validationMessages, comment);
-            if (toReturn == ForwardValidationResult.Success)
+            if (toReturn == (Supplier.ForwardValidationResult)ForwardValidationResult.Success)
             {
                 foreach (SupplierApproval approval in Target.ForwardForApprovals)
                 {
@@ -1059,7 +1055,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
             // This branch checks who is acting by comparing e-mail addresses without regard to
             // case. The other branches compare user ids instead.
-            if (toReturn == ForwardValidationResult.RequiredListedApproversError)
+            if (toReturn == (Supplier.ForwardValidationResult)ForwardValidationResult.RequiredListedApproversError)
             {
                 if (Target.RequestByEmail.ToUpper() != SlUser.CurrentUser.Email.ToUpper())
                 {
@@ -1071,7 +1067,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 }
             }            
 
-            return toReturn;
+            return (ForwardValidationResult)toReturn;
         }
 
         /// <summary>
@@ -1111,7 +1107,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ApproveValidationResult Approve(out List<string> validationMessages)
         {
-            ApproveValidationResult toReturn = Target.Approve(out validationMessages);
+            ApproveValidationResult toReturn = (ApproveValidationResult)Target.Approve(out validationMessages);
             HandleApprovalResult(ref toReturn);
             return toReturn;
         }
@@ -1121,7 +1117,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ApproveValidationResult Reject(out List<string> validationMessages, string comments)
         {
-            ApproveValidationResult toReturn = Target.Reject(out validationMessages);
+            ApproveValidationResult toReturn = (ApproveValidationResult)Target.Reject(out validationMessages);
             
             SlNotification util = new SlNotification();
 
@@ -1137,15 +1133,15 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         }
         public ApproveValidationResult EditApproved(out List<string> validationMessages, string comments)
         {            
-            return Target.EditApproved(out validationMessages, comments);
+            return (ApproveValidationResult)Target.EditApproved(out validationMessages, comments);
         }
         public ApproveValidationResult Deactivate(out List<string> validationMessages, string comments)
         {
-            return Target.Deactivate(out validationMessages, comments);
+            return (ApproveValidationResult)Target.Deactivate(out validationMessages, comments);
         }
         public ApproveValidationResult Activate(out List<string> validationMessages, string comments)
         {
-            return Target.Activate(out validationMessages, comments);
+            return (ApproveValidationResult)Target.Activate(out validationMessages, comments);
         }
 
         /// <summary>

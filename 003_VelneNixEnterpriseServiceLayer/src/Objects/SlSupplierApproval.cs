@@ -108,8 +108,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         }
         public ApprovalStatus Status
         {
-            get { return Target.Status; }
-            set { Target.Status = value; }
+            get { return (ApprovalStatus)Target.Status; }
+            set { Target.Status = (SupplierApproval.ApprovalStatus)value; }
         }
         /// <summary>
         /// Read-only here: the step type comes from the business object and cannot be set through

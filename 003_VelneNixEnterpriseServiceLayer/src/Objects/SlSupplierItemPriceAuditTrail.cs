@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -85,7 +86,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlSupplierItemPriceAuditTrail(Filter filter, params object[] args)
         {
-            targetEntity = new SupplierItemPriceAuditTrail(filter, args);
+            targetEntity = new SupplierItemPriceAuditTrail((SupplierItemPriceAuditTrail.Filter)filter, args);
         }
 
         protected internal SlSupplierItemPriceAuditTrail(SupplierItemPriceAuditTrail supplierItemPriceAuditTrail)
@@ -115,7 +116,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             // Passes false as the second argument, whereas SlComment.Create passes true. Its
             // meaning is defined by the business object's Create.
-            return Target.Create(out validationMessages, false);
+            return EnumMap.ByName<ValidationResult>(Target.Create(out validationMessages, false));
         }
 
         #endregion

@@ -137,7 +137,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlTax(Filter filter, params object[] args)
         {
-            targetEntity = new Tax(filter,args);
+            targetEntity = new Tax((Tax.Filter)filter,args);
         }
 
         public IEnumerable<ShSlAttribute> GetAttributes(bool reload = false)
@@ -184,30 +184,30 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             var result = Target.Create(out validationMessages);
 
-            if(result == ValidationResult.Success)
+            if(result == (Tax.ValidationResult)ValidationResult.Success)
                 NotifyOnCreate();
 
-            return result;
+            return (ValidationResult)result;
         }
 
         public ValidationResult Update(out List<string> validationMessages)
         {
             var result = Target.Update(out validationMessages);
 
-            if (result == ValidationResult.Success)
+            if (result == (Tax.ValidationResult)ValidationResult.Success)
                 NotifyOnUpdate();
 
-            return result;
+            return (ValidationResult)result;
         }
 
         public ValidationResult Archive(out List<string> validationMessages)
         {
             var result = Target.Archive(out validationMessages);
 
-            if (result == ValidationResult.Success)
+            if (result == (Tax.ValidationResult)ValidationResult.Success)
                 NotifyOnArchive();
 
-            return result;
+            return (ValidationResult)result;
         }
 
         public ShAttributeContainerDefinition ContainerDefinition => Target.ContainerDefinition;

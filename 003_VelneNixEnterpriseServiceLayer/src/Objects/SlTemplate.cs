@@ -4,6 +4,7 @@ using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -109,10 +110,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
             // The business operation runs first and notification follows only on Success.
             // NoPermission and Error return without telling listeners.
-            if (validationResult == ValidationResult.Success)
+            if (validationResult == (Template.ValidationResult)ValidationResult.Success)
                 base.NotifyOnCreate();
 
-            return validationResult;
+            return EnumMap.ByName<ValidationResult>(validationResult);
         }
 
         public ValidationResult Update(out List<string> validationMessages)
@@ -120,10 +121,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             var validationResult = Target.Update(out validationMessages);
 
             // Same order as Create: listeners hear only of an update that succeeded.
-            if (validationResult == ValidationResult.Success)
+            if (validationResult == (Template.ValidationResult)ValidationResult.Success)
                 base.NotifyOnUpdate();
 
-            return validationResult;
+            return EnumMap.ByName<ValidationResult>(validationResult);
         }
 
         public ValidationResult Archive(out List<string> validationMessages)
@@ -131,10 +132,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             var validationResult = Target.Archive(out validationMessages);
 
             // Same order as Create: listeners hear only of an archive that succeeded.
-            if (validationResult == ValidationResult.Success)
+            if (validationResult == (Template.ValidationResult)ValidationResult.Success)
                 base.NotifyOnArchive();
 
-            return validationResult;
+            return EnumMap.ByName<ValidationResult>(validationResult);
         }
 
         #endregion

@@ -99,7 +99,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlTerm(Filter filter, params object[] args)
         {
-            targetEntity = new Term(filter,args);
+            targetEntity = new Term((Term.Filter)filter,args);
         }
 
         /// <summary>
@@ -110,30 +110,30 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             var result = Target.Create(out validationMessages);
 
-            if(result == ValidationResult.Success)
+            if(result == (Term.ValidationResult)ValidationResult.Success)
                 NotifyOnCreate();
 
-            return result;
+            return (ValidationResult)result;
         }
 
         public ValidationResult Update(out List<string> validationMessages)
         {
             var result = Target.Update(out validationMessages);
 
-            if (result == ValidationResult.Success)
+            if (result == (Term.ValidationResult)ValidationResult.Success)
                 NotifyOnUpdate();
 
-            return result;
+            return (ValidationResult)result;
         }
 
         public ValidationResult Archive(out List<string> validationMessages)
         {
             var result = Target.Archive(out validationMessages);
 
-            if (result == ValidationResult.Success)
+            if (result == (Term.ValidationResult)ValidationResult.Success)
                 NotifyOnArchive();
 
-            return result;
+            return (ValidationResult)result;
         }
 
         public static implicit operator Term(SlTerm slTerm)

@@ -86,7 +86,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public SlUnitOfMeasure(Filter filter, params object[] args)
 		{
-			targetEntity = new UnitOfMeasure(filter, args);
+			targetEntity = new UnitOfMeasure((UnitOfMeasure.Filter)filter, args);
 		}
 		
 		protected internal SlUnitOfMeasure(UnitOfMeasure unitOfMeasure) : base(unitOfMeasure) { }
@@ -101,7 +101,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public ValidationResult Create(out List<string> validationMessages)
 		{
-			ValidationResult  result = Target.Create(out validationMessages);
+			ValidationResult  result = (ValidationResult)Target.Create(out validationMessages);
 			if (result == ValidationResult.Success)
 				NotifyOnCreate();
 
@@ -113,7 +113,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public ValidationResult Update(out List<string> validationMessages)
 		{
-			ValidationResult result = Target.Update(out validationMessages);
+			ValidationResult result = (ValidationResult)Target.Update(out validationMessages);
 			if (result == ValidationResult.Success)
 				NotifyOnUpdate();
 
@@ -125,7 +125,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public ValidationResult Archive(out List<string> validationMessages)
 		{
-			ValidationResult result = Target.Archive(out validationMessages);
+			ValidationResult result = (ValidationResult)Target.Archive(out validationMessages);
 			if (result == ValidationResult.Success)
 				NotifyOnArchive();
 

@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 
 using VelneNix.Enterprise.BusinessLayer.Base;
-using VelneNix.Enterprise.BusinessLayer.Entities;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.QueryObjects;
 using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
-using VelneNix.Shared.BusinessLayer.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 
@@ -25,7 +23,6 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
     using VelneNix.Enterprise.BusinessLayer.Base;
     using VelneNix.Enterprise.BusinessLayer.DAL.ObjectExtensions;
-    using VelneNix.Enterprise.BusinessLayer.Entities;
     using VelneNix.Enterprise.BusinessLayer.Interfaces;
     using VelneNix.Enterprise.BusinessLayer.Objects;
     using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
@@ -36,12 +33,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
     using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
     using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
     using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
-    using VelneNix.Shared.BusinessLayer.Base;
     using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
     using VelneNix.Shared.BusinessLayer.Entities.Base;
     using VelneNix.Shared.BusinessLayer.Enums;
     using VelneNix.Shared.BusinessLayer.Interfaces;
-    using VelneNix.Shared.BusinessLayer.StaticProxy;
+    using static VelneNix.Shared.BusinessLayer.StaticProxy;
     using VelneNix.Shared.ServiceLayer.Base;
     using VelneNix.Shared.ServiceLayer.Descriptors;
     using VelneNix.Shared.ServiceLayer.Attributes.Objects;
@@ -1989,7 +1985,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public ValidationResult Update(out List<String> validationMessages, Boolean isBatch = false, Boolean copyPermissionsFromRole = false)
         {
             // On any result other than Success nothing is notified and no cache is touched.
-            ValidationResult result = Target.Update(out validationMessages, isBatch, copyPermissionsFromRole);
+            ValidationResult result = (ValidationResult)Target.Update(out validationMessages, isBatch, copyPermissionsFromRole);
 
             if (result == ValidationResult.Success)
             {
@@ -2009,7 +2005,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             // NotifyOnArchive and the channel reset run only on Success. The invoicing company
             // entry for this Id is cleared on every outcome.
-            ValidationResult result = Target.Archive(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Archive(out validationMessages);
 
             if (result == ValidationResult.Success)
             {
@@ -2029,7 +2025,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public ValidationResult Unlock(out List<String> validationMessages)
         {
             // Unlock clears no cache. Only NotifyOnUpdate follows, and only on Success.
-            ValidationResult result = Target.Unlock(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.Unlock(out validationMessages);
             if (result == ValidationResult.Success) NotifyOnUpdate();
             return result;
         }
@@ -2140,7 +2136,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public ValidationResult CreateAdmin(out List<String> validationMessages)
         {
             // The channel list is reset whatever result comes back.
-            ValidationResult result = Target.CreateAdmin(out validationMessages);
+            ValidationResult result = (ValidationResult)Target.CreateAdmin(out validationMessages);
             NotificationChannel.AllNotificationChannels = null; // This will be cleared to force its reload next time it is needed
             return result;
         }

@@ -156,7 +156,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public SlUserLimitByDepartment(Filter filter, params object[] args)
 		{
-			targetEntity = new UserLimitByDepartment(filter, args);
+			targetEntity = new UserLimitByDepartment((UserLimitByDepartment.Filter)filter, args);
 		}
 
 		/// <summary>
@@ -169,9 +169,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 			var validationResult = Target.Create(out validationMessages);
 			// NotifyOnCreate runs only on Success; NoPermissions and Error return without any
 			// notification.
-			if (validationResult == ValidationResult.Success)
+			if (validationResult == (UserLimitByDepartment.ValidationResult)ValidationResult.Success)
 				NotifyOnCreate();
-			return validationResult;
+			return (ValidationResult)validationResult;
 		}
 
 		/// <summary>
@@ -183,9 +183,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		{
 			var validationResult = Target.Update(out validationMessages);
 			// NotifyOnUpdate runs only on Success.
-			if (validationResult == ValidationResult.Success)
+			if (validationResult == (UserLimitByDepartment.ValidationResult)ValidationResult.Success)
 				NotifyOnUpdate();
-			return validationResult;
+			return (ValidationResult)validationResult;
 		}
 
 		/// <summary>
@@ -197,9 +197,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		{
 			var validationResult = Target.Archive(out validationMessages);
 			// NotifyOnArchive runs only on Success.
-			if (validationResult == ValidationResult.Success)
+			if (validationResult == (UserLimitByDepartment.ValidationResult)ValidationResult.Success)
 				NotifyOnArchive();
-			return validationResult;
+			return (ValidationResult)validationResult;
 		}
 
 		/// <summary>

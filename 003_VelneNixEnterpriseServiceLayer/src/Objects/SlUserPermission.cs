@@ -3,6 +3,7 @@ using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
@@ -63,11 +64,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// Operation, ObjectType and AccessType are read-only here. They only change when a
         /// permission is assigned through the Permission setter.
         /// </summary>
-        public SlPermission.PermissionOperation Operation => Target.Operation;
+        public SlPermission.PermissionOperation Operation => (SlPermission.PermissionOperation)Target.Operation;
 
-        public SlPermission.PermissionObjectType ObjectType => Target.ObjectType;
+        public SlPermission.PermissionObjectType ObjectType => EnumMap.ByName<SlPermission.PermissionObjectType>(Target.ObjectType);
 
-        public SlPermission.PermissionAccessType AccessType => Target.AccessType;
+        public SlPermission.PermissionAccessType AccessType => (SlPermission.PermissionAccessType)Target.AccessType;
         #endregion
 
         #region Property Links
@@ -88,9 +89,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 Target.Permission = value;
                 // These copies are read back through the Permission getter, so they must come
                 // after the assignment above.
-                Target.Operation = Permission.Operation;
-                Target.ObjectType = Permission.ObjectType;
-                Target.AccessType = Permission.AccessType;
+                Target.Operation = (BusinessLayer.Objects.Permission.PermissionOperation)Permission.Operation;
+                Target.ObjectType = (BusinessLayer.Objects.Permission.PermissionObjectType)Permission.ObjectType;
+                Target.AccessType = (BusinessLayer.Objects.Permission.PermissionAccessType)Permission.AccessType;
             }
         }
 

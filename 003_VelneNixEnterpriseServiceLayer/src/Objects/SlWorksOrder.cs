@@ -9,7 +9,7 @@ using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
 using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.ServiceLayer.Descriptors;
@@ -190,8 +190,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public WorksOrderStatus Status
         {
-            get { return Target.Status; }
-            set { Target.Status = value; }
+            get { return (WorksOrderStatus)Target.Status; }
+            set { Target.Status = (WorksOrder.WorksOrderStatus)value; }
         }
 
         /// <summary>
@@ -745,7 +745,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             var result = Target.Approve(out validationMessages);
             HandleApprovalResult(ref result, validationMessages, uniqueIdentifier, buttonsHtml, attachmentsHtml);
-            return result;
+            return (ApproveValidationResult)result;
         }
         /// <summary>
         /// Sends the requester's notifications for an approval outcome and may rewrite the result
@@ -832,7 +832,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public ForwardValidationResult Forward(out List<string> validationMessages, string comment, SlApprovalRule.ApprovalRuleType approvalType)
         {
             SlNotification manager = new SlNotification();
-            ForwardValidationResult result = Target.Forward(out validationMessages, comment);
+            ForwardValidationResult result = (ForwardValidationResult)Target.Forward(out validationMessages, comment);
             // Status is read after Target.Forward, so this reflects the state the forward left the
             // order in, not the state before it.
             bool isNotSubmitted = Status == WorksOrderStatus.InCreation || Status == WorksOrderStatus.InApprovalProcess;
@@ -988,7 +988,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public ApproveValidationResult Reject(out List<string> validationMessages, string comments)
         {
             SlNotification manager = new SlNotification();
-            ApproveValidationResult result = Target.Reject(out validationMessages, comments);
+            ApproveValidationResult result = (ApproveValidationResult)Target.Reject(out validationMessages, comments);
 
             if (result == ApproveValidationResult.Success)
             {

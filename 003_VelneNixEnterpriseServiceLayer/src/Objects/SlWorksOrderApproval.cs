@@ -72,8 +72,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         }
         public SlApprovalRule.ApprovalRuleType ApprovalType
         {
-            get { return Target.ApprovalType; }
-            set { Target.ApprovalType = value; }
+            get { return (SlApprovalRule.ApprovalRuleType)Target.ApprovalType; }
+            set { Target.ApprovalType = (ApprovalRule.ApprovalRuleType)value; }
         }
         public int ApprovalRuleStepId
         {
@@ -86,8 +86,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public new ApprovalStatus Status
         {
-            get { return Target.Status; }
-            set { Target.Status = value; }
+            get { return (ApprovalStatus)Target.Status; }
+            set { Target.Status = (WorksOrderApproval.ApprovalStatus)value; }
         }
         public int? AsProxyOf
         {

@@ -27,8 +27,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         }
         public OrderEvent EventId
         {
-            get { return Target.EventId; }
-            set { Target.EventId = value; }
+            get { return (OrderEvent)Target.EventId; }
+            set { Target.EventId = (WorksOrderAuditTrail.AuditTrailEvent)value; }
         }
         public DateTime EventDate
         {

@@ -74,7 +74,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             Filter filter, params object[] args)
         {
             // Create business collection
-            QvDepartmentBudgetAuditTrailExportCollection departments = new QvDepartmentBudgetAuditTrailExportCollection(filter, args);
+            QvDepartmentBudgetAuditTrailExportCollection departments = new QvDepartmentBudgetAuditTrailExportCollection((QvDepartmentBudgetAuditTrailExportCollection.Filter)filter, args);
             SetLoadParameters(descriptor, departments);
 
             if (departments.Load())

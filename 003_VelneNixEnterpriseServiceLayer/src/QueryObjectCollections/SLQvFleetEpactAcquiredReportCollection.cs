@@ -55,7 +55,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             Filter filter, params object[] args)
         {
             // Create business collection
-            var vehicles = new QvFleetEpactAcquiredReportCollection(filter, args);
+            var vehicles = new QvFleetEpactAcquiredReportCollection((QvFleetEpactAcquiredReportCollection.Filter)filter, args);
             SetLoadParameters(descriptor, vehicles);
 
             if (vehicles.Load())

@@ -54,7 +54,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             Filter filter, params object[] args)
         {
             // Create business collection
-            var vehicles = new QvFleetEpactReportCollection(filter, args);
+            var vehicles = new QvFleetEpactReportCollection((QvFleetEpactReportCollection.Filter)filter, args);
             SetLoadParameters(descriptor, vehicles);
 
             if (vehicles.Load())

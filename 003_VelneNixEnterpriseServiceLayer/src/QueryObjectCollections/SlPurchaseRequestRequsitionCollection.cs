@@ -40,7 +40,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
                                                                                                      orderDateTo, orderTotalFrom, 
                                                                                                      orderTotalTo, (BusinessLayer.Objects.PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, 
                                                                                                      internalComment, supplierComment, 
-                                                                                                     federalSunshineClasification, 
+                                                                                                     (BusinessLayer.Objects.Supplier.FederalSunshineClasification)federalSunshineClasification, 
                                                                                                      recipient, requestedBy, authorizedBy);
 
             // Paging must be applied before Load, because Load reads the page number and row count
@@ -78,7 +78,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
                                                                                                     orderDateTo, orderTotalFrom, 
                                                                                                     orderTotalTo, (BusinessLayer.Objects.PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, 
                                                                                                     internalComment, supplierComment,
-                                                                                                    federalSunshineClasification,
+                                                                                                    (BusinessLayer.Objects.Supplier.FederalSunshineClasification)federalSunshineClasification,
                                                                                                     recipient, requestedBy, authorizedBy);
 
             // The descriptor's current page is the starting point that NextPage moves from, so it
@@ -120,7 +120,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
                                                                                                         orderDateTo, orderTotalFrom, 
                                                                                                         orderTotalTo, (BusinessLayer.Objects.PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, 
                                                                                                         internalComment, supplierComment,
-                                                                                                        federalSunshineClasification,
+                                                                                                        (BusinessLayer.Objects.Supplier.FederalSunshineClasification)federalSunshineClasification,
                                                                                                         recipient, requestedBy, authorizedBy);
 
             SetLoadParameters(descriptor, items);
@@ -158,7 +158,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
                                                                                                     orderDateTo, orderTotalFrom, 
                                                                                                     orderTotalTo, (BusinessLayer.Objects.PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, 
                                                                                                     internalComment, supplierComment,
-                                                                                                    federalSunshineClasification,
+                                                                                                    (BusinessLayer.Objects.Supplier.FederalSunshineClasification)federalSunshineClasification,
                                                                                                     recipient, requestedBy, authorizedBy);
 
             SetLoadParameters(descriptor, items);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 
-using VelneNix.Shared.BusinessLayer.Entities.Queries;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;
@@ -27,7 +26,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		{
 			// The status enum is cast from the service-layer type to the business-layer type by
 			// underlying value, so both enums must keep matching members and values.
-			QvPurchaseRequestRequsitionWithItemsCollection pos = new Enterprise.BusinessLayer.QueryObjectCollections.QvPurchaseRequestRequsitionWithItemsCollection(userId, orderNumber, requisitionNumber, personName, productName, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (Enterprise.BusinessLayer.Objects.PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, federalSunshineClasification, recipient, requestedBy, authorizedBy);
+			QvPurchaseRequestRequsitionWithItemsCollection pos = new Enterprise.BusinessLayer.QueryObjectCollections.QvPurchaseRequestRequsitionWithItemsCollection(userId, orderNumber, requisitionNumber, personName, productName, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (Enterprise.BusinessLayer.Objects.PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, (BusinessLayer.Objects.Supplier.FederalSunshineClasification)federalSunshineClasification, recipient, requestedBy, authorizedBy);
             // Paging and sort must be copied before Load, since the query reads them when it runs.
             SetLoadParameters(descriptor, pos);
             
@@ -47,7 +46,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		{
 			// The filters must match those of the earlier Load call, or the next page comes from a
 			// different result set.
-			QvPurchaseRequestRequsitionWithItemsCollection pos = new Enterprise.BusinessLayer.QueryObjectCollections.QvPurchaseRequestRequsitionWithItemsCollection(userId, orderNumber, requisitionNumber, personName, productName, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (Enterprise.BusinessLayer.Objects.PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, federalSunshineClasification, recipient, requestedBy, authorizedBy);
+			QvPurchaseRequestRequsitionWithItemsCollection pos = new Enterprise.BusinessLayer.QueryObjectCollections.QvPurchaseRequestRequsitionWithItemsCollection(userId, orderNumber, requisitionNumber, personName, productName, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (Enterprise.BusinessLayer.Objects.PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, (BusinessLayer.Objects.Supplier.FederalSunshineClasification)federalSunshineClasification, recipient, requestedBy, authorizedBy);
             SetLoadParameters(descriptor, pos);
             
             // Unlike Load, paging moves the page number, so it is copied back to the descriptor
@@ -65,7 +64,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 
         public static IEnumerable<ServiceLayer.QueryObjects.SlQvPurchaseRequestRequsitionWithItems> PreviousPage(SlObjectCollectionDescriptor descriptor, Int32 userId, string orderNumber, string requisitionNumber, string personName, string productName, string chargeToName, string supplierName, string departmentName, string deliveryLocationName, string companyCode, DateTime? orderDateFrom, DateTime? orderDateTo, decimal? orderTotalFrom, decimal? orderTotalTo, ServiceLayer.Objects.SlPurchaseRequestOrder.PurchaseOrderStatusGroup? status, string internalComment, string supplierComment, Enterprise.ServiceLayer.Objects.SlSupplier.FederalSunshineClasification federalSunshineClasification, string recipient, string requestedBy, string authorizedBy)
 		{
-			QvPurchaseRequestRequsitionWithItemsCollection pos = new Enterprise.BusinessLayer.QueryObjectCollections.QvPurchaseRequestRequsitionWithItemsCollection(userId, orderNumber, requisitionNumber, personName, productName, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (Enterprise.BusinessLayer.Objects.PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, federalSunshineClasification, recipient, requestedBy, authorizedBy);
+			QvPurchaseRequestRequsitionWithItemsCollection pos = new Enterprise.BusinessLayer.QueryObjectCollections.QvPurchaseRequestRequsitionWithItemsCollection(userId, orderNumber, requisitionNumber, personName, productName, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (Enterprise.BusinessLayer.Objects.PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, (BusinessLayer.Objects.Supplier.FederalSunshineClasification)federalSunshineClasification, recipient, requestedBy, authorizedBy);
             SetLoadParameters(descriptor, pos);
             
             Boolean execute = pos.PreviousPage(true);
@@ -83,7 +82,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static DataTable GetAsDataTable(SlObjectCollectionDescriptor descriptor, Int32 userId, string orderNumber, string requisitionNumber, string personName, string productName, string chargeToName, string supplierName, string departmentName, string deliveryLocationName, string companyCode, DateTime? orderDateFrom, DateTime? orderDateTo, decimal? orderTotalFrom, decimal? orderTotalTo, ServiceLayer.Objects.SlPurchaseRequestOrder.PurchaseOrderStatusGroup? status, string internalComment, string supplierComment, Enterprise.ServiceLayer.Objects.SlSupplier.FederalSunshineClasification federalSunshineClasification, string recipient, string requestedBy, string authorizedBy)
 		{
-			QvPurchaseRequestRequsitionWithItemsCollection pos = new Enterprise.BusinessLayer.QueryObjectCollections.QvPurchaseRequestRequsitionWithItemsCollection(userId, orderNumber, requisitionNumber, personName, productName, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (Enterprise.BusinessLayer.Objects.PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, federalSunshineClasification, recipient, requestedBy, authorizedBy);
+			QvPurchaseRequestRequsitionWithItemsCollection pos = new Enterprise.BusinessLayer.QueryObjectCollections.QvPurchaseRequestRequsitionWithItemsCollection(userId, orderNumber, requisitionNumber, personName, productName, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (Enterprise.BusinessLayer.Objects.PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, (BusinessLayer.Objects.Supplier.FederalSunshineClasification)federalSunshineClasification, recipient, requestedBy, authorizedBy);
             SetLoadParameters(descriptor, pos);
             
             Boolean execute = pos.Load();

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
 
-using VelneNix.Shared.BusinessLayer.Entities.Queries;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;
@@ -31,7 +30,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		{
 			// The nullable filters are passed through unchanged; treating null as no filter is
 			// left to the query collection.
-			QvApprovalRuleExportByApplicationAndObjectCollection departments = new QvApprovalRuleExportByApplicationAndObjectCollection(applicationId, ruleObjectId, threshold, departmentId, progressStatus, name, approverId);
+			QvApprovalRuleExportByApplicationAndObjectCollection departments = new QvApprovalRuleExportByApplicationAndObjectCollection((BusinessLayer.Objects.ApprovalRule.Application)applicationId, (BusinessLayer.Objects.ApprovalRule.ApprovalRuleObject)ruleObjectId, threshold, departmentId, progressStatus, name, approverId);
             // Sort and paging must be set before Load so the query runs with them.
             SetLoadParameters(descriptor, departments);
             
@@ -48,7 +47,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 
         public static IEnumerable<ServiceLayer.QueryObjects.SlQvApprovalRuleExportByApplicationAndObject> NextPage(SlObjectCollectionDescriptor descriptor, ServiceLayer.Objects.SlApprovalRule.Application applicationId, ServiceLayer.Objects.SlApprovalRule.ApprovalRuleObject ruleObjectId, decimal? threshold, int? departmentId, string progressStatus, string name, int? approverId)
 		{
-			QvApprovalRuleExportByApplicationAndObjectCollection departments = new QvApprovalRuleExportByApplicationAndObjectCollection(applicationId, ruleObjectId, threshold, departmentId, progressStatus, name, approverId);
+			QvApprovalRuleExportByApplicationAndObjectCollection departments = new QvApprovalRuleExportByApplicationAndObjectCollection((BusinessLayer.Objects.ApprovalRule.Application)applicationId, (BusinessLayer.Objects.ApprovalRule.ApprovalRuleObject)ruleObjectId, threshold, departmentId, progressStatus, name, approverId);
             SetLoadParameters(descriptor, departments);
             
             // Paging moves the collection's page number, which is written back to the descriptor
@@ -64,7 +63,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 
         public static IEnumerable<ServiceLayer.QueryObjects.SlQvApprovalRuleExportByApplicationAndObject> PreviousPage(SlObjectCollectionDescriptor descriptor, ServiceLayer.Objects.SlApprovalRule.Application applicationId, ServiceLayer.Objects.SlApprovalRule.ApprovalRuleObject ruleObjectId, decimal? threshold, int? departmentId, string progressStatus, string name, int? approverId)
 		{
-			QvApprovalRuleExportByApplicationAndObjectCollection departments = new QvApprovalRuleExportByApplicationAndObjectCollection(applicationId, ruleObjectId, threshold, departmentId, progressStatus, name, approverId);
+			QvApprovalRuleExportByApplicationAndObjectCollection departments = new QvApprovalRuleExportByApplicationAndObjectCollection((BusinessLayer.Objects.ApprovalRule.Application)applicationId, (BusinessLayer.Objects.ApprovalRule.ApprovalRuleObject)ruleObjectId, threshold, departmentId, progressStatus, name, approverId);
             SetLoadParameters(descriptor, departments);
             
             bool execute = departments.PreviousPage(true);
@@ -84,7 +83,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static DataTable GetAsDataTable(SlObjectCollectionDescriptor descriptor, ServiceLayer.Objects.SlApprovalRule.Application applicationId, ServiceLayer.Objects.SlApprovalRule.ApprovalRuleObject ruleObjectId, decimal? threshold, int? departmentId, string progressStatus, string name, int? approverId)
 		{
-			QvApprovalRuleExportByApplicationAndObjectCollection departments = new QvApprovalRuleExportByApplicationAndObjectCollection(applicationId, ruleObjectId, threshold, departmentId, progressStatus, name, approverId);
+			QvApprovalRuleExportByApplicationAndObjectCollection departments = new QvApprovalRuleExportByApplicationAndObjectCollection((BusinessLayer.Objects.ApprovalRule.Application)applicationId, (BusinessLayer.Objects.ApprovalRule.ApprovalRuleObject)ruleObjectId, threshold, departmentId, progressStatus, name, approverId);
             SetLoadParameters(descriptor, departments);
             
             bool execute = departments.Load();

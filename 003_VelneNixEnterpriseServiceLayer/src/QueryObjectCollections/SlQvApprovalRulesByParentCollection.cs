@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
 
-using VelneNix.Shared.BusinessLayer.Entities.Queries;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;

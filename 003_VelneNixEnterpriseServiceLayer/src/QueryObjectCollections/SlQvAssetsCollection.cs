@@ -63,7 +63,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvAssets> Load(SlObjectCollectionDescriptor descriptor, SlQvAssetsCollection.Filter filter, params object[] args)
         {
-            QvAssetsCollection instances = new QvAssetsCollection(filter, args);
+            QvAssetsCollection instances = new QvAssetsCollection((QvAssetsCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, instances);
 

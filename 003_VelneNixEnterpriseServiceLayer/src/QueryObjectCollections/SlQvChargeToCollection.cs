@@ -59,7 +59,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvChargeTo> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            QvChargeToCollection chargeTos = new QvChargeToCollection(filter, args);
+            QvChargeToCollection chargeTos = new QvChargeToCollection((QvChargeToCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, chargeTos);
 

@@ -6,7 +6,6 @@ using VelneNix.Shared.BusinessLayer.DAL.Base;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.QueryObjects;
-using VelneNix.Enterprise.ServiceLayer.EntityLoaders;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 {

@@ -74,7 +74,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvDeliveryLocation> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            QvDeliveryLocationCollection deliveryLocations = new QvDeliveryLocationCollection(filter, args);
+            QvDeliveryLocationCollection deliveryLocations = new QvDeliveryLocationCollection((QvDeliveryLocationCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, deliveryLocations);
 

@@ -6,7 +6,6 @@ using VelneNix.Shared.BusinessLayer.DAL.Base;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.QueryObjects;
-using VelneNix.Enterprise.ServiceLayer.EntityLoaders;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 {
@@ -69,7 +68,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 			Filter filter,
 			params object[] args)
 		{
-			QvDepartmentExportCollection instance = new QvDepartmentExportCollection(filter, args);
+			QvDepartmentExportCollection instance = new QvDepartmentExportCollection((QvDepartmentExportCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, instance);
 			bool result = instance.Load();
 			descriptor.RowCount = result ? instance.RowCount : 0;

@@ -66,7 +66,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvDepartmentExportToCsv> Load(SlObjectCollectionDescriptor descriptor, SlQvDepartmentExportToCsvCollection.Filter filter, params object[] args)
         {
-            QvDepartmentExportToCsvCollection departments = new QvDepartmentExportToCsvCollection(filter, args);
+            QvDepartmentExportToCsvCollection departments = new QvDepartmentExportToCsvCollection((QvDepartmentExportToCsvCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, departments);
 

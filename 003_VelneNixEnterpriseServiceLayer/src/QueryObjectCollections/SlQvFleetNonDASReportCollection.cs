@@ -2,13 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
-using VelneNix.Shared.ServiceLayer.Data;
-using VelneNix.Shared.ServiceLayer.ErrorHandling;
-using VelneNix.Shared.ServiceLayer.Others;
-using VelneNix.Shared.ServiceLayer.JsonSupport;
-using VelneNix.Shared.ServiceLayer.MailSupport;
 using VelneNix.Shared.ServiceLayer.Descriptors;
-using VelneNix.Shared.ServiceLayer.WebContracts;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Enterprise.ServiceLayer.QueryObjects;
@@ -52,7 +46,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvFleetNonDASReport> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params Object[] args)
         {
-            QvFleetNonDASReportCollection instances = new QvFleetNonDASReportCollection(filter, args);
+            QvFleetNonDASReportCollection instances = new QvFleetNonDASReportCollection((QvFleetNonDASReportCollection.Filter)filter, args);
             SetLoadParameters(descriptor, instances);
             Boolean loadOk = instances.Load();
             descriptor.RowCount = loadOk ? instances.RowCount : 0;

@@ -38,7 +38,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvFleets> Load(SlQvFleetsCollection.Filter filter,SlObjectCollectionDescriptor descriptor, params Object[] args)
         {
-            var instances = new BusinessLayer.QueryObjectCollections.QvFleetsCollection(filter, args);
+            var instances = new BusinessLayer.QueryObjectCollections.QvFleetsCollection((BusinessLayer.QueryObjectCollections.QvFleetsCollection.Filter)filter, args);
             SetLoadParameters(descriptor, instances);
             var loaded = instances.Load();
 

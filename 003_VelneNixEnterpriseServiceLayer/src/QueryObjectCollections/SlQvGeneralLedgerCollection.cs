@@ -74,7 +74,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static IEnumerable<SlQvGeneralLedger> Load(SlObjectCollectionDescriptor descriptor, SlQvGeneralLedgerCollection.Filter filter, params object[] args) 
 		{
-			QvGeneralLedgerCollection generalLedgers = new QvGeneralLedgerCollection(filter, args); 
+			QvGeneralLedgerCollection generalLedgers = new QvGeneralLedgerCollection((QvGeneralLedgerCollection.Filter)filter, args); 
 			SetLoadParameters(descriptor, generalLedgers);
 			bool success = generalLedgers.Load();
 			descriptor.RowCount = success ? generalLedgers.RowCount : 0;

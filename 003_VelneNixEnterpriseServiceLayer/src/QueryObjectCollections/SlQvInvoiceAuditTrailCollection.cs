@@ -8,7 +8,6 @@ using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.QueryObjects;
-using VelneNix.Enterprise.ServiceLayer.EntityLoaders;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 {
@@ -78,7 +77,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 				taxCode,
 				companyCode,
 				(VelneNix.Enterprise.BusinessLayer.Objects.Invoice.StatusPosted?)postedStatus,
-				federalSunshineClasification,
+				(BusinessLayer.Objects.Supplier.FederalSunshineClasification)federalSunshineClasification,
 				notes,
 				authorizedBy,
 				forwardedTo,
@@ -140,7 +139,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 				taxCode,
 				companyCode,
 				(VelneNix.Enterprise.BusinessLayer.Objects.Invoice.StatusPosted?)postedStatus,
-				federalSunshineClasification,
+				(BusinessLayer.Objects.Supplier.FederalSunshineClasification)federalSunshineClasification,
 				notes,
 				authorizedBy,
 				forwardedTo,
@@ -203,7 +202,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 				taxCode,
 				companyCode,
 				(VelneNix.Enterprise.BusinessLayer.Objects.Invoice.StatusPosted?)postedStatus,
-				federalSunshineClasification,
+				(BusinessLayer.Objects.Supplier.FederalSunshineClasification)federalSunshineClasification,
 				notes,
 				authorizedBy,
 				forwardedTo,
@@ -268,7 +267,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 				taxCode,
 				companyCode,
 				(VelneNix.Enterprise.BusinessLayer.Objects.Invoice.StatusPosted?)postedStatus,
-				federalSunshineClasification,
+				(BusinessLayer.Objects.Supplier.FederalSunshineClasification)federalSunshineClasification,
 				notes,
 				authorizedBy,
 				forwardedTo,

@@ -38,7 +38,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<Objects.SlQvInvoice> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            QvInvoiceCollection invoices = new QvInvoiceCollection(filter, args);
+            QvInvoiceCollection invoices = new QvInvoiceCollection((QvInvoiceCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, invoices);
 

@@ -34,7 +34,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvInvoiceDocument> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            QvInvoiceDocumentCollection invoices = new QvInvoiceDocumentCollection(filter, args);
+            QvInvoiceDocumentCollection invoices = new QvInvoiceDocumentCollection((QvInvoiceDocumentCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, invoices);
 

@@ -23,7 +23,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvInvoiceExportWithItem> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            QvInvoiceExportWithItemCollection collection = new QvInvoiceExportWithItemCollection(filter, args);
+            QvInvoiceExportWithItemCollection collection = new QvInvoiceExportWithItemCollection((QvInvoiceExportWithItemCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, collection);
 

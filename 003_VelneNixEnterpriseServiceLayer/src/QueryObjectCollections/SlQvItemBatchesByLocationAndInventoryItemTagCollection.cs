@@ -57,7 +57,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvItemBatchesByLocationAndInventoryItemTag> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            QvItemBatchesByLocationAndInventoryItemTagCollection instances = new QvItemBatchesByLocationAndInventoryItemTagCollection(filter, args);
+            QvItemBatchesByLocationAndInventoryItemTagCollection instances = new QvItemBatchesByLocationAndInventoryItemTagCollection((QvItemBatchesByLocationAndInventoryItemTagCollection.FilterEnum)filter, args);
 
             SetLoadParameters(descriptor, instances);
 

@@ -57,7 +57,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 
         public static IEnumerable<SlQvItemExportToCsv> Load(SlObjectCollectionDescriptor descriptor, SlQvItemExportToCsvCollection.Filter filter, params object[] args)
         {
-            QvItemExportToCsvCollection Items = new QvItemExportToCsvCollection(filter, args);
+            QvItemExportToCsvCollection Items = new QvItemExportToCsvCollection((QvItemExportToCsvCollection.Filter)filter, args);
             SetLoadParameters(descriptor, Items);
 
             bool loaded = Items.Load();

@@ -60,7 +60,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             // group to the business status group, so the two enums must keep the same numeric
             // values. federalSunshineClasification is passed through uncast.
             QvOrderApprovalCollection orderApprovals = new QvOrderApprovalCollection(
-                    userId, orderNumber, requisitionNumber, personName, productName, productCode, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, federalSunshineClasification, recipient, requestedBy, authorizedBy, includeArchived, attributes
+                    userId, orderNumber, requisitionNumber, personName, productName, productCode, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, (Supplier.FederalSunshineClasification)federalSunshineClasification, recipient, requestedBy, authorizedBy, includeArchived, attributes
                 );
             // Sort and paging are applied after the criteria are set and before loading, so the
             // query uses the caller's page and page size.
@@ -123,7 +123,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             // builds a new collection and keeps no state between calls; only the descriptor
             // carries the page position.
             QvOrderApprovalCollection orderApprovals = new QvOrderApprovalCollection(
-                    userId, orderNumber, requisitionNumber, personName, productName, productCode, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, federalSunshineClasification, recipient, requestedBy, authorizedBy, includeArchived, attributes
+                    userId, orderNumber, requisitionNumber, personName, productName, productCode, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, (Supplier.FederalSunshineClasification)federalSunshineClasification, recipient, requestedBy, authorizedBy, includeArchived, attributes
                 );
             // The current page number must be on the descriptor before NextPage, since the move
             // starts from it.
@@ -184,7 +184,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             // The same criteria as the first load must be passed again so that the previous page
             // belongs to the same result set.
             QvOrderApprovalCollection orderApprovals = new QvOrderApprovalCollection(
-                    userId, orderNumber, requisitionNumber, personName, productName, productCode, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, federalSunshineClasification, recipient, requestedBy, authorizedBy, includeArchived, attributes
+                    userId, orderNumber, requisitionNumber, personName, productName, productCode, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, (Supplier.FederalSunshineClasification)federalSunshineClasification, recipient, requestedBy, authorizedBy, includeArchived, attributes
                 );
             // The descriptor's page number is the point the move starts from, so it is set before
             // PreviousPage runs.
@@ -245,7 +245,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             // order must match the business constructor, and both status enums must keep matching
             // numbers.
             QvOrderApprovalCollection orderApprovals = new QvOrderApprovalCollection(
-                    userId, orderNumber, requisitionNumber, personName, productName, productCode, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, federalSunshineClasification, recipient, requestedBy, authorizedBy, includeArchived, attributes
+                    userId, orderNumber, requisitionNumber, personName, productName, productCode, chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup?)status, internalComment, supplierComment, (Supplier.FederalSunshineClasification)federalSunshineClasification, recipient, requestedBy, authorizedBy, includeArchived, attributes
                 );
             SetLoadParameters(descriptor, orderApprovals);
 

@@ -46,7 +46,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             var orderAuditTrails = new QvOrderAuditTrailCollection(userId, orderNumber, requisitionNumber, personName, productName, productCode,
                                                                    chargeToName, supplierName, departmentName, deliveryLocationName, companyCode,
                                                                    orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup?)status,
-                                                                   internalComment, supplierComment, federalSunshineClasification, recipient,
+                                                                   internalComment, supplierComment, (Supplier.FederalSunshineClasification)federalSunshineClasification, recipient,
                                                                    requestedBy, authorizedBy, attributes);
 
             // Paging and sort must be set before Load, since the query reads them when it runs.
@@ -78,7 +78,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             var orderAuditTrails = new QvOrderAuditTrailCollection(userId, orderNumber, requisitionNumber, personName, productName, productCode,
                                                                    chargeToName, supplierName, departmentName, deliveryLocationName, companyCode,
                                                                    orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup?)status,
-                                                                   internalComment, supplierComment, federalSunshineClasification, recipient,
+                                                                   internalComment, supplierComment, (Supplier.FederalSunshineClasification)federalSunshineClasification, recipient,
                                                                    requestedBy, authorizedBy, attributes);
 
             SetLoadParameters(descriptor, orderAuditTrails);
@@ -109,7 +109,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             var orderAuditTrails = new QvOrderAuditTrailCollection(userId, orderNumber, requisitionNumber, personName, productName, productCode,
                                                                    chargeToName, supplierName, departmentName, deliveryLocationName, companyCode,
                                                                    orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup?)status,
-                                                                   internalComment, supplierComment, federalSunshineClasification, recipient,
+                                                                   internalComment, supplierComment, (Supplier.FederalSunshineClasification)federalSunshineClasification, recipient,
                                                                    requestedBy, authorizedBy, attributes);
 
             SetLoadParameters(descriptor, orderAuditTrails);
@@ -138,7 +138,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             var orderAuditTrails = new QvOrderAuditTrailCollection(userId, orderNumber, requisitionNumber, personName, productName, productCode,
                                                                    chargeToName, supplierName, departmentName, deliveryLocationName, companyCode,
                                                                    orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup?)status,
-                                                                   internalComment, supplierComment, federalSunshineClasification, recipient,
+                                                                   internalComment, supplierComment, (Supplier.FederalSunshineClasification)federalSunshineClasification, recipient,
                                                                    requestedBy, authorizedBy, attributes);
 
             SetLoadParameters(descriptor, orderAuditTrails);

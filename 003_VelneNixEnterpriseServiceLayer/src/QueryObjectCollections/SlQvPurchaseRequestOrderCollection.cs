@@ -55,7 +55,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		{
 			// The args are passed through untyped. Their number and order must match what the
 			// business collection expects for the chosen filter.
-			var orders = new QvPurchaseRequestOrderCollection(filter, args);
+			var orders = new QvPurchaseRequestOrderCollection((QvPurchaseRequestOrderCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, orders);
 
 			// The row count is set only from a successful load. A failed load leaves zero and

@@ -45,7 +45,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             // InvalidOperationException before any query runs.
             var orders = new QvPurchaseRequestOrderWithItemsCollection(userId, orderNumber, requisitionNumber, personName, productName,
                 chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup)status,
-                internalComment, supplierComment, federalSunshineClasification, recipient, requestedBy, authorizedBy, categoryId, deliveryDateFrom, deliveryDateTo,
+                internalComment, supplierComment, (Supplier.FederalSunshineClasification)federalSunshineClasification, recipient, requestedBy, authorizedBy, categoryId, deliveryDateFrom, deliveryDateTo,
                 parentDepartmentId, productCode, documentName, documentAttached, attributes, archivedStatus, budgetDateFrom, budgetDateTo, requestedDateFrom, requestedDateTo, supplierDefaultCode, masterCategoryId);
             // Paging and sort must be copied onto the collection before Load, or it would run with
             // its own defaults.
@@ -75,7 +75,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             // A null status throws here as well, because the cast unwraps the nullable.
             var orders = new QvPurchaseRequestOrderWithItemsCollection(userId, orderNumber, requisitionNumber, personName, productName,
                 chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup)status,
-                internalComment, supplierComment, federalSunshineClasification, recipient, requestedBy, authorizedBy, categoryId, deliveryDateFrom, deliveryDateTo,
+                internalComment, supplierComment, (Supplier.FederalSunshineClasification)federalSunshineClasification, recipient, requestedBy, authorizedBy, categoryId, deliveryDateFrom, deliveryDateTo,
                 parentDepartmentId, productCode, documentName, documentAttached, attributes, archivedStatus, budgetDateFrom, budgetDateTo, requestedDateFrom, requestedDateTo, supplierDefaultCode, masterCategoryId);
             SetLoadParameters(descriptor, orders);
 
@@ -103,7 +103,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             var orders = new QvPurchaseRequestOrderWithItemsCollection(userId, orderNumber, requisitionNumber, personName, productName,
                 chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup)status,
-                internalComment, supplierComment, federalSunshineClasification, recipient, requestedBy, authorizedBy, categoryId, deliveryDateFrom, deliveryDateTo,
+                internalComment, supplierComment, (Supplier.FederalSunshineClasification)federalSunshineClasification, recipient, requestedBy, authorizedBy, categoryId, deliveryDateFrom, deliveryDateTo,
                 parentDepartmentId, productCode, documentName, documentAttached, attributes, archivedStatus, budgetDateFrom, budgetDateTo, requestedDateFrom, requestedDateTo, supplierDefaultCode, masterCategoryId);
             SetLoadParameters(descriptor, orders);
 
@@ -131,7 +131,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             var orders = new QvPurchaseRequestOrderWithItemsCollection(userId, orderNumber, requisitionNumber, personName, productName,
                chargeToName, supplierName, departmentName, deliveryLocationName, companyCode, orderDateFrom, orderDateTo, orderTotalFrom, orderTotalTo, (PurchaseRequestOrder.PurchaseOrderStatusGroup)status,
-               internalComment, supplierComment, federalSunshineClasification, recipient, requestedBy, authorizedBy, categoryId, deliveryDateFrom, deliveryDateTo,
+               internalComment, supplierComment, (Supplier.FederalSunshineClasification)federalSunshineClasification, recipient, requestedBy, authorizedBy, categoryId, deliveryDateFrom, deliveryDateTo,
                parentDepartmentId, productCode, documentName, documentAttached, attributes, archivedStatus, budgetDateFrom, budgetDateTo, requestedDateFrom, requestedDateTo, supplierDefaultCode, masterCategoryId);
             SetLoadParameters(descriptor, orders);
 

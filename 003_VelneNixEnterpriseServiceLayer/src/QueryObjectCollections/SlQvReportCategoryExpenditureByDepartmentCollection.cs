@@ -53,7 +53,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvReportCategoryExpenditureByDepartment> Load(SlObjectCollectionDescriptor descriptor, SlQvReportCategoryExpenditureByDepartmentCollection.Filter filter, params object[] args)
         {
-            QvReportCategoryExpenditureByDepartmentCollection reportCategories = new QvReportCategoryExpenditureByDepartmentCollection(filter, args);
+            QvReportCategoryExpenditureByDepartmentCollection reportCategories = new QvReportCategoryExpenditureByDepartmentCollection((QvReportCategoryExpenditureByDepartmentCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, reportCategories);
 

@@ -51,7 +51,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvReportCategoryExpenditure> Load(SlObjectCollectionDescriptor descriptor, SlQvReportCategoryExpenditureCollection.Filter filter, params object[] args)
         {
-            QvReportCategoryExpenditureCollection reportCategories = new QvReportCategoryExpenditureCollection(filter, args);
+            QvReportCategoryExpenditureCollection reportCategories = new QvReportCategoryExpenditureCollection((QvReportCategoryExpenditureCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, reportCategories);
 
@@ -72,7 +72,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static async Task<IEnumerable<SlQvReportCategoryExpenditure>> LoadAsync(SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, SlQvReportCategoryExpenditureCollection.Filter filter, params object[] args)
         {
-            QvReportCategoryExpenditureCollection reportCategories = new QvReportCategoryExpenditureCollection(filter, args);
+            QvReportCategoryExpenditureCollection reportCategories = new QvReportCategoryExpenditureCollection((QvReportCategoryExpenditureCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, reportCategories);
 

@@ -5,8 +5,6 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
     using System.Data;
     using System.Threading;
     using System.Threading.Tasks;
-    using VelneNix.Enterprise.BusinessLayer.LoadOptions;
-    using VelneNix.Enterprise.BusinessLayer.LoadOptions.QueryOptions;
     using VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;
     using VelneNix.Enterprise.BusinessLayer.QueryObjects;
     using VelneNix.Enterprise.ServiceLayer.QueryObjects;

@@ -40,7 +40,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             timeOutError = false;
 
-            var reportCompanies = new QvReportCompanyExpenditureBySupplierCollection(filter, args);
+            var reportCompanies = new QvReportCompanyExpenditureBySupplierCollection((QvReportCompanyExpenditureBySupplierCollection.Filter)filter, args);
             SetLoadParameters(descriptor, reportCompanies);
 
             var loaded = reportCompanies.Load();
@@ -63,7 +63,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         public static IEnumerable<SlQvReportCompanyExpenditureBySupplier> Load(SlObjectCollectionDescriptor descriptor,
             Filter filter, params object[] args)
         {
-            var reportCompanies = new QvReportCompanyExpenditureBySupplierCollection(filter, args);
+            var reportCompanies = new QvReportCompanyExpenditureBySupplierCollection((QvReportCompanyExpenditureBySupplierCollection.Filter)filter, args);
             SetLoadParameters(descriptor, reportCompanies);
 
             var loaded = reportCompanies.Load();

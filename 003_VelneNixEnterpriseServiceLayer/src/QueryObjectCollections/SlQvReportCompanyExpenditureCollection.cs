@@ -4,7 +4,6 @@ using Shared = VelneNix.Shared;
 using BusinessLayer = VelneNix.Enterprise.BusinessLayer;
 using BusinessLayerQueryCollections = VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;
 using BusinessLayerQueryObjects = VelneNix.Enterprise.BusinessLayer.QueryObjects;
-using ServiceLayerCommon = VelneNix.Enterprise.ServiceLayer.Common;
 using ServiceLayerQueryObjects = VelneNix.Enterprise.ServiceLayer.QueryObjects;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
@@ -52,7 +51,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static IEnumerable<ServiceLayerQueryObjects.SlQvReportCompanyExpenditure> Load(Shared.ServiceLayer.Descriptors.SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			var reportCompanies = new BusinessLayerQueryCollections.QvReportCompanyExpenditureCollection(filter, args);
+			var reportCompanies = new BusinessLayerQueryCollections.QvReportCompanyExpenditureCollection((BusinessLayerQueryCollections.QvReportCompanyExpenditureCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, reportCompanies);
 

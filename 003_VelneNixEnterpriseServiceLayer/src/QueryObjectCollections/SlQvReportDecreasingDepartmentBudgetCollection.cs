@@ -55,7 +55,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         public static IEnumerable<SlQvReportDecreasingDepartmentBudget> Load(SlObjectCollectionDescriptor descriptor,
             Filter filter, params object[] args)
         {
-            var reportDepartments = new QvReportDecreasingDepartmentBudgetCollection(filter, args);
+            var reportDepartments = new QvReportDecreasingDepartmentBudgetCollection((QvReportDecreasingDepartmentBudgetCollection.Filter)filter, args);
             SetLoadParameters(descriptor, reportDepartments);
 
             var loaded = reportDepartments.Load();
@@ -73,7 +73,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             timeOutError = false;
 
-            var reportDepartments = new QvReportDecreasingDepartmentBudgetCollection(filter, args);
+            var reportDepartments = new QvReportDecreasingDepartmentBudgetCollection((QvReportDecreasingDepartmentBudgetCollection.Filter)filter, args);
             SetLoadParameters(descriptor, reportDepartments);
 
             var loaded = reportDepartments.Load();

@@ -39,7 +39,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             timeOutError = false;
 
-            var reportDepartments = new QvReportDepartmentExpenditureBySupplierCollection(filter, args);
+            var reportDepartments = new QvReportDepartmentExpenditureBySupplierCollection((QvReportDepartmentExpenditureBySupplierCollection.Filter)filter, args);
             SetLoadParameters(descriptor, reportDepartments);
 
             var loaded = reportDepartments.Load();
@@ -58,7 +58,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         public static IEnumerable<SlQvReportDepartmentExpenditureBySupplier> Load(SlObjectCollectionDescriptor descriptor,
             Filter filter, params object[] args)
         {
-            var reportDepartments = new QvReportDepartmentExpenditureBySupplierCollection(filter, args);
+            var reportDepartments = new QvReportDepartmentExpenditureBySupplierCollection((QvReportDepartmentExpenditureBySupplierCollection.Filter)filter, args);
             SetLoadParameters(descriptor, reportDepartments);
 
             var loaded = reportDepartments.Load();

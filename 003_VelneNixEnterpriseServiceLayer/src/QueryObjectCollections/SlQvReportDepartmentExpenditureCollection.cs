@@ -7,7 +7,6 @@ using Shared = VelneNix.Shared;
 using BusinessLayer = VelneNix.Enterprise.BusinessLayer;
 using BusinessLayerQueryCollections = VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;
 using BusinessLayerQueryObjects = VelneNix.Enterprise.BusinessLayer.QueryObjects;
-using ServiceLayerCommon = VelneNix.Enterprise.ServiceLayer.Common;
 using ServiceLayerQueryObjects = VelneNix.Enterprise.ServiceLayer.QueryObjects;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
@@ -53,7 +52,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		}
 		public static IEnumerable<ServiceLayerQueryObjects.SlQvReportDepartmentExpenditure> Load(Shared.ServiceLayer.Descriptors.SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			var reportDepartments = new BusinessLayerQueryCollections.QvReportDepartmentExpenditureCollection(filter, args);
+			var reportDepartments = new BusinessLayerQueryCollections.QvReportDepartmentExpenditureCollection((BusinessLayerQueryCollections.QvReportDepartmentExpenditureCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, reportDepartments);
 
@@ -70,7 +69,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static async Task<IEnumerable<ServiceLayerQueryObjects.SlQvReportDepartmentExpenditure>> LoadAsync(Shared.ServiceLayer.Descriptors.SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, Filter filter, params object[] args)
 		{
-			var reportDepartments = new BusinessLayerQueryCollections.QvReportDepartmentExpenditureCollection(filter, args);
+			var reportDepartments = new BusinessLayerQueryCollections.QvReportDepartmentExpenditureCollection((BusinessLayerQueryCollections.QvReportDepartmentExpenditureCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, reportDepartments);
 

@@ -41,7 +41,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             timeOutError = false;
 
-            var reportItems = new QvReportItemExpenditureByCompanyCollection(filter, args);
+            var reportItems = new QvReportItemExpenditureByCompanyCollection((QvReportItemExpenditureByCompanyCollection.Filter)filter, args);
             SetLoadParameters(descriptor, reportItems);
 
             var loaded = reportItems.Load();
@@ -60,7 +60,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         public static IEnumerable<SlQvReportItemExpenditureByCompany> Load(SlObjectCollectionDescriptor descriptor,
             Filter filter, params object[] args)
         {
-            var reportItems = new QvReportItemExpenditureByCompanyCollection(filter, args);
+            var reportItems = new QvReportItemExpenditureByCompanyCollection((QvReportItemExpenditureByCompanyCollection.Filter)filter, args);
             SetLoadParameters(descriptor, reportItems);
 
             var loaded = reportItems.Load();

@@ -41,7 +41,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		public static IEnumerable<SlQvReportItemExpenditureByDepartment> Load(out bool timeOutError, SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
 			timeOutError = false;
-			QvReportItemExpenditureByDepartmentCollection reportItems = new QvReportItemExpenditureByDepartmentCollection(filter: filter, args: args);
+			QvReportItemExpenditureByDepartmentCollection reportItems = new QvReportItemExpenditureByDepartmentCollection(filter: (QvReportItemExpenditureByDepartmentCollection.Filter)filter, args: args);
 			SetLoadParameters(descriptor, reportItems);
 
 			bool result = reportItems.Load();
@@ -72,7 +72,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static IEnumerable<SlQvReportItemExpenditureByDepartment> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			QvReportItemExpenditureByDepartmentCollection reportItems = new QvReportItemExpenditureByDepartmentCollection(filter: filter, args: args);
+			QvReportItemExpenditureByDepartmentCollection reportItems = new QvReportItemExpenditureByDepartmentCollection(filter: (QvReportItemExpenditureByDepartmentCollection.Filter)filter, args: args);
 			SetLoadParameters(descriptor, reportItems);
 
 			bool result = reportItems.Load();

@@ -38,7 +38,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		public static IEnumerable<SlQvReportLocationExpenditure> Load(out bool timeOutError, SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
 			timeOutError = false;
-			QvReportLocationExpenditureCollection reportItems = new QvReportLocationExpenditureCollection(filter: filter, args: args);
+			QvReportLocationExpenditureCollection reportItems = new QvReportLocationExpenditureCollection(filter: (QvReportLocationExpenditureCollection.Filter)filter, args: args);
 			SetLoadParameters(descriptor, reportItems);
 
 			bool result = reportItems.Load();
@@ -63,7 +63,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		}
 		public static IEnumerable<SlQvReportLocationExpenditure> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			QvReportLocationExpenditureCollection reportItems = new QvReportLocationExpenditureCollection(filter: filter, args: args);
+			QvReportLocationExpenditureCollection reportItems = new QvReportLocationExpenditureCollection(filter: (QvReportLocationExpenditureCollection.Filter)filter, args: args);
 			SetLoadParameters(descriptor, reportItems);
 
 			bool result = reportItems.Load();
@@ -83,7 +83,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static async Task<IEnumerable<SlQvReportLocationExpenditure>> LoadAsync(SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, Filter filter, params object[] args)
 		{
-			QvReportLocationExpenditureCollection reportItems = new QvReportLocationExpenditureCollection(filter: filter, args: args);
+			QvReportLocationExpenditureCollection reportItems = new QvReportLocationExpenditureCollection(filter: (QvReportLocationExpenditureCollection.Filter)filter, args: args);
 			SetLoadParameters(descriptor, reportItems);
 
 			bool result = await reportItems.LoadAsync(cancellationToken);

@@ -54,7 +54,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		}
 		public static IEnumerable<SlQvReportMasterDepartmentExpenditure> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			QvReportMasterDepartmentExpenditureCollection reportDepartments = new QvReportMasterDepartmentExpenditureCollection(filter: filter, args: args);
+			QvReportMasterDepartmentExpenditureCollection reportDepartments = new QvReportMasterDepartmentExpenditureCollection(filter: (QvReportMasterDepartmentExpenditureCollection.Filter)filter, args: args);
 			SetLoadParameters(descriptor, reportDepartments);
 
 			bool result = reportDepartments.Load();

@@ -25,7 +25,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             timeOutError = false;
 
-            var loadArgs = new QvReportSupplierExpenditureCollection(filter, args);
+            var loadArgs = new QvReportSupplierExpenditureCollection((QvReportSupplierExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, loadArgs);
 
             var loaded = loadArgs.Load();
@@ -44,7 +44,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         public static IEnumerable<SlQvReportSupplierExpenditure> Load(
             SlObjectCollectionDescriptor descriptor, SlQvReportSupplierExpenditureCollection.Filter filter, params object[] args)
         {
-            var loadArgs = new QvReportSupplierExpenditureCollection(filter, args);
+            var loadArgs = new QvReportSupplierExpenditureCollection((QvReportSupplierExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, loadArgs);
 
             var loaded = loadArgs.Load();
@@ -57,7 +57,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         public static async Task<IEnumerable<SlQvReportSupplierExpenditure>> LoadAsync(
             SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, SlQvReportSupplierExpenditureCollection.Filter filter, params object[] args)
         {
-            var loadArgs = new QvReportSupplierExpenditureCollection(filter, args);
+            var loadArgs = new QvReportSupplierExpenditureCollection((QvReportSupplierExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, loadArgs);
 
             var loaded = await loadArgs.LoadAsync(cancellationToken);

@@ -39,7 +39,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         public static IEnumerable<SlQvReportTopCategoriesExpenditure> Load(
             SlObjectCollectionDescriptor descriptor, SlQvReportTopCategoriesExpenditureCollection.Filter filter, params object[] args)
         {
-            var loadArgs = new QvReportTopCategoriesExpenditureCollection(filter, args);
+            var loadArgs = new QvReportTopCategoriesExpenditureCollection((QvReportTopCategoriesExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, loadArgs);
 
             var loaded = loadArgs.Load();
@@ -51,7 +51,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         public static async Task<IEnumerable<SlQvReportTopCategoriesExpenditure>> LoadAsync(
             SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, SlQvReportTopCategoriesExpenditureCollection.Filter filter, params object[] args)
         {
-            var loadArgs = new QvReportTopCategoriesExpenditureCollection(filter, args);
+            var loadArgs = new QvReportTopCategoriesExpenditureCollection((QvReportTopCategoriesExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, loadArgs);
 
             var loaded = await loadArgs.LoadAsync(cancellationToken);

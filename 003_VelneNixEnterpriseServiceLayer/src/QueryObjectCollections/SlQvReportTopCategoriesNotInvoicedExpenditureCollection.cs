@@ -44,7 +44,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             // Filter and args go straight to the business collection; this layer does not check
             // that the number or types of args match the chosen filter.
-            QvReportTopCategoriesNotInvoicedExpenditureCollection topCategoriesNotInvoiceExpenditure = new QvReportTopCategoriesNotInvoicedExpenditureCollection(filter, args);
+            QvReportTopCategoriesNotInvoicedExpenditureCollection topCategoriesNotInvoiceExpenditure = new QvReportTopCategoriesNotInvoicedExpenditureCollection((QvReportTopCategoriesNotInvoicedExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, topCategoriesNotInvoiceExpenditure);
             bool result = topCategoriesNotInvoiceExpenditure.Load();
             descriptor.RowCount = result ? topCategoriesNotInvoiceExpenditure.RowCount : 0;
@@ -61,7 +61,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         ///             collection. </returns>
         public static async Task<IEnumerable<SlQvReportTopCategoriesNotInvoicedExpenditure>> LoadAsync(SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, Filter filter, params object[] args)
         {
-            QvReportTopCategoriesNotInvoicedExpenditureCollection topCategoriesNotInvoiceExpenditure = new QvReportTopCategoriesNotInvoicedExpenditureCollection(filter, args);
+            QvReportTopCategoriesNotInvoicedExpenditureCollection topCategoriesNotInvoiceExpenditure = new QvReportTopCategoriesNotInvoicedExpenditureCollection((QvReportTopCategoriesNotInvoicedExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, topCategoriesNotInvoiceExpenditure);
             // The token is passed only to the business load; once the await returns, the RowCount
             // update and list copy run without checking for cancellation.

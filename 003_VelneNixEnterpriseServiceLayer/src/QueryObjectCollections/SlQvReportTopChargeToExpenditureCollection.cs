@@ -43,7 +43,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             // The filter and args are passed through unchecked; the business collection reads
             // them.
-            QvReportTopChargeToExpenditureCollection topChargeToExpenditure = new QvReportTopChargeToExpenditureCollection(filter, args);
+            QvReportTopChargeToExpenditureCollection topChargeToExpenditure = new QvReportTopChargeToExpenditureCollection((QvReportTopChargeToExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, topChargeToExpenditure);
             bool result = topChargeToExpenditure.Load();
             descriptor.RowCount = result ? topChargeToExpenditure.RowCount : 0;
@@ -60,7 +60,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         ///             collection. </returns>
         public static async Task<IEnumerable<SlQvReportTopChargeToExpenditure>> LoadAsync(SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, Filter filter, params object[] args)
         {
-            QvReportTopChargeToExpenditureCollection topChargeToExpenditure = new QvReportTopChargeToExpenditureCollection(filter, args);
+            QvReportTopChargeToExpenditureCollection topChargeToExpenditure = new QvReportTopChargeToExpenditureCollection((QvReportTopChargeToExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, topChargeToExpenditure);
             // Cancellation applies only to the awaited load; the code after it does not check the
             // token.

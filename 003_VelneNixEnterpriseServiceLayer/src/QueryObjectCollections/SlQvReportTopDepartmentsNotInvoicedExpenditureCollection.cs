@@ -38,7 +38,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             // The filter and args are passed to the business collection unchanged and are not
             // checked here.
-            var reports = new QvReportTopDepartmentsNotInvoicedExpenditureCollection(filter, args);
+            var reports = new QvReportTopDepartmentsNotInvoicedExpenditureCollection((QvReportTopDepartmentsNotInvoicedExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, reports);
 
             var success = await reports.LoadAsync(cancellationToken);
@@ -59,7 +59,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 
         public static IEnumerable<SlQvReportTopDepartmentsNotInvoicedExpenditure> Load(SlObjectCollectionDescriptor descriptor, SlQvReportTopDepartmentsNotInvoicedExpenditureCollection.Filter filter, params object[] args)
         {
-            var reports = new QvReportTopDepartmentsNotInvoicedExpenditureCollection(filter, args);
+            var reports = new QvReportTopDepartmentsNotInvoicedExpenditureCollection((QvReportTopDepartmentsNotInvoicedExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, reports);
 
             var success = reports.Load();

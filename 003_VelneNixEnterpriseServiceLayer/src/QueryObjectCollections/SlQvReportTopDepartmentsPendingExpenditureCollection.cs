@@ -51,7 +51,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             // Filter and args go to the business collection unchanged. Only BySearchParameters is
             // defined here.
-            var reports = new QvReportTopDepartmentsPendingExpenditureCollection(filter, args);
+            var reports = new QvReportTopDepartmentsPendingExpenditureCollection((QvReportTopDepartmentsPendingExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, reports);
 
             var success = reports.Load();
@@ -67,7 +67,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             CancellationToken cancellationToken,
             Filter filter, params object[] args)
         {
-            var reports = new QvReportTopDepartmentsPendingExpenditureCollection(filter, args);
+            var reports = new QvReportTopDepartmentsPendingExpenditureCollection((QvReportTopDepartmentsPendingExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, reports);
 
             var success = await reports.LoadAsync(cancellationToken);

@@ -39,7 +39,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static IEnumerable<SlQvReportTopItemsExpenditure> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			QvReportTopItemsExpenditureCollection report = new QvReportTopItemsExpenditureCollection(filter, args);
+			QvReportTopItemsExpenditureCollection report = new QvReportTopItemsExpenditureCollection((QvReportTopItemsExpenditureCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, report);
 			bool result = report.Load();
 			descriptor.RowCount = result ? report.RowCount : 0;
@@ -47,7 +47,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		}
 		public static async Task<IEnumerable<SlQvReportTopItemsExpenditure>> LoadAsync(SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, Filter filter, params object[] args)
 		{
-			QvReportTopItemsExpenditureCollection report = new QvReportTopItemsExpenditureCollection(filter, args);
+			QvReportTopItemsExpenditureCollection report = new QvReportTopItemsExpenditureCollection((QvReportTopItemsExpenditureCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, report);
 			// Awaited without ConfigureAwait, so the rest of this method resumes on the captured
 			// context if there is one.

@@ -37,7 +37,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static IEnumerable<SlQvReportTopItemsNotInvoicedExpenditure> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			QvReportTopItemsNotInvoicedExpenditureCollection report = new QvReportTopItemsNotInvoicedExpenditureCollection(filter, args);
+			QvReportTopItemsNotInvoicedExpenditureCollection report = new QvReportTopItemsNotInvoicedExpenditureCollection((QvReportTopItemsNotInvoicedExpenditureCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, report);
 			bool result = report.Load();
 			descriptor.RowCount = result ? report.RowCount : 0;
@@ -45,7 +45,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		}
 		public static async Task<IEnumerable<SlQvReportTopItemsNotInvoicedExpenditure>> LoadAsync(SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, Filter filter, params object[] args)
 		{
-			QvReportTopItemsNotInvoicedExpenditureCollection report = new QvReportTopItemsNotInvoicedExpenditureCollection(filter, args);
+			QvReportTopItemsNotInvoicedExpenditureCollection report = new QvReportTopItemsNotInvoicedExpenditureCollection((QvReportTopItemsNotInvoicedExpenditureCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, report);
 			// Cancellation is passed to the report's own async load; this method adds no
 			// cancellation check of its own.

@@ -48,7 +48,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		{
 			// The filter and args pass straight to the business collection; this layer does not
 			// check their count or types.
-			var reports = new QvReportTopLocationsExpenditureCollection(filter, args);
+			var reports = new QvReportTopLocationsExpenditureCollection((QvReportTopLocationsExpenditureCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, reports);
 
@@ -62,7 +62,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		public static async Task<IEnumerable<SlQvReportTopLocationsExpenditure>> LoadAsync(
 			SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, Filter filter, params object[] args)
 		{
-			var reports = new QvReportTopLocationsExpenditureCollection(filter, args);
+			var reports = new QvReportTopLocationsExpenditureCollection((QvReportTopLocationsExpenditureCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, reports);
 

@@ -48,7 +48,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		{
 			// Filter and args go to the business collection unchecked; a wrong count or order of
 			// args surfaces only there.
-			var reports = new QvReportTopLocationsNotInvoicedExpenditureCollection(filter, args);
+			var reports = new QvReportTopLocationsNotInvoicedExpenditureCollection((QvReportTopLocationsNotInvoicedExpenditureCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, reports);
 
@@ -62,7 +62,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		public static async Task<IEnumerable<SlQvReportTopLocationsNotInvoicedExpenditure>> LoadAsync(
 			SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, Filter filter, params object[] args)
 		{
-			var reports = new QvReportTopLocationsNotInvoicedExpenditureCollection(filter, args);
+			var reports = new QvReportTopLocationsNotInvoicedExpenditureCollection((QvReportTopLocationsNotInvoicedExpenditureCollection.Filter)filter, args);
 
 			SetLoadParameters(descriptor, reports);
 

@@ -43,7 +43,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             // The filter and its arguments go to the business-layer constructor unchanged; their
             // meaning is decided there.
-            var report = new QvReportTopSuppliersExpenditureCollection(filter, args);
+            var report = new QvReportTopSuppliersExpenditureCollection((QvReportTopSuppliersExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, report);
 
             var result = report.Load();
@@ -59,7 +59,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static async Task<IEnumerable<SlQvReportTopSuppliersExpenditure>> LoadAsync(SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, Filter filter, params object[] args)
         {
-            var report = new QvReportTopSuppliersExpenditureCollection(filter, args);
+            var report = new QvReportTopSuppliersExpenditureCollection((QvReportTopSuppliersExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, report);
             // The row count is written only after the await completes, so the descriptor is
             // unchanged if the load is cancelled or throws.

@@ -43,7 +43,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             // The filter and arguments are passed through unchecked; the business-layer collection
             // interprets them.
-            var report = new QvReportTopSuppliersNotInvoicedExpenditureCollection(filter, args);
+            var report = new QvReportTopSuppliersNotInvoicedExpenditureCollection((QvReportTopSuppliersNotInvoicedExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, report);
 
             var result = report.Load();
@@ -59,7 +59,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static async Task<IEnumerable<SlQvReportTopSuppliersNotInvoicedExpenditure>> LoadAsync(SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, Filter filter, params object[] args)
         {
-            var report = new QvReportTopSuppliersNotInvoicedExpenditureCollection(filter, args);
+            var report = new QvReportTopSuppliersNotInvoicedExpenditureCollection((QvReportTopSuppliersNotInvoicedExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, report);
             // The cancellation token is passed to the business-layer load; if it throws, the
             // descriptor keeps its earlier RowCount.

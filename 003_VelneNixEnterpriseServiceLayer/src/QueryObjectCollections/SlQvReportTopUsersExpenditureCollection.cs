@@ -43,7 +43,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvReportTopUsersExpenditure> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-			var report = new QvReportTopUsersExpenditureCollection(filter, args);
+			var report = new QvReportTopUsersExpenditureCollection((QvReportTopUsersExpenditureCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, report);
             var ok = report.Load();
 			descriptor.RowCount = ok ? report.RowCount : 0;
@@ -52,7 +52,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 
         public static async Task<IEnumerable<SlQvReportTopUsersExpenditure>> LoadAsync(SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, Filter filter, params object[] args)
         {
-			var report = new QvReportTopUsersExpenditureCollection(filter, args);
+			var report = new QvReportTopUsersExpenditureCollection((QvReportTopUsersExpenditureCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, report);
             var ok = await report.LoadAsync(cancellationToken);
 			descriptor.RowCount = ok ? report.RowCount : 0;

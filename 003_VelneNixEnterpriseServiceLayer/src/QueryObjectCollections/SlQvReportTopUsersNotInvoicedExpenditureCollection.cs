@@ -43,7 +43,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvReportTopUsersNotInvoicedExpenditure> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-			var report = new QvReportTopUsersNotInvoicedExpenditureCollection(filter, args);
+			var report = new QvReportTopUsersNotInvoicedExpenditureCollection((QvReportTopUsersNotInvoicedExpenditureCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, report);
             var ok = report.Load();
 			descriptor.RowCount = ok ? report.RowCount : 0;
@@ -52,7 +52,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 
         public static async Task<IEnumerable<SlQvReportTopUsersNotInvoicedExpenditure>> LoadAsync(SlObjectCollectionDescriptor descriptor, CancellationToken cancellationToken, Filter filter, params object[] args)
         {
-			var report = new QvReportTopUsersNotInvoicedExpenditureCollection(filter, args);
+			var report = new QvReportTopUsersNotInvoicedExpenditureCollection((QvReportTopUsersNotInvoicedExpenditureCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, report);
             // The cancellation token is passed only to the load itself; converting the rows
             // afterwards runs without it.

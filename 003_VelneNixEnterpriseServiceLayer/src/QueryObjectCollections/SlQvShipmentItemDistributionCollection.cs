@@ -38,7 +38,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             // load result is checked.
             timeOutError = false;
             
-            var shipmentItemDistributions = new QvShipmentItemDistributionCollection(filter, args);
+            var shipmentItemDistributions = new QvShipmentItemDistributionCollection((QvShipmentItemDistributionCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, shipmentItemDistributions);
 
@@ -69,7 +69,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
                             Filter filter,
                             params object[] args)
         {
-            var shipmentItemDistributions = new QvShipmentItemDistributionCollection(filter, args);
+            var shipmentItemDistributions = new QvShipmentItemDistributionCollection((QvShipmentItemDistributionCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, shipmentItemDistributions);
 

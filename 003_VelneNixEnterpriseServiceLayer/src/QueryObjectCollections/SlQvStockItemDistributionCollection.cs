@@ -38,7 +38,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static IEnumerable<SlQvStockItemDistribution> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			QvStockItemDistributionCollection stockItem = new QvStockItemDistributionCollection(filter, args);
+			QvStockItemDistributionCollection stockItem = new QvStockItemDistributionCollection((QvStockItemDistributionCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, stockItem);
 			bool isLoaded = stockItem.Load();
 			descriptor.RowCount = isLoaded ? stockItem.RowCount : 0;

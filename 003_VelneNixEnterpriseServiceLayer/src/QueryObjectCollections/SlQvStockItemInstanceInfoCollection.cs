@@ -83,7 +83,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvStockItemInstanceInfo> Load(SlObjectCollectionDescriptor descriptor, SlQvStockItemInstanceInfoCollection.Filter filter, params object[] args)
         {
-            QvStockItemInstanceInfoCollection instances = new QvStockItemInstanceInfoCollection(filter, args);
+            QvStockItemInstanceInfoCollection instances = new QvStockItemInstanceInfoCollection((QvStockItemInstanceInfoCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, instances);
 

@@ -41,7 +41,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static IEnumerable<SlQvStockItemSummary> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			QvStockItemSummaryCollection stockItemSearch = new QvStockItemSummaryCollection(filter, args);
+			QvStockItemSummaryCollection stockItemSearch = new QvStockItemSummaryCollection((QvStockItemSummaryCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, stockItemSearch);
 			// RowCount is read only after Load, since the total comes from the query that just
 			// ran.

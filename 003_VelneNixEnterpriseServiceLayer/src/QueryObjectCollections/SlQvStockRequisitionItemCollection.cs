@@ -29,7 +29,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 			// An out parameter must be assigned on every path, and false is the default when the
 			// load succeeds or fails with no rows.
 			timeOutError = false;
-			QvStockRequisitionItemCollection stockRequisitionItems = new QvStockRequisitionItemCollection(filter, args);
+			QvStockRequisitionItemCollection stockRequisitionItems = new QvStockRequisitionItemCollection((QvStockRequisitionItemCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, stockRequisitionItems);
 			bool isLoaded = stockRequisitionItems.Load();
 			// This check must come before RowCount is copied to the descriptor, since the
@@ -49,7 +49,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static IEnumerable<SlQvStockRequisitionItem> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			QvStockRequisitionItemCollection stockRequisitionItems = new QvStockRequisitionItemCollection(filter, args);
+			QvStockRequisitionItemCollection stockRequisitionItems = new QvStockRequisitionItemCollection((QvStockRequisitionItemCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, stockRequisitionItems);
 			bool isLoaded = stockRequisitionItems.Load();
 			descriptor.RowCount = isLoaded ? stockRequisitionItems.RowCount : 0;

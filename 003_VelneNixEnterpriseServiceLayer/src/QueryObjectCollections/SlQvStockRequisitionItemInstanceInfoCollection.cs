@@ -28,7 +28,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static IEnumerable<SlQvStockRequisitionItemInstanceInfo> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
 		{
-			QvStockRequisitionItemInstanceInfoCollection config = new QvStockRequisitionItemInstanceInfoCollection(filter, args);
+			QvStockRequisitionItemInstanceInfoCollection config = new QvStockRequisitionItemInstanceInfoCollection((QvStockRequisitionItemInstanceInfoCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, config);
 			bool isLoaded = config.Load();
 			descriptor.RowCount = isLoaded ? config.RowCount : 0;

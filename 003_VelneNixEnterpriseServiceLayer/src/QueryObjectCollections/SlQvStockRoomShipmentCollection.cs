@@ -6,7 +6,7 @@ using VelneNix.Enterprise.ServiceLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Shared.ServiceLayer.Descriptors;
-using VelneNix.Enterprise.ServiceLayer.Objects.SlShipment;
+using static VelneNix.Enterprise.ServiceLayer.Objects.SlShipment;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 {

@@ -57,7 +57,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         public static IEnumerable<SlQvStockRoomShipmentReceiving> Load(SlObjectCollectionDescriptor descriptor,
             Filter filter, params object[] args)
         {
-            QvStockRoomShipmentReceivingCollection requisitions = new QvStockRoomShipmentReceivingCollection(filter, args);
+            QvStockRoomShipmentReceivingCollection requisitions = new QvStockRoomShipmentReceivingCollection((QvStockRoomShipmentReceivingCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, requisitions);
 

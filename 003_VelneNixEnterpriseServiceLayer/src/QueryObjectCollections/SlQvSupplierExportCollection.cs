@@ -94,7 +94,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             // Filter and args go straight to the business collection; their number and order must
             // match what that constructor expects for the chosen filter.
-            QvSupplierExportCollection suppliers = new QvSupplierExportCollection(filter, args);
+            QvSupplierExportCollection suppliers = new QvSupplierExportCollection((QvSupplierExportCollection.Filter)filter, args);
             SetLoadParameters(descriptor, suppliers);
 
             bool result = suppliers.Load();

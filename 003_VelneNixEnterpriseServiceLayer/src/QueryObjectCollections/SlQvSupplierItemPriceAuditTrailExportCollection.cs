@@ -48,7 +48,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvSupplierItemPriceAuditTrailExport> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            QvSupplierItemPriceAuditTrailExportCollection items = new QvSupplierItemPriceAuditTrailExportCollection(filter, args);
+            QvSupplierItemPriceAuditTrailExportCollection items = new QvSupplierItemPriceAuditTrailExportCollection((QvSupplierItemPriceAuditTrailExportCollection.Filter)filter, args);
             SetLoadParameters(descriptor, items);
 
             bool result = items.Load();

@@ -50,7 +50,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvTransactionLogErrors> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            QvTransactionLogErrorsCollection TransactionLogErrorss = new QvTransactionLogErrorsCollection(filter, args);
+            QvTransactionLogErrorsCollection TransactionLogErrorss = new QvTransactionLogErrorsCollection((QvTransactionLogErrorsCollection.Filter)filter, args);
             SetLoadParameters(descriptor, TransactionLogErrorss);
 
             bool result = TransactionLogErrorss.Load();

@@ -59,7 +59,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections {
 
 		public static IEnumerable<SlQvUserExport> Load(SlObjectCollectionDescriptor descriptor,
 			Filter filter, params object[] args) {
-			QvUserExportCollection users = new QvUserExportCollection(filter, args);
+			QvUserExportCollection users = new QvUserExportCollection((QvUserExportCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, users);
 			bool blnLoad = users.Load();
 			descriptor.RowCount = blnLoad ? users.RowCount : 0;

@@ -58,7 +58,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections {
 
 		public static IEnumerable<SlQvUserPermissionExport> Load(SlObjectCollectionDescriptor descriptor,
 			Filter filter, params object[] args) {
-			QvUserPermissionExportCollection users = new QvUserPermissionExportCollection(filter, args);
+			QvUserPermissionExportCollection users = new QvUserPermissionExportCollection((QvUserPermissionExportCollection.Filter)filter, args);
 			SetLoadParameters(descriptor, users);
 			bool blnLoad = users.Load();
 			descriptor.RowCount = blnLoad ? users.RowCount : 0;

@@ -5,7 +5,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Schema;
 using VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;
 using VelneNix.Shared.ServiceLayer.Descriptors;
-using VelneNix.Shared.ServiceLayer.Utilities;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 {

@@ -312,7 +312,7 @@ public SlQvStockRoomShipment()
         /// </summary>
         public Enterprise.ServiceLayer.Objects.SlSupplier.FederalSunshineClasification
             FederalSunshineReportingClasification =>
-            this.Target.FederalSunshineReportingClasification;
+            (Objects.SlSupplier.FederalSunshineClasification)this.Target.FederalSunshineReportingClasification;
 
         public string TermName => this.Target.TermName;
 
@@ -320,7 +320,7 @@ public SlQvStockRoomShipment()
         /// Same enum type as SlSupplier's approval status, so the two can be compared directly.
         /// </summary>
         public Enterprise.ServiceLayer.Objects.SlSupplier.StatusOfApproval ApprovalStatus =>
-            this.Target.ApprovalStatus;
+            (Objects.SlSupplier.StatusOfApproval)this.Target.ApprovalStatus;
 
         /// <summary>
         /// Nullable, so a supplier code can have no current approval step.

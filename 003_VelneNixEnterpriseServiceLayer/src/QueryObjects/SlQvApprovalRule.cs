@@ -82,7 +82,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 
         public Application ApplicationId
         {
-            get { return Target.ApplicationId; }
+            get { return (Application)Target.ApplicationId; }
         }
 
         public string Name
@@ -134,7 +134,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 
         public StatusOfRule Status
         {
-            get { return Target.Status; }
+            get { return (StatusOfRule)Target.Status; }
         }
 
         public string DepartmentName
@@ -154,7 +154,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 
         public ApprovalProcessType ProcessType
         {
-            get { return Target.ProcessType; }
+            get { return (ApprovalProcessType)Target.ProcessType; }
         }
 
         public int LastEditRevisionNumber
@@ -179,7 +179,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 
         public ApprovalRuleObject ApprovalRuleObjectId
         {
-            get { return Target.ApprovalRuleObjectId; }
+            get { return (ApprovalRuleObject)Target.ApprovalRuleObjectId; }
         }
 
         public string DepartmentCode
@@ -194,7 +194,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 
         public StatusOfRule NewVersionStatus
         {
-            get { return Target.NewVersionStatus; }
+            get { return (StatusOfRule)Target.NewVersionStatus; }
         }
 
         public string DeafultName

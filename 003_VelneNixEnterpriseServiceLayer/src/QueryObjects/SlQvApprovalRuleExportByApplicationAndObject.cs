@@ -1,6 +1,5 @@
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
-using VelneNix.Shared.BusinessLayer.Entities.QueryObject;
 using VelneNix.Shared.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
@@ -54,10 +53,10 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         public int NumberOfRequiredApprovers => Target.NumberOfRequiredApprovers;
 
         /// <inheritdoc cref="QvApprovalRuleExportByApplicationAndObject.ProcessType" />
-        public SlApprovalRule.ApprovalProcessType ProcessType => Target.ProcessType;
+        public SlApprovalRule.ApprovalProcessType ProcessType => (SlApprovalRule.ApprovalProcessType)Target.ProcessType;
 
         /// <inheritdoc cref="QvApprovalRuleExportByApplicationAndObject.StepType" />
-        public SlApprovalRule.ApprovalRuleType StepType => Target.StepType;
+        public SlApprovalRule.ApprovalRuleType StepType => (SlApprovalRule.ApprovalRuleType)Target.StepType;
 
         /// <inheritdoc cref="QvApprovalRuleExportByApplicationAndObject.CompanyCode" />
         public string CompanyCode => Target.CompanyCode;

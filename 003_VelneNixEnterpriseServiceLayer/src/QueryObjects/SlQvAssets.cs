@@ -86,7 +86,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// instead of going through the wrapping constructor. Arguments pass through unchecked, so
         /// their number and order must match what QvAssets expects for that filter.
         /// </summary>
-        public SlQvAssets(Filter filter, params object[] args) => targetEntity = new QvAssets(filter, args);
+        public SlQvAssets(Filter filter, params object[] args) => targetEntity = new QvAssets((QvAssets.Filter)filter, args);
 
         #endregion
 

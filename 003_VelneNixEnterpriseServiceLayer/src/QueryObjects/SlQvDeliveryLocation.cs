@@ -1,5 +1,5 @@
-using VelneNix.Enterprise.BusinessLayer.Objects.DeliveryLocation;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.DeliveryLocation;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using System;

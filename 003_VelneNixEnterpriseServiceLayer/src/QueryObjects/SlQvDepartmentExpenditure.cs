@@ -201,7 +201,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
             // Sets targetEntity directly instead of chaining to base(target). The business-layer
             // constructor receives the filter and the raw args unchanged. How many args are needed
             // and what they mean depends on the Filter value chosen.
-            this.targetEntity = new CoreEntities.QvDepartmentExpenditure(filter, args);
+            this.targetEntity = new CoreEntities.QvDepartmentExpenditure((CoreEntities.QvDepartmentExpenditure.Filter)filter, args);
         }
 
         /// <summary>

@@ -1,5 +1,5 @@
 using System;
-using VelneNix.Enterprise.BusinessLayer.Objects.Account;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Account;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Shared.ServiceLayer.Base;
 using System.Resources;

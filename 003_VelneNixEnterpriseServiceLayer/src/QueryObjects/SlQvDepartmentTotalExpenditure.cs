@@ -58,7 +58,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         {
             // Assigns targetEntity directly. ByDepartment is the only filter, and args go
             // unchanged to the business-layer constructor.
-            this.targetEntity = new CoreEntities.QvDepartmentTotalExpenditure(filter, args);
+            this.targetEntity = new CoreEntities.QvDepartmentTotalExpenditure((CoreEntities.QvDepartmentTotalExpenditure.Filter)filter, args);
         }
 
         /// <summary>

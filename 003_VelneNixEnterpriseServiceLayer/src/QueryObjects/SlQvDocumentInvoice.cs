@@ -56,13 +56,13 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         public int ExternalReferenceId => Target.ExternalReferenceId;
 
         /// <inheritdoc cref="SlDocument.Integration" />
-        public SlExternalReference.IntegrationType Integration => Target.Integration;
+        public SlExternalReference.IntegrationType Integration => (SlExternalReference.IntegrationType)Target.Integration;
 
         /// <inheritdoc cref="SlDocument.Object" />
         public int Object => Target.Object;
 
         /// <inheritdoc cref="SlDocument.Operation" />
-        public SlIntegrationHistory.IntegrationOperation Operation => Target.Operation;
+        public SlIntegrationHistory.IntegrationOperation Operation => (SlIntegrationHistory.IntegrationOperation)Target.Operation;
 
         /// <inheritdoc cref="SlInvoice.InvoiceId" />
         public int? InvoiceId => Target.InvoiceId;
@@ -98,10 +98,10 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         public DateTime? DueDate => Target.DueDate;
 
         /// <inheritdoc cref="SlInvoice.ApprovalStatus" />
-        public SlInvoice.StatusApproval ApprovalStatus => Target.ApprovalStatus;
+        public SlInvoice.StatusApproval ApprovalStatus => (SlInvoice.StatusApproval)Target.ApprovalStatus;
 
         /// <inheritdoc cref="SlInvoice.PostedStatus" />
-        public SlInvoice.StatusPosted PostedStatus => Target.PostedStatus;
+        public SlInvoice.StatusPosted PostedStatus => (SlInvoice.StatusPosted)Target.PostedStatus;
 
         /// <inheritdoc cref="SlInvoice.IsInvoiceDeleted" />
         public bool? IsInvoiceDeleted => Target.IsInvoiceDeleted;
@@ -179,7 +179,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         public int? InvoiceExternalReferenceIdExport => Target.InvoiceExternalReferenceIdExport;
 
         /// <inheritdoc cref="SlInvoice.InvoiceExternalReferenceIntegrationExport" />
-        public SlExternalReference.IntegrationType InvoiceExternalReferenceIntegrationExport => Target.InvoiceExternalReferenceIntegrationExport;
+        public SlExternalReference.IntegrationType InvoiceExternalReferenceIntegrationExport => (SlExternalReference.IntegrationType)Target.InvoiceExternalReferenceIntegrationExport;
 
         /// <inheritdoc cref="SlInvoice.InvoiceExternalReferenceObjectExport" />
         public EntityType InvoiceExternalReferenceObjectExport => Target.InvoiceExternalReferenceObjectExport;
@@ -191,7 +191,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         public int? InvoiceExternalReferenceIdImport => Target.InvoiceExternalReferenceIdImport;
 
         /// <inheritdoc cref="SlInvoice.InvoiceExternalReferenceIntegrationImport" />
-        public SlExternalReference.IntegrationType InvoiceExternalReferenceIntegrationImport => Target.InvoiceExternalReferenceIntegrationImport;
+        public SlExternalReference.IntegrationType InvoiceExternalReferenceIntegrationImport => (SlExternalReference.IntegrationType)Target.InvoiceExternalReferenceIntegrationImport;
 
         /// <inheritdoc cref="SlInvoice.InvoiceExternalReferenceObjectImport" />
         public EntityType InvoiceExternalReferenceObjectImport => Target.InvoiceExternalReferenceObjectImport;

@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.Common.Infrastructure;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.WebCommon.Extensions;
-using VelneNix.Enterprise.BusinessLayer.Objects.Account;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Account;
 using VelneNix.Shared.ServiceLayer;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects

@@ -42,7 +42,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// one. The args must match what BlObject expects for that filter.
         /// </summary>
         public SlQvFleetItemMileageStatistics(Filter filter, params object[] args) =>
-            targetEntity = new BlObject(filter, args);
+            targetEntity = new BlObject((BlObject.Filter)filter, args);
 
         public static implicit operator BlObject(SlQvFleetItemMileageStatistics dvObject) => dvObject?.Target;
 

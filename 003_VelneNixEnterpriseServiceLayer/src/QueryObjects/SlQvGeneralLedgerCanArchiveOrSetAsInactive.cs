@@ -1,4 +1,4 @@
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Shared.ServiceLayer.Base;
 
@@ -30,7 +30,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// </summary>
         public SlQvGeneralLedgerCanArchiveOrSetAsInactive(Filter filter, params object[] args)
         {
-            targetEntity = new BusinessLayer.QueryObjects.QvGeneralLedgerCanArchiveOrSetAsInactive(filter, args);
+            targetEntity = new BusinessLayer.QueryObjects.QvGeneralLedgerCanArchiveOrSetAsInactive((BusinessLayer.QueryObjects.QvGeneralLedgerCanArchiveOrSetAsInactive.Filter)filter, args);
         }
 
         /// <summary>

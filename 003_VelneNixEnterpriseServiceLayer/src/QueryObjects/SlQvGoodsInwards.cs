@@ -7,7 +7,7 @@ using Metadata = VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.WebCommon.Extensions;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.Common.Infrastructure;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
@@ -60,7 +60,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         {
             get
             {
-                return Target.Status;
+                return (SlObjects.SlPurchaseRequestOrder.PurchaseOrderStatus)Target.Status;
             }
         }
 

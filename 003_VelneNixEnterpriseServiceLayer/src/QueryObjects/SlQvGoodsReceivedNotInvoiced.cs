@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Enterprise.Common.Infrastructure;

@@ -1,11 +1,9 @@
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Enterprise.ServiceLayer.Objects;
-using VelneNix.Enterprise.ServiceLayer.Shared;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
-using VelneNix.Shared.BusinessLayer.Culture;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Shared.ServiceLayer.Base;

@@ -2,10 +2,10 @@ using System;
 using System.Resources;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
-using VelneNix.Enterprise.ServiceLayer.Objects.SlInvoice;
+using static VelneNix.Enterprise.ServiceLayer.Objects.SlInvoice;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Shared.ServiceLayer.Base;
-using VelneNix.Enterprise.ServiceLayer.Objects.SlSupplier;
+using static VelneNix.Enterprise.ServiceLayer.Objects.SlSupplier;
 using VelneNix.Shared.WebCommon.Extensions;
 
 using ReportEntityTypeEnum = VelneNix.Enterprise.BusinessLayer.Objects.Report.ReportEntityType;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using VelneNix.Enterprise.BusinessLayer.Entities;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Enterprise.ServiceLayer.Objects;

@@ -8,9 +8,8 @@ using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
-using VelneNix.Shared.BusinessLayer.Identity;
 using VelneNix.Shared.WebCommon.Extensions;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 {

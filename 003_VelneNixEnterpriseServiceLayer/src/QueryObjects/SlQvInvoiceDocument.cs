@@ -196,7 +196,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// </summary>
         public SlQvInvoiceDocument(Filter filter, params object[] args)
         {
-            targetEntity = new QvInvoiceDocument(filter, args);
+            targetEntity = new QvInvoiceDocument((QvInvoiceDocument.Filter)filter, args);
         }
 
         #endregion

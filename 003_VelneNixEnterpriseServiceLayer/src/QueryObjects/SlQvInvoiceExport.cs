@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Enterprise.Common.Infrastructure;
@@ -90,10 +90,10 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         public string OrderNumber => Target.OrderNumber;
 
         [Invisible]
-        public SlInvoice.StatusApproval ApprovalStatus => Target.ApprovalStatus;
+        public SlInvoice.StatusApproval ApprovalStatus => (SlInvoice.StatusApproval)Target.ApprovalStatus;
 
         [Invisible]
-        public SlInvoice.StatusPosted PostingStatus => Target.PostingStatus;
+        public SlInvoice.StatusPosted PostingStatus => (SlInvoice.StatusPosted)Target.PostingStatus;
 
         /// <summary>
         /// The raw enums stay hidden and only their localized text is shown.
@@ -122,7 +122,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         public string DepartmentCode => Target.DepartmentCode;
 
         [Invisible]
-        public SlSupplier.FederalSunshineClasification FederalSunshineClasification => Target.FederalSunshineClasification;
+        public SlSupplier.FederalSunshineClasification FederalSunshineClasification => (SlSupplier.FederalSunshineClasification)Target.FederalSunshineClasification;
         
         /// <summary>
         /// The only setter on the row. It writes straight into the wrapped QvInvoiceExport, so the

@@ -65,7 +65,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// Filter and arguments go straight to QvInvoiceExportToXero unchecked, and the result is
         /// stored as targetEntity.
         /// </summary>
-        public SlQvInvoiceExportToXero(Filter filter, params object[] args) => targetEntity = new QvInvoiceExportToXero(filter, args);
+        public SlQvInvoiceExportToXero(Filter filter, params object[] args) => targetEntity = new QvInvoiceExportToXero((QvInvoiceExportToXero.Filter)filter, args);
 
         #endregion
 

@@ -4,7 +4,7 @@ using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Enterprise.Common.Infrastructure;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Shared.WebCommon.Extensions;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using System.Collections.Generic;
@@ -199,12 +199,12 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         [Invisible]
         public SlInvoice.StatusApproval ApprovalStatus
         {
-            get { return base.Target.ApprovalStatus; }
+            get { return (SlInvoice.StatusApproval)base.Target.ApprovalStatus; }
         }
         [Invisible]
         public SlInvoice.StatusPosted PostingStatus
         {
-            get { return base.Target.PostingStatus; }
+            get { return (SlInvoice.StatusPosted)base.Target.PostingStatus; }
         }
         public String TaxCode
         {
@@ -288,7 +288,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         [Invisible]
         public SlSupplier.FederalSunshineClasification FederalSunshineClasification
         {
-            get { return base.Target.FederalSunshineClasification; }
+            get { return (SlSupplier.FederalSunshineClasification)base.Target.FederalSunshineClasification; }
         }
         public String DateToString
         {

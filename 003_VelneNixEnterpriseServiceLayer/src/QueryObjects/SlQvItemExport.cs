@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Enterprise.Common.Infrastructure;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;

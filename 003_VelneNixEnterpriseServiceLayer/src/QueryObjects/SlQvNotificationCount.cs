@@ -30,7 +30,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// </summary>
         public SlQvNotificationCount(Filter filter, params object[] args)
         {
-            targetEntity = new QvNotificationCount(filter, args);
+            targetEntity = new QvNotificationCount((QvNotificationCount.Filter)filter, args);
         }
 
         #endregion

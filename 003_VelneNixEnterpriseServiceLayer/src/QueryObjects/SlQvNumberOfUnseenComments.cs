@@ -1,7 +1,6 @@
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.ServiceLayer.Base;
-using VelneNix.Shared.ServiceLayer.Helpers.Protobuf;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 {
@@ -32,7 +31,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
     /// </summary>
     public SlQvNumberOfUnseenComments(Filter filter, params object[] args)
     {
-      targetEntity = new QvNumberOfUnseenComments(filter, args);
+      targetEntity = new QvNumberOfUnseenComments((QvNumberOfUnseenComments.Filter)filter, args);
     }
 
     public static implicit operator BusinessLayer.QueryObjects.QvNumberOfUnseenComments(SlQvNumberOfUnseenComments slQvObject)

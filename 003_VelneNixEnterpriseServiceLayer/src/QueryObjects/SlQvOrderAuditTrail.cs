@@ -1,6 +1,6 @@
 using System;
-using VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrder;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrder;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Enterprise.Common.Infrastructure;

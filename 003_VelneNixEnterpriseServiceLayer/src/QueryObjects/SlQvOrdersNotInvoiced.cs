@@ -4,7 +4,7 @@ using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Enterprise.Common.Infrastructure;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using System;
 using System.Collections.Generic;
 using VelneNix.Enterprise.BusinessLayer.Shared;

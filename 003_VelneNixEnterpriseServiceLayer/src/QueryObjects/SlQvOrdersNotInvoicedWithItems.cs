@@ -4,16 +4,12 @@ using Shared = VelneNix.Shared.BusinessLayer;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Enterprise.Common.Infrastructure;
-using VelneNix.Enterprise.Common.Infrastructure.PersistenceLayer;
 using VelneNix.Enterprise.ServiceLayer.Objects;
-using VelneNix.Enterprise.ServiceLayer.Shared;
 using VelneNix.Shared.ServiceLayer.Base;
-using VelneNix.Shared.WebCommon.Attributes.Filters;
 using VelneNix.Shared.WebCommon.Extensions;
 using VelneNix.Shared.ServiceLayer;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using Report = VelneNix.Enterprise.BusinessLayer.Objects.Report;
-using VelneNix.Shared.ServiceLayer.Security;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 

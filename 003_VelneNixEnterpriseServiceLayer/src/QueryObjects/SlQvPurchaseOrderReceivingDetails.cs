@@ -6,13 +6,10 @@ using VelneNix.Shared.ServiceLayer.Base;
 using System.Xml.Serialization;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Shared.WebCommon.Extensions;
-using VelneNix.Shared.ServiceLayer.Reports.Interfaces;
-using VelneNix.Shared.ServiceLayer.Workspace.ComponentModel;
 using VelneNix.Enterprise.Common.Infrastructure;
-using VelneNix.Enterprise.BusinessLayer.Objects.Receipt;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.ServiceLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Shared.BusinessLayer.Entities;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
@@ -63,7 +60,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         [Invisible]
         public SlPurchaseOrderReceiving.ActionTypeEnum ActionType
         {
-            get { return Target.ActionType; }
+            get { return (SlPurchaseOrderReceiving.ActionTypeEnum)Target.ActionType; }
         }
         public string ActionTypeToString
         {
@@ -115,7 +112,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         [Invisible]
         public SlPurchaseRequestOrder.PurchaseOrderStatus Status
         {
-            get { return Target.Status; }
+            get { return (SlPurchaseRequestOrder.PurchaseOrderStatus)Target.Status; }
         }
         public string CurrencySymbol
         {

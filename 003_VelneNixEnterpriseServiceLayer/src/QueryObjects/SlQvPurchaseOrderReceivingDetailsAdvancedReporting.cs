@@ -6,7 +6,7 @@ using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Enterprise.Common.Infrastructure;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 
@@ -71,7 +71,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         {
             get
             {
-                return Target.ActionType;
+                return (SlPurchaseOrderReceiving.ActionTypeEnum)Target.ActionType;
             }
         }
 
@@ -157,7 +157,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         {
             get
             {
-                return Target.Status;
+                return (SlPurchaseRequestOrder.PurchaseOrderStatus)Target.Status;
             }
         }
 

@@ -1,11 +1,10 @@
 using VelneNix.Enterprise.BusinessLayer;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Enterprise.Common.Infrastructure;
-using VelneNix.Enterprise.ServiceLayer.Attributes.Objects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
@@ -297,7 +296,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
     [Invisible]
     public Objects.SlSupplier.FederalSunshineClasification FederalSunshineClasification
     {
-      get { return this.Target.FederalSunshineClasification; }
+      get { return (SlSupplier.FederalSunshineClasification)this.Target.FederalSunshineClasification; }
     }
     public string Attn
     {

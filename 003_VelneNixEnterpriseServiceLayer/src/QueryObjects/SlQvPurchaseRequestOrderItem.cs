@@ -77,7 +77,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// the collection once, then Where enumerates it again.
         /// </summary>
         public ShAttribute GlCodeAttribute => Attributes?.Count() > 0
-                ? Attributes.Where(a => a.DataType == AttributeDataType.LookupList &&
+                ? Attributes.Where(a => a.DataType == AttributeDataType.DropDownList &&
                                         a.Definition.ReferenceType == (int) AttributeLookupReferenceType.GLCodeDepartment && a.IsActive)
                     .FirstOrDefault()
                 : null;

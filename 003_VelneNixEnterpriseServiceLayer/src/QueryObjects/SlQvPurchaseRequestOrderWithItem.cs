@@ -6,15 +6,11 @@ using VelneNix.Enterprise.Common;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
-using VelneNix.Enterprise.ServiceLayer.Managers;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
-using VelneNix.Shared.ServiceLayer.Attributes.Objects.Grid;
 using VelneNix.Shared.ServiceLayer.Base;
-using VelneNix.Shared.ServiceLayer.DeleteImpact;
-using VelneNix.Enterprise.ServiceLayer.QueryObjects.VersionSelectors;
 using VelneNix.Shared.WebCommon.Extensions;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects {
@@ -179,7 +175,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects {
         public decimal TotalAccrued => this.Target.TotalAccrued;
 
 		[Invisible]
-		public SlSupplier.FederalSunshineClasification FederalSunshineClasification => this.Target.FederalSunshineClasification;
+		public SlSupplier.FederalSunshineClasification FederalSunshineClasification => (SlSupplier.FederalSunshineClasification)this.Target.FederalSunshineClasification;
 
 		[Invisible]
 		public string Attn => this.Target.Attn;

@@ -6,14 +6,11 @@ using VelneNix.Shared.ServiceLayer.Base;
 using System.Xml.Serialization;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Shared.WebCommon.Extensions;
-using VelneNix.Shared.ServiceLayer.Reports.Interfaces;
-using VelneNix.Shared.ServiceLayer.Workspace.ComponentModel;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Objects.Receipt;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.ServiceLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Shared.BusinessLayer.Entities;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
@@ -285,7 +282,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         [Invisible]
         public SlSupplier.FederalSunshineClasification FederalSunshineClasification
         {
-            get { return Target.FederalSunshineClasification; }
+            get { return (SlSupplier.FederalSunshineClasification)Target.FederalSunshineClasification; }
         }
 
         public string Attn

@@ -2,7 +2,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 {
     using System;
     using Common.Infrastructure;
-    using BusinessLayer.Objects.Report;
+    using static BusinessLayer.Objects.Report;
     using BusinessLayer.QueryObjects;
     using Shared.BusinessLayer.Entities.Metadata;
     using Shared.ServiceLayer.Base;
@@ -131,7 +131,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         {
             get
             {
-                return Target.FederalSunshineClasification;
+                return (Objects.SlSupplier.FederalSunshineClasification)Target.FederalSunshineClasification;
             }
         }
 

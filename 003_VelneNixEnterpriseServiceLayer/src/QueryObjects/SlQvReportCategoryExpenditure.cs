@@ -2,7 +2,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 {
     using Common.Infrastructure;
     using Common.Infrastructure.ReportAttributes;
-    using BusinessLayer.Objects.Report;
+    using static BusinessLayer.Objects.Report;
     using BusinessLayer.QueryObjects;
     using Shared.BusinessLayer.Entities.Metadata;
     using Shared.ServiceLayer.Base;

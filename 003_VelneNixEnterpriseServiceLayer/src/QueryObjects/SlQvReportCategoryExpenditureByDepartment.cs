@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.Common.Infrastructure;
-using VelneNix.Shared.BusinessLayer.Common;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.WebCommon.Extensions;

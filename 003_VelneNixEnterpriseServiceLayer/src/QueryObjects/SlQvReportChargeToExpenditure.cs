@@ -1,4 +1,4 @@
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Enterprise.Common.Infrastructure.ReportAttributes;

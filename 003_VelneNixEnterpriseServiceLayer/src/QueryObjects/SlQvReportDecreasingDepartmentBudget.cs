@@ -2,12 +2,12 @@ using  VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
-using VelneNix.Enterprise.BusinessLayer.Objects.Account;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Account;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Shared.WebCommon.Extensions;
 using System;
 using VelneNix.Enterprise.Common.Infrastructure;
-using VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrder;
+using static VelneNix.Enterprise.BusinessLayer.Objects.PurchaseRequestOrder;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 {

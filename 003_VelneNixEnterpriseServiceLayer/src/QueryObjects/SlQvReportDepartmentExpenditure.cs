@@ -4,11 +4,11 @@ using System;
 using System.Collections.Generic;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Enterprise.Common.Infrastructure;
-using VelneNix.Enterprise.BusinessLayer.Objects.Account;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Account;
 using VelneNix.Shared.WebCommon.Extensions;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.Common.Infrastructure.ReportAttributes;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects

@@ -1,14 +1,10 @@
-using VelneNix.Enterprise.BusinessLayer.Objects.Account;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Account;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.Common.Infrastructure;
-using VelneNix.Enterprise.ServiceLayer.Binders;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-using VelneNix.Shared.BusinessLayer.Resources;
 using VelneNix.Shared.ServiceLayer.Base;
-using VelneNix.Shared.StorageManagers.ObjectContext;
-using VelneNix.Shared.WebCommon.Base.ModelBinders;
 using VelneNix.Shared.WebCommon.Extensions;
 using System;
 using System.Collections.Generic;

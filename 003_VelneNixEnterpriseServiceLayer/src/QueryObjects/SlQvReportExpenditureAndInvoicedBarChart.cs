@@ -4,9 +4,9 @@ using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Enterprise.Common.Infrastructure.ReportAttributes;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
-using VelneNix.Enterprise.BusinessLayer.Objects.Account;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Account;
 using VelneNix.Shared.WebCommon.Extensions;
 using System;
 

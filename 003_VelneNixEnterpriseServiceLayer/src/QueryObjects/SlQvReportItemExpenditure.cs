@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Enterprise.Common.Infrastructure.ReportAttributes;

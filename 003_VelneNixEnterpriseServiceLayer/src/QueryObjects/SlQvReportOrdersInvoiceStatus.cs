@@ -5,7 +5,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
     using System;
     using System.Collections.Generic;
     using System.Data;
-    using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+    using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
     using VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;
     using VelneNix.Enterprise.BusinessLayer.QueryObjects;
     using VelneNix.Enterprise.Common.Infrastructure;
@@ -287,7 +287,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// </summary>
         public static IEnumerable<SlQvReportOrdersInvoiceStatus> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var reportCategories = new QvReportOrdersInvoiceStatusCollection(filter, args);
+            var reportCategories = new QvReportOrdersInvoiceStatusCollection((QvReportOrdersInvoiceStatusCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, reportCategories);
 

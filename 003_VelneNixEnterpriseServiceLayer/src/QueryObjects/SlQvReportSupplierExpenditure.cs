@@ -1,7 +1,7 @@
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.WebCommon.Extensions;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
-using VelneNix.Shared.BusinessLayer.StaticProxy;
+using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.WebCommon.Extensions;
 

@@ -3,7 +3,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
     #region Using Directives
 
     using VelneNix.Enterprise.BusinessLayer.QueryObjects;
-    using VelneNix.Shared.BusinessLayer.StaticProxy;
+    using static VelneNix.Shared.BusinessLayer.StaticProxy;
     using VelneNix.Shared.ServiceLayer.Base;
     using VelneNix.Shared.WebCommon.Extensions;
 

@@ -1,10 +1,11 @@
-using VelneNix.Enterprise.BusinessLayer.Objects.StockRequisition;
+using static VelneNix.Enterprise.BusinessLayer.Objects.StockRequisition;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
-using VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition;
+using static VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.WebCommon.Extensions;
 using System;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 {
@@ -52,7 +53,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// member.
         /// </summary>
         public SlShipment.ShipmentDeliveryProvider? ShipmentProvider => Target.ShipmentProvider != null? (SlShipment.ShipmentDeliveryProvider?)Target.ShipmentProvider : null;
-        public SlShipment.Status ShipmentStatus { get => Target.ShipmentStatus; set => Target.ShipmentStatus = value; }
+        public SlShipment.Status ShipmentStatus { get => EnumMap.ByName<SlShipment.Status>(Target.ShipmentStatus); set => Target.ShipmentStatus = (BusinessLayer.Objects.Shipment.Status)value; }
         public int ShipmentId => Target.ShipmentId;
         public DateTime TransferDate => Target.TransferDate;
         public int? EditRevisionNumber => Target.EditRevisionNumber;

@@ -1,11 +1,12 @@
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
-using VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition;
+using static VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.WebCommon.Extensions;
 using System;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 {
@@ -19,7 +20,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         // Shipment
         public string ShipmentNumber => Target.ShipmentNumber;
 
-        public SlShipment.Status ShipmentStatus => Target.ShipmentStatus;
+        public SlShipment.Status ShipmentStatus => EnumMap.ByName<SlShipment.Status>(Target.ShipmentStatus);
 
         public int ShipmentId => Target.ShipmentId;
 

@@ -4,6 +4,7 @@ using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.WebCommon.Extensions;
 using QueueStatus = VelneNix.Enterprise.BusinessLayer.Objects.StockRequisition.QueueStatus;
 using ServiceLayerStockRequisition = VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 {
@@ -17,7 +18,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         #region Properties
         public int StockRequisitionId => Target.StockRequisitionId;
         public string RequisitionNumber => Target.RequisitionNumber;
-        public ServiceLayerStockRequisition.StockRequisitionStatus Status => Target.Status;
+        public ServiceLayerStockRequisition.StockRequisitionStatus Status => (ServiceLayerStockRequisition.StockRequisitionStatus)Target.Status;
         public string SupplyLocationName => Target.SupplyLocationName;
         public string DeliveryLocationName => Target.DeliveryLocationName;
         public string DepartmentName => Target.DepartmentName;
@@ -28,7 +29,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         public decimal ItemQuantity => Target.ItemQuantity;
         public decimal ItemQuantityReceived => Target.ItemQuantityReceived;
         public string Comments => Target.Comments;
-        public ServiceLayerStockRequisition.StockRequisitionType Type => Target.Type;
+        public ServiceLayerStockRequisition.StockRequisitionType Type => (ServiceLayerStockRequisition.StockRequisitionType)Target.Type;
 
         public string ShipmentNumber => Target.ShipmentNumber;
 
@@ -47,7 +48,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         public SlShipment.ShipmentDeliveryProvider? ShipmentProvider => Target.ShipmentProvider == null ? default(SlShipment.ShipmentDeliveryProvider?)
                                                                          : (SlShipment.ShipmentDeliveryProvider)Target.ShipmentProvider;
 
-        public SlShipment.Status ShipmentStatus { get => Target.ShipmentStatus; set => Target.ShipmentStatus = value; }
+        public SlShipment.Status ShipmentStatus { get => EnumMap.ByName<SlShipment.Status>(Target.ShipmentStatus); set => Target.ShipmentStatus = (BusinessLayer.Objects.Shipment.Status)value; }
 
         public int ShipmentId => Target.ShipmentId;
 

@@ -2,6 +2,7 @@ using CoreEntities = VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using SlObjects = VelneNix.Enterprise.ServiceLayer.Objects;
 
 using VelneNix.Shared.ServiceLayer.Base;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 {
@@ -54,7 +55,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
             {
                 // Typed as the service-layer shipment status enum. The target's ShipmentStatus
                 // must already be that type or convert to it implicitly.
-                return base.Target.ShipmentStatus;
+                return EnumMap.ByName<SlObjects.SlShipment.Status>(base.Target.ShipmentStatus);
             }
         }
 
@@ -65,7 +66,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         {
             get
             {
-                return base.Target.Status;
+                return (SlObjects.SlStockRequisition.StockRequisitionStatus)base.Target.Status;
             }
         }
 
@@ -155,7 +156,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         {
             get
             {
-                return base.Target.Type;
+                return (SlObjects.SlStockRequisition.StockRequisitionType)base.Target.Type;
             }
         }
 

@@ -1,8 +1,9 @@
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
-using VelneNix.Enterprise.BusinessLayer.Objects.StockRequisition;
+using static VelneNix.Enterprise.BusinessLayer.Objects.StockRequisition;
 using VelneNix.Shared.ServiceLayer.Base;
 using System;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 {
@@ -129,10 +130,10 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// </summary>
         public SlShipment.Status ShipmentStatus
         {
-            get { return Target.ShipmentStatus; }
+            get { return EnumMap.ByName<SlShipment.Status>(Target.ShipmentStatus); }
             // This is the only setter in the class. It writes into the wrapped row, so the object
             // returned by conversion to QvStockRoomTransfer sees the new status too.
-            set { Target.ShipmentStatus = value; }
+            set { Target.ShipmentStatus = (BusinessLayer.Objects.Shipment.Status)value; }
         }
 
         /// <summary>

@@ -2,14 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Web.Mvc;
 using VelneNix.Enterprise.BusinessLayer.Base;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Enterprise.BusinessLayer.Shared;
-using VelneNix.Enterprise.BusinessLayer.Shared.Resources;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-using VelneNix.Shared.BusinessLayer.Helpers;
 using VelneNix.Shared.BusinessLayer.Shared;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
@@ -168,13 +166,13 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         [Invisible]
         public ServiceEntitiesSupplier.FederalSunshineClasification FederalSunshineReportingClasification
         {
-            get { return this.Target.FederalSunshineReportingClasification; }
+            get { return (ServiceEntitiesSupplier.FederalSunshineClasification)this.Target.FederalSunshineReportingClasification; }
         }
 
         [Invisible]
         public ServiceEntitiesSupplier.StatusOfApproval ApprovalStatus
         {
-            get { return this.Target.ApprovalStatus; }
+            get { return (ServiceEntitiesSupplier.StatusOfApproval)this.Target.ApprovalStatus; }
         }
 
         public string AuthorizedByName

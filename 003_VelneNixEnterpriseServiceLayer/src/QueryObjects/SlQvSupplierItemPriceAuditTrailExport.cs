@@ -1,6 +1,5 @@
 using System.Web.Mvc;
 using VelneNix.Enterprise.BusinessLayer.Base;
-using VelneNix.Enterprise.BusinessLayer.Shared.Resources;
 using VelneNix.Enterprise.Common.Infrastructure;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Entities.Base;

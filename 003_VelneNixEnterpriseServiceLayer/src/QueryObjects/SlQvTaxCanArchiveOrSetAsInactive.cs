@@ -37,7 +37,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// </summary>
         public SlQvTaxCanArchiveOrSetAsInactive(Filter filter, params object[] args)
         {
-            this.targetEntity = new BusinessEntities.QvTaxCanArchiveOrSetAsInactive(filter, args);
+            this.targetEntity = new BusinessEntities.QvTaxCanArchiveOrSetAsInactive((BusinessEntities.QvTaxCanArchiveOrSetAsInactive.Filter)filter, args);
         }
 
         #endregion

@@ -37,7 +37,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// </summary>
         public SlQvTermCanArchiveOrSetAsInactive(Filter filter, params object[] args)
         {
-            this.targetEntity = new BusinessEntities.QvTermCanArchiveOrSetAsInactive(filter, args);
+            this.targetEntity = new BusinessEntities.QvTermCanArchiveOrSetAsInactive((BusinessEntities.QvTermCanArchiveOrSetAsInactive.Filter)filter, args);
         }
 
         #endregion

@@ -43,7 +43,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// </summary>
         public SlQvUserExpenditure(Filter filter, params object[] args)
         {
-            targetEntity = new QvUserExpenditure(filter, args);
+            targetEntity = new QvUserExpenditure((QvUserExpenditure.Filter)filter, args);
         }
         #endregion
 

@@ -215,7 +215,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 		/// Uses the archive reason type declared on SlUser, so both classes share one set of
 		/// values.
 		/// </summary>
-		[Invisible] public SlUser.ArchiveReason ReasonForArchiving { get => Target.ReasonForArchiving; set => Target.ReasonForArchiving = value; }
+		[Invisible] public SlUser.ArchiveReason ReasonForArchiving { get => (SlUser.ArchiveReason)Target.ReasonForArchiving; set => Target.ReasonForArchiving = (BusinessLayer.Objects.User.ArchiveReason)value; }
 
 		/// <summary>
 		/// Text forms of the limits for export. The raw decimals above are marked Invisible and

@@ -32,7 +32,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// </summary>
         public SlQvUserTotalExpenditure(Filter filter, params object[] args)
         {
-            targetEntity = new QvUserTotalExpenditure(filter, args);
+            targetEntity = new QvUserTotalExpenditure((QvUserTotalExpenditure.Filter)filter, args);
         }
         #endregion
 

@@ -1,6 +1,6 @@
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Enterprise.Common.Infrastructure;
-using VelneNix.Enterprise.BusinessLayer.Objects.Report;
+using static VelneNix.Enterprise.BusinessLayer.Objects.Report;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.WebCommon.Extensions;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;

@@ -20,7 +20,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectsCollections
         public static IEnumerable<SlQvNotPostedInvoice> Load(SlObjectCollectionDescriptor descriptor, 
                                                                 SlQvNotPostedInvoiceCollection.Filter filter, params object[] args)
         {
-            QvNotPostedInvoiceCollection invoices = new QvNotPostedInvoiceCollection(filter, args);
+            QvNotPostedInvoiceCollection invoices = new QvNotPostedInvoiceCollection((QvNotPostedInvoiceCollection.Filter)filter, args);
 
             // Paging and sort settings must be copied before Load, because Load reads them to pick
             // the page.

@@ -19,7 +19,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectsCollections
         public static IEnumerable<SlQvNotPostedInvoiceItem> Load(SlObjectCollectionDescriptor descriptor, 
                                                                 SlQvNotPostedInvoiceItemCollection.Filter filter, params object[] args)
         {
-            QvNotPostedInvoiceItemCollection invoices = new QvNotPostedInvoiceItemCollection(filter, args);
+            QvNotPostedInvoiceItemCollection invoices = new QvNotPostedInvoiceItemCollection((QvNotPostedInvoiceItemCollection.Filter)filter, args);
 
             // Sort and page settings must be set before Load reads them.
             SetLoadParameters(descriptor, invoices);
