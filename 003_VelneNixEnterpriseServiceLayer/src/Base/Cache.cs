@@ -2,6 +2,7 @@ using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
+using Settings = VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Shared.ServiceLayer.Entities;
 using VelneNix.Shared.WebCommon.EntityManagers;

@@ -87,8 +87,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 		}
 
 		/// <summary>
-		/// Loads with verbose set to false. The filtered overload calls the parameterless Load
-		/// instead. Returns null on failure and sets RowCount to 0.
+		/// Returns null on failure and sets RowCount to 0.
 		/// </summary>
 		public static IEnumerable<SlGroupLimitByDepartment> Load(SlObjectCollectionDescriptor descriptor)
 		{
@@ -96,9 +95,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
 			SetLoadParameters(descriptor, results);
 
-			const bool verbose = false;
-
-			bool loaded = results.Load(verbose);
+			bool loaded = results.Load();
 
 			descriptor.RowCount = loaded
 				? results.RowCount

@@ -111,7 +111,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, orders);
 
-            bool success = orders.NextPage();
+            bool success = orders.NextPage(true);
 
             descriptor.RowCount = success ? orders.RowCount : 0;
             // PageNumber is copied back even when the call fails, so the caller always sees the
@@ -127,7 +127,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
            SetLoadParameters(descriptor, orders);
 
-            bool success = orders.PreviousPage();
+            bool success = orders.PreviousPage(true);
 
             descriptor.RowCount = success ? orders.RowCount : 0;
             descriptor.PageNumber = orders.PageNumber;
@@ -145,7 +145,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, orders);
 
-            bool success = orders.PreviousPage();
+            bool success = orders.PreviousPage(true);
 
             descriptor.RowCount = success ? orders.RowCount : 0;
             descriptor.PageNumber = orders.PageNumber;

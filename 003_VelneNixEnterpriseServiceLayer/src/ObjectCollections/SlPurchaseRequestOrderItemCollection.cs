@@ -84,7 +84,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, items);
 
-            bool success = items.NextPage();
+            bool success = items.NextPage(true);
 
             descriptor.RowCount = success ? items.RowCount : 0;
             descriptor.PageNumber = items.PageNumber;
@@ -102,7 +102,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, items);
 
-            bool success = items.PreviousPage();
+            bool success = items.PreviousPage(true);
 
             descriptor.RowCount = success ? items.RowCount : 0;
             descriptor.PageNumber = items.PageNumber;
@@ -120,7 +120,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, items);
 
-            bool success = items.PreviousPage();
+            bool success = items.PreviousPage(true);
 
             descriptor.RowCount = success ? items.RowCount : 0;
             descriptor.PageNumber = items.PageNumber;

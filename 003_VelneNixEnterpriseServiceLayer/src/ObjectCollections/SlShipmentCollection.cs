@@ -23,7 +23,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
         /// <summary>
         /// The lower-case keys and the nameof-based keys are separate sets; the nameof ones follow
-        /// property renames on ShipmentNoSensitiveData.
+        /// property renames on SlShipment.
         /// </summary>
         public const string ORDER_BY_ID = "id";
         public const string ORDER_BY_SHIPMENTTRACKNUMBER = "shipmenttracknumber";
@@ -33,19 +33,19 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// nameof keeps this key in step with the property name, so the query must expose a column
         /// of that name.
         /// </summary>
-        public const string ORDER_BY_EDIT_REVISION_NUMBER = nameof(ShipmentNoSensitiveData.EditRevisionNumber);
+        public const string ORDER_BY_EDIT_REVISION_NUMBER = nameof(SlShipment.EditRevisionNumber);
 
         public const string ORDER_BY_SHIPMENT_TRACK_NUMBER =
-            nameof(ShipmentNoSensitiveData.ShipmentTrackNumber);
+            nameof(SlShipment.ShipmentTrackNumber);
 
         public const string ORDER_BY_SHIPMENT_DATE =
-            nameof(ShipmentNoSensitiveData.ShipmentDate);
+            nameof(SlShipment.ShipmentDate);
 
         public const string ORDER_BY_REQUESTOR_FULL_NAME =
-            nameof(ShipmentNoSensitiveData.RequestorFullName);
+            nameof(SlShipment.RequestorFullName);
 
         public const string ORDER_BY_SHIPMENT_PROVIDER =
-            nameof(ShipmentNoSensitiveData.ShipmentProvider);
+            nameof(SlShipment.ShipmentProvider);
 
         /// <summary>
         /// Computed at type load from the localized Shipment.Status names, so sorting follows the

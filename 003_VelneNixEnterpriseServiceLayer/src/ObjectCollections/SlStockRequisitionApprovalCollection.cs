@@ -75,7 +75,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, approvals);
 
-            Boolean result = approvals.NextPage();
+            Boolean result = approvals.NextPage(true);
             descriptor.RowCount = result ? approvals.RowCount : 0;
             descriptor.PageNumber = approvals.PageNumber;
             return (result ? FillList(approvals) : null);
@@ -89,7 +89,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, approvals);
 
-            Boolean result = approvals.PreviousPage();
+            Boolean result = approvals.PreviousPage(true);
             descriptor.RowCount = result ? approvals.RowCount : 0;
             descriptor.PageNumber = approvals.PageNumber;
             return (result ? FillList(approvals) : null);
@@ -104,7 +104,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, approvals);
 
-            Boolean result = approvals.PreviousPage();
+            Boolean result = approvals.PreviousPage(true);
             descriptor.RowCount = result ? approvals.RowCount : 0;
             descriptor.PageNumber = approvals.PageNumber;
             return result ? approvals.ConvertToDataTable() : null;

@@ -80,7 +80,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, auditTrails);
 
-            Boolean result = auditTrails.NextPage();
+            Boolean result = auditTrails.NextPage(true);
             descriptor.RowCount = result ? auditTrails.RowCount : 0;
             descriptor.PageNumber = auditTrails.PageNumber;
             return (result ? FillList(auditTrails) : null);
@@ -96,7 +96,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, auditTrails);
 
-            Boolean result = auditTrails.PreviousPage();
+            Boolean result = auditTrails.PreviousPage(true);
             descriptor.RowCount = result ? auditTrails.RowCount : 0;
             descriptor.PageNumber = auditTrails.PageNumber;
             return (result ? FillList(auditTrails) : null);
@@ -111,7 +111,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, auditTrails);
 
-            Boolean result = auditTrails.PreviousPage();
+            Boolean result = auditTrails.PreviousPage(true);
             descriptor.RowCount = result ? auditTrails.RowCount : 0;
             descriptor.PageNumber = auditTrails.PageNumber;
             return result ? auditTrails.ConvertToDataTable() : null;

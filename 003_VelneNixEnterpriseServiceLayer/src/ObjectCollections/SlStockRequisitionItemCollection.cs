@@ -71,7 +71,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, items);
 
-            Boolean result = items.NextPage();
+            Boolean result = items.NextPage(true);
             descriptor.RowCount = result ? items.RowCount : 0;
             descriptor.PageNumber = items.PageNumber;
 
@@ -86,7 +86,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, items);
 
-            Boolean result = items.PreviousPage();
+            Boolean result = items.PreviousPage(true);
             descriptor.RowCount = result ? items.RowCount : 0;
             descriptor.PageNumber = items.PageNumber;
 
@@ -102,7 +102,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, items);
 
-            Boolean result = items.PreviousPage();
+            Boolean result = items.PreviousPage(true);
             descriptor.RowCount = result ? items.RowCount : 0;
             descriptor.PageNumber = items.PageNumber;
 

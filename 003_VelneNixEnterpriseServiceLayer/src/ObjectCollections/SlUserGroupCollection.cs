@@ -70,7 +70,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, collection);
 
-            bool success = collection.NextPage();
+            bool success = collection.NextPage(true);
 
             descriptor.RowCount = success ? collection.RowCount : 0;
             descriptor.PageNumber = collection.PageNumber;
@@ -84,7 +84,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, collection);
 
-            bool success = collection.PreviousPage();
+            bool success = collection.PreviousPage(true);
 
             descriptor.RowCount = success ? collection.RowCount : 0;
             descriptor.PageNumber = collection.PageNumber;

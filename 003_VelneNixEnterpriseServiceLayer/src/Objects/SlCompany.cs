@@ -419,7 +419,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             get
             {
-                return Target.EmailSenderTypeForSupplierMail;
+                return (EmailSenderType?)Target.EmailSenderTypeForSupplierMail;
             }
             set
             {

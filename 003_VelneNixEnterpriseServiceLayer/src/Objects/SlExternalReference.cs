@@ -30,7 +30,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlExternalReference(Filter filter, params object[] args)
         {
-            targetEntity = new ExternalReference(EnumMap.ByName<EntityType>(filter), args);
+            targetEntity = new ExternalReference((ExternalReference.Filter)filter, args);
         }
 
         /// <summary>

@@ -1335,7 +1335,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             // The business layer may answer with Approve or Authorize. HandleApprovalResult sends
             // the matching email and rewrites the result, so it has to run before the result is
             // returned.
-            var result = Target.Approve(out validationMessages);
+            var result = (ApproveValidationResult)Target.Approve(out validationMessages);
             HandleApprovalResult(ref result);
             return (ApproveValidationResult)result;
         }
@@ -1380,7 +1380,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <MetaDataID>{c243a254-fc61-42d8-8542-5f3ac7196d45}</MetaDataID>
         public bool HasItemsWithControlTag(SlItemControlTag.TagType itemControlTag)
         {
-            return Target.HasItemsWithControlTag(itemControlTag);
+            return Target.HasItemsWithControlTag((ControlTag.TagType)itemControlTag);
         }
 
         /// <MetaDataID>{b4c0564c-c7c1-4123-ba09-c67fc8fdc4bf}</MetaDataID>

@@ -1046,7 +1046,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <param name="validationMessages">Error messages which describe failure reasons.</param>
         public ApproveValidationResult Approve(out List<string> validationMessages)
         {
-            var result = Target.Approve(out validationMessages);
+            var result = (ApproveValidationResult)Target.Approve(out validationMessages);
 
             // The remapping reads EmailNotificationsEnabled at the moment of the call. The same
             // raw result can therefore come back as Success or as Approve, depending on the

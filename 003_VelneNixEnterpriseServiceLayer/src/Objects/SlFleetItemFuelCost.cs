@@ -191,7 +191,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
       }
       set
       {
-        Target.CardNumber = value;
+        Target.CardNumber = (string)value;
       }
     }
 
@@ -203,7 +203,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
       }
       set
       {
-        Target.LicenseNumber = value;
+        Target.LicenseNumber = (string)value;
       }
     }
 

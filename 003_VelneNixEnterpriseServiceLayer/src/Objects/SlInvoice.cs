@@ -455,11 +455,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 // The creator is notified unless they are the acting user or were already selected
                 // as an approver. Unlike Reject, the result of Load is not checked here before
                 // Email is read.
-                if (CreatedById != SlUser.CurrentUser.Id)
+                if (Target.CreatedById != SlUser.CurrentUser.Id)
                 {
-                    if (approversToNotify == null || !approversToNotify.Contains(CreatedById))
+                    if (approversToNotify == null || !approversToNotify.Contains(Target.CreatedById))
                     {
-                        var createdByUser = new SlUser(CreatedById);
+                        var createdByUser = new SlUser(Target.CreatedById);
                         createdByUser.Load();
 
                         var recipient = new List<string> { createdByUser.Email };
@@ -542,11 +542,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     // already among the selected approvers or are the user performing the
                     // rejection. This keeps the creator from being notified twice or notified of
                     // their own action.
-                    if (!approversToNotify.Contains(CreatedById))
+                    if (!approversToNotify.Contains(Target.CreatedById))
                     {
-                        if (SlUser.CurrentUser.Id != CreatedById)
+                        if (SlUser.CurrentUser.Id != Target.CreatedById)
                         {
-                            var createdByUser = new SlUser(CreatedById);
+                            var createdByUser = new SlUser(Target.CreatedById);
 
                             // The creator is notified only when their user record loads. If it
                             // does not load, the e-mail still goes to the approvers only.
@@ -570,9 +570,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 else
                 {
                     
-                    if (SlUser.CurrentUser.Id != CreatedById)
+                    if (SlUser.CurrentUser.Id != Target.CreatedById)
                     {
-                        var createdByUser = new SlUser(CreatedById);
+                        var createdByUser = new SlUser(Target.CreatedById);
                         if (createdByUser.Load())
                         {
                             var recipient = new List<string> { createdByUser.Email };

@@ -675,13 +675,13 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 // The creator is told about the approval only when someone else approved it and
                 // the creator was not already among the approvers notified above, so the creator
                 // is never notified twice.
-                if (CreatedById != SlUser.CurrentUser.Id)
+                if (Target.CreatedById != SlUser.CurrentUser.Id)
                 {
-                    if (approversToNotify == null || !approversToNotify.Contains(CreatedById))
+                    if (approversToNotify == null || !approversToNotify.Contains(Target.CreatedById))
                     {
                         // The result of creator.Load() is not checked here, unlike in Reject, so a
                         // creator who fails to load still goes through the notification steps.
-                        var creator = new SlUser(CreatedById);
+                        var creator = new SlUser(Target.CreatedById);
 
                         creator.Load();
 
@@ -756,9 +756,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     selectedEmailAddresses = NotificationChannel.UsersToEmail(selectedEmailAddresses, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceApprove);
 
                     //if the creator is not among users notified above, send him an email
-                    if (!approversToNotify.Contains(CreatedById) && !(SlUser.CurrentUser.Id == CreatedById))
+                    if (!approversToNotify.Contains(Target.CreatedById) && !(SlUser.CurrentUser.Id == Target.CreatedById))
                     {
-                        var creator = new SlUser(CreatedById);
+                        var creator = new SlUser(Target.CreatedById);
 
                         // If the creator cannot be loaded, the creator is skipped and the
                         // approvers chosen above are still emailed.
@@ -785,9 +785,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 else
                 {
                     //notification creator if he is not the current user
-                    if (!(SlUser.CurrentUser.Id == CreatedById))
+                    if (!(SlUser.CurrentUser.Id == Target.CreatedById))
                     {
-                        var creator = new SlUser(CreatedById);
+                        var creator = new SlUser(Target.CreatedById);
 
                         if (creator.Load())
                         {

@@ -637,11 +637,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 				// The creator is told about the approval only when someone else approves, and only
 				// when the creator was not already among the selected approvers. That keeps the
 				// creator from getting two notices.
-				if (CreatedById != SlUser.CurrentUser.Id)
+				if (Target.CreatedById != SlUser.CurrentUser.Id)
 				{
-					if (approversToNotify == null || !approversToNotify.Contains(CreatedById))
+					if (approversToNotify == null || !approversToNotify.Contains(Target.CreatedById))
 					{
-						var createdBy = new SlUser(CreatedById);
+						var createdBy = new SlUser(Target.CreatedById);
 						// The result of Load is not checked here, unlike in Reject, so
 						// createdBy.Email is added whatever Load returned.
 						createdBy.Load();
@@ -742,9 +742,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 					emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceApproved);
 
 					// si no pertenece a los destinatarios y no soy yo el user creador, notifico
-					if (!approversToNotify.Contains(CreatedById) && !(SlUser.CurrentUser.Id == CreatedById))
+					if (!approversToNotify.Contains(Target.CreatedById) && !(SlUser.CurrentUser.Id == Target.CreatedById))
 					{
-						SlUser createdBy = new SlUser(CreatedById);
+						SlUser createdBy = new SlUser(Target.CreatedById);
 						// The creator is notified only when the user record loads, so a creator
 						// that cannot be loaded is skipped without an error.
 						if (createdBy.Load())
@@ -777,9 +777,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 				}
 				else
 				{
-					if (!(SlUser.CurrentUser.Id == CreatedById))
+					if (!(SlUser.CurrentUser.Id == Target.CreatedById))
 					{
-						var creator = new SlUser(CreatedById);
+						var creator = new SlUser(Target.CreatedById);
 						if (creator.Load())
 						{
 							var miscEmails = new List<string> { creator.Email };

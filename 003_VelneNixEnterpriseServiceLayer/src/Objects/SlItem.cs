@@ -439,7 +439,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public bool CanBeArchived()
         {
-            return ExItem.CanBeArchived(Target);
+            return Entities.ExItem.CanBeArchived(Target);
         }
 
         /// <summary>

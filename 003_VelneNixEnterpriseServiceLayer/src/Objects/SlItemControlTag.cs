@@ -8,9 +8,20 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
     /// </summary>
     public class SlItemControlTag : SlObject<ItemControlTag>
     {
+        /// <summary>
+        /// The business layer's ControlTag.TagType, member for member.
+        /// </summary>
+        public enum TagType
+        {
+            Material = 1,
+            Capital = 2
+        }
+
         #region [ Properties ]
 
         public int Id => Target.Id;
+        public int ItemId { get => Target.ItemId; set => Target.ItemId = value; }
+        public TagType Type => (TagType)Target.Type;
 
         #endregion
 

@@ -1397,12 +1397,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public bool Save(out List<string> validationMessages, Guid guid = default)
         {
-            return Target.Save(out validationMessages, guid: guid);
+            return Target.Save(out validationMessages, guid);
         }
 
         public bool SaveForUser(out List<string> validationMessages, Guid guid = default)
         {
-            return Target.Save(out validationMessages, guid: guid);
+            return Target.Save(out validationMessages, guid);
         }
 
         /// <summary>
@@ -1483,7 +1483,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public bool HasItemsWithControlTag(SlItemControlTag.TagType itemControlTag)
         {
-            return Target.HasItemsWithControlTag(itemControlTag);
+            return Target.HasItemsWithControlTag((ControlTag.TagType)itemControlTag);
         }
 
         /// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using VelneNix.Enterprise.BusinessLayer;
 using VelneNix.Enterprise.BusinessLayer.Email;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
@@ -1612,7 +1613,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <param name="itemControlTag">The item control tag.</param>
         public bool HasItemsWithControlTag(SlItemControlTag.TagType itemControlTag)
         {
-            return Target.HasItemsWithControlTag(itemControlTag);
+            return Target.HasItemsWithControlTag((ControlTag.TagType)itemControlTag);
         }
 
 

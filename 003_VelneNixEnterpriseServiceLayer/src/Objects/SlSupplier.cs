@@ -20,6 +20,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Web;
+using EntityType = VelneNix.Enterprise.BusinessLayer.Base.EntityType;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {

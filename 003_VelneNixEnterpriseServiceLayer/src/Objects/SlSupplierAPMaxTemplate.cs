@@ -60,7 +60,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlSupplierAPMaxTemplate(Filter filter, params object[] args)
         {
-            targetEntity = new SupplierAPMaxTemplate(filter, args);
+            targetEntity = new SupplierAPMaxTemplate((SupplierAPMaxTemplate.Filter)filter, args);
         }
         #endregion
 

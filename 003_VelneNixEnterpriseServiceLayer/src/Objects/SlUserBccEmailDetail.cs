@@ -11,6 +11,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         #region [ Properties ]
 
         public int Id => Target.Id;
+        public string Email => Target.Email;
+        public int ObjectType => Target.ObjectType;
+        public int? EventId => Target.EventId;
 
         #endregion
 

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
 
@@ -11,6 +13,21 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         #region [ Properties ]
 
         public int Id => Target.Id;
+
+        #endregion
+
+        #region [ Methods ]
+
+        /// <summary>
+        /// An unsaved header (Id 0) returns null; with reload, a failed Load() also returns null.
+        /// </summary>
+        public IEnumerable<SlUserBccEmailDetail> GetDetails(bool reload = false)
+        {
+            if (Target.Id == 0) return null;
+            if (!reload) return SlUserBccEmailDetailCollection.FillList(Target.Details);
+            else if (Target.Details.Load()) return SlUserBccEmailDetailCollection.FillList(Target.Details);
+            else return null;
+        }
 
         #endregion
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.ServiceLayer.Base;

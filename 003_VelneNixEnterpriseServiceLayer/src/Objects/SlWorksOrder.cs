@@ -743,7 +743,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ApproveValidationResult Approve(out List<string> validationMessages, Guid uniqueIdentifier, string buttonsHtml, string attachmentsHtml)
         {
-            var result = Target.Approve(out validationMessages);
+            var result = (ApproveValidationResult)Target.Approve(out validationMessages);
             HandleApprovalResult(ref result, validationMessages, uniqueIdentifier, buttonsHtml, attachmentsHtml);
             return (ApproveValidationResult)result;
         }
@@ -1025,7 +1025,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public bool Cancel(string reasonForCancelling, out List<string> validationMessages)
         {
             var manager = new SlNotification();
-            BusinessLayer.Objects.User currentUser = BusinessLayer.Objects.User.CurrentUser;
+            BusinessLayer.Objects.User currentUser = (BusinessLayer.Objects.User)BusinessLayer.Objects.User.CurrentUser;
             bool result = Target.Cancel(reasonForCancelling, out validationMessages);
 
             if (result)

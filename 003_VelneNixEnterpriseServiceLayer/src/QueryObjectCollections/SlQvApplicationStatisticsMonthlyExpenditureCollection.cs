@@ -43,7 +43,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         /// </summary>
         public static IEnumerable<SlQvApplicationStatisticsMonthlyExpenditure> Load(SlObjectCollectionDescriptor descriptor, SlQvApplicationStatisticsMonthlyExpenditureCollection.Filter filter, params Object[] args)
         {
-            QvApplicationStatisticsMonthlyExpenditureCollection expenditure = new QvApplicationStatisticsMonthlyExpenditureCollection(filter, args);
+            QvApplicationStatisticsMonthlyExpenditureCollection expenditure = new QvApplicationStatisticsMonthlyExpenditureCollection((QvApplicationStatisticsMonthlyExpenditureCollection.Filter)filter, args);
             SetLoadParameters(descriptor, expenditure);
             bool done = expenditure.Load();
             descriptor.RowCount = done ? expenditure.RowCount : 0;

@@ -77,7 +77,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 			QvReportMasterDepartmentExpenditureCollection reportDepartments = new QvReportMasterDepartmentExpenditureCollection();
 			SetLoadParameters(descriptor, reportDepartments);
 
-			bool result = reportDepartments.NextPage(force: true);
+			bool result = reportDepartments.NextPage(true);
 
 			descriptor.RowCount = result ? reportDepartments.RowCount : 0;
 			// The page number the business layer settled on is copied back, so the next call
@@ -99,7 +99,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 			QvReportMasterDepartmentExpenditureCollection reportDepartments = new QvReportMasterDepartmentExpenditureCollection();
 			SetLoadParameters(descriptor, reportDepartments);
 
-			bool result = reportDepartments.PreviousPage(force: true);
+			bool result = reportDepartments.PreviousPage(true);
 
 			descriptor.RowCount = result ? reportDepartments.RowCount : 0;
 			descriptor.PageNumber = reportDepartments.PageNumber;

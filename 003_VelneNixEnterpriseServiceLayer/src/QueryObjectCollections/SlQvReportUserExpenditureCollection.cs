@@ -4,6 +4,7 @@ using System.Data;
 using System.Threading;
 using System.Threading.Tasks;
 using VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;
+using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.ServiceLayer.QueryObjects;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.ServiceLayer.Descriptors;

@@ -28,7 +28,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static IEnumerable<SlQvStockRoomShipment> Load(SlObjectCollectionDescriptor descriptor, ShipmentDeliveryProvider shippedWith, DateTime? shipmentDateFrom, DateTime? shipmentDateTo)
 		{
-			QvStockRoomShipmentCollection shipments = new QvStockRoomShipmentCollection(shippedWith, shipmentDateFrom, shipmentDateTo);
+			QvStockRoomShipmentCollection shipments = new QvStockRoomShipmentCollection((BusinessLayer.Objects.Shipment.ShipmentDeliveryProvider)shippedWith, shipmentDateFrom, shipmentDateTo);
 			SetLoadParameters(descriptor, shipments);
 			bool isLoaded = shipments.Load();
 			descriptor.RowCount = isLoaded ? shipments.RowCount : 0;
@@ -46,7 +46,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static IEnumerable<SlQvStockRoomShipment> NextPage(SlObjectCollectionDescriptor descriptor, ShipmentDeliveryProvider shippedWith, DateTime? shipmentDateFrom, DateTime? shipmentDateTo)
 		{
-			QvStockRoomShipmentCollection shipments = new QvStockRoomShipmentCollection(shippedWith, shipmentDateFrom, shipmentDateTo);
+			QvStockRoomShipmentCollection shipments = new QvStockRoomShipmentCollection((BusinessLayer.Objects.Shipment.ShipmentDeliveryProvider)shippedWith, shipmentDateFrom, shipmentDateTo);
 			SetLoadParameters(descriptor, shipments);
 			bool isLoaded = shipments.NextPage(true);
 			descriptor.RowCount = isLoaded ? shipments.RowCount : 0;
@@ -65,7 +65,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static IEnumerable<SlQvStockRoomShipment> PreviousPage(SlObjectCollectionDescriptor descriptor, ShipmentDeliveryProvider shippedWith, DateTime? shipmentDateFrom, DateTime? shipmentDateTo)
         {
-			QvStockRoomShipmentCollection shipments = new QvStockRoomShipmentCollection(shippedWith, shipmentDateFrom, shipmentDateTo);
+			QvStockRoomShipmentCollection shipments = new QvStockRoomShipmentCollection((BusinessLayer.Objects.Shipment.ShipmentDeliveryProvider)shippedWith, shipmentDateFrom, shipmentDateTo);
 			SetLoadParameters(descriptor, shipments);
 			bool isLoaded = shipments.PreviousPage(true);
 			descriptor.RowCount = isLoaded ? shipments.RowCount : 0;
@@ -83,7 +83,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 		/// </summary>
 		public static DataTable GetAsDataTable(SlObjectCollectionDescriptor descriptor, ShipmentDeliveryProvider shippedWith, DateTime? shipmentDateFrom, DateTime? shipmentDateTo)
         {
-			QvStockRoomShipmentCollection shipments = new QvStockRoomShipmentCollection(shippedWith, shipmentDateFrom, shipmentDateTo);
+			QvStockRoomShipmentCollection shipments = new QvStockRoomShipmentCollection((BusinessLayer.Objects.Shipment.ShipmentDeliveryProvider)shippedWith, shipmentDateFrom, shipmentDateTo);
 			SetLoadParameters(descriptor, shipments);
 			bool isLoaded = shipments.Load();
 			descriptor.RowCount = isLoaded ? shipments.RowCount : 0;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;
+using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.ServiceLayer.QueryObjects;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.ServiceLayer.Descriptors;

@@ -1,4 +1,5 @@
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
+using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Base;
 
 namespace VelneNix.Enterprise.ServiceLayer.QueryObjects

@@ -86,16 +86,16 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 		/// never appear in listings through this view.
 		/// </summary>
 		[Shared.BusinessLayer.Entities.Metadata.Invisible]
-		public StatusApproval ApprovalStatus { get { return Target.ApprovalStatus; } }
+		public StatusApproval ApprovalStatus { get { return (StatusApproval)Target.ApprovalStatus; } }
 
         [Shared.BusinessLayer.Entities.Metadata.Invisible]
-        public StatusPosted PostingStatus { get { return Target.PostingStatus; } }
+        public StatusPosted PostingStatus { get { return (StatusPosted)Target.PostingStatus; } }
 
         /// <summary>
         /// Hidden. FederalSunshineClasificationToString gives the localized text.
         /// </summary>
         [Shared.BusinessLayer.Entities.Metadata.Invisible]
-        public FederalSunshineClasification FederalSunshineClasification { get { return Target.FederalSunshineClasification; } }
+        public FederalSunshineClasification FederalSunshineClasification { get { return (FederalSunshineClasification)Target.FederalSunshineClasification; } }
 		
 		/// <summary>
 		/// This is the only setter. It writes straight into the wrapped record, so the change is

@@ -16,14 +16,14 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
     /// <summary>
     /// SL para a consulta de despesas mensais de um CC
     /// </summary>
-    [EntityRelatedTo(enumType: ReportEntityType.RptDepartmentExpenditure)]
-    [ReportGraphKeyAndValueColumnsAttribute(key: new[]
+    [EntityRelatedTo(entityType: ReportEntityType.RptDepartmentExpenditure)]
+    [ReportGraphKeyAndValueColumnsAttribute(keyColumns: new[]
     {
         "Name",
         "Code",
         "CompanyCode"
     },
-      value: new[]
+      valueColumns: new[]
     {
         "TotalExpenditure"
     })]

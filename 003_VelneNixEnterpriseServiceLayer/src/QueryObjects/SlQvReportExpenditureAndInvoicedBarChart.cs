@@ -20,7 +20,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
     /// them into window order.
     /// </summary>
     [EntityRelatedTo(ReportEntityType.QvReportExpenditureAndInvoicedBarChart)]
-    [ReportGraphKeyAndValueColumnsAttribute(keyProperties: new string[] { nameof(Name), nameof(Code), nameof(CompanyCode) }, valueProperties: new string[] { nameof(TotalExpenditure) })]
+    [ReportGraphKeyAndValueColumnsAttribute(keyColumns: new string[] { nameof(Name), nameof(Code), nameof(CompanyCode) }, valueColumns: new string[] { nameof(TotalExpenditure) })]
     public class SlQvReportExpenditureAndInvoicedBarChart : SlObject<QvReportExpenditureAndInvoicedBarChart>
     {
         [Invisible]

@@ -1,7 +1,6 @@
 using static VelneNix.Enterprise.BusinessLayer.Objects.StockRequisition;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
-using static VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition;
 using VelneNix.Shared.ServiceLayer.Base;
 using VelneNix.Shared.WebCommon.Extensions;
 using System;

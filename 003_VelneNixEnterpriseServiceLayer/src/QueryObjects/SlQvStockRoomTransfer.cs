@@ -102,7 +102,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// </summary>
         public SlShipment.ShipmentDeliveryProvider? ShipmentProvider
         {
-            get { return Target.ShipmentProvider; }
+            get { return (SlShipment.ShipmentDeliveryProvider?)Target.ShipmentProvider; }
         }
 
         /// <summary>

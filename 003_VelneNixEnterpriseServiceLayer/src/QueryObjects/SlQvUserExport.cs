@@ -118,7 +118,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 				// system's default time zone. ConvertTimeFromUtc throws if the value's Kind is
 				// Local, and treats Unspecified as UTC.
 				return Target.LastLoginDate != null
-						   ? (DateTime?) TimeZoneInfo.ConvertTimeFromUtc(Target.LastLoginDate ?? Convert.ToDateTime("01/01/1900"), Shared.PcStaticProxy.DefaultTimeZone)
+						   ? (DateTime?) TimeZoneInfo.ConvertTimeFromUtc(Target.LastLoginDate ?? Convert.ToDateTime("01/01/1900"), BusinessLayer.Shared.PcStaticProxy.DefaultTimeZone)
 						   : null;
 			}
 			// The setter writes the value as given, with no conversion back from the default time
@@ -235,7 +235,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 		/// default time zone and then formatted with the CSV table date format. For example, 12:00
 		/// UTC in a zone at UTC+2 becomes 14:00 before formatting.
 		/// </summary>
-		public string CreatedOnToString => TimeZoneInfo.ConvertTimeFromUtc(Target.CreatedOn, Shared.PcStaticProxy.DefaultTimeZone)
+		public string CreatedOnToString => TimeZoneInfo.ConvertTimeFromUtc(Target.CreatedOn, BusinessLayer.Shared.PcStaticProxy.DefaultTimeZone)
 														.ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat);
 
 		public string CreatedByName => Target.CreatedByName;
@@ -245,7 +245,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 		/// blank. A present value is shifted and formatted the same way as CreatedOnToString.
 		/// </summary>
 		public string ModifiedOnToString => Target.ModifiedOn != null
-												? TimeZoneInfo.ConvertTimeFromUtc(Target.ModifiedOn.Value, Shared.PcStaticProxy.DefaultTimeZone)
+												? TimeZoneInfo.ConvertTimeFromUtc(Target.ModifiedOn.Value, BusinessLayer.Shared.PcStaticProxy.DefaultTimeZone)
 															  .ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat)
 												: String.Empty;
 

@@ -1,4 +1,4 @@
-namespace PVelneNix.Enterprise.BusinessLayer.QueryObjectCollections
+namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
 {
     using System;
     using System.Collections.Generic;
