@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VelneNix.Shared.BusinessLayer.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using static VelneNix.Shared.BusinessLayer.StaticProxy;
 using VelneNix.Shared.ServiceLayer;

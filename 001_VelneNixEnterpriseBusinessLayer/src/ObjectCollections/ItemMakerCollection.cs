@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using VelneNix.Shared.BusinessLayer;
-using VelneNix.Shared.BusinessLayer.Common;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 
 using VelneNix.Enterprise.BusinessLayer;

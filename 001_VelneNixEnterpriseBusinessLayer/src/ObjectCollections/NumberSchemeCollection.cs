@@ -6,7 +6,7 @@ using NumberScheme = VelneNix.Enterprise.BusinessLayer.Objects.NumberScheme;
 
 namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
 {
-	public class NumberSchemeCollection : Shared.BusinessLayer.Entities.Base.PersistentEntityCollection<NumberScheme>
+	public class NumberSchemeCollection : VelneNix.Shared.BusinessLayer.Entities.Base.PersistentEntityCollection<NumberScheme>
 	{
 		#region Constructors
 

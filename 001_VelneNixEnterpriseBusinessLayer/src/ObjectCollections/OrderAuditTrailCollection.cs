@@ -4,7 +4,6 @@ using VelneNix.Enterprise.BusinessLayer.Objects;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VelneNix.Shared.BusinessLayer.Criterias;
 
 namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
 {

@@ -9,7 +9,6 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
     using VelneNix.Shared.BusinessLayer.Entities.Base;
 
     using VelneNix.Enterprise.BusinessLayer.Objects;
-    using VelneNix.Enterprise.BusinessLayer.Entities.Base;
 
     #endregion
 

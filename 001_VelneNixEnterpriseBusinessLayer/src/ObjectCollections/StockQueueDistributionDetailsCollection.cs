@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using VelneNix.Shared.BusinessLayer.Entities.Base;
-using VelneNix.Shared.BusinessLayer._Enum;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 
 namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections

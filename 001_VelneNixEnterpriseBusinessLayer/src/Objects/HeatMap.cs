@@ -22,6 +22,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private DateTime time;
         [Column("UserId")]
         private int userId;
+        [Column("Url")]
+        private string url;
 
         #endregion
 
@@ -58,6 +60,19 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             get { return userId; }
             set { userId = value; }
+        }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// The address of the page the clicks were recorded on; it hides the entity's own Url.
+        /// </summary>
+        public new string Url
+        {
+            get { return url; }
+            set { url = value; }
         }
 
         #endregion

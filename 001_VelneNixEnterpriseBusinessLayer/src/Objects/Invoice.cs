@@ -184,7 +184,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         #region Properties
 
-        public int Id => id;
+        public int Id
+        {
+            get { return id; }
+            set { id = value; }
+        }
 
         public Invoice.StatusApproval ApprovalStatus
         {
@@ -204,6 +208,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                 return attributes;
             }
+            set { attributes = value; }
         }
 
         public void LoadAttributes(bool loadValues = false)
@@ -291,7 +296,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             set { currencyId = value; }
         }
 
-        public string CurrencySymbol => currencySymbol;
+        public string CurrencySymbol
+        {
+            get { return currencySymbol; }
+            set { currencySymbol = value; }
+        }
 
         public DateTime Date
         {

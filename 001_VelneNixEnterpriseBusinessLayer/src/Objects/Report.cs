@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
-using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Audit.Enumeration;
@@ -18,7 +17,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     /// A saved report definition with its columns and filters.
     /// </summary>
     [Table("Report")]
-    public class Report : PersistentEntity, ISinglePrimaryKeyEntity
+    public partial class Report : PersistentEntity, ISinglePrimaryKeyEntity
     {
         #region Fields
 
@@ -344,73 +343,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         #endregion
-
-        public enum ReportEntityType
-        {
-            SlQvPurchaseRequestOrder = 1,
-            SlQvPurchaseRequestOrderWithItem = 2,
-            SlQvInvoiceExport = 3,
-            SlQvInvoiceExportWithItem = 4,
-            SlQvOrdersNotInvoiced = 5,
-            SlQvOrdersNotInvoicedWithItems = 6,
-            SlQvGoodsReceivedNotInvoiced = 7,
-            SlQvGoodsReceivedNotInvoicedWithItems = 8,
-            SlQvUserExport = 9,
-            SlQvDepartmentExportToCsv = 10,
-            Supplier = 11,
-            Item = 12,
-            SlQvReportUserExpenditure = 13,
-            SlQvReportDepartmentExpenditure = 14,
-            SlQvReportCompanyExpenditure = 15,
-            SlQvReportChargeToExpenditure = 16,
-            SlQvGoodsInwards = 17,
-            SlQvGoodsInwardsWithItems = 18,
-            SlQvSupplierExport = 19,
-            SlQvItemExport = 20,
-            SlQvDepartmentExport = 21,
-            SlQvInvoiceAuditTrail = 22,
-            SlQvOrderAuditTrail = 23,
-            SlQvOrderApproval = 24,
-            SlQvReportItemExpenditure = 25,
-            SlQvReportUserExpenditureBySupplier = 26,
-            SlQvReportUserExpenditureByDepartment = 27,
-            SlQvReportUserExpenditureByCompany = 28,
-            SlQvReportDepartmentExpenditureBySupplier = 29,
-            SlQvReportCompanyExpenditureBySupplier = 30,
-            SlQvReportItemExpenditureByDepartment = 31,
-            SlQvReportItemExpenditureByCompany = 32,
-            SlQvReportDecreasingDepartmentBudget = 33,
-            SlQvPurchaseRequestRequsition = 34,
-            SlQvPurchaseRequestRequsitionWithItems = 35,
-            SlQvChargeTo = 36,
-            SlQvGeneralLedger = 37,
-            SlQvDeliveryLocation = 38,
-            SlQvReportMasterDepartmentExpenditure = 39,
-            SlQvReportCategoryExpenditure = 40,
-            SlQvReportChargeToExpenditureByDepartment = 41,
-            SlQvReportCategoryExpenditureByDepartment = 42,
-            SlQvInvoiceCustomIntegration = 43,
-            SlQvInvoiceCustomIntegrationWithItems = 44,
-            SlQvUserPermissionExport = 45,
-            SlQvReportOrdersInvoiceStatus = 46,
-            SlQvDepartmentBudgetAuditTrailExport = 47,
-            SlQvPurchaseOrderReceivingDetails = 48,
-            SlQvSupplierItemPriceAuditTrailExport = 49,
-            SlQvWorksOrder = 50,
-            SlQvWorksOrderWithItem = 51,
-            SlQvPurchaseOrderReceivingDetailsAdvancedReporting = 52,
-            SlQvReportExpenditureAndInvoicedBarChart = 53,
-            SlQvPendingExpenditureByDepartment = 54,
-            SlQvExpenditureForLast12MonthsChart = 55,
-            NotInvoicedPOReport,
-            OrderReportByUser,
-            PurchaseInvoiceCategoryExpenditure,
-            PurchaseInvoiceChargeToExpediture,
-            QvPurchaseRequestOrderWithItem,
-            SupplierItemHistory,
-            User,
-            UserExpenditureBySupplier
-        }
 
         public enum ExportFormat
         {

@@ -81,6 +81,18 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             this.id = id;
         }
 
+        /// <summary>
+        /// A batch offered for shipping: when it was received, when it expires, and how much of it
+        /// is available.
+        /// </summary>
+        public ShipmentItemDistribution(DateTime receivedDate, DateTime? batchExpirationDate, string batchIdentifier, decimal availableQuantity)
+        {
+            this.receivedDate = receivedDate;
+            this.batchExpirationDate = batchExpirationDate;
+            this.batchIdentifier = batchIdentifier;
+            this.availableQuantity = availableQuantity;
+        }
+
         #endregion
 
         #region Properties

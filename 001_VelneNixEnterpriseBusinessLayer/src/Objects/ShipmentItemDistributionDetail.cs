@@ -59,6 +59,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             this.id = id;
         }
 
+        public ShipmentItemDistributionDetail(string identifier, DateTime? serviceDate, DateTime? expiryDate, string information)
+        {
+            this.identifier = identifier;
+            this.serviceDate = serviceDate;
+            this.expiryDate = expiryDate;
+            this.information = information;
+        }
+
         #endregion
 
         #region Properties

@@ -76,6 +76,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private string unitOfMeasure;
         [Column("UnitOfMeasureId")]
         private int unitOfMeasureId;
+        [Column("RequisitionNumber")]
+        private string requisitionNumber;
+        [Column("DeliveryLocationId")]
+        private int? deliveryLocationId;
 
         #endregion
 
@@ -261,6 +265,35 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             get { return unitOfMeasureId; }
             set { unitOfMeasureId = value; }
+        }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// Saves the line with the requisition's number and the location it goes to, then its
+        /// distributions.
+        /// </summary>
+        public bool Save(string requisitionNumber, DeliveryLocation location)
+        {
+            this.requisitionNumber = requisitionNumber;
+            deliveryLocationId = location?.Id;
+            if (!(Id == 0 ? Save() : Update()))
+            {
+                return false;
+            }
+
+            foreach (StockRequisitionItemDistribution distribution in Distributions)
+            {
+                distribution.StockRequisitionItemId = Id;
+                if (!(distribution.Id == 0 ? distribution.Save() : distribution.Update()))
+                {
+                    return false;
+                }
+            }
+
+            return true;
         }
 
         #endregion

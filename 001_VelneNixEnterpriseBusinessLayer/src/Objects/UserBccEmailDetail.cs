@@ -19,6 +19,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private int id;
         [VirtualColumn("Email")]
         private string email;
+        [VirtualColumn("EventId")]
+        private int? eventId;
         [VirtualColumn("ObjectType")]
         private int objectType;
 
@@ -43,13 +45,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         public string Email => email;
 
+        public int? EventId => eventId;
+
         public int ObjectType => objectType;
 
         #endregion
-
-        public enum EventId
-        {
-            Value
-        }
     }
 }

@@ -26,6 +26,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         [Key, Column("Id")]
         private int id;
         private UserBccEmailDetailCollection details;
+        [Column("UserId")]
+        private int userId;
         private Filter filter;
         private object[] args;
 
@@ -65,6 +67,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                 return details;
             }
+        }
+
+        public int UserId
+        {
+            get { return userId; }
+            set { userId = value; }
         }
 
         #endregion

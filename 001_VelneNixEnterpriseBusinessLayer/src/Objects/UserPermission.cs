@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
@@ -56,7 +57,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         #region Properties
 
-        public int Id => id;
+        public int Id
+        {
+            get { return id; }
+            set { id = value; }
+        }
 
         public Permission.PermissionAccessType AccessType
         {
@@ -190,6 +195,36 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return userPermissionLocations;
             }
             set { userPermissionLocations = value; }
+        }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// Updates the permission and replaces its department, company, category and location
+        /// scopes: the given existing rows of this permission are deleted and the scopes now held
+        /// are saved.
+        /// </summary>
+        public bool Update(UserPermissionDepartmentCollection existingDepartments, UserPermissionCompanyCollection existingCompanies,
+            UserPermissionCategoryCollection existingCategories, UserPermissionLocationCollection existingLocations)
+        {
+            if (!Update())
+            {
+                return false;
+            }
+
+            foreach (UserPermissionDepartment scope in existingDepartments.Where(scope => scope.UserPermissionId == Id)) scope.Delete();
+            foreach (UserPermissionCompany scope in existingCompanies.Where(scope => scope.UserPermissionId == Id)) scope.Delete();
+            foreach (UserPermissionCategory scope in existingCategories.Where(scope => scope.UserPermissionId == Id)) scope.Delete();
+            foreach (UserPermissionLocation scope in existingLocations.Where(scope => scope.UserPermissionId == Id)) scope.Delete();
+
+            foreach (UserPermissionDepartment scope in UserPermissionDepartments) { scope.UserPermissionId = Id; if (!scope.Save()) return false; }
+            foreach (UserPermissionCompany scope in UserPermissionCompanies) { scope.UserPermissionId = Id; if (!scope.Save()) return false; }
+            foreach (UserPermissionCategory scope in UserPermissionCategories) { scope.UserPermissionId = Id; if (!scope.Save()) return false; }
+            foreach (UserPermissionLocation scope in UserPermissionLocations) { scope.UserPermissionId = Id; if (!scope.Save()) return false; }
+
+            return true;
         }
 
         #endregion

@@ -33,6 +33,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private WorksOrder currentWorksOrder;
         [VirtualColumn("DepartmentNameCodeCompanyCode")]
         private string departmentNameCodeCompanyCode;
+        [VirtualColumn("FullName")]
+        private string fullName;
         [Column("IsAuthorized")]
         private bool isAuthorized;
         [Column("IsRejected")]
@@ -143,6 +145,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         public string DepartmentNameCodeCompanyCode => departmentNameCodeCompanyCode;
+
+        public string FullName => fullName;
 
         public bool IsAuthorized
         {

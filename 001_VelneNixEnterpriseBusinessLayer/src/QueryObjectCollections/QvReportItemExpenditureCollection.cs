@@ -1,4 +1,4 @@
-using static VelneNix.Enterprise.BusinessLayer.Objects.User;
+using User = VelneNix.Enterprise.BusinessLayer.Objects.User;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using System.Collections.Generic;

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 
 using VelneNix.Shared.BusinessLayer.Entities.Base;
-using VelneNix.Shared.BusinessLayer.Web;
 using VelneNix.Shared.BusinessLayer.Shared;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Verifier;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;
 using VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;

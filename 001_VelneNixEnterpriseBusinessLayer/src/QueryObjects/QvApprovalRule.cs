@@ -1,12 +1,8 @@
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
-using VelneNix.Shared.BusinessLayer.Calendar;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-using VelneNix.Shared.BusinessLayer.ExceptionHandling;
 using VelneNix.Shared.BusinessLayer.Logging;
-using VelneNix.Shared.BusinessLayer.Parameters;
-using VelneNix.Shared.BusinessLayer.Security;
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -335,8 +331,8 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 			get 
 			{ 
 				return StaticProxy.Local.GetString(
-					language: "Admin",
-					text: "SimpleApprovalRule_DefaultName");
+					"Admin",
+					"SimpleApprovalRule_DefaultName");
 			}
 		}
 		#endregion

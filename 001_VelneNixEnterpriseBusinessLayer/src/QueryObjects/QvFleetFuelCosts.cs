@@ -1,5 +1,4 @@
 using System;
-using VelneNix.Enterprise.BusinessLayer.Properties;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Shared.BusinessLayer.Entities;

@@ -5,8 +5,6 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 
 	using VelneNix.Shared.BusinessLayer.Entities;
 	using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-	using VelneNix.Shared.BusinessLayer.Utilities.PredicateBuilder;
-	using VelneNix.Shared.BusinessLayer.Utilities.ValueTypes;
 
     /// <summary>
     /// One of three read-only views over stockroom.qvFleets, each exposing a different set of

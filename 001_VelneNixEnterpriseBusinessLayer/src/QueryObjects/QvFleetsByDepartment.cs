@@ -5,8 +5,6 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 
 	using VelneNix.Shared.BusinessLayer.Entities;
 	using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-	using VelneNix.Shared.BusinessLayer.Utilities.PredicateBuilder;
-	using VelneNix.Shared.BusinessLayer.Utilities.ValueTypes;
 
     /// <summary>
     /// Department view over the same stockroom.qvFleets source. It adds current mileage, mileage

@@ -4,8 +4,6 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 
 	using VelneNix.Shared.BusinessLayer.Entities;
 	using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-	using VelneNix.Shared.BusinessLayer.Utilities.PredicateBuilder;
-	using VelneNix.Shared.BusinessLayer.Utilities.ValueTypes;
 
     /// <summary>
     /// Per-user view over stockroom.qvFleets. It has a single UserFullName in place of the owner

@@ -1,6 +1,5 @@
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-using VelneNix.Shared.BusinessLayer.Entities.Parameters;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 

@@ -5,8 +5,6 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 
 	using VelneNix.Shared.BusinessLayer.Entities;
 	using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-	using VelneNix.Shared.BusinessLayer.Utilities.PredicateBuilder;
-	using VelneNix.Shared.BusinessLayer.Utilities.ValueTypes;
 
     /// <summary>
     /// Read-only row of the qvItemExportToCsv source, one per item and supplier item pairing,

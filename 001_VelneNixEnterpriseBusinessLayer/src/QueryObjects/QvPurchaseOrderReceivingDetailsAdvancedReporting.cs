@@ -1,10 +1,8 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
-using VelneNix.Enterprise.BusinessLayer.Mapping;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-using VelneNix.Enterprise.BusinessLayer.Objects.System;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 

@@ -1,7 +1,5 @@
 using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Converters.Implementations;
-using VelneNix.Enterprise.BusinessLayer.Services;
 using VelneNix.Shared.BusinessLayer.Attributes;
 using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
 using VelneNix.Shared.BusinessLayer.Attributes.NonDb;

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel.DataAnnotations.Schema;
 
 using VelneNix.Shared.BusinessLayer.Entities;
-using VelneNix.Shared.BusinessLayer.Entities.Data;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 
 namespace VelneNix.Enterprise.BusinessLayer.QueryObjects

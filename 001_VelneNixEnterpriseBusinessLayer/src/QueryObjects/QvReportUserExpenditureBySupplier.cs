@@ -1,9 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 
-using VelneNix.Shared.BusinessLayer.Database;
 using VelneNix.Shared.BusinessLayer.Entities;
-using VelneNix.Shared.BusinessLayer.Entities.Composite;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 
 namespace VelneNix.Enterprise.BusinessLayer.QueryObjects

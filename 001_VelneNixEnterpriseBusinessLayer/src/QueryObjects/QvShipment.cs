@@ -1,9 +1,7 @@
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 
-using VelneNix.Shared.BusinessLayer.Database;
 using VelneNix.Shared.BusinessLayer.Entities;
-using VelneNix.Shared.BusinessLayer.Entities.Composite;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using static VelneNix.Enterprise.BusinessLayer.Objects.Shipment;

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
-using VelneNix.Enterprise.BusinessLayer.Conversors;
-using VelneNix.Enterprise.BusinessLayer.Database;
 using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
-using VelneNix.Shared.BusinessLayer.DAO;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 

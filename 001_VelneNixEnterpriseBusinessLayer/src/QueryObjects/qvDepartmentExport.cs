@@ -1,8 +1,5 @@
-using VelneNix.Enterprise.BusinessLayer.Objects.Account.Financial;
-using VelneNix.Enterprise.BusinessLayer.Objects.Operation.Notification;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
-using VelneNix.Shared.BusinessLayer.Entities.Parameters;
 using VelneNix.Shared.BusinessLayer.Shared;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
