@@ -278,18 +278,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             Approved,
             Rejected,
             Archived,
-            Undecided
+            Undecided,
+            Pending = Undecided
         }
 
         public enum Filter
         {
             ByOrderStepUser,
             ByOrderUserInheritProxy
-        }
-
-        public enum PurchaseOrderApprovalStatus
-        {
-            Pending
         }
     }
 }

@@ -278,8 +278,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             Approved = 1,
             Rejected = 2,
             Archived = 3,
-            N,
-            None
+            Pending = 4,
+            N = Pending,
+            None = Pending
         }
 
         public enum Filter
