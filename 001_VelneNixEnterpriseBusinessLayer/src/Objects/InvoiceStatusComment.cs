@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 

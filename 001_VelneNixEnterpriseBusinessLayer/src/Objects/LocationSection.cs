@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Audit.Enumeration;
 using VelneNix.Shared.BusinessLayer.DAL;

@@ -3,7 +3,6 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Enterprise.BusinessLayer.Base;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 
