@@ -68,6 +68,11 @@ namespace VelneNix.Shared.ServiceLayer.Attributes.Objects
             return Target.Update();
         }
 
+        public Boolean Delete()
+        {
+            return Target.Delete();
+        }
+
         #endregion
 
         #region Operators
@@ -87,6 +92,8 @@ namespace VelneNix.Shared.ServiceLayer.Attributes.Objects
         #region Properties
 
         #region Accessors
+
+        public Int32 Id => Target.Id;
 
         public Int32 AttributeDefinitionId
         {
