@@ -65,6 +65,8 @@ namespace VelneNix.Tests.Data
             {
                 PageNumber = 2, RowsPerPage = 2, OrderBy = "id", OrderDirection = DbObject.OrderByDirection.Descending,
             };
+            Assert.Throws<Exception>(() => page.PageNumber = 0);
+            Assert.Throws<Exception>(() => page.RowsPerPage = -2);
             var expected = new ShScheduleCollection(ShScheduleCollection.Filter.All) { OrderBy = "id", OrderDirection = DbObject.OrderByDirection.Descending };
             Assert.True(expected.Load());
             Assert.True(page.Load());

@@ -107,7 +107,7 @@ namespace VelneNix.Shared.BusinessLayer.DAL.Base
             get => pageNumber;
             set
             {
-                if (pageNumber < 1)
+                if (value < 1)
                     throw new Exception("PageNumber can't be less than 1!");
 
                 pageNumber = value;
@@ -122,7 +122,7 @@ namespace VelneNix.Shared.BusinessLayer.DAL.Base
             get => rowsPerPage;
             set
             {
-                if (rowsPerPage < -1)
+                if (value < -1)
                     throw new Exception("RowsPerPage can't be less than 0!");
 
                 rowsPerPage = value;
