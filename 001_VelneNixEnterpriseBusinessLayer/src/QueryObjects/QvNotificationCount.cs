@@ -55,7 +55,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
             {
                 case Filter.BySearchParameters:
                     if (args.Length != 1) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
-                    return Load(BY_SEARCH_PARAMETERS_FILTER, new KeyValuePair<string, object>("SearchParameters", args[0]));
+                    return Load(BY_SEARCH_PARAMETERS_FILTER, new KeyValuePair<string, object>("UserId", args[0]));
             }
 
             return false;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations.Schema;
+using VelneNix.Enterprise.BusinessLayer.Base;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 
@@ -54,8 +55,8 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
             switch (filter)
             {
                 case Filter.BySearchParameters:
-                    if (args.Length != 1) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
-                    return Load(BY_SEARCH_PARAMETERS_FILTER, new KeyValuePair<string, object>("SearchParameters", args[0]));
+                    if (args.Length != 3) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
+                    return Load(BY_SEARCH_PARAMETERS_FILTER, new KeyValuePair<string, object>("UserId", args[0]), new KeyValuePair<string, object>("EntityId", args[1]), new KeyValuePair<string, object>("EntityType", args[2]));
             }
 
             return false;
