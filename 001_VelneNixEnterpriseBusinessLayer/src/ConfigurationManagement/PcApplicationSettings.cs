@@ -12,7 +12,7 @@ namespace VelneNix.Enterprise.BusinessLayer.ConfigurationManagement
     /// deserialization fails.
     /// </summary>
     [Serializable, XmlRoot("ModuleSettings")]
-    [AuditableEntity(EntityType = AuditableEntityType.PCApplicationSettings, Operation = AuditableAction.Settings, IsNotifyEnabled = false, IsBrowsable = true, UrlTemplate = "CustomConfiguration/CustomClientApplicationSettings")]
+    [AuditableEntity(EntityType = (int)Base.EntityType.ModuleSettings, Operation = AuditableAction.Update, IsNotifyEnabled = false, IsBrowsable = true, UrlTemplate = "CustomConfiguration/CustomClientApplicationSettings")]
     public class PcApplicationSettings : ShSettingsBase
     {
         public const string SETTINGS_FILE_NAME = "ModuleSettings.config";

@@ -4,6 +4,7 @@ using System.Text;
 using VelneNix.Shared.BusinessLayer.Email.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using static VelneNix.Shared.BusinessLayer.StaticProxy;
+using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Enterprise.BusinessLayer.QueryObjects;

@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Mail;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using static VelneNix.Shared.BusinessLayer.StaticProxy;
+using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Email.Base;
 using VelneNix.Shared.StorageManagers.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
@@ -73,7 +74,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
             // EntityId and EntityTypeId tie the email to this purchase request order in the base
             // class.
             this.EntityId = order.Id;
-            this.EntityTypeId = (int)Common.EntityType.PurchaseRequestOrder;
+            this.EntityTypeId = (int)Base.EntityType.PurchaseOrder;
         }
         #endregion
         #region Methods
@@ -169,7 +170,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
             // name; otherwise the user's own address is the sender.
             if (Company.MainCompany.EmailSenderTypeForNotifications == Company.EmailSenderType.DefaultEmailAddress)
             {
-                email.From = new MailAddress(Shared.BusinessLayer.ConfigurationManagement.ShConfigurationManager.Instance.ClientApp.DefaultEmailAdress, User.CurrentUser.FullName);
+                email.From = new MailAddress(VelneNix.Shared.BusinessLayer.ConfigurationManagement.ShConfigurationManager.Instance.ClientApp.DefaultEmailAdress, User.CurrentUser.FullName);
             }
             else
             {

@@ -5,6 +5,7 @@ using System.Text;
 using VelneNix.Shared.BusinessLayer.Email.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using static VelneNix.Shared.BusinessLayer.StaticProxy;
+using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 

@@ -328,7 +328,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
 
             // For attachments, any non-empty value is replaced by the encoded display name of the
             // attachment, so the e-mail shows that name instead of the stored value.
-            if (attribute.DataType == AttributeDataType.Attachments && !string.IsNullOrEmpty(displayValue))
+            if (attribute.DataType == AttributeDataType.Reference && !string.IsNullOrEmpty(displayValue))
             {
                 displayValue = WebUtility.HtmlEncode(attributeValue.DisplayName);
             }

@@ -140,7 +140,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
             // DefaultEmailAddress sends as the current user, with their full name as display name.
             if (Company.MainCompany.EmailSenderTypeForNotifications == Company.EmailSenderType.DefaultEmailAddress)
             {
-                email.From = new MailAddress(Shared.BusinessLayer.ConfigurationManagement.ShConfigurationManager.Instance.ClientApp.DefaultEmailAdress);
+                email.From = new MailAddress(VelneNix.Shared.BusinessLayer.ConfigurationManagement.ShConfigurationManager.Instance.ClientApp.DefaultEmailAdress);
             }
             else
             {

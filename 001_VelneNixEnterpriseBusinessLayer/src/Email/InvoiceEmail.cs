@@ -172,7 +172,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
         {
           attribute.Values.Load();
 
-          if (attribute.DataType == AttributeDataType.List)
+          if (attribute.DataType == AttributeDataType.DropDownList)
           {
             if (attribute.Values.FirstOrDefault() != null && attribute.Values.FirstOrDefault().Value != "")
             {
@@ -377,7 +377,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
 
       // For list attributes the raw value is replaced by the value's display name whenever
       // something was produced.
-      if (attribute.DataType == AttributeDataType.List && !string.IsNullOrEmpty(displayValue))
+      if (attribute.DataType == AttributeDataType.DropDownList && !string.IsNullOrEmpty(displayValue))
       {
         displayValue = HtmlText(attributeValue.DisplayName);
       }

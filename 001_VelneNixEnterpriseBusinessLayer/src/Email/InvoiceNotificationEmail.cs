@@ -183,7 +183,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
                     // For radio buttons a stored value of "0" or an empty value renders the field
                     // label with a blank value; otherwise the chosen option's display name is
                     // shown.
-                    if (attribute.DataType == AttributeDataType.Radiobutton)
+                    if (attribute.DataType == AttributeDataType.DropDownList)
                     {
                         if (attribute.Values.FirstOrDefault() != null && attribute.Values.FirstOrDefault().Value != "")
                         {
@@ -319,7 +319,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
 
             // For radio buttons any non-empty result is replaced by the option's encoded display
             // name, so the stored raw value is never shown.
-            if (attribute.DataType == AttributeDataType.Radiobutton && !string.IsNullOrEmpty(retVal))
+            if (attribute.DataType == AttributeDataType.DropDownList && !string.IsNullOrEmpty(retVal))
             {
                 retVal = HtmlEncode(attributeValue.DisplayName);
             }

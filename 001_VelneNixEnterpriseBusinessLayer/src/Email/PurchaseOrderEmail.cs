@@ -77,7 +77,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
             // While an order is being edited, its entity link points at the parent order. That way
             // all notifications for the revisions are grouped under one entity.
             EntityId = order.EditParentId ?? order.Id;
-            EntityTypeId = (int) Enum.EntityType.PurchaseRequestOrder;
+            EntityTypeId = (int)Base.EntityType.PurchaseOrder;
         }
 
         protected override string CreateBody()
@@ -499,11 +499,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
             // Type checks compare exact runtime types, so subclasses of these typed values fall
             // through to the plain encoded branch.
             var value = attributeValue.TypedValue.ValueFromObject();
-            if (value != null && attributeValue.TypedValue.GetType() == typeof(Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueNullableDateTime) && ((DateTime?) value).HasValue)
+            if (value != null && attributeValue.TypedValue.GetType() == typeof(VelneNix.Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueNullableDateTime) && ((DateTime?) value).HasValue)
             {
                 displayValue = ((DateTime) value).ToString(DateFormat);
             }
-            else if (value != null && attributeValue.TypedValue.GetType() == typeof(Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueNullableBoolean) && ((bool?) value).HasValue)
+            else if (value != null && attributeValue.TypedValue.GetType() == typeof(VelneNix.Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueNullableBoolean) && ((bool?) value).HasValue)
             {
                 bool checkedValue = (bool) value;
                 if (checkedValue)
@@ -515,7 +515,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
                     displayValue = Local.GetString("Shared", "switch_false");
                 }
             }
-            else if (value != null && attributeValue.TypedValue.GetType() == typeof(Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueHyperlink))
+            else if (value != null && attributeValue.TypedValue.GetType() == typeof(VelneNix.Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueHyperlink))
             {
                 displayValue = value.ToString();
                 if (!string.IsNullOrWhiteSpace(displayValue))
@@ -526,7 +526,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
                     displayValue = $"<a target='_blank' href='{encodedLink}'>{encodedLink}</a>";
                 }
             }
-            else if (value != null && attributeValue.TypedValue.GetType() == typeof(Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueNullableDecimal))
+            else if (value != null && attributeValue.TypedValue.GetType() == typeof(VelneNix.Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueNullableDecimal))
             {
                 if (value != null && value.ToString() != string.Empty)
                     displayValue = ((decimal) value).ConvertToFormatedNumberAtViewPage();
@@ -542,7 +542,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
 
             // Drop-downs show the option's display name in place of the stored value, and only
             // when some value exists. An empty selection stays empty.
-            if (attribute.DataType == Shared.BusinessLayer.Attributes.Enums.AttributeDataType.DropDown && !string.IsNullOrEmpty(displayValue))
+            if (attribute.DataType == VelneNix.Shared.BusinessLayer.Attributes.Enums.AttributeDataType.DropDownList && !string.IsNullOrEmpty(displayValue))
             {
                 displayValue = WebUtility.HtmlEncode(attributeValue.DisplayName);
             }

@@ -92,7 +92,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
                 foreach (var attr in attributesCollection)
                 {
                     attr.Values.Load();
-                    if (attr.DataType == AttributeDataType.SelectListValue)
+                    if (attr.DataType == AttributeDataType.DropDownList)
                     {
                         if (attr.Values.FirstOrDefault() != null && attr.Values.FirstOrDefault().Value != "")
                         {
@@ -296,7 +296,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
             {
                 attributeText = typedValue == null ? string.Empty : WebUtility.HtmlEncode(typedValue.ToString());
             }
-            if (attribute.DataType == AttributeDataType.SelectListValue && !string.IsNullOrEmpty(attributeText))
+            if (attribute.DataType == AttributeDataType.DropDownList && !string.IsNullOrEmpty(attributeText))
             {
                 attributeText = WebUtility.HtmlEncode(attributeValue.DisplayName);
             }

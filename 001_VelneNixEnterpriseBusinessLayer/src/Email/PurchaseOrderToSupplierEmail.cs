@@ -372,7 +372,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
             this.currentUser = user;
             UniqueIdentifier = mailUniqueIdentifier;
             EntityId = order.Id;
-            EntityTypeId = (int)ShAuditableService.Services.OrderRequest;
+            EntityTypeId = (int)Base.EntityType.PurchaseOrder;
         }
         #endregion
         #region Overrides of ShEmailBase
@@ -497,7 +497,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
             {
                 retValue = System.Web.HttpUtility.HtmlEncode(value.ToString());
             }
-            if (attribute.DataType == AttributeDataType.AttributeValue && !string.IsNullOrEmpty(retValue))
+            if (attribute.DataType == AttributeDataType.Reference && !string.IsNullOrEmpty(retValue))
             {
                 retValue = System.Web.HttpUtility.HtmlEncode(attributeValue.DisplayName);
             }

@@ -131,7 +131,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
             // Edited revisions are recorded against their parent requisition. All versions of one
             // requisition therefore share a single EntityId.
             EntityId = requisition.EditParentId ?? requisition.Id;
-            EntityTypeId = (int)ShSystemEntitiesSettings.SystemEntities.StockRequisition;
+            EntityTypeId = (int)Base.EntityType.StockRequisition;
         }
 
         #endregion Constructors

@@ -3,7 +3,7 @@ using System.Net;
 using System.Net.Mail;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.BusinessLayer.Objects;
-using VelneNix.Enterprise.BusinessLayer.Objects.ApprovalRule;
+using static VelneNix.Enterprise.BusinessLayer.Objects.ApprovalRule;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
 using VelneNix.Shared.BusinessLayer.Attributes.Objects;
@@ -257,7 +257,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
 								attributeValueToString = WebUtility.HtmlEncode(valueObject.ToString());
 							}
 							// If we have another datatype with a listing
-							if (shAttribute.DataType == Shared.BusinessLayer.Attributes.Enums.AttributeDataType.Listing && !String.IsNullOrEmpty(attributeValueToString))
+							if (shAttribute.DataType == VelneNix.Shared.BusinessLayer.Attributes.Enums.AttributeDataType.DropDownList && !String.IsNullOrEmpty(attributeValueToString))
 							{
 								attributeValueToString = WebUtility.HtmlEncode(value.DisplayName);
 							}

@@ -88,10 +88,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
         {
             string body = string.Empty;
 
-            string linkText = Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(WORKS_ORDER_NOTIFICATION_MESSAGE_FORMAT, MESSAGE_LINK_TEXT));
-            body = Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(WORKS_ORDER_NOTIFICATION_MESSAGE_FORMAT, MESSAGE_BODY));
-            var msgc = Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(ORDER_CUSTOM_FIELD_MESSAGE_FORMAT, MESSAGE_SUBJECT));
-            var msgcb = Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(ORDER_CUSTOM_FIELD_MESSAGE_FORMAT, MESSAGE_BODY));
+            string linkText = VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(WORKS_ORDER_NOTIFICATION_MESSAGE_FORMAT, MESSAGE_LINK_TEXT));
+            body = VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(WORKS_ORDER_NOTIFICATION_MESSAGE_FORMAT, MESSAGE_BODY));
+            var msgc = VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(ORDER_CUSTOM_FIELD_MESSAGE_FORMAT, MESSAGE_SUBJECT));
+            var msgcb = VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(ORDER_CUSTOM_FIELD_MESSAGE_FORMAT, MESSAGE_BODY));
 
             string jobName = string.Empty;
             string budgetHolder = string.Empty;
@@ -100,7 +100,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
             requestedByUser.Load();
             string requestedBy = string.Format(NAME_LABEL_FORMAT, WebUtility.HtmlEncode(order.RequestedByFullName), WebUtility.HtmlEncode(requestedByUser.Email));
             string orderNumber =  order.WorksOrderNumber;
-            string stockRequistionNumberLabel = Shared.BusinessLayer.StaticProxy.Local.GetString("Email", WORKS_ORDER_WO_NUMBER);
+            string stockRequistionNumberLabel = VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Email", WORKS_ORDER_WO_NUMBER);
             string url1 = order.Url;
             // Encode before replacing line breaks, otherwise the inserted <br/> tags would
             // themselves be escaped.
@@ -135,19 +135,19 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
                             // boolean falls through to the last branch and renders as an empty
                             // string.
                             if (typedValue != null && attrValue.TypedValue.GetType() == 
-                                typeof(Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueNullableDateTime) && ((DateTime?)typedValue).HasValue)
+                                typeof(VelneNix.Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueNullableDateTime) && ((DateTime?)typedValue).HasValue)
                                 value = ((DateTime)typedValue).ToString(ShEmailBase.DateFormat);
                             else if (typedValue != null && attrValue.TypedValue.GetType() ==
-                                typeof(Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueNullableBoolean) && ((bool?)typedValue).HasValue)
+                                typeof(VelneNix.Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueNullableBoolean) && ((bool?)typedValue).HasValue)
                             {
                                 var valueBoolean = (bool)typedValue;
                                 if (valueBoolean)
-                                    value = Shared.BusinessLayer.StaticProxy.Local.GetString("Shared", "switch_true");
+                                    value = VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Shared", "switch_true");
                                 else
-                                    value = Shared.BusinessLayer.StaticProxy.Local.GetString("Shared", "switch_false");
+                                    value = VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Shared", "switch_false");
                             }
                             else if (typedValue != null && attrValue.TypedValue.GetType() ==
-                                typeof(Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueHyperlink))
+                                typeof(VelneNix.Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueHyperlink))
                             {
                                  // The hyperlink value is encoded once and used both as the href
                                  // and as the visible link text.
@@ -156,7 +156,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
                                     value = string.Format("<a target='_blank' href='{0}'>{0}</a>", WebUtility.HtmlEncode(value));
                             }
                             else if (typedValue != null && attrValue.TypedValue.GetType() ==
-                                typeof(Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueNullableDecimal))
+                                typeof(VelneNix.Shared.BusinessLayer.Attributes.TypedValues.AttributeTypedValueNullableDecimal))
                             {
                                 if (typedValue != null && typedValue.ToString() != string.Empty)
                                     value = ((Decimal)typedValue).ConvertToFormatedNumberAtViewPage();
@@ -168,7 +168,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
 
                             // For file fields the stored value is replaced by the attachment's
                             // display name, and only when a value exists.
-                            if (customField.DataType == Shared.BusinessLayer.Attributes.Enums.AttributeDataType.File && !string.IsNullOrEmpty(value))
+                            if (customField.DataType == VelneNix.Shared.BusinessLayer.Attributes.Enums.AttributeDataType.Reference && !string.IsNullOrEmpty(value))
                             {
                                 value = WebUtility.HtmlEncode(attrValue.DisplayName);
                             }
@@ -202,12 +202,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
                 // stays empty.
                 itemInformation = string.Concat(order.OrderItems.Select(item =>
                     string.Format(
-                        Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(WORKS_ORDER_ITEM_MESSAGE_FORMAT, MESSAGE_BODY)),
+                        VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(WORKS_ORDER_ITEM_MESSAGE_FORMAT, MESSAGE_BODY)),
                             WebUtility.HtmlEncode(item.ItemName),
                             item.Quantity.ConvertToFormatedNumberAtViewPage(ShConfigurationManager.Instance.Formatting.QuantityDecimalFormat),
                             PcApplicationSettings.Instance.ApplicationSettings.IsUnitOfMeasureEnabled ? "<td style='width:50px; border-bottom: solid 1px black;  '>" + WebUtility.HtmlEncode(item.UnitOfMeasureSymbol) + "</td>" : "",
                             WebUtility.HtmlEncode(item.Comment),
-                            item.IsRejected ? Shared.BusinessLayer.StaticProxy.Local.GetString("Admin", "Yes_Text") : Shared.BusinessLayer.StaticProxy.Local.GetString("Admin", "No_Text"))));
+                            item.IsRejected ? VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Admin", "Yes_Text") : VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Admin", "No_Text"))));
 
             }
 

@@ -97,8 +97,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
 
-        private ObjectCollections.UserCollection toSubscribers = null;
-        public ObjectCollections.UserCollection ToSubscribers { get { return toSubscribers; } set { toSubscribers = value; } }
+        private UserCollection toSubscribers = null;
+        public UserCollection ToSubscribers { get { return toSubscribers; } set { toSubscribers = value; } }
 
         private bool trackInAuditTrail = true;
         public bool TrackInAuditTrail { get { return trackInAuditTrail; } set { trackInAuditTrail = value; } }

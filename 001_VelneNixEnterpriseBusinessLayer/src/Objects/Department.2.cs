@@ -227,7 +227,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             if (CanDelete())
             {
-                AuditAction = AuditableAction.LoggerDelete;
+                AuditAction = AuditableAction.Delete;
                 IsDeleted = true;
                 IsActive = false;
 

@@ -32,7 +32,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 	/// </summary>
 	[Table( "Item" )]
 	[UrlPath( "Administration/Item" )]
-	[AuditableEntity( Operation = AuditableAction.AddAditUpdate | AuditableAction.DeleteAndRollbacks, EntityType = EntityType.Item, IsBrowsable = true, IsNotifyEnabled = true, UrlTemplate = "Administration/Item/{0}" )]
+	[AuditableEntity( Operation = AuditableAction.Create | AuditableAction.Update | AuditableAction.Delete, EntityType = (int)EntityType.Item, IsBrowsable = true, IsNotifyEnabled = true, UrlTemplate = "Administration/Item/{0}" )]
 	public class Item : IntegrationBase, ISinglePrimaryKeyEntity, IGuidIdentifiable, IAttributeContainer
 	{
 		#region Constants
@@ -740,7 +740,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
 							// Audit fields are reused for each supplier entry, so every record
 							// holds only that entry's message.
-							AuditAction = AuditableAction.Added;
+							AuditAction = AuditableAction.Create;
 							AuditMessage = string.Format( "{0};", StaticProxy.Local.GetString( "Admin", "SupplierItemAuditTrail_Create_Message" ) );
 
 							AuditMessage = string.Format( "{0}{1}", AuditMessage, string.Format( "{0} = [{1}];", StaticProxy.Local.GetString( "Model", "SlSupplierItem_Code_DisplayName" ), supplierItem.Code ) );
@@ -985,7 +985,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 										|| oldSupplierItem.TaxId != supplierItem.TaxId
 									)
 									{
-										AuditAction = AuditableAction.Modified;
+										AuditAction = AuditableAction.Update;
 
 										// Arguments are passed new value first, old value second,
 										// so {2} prints the old value before the localized
@@ -1076,7 +1076,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 									oldSupplierItem.IsActive = false;
 									oldSupplierItem.IsDeleted = true;
 
-									AuditAction = AuditableAction.Deleted;
+									AuditAction = AuditableAction.Delete;
 									// The localized template takes the code as {0} and the
 									// supplier as {1}. An empty code or supplier name is replaced
 									// by a localized placeholder.
@@ -1156,7 +1156,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 										return ValidationResult.Error;
 									}
 
-									AuditAction = AuditableAction.Added;
+									AuditAction = AuditableAction.Create;
 									AuditMessage = string.Format( "{0};", StaticProxy.Local.GetString( "Admin", "SupplierItemAuditTrail_Create_Message" ) );
 
 									AuditMessage = string.Format( "{0}{1}", AuditMessage, string.Format( "{0} = [{1}];", StaticProxy.Local.GetString( "Model", "SlSupplierItem_Code_DisplayName" ), supplierItem.Code ) );
@@ -1349,7 +1349,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 				{
 					// Set before the write so the base update records an archive rather than a
 					// plain modification.
-					AuditAction = AuditableAction.Archived;
+					AuditAction = AuditableAction.Archive;
 
 					// Unlike Update, the result of the row write is checked here, and a failure
 					// rolls back.

@@ -389,7 +389,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     // Files move from the temp folder only after a successful commit, so a failed
                     // save leaves them in the temp location.
                     if (flag)
-                        this.CopyFromTempToEntityDirectory(tempGuid, ref validationMessages);
+                        this.CopyFromTempToEntityDirectory(tempGuid, out validationMessages);
                 }
                 catch (Exception ex)
                 {

@@ -468,7 +468,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     var mementoItemCollection = default(PurchaseRequestOrderItemCollection);
                     if (EditParentId != null)
                     {
-                        mementoItemCollection = new PurchaseRequestOrderItemCollection(PurchaseRequestOrderItemCollection.Filter.ByPurchaseRequestOrder, EditParentId.Value);
+                        mementoItemCollection = new PurchaseRequestOrderItemCollection(PurchaseRequestOrderItemCollection.Filter.ByPurchaseOrder, EditParentId.Value);
                         mementoItemCollection.Load();
                     }
 

@@ -186,7 +186,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             // The three checks are independent and leave the status unchanged outside their cases.
             // A received total below zero, or above the ordered total, hits none of them.
-            if (this.TotalQuantityReceived == 0) this.Status = AlreadyEmailed ? PurchaseOrderStatus.Approved : PurchaseOrderStatus.Pending;
+            if (this.TotalQuantityReceived == 0) this.Status = AlreadyEmailed ? PurchaseOrderStatus.Sent : PurchaseOrderStatus.Unsent;
             // For example, 4 received of 10 ordered gives Partial, 10 of 10 gives Closed, and 0
             // gives Approved or Pending depending on AlreadyEmailed.
             if (this.TotalQuantityReceived > 0 && this.TotalQuantityReceived < this.TotalQuantityOrdered)

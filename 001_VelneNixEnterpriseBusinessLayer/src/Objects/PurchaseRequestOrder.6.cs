@@ -116,8 +116,8 @@ ExPurchaseRequestOrder.SetAccounts(this, user.Id);
 // Check if the user have rights to approve this order
 switch (this.CurrentApprovalRuleStep.StepType)
 {
-case ApprovalRule.ApprovalRuleType.SpecificId:
-case ApprovalRule.ApprovalRuleType.SpecificPosition:
+case ApprovalRule.ApprovalRuleType.Material:
+case ApprovalRule.ApprovalRuleType.Capital: case ApprovalRule.ApprovalRuleType.Generic:
 if (!this.CanApproveSpecific(this.CurrentApprovalRuleStep.StepType))
 {
 validationMessages.Add(PcStaticProxy.Local.GetString("PurchaseOrder", "Approve_NoApprovalRights_Message"));
@@ -125,7 +125,7 @@ validationMessages.Add(PcStaticProxy.Local.GetString("PurchaseOrder", "Approve_N
 return ApproveValidationResult.HasNoApprovalRights;
 }
 break;
-case ApprovalRule.ApprovalRuleType.CostCenter:
+case ApprovalRule.ApprovalRuleType.Financial:
 {
 // Any account breached by this order blocks approval; a periodic budget overrun is reported
 // separately from other breaches.
@@ -312,7 +312,7 @@ try
 // is not logged as new file events; the finally block turns it back on even if the copy throws.
 this.fileAuditTrailEnabled = false;
 
-this.CopyFromParentToEntityDirectory((PersistentEntity)editMainOrder, ref copyMessages, false);
+this.CopyFromParentToEntityDirectory((PersistentEntity)editMainOrder, out copyMessages, false);
 }
 finally
 {
@@ -376,7 +376,7 @@ CurrentApprovalRuleStep.ApprovalRule.Load();
 
 var fileAudit = string.Empty;
 
-ApprovalProcessAuditTrail(approve: approve, isFinalApprove: isLastStep && this.isLastApprovalInStep, isQuickApprove: IsQuickApproval, isIntegrationApprove: false, fileAudit: out fileAudit);
+ApprovalProcessAuditTrail(approve, isLastStep && this.isLastApprovalInStep, IsQuickApproval, false, out fileAudit);
 
 // Edits of a parent order are audited as ApproveChange, new orders as Approve.
 using (var poat =
@@ -384,8 +384,8 @@ new OrderAuditTrail(
 Id,
 user.Id,
 user.FullName,
-orderEvent: EditParentId != null ? OrderAuditTrail.OrderEvent.ApproveChange : OrderAuditTrail.OrderEvent.Approve,
-orderNumber: fileAudit))
+orderEvent: EditParentId != null ? OrderAuditTrail.OrderEvent.PendingChangesApproved : OrderAuditTrail.OrderEvent.Approved,
+comment: null, systemComment: fileAudit))
 {
 poat.Save();
 }
@@ -521,15 +521,15 @@ if (!thisApprove.AsProxyOf.HasValue)
 {
 var fileAudit = string.Empty;
 
-ApprovalProcessAuditTrail(approve: thisApprove, isFinalApprove: isLastStep && this.isLastApprovalInStep, isQuickApprove: IsQuickApproval, isIntegrationApprove: false, fileAudit: out fileAudit);
+ApprovalProcessAuditTrail(thisApprove, isLastStep && this.isLastApprovalInStep, IsQuickApproval, false, out fileAudit);
 
 using (var poat =
 new OrderAuditTrail(
 Id,
 user.Id,
 user.FullName,
-orderEvent: EditParentId != null ? OrderAuditTrail.OrderEvent.ApproveChange : OrderAuditTrail.OrderEvent.Approve,
-orderNumber: fileAudit))
+orderEvent: EditParentId != null ? OrderAuditTrail.OrderEvent.PendingChangesApproved : OrderAuditTrail.OrderEvent.Approved,
+comment: null, systemComment: fileAudit))
 {
 poat.Save();
 }
@@ -538,15 +538,15 @@ else //Proxies order approvals...
 {
 var fileAudit = string.Empty;
 
-ApprovalProcessAuditTrail(approve: thisApprove, isFinalApprove: isLastStep && this.isLastApprovalInStep, isQuickApprove: IsQuickApproval, isIntegrationApprove: false, fileAudit: out fileAudit);
+ApprovalProcessAuditTrail(thisApprove, isLastStep && this.isLastApprovalInStep, IsQuickApproval, false, out fileAudit);
 
 using (var poat =
 new OrderAuditTrail(
 Id,
 user.Id,
 user.FullName,
-orderEvent: EditParentId != null ? OrderAuditTrail.OrderEvent.ApproveChange : OrderAuditTrail.OrderEvent.Approve,
-orderNumber: fileAudit))
+orderEvent: EditParentId != null ? OrderAuditTrail.OrderEvent.PendingChangesApproved : OrderAuditTrail.OrderEvent.Approved,
+comment: null, systemComment: fileAudit))
 {
 poat.Save();
 }

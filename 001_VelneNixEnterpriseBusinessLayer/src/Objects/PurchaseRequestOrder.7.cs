@@ -10,7 +10,7 @@ using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.BusinessLayer.DAL.ObjectExtensions;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Shared;
-using VelneNix.Enterprise.BusinessLayer.Shared.ControlTag;
+using static VelneNix.Enterprise.BusinessLayer.Shared.ControlTag;
 using VelneNix.Shared.BusinessLayer.Attributes;
 using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
@@ -169,7 +169,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
               try
               {
                 fileAuditTrailEnabled = false;
-                CopyFromParentToEntityDirectory(parent, ref parentFilesInfos);
+                CopyFromParentToEntityDirectory(parent, out parentFilesInfos);
               }
               finally
               {
@@ -255,7 +255,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
           {
             try
             {
-              var user = (User)global::VelneNix.Shared.BusinessLayer.User.CurrentUser;
+              var user = (User)User.CurrentUser;
               using (var auditTrail = new OrderAuditTrail(
                   Id,
                   user.Id,
@@ -302,7 +302,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
           {
             try
             {
-              var user = (User)global::VelneNix.Shared.BusinessLayer.User.CurrentUser;
+              var user = (User)User.CurrentUser;
               // Actions by support users leave no audit entry. The status change below still
               // applies to them.
               if (!user.IsSupportUser)
@@ -352,7 +352,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
           {
             try
             {
-              var user = (User)global::VelneNix.Shared.BusinessLayer.User.CurrentUser;
+              var user = (User)User.CurrentUser;
               if (!user.IsSupportUser)
               {
                 using (var auditTrail = new OrderAuditTrail(
@@ -390,7 +390,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
           {
             try
             {
-              var user = (User)global::VelneNix.Shared.BusinessLayer.User.CurrentUser;
+              var user = (User)User.CurrentUser;
               if (!user.IsSupportUser)
               {
                 using (var auditTrail = new OrderAuditTrail(
@@ -429,7 +429,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
           {
             try
             {
-              var user = (User)global::VelneNix.Shared.BusinessLayer.User.CurrentUser;
+              var user = (User)User.CurrentUser;
               if (!user.IsSupportUser)
               {
                 using (var auditTrail = new OrderAuditTrail(
@@ -547,7 +547,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 CommentDate = DateTime.UtcNow,
                 UserId = supplier.Id,
                 SentTo = emailAuditTrail.To,
-                EntityType = EntityTable.Purchase_Request_Order,
+                EntityType = (int)VelneNix.Enterprise.BusinessLayer.Base.EntityType.PurchaseOrder,
                 EntityId = Id,
                 Value = message + Environment.NewLine + "Supplier comment: " + comment,
                 EventMessage = StaticProxy.Local.GetString("Shared", "AuditTrail_CommentAdded_Message"),
@@ -644,7 +644,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 CommentDate = DateTime.UtcNow,
                 UserId = supplier.Id,
                 SentTo = emailAuditTrail.To,
-                EntityType = EntityTable.Purchase_Request_Order,
+                EntityType = (int)VelneNix.Enterprise.BusinessLayer.Base.EntityType.PurchaseOrder,
                 EntityId = Id,
                 Value = message + Environment.NewLine + "Supplier comment: " + comment + Environment.NewLine + "Name: " + supplierName + deliveryDateText,
                 EventMessage = message,

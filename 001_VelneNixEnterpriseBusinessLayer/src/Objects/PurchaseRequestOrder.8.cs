@@ -284,7 +284,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     currentUser.Id,
                     currentUser.FullName,
                     null,
-                    isEditInstance ? OrderAuditTrail.OrderEvent.PendingForwarded : OrderAuditTrail.OrderEvent.Forwarded, messageHeader))
+                    isEditInstance ? OrderAuditTrail.OrderEvent.PendingChangesForwarded : OrderAuditTrail.OrderEvent.Forwarded, messageHeader))
                     {
                         orderAuditTrail.Save();
                     }
@@ -303,7 +303,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     currentUser.Id,
                     currentUser.FullName,
                     null,
-                    isEditInstance ? OrderAuditTrail.OrderEvent.PendingApproved : OrderAuditTrail.OrderEvent.Approved, messageHeader))
+                    isEditInstance ? OrderAuditTrail.OrderEvent.PendingChangesApproved : OrderAuditTrail.OrderEvent.Approved, messageHeader))
                     {
                         orderAuditTrail.Save();
                     }

@@ -38,8 +38,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             // false without touching the database.
             switch (Status)
             {
-                case PurchaseOrderStatus.Open:
-                case PurchaseOrderStatus.Committed:
+                case PurchaseOrderStatus.Unsent:
+                case PurchaseOrderStatus.Sent:
                 case PurchaseOrderStatus.Partial:
                     // Worked example: 10 ordered and 7 received gives ClosedIncomplete, while 10
                     // ordered and 10 received gives Closed. Receiving more than was ordered also
@@ -61,7 +61,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     // The message key and the audit event are both chosen from the status just
                     // set, so they always agree with each other.
                     var message = String.Format(StaticProxy.Local.GetString("GoodsReceived", Status == PurchaseOrderStatus.ClosedIncomplete ? "AuditTrail_ClosedIncomplete_Message" : "AuditTrail_ClosedComplete_Message"), actingUser.FullName);
-                    using (var auditTrail = new OrderAuditTrail(Id, actingUser.Id, actingUser.FullName, comment, Status == PurchaseOrderStatus.Closed ? OrderAuditTrail.OrderEvent.OrderClosedComplete : OrderAuditTrail.OrderEvent.OrderClosedIncomplete, message))
+                    using (var auditTrail = new OrderAuditTrail(Id, actingUser.Id, actingUser.FullName, comment, Status == PurchaseOrderStatus.Closed ? OrderAuditTrail.OrderEvent.Closed : OrderAuditTrail.OrderEvent.ClosedIncomplete, message))
                     {
                         auditTrail.Save();
                     }
@@ -99,7 +99,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     // Worked example: 3 of 10 received gives Partial. With nothing received, or
                     // with everything received, the order goes back to Committed if it was already
                     // emailed, and to Open otherwise.
-                    Status = TotalQuantityReceived > 0 && TotalQuantityOrdered > TotalQuantityReceived ? PurchaseOrderStatus.Partial : AlreadyEmailed ? PurchaseOrderStatus.Committed : PurchaseOrderStatus.Open;
+                    Status = TotalQuantityReceived > 0 && TotalQuantityOrdered > TotalQuantityReceived ? PurchaseOrderStatus.Partial : AlreadyEmailed ? PurchaseOrderStatus.Sent : PurchaseOrderStatus.Unsent;
                     break;
                 default:
                     return false;
@@ -268,7 +268,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     // Pending-change rejections are written to the parent order's trail, so the
                     // history shows on the order that users actually see.
                     var orderId = EditParentId == null ? Id : EditParentId.Value;
-                    var eventType = EditParentId != null ? OrderAuditTrail.OrderEvent.RejectedPendingChanges : OrderAuditTrail.OrderEvent.OrderRejected;
+                    var eventType = EditParentId != null ? OrderAuditTrail.OrderEvent.PendingChangesRejected : OrderAuditTrail.OrderEvent.Rejected;
                     string message = string.Empty;
 
                     // When the user acted as a proxy, the message also names the person they stood
@@ -407,7 +407,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     // order.
                     var orderId = EditParentId == null ? Id : EditParentId.Value;
                    
-                    var eventType = EditParentId != null ? OrderAuditTrail.OrderEvent.PendingChangeSentBackToRequester : OrderAuditTrail.OrderEvent.RequisitionSentBackToRequester;
+                    var eventType = EditParentId != null ? OrderAuditTrail.OrderEvent.PendingChangesSentBackToRequester : OrderAuditTrail.OrderEvent.SentBackToRequester;
                     using (var trail = new OrderAuditTrail(orderId, actingUser.Id, actingUser.FullName, comment, eventType, message))
                     {
                         trail.Save();
@@ -614,7 +614,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                                 app.Save();
 
                         
-                            OrderAuditTrail.OrderEvent eventType = EditParentId != null ? OrderAuditTrail.OrderEvent.ForwardedPendingChanges : OrderAuditTrail.OrderEvent.ForwardForApproval;
+                            OrderAuditTrail.OrderEvent eventType = EditParentId != null ? OrderAuditTrail.OrderEvent.PendingChangesForwarded : OrderAuditTrail.OrderEvent.Forwarded;
                             var message = string.Empty;
                             // we need the current approval rule loaded
                             order.CurrentApprovalRuleStep.ApprovalRule.Load();

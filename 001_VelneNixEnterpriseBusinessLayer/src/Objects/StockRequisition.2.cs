@@ -391,7 +391,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             // Counts non-pending approvals on the current step; a forward, or a count of 0, adds
             // one so the ordinal names the step being taken now, for example 2 done plus a forward
             // gives 3.
-            int LatestApprovedStepforRule = Approvals.Where(x => x.ApprovalRuleStepId == CurrentApprovalRuleStep.Id && x.Status != ApprovalStatus.Pending).Count();
+            int LatestApprovedStepforRule = Approvals.Where(x => x.ApprovalRuleStepId == CurrentApprovalRuleStep.Id && x.Status != StockRequisitionApproval.ApprovalStatus.Pending).Count();
             int currentStepTotalApprovalCount = Approvals.Count;
             LatestApprovedStepforRule = isForward || LatestApprovedStepforRule == 0 ? LatestApprovedStepforRule + 1 : LatestApprovedStepforRule;
 
@@ -454,8 +454,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 if (approval.UserId == ForwardedforUserId && currentStepTotalApprovalCount == 0)
                 {
-                    using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(Id, currentUser.Id, currentUser.FullName, null, Amendment ? StockRequisitionAuditTrail.StockRequisitionEvent.AmendmentApprove
-                        : StockRequisitionAuditTrail.StockRequisitionEvent.Approve, auditTrailMessage))
+                    using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(Id, currentUser.Id, currentUser.FullName, null, Amendment ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesApproved
+                          : StockRequisitionAuditTrail.StockRequisitionEvent.Approved, auditTrailMessage))
                     {
                         auditTrail.Save();
                     }
@@ -467,7 +467,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 if (currentStepTotalApprovalCount == 0)
                 {
-                    using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(Id, currentUser.Id, currentUser.FullName, null, Amendment ? StockRequisitionAuditTrail.StockRequisitionEvent.AmendmentEdited
+                    using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(Id, currentUser.Id, currentUser.FullName, null, Amendment ? StockRequisitionAuditTrail.StockRequisitionEvent.Edited
                          : StockRequisitionAuditTrail.StockRequisitionEvent.Edited, auditTrailMessage))
                     {
                         auditTrail.Save();
@@ -629,7 +629,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 {
                     if (result)
                     {
-                        this.CopyFromTempToEntityDirectory(tempGuid, ref validationMessages);
+                        this.CopyFromTempToEntityDirectory(tempGuid, out validationMessages);
                     }
                 }
                 catch (Exception ex)

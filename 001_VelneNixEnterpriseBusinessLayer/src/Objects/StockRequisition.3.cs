@@ -253,12 +253,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 				}
 			}
 
-			// CostCenter and View steps use the step-specific rights check and Generic steps use
+			// Material and Capital steps use the step-specific rights check and Generic steps use
 			// the general one. Any other step type passes with no rights check.
 			switch (CurrentApprovalRuleStep.StepType)
 			{
-				case ApprovalRule.ApprovalRuleType.CostCenter:
-				case ApprovalRule.ApprovalRuleType.View:
+				case ApprovalRule.ApprovalRuleType.Material:
+				case ApprovalRule.ApprovalRuleType.Capital:
 					if (!CanApproveSpecific(CurrentApprovalRuleStep.StepType))
 					{
 						validationMessages.Add(StaticProxy.Local.GetString("StockRequisition", "Approve_NoApprovalRights_Message"));
@@ -334,7 +334,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 								parentOrder.Status = StockRequisitionStatus.Historic;
 								parentOrder.Update();
 								ExStockRequisition.UpdateRevisions(this);
-								CopyFromParentToEntityDirectory(parentOrder, ref outString, false);
+								CopyFromParentToEntityDirectory(parentOrder, out outString, false);
 							}
 						}
 
@@ -391,7 +391,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 						ApprovalProcessAuditTrail(authorization, this.CheckIsLastStepInApprovalRule() && isLastApprovalInStep,
 						                          false, false, out trail);
 
-						using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(Id, user.Id, user.FullName, null, EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Approved : StockRequisitionAuditTrail.StockRequisitionEvent.ApproveEdit, trail))
+						using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(Id, user.Id, user.FullName, null, EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Approved : StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesApproved, trail))
 						{
 							auditTrail.Save();
 						}
@@ -489,7 +489,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 							ApprovalProcessAuditTrail(authorization, this.CheckIsLastStepInApprovalRule() && isLastApprovalInStep,
 							                          false, false, out trail);
 							using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(Id, user.Id,
-								       user.FullName, null, EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Approved : StockRequisitionAuditTrail.StockRequisitionEvent.ApproveEdit,
+								       user.FullName, null, EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Approved : StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesApproved,
 								       trail))
 							{
 								auditTrail.Save();
@@ -500,7 +500,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 							ApprovalProcessAuditTrail(authorization, this.CheckIsLastStepInApprovalRule() && isLastApprovalInStep,
 							                          false, true, out trail);
 							using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(Id, user.Id,
-								       user.FullName, null, EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Approved : StockRequisitionAuditTrail.StockRequisitionEvent.ApproveEdit,
+								       user.FullName, null, EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Approved : StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesApproved,
 								       trail))
 							{
 								auditTrail.Save();

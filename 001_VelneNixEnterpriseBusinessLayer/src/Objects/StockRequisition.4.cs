@@ -10,7 +10,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     using VelneNix.Shared.BusinessLayer.Interfaces;
     using ObjectCollections;
     using Shared;
-    using Shared.ControlTag;
+    using static VelneNix.Enterprise.BusinessLayer.Shared.ControlTag;
 
     /// <summary>
     ///     Represents the <see cref="StockRequisition"/> table.
@@ -183,7 +183,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     // pending change.
                     var auditRequisitionId = EditParentId ?? Id;
                     var auditEvent = EditParentId.HasValue
-                        ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangeRejected
+                        ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesRejected
                         : StockRequisitionAuditTrail.StockRequisitionEvent.Rejected;
                     string auditMessage;
 
@@ -290,7 +290,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 case StockRequisitionStatus.Partial:
                 case StockRequisitionStatus.Sent:
-                case StockRequisitionStatus.Awaiting:
+                case StockRequisitionStatus.Unsent:
                     // The closed status shows whether all goods arrived. For example, 10 ordered
                     // and 7 received gives ClosedIncomplete, while 10 ordered and 10 received
                     // gives Closed.
@@ -359,11 +359,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 case StockRequisitionStatus.Closed:
                 case StockRequisitionStatus.ClosedIncomplete:
                     // Goods are still outstanding when ordered is more than received, for example
-                    // 10 against 7, so the status becomes Awaiting. When everything has been
+                    // 10 against 7, so the status becomes Unsent. When everything has been
                     // received, the status becomes Sent if the requisition was emailed before and
                     // Partial otherwise.
                     Status = TotalQuantityOrdered > TotalQuantityReceived
-                        ? StockRequisitionStatus.Awaiting
+                        ? StockRequisitionStatus.Unsent
                         : AlreadyEmailed
                             ? StockRequisitionStatus.Sent
                             : StockRequisitionStatus.Partial;
@@ -586,7 +586,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     // using the PendingChangeCancelled event.
                     var auditRequisitionId = EditParentId ?? Id;
                     var auditEvent = EditParentId.HasValue
-                        ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangeCancelled
+                        ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesCancelled
                         : StockRequisitionAuditTrail.StockRequisitionEvent.Cancelled;
                     var auditMessage = EditParentId.HasValue
                         ? string.Format(StaticProxy.Local.GetString("StockRequisition", "AuditTrail_PendingChangeCancelled_Message"), user.FullName)

@@ -369,7 +369,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             // While a stock queue job is pending or has failed, nobody may approve, including the
             // system user.
-            if (this.StockQueueStatus.Is(QueueStatus.Pending) || this.StockQueueStatus.Is(QueueStatus.Error))
+            if (this.StockQueueStatus == QueueStatus.Pending || this.StockQueueStatus == QueueStatus.Error)
             {
                 return false;
             }

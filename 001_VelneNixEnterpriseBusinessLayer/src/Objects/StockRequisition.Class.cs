@@ -12,7 +12,6 @@ using VelneNix.Shared.BusinessLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.QueryObjects;
 using static VelneNix.Shared.BusinessLayer.StaticProxy;
-using VelneNix.Shared.BusinessLayer.StaticProxy.Configurations;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Shared.WebCommon.Extensions;
 using System;
@@ -80,7 +79,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     }
 
                     string eventMessage = string.Empty;
-                    var auditEvent = (StockRequisitionAuditTrail.StockRequisitionEvent)(EditParentId.HasValue ? EventType.RequisitionAddedforApprovalPendingChanges : EventType.RequisitionAddedforApproval);
+                    var auditEvent = (StockRequisitionAuditTrail.StockRequisitionEvent)(EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesForwarded : StockRequisitionAuditTrail.StockRequisitionEvent.Forwarded);
                     // When no approval rows exist yet, a header describing the approval rule
                     // (department, threshold, process type, steps, required approvers) is written
                     // first, and the step-error text is appended to it below.
@@ -193,7 +192,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         approval.Save();
                     }
 
-                    StockRequisitionAuditTrail.StockRequisitionEvent auditEvent = (StockRequisitionAuditTrail.StockRequisitionEvent)(EditParentId.HasValue ? EventType.RequisitionAddedforApprovalPendingChanges : EventType.RequisitionAddedforApproval);
+                    StockRequisitionAuditTrail.StockRequisitionEvent auditEvent = (StockRequisitionAuditTrail.StockRequisitionEvent)(EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesForwarded : StockRequisitionAuditTrail.StockRequisitionEvent.Forwarded);
                     string eventMessage = string.Empty;
                     // The audit message for each approver is produced by ApprovalProcessAuditTrail
                     // and returned through the out parameter.

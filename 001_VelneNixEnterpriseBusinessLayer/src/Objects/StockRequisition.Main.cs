@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using System.Reflection;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
@@ -17,6 +18,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     /// </summary>
     public partial class StockRequisition
     {
+        /// <summary>
+        /// Where the requisition's stock movements stand in the stock queue.
+        /// </summary>
+        [Column("StockQueueStatus")]
+        protected QueueStatus stockQueueStatus;
+
         private ShAttributeCollection attributes;
 
         #region Constructors
@@ -360,9 +367,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         /// <summary>
-        /// Queue work after a save, an approval or a cancel; each kind of requisition queues its
-        /// own stock movements. A plain requisition queues none.
+        /// Add the requisition's items to its stock, and queue work after a save, an approval or a
+        /// cancel; each kind of requisition does its own. A plain requisition moves no stock.
         /// </summary>
+        protected virtual bool AddStockItems(ref List<string> validationMessages)
+        {
+            return true;
+        }
+
         protected virtual bool PostSaveEnqueue(ref List<string> validationMessages)
         {
             return true;

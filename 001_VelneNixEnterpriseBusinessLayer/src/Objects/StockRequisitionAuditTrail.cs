@@ -201,11 +201,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 		/// For single-user events; the secondary user is cleared and the event is stamped with the
 		/// current UTC time.
 		/// </summary>
-		public StockRequisitionAuditTrail(int id, int userId, string userFullName, string comment,
-			StockRequisitionEvent orderEvent, string systemComment = "") : this(id, orderEvent)
+		public StockRequisitionAuditTrail(int requisitionId, int userId, string userName, string comment,
+			StockRequisitionEvent stockRequisitionEvent, string systemComment = "") : this(requisitionId, stockRequisitionEvent)
 		{
 			this.UserId = userId;
-			this.UserName = userFullName;
+			this.UserName = userName;
 			this.UserComment = comment;
 			this.SecondaryUserId = null;
 			this.TransRefNumber = string.Empty;
@@ -217,14 +217,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 		/// For events involving a second user, such as a hand-over; both user ids and names are
 		/// recorded.
 		/// </summary>
-		public StockRequisitionAuditTrail(int id, int userId, int secondaryUserId, string userName, string secondaryUserName,
-			string comment, StockRequisitionEvent orderEvent, string systemComment = "") : this(id, orderEvent)
+		public StockRequisitionAuditTrail(int requisitionId, int userId, int forwardedById, string userName, string approverName,
+			string comment, StockRequisitionEvent stockRequisitionEvent, string systemComment = "") : this(requisitionId, stockRequisitionEvent)
 		{
 			this.UserId = userId;
 			this.UserName = userName;
 			this.UserComment = comment;
-			this.SecondaryUserName = secondaryUserName;
-			this.SecondaryUserId = secondaryUserId;
+			this.SecondaryUserName = approverName;
+			this.SecondaryUserId = forwardedById;
 			this.TransRefNumber = string.Empty;
 			this.SystemComment = systemComment;
 			this.EventDate = DateTime.UtcNow;

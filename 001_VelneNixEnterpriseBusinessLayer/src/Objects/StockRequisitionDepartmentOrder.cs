@@ -7,6 +7,7 @@ using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using static VelneNix.Shared.BusinessLayer.StaticProxy;
+using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 
 using VelneNix.Enterprise.BusinessLayer.Base;
@@ -250,7 +251,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 {
                     if (succeeded)
                     {
-                        CopyFromTempToEntityDirectory(tempGuid, ref validationMessages);
+                        CopyFromTempToEntityDirectory(tempGuid, out validationMessages);
                     }
                 }
                 catch (Exception exc)
@@ -679,8 +680,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
             switch (CurrentApprovalRuleStep.StepType)
             {
-                case ApprovalRule.ApprovalRuleType.SpecificUnit:
-                case ApprovalRule.ApprovalRuleType.SpecificUser:
+                case ApprovalRule.ApprovalRuleType.Material:
+                case ApprovalRule.ApprovalRuleType.Capital:
                     if (!CanApproveSpecific(CurrentApprovalRuleStep.StepType))
                     {
                         validationMessages.Add(Local.GetString("StockRequisition", "Approve_NoApprovalRights_Message"));
@@ -787,7 +788,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                                 // The parent's files are copied only after the parent is marked
                                 // Historic, inside the same transaction.
                                 this.UpdateRevisions();
-                                this.CopyFromParentToEntityDirectory(parentRequisition, ref finalFiles, false);
+                                this.CopyFromParentToEntityDirectory(parentRequisition, out finalFiles, false);
 
                             }
                             #endregion
@@ -847,7 +848,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                             user.Id,
                             user.FullName,
                             null,
-                            EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.ApprovedBySinceStart : StockRequisitionAuditTrail.StockRequisitionEvent.ApprovedBySinceEdit,
+                            EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Approved : StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesApproved,
                             backup))
                         {
                             t.Save();
@@ -952,7 +953,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                                 user.Id,
                                 user.FullName,
                                 null,
-                                EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.ApprovedBySinceStart : StockRequisitionAuditTrail.StockRequisitionEvent.ApprovedBySinceEdit,
+                                EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Approved : StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesApproved,
                                 backup))
                             {
                                 t.Save();
@@ -967,7 +968,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                                         user.Id,
                                         user.FullName,
                                         null,
-                                        EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.ApprovedBySinceStart : StockRequisitionAuditTrail.StockRequisitionEvent.ApprovedBySinceEdit,
+                                        EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Approved : StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesApproved,
                                         backup))
                             {
                                 t.Save();

@@ -21,7 +21,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     /// </summary>
     [Table("stockroom.StockRequisition")]
     [UrlPath("StockRequisition/View")]
-    [FilePathAttibute("StockRequisitions", Security.SecurityRights.StockRequisitionContent)]
+    [FilePathAttibute("StockRequisitions", 5)]
     public class StockRequisitionDepartmentReturn : StockRequisition
     {
         /// <summary>
@@ -175,7 +175,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 {
                     if (result)
                     {
-                        this.CopyFromTempToEntityDirectory(tempGuid, ref validationMessages);
+                        this.CopyFromTempToEntityDirectory(tempGuid, out validationMessages);
                     }
                 }
                 catch (Exception ex)
@@ -432,8 +432,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             // use the general approval check. Other step types pass without a rights check.
             switch (CurrentApprovalRuleStep.StepType)
             {
-                case ApprovalRule.ApprovalRuleType.Specific:
-                case ApprovalRule.ApprovalRuleType.ByAuthorizer:
+                case ApprovalRule.ApprovalRuleType.Material:
+                case ApprovalRule.ApprovalRuleType.Capital:
                     {
                         if (!CanApproveSpecific(CurrentApprovalRuleStep.StepType))
                         {
@@ -551,7 +551,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         ApprovalProcessAuditTrail(approval, isLastStepInApprovalRule && isLastApprovalInStep, false, false, out result);
                         // An edit request, which has an EditParentId, is logged as closed instead
                         // of approved.
-                        using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(Id, user.Id, user.FullName, null, EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Approved : StockRequisitionAuditTrail.StockRequisitionEvent.EditRequestClosed, result))
+                        using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(Id, user.Id, user.FullName, null, EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Approved : StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesApproved, result))
                         {
                             auditTrail.Save();
                         }

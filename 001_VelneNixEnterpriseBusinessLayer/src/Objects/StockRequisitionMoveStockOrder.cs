@@ -20,7 +20,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 {
     [Table("stockroom.StockRequisition")]
     [UrlPath("StockRequisition/View")]
-    [FilePathAttibute("StockRequisitions", EntityDocumentUsage.PurchaseOrderAttachments)]
+    [FilePathAttibute("StockRequisitions", 5)]
     public class StockRequisitionMoveStockOrder : StockRequisition, IShipable
     {
         private const string SCHEME_PREFIX = "P";
@@ -248,7 +248,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     		{
 	    		if(savingResult)
 	    		{
-			    	this.CopyFromTempToEntityDirectory(tempGuid, ref validationMessages);
+			    	this.CopyFromTempToEntityDirectory(tempGuid, out validationMessages);
 				}
 			}
 			catch(Exception ex)
@@ -326,8 +326,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             //Check if user has rights to approve/forward/authorize
             switch (CurrentApprovalRuleStep.StepType)
             {
-                case ApprovalRule.ApprovalRuleType.Sequential:
-                case ApprovalRule.ApprovalRuleType.Specific:
+                case ApprovalRule.ApprovalRuleType.Material:
+                case ApprovalRule.ApprovalRuleType.Capital:
                     if ((!CanApproveSpecific(CurrentApprovalRuleStep.StepType)))
                     {
                         validationMessages.Add(StaticProxy.Local.GetString("StockRequisition",
@@ -429,7 +429,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                             // The parent's attachments are copied into this order's entity
                             // directory once the revision replaces it.
-                            this.CopyFromParentToEntityDirectory(parent, ref validationMessages, false);
+                            this.CopyFromParentToEntityDirectory(parent, out validationMessages, false);
                         }
                     }
 
@@ -494,7 +494,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                     using (var at = new StockRequisitionAuditTrail(Id, user.Id, user.FullName, null,
                         EditParentId.HasValue
-                            ? StockRequisitionAuditTrail.StockRequisitionEvent.Authorized
+                            ? StockRequisitionAuditTrail.StockRequisitionEvent.StockRequisitionAuthorised
                             : StockRequisitionAuditTrail.StockRequisitionEvent.Approved, comment))
                     {
                         at.Save();
@@ -603,7 +603,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                     using (var at = new StockRequisitionAuditTrail(Id, user.Id, user.FullName, null,
                         EditParentId.HasValue
-                            ? StockRequisitionAuditTrail.StockRequisitionEvent.Authorized
+                            ? StockRequisitionAuditTrail.StockRequisitionEvent.StockRequisitionAuthorised
                             : StockRequisitionAuditTrail.StockRequisitionEvent.Approved, auditTrailComment))
                     {
                         at.Save();
@@ -615,7 +615,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                     using (var at = new StockRequisitionAuditTrail(Id, user.Id, user.FullName, null,
                         EditParentId.HasValue
-                            ? StockRequisitionAuditTrail.StockRequisitionEvent.Authorized
+                            ? StockRequisitionAuditTrail.StockRequisitionEvent.StockRequisitionAuthorised
                             : StockRequisitionAuditTrail.StockRequisitionEvent.Approved, auditTrailComment))
                     {
                         at.Save();

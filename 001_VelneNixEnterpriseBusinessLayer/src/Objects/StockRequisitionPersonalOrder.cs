@@ -267,7 +267,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 					{
 						// Moves files uploaded under the temporary id into the requisition's own
 						// folder, outside the transaction.
-						this.CopyFromTempToEntityDirectory(tempGuid, ref validationMessages);
+						this.CopyFromTempToEntityDirectory(tempGuid, out validationMessages);
 					}
 				}
 				catch (Exception ex)
@@ -780,8 +780,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 			// Step types other than the three listed pass with no rights check.
 			switch (this.CurrentApprovalRuleStep.StepType)
 			{
-				case ApprovalRule.ApprovalRuleType.Specific:
-				case ApprovalRule.ApprovalRuleType.Department:
+				case ApprovalRule.ApprovalRuleType.Material:
+				case ApprovalRule.ApprovalRuleType.Capital:
 					if (!CanApproveSpecific(this.CurrentApprovalRuleStep.StepType))
 					{
 						validationMessages.Add(StaticProxy.Local.GetString("StockRequisition", "Approve_NoApprovalRights_Message"));
@@ -887,7 +887,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
 								ExStockRequisition.UpdateRevisions(this);
 
-								this.CopyFromParentToEntityDirectory(parentRequisition, ref cList, false);
+								this.CopyFromParentToEntityDirectory(parentRequisition, out cList, false);
 							}
 						}
 
@@ -946,7 +946,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 						this.ApprovalProcessAuditTrail(approval, isLastStep && this.isLastApprovalInStep, false, false, out auditTrailComment);
 
 						// Write in Audit Trail
-						using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(this.Id, currentUser.Id, currentUser.FullName, null, this.EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Authorized : StockRequisitionAuditTrail.StockRequisitionEvent.EditAuthorized, auditTrailComment))
+						using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(this.Id, currentUser.Id, currentUser.FullName, null, this.EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.StockRequisitionAuthorised : StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesAuthorised, auditTrailComment))
 						{
 							auditTrail.Save();
 						}
@@ -1053,7 +1053,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 						{
 							this.ApprovalProcessAuditTrail(approval, isLastStep && this.isLastApprovalInStep, false, false, out auditTrailComment);
 							// Write in Audit Trail
-							using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(this.Id, currentUser.Id, currentUser.FullName, null, this.EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Authorized : StockRequisitionAuditTrail.StockRequisitionEvent.EditAuthorized, auditTrailComment))
+							using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(this.Id, currentUser.Id, currentUser.FullName, null, this.EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.StockRequisitionAuthorised : StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesAuthorised, auditTrailComment))
 							{
 								auditTrail.Save();
 							}
@@ -1063,7 +1063,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 							this.ApprovalProcessAuditTrail(approval, isLastStep && this.isLastApprovalInStep, false, false, out auditTrailComment);
 
 							// Write in Audit Trail
-							using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(this.Id, currentUser.Id, currentUser.FullName, null, this.EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Authorized : StockRequisitionAuditTrail.StockRequisitionEvent.EditAuthorized, auditTrailComment))
+							using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(this.Id, currentUser.Id, currentUser.FullName, null, this.EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.StockRequisitionAuthorised : StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesAuthorised, auditTrailComment))
 							{
 								auditTrail.Save();
 							}
@@ -1224,7 +1224,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 							Quantity = itemItemAccount.Quantity,
 							BaseUnitOfMeasureId = unitOfMeasure.BaseUnitOfMeasureId,
 							UnitOfMeasureId = unitOfMeasure.Id,
-							EventId = (int)AuditTrail.AuditTrailEvent.PersonalRequisitionCancel,
+							EventId = (int)StockAuditTrail.StockRequisitionEvent.PersonalRequisitionCancel,
 							EventDate = DateTime.UtcNow,
 							EventSystemComment = string.Format(StaticProxy.Local.GetString("Model", "StockAuditTrail_StockRequisitionEvent_PersonalRequisitionCancel"), itemItemAccount.Quantity, deliveryLocation.Name, this.RequisitionNumber)
 						};
@@ -1320,7 +1320,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 							Quantity = itemItemAccount.Quantity,
 							BaseUnitOfMeasureId = unitOfMeasure.BaseUnitOfMeasureId,
 							UnitOfMeasureId = unitOfMeasure.Id,
-							EventId = (int)AuditTrail.AuditTrailEvent.PersonalRequisitionCancel,
+							EventId = (int)StockAuditTrail.StockRequisitionEvent.PersonalRequisitionCancel,
 							EventDate = DateTime.UtcNow,
 							EventSystemComment = string.Format(StaticProxy.Local.GetString("Model", "StockAuditTrail_StockRequisitionEvent_PersonalRequisitionCancel"), itemItemAccount.Quantity, deliveryLocation.Name, this.RequisitionNumber)
 						};
@@ -1423,7 +1423,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 							Quantity = itemItemAccount.Quantity,
 							BaseUnitOfMeasureId = unitOfMeasure.BaseUnitOfMeasureId,
 							UnitOfMeasureId = unitOfMeasure.Id,
-							EventId = (int)AuditTrail.AuditTrailEvent.PersonalRequisitionApprove,
+							EventId = (int)StockAuditTrail.StockRequisitionEvent.PersonalRequisitionApprove,
 							EventDate = DateTime.UtcNow,
 							EventSystemComment = string.Format(StaticProxy.Local.GetString("Model", "StockAuditTrail_StockRequisitionEvent_PersonalRequisitionApprove"), itemItemAccount.Quantity, deliveryLocation.Name, this.RequisitionNumber)
 						};

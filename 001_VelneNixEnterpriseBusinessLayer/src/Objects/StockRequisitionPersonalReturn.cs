@@ -22,7 +22,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     /// </summary>
     [Table("stockroom.StockRequisition")]
     [UrlPath("StockRequisition/View")]
-    [FilePathAttibute("StockRequisitions", StoragePathTypes.Objects)]
+    [FilePathAttibute("StockRequisitions", 5)]
     public class StockRequisitionPersonalReturn : StockRequisition
     {
         /// <summary>
@@ -174,7 +174,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 {
                     if (success)
                     {
-                        this.CopyFromTempToEntityDirectory(tempGuid, ref validationMessages);
+                        this.CopyFromTempToEntityDirectory(tempGuid, out validationMessages);
                     }
                 }
                 catch (Exception exception)
@@ -455,8 +455,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             // a rights check.
             switch (CurrentApprovalRuleStep.StepType)
             {
-                case ApprovalRule.ApprovalRuleType.DepartmentHead:
-                case ApprovalRule.ApprovalRuleType.StoreHead:
+                case ApprovalRule.ApprovalRuleType.Material:
+                case ApprovalRule.ApprovalRuleType.Capital:
                     {
                         if (!this.CanApproveSpecific(CurrentApprovalRuleStep.StepType))
                         {
@@ -534,7 +534,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                             approval = new StockRequisitionApproval
                             {
                                 StockRequisitionId = this.Id,
-                                ApplicationId = (int)ApplicationType.Enterprise,
+                                ApplicationId = (int)ApprovalRule.Application.StockRoom,
                                 Status = StockRequisitionApproval.ApprovalStatus.Approved,
                                 ApprovalRuleStepId = approvalRuleStep.Id,
                                 UserId = User.CurrentUser.Id,
@@ -565,7 +565,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                                 approval = new StockRequisitionApproval
                                 {
                                     StockRequisitionId = this.Id,
-                                    ApplicationId = (int)ApplicationType.Enterprise,
+                                    ApplicationId = (int)ApprovalRule.Application.StockRoom,
                                     Status = StockRequisitionApproval.ApprovalStatus.Approved,
                                     ApprovalRuleStepId = this.CurrentApprovalRuleStep.Id,
                                     UserId = User.CurrentUser.Id,
@@ -580,7 +580,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         string comment;
                         this.ApprovalProcessAuditTrail(approval, isLastStepInApprovalRule && this.isLastApprovalInStep, false, false, out comment);
 
-                        using (var auditTrail = new StockRequisitionAuditTrail(this.Id, user.Id, user.FullName, null, this.EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Approved : StockRequisitionAuditTrail.StockRequisitionEvent.EditApproved, comment))
+                        using (var auditTrail = new StockRequisitionAuditTrail(this.Id, user.Id, user.FullName, null, this.EditParentId == null ? StockRequisitionAuditTrail.StockRequisitionEvent.Approved : StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesApproved, comment))
                         {
                             auditTrail.Save();
                         }
@@ -616,7 +616,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                             approval = new StockRequisitionApproval
                             {
                                 StockRequisitionId = this.Id,
-                                ApplicationId = (int)ApplicationType.Enterprise,
+                                ApplicationId = (int)ApprovalRule.Application.StockRoom,
                                 Status = StockRequisitionApproval.ApprovalStatus.Approved,
                                 ApprovalRuleStepId = this.CurrentApprovalRuleStep.Id,
                                 UserId = User.CurrentUser.Id,
@@ -645,7 +645,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                                 approval = new StockRequisitionApproval
                                 {
                                     StockRequisitionId = this.Id,
-                                    ApplicationId = (int)ApplicationType.Enterprise,
+                                    ApplicationId = (int)ApprovalRule.Application.StockRoom,
                                     Status = StockRequisitionApproval.ApprovalStatus.Approved,
                                     ApprovalRuleStepId = this.CurrentApprovalRuleStep.Id,
                                     UserId = User.CurrentUser.Id,

@@ -578,7 +578,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 {
                     if (success)
                     {
-                        this.CopyFromTempToEntityDirectory(tempGuid, ref validationMessages);
+                        this.CopyFromTempToEntityDirectory(tempGuid, out validationMessages);
                     }
                 }
                 catch (Exception ex2)
@@ -838,8 +838,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             // Any other step type passes without a rights check.
             switch (CurrentApprovalRuleStep.StepType)
             {
-                case ApprovalRule.ApprovalRuleType.Specific:
-                case ApprovalRule.ApprovalRuleType.Requester:
+                case ApprovalRule.ApprovalRuleType.Material:
+                case ApprovalRule.ApprovalRuleType.Capital:
                     if (!CanApproveSpecific(CurrentApprovalRuleStep.StepType))
                     {
                         validationMessages.Add(StaticProxy.Local.GetString("StockRequisition", "Approve_NoApprovalRights_Message"));
@@ -920,7 +920,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                                 //COPY ORIGINAL DOCUMENT DIR
                                 List<string> directoryMessages = null;
-                                this.CopyFromParentToEntityDirectory(original, ref directoryMessages, false);
+                                this.CopyFromParentToEntityDirectory(original, out directoryMessages, false);
                             }
                         }
 
@@ -993,7 +993,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                             userId: user.Id,
                             userName: user.FullName,
                             comment: null,
-                            stockRequisitionEvent: EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangeApproved : StockRequisitionAuditTrail.StockRequisitionEvent.Approved,
+                            stockRequisitionEvent: EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesApproved : StockRequisitionAuditTrail.StockRequisitionEvent.Approved,
                             systemComment: processSystemComment))
                         {
                             approvedEvent.Save();
@@ -1115,7 +1115,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                                 userId: user.Id,
                                 userName: user.FullName,
                                 comment: null,
-                                stockRequisitionEvent: EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangeApproved : StockRequisitionAuditTrail.StockRequisitionEvent.Approved,
+                                stockRequisitionEvent: EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesApproved : StockRequisitionAuditTrail.StockRequisitionEvent.Approved,
                                 systemComment: processSystemComment))
                             {
                                 approvedEvent.Save();
@@ -1135,7 +1135,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                                 userId: user.Id,
                                 userName: user.FullName,
                                 comment: null,
-                                stockRequisitionEvent: EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangeApproved : StockRequisitionAuditTrail.StockRequisitionEvent.Approved,
+                                stockRequisitionEvent: EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesApproved : StockRequisitionAuditTrail.StockRequisitionEvent.Approved,
                                 systemComment: processSystemComment))
                             {
                                 approvedEvent.Save();
@@ -1313,7 +1313,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     // The audit entry is written against the original requisition for an edit
                     // copy, so the rejection shows on the document users see.
                     int targetId = EditParentId.HasValue ? EditParentId.Value : Id;
-                    StockRequisitionAuditTrail.StockRequisitionEvent auditTrailType = EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangeRejected : StockRequisitionAuditTrail.StockRequisitionEvent.Rejected;
+                    StockRequisitionAuditTrail.StockRequisitionEvent auditTrailType = EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesRejected : StockRequisitionAuditTrail.StockRequisitionEvent.Rejected;
                     string processSystemComment = string.Empty;
 
                     if (approval.AsProxyOf == null)
@@ -1791,7 +1791,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     }
 
                     int targetId = EditParentId.HasValue ? EditParentId.Value : Id;
-                    StockRequisitionAuditTrail.StockRequisitionEvent auditTrailType = EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangeCancelled : StockRequisitionAuditTrail.StockRequisitionEvent.Cancelled;
+                    StockRequisitionAuditTrail.StockRequisitionEvent auditTrailType = EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesCancelled : StockRequisitionAuditTrail.StockRequisitionEvent.Cancelled;
                     string processSystemComment = EditParentId.HasValue
                         ? string.Format(StaticProxy.Local.GetString("StockRequisition", "AuditTrail_PendingChangeCancelled_Message"), user.FullName)
                         : string.Format(StaticProxy.Local.GetString("StockRequisition", "AuditTrail_Cancelled_Message"), user.FullName);
@@ -1869,7 +1869,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                         var systemComment = string.Empty;
 
-                        var auditTrailType = EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangeForwarded : StockRequisitionAuditTrail.StockRequisitionEvent.Forwarded;
+                        var auditTrailType = EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesForwarded : StockRequisitionAuditTrail.StockRequisitionEvent.Forwarded;
 
                         // On a requisition with no approvals yet, the audit text begins with a
                         // header that describes the rule; a missing rule department is shown as
@@ -1962,7 +1962,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                             else
                                 approval.Save();
 
-                            var auditTrailType = EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangeForwarded : StockRequisitionAuditTrail.StockRequisitionEvent.Forwarded;
+                            var auditTrailType = EditParentId.HasValue ? StockRequisitionAuditTrail.StockRequisitionEvent.PendingChangesForwarded : StockRequisitionAuditTrail.StockRequisitionEvent.Forwarded;
                             var systemComment = string.Empty;
 
                             // The last argument marks this as a forward, so the audit text

@@ -20,7 +20,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     /// </summary>
     [Table("stockroom.StockRequisition")]
     [UrlPath("StockRequisition/View")]
-    [FilePathAttibute("StockRequisitions", FileEntityType.StockRequisitionDocs)]
+    [FilePathAttibute("StockRequisitions", 5)]
     public class StockRequisitionWriteOff : StockRequisition
     {
         /// <summary>
@@ -260,7 +260,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 {
                     if (saved)
                     {
-                        this.CopyFromTempToEntityDirectory(tempGuid, ref validationMessages);
+                        this.CopyFromTempToEntityDirectory(tempGuid, out validationMessages);
                     }
                 }
                 catch (Exception ex)
@@ -594,8 +594,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             // use the general check. Any other step type passes without a rights check.
             switch (this.CurrentApprovalRuleStep.StepType)
             {
-                case ApprovalRule.ApprovalRuleType.DepartmentHead:
-                case ApprovalRule.ApprovalRuleType.Executive:
+                case ApprovalRule.ApprovalRuleType.Material:
+                case ApprovalRule.ApprovalRuleType.Capital:
                     if (!this.CanApproveSpecific(this.CurrentApprovalRuleStep.StepType))
                     {
                         validationMessages.Add(
@@ -738,7 +738,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                                 null,
                                 this.EditParentId == null
                                     ? StockRequisitionAuditTrail.StockRequisitionEvent.Closed
-                                    : StockRequisitionAuditTrail.StockRequisitionEvent.ClosedEdit,
+                                    : StockRequisitionAuditTrail.StockRequisitionEvent.Closed,
                                 auditTrailcomment))
                         {
                             auditTrail.Save();

@@ -190,7 +190,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     {
                         databaseAccessContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("StockRequisition", "Save_Error_Message"));
-                        this.LogException(ex);
+                        StaticProxy.Logger.Log(ex);
                         return false;
                     }
 
@@ -201,14 +201,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     {
                         if (saveSucceed)
                         {
-                            this.CopyFromTempToEntityDirectory(tempGuid, ref validationMessages);
+                            this.CopyFromTempToEntityDirectory(tempGuid, out validationMessages);
                         }
                     }
                     catch (Exception ex)
                     {
 
                         validationMessages.Add(StaticProxy.Local.GetString("Invoice", "Save_Error_Message"));
-                        this.LogException(ex);
+                        StaticProxy.Logger.Log(ex);
                     }
                     return saveSucceed;
                 }
@@ -268,8 +268,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             // checks general rights. Any other step type passes without a rights check.
             switch (CurrentApprovalRuleStep.StepType)
             {
-                case ApprovalRule.ApprovalRuleType.Artigo:
-                case ApprovalRule.ApprovalRuleType.Encomenda:
+                case ApprovalRule.ApprovalRuleType.Material:
+                case ApprovalRule.ApprovalRuleType.Capital:
                     if (!CanApproveSpecific(CurrentApprovalRuleStep.StepType))
                     {
                         validationMessages.Add(StaticProxy.Local.GetString("StockRequisition", "Approve_NoApprovalRights_Message"));

@@ -419,7 +419,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             try
             {
-                ShAuditTrail auditTrail = new ShAuditTrail(this, string.Empty, key, AuditableAction.Logout);
+                ShAuditTrail auditTrail = new ShAuditTrail(this, string.Empty, key, AuditableAction.LogOut);
                 if (auditTrail.Save())
                 {
                     StaticProxy.CacheLogout(this.Username, key, true);
@@ -438,7 +438,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             // Finding any login or logout row for this user and token counts as logged out; a
             // token with no matching row returns false.
-            ShAuditTrail auditTrail = new ShAuditTrail(ShAuditTrail.Filter.LoginLogoutForToken, new object[] { Id, authTokenValue});
+            ShAuditTrail auditTrail = new ShAuditTrail(ShAuditTrail.Filter.ByUserAuthToken, new object[] { Id, authTokenValue});
 
             if (auditTrail.Load())
                 return true;

@@ -12,6 +12,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
     using VelneNix.Shared.BusinessLayer;
     using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
+    using VelneNix.Shared.BusinessLayer.Audit.Metadata;
     using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
     using VelneNix.Shared.BusinessLayer.Enums;
     using PermissionObjectType = Permission.PermissionObjectType;
@@ -36,15 +37,15 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private int id;
 
         [Column("User_OffPhone")]
-        [AuditableField(0x5, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0x5, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         private string offPhone;
 
         [Column("User_IsAdmin")]
-        [AuditableField(0x9, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0x9, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         private bool isAdmin;
 
         [Column("User_IsActive")]
-        [AuditableField(0xa, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0xa, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         private bool isActive = true;
 
         [Column("IsDeleted")]
@@ -272,6 +273,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         #endregion
 
         #region Loading
+
+        public void LoadAttributes(bool loadValues = false)
+        {
+            Attributes?.Load(loadValues);
+        }
 
         /// <summary>
         /// A known id wins; otherwise the user name given to the constructor, then the filter.

@@ -18,9 +18,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     /// The User Business Class.
     /// </summary>
     [Table("User_Master")]
-    [AuditableEntity(Operation = VelneNix.Shared.BusinessLayer.Audit.Enumeration.AuditableAction.User, EntityType = VelneNix.Shared.BusinessLayer.Audit.Enumeration.AuditTrailEntityType.User, IsBrowsable = true, IsNotifyEnabled = true, UrlTemplate = "Administration/User/{0}")]
+    [AuditableEntity(Operation = VelneNix.Shared.BusinessLayer.Audit.Enumeration.AuditableAction.User, EntityType = (int)VelneNix.Enterprise.BusinessLayer.Base.EntityType.User, IsBrowsable = true, IsNotifyEnabled = true, UrlTemplate = "Administration/User/{0}")]
     [UrlPath("Administration/User")]
-    [FilePathAttibute(@"Users", (int)VelneNix.Shared.BusinessLayer.Entities.Enumerations.FileProcessingPriority.Up)]
+    [FilePathAttibute(@"Users")]
     public partial class User : VelneNix.Shared.BusinessLayer.Entities.Base.ShAuditBase,
                         VelneNix.Shared.BusinessLayer.Interfaces.IUser,
                         System.IDisposable,
@@ -47,26 +47,26 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         public static VelneNix.Shared.BusinessLayer.Interfaces.IUser currentUser;
 
         [Column("User_EmailId")]
-        [AuditableField(0x1, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0x1, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         [AuditTrailEmailEntityName]
         private string email;
 
         [Column("User_Password")]
         private string password;
 
-        [AuditableField(0x2, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0x2, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         [Column("User_FirstName")]
         private string firstName;
 
         [Column("User_MiddleName")]
-        [AuditableField(0x3, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0x3, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         private string middleName;
 
-        [AuditableField(0x4, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0x4, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         [Column("User_LastName")]
         private string lastName;
 
-        [AuditableField(0x8, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0x8, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         [Column("User_Comment")]
         private string comment;
 
@@ -80,7 +80,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private int? titleId;
 
         [Column("Location")]
-        [AuditableField(0x7, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0x7, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         private string location;
 
         [Column("ShipTo")]
@@ -96,7 +96,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private DateTime? firstLoginDate;
 
         [Column("LastLoginDate")]
-        [AuditableField(0xd, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0xd, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         private DateTime? lastLoginDate;
 
         [Column("CountLoginFailed")]
@@ -112,7 +112,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private bool isSystem;
 
         [Column("LastLoginFailed")]
-        [AuditableField(0xe, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0xe, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         private DateTime? lastLoginFailed;
 
         [Column("PasswordResetGuid")]
@@ -125,23 +125,23 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private bool isTooltipEnabled;
 
         [Column("OutOfTheOffice")]
-        [AuditableField(0xf, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0xf, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         private bool outOfTheOffice;
 
-        [AuditableField(0x10, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0x10, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         [Column("OutOfTheOfficeFrom")]
         private DateTime? outOfTheOfficeFrom;
 
-        [AuditableField(0x11, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0x11, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         [Column("OutOfTheOfficeTo")]
         private DateTime? outOfTheOfficeTo;
 
-        [AuditableField(0x12, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0x12, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         [Column("InheritApprovePermissions")]
         private bool inheritApprovePermissions;
 
         [VirtualColumn("DepartmentName")]
-        [AuditableField(0xc, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0xc, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         private string departmentName;
 
         [VirtualColumn("DepartmentCode")]
@@ -153,27 +153,27 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         [VirtualColumn("CompanyName")]
         private string companyName;
 
-        [AuditableField(0xb, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0xb, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         [VirtualColumn("GroupName")]
         private string groupName;
 
         [VirtualColumn("SupervisorFullName")]
-        [AuditableField(0x7, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0x7, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         private string supervisorFullName;
 
         [VirtualColumn("TitleName")]
-        [AuditableField(0x6, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0x6, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         private string titleName;
 
         [VirtualColumn("LocationId")]
         private int? locationId;
 
-        [AuditableField(0xe, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Timezone)]
+        [AuditableField(0xe, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.TimeZoneFullName)]
         [Column("TimeZoneID")]
         private string timeZoneId;
 
         [Column("Language")]
-        [AuditableField(0xc, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Language)]
+        [AuditableField(0xc, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.UserRegionalSettings)]
         private int? language;
 
         [VirtualColumn("TransactionLimit")]
@@ -237,7 +237,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private int? proxyId;
 
         [VirtualColumn("ProxyFullName")]
-        [AuditableField(0x16, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.Default)]
+        [AuditableField(0x16, VelneNix.Shared.BusinessLayer.Audit.Metadata.AuditableFieldAttribute.SpecialFormat.None)]
         private string proxyFullName;
 
         [VirtualColumn("ProxyEmailId")]

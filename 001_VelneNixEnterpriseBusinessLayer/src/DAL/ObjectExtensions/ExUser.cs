@@ -369,7 +369,7 @@ namespace VelneNix.Enterprise.BusinessLayer.DAL.ObjectExtensions
                 {
                     errorMessages = exception.Message;
 
-                    Shared.BusinessLayer.StaticProxy.Logger.Log(exception);
+                    VelneNix.Shared.BusinessLayer.StaticProxy.Logger.Log(exception);
                 }
             }
 
