@@ -861,9 +861,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     }
                 }
 
-                // A purchase order rule must end with an ApprovalOnly step. The last step is taken
+                // A purchase order rule must end with a Generic (plain approval) step. The last step is taken
                 // from the collection's current order.
-                if (ApprovalRuleSteps.Any() && ApprovalRuleObjectId == ApprovalRuleObject.PurchaseOrder && ApprovalRuleSteps.Last().StepType != StepType.ApprovalOnly)
+                if (ApprovalRuleSteps.Any() && ApprovalRuleObjectId == ApprovalRuleObject.PurchaseOrder && ApprovalRuleSteps.Last().StepType != ApprovalRuleType.Generic)
                 {
                     validationMessages.Add(Local.GetString("Admin", "ApprovalRuleStep_LastStepRequired"));
                     return ValidationResult.Error;

@@ -195,11 +195,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             // list from the database, so approvals saved earlier in the same request are counted
             // too. Only non-pending approvals on the current rule step are counted.
             if (isForward)
-                currentApproveStepNumber = Approvals.Where(x => x.ApprovalRuleStepId == this.CurrentApprovalRuleStep.Id && x.Status != PurchaseOrderApproval.PurchaseOrderApprovalStatus.Pending).Count();
+                currentApproveStepNumber = Approvals.Where(x => x.ApprovalRuleStepId == this.CurrentApprovalRuleStep.Id && x.Status != PurchaseOrderApproval.ApprovalStatus.Pending).Count();
             else
             {
                 if (approvals.Load())
-                    currentApproveStepNumber = approvals.Where(x => x.ApprovalRuleStepId == this.CurrentApprovalRuleStep.Id && x.Status != PurchaseOrderApproval.PurchaseOrderApprovalStatus.Pending).Count();
+                    currentApproveStepNumber = approvals.Where(x => x.ApprovalRuleStepId == this.CurrentApprovalRuleStep.Id && x.Status != PurchaseOrderApproval.ApprovalStatus.Pending).Count();
             }
 
             // The count comes from the in-memory Approvals list, so approvals loaded above do not

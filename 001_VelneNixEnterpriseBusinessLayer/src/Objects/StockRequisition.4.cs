@@ -8,7 +8,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     using VelneNix.Shared.BusinessLayer.DAL;
     using VelneNix.Shared.BusinessLayer.Entities.Base;
     using VelneNix.Shared.BusinessLayer.Interfaces;
-    using ObjectCollections;
+    using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
     using Shared;
     using static VelneNix.Enterprise.BusinessLayer.Shared.ControlTag;
 

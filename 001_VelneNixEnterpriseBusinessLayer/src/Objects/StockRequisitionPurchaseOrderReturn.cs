@@ -982,11 +982,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         string processSystemComment = string.Empty;
 
                         ApprovalProcessAuditTrail(
-                             source: approval,
-                             lastStep: isLastStep && isLastApprovalInStep,
-                             isRejecting: false,
+                             approval: approval,
+                             isFinalApproval: isLastStep && isLastApprovalInStep,
+                             isForward: false,
                              isQuickApproval: false,
-                             processSystemComment: out processSystemComment);
+                             message: out processSystemComment);
 
                         using (StockRequisitionAuditTrail approvedEvent = new StockRequisitionAuditTrail(
                             requisitionId: Id,
@@ -1104,11 +1104,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         if (approval.AsProxyOf == null)
                         {
                             ApprovalProcessAuditTrail(
-                                 source: approval,
-                                 lastStep: isLastStep && isLastApprovalInStep,
-                                 isRejecting: false,
+                                 approval: approval,
+                                 isFinalApproval: isLastStep && isLastApprovalInStep,
+                                 isForward: false,
                                  isQuickApproval: false,
-                                 processSystemComment: out processSystemComment);
+                                 message: out processSystemComment);
 
                             using (StockRequisitionAuditTrail approvedEvent = new StockRequisitionAuditTrail(
                                 requisitionId: Id,
@@ -1124,11 +1124,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         else
                         {
                             ApprovalProcessAuditTrail(
-                                 source: approval,
-                                 lastStep: isLastStep && isLastApprovalInStep,
-                                 isRejecting: false,
+                                 approval: approval,
+                                 isFinalApproval: isLastStep && isLastApprovalInStep,
+                                 isForward: false,
                                  isQuickApproval: false,
-                                 processSystemComment: out processSystemComment);
+                                 message: out processSystemComment);
 
                             using (StockRequisitionAuditTrail approvedEvent = new StockRequisitionAuditTrail(
                                 requisitionId: Id,

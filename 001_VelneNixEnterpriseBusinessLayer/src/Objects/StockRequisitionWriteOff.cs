@@ -4,7 +4,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     using System.Collections.Generic;
     using System.ComponentModel.DataAnnotations.Schema;
     using System.Linq;
-    using ObjectCollections;
+    using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
     using VelneNix.Shared.BusinessLayer;
     using VelneNix.Shared.BusinessLayer.DAL;
     using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
