@@ -19,15 +19,14 @@ namespace VelneNix.Tests.Data
     /// Database/ConnectionStrings.config. The database is PostgreSQL behind the SQL Server stand-in,
     /// started by stubs/SqlServer/start.sh.
     /// </summary>
-    [Collection("Database")]
+    [Collection(VelneNix.Tests.Shared.SharedSettingsCollection.Name)]
     public class PersistentEntityTests
     {
         static PersistentEntityTests()
         {
-            SettingsHelper.ConfigFolderLocation = Path.Combine(RepositoryRoot(), "Database");
+            VelneNix.Tests.Shared.SharedSettings.Use();
             ShUser.CurrentUser = new ShUser(1);
             StaticProxy.UserManager = new DefaultUserManager();
-            StaticProxy.FileManager = new StandardFileManager();
         }
 
         internal static string RepositoryRoot()
@@ -64,13 +63,15 @@ namespace VelneNix.Tests.Data
             var others = Enumerable.Range(1, 2).Select(i => NewSchedule(start.AddDays(i), null)).ToList();
             var page = new ShScheduleCollection(ShScheduleCollection.Filter.All)
             {
-                PageNumber = 2, RowsPerPage = 2, OrderBy = "startDate", OrderDirection = DbObject.OrderByDirection.Descending,
+                PageNumber = 2, RowsPerPage = 2, OrderBy = "id", OrderDirection = DbObject.OrderByDirection.Descending,
             };
-            var expected = new ShScheduleCollection(ShScheduleCollection.Filter.All) { OrderBy = "startDate", OrderDirection = DbObject.OrderByDirection.Descending };
+            Assert.Throws<Exception>(() => page.PageNumber = 0);
+            Assert.Throws<Exception>(() => page.RowsPerPage = -2);
+            var expected = new ShScheduleCollection(ShScheduleCollection.Filter.All) { OrderBy = "id", OrderDirection = DbObject.OrderByDirection.Descending };
             Assert.True(expected.Load());
             Assert.True(page.Load());
             Assert.Equal(expected.Count, page.RowCount);
-            Assert.Equal(expected.Skip(2).Take(2).Select(s => s.Id), page.Select(s => s.Id));
+            Assert.Equal(expected.Skip(2).Take(2).Select(s => s.StartDate), page.Select(s => s.StartDate));
             Assert.Contains(others[1].Id, expected.Select(s => s.Id));
 
             loaded.EndDate = start.AddHours(1);
