@@ -6,6 +6,10 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
+using System.Web;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
+using VelneNix.Shared.BusinessLayer.Principals;
+using VelneNix.Tests.Shared;
 using WebClient = VelneNix.Shared.WebCommon.Web.WebClient;
 using Xunit;
 
@@ -13,17 +17,19 @@ namespace VelneNix.Tests.Web
 {
     /// <summary>
     /// WebClient against a listener on this machine, which records each request and answers with
-    /// a status, an optional cookie and a JSON body.
+    /// a status, a cookie and a JSON body. The token's keys come from the shared settings.
     /// </summary>
+    [Collection(SharedSettingsCollection.Name)]
     public class WebClientTests : IDisposable
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly Uri url;
-        private readonly List<(string Method, string ContentType, string Accept, string Body)> requests = new List<(string, string, string, string)>();
+        private readonly List<(string Method, string ContentType, string Accept, string Authorization, string Body)> requests = new List<(string, string, string, string, string)>();
         private HttpStatusCode status = HttpStatusCode.OK;
 
         public WebClientTests()
         {
+            SharedSettings.Use();
             var socket = new TcpListener(IPAddress.Loopback, 0);
             socket.Start();
             int port = ((IPEndPoint)socket.LocalEndpoint).Port;
@@ -47,7 +53,7 @@ namespace VelneNix.Tests.Web
                 using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
                     body = reader.ReadToEnd();
                 lock (requests)
-                    requests.Add((context.Request.HttpMethod, context.Request.ContentType, context.Request.Headers["Accept"], body));
+                    requests.Add((context.Request.HttpMethod, context.Request.ContentType, context.Request.Headers["Accept"], context.Request.Headers["Authorization"], body));
 
                 context.Response.StatusCode = (int)status;
                 context.Response.AppendHeader("Set-Cookie", "session=abc; path=/");
@@ -75,6 +81,19 @@ namespace VelneNix.Tests.Web
             Assert.StartsWith("application/json", request.ContentType);
             Assert.Equal("application/json", request.Accept);
             Assert.Equal("{\"CurrentVersion\":\"1.0.0.0\"}", request.Body);
+        }
+
+        [Fact]
+        public async Task TokenCarriesTheTimeAndClientEncryptedWithThePublicKey()
+        {
+            await WebClient.ApiCallAsync(url, true, "GET", (object)null);
+
+            string[] header = Assert.Single(requests).Authorization.Split(' ');
+            Assert.Equal("Authorization", header[0]);
+            string[] token = ProxyProvider.DecryptText(HttpUtility.UrlDecode(header[1]), 1024, ShConfigurationManager.Instance.Keys.PrivateAndPublicKeyXml).Split(new[] { "@@" }, StringSplitOptions.None);
+            DateTime sent = DateTime.ParseExact(token[0], "ddMMyyyy H:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+            Assert.InRange(sent, DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow.AddMinutes(1));
+            Assert.Equal(ShConfigurationManager.Instance.ClientApp.ClientGid.ToString(), token[1]);
         }
 
         [Fact]
