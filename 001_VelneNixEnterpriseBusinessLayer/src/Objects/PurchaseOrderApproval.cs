@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Interfaces;
@@ -278,18 +277,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             Approved,
             Rejected,
             Archived,
-            Undecided
+            Undecided,
+            Pending = Undecided
         }
 
         public enum Filter
         {
             ByOrderStepUser,
             ByOrderUserInheritProxy
-        }
-
-        public enum PurchaseOrderApprovalStatus
-        {
-            Pending
         }
     }
 }

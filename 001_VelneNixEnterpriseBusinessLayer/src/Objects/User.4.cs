@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using OtpNet;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
-using VelneNix.Enterprise.ServiceLayer;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Attributes;
 using VelneNix.Shared.BusinessLayer.Audit.Enumeration;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
 using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
@@ -33,6 +32,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private WorksOrder currentWorksOrder;
         [VirtualColumn("DepartmentNameCodeCompanyCode")]
         private string departmentNameCodeCompanyCode;
+        [VirtualColumn("FullName")]
+        private string fullName;
         [Column("IsAuthorized")]
         private bool isAuthorized;
         [Column("IsRejected")]
@@ -143,6 +144,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         public string DepartmentNameCodeCompanyCode => departmentNameCodeCompanyCode;
+
+        public string FullName => fullName;
 
         public bool IsAuthorized
         {
