@@ -49,8 +49,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ReportEntityType ReportEntityTypeId
         {
-            get { return Target.ReportEntityTypeId; }
-            set { Target.ReportEntityTypeId = value; }
+            get { return (ReportEntityType)Target.ReportEntityTypeId; }
+            set { Target.ReportEntityTypeId = (BusinessLayer.Objects.Report.ReportEntityType)value; }
         }
 
         public bool IsActive
