@@ -52,7 +52,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Email
         /// Create gets null for any side with no receivers. The approval type defaults to NotSet,
         /// while works orders default to WorksOrder.
         /// </summary>
-        public static bool SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType type, int purchaseOrderId, List<string> toReceivers, List<string> bccReceivers,
+        public static bool SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType type, int purchaseOrderId, List<string> toReceivers, List<string> bccReceivers = null,
             List<FileMetadata> files = null, string asProxyOf = null, string comments = null, string rejectionComments = null,
             ApprovalRule.ApprovalRuleType approvalType = ApprovalRule.ApprovalRuleType.NotSet, string forwardedTo = null)
         {
@@ -106,7 +106,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Email
         /// This follows the purchase-order rules for empty receivers, null lists and address
         /// parsing. The approval type defaults to the WorksOrder rule type.
         /// </summary>
-        public static bool SendWorksOrderEmail(WorksOrderEmail.EmailType type, int worksOrderId, List<string> toReceivers, List<string> bccReceivers,
+        public static bool SendWorksOrderEmail(WorksOrderEmail.EmailType type, int worksOrderId, List<string> toReceivers, List<string> bccReceivers = null,
             List<FileMetadata> files = null, string asProxyOf = null, string comments = null, string rejectionComments = null,
             ApprovalRule.ApprovalRuleType approvalType = ApprovalRule.ApprovalRuleType.WorksOrder, string forwardedTo = null)
         {
@@ -152,7 +152,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Email
         /// Here the empty-address check returns true before sending, instead of wrapping the send
         /// in a positive check. The outcome for empty input is the same as for purchase orders.
         /// </summary>
-        public static bool SendInvoiceEmail(InvoiceEmail.EmailType type, int invoiceId, List<string> toReceivers, List<string> bccReceivers,
+        public static bool SendInvoiceEmail(InvoiceEmail.EmailType type, int invoiceId, List<string> toReceivers = null, List<string> bccReceivers = null,
             List<FileMetadata> files = null, string asProxyOf = null, string comments = null, string rejectionComments = null,
             string forwardedTo = null)
         {
@@ -196,7 +196,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Email
         /// receivers, files and optional comments.
         /// </summary>
         public static bool SendGoodsReceivedEmail(GoodsReceivedEmail.EmailType type, int orderId,
-            List<string> toReceivers, List<string> bccReceivers, List<FileMetadata> files = null,
+            List<string> toReceivers, List<string> bccReceivers = null, List<FileMetadata> files = null,
             string comments = null)
         {
             if ((toReceivers == null || toReceivers.Count == 0) && (bccReceivers == null || bccReceivers.Count == 0))
@@ -273,7 +273,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Email
         /// When both receiver lists are null or empty, the method returns true and does not choose
         /// between the two budget emails.
         /// </summary>
-        public static bool SendIncreaseDepartmentBudgetEmail(int orderId, string comments, List<string> toReceivers, List<string> bccReceivers,
+        public static bool SendIncreaseDepartmentBudgetEmail(int orderId, string comments, List<string> toReceivers, List<string> bccReceivers = null,
             List<FileMetadata> files = null, decimal orderBreachedTotal = 0m, decimal orderBreachedMonthly = 0m,
             bool isDepartmentBudgetIsOff = false)
         {
@@ -314,7 +314,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Email
         /// address throws.
         /// </summary>
         public static bool SendSupplierApproval(int supplierId, SupplierApprovalEmail.EmailType type, string comments,
-            List<string> toReceivers, List<string> bccReceivers, List<FileMetadata> files = null)
+            List<string> toReceivers, List<string> bccReceivers = null, List<FileMetadata> files = null)
         {
             if ((toReceivers == null || toReceivers.Count == 0) && (bccReceivers == null || bccReceivers.Count == 0))
                 return true;
@@ -344,7 +344,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Email
         /// The same empty-receiver rule applies. Proxy, comments, rejection and forwarding values
         /// pass straight to StockRequisitionEmail.Create.
         /// </summary>
-        public static bool SendStockRequisitionEmail(StockRequisitionEmail.EmailType type, int stockRequisitionId, List<string> toReceivers, List<string> bccReceivers,
+        public static bool SendStockRequisitionEmail(StockRequisitionEmail.EmailType type, int stockRequisitionId, List<string> toReceivers, List<string> bccReceivers = null,
             List<FileMetadata> files = null, string asProxyOf = null, string comments = null, string rejectionComments = null,
             string forwardedTo = null)
         {
@@ -378,7 +378,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Email
         /// back.
         /// </summary>
         public static bool SendStockRoomGoodsReceivedEmail(StockRoomGoodsReceivedEmail.EmailType type, int orderId,
-            List<string> toReceivers, List<string> bccReceivers, List<FileMetadata> files = null)
+            List<string> toReceivers, List<string> bccReceivers = null, List<FileMetadata> files = null)
         {
             List<MailAddress> toAddresses = null;
             if (toReceivers != null && toReceivers.Count > 0)
@@ -404,7 +404,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Email
         /// object is still built with null To and Bcc lists.
         /// </summary>
         public static bool SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType type, int assetAssignmentId,
-            List<string> toReceivers, List<string> bccReceivers, List<FileMetadata> files = null,
+            List<string> toReceivers, List<string> bccReceivers = null, List<FileMetadata> files = null,
             string asProxyOf = null, string comments = null, string rejectionComments = null, string forwardedTo = null)
         {
             List<MailAddress> toAddresses = null;
@@ -458,7 +458,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Email
             // The sender address comes from the main company's notification setting. The Default
             // type uses the client app's configured address, and any other type uses the current
             // user's own email.
-            var senderDetailsEmailAdress = Company.MainCompany.EmailSenderTypeForNotifications == Company.EmailSenderType.Default
+            var senderDetailsEmailAdress = Company.MainCompany.EmailSenderTypeForNotifications == Company.EmailSenderType.DefaultEmailAddress
                         ? ShConfigurationManager.Instance.ClientApp.DefaultEmailAdress
                         : User.CurrentUser.Email;
 

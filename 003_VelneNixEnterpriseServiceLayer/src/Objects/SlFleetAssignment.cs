@@ -1394,13 +1394,13 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 foreach (FleetAssignmentApproval entity in Target.ForwardForApprovals)
                 {
                     SlFleetAssignmentApproval approval = (SlFleetAssignmentApproval)entity;
-                    // forwardedTo carries the proxy's full name, and forwardedFrom the approver's
-                    // own email.
+                    // As for orders, the proxy's full name goes as asProxyOf and the approver's
+                    // own email as forwardedTo.
                     EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.RequisitionForwardedForApproval
                         , Target.Id, new List<string> { approval.UserEmail }
-                        , forwardedTo: approval.AsProxyOfFullName
-                        , comment: comment
-                        , forwardedFrom: approval.UserEmail);
+                        , asProxyOf: approval.AsProxyOfFullName
+                        , comments: comment
+                        , forwardedTo: approval.UserEmail);
                 }
 
                 // Send Email to the user who made the initial requisition

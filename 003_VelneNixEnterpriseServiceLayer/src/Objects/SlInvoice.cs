@@ -440,7 +440,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     notification.HanldeStandardExNotifications(emails, (int)Notification.NotificationTypes.InvoiceApprovalRequest, Target.Id, EntityType.Invoice,  Number, comments);
 
                     // Notificação Interna
-                    Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.InvoiceApprovalRequest, Target.Id, EntityType.Invoice, comments, referenceNumber: Number);
+                    Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.InvoiceApprovalRequest, Target.Id, EntityType.Invoice, comments, objectCode: Number);
                     // Notificação Email
                     emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceApprovalRequest);
 
@@ -466,7 +466,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
                         notification.HanldeStandardExNotifications(recipient, (int)Notification.NotificationTypes.InvoiceApproved, Target.Id, EntityType.Invoice, Number, comments);
                         // Notificação Interna
-                        Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceApproved, Target.Id, EntityType.Invoice, comments, referenceNumber: Number);
+                        Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceApproved, Target.Id, EntityType.Invoice, comments, objectCode: Number);
                         // Notificação Email
                         recipient = NotificationChannel.UsersToEmail(recipient, Notification.NotificationTypes.InvoiceApproved);
 
@@ -487,7 +487,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     }
                     else
                     {
-                        EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.WaitingForApproval, Id, usersBccap: recipientList);
+                        EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.WaitingForApproval, Id, bccReceivers: recipientList);
                     }
                 }
             }
@@ -534,7 +534,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     notification.HanldeStandardExNotifications(emails, (int)Notification.NotificationTypes.InvoiceApprovalRequest, Target.Id, EntityType.Invoice, Number, comments);
 
                     // Notificação Interna
-                    Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.InvoiceApprovalRequest, Target.Id, EntityType.Invoice, comments, referenceNumber: Number);
+                    Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.InvoiceApprovalRequest, Target.Id, EntityType.Invoice, comments, objectCode: Number);
                     // Notificação Email
                     emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceApprovalRequest);
 
@@ -556,7 +556,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
                                 notification.HanldeStandardExNotifications(recipient, (int)Notification.NotificationTypes.InvoiceRejected, Target.Id, EntityType.Invoice, Number, comments);
                                 // Notificação Interna
-                                Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceRejected, Target.Id, EntityType.Invoice, comments, referenceNumber: Number);
+                                Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceRejected, Target.Id, EntityType.Invoice, comments, objectCode: Number);
                                 // Notificação Email
                                 recipient = NotificationChannel.UsersToEmail(recipient, Notification.NotificationTypes.InvoiceRejected);
                                 if (recipient.Count() > 0)
@@ -579,7 +579,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
                             notification.HanldeStandardExNotifications(recipient, (int)Notification.NotificationTypes.InvoiceRejected, Target.Id, EntityType.Invoice, Number, comments);
                             // Notificação Interna
-                            Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceRejected, Target.Id, EntityType.Invoice, comments, referenceNumber: Number);
+                            Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceRejected, Target.Id, EntityType.Invoice, comments, objectCode: Number);
                             // Notificação Email
                             recipient = NotificationChannel.UsersToEmail(recipient, Notification.NotificationTypes.InvoiceRejected);
                             if (recipient.Count() > 0)
@@ -590,7 +590,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     }
                 }
 
-                EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.Rejected, Id, usersBccap: emails);
+                EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.Rejected, Id, bccReceivers: emails);
             }
 
             return hasRejected;
@@ -615,10 +615,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
             notification.HanldeStandardExNotifications(recipient, (int)Notification.NotificationTypes.InvoiceForwarded, Target.Id, EntityType.Invoice, Number);
 
-            Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceForwarded, Target.Id, EntityType.Invoice, null, referenceNumber: Number); // Notificação Interna
+            Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceForwarded, Target.Id, EntityType.Invoice, null, objectCode: Number); // Notificação Interna
             recipient = NotificationChannel.UsersToEmail(recipient, Notification.NotificationTypes.InvoiceForwarded); // Notificação Email
 
-            bool hasSent = EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.ForwardedForApproval, Id, usersTo: recipient, usersFrom: user.Email);
+            bool hasSent = EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.ForwardedForApproval, Id, toReceivers: recipient, forwardedTo: user.Email);
 
             if (hasSent)
                 Target.ForwardForApproval(user, out validationMessages);

@@ -655,11 +655,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     // NotificationChannel.UsersToEmail to the users who get this notification type
                     // by email.
                     notification.HanldeStandardExNotifications(notifyEmails, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceApprove,
-                        Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, comments: comments);
+                        Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, inDescription: comments);
 
                     VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(notifyEmails, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceApprove,
                         Target.Id,
-                        BusinessLayer.Base.EntityType.Invoice, comments, Invoice: Number);
+                        BusinessLayer.Base.EntityType.Invoice, comments, objectCode: Number);
 
                     // After this line notifyEmails holds only the addresses that should get an
                     // email, so the email list is built from the filtered result, not from every
@@ -688,11 +688,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                         var emailNotifications = new List<string>() { creator.Email };
 
                         notification.HanldeStandardExNotifications(emailNotifications, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproved,
-                                                                   Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, comments: comments);
+                                                                   Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, inDescription: comments);
 
                         VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(emailNotifications, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproved,
                             Target.Id,
-                            BusinessLayer.Base.EntityType.Invoice, comments, Invoice: Number);
+                            BusinessLayer.Base.EntityType.Invoice, comments, objectCode: Number);
 
                         emailNotifications = NotificationChannel.UsersToEmail(emailNotifications, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproved);
 
@@ -748,11 +748,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     selectedEmailAddresses = contacts.Where(x => approversToNotify.Contains(x.Id)).Select(x => x.Email).ToList();
 
                     notification.HanldeStandardExNotifications(selectedEmailAddresses, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceApprove,
-                                                    Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, comments: comments);
+                                                    Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, inDescription: comments);
 
                     VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(selectedEmailAddresses, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceApprove,
                         Target.Id,
-                        BusinessLayer.Base.EntityType.Invoice, comments, Invoice: Number);
+                        BusinessLayer.Base.EntityType.Invoice, comments, objectCode: Number);
                     selectedEmailAddresses = NotificationChannel.UsersToEmail(selectedEmailAddresses, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceApprove);
 
                     //if the creator is not among users notified above, send him an email
@@ -767,11 +767,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                             var emailCreator = new List<string>() { creator.Email };
 
                             notification.HanldeStandardExNotifications(emailCreator, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceReject,
-                                Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, comments: comments);
+                                Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, inDescription: comments);
 
                             VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(emailCreator, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceReject,
                                 Target.Id,
-                                BusinessLayer.Base.EntityType.Invoice, comments, Invoice: Number);
+                                BusinessLayer.Base.EntityType.Invoice, comments, objectCode: Number);
 
                             emailCreator = NotificationChannel.UsersToEmail(emailCreator, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceReject);
 
@@ -794,11 +794,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                             var emailCreator = new List<string>() { creator.Email };
 
                             notification.HanldeStandardExNotifications(emailCreator, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceReject,
-                                Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, comments: comments);
+                                Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, inDescription: comments);
 
                             VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(emailCreator, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceReject,
                                 Target.Id,
-                                BusinessLayer.Base.EntityType.Invoice, comments, Invoice: Number);
+                                BusinessLayer.Base.EntityType.Invoice, comments, objectCode: Number);
 
                             emailCreator = NotificationChannel.UsersToEmail(emailCreator, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceReject);
 
@@ -844,7 +844,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(userEmail, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceForwarded,
                 Target.Id,
                 BusinessLayer.Base.EntityType.Invoice,
-                Invoice: Number);
+                objectCode: Number);
 
             userEmail = NotificationChannel.UsersToEmail(userEmail, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceForwarded);
 

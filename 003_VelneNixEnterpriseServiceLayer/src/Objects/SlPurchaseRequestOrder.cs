@@ -1515,7 +1515,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.PurchaseOrderForwardedEvent, Id, EntityType.PurchaseOrderInstance, comment, OrderNumber ?? RequisitionNumber);
                     emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.PurchaseOrderForwardedEvent);
                     
-                    EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.BookkeeperOfNeedApproval, Target.Id, emails, null, attachedDocs, approval.AsProxyOfFullName, comment, approvalType: approval.ApprovalType, specifiedApprover: approval.UserEmail);
+                    EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.BookkeeperOfNeedApproval, Target.Id, emails, null, attachedDocs, approval.AsProxyOfFullName, comment, approvalType: (ApprovalRule.ApprovalRuleType)approval.ApprovalType, forwardedTo: approval.UserEmail);
 
                     // The requester gets one in-app notice per approver, each tagged with that
                     // approver's user id. The requester's email is sent only once, after the loop.
@@ -1917,7 +1917,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.PurchaseOrderRejectedEvent, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber, comments);
                 Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.PurchaseOrderRejectedEvent, Id, EntityType.PurchaseOrderInstance, comments, OrderNumber ?? RequisitionNumber);
                 emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.PurchaseOrderRejectedEvent);
-                EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.PurchaseOrderRejected, Target.Id, emailrecipients, comment: comments);
+                EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.PurchaseOrderRejected, Target.Id, emailrecipients, comments: comments);
             }
             return approveValidationResult;
         }
@@ -1939,7 +1939,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.PurchaseOrderReturnedEvent, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber, comments);
                 Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.PurchaseOrderReturnedEvent, Id, EntityType.PurchaseOrderInstance, comments, OrderNumber ?? RequisitionNumber);
                 emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.PurchaseOrderReturnedEvent);
-                EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.OrderReturnedToRequestor, Target.Id, emailrecipients, comment: comments);
+                EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.OrderReturnedToRequestor, Target.Id, emailrecipients, comments: comments);
             }
             return approveValidationResult;
         }

@@ -1677,7 +1677,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                             var emailRecipientListCreated = IsValidUser(Target.CreatedById) ? new List<string> { Target.CreatedByEmail } : null;
                             emailRecipientListCreated = NotificationChannel.UsersToEmail(emailRecipientListCreated, Notification.NotificationTypes.SR_FORWARD_ORIGINATOR);
                             notification.HanldeStandardExNotifications(emailRecipientListCreated, (int)Notification.NotificationTypes.SR_FORWARD_ORIGINATOR, Target.Id, EntityType.StockRequisition, RequisitionNumber, comment, approval.UserId);
-                            Notification.CreateForListOfUsers(emailRecipientListCreated, Notification.NotificationTypes.SR_FORWARD_ORIGINATOR, Target.Id, EntityType.StockRequisition, null, RequisitionNumber, null, null, approval.UserId);
+                            Notification.CreateForListOfUsers(emailRecipientListCreated, Notification.NotificationTypes.SR_FORWARD_ORIGINATOR, Target.Id, EntityType.StockRequisition, null, RequisitionNumber, approval.UserId);
                             EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.SRForwardOriginator, Target.Id, emailRecipientListCreated);
                         }
                     }

@@ -1027,7 +1027,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     SlSupplierApproval slApproval = approval;
 
                     List<string> approvalUser = new List<string>() { slApproval.UserEmail };
-                    util.HanldeStandardExNotifications(approvalUser, Notification.NotificationTypes.SUPPLIER_FORWARDED_FOR_APPROVAL, Target.Id, EntityType.Supplier, this.Name, comment);
+                    util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.SUPPLIER_FORWARDED_FOR_APPROVAL, Target.Id, EntityType.Supplier, this.Name, comment);
                     Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.SUPPLIER_FORWARDED_FOR_APPROVAL, Target.Id, EntityType.Supplier, comment, Name);
                     // The e-mail goes to the list UsersToEmail returns for this notification type,
                     // not to the list that received the in-app notice.
@@ -1038,8 +1038,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                         // When CreatedById is not a valid user, the recipient list is null rather
                         // than an empty list, and it is still passed on to the notification calls.
                         List<string> creator = this.IsValidUser(Target.CreatedById) ? new List<string>() { Target.RequestByEmail } : null;
-                        util.HanldeStandardExNotifications(creator, Notification.NotificationTypes.SUPPLIER_FORWARDED_FOR_APPROVAL_TO_CREATOR, Target.Id, EntityType.Supplier, this.Name, comment, slApproval.UserId);
-                        Notification.CreateForListOfUsers(creator, Notification.NotificationTypes.SUPPLIER_FORWARDED_FOR_APPROVAL_TO_CREATOR, Target.Id, EntityType.Supplier, comment, Name, userGuid: slApproval.UserId);
+                        util.HanldeStandardExNotifications(creator, (int)Notification.NotificationTypes.SUPPLIER_FORWARDED_FOR_APPROVAL_TO_CREATOR, Target.Id, EntityType.Supplier, this.Name, comment, slApproval.UserId);
+                        Notification.CreateForListOfUsers(creator, Notification.NotificationTypes.SUPPLIER_FORWARDED_FOR_APPROVAL_TO_CREATOR, Target.Id, EntityType.Supplier, comment, Name, userid: slApproval.UserId);
                     }
                 }
 
@@ -1061,7 +1061,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 if (Target.RequestByEmail.ToUpper() != SlUser.CurrentUser.Email.ToUpper())
                 {
                     var approvalUser = this.IsValidUser(Target.CreatedById) ? new List<string>() { Target.RequestByEmail } : null;
-                    util.HanldeStandardExNotifications(approvalUser, Notification.NotificationTypes.SUPPLIER_FORWARD_DENIED, Target.Id, EntityType.Supplier, this.Name, comment);
+                    util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.SUPPLIER_FORWARD_DENIED, Target.Id, EntityType.Supplier, this.Name, comment);
                     Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.SUPPLIER_FORWARD_DENIED, Target.Id, EntityType.Supplier, comment, Name);
                     approvalUser = NotificationChannel.UsersToEmail(approvalUser, Notification.NotificationTypes.SUPPLIER_FORWARD_DENIED);
                     EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.RequiredUserError, comment, approvalUser);
@@ -1094,7 +1094,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                         SlSupplierApproval slApproval = approval;
 
                         List<string> creator = new List<string>() { Target.RequestByEmail };
-                        util.HanldeStandardExNotifications(creator, Notification.NotificationTypes.OUT_THE_OF_OFFICER_APPROVERS_TO_CREATOR, Target.Id, EntityType.Supplier, this.Name, comment);
+                        util.HanldeStandardExNotifications(creator, (int)Notification.NotificationTypes.OUT_THE_OF_OFFICER_APPROVERS_TO_CREATOR, Target.Id, EntityType.Supplier, this.Name, comment);
                         Notification.CreateForListOfUsers(creator, Notification.NotificationTypes.OUT_THE_OF_OFFICER_APPROVERS_TO_CREATOR, Target.Id, EntityType.Supplier, comment, Name);
                         creator = NotificationChannel.UsersToEmail(creator, Notification.NotificationTypes.OUT_THE_OF_OFFICER_APPROVERS_TO_CREATOR);
                         EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.OutOfOffices, comment, creator);
@@ -1125,7 +1125,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             if (Target.CreatedById != SlUser.CurrentUser.Id && toReturn == ApproveValidationResult.Success)
             {
                 var approvalUser = new List<string>() { Target.RequestByEmail };
-                util.HanldeStandardExNotifications(approvalUser, Notification.NotificationTypes.SUPPLIER_REJECTED, Target.Id, EntityType.Supplier, this.Name, comments);
+                util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.SUPPLIER_REJECTED, Target.Id, EntityType.Supplier, this.Name, comments);
                 Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.SUPPLIER_REJECTED, Target.Id, EntityType.Supplier, comments, Name);
                 approvalUser = NotificationChannel.UsersToEmail(approvalUser, Notification.NotificationTypes.SUPPLIER_REJECTED);
                 EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.Reject, comments, approvalUser);
@@ -1157,7 +1157,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 // No notice is sent when the creator approves their own supplier.
                 if (Target.CreatedById != SlUser.CurrentUser.Id) {
                     var approvalUser = new List<string>() { Target.RequestByEmail };
-                    util.HanldeStandardExNotifications(approvalUser, Notification.NotificationTypes.SUPPLIER_APPROVED, Target.Id, EntityType.Supplier, this.Name);
+                    util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.SUPPLIER_APPROVED, Target.Id, EntityType.Supplier, this.Name);
                     Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.SUPPLIER_APPROVED, Target.Id, EntityType.Supplier, null, Name);
                     approvalUser = NotificationChannel.UsersToEmail(approvalUser, Notification.NotificationTypes.SUPPLIER_APPROVED);
                     EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.Approve, null, approvalUser);
@@ -1167,7 +1167,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 if (Target.CreatedById != SlUser.CurrentUser.Id)
                 {
                     var approvalUser = new List<string>() { Target.RequestByEmail };
-                    util.HanldeStandardExNotifications(approvalUser, Notification.NotificationTypes.SUPPLIER_AUTHORIZED, Target.Id, EntityType.Supplier, this.Name);
+                    util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.SUPPLIER_AUTHORIZED, Target.Id, EntityType.Supplier, this.Name);
                     Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.SUPPLIER_AUTHORIZED, Target.Id, EntityType.Supplier, null, Name);
                     approvalUser = NotificationChannel.UsersToEmail(approvalUser, Notification.NotificationTypes.SUPPLIER_AUTHORIZED);
                     EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.Authorize, null, approvalUser);

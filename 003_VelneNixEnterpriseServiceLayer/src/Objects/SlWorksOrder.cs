@@ -795,7 +795,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 bccList = NotificationChannel.UsersToEmail(bccList, notificationType);
 
                 EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderApproved, Target.Id, 
-                                               userEmail, bccList, approvalRuleType : ApprovalRule.ApprovalRuleType.Normal);
+                                               userEmail, bccList, approvalType : ApprovalRule.ApprovalRuleType.Normal);
             }
             else if (result == ApproveValidationResult.Authorize)
             {
@@ -825,7 +825,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 var bccList = GetUserBccEmailList(SlPermission.PermissionObjectType.WorksOrderInstance, EmailNotificationEvent.WorksOrderAuthorisation);
 
                 EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderAuthorized, Target.Id, 
-                                               userEmail, bccList, approvalRuleType : ApprovalRule.ApprovalRuleType.Normal);
+                                               userEmail, bccList, approvalType : ApprovalRule.ApprovalRuleType.Normal);
             }
         }
 
@@ -868,10 +868,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     userEmail = NotificationChannel.UsersToEmail(userEmail, notificationType);
 
                     EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderApprovalForwarded, Target.Id, 
-                                                   userEmail, attachments: attachments,
-                                                   sender: worksOrderApproval.AsProxyOfFullName, comment: comment, 
-                                                   approvalRuleType: worksOrderApproval.ApprovalType, 
-                                                   proxyAddress: worksOrderApproval.UserEmail);
+                                                   userEmail, files: attachments,
+                                                   asProxyOf: worksOrderApproval.AsProxyOfFullName, comments: comment, 
+                                                   approvalType: (ApprovalRule.ApprovalRuleType)worksOrderApproval.ApprovalType, 
+                                                   forwardedTo: worksOrderApproval.UserEmail);
 
                     //send notification to user who created works order
                     if (requestedUser.Email != SlUser.CurrentUser.Email && Target.ForwardForApprovals.Where(x => x.UserEmail == requestedUser.Email).FirstOrDefault() == null)
@@ -892,14 +892,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                             BusinessLayer.Base.EntityType.WorksOrder,
                             objectCode: WorksOrderNumber,
                             comment: comment,
-                            approverId: worksOrderApproval.UserId);
+                            userid: worksOrderApproval.UserId);
 
                         // This e-mail uses worksOrderUser as built, without a UsersToEmail pass.
                         EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderNewApproversList, Target.Id,
-                                                       worksOrderUser, attachments: attachments,
-                                                       sender: worksOrderApproval.AsProxyOfFullName, comment: comment,
-                                                       approvalRuleType: worksOrderApproval.ApprovalType,
-                                                       proxyAddress: worksOrderApproval.UserEmail);                        
+                                                       worksOrderUser, files: attachments,
+                                                       asProxyOf: worksOrderApproval.AsProxyOfFullName, comments: comment,
+                                                       approvalType: (ApprovalRule.ApprovalRuleType)worksOrderApproval.ApprovalType,
+                                                       forwardedTo: worksOrderApproval.UserEmail);                        
                     }
                 }
             }
