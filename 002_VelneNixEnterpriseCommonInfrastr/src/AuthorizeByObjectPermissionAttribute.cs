@@ -54,7 +54,7 @@ namespace VelneNix.Enterprise.Common.Infrastructure
         protected override bool AuthorizeCore(HttpContextBase httpContext)
         {
             bool base_res = base.AuthorizeCore(httpContext);
-            User user = User.CurrentUser;
+            User user = (User)User.CurrentUser;
 
             if (!base_res)
             {
