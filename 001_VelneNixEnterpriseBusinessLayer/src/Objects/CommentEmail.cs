@@ -211,7 +211,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             DateTime dateTimeInUtc = DateTime.UtcNow;
             Instant instant = Instant.FromDateTimeUtc(dateTimeInUtc);
 
-            string timeZoneID = TzdbDateTimeZoneSource.Default.MapTimeZoneInfoId(timezoneInfo);
+            string timeZoneID = TzdbDateTimeZoneSource.Default.WindowsMapping.PrimaryMapping.TryGetValue(timezoneInfo.Id, out var tzdbId) ? tzdbId : timezoneInfo.Id;
             DateTimeZone dateTimeZone = DateTimeZoneProviders.Tzdb[timeZoneID];
             ZoneInterval zoneInterval = dateTimeZone.GetZoneInterval(instant);
             return zoneInterval.Name;

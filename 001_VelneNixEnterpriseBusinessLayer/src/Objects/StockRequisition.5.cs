@@ -52,6 +52,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 		/// </summary>
 		public enum StockRequisitionStatus : int
 		{
+			None = 0,
 			[Description("Stock Requisition that has not been authorized.")]
 			StockRequisition = 1,
 			[Description("Stock Requisition that has been rejected by an authorising user.")]
@@ -99,6 +100,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
 		public enum StockRequisitionType : int
 		{
+			None = 0,
 			[Description("Requisition for user")]
 			Personal = 1,
 			[Description("Internal requisition from one department/location to another")]

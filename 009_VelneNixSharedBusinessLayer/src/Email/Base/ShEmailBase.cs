@@ -48,6 +48,11 @@ namespace VelneNix.Shared.BusinessLayer.Email.Base
         /// </summary>
         public MailMessage Message { get; private set; }
 
+        /// <summary>
+        /// Whether FileAttachments go out with the e-mail; an e-mail may keep them back.
+        /// </summary>
+        public virtual bool IncludeAttachmentsInEmail => true;
+
         protected abstract string CreateSubject();
 
         protected abstract string CreateBody();
@@ -68,7 +73,7 @@ namespace VelneNix.Shared.BusinessLayer.Email.Base
             AddAll(message.CC, Cc);
             AddAll(message.Bcc, Bcc);
             AddAll(message.ReplyToList, ReplyTo);
-            StaticProxy.FileManager.AddAttachmentsToEmailMessage(message, null, FileAttachments, null);
+            StaticProxy.FileManager.AddAttachmentsToEmailMessage(message, null, IncludeAttachmentsInEmail ? FileAttachments : null, null);
 
             Message = message;
             return message;
