@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Shared.BusinessLayer;
+using VelneNix.Shared.BusinessLayer.DAL;
+using VelneNix.Shared.BusinessLayer.Objects;
+using VelneNix.Shared.BusinessLayer.User.Managers;
+using Xunit;
+
+namespace VelneNix.Tests.Enterprise
+{
+    /// <summary>
+    /// User.CreateAdmin's seat check: the licence's seats (the main company's MaxUsers) against the
+    /// active users, read through User_Master_GetUsersCount in the database. Companies are added
+    /// inside a transaction that is rolled back, so the database keeps none.
+    /// </summary>
+    [Collection(VelneNix.Tests.Shared.SharedSettingsCollection.Name)]
+    public class LicenceTests
+    {
+        static LicenceTests()
+        {
+            VelneNix.Tests.Shared.SharedSettings.Use();
+            ShUser.CurrentUser = new ShUser(1);
+            StaticProxy.UserManager = new DefaultUserManager();
+        }
+
+        private static User.ValidationResult CreateAdmin(bool bySystemUser, out List<string> messages)
+        {
+            User.currentUser = new User { IsSystem = bySystemUser };
+            try
+            {
+                return new User { Email = "new.admin@example.org", IsAdmin = true, IsActive = true }.CreateAdmin(out messages);
+            }
+            finally
+            {
+                User.currentUser = null;
+            }
+        }
+
+        private static void AddMainCompany(int? maxUsers)
+        {
+            Assert.True(new Company { Name = "Main", Code = "MAIN", IsActive = true, IsMainCompany = true, MaxUsers = maxUsers }.Save());
+        }
+
+        [Fact]
+        public void CreateAdminIsRefusedWithoutAFreeSeat()
+        {
+            Assert.Equal(User.ValidationResult.NoPermissions, CreateAdmin(false, out _));
+
+            // No main company, so no known number of seats.
+            Assert.Equal(User.ValidationResult.LicenseLimitReached, CreateAdmin(true, out var messages));
+            Assert.Single(messages);
+
+            int active = 0, max = 0;
+            User.GetUsersCount(ref active, ref max);
+            using (var context = DatabaseAccessContext.CreateTransactionContext())
+            {
+                AddMainCompany(active);
+                Assert.Equal(User.ValidationResult.LicenseLimitReached, CreateAdmin(true, out _));
+                context.Transaction.Rollback();
+            }
+            using (var context = DatabaseAccessContext.CreateTransactionContext())
+            {
+                AddMainCompany(active + 2);
+                Assert.Equal(2, User.GetLicenseUsersLeft());
+                context.Transaction.Rollback();
+            }
+        }
+    }
+}
