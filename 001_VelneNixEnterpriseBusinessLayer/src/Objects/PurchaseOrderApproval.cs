@@ -277,8 +277,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             Approved,
             Rejected,
             Archived,
-            Undecided,
-            Pending = Undecided
+            // An approval waiting for its approver's decision is a Forwarded one.
+            Undecided = Forwarded,
+            Pending = Forwarded
         }
 
         public enum Filter

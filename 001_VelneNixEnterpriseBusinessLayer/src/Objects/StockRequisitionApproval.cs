@@ -277,9 +277,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             Approved = 1,
             Rejected = 2,
             Archived = 3,
-            Pending = 4,
-            N = Pending,
-            None = Pending
+            // An approval waiting for its approver's decision is a Forwarded one.
+            Pending = Forwarded,
+            N = Forwarded,
+            None = Forwarded
         }
 
         public enum Filter
