@@ -6,7 +6,6 @@ using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Base;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
-using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
 using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
@@ -184,7 +183,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         #region Properties
 
-        public int Id => id;
+        public int Id
+        {
+            get { return id; }
+            set { id = value; }
+        }
 
         public Invoice.StatusApproval ApprovalStatus
         {
@@ -204,6 +207,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                 return attributes;
             }
+            set { attributes = value; }
         }
 
         public void LoadAttributes(bool loadValues = false)
@@ -291,7 +295,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             set { currencyId = value; }
         }
 
-        public string CurrencySymbol => currencySymbol;
+        public string CurrencySymbol
+        {
+            get { return currencySymbol; }
+            set { currencySymbol = value; }
+        }
 
         public DateTime Date
         {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
-using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Interfaces;
@@ -278,8 +277,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             Approved = 1,
             Rejected = 2,
             Archived = 3,
-            N,
-            None
+            // An approval waiting for its approver's decision is a Forwarded one.
+            Pending = Forwarded,
+            N = Forwarded,
+            None = Forwarded
         }
 
         public enum Filter
