@@ -117,7 +117,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public SlItemControlTag.TagType StepType
         {
-            get { return Target.StepType; }
+            get { return (SlItemControlTag.TagType)Target.StepType; }
         }
         /// <summary>
         /// This nullable id pairs with ProxyUserFullName; neither one is checked against the other
