@@ -187,7 +187,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         public bool IsDeleted { get { return isDeleted; } set { isDeleted = value; } }
         public string CompanyName { get { return companyName; } set { companyName = value; } }
         public string CompanyCode { get { return companyCode; } }
-        public string GLCodeName { get { return gLCodeName; } }
+        public string GLCodeName { get { return gLCodeName; } set { gLCodeName = value; } }
         public string ParentDepartmentName { get { return parentDepartmentName; } }
         public string ParentDepartmentCode { get { return parentDepartmentCode; } }
         public int Level { get { return level; } }

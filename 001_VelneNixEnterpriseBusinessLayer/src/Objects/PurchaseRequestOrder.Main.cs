@@ -100,13 +100,13 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         public Guid EmailGuidForOrderAuditTrail { get { return emailGuidForOrderAuditTrail; } set { emailGuidForOrderAuditTrail = value; } }
         public PurchaseOrderApprovalCollection ForwardForApprovals { get { return forwardForApprovals; } set { forwardForApprovals = value; } }
         public decimal? OrderTotalBaseCurrency { get { return totalInBaseCurrency; } }
-        public string CompanyNameCode { get { return companyNameCode; } }
-        public string DepartmentCode { get { return departmentCode; } }
-        public string DepartmentNameCode { get { return departmentNameCode; } }
+        public string CompanyNameCode { get { return companyNameCode; } set { companyNameCode = value; } }
+        public string DepartmentCode { get { return departmentCode; } set { departmentCode = value; } }
+        public string DepartmentNameCode { get { return departmentNameCode; } set { departmentNameCode = value; } }
         public string MasterDepartmentNameCode { get { return masterDepartmentNameCode; } }
-        public string SupplierNameCode { get { return supplierNameCode; } }
+        public string SupplierNameCode { get { return supplierNameCode; } set { supplierNameCode = value; } }
         public string SupplierCodeCompanyCode { get { return supplierCodeCompanyCode; } }
-        public string SupplierInvoiceTemplateIdentifier { get { return supplierInvoiceTemplateIdentifier; } }
+        public string SupplierInvoiceTemplateIdentifier { get { return supplierInvoiceTemplateIdentifier; } set { supplierInvoiceTemplateIdentifier = value; } }
 
         public string AmendmentByFullName => string.Format(FULL_NAME_FORMAT, AmendmentByFirstName, AmendmentByLastName);
         public string CancelledByFullName => string.Format(FULL_NAME_FORMAT, CancelledFirstName, CancelledLastName);

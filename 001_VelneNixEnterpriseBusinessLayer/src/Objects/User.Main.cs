@@ -437,10 +437,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         /// <summary>
-        /// Whether the user may do the operation on orders of the department: over all orders,
-        /// over those of the user's own department, or through a subset naming the department.
+        /// Whether the user may do the operation on records (orders, requisitions, assignments,
+        /// items) of the department: over all of them, over those of the user's own department,
+        /// or through a subset naming the department.
         /// </summary>
-        private bool HasOrderPermissionByDepartment(PermissionOperation operation, PermissionObjectType objectType, int departmentId)
+        private bool HasPermissionByDepartment(PermissionOperation operation, PermissionObjectType objectType, int departmentId)
         {
             return IsSystem
                    || GetUserPermissionByPermission(operation, objectType, PermissionAccessType.All) != null
@@ -449,16 +450,16 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         public bool CanOrderViewByDepartment(int departmentId)
-            => HasOrderPermissionByDepartment(PermissionOperation.View, PermissionObjectType.PurchaseOrderInstance, departmentId);
+            => HasPermissionByDepartment(PermissionOperation.View, PermissionObjectType.PurchaseOrderInstance, departmentId);
 
         /// <summary>
         /// Ordering on behalf of a department is the Add operation on orders.
         /// </summary>
         public bool CanOrderOnBehalfByDepartment(int departmentId)
-            => HasOrderPermissionByDepartment(PermissionOperation.Add, PermissionObjectType.PurchaseOrderInstance, departmentId);
+            => HasPermissionByDepartment(PermissionOperation.Add, PermissionObjectType.PurchaseOrderInstance, departmentId);
 
         public bool CanReceiveOrderByDepartment(int departmentId)
-            => HasOrderPermissionByDepartment(PermissionOperation.Add, PermissionObjectType.PurchaseGoodsReceived, departmentId);
+            => HasPermissionByDepartment(PermissionOperation.Add, PermissionObjectType.PurchaseGoodsReceived, departmentId);
 
         /// <summary>
         /// Whether the user manages the stock of the location: over all locations, over the user's

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.DAL;
@@ -64,6 +65,31 @@ namespace VelneNix.Tests.Enterprise
                 Assert.Equal(2, User.GetLicenseUsersLeft());
                 context.Transaction.Rollback();
             }
+        }
+
+        /// <summary>
+        /// User.Create: refused to a current user without the add-user permission, then, as
+        /// CreateAdmin, when no seat is known to be left.
+        /// </summary>
+        [Fact]
+        public void CreateIsRefusedWithoutAddPermissionOrAFreeSeat()
+        {
+            var addUsers = new UserPermission { Id = 1, Operation = Permission.PermissionOperation.Add, ObjectType = Permission.PermissionObjectType.User, AccessType = Permission.PermissionAccessType.All };
+            var results = new List<User.ValidationResult>();
+            foreach (var currentUser in new[] { new User(), new User { UserPermissions = new UserPermissionCollection { addUsers } } })
+            {
+                User.currentUser = currentUser;
+                try
+                {
+                    results.Add(new User { Email = "new.user@example.org", IsActive = true }.Create(out var messages));
+                    Assert.Single(messages);
+                }
+                finally
+                {
+                    User.currentUser = null;
+                }
+            }
+            Assert.Equal(new List<User.ValidationResult> { User.ValidationResult.NoPermissions, User.ValidationResult.LicenseLimitReached }, results);
         }
     }
 }

@@ -45,5 +45,35 @@ namespace VelneNix.Tests.Enterprise
             user.IsSystem = true;
             Assert.True(user.CanOrderViewByDepartment(7));
         }
+
+        [Fact]
+        public void RightsTheServiceLayerReadsFollowThePermissionRows()
+        {
+            var user = new User
+            {
+                DepartmentId = 5,
+                UserPermissions = new UserPermissionCollection
+                {
+                    Grant(1, Operation.Add, ObjectType.StockRequisitionInstance, Access.Own),
+                    Grant(2, Operation.Complete, ObjectType.PurchaseOrderInstance, Access.SpecificSubset),
+                    Grant(3, Operation.Edit, ObjectType.FleetManagerApplication, Access.All),
+                    Grant(4, Operation.View, ObjectType.FleetItemInstance, Access.All),
+                },
+                UserPermissionDepartments = new UserPermissionDepartmentCollection
+                {
+                    new UserPermissionDepartment { UserPermissionId = 2, DepartmentId = 6 },
+                },
+            };
+
+            Assert.Equal((true, false, false), (user.CanRequisitionOnBehalfByDepartment(5), user.CanRequisitionOnBehalfByDepartment(6), user.CanRequisitionViewByDepartment(5)));
+            Assert.Equal((false, true, true), (user.HasCompleteInvoicingPermission(5), user.HasCompleteInvoicingPermission(6), user.HasAnyCompleteInvoicingPermission));
+            Assert.Equal((true, false), (user.CanFleetItemViewByDepartment(9), user.CanFleetItemEditByDepartment(9)));
+            Assert.Equal((true, false, false), (user.HasStockRoomPermissions, user.HasFleetManagerPermissions, user.HasFleetImportPermissions));
+            Assert.Equal((true, false), (user.HasAdministerFleetManagerRights, user.HasAdministerStockRoomRights));
+            Assert.Equal((true, false), (user.HasAnyFleetViewRights, user.HasSpecificDepartmentOnBehalfPurchaseOrderRights));
+
+            user.IsSystem = true;
+            Assert.True(user.HasFleetImportPermissions && user.CanFleetItemEditByDepartment(9));
+        }
     }
 }
