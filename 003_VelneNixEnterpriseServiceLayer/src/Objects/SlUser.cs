@@ -1907,7 +1907,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public ValidationResult UpdateMFASettings(out List<String> validationMessages)
         {
-            return Target.UpdateMFASettings(out validationMessages); 
+            return (ValidationResult)Target.UpdateMFASettings(out validationMessages); 
         }
 
         public SlQvUserExpenditure GetQvUserMonthlyExpendByDepartment(int departmentId)
@@ -1922,7 +1922,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             // Notification and the welcome e-mail happen only on Success. The e-mail carries
             // whatever PasswordResetGuid holds after Target.Create.
-            ValidationResult result = Target.Create(out validationMessages, isBatch, copyPermissionsFromRole);
+            ValidationResult result = (ValidationResult)Target.Create(out validationMessages, isBatch, copyPermissionsFromRole);
 
             if (result == ValidationResult.Success)
             {
