@@ -22,6 +22,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
 {
   public class InvoiceEmail : ShEmailBase
   {
+    public const Base.EntityType InvoiceEntityType = Base.EntityType.Invoice;
     private const string MESSAGE_TITLE = "Message_LabelTitle";
     private const string MESSAGE_LINK_TEXT = "Message_LinkText";
     private const string MESSAGE_LINK_TEXT_AS_PROXY_OF = "Message_LinkTextAsProxyOf";

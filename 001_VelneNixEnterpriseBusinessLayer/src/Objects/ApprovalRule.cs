@@ -166,6 +166,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         #region Enumerators
         public enum ApprovalRuleType
         {
+            NotSet = -1,
             Financial = 0,
             Material = 1,
             Capital = 2,

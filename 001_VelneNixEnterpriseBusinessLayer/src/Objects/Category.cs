@@ -26,6 +26,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private const string BY_NAME_FILTER = "ByName";
         private const string BY_IS_ROOT_FILTER = "ByIsRoot";
         private const string BY_GUID_FILTER = "ByGuid";
+        private const string BY_GUID_AND_COMPANY_GUID_FILTER = "ByGuidAndCompanyGuid";
 
         #endregion
 
@@ -85,6 +86,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         public Category(Guid guid) : this(Filter.ByGuid, guid)
+        {
+        }
+
+        public Category(Guid guid, Guid companyGuid) : this(Filter.ByGuidAndCompanyGuid, guid, companyGuid)
         {
         }
 
@@ -255,6 +260,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 case Filter.ByGuid:
                     if (args.Length != 1) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
                     return Load(BY_GUID_FILTER, new KeyValuePair<string, object>("Guid", args[0]));
+                case Filter.ByGuidAndCompanyGuid:
+                    if (args.Length != 2) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
+                    return Load(BY_GUID_AND_COMPANY_GUID_FILTER, new KeyValuePair<string, object>("Guid", args[0]), new KeyValuePair<string, object>("CompanyGuid", args[1]));
             }
 
             return false;
@@ -398,7 +406,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             ByCode = 1,
             ByName = 2,
             ByIsRoot = 3,
-            ByGuid = 4
+            ByGuid = 4,
+            ByGuidAndCompanyGuid = 5
         }
 
         public enum ValidationResult

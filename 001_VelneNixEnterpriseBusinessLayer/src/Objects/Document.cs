@@ -17,12 +17,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     /// A file attached to a record, kept in that record's folder.
     /// </summary>
     [Table("shared.Document")]
-    public class Document : PersistentEntity, ISinglePrimaryKeyEntity, IGuidIdentifiable
+    public class Document : IntegrationBase, ISinglePrimaryKeyEntity, IGuidIdentifiable
     {
         #region Constants
 
-        private const string BY_EXTERNAL_REFERENCE_FILTER = "ByExternalReference";
-        private const string BY_OBJECT_AND_NAME_FILTER = "ByObjectAndName";
+        private const string BY_GUID_FILTER = "ByGuid";
 
         #endregion
 
@@ -72,6 +71,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             this.args = args;
         }
 
+        public Document(Guid guid) : this(Filter.ByGuid, guid)
+        {
+        }
+
         #endregion
 
         #region Properties
@@ -110,7 +113,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             set { name = value; }
         }
 
-        public int Object
+        public new int Object
         {
             get { return @object; }
             set { @object = value; }
@@ -154,7 +157,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return Load(BY_EXTERNAL_REFERENCE_FILTER, new KeyValuePair<string, object>("IntegrationType", args[0]), new KeyValuePair<string, object>("ExternalReferenceId", args[1]), new KeyValuePair<string, object>("ForeignKey", args[2]));
                 case Filter.ByObjectAndName:
                     if (args.Length != 2) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
-                    return Load(BY_OBJECT_AND_NAME_FILTER, new KeyValuePair<string, object>("Object", args[0]), new KeyValuePair<string, object>("Name", args[1]));
+                    return Load(BY_OBJECT_AND_NAME, new KeyValuePair<string, object>("Object", args[0]), new KeyValuePair<string, object>("Name", args[1]));
+                case Filter.ByGuid:
+                    if (args.Length != 1) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
+                    return Load(BY_GUID_FILTER, new KeyValuePair<string, object>("Guid", args[0]));
             }
 
             return false;
@@ -298,7 +304,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         public enum Filter
         {
             ByExternalReference,
-            ByObjectAndName
+            ByObjectAndName,
+            ByGuid
         }
 
         public enum ValidationResult

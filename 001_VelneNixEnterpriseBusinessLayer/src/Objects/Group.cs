@@ -22,6 +22,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         private const string ZENROVEX_ROLE_BY_NAME_FILTER = "ZenrovexRoleByName";
         private const string BY_GUID_FILTER = "ByGuid";
+        private const string BY_GUID_AND_COMPANY_GUID_FILTER = "ByGuidAndCompanyGuid";
         private const string GET_BY_LICENSE_FILTER = "GetByLicense";
 
         #endregion
@@ -78,6 +79,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         public Group(Guid guid) : this(Filter.ByGuid, guid)
+        {
+        }
+
+        public Group(Guid guid, Guid companyGuid) : this(Filter.ByGuidAndCompanyGuid, guid, companyGuid)
         {
         }
 
@@ -246,6 +251,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 case Filter.ByGuid:
                     if (args.Length != 1) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
                     return Load(BY_GUID_FILTER, new KeyValuePair<string, object>("Guid", args[0]));
+                case Filter.ByGuidAndCompanyGuid:
+                    if (args.Length != 2) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
+                    return Load(BY_GUID_AND_COMPANY_GUID_FILTER, new KeyValuePair<string, object>("Guid", args[0]), new KeyValuePair<string, object>("CompanyGuid", args[1]));
                 case Filter.GetByLicense:
                     if (args.Length != 1) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
                     return Load(GET_BY_LICENSE_FILTER, new KeyValuePair<string, object>("License", args[0]));
@@ -379,7 +387,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             ZenrovexRoleByName,
             ByGuid,
-            GetByLicense
+            GetByLicense,
+            ByGuidAndCompanyGuid
         }
 
         public enum ValidationResult

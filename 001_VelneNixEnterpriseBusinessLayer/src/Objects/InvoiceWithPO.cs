@@ -29,6 +29,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
         }
 
+        public InvoiceWithPO(Guid guid) : base(guid)
+        {
+        }
+
         public InvoiceWithPO(Guid guid, Guid companyGuid) : base(guid, companyGuid)
         {
         }

@@ -28,6 +28,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
         }
 
+        public InvoiceWithoutPO(Guid guid) : base(guid)
+        {
+        }
+
         public InvoiceWithoutPO(Guid guid, Guid companyGuid) : base(guid, companyGuid)
         {
         }

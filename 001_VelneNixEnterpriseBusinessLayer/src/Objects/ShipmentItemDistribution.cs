@@ -82,6 +82,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         /// <summary>
+        /// The wrapper passes its filter through here. No caller names a filter, so Filter has no
+        /// members and an entity built this way holds no lookup.
+        /// </summary>
+        public ShipmentItemDistribution(Filter filter, params object[] args)
+        {
+        }
+
+        /// <summary>
         /// A batch offered for shipping: when it was received, when it expires, and how much of it
         /// is available.
         /// </summary>
@@ -335,6 +343,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         #endregion
+
+        public enum Filter
+        {
+        }
 
         public enum ValidationResult
         {

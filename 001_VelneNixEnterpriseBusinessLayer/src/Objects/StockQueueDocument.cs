@@ -29,7 +29,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         [Column("ObjectId")]
         private int? objectId;
         [Column("ObjectType")]
-        private EntityType objectType;
+        private EntityType? objectType;
         [Column("StockQueueAction")]
         private StockQueue.StockQueueAction? stockQueueAction;
 
@@ -76,7 +76,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             set { objectId = value; }
         }
 
-        public EntityType ObjectType
+        public EntityType? ObjectType
         {
             get { return objectType; }
             set { objectType = value; }

@@ -25,6 +25,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private const string BY_DEFAULT_FILTER = "ByDefault";
         private const string BY_TYPE_AND_IS_BASE_UNIT_OF_MEASURE_FILTER = "ByTypeAndIsBaseUnitOfMeasure";
         private const string BY_GUID_FILTER = "ByGuid";
+        private const string BY_GUID_AND_COMPANY_GUID_FILTER = "ByGuidAndCompanyGuid";
         private const string BY_U_N_U_O_M_FILTER = "ByUNUOM";
 
         #endregion
@@ -82,6 +83,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         public UnitOfMeasure(Guid guid) : this(Filter.ByGuid, guid)
+        {
+        }
+
+        public UnitOfMeasure(Guid guid, Guid companyGuid) : this(Filter.ByGuidAndCompanyGuid, guid, companyGuid)
         {
         }
 
@@ -191,6 +196,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 case Filter.ByGuid:
                     if (args.Length != 1) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
                     return Load(BY_GUID_FILTER, new KeyValuePair<string, object>("Guid", args[0]));
+                case Filter.ByGuidAndCompanyGuid:
+                    if (args.Length != 2) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
+                    return Load(BY_GUID_AND_COMPANY_GUID_FILTER, new KeyValuePair<string, object>("Guid", args[0]), new KeyValuePair<string, object>("CompanyGuid", args[1]));
                 case Filter.ByUNUOM:
                     if (args.Length != 1) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
                     return Load(BY_U_N_U_O_M_FILTER, new KeyValuePair<string, object>("UNUOM", args[0]));
@@ -327,7 +335,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             ByDefault,
             ByTypeAndIsBaseUnitOfMeasure,
             ByGuid,
-            ByUNUOM
+            ByUNUOM,
+            ByGuidAndCompanyGuid
         }
 
         public enum ValidationResult

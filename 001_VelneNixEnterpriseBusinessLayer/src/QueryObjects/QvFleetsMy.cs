@@ -1,3 +1,4 @@
+using System;
 using VelneNix.Shared.BusinessLayer.Entities;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using System.ComponentModel.DataAnnotations.Schema;
@@ -6,8 +7,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 {
     /// <summary>
     /// Maps rows of the stockroom.qvFleets view by the same column-attribute rule; it mirrors the
-    /// asset record but drops the expiration and service dates and adds maker, fleet id, licence
-    /// number and operators.
+    /// asset record and adds maker, fleet id, licence number and operators.
     /// </summary>
     [Table("stockroom.qvFleets")]
     public class QvFleetsMy : VolatileEntity
@@ -64,6 +64,10 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
         /// </summary>
         [VirtualColumn("AllOperators")]
         private string allOperators;
+        [VirtualColumn("ExpirationDate")]
+        private DateTime? expirationDate;
+        [VirtualColumn("ServiceDate")]
+        private DateTime? serviceDate;
 
         public string ItemName { get { return this.itemName; } }
 
@@ -110,5 +114,9 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
         public string LicenseNumber { get { return this.licenseNumber; } }
 
         public string AllOperators { get { return this.allOperators; } }
+
+        public DateTime? ExpirationDate { get { return this.expirationDate; } }
+
+        public DateTime? ServiceDate { get { return this.serviceDate; } }
     }
 }

@@ -50,7 +50,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Email
         /// <summary>
         /// A null or empty receiver list becomes a null address list rather than an empty one, so
         /// Create gets null for any side with no receivers. The approval type defaults to NotSet,
-        /// while works orders default to WorksOrder.
+        /// while works orders default to Generic.
         /// </summary>
         public static bool SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType type, int purchaseOrderId, List<string> toReceivers, List<string> bccReceivers = null,
             List<FileMetadata> files = null, string asProxyOf = null, string comments = null, string rejectionComments = null,
@@ -104,11 +104,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Email
 
         /// <summary>
         /// This follows the purchase-order rules for empty receivers, null lists and address
-        /// parsing. The approval type defaults to the WorksOrder rule type.
+        /// parsing. The approval type defaults to the Generic rule type.
         /// </summary>
         public static bool SendWorksOrderEmail(WorksOrderEmail.EmailType type, int worksOrderId, List<string> toReceivers, List<string> bccReceivers = null,
             List<FileMetadata> files = null, string asProxyOf = null, string comments = null, string rejectionComments = null,
-            ApprovalRule.ApprovalRuleType approvalType = ApprovalRule.ApprovalRuleType.WorksOrder, string forwardedTo = null)
+            ApprovalRule.ApprovalRuleType approvalType = ApprovalRule.ApprovalRuleType.Generic, string forwardedTo = null)
         {
             if ((toReceivers == null || toReceivers.Count == 0) && (bccReceivers == null || bccReceivers.Count == 0))
                 return true;

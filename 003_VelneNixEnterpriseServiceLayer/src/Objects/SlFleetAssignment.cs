@@ -1352,13 +1352,13 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 // The requester is addressed only when they are not the current user and their
                 // account is valid. Otherwise the recipient list is null and only the BCC list,
                 // which may itself be null, goes with the email.
-                EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.RequisitionApproved, Target.Id, Target.RequestedEmail != SlUser.CurrentUser.Email && this.IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null, GetUserBccEmailList(SlPermission.PermissionObjectType.FleetAssignmentInstance, EmailNotificationEvent.FleetAssignmentApproval));
+                EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.FleetAssignmentApproval, Target.Id, Target.RequestedEmail != SlUser.CurrentUser.Email && this.IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null, GetUserBccEmailList(SlPermission.PermissionObjectType.FleetAssignmentInstance, EmailNotificationEvent.FleetAssignmentApproval));
             }
             else if (result == ApproveValidationResult.Authorize)
             {
                 result = ApproveValidationResult.Success;
                 // The requester is left out when their email exactly matches the authoriser's.
-                EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.RequisitionAuthorised, Target.Id, Target.RequestedEmail != Target.AuthorizedEmail && this.IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null, GetUserBccEmailList(SlPermission.PermissionObjectType.FleetAssignmentInstance, EmailNotificationEvent.FleetAssignmentAuthorisation));
+                EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.FleetAssignmentAuthorisation, Target.Id, Target.RequestedEmail != Target.AuthorizedEmail && this.IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null, GetUserBccEmailList(SlPermission.PermissionObjectType.FleetAssignmentInstance, EmailNotificationEvent.FleetAssignmentAuthorisation));
             }
         }
 
@@ -1396,7 +1396,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     SlFleetAssignmentApproval approval = (SlFleetAssignmentApproval)entity;
                     // As for orders, the proxy's full name goes as asProxyOf and the approver's
                     // own email as forwardedTo.
-                    EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.RequisitionForwardedForApproval
+                    EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.FleetAssignmentRequest
                         , Target.Id, new List<string> { approval.UserEmail }
                         , asProxyOf: approval.AsProxyOfFullName
                         , comments: comment
@@ -1409,7 +1409,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     // The condition above skips the requester only on an exact, case-sensitive
                     // email match with the current user. When their account is not valid, the
                     // recipient list is null.
-                    EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.RequisitionAssignedForApproval
+                    EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.FleetAssignmentRequestNotify
                         , Target.Id
                         , this.IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null);
                 }
@@ -1423,7 +1423,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 // EmailNotificationsEnabled says.
                 if (Target.RequestedEmail.ToUpper() != SlUser.CurrentUser.Email.ToUpper())
                 {
-                    EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.RequisitionRequiredListedApproval
+                    EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.FleetAssignmentAutomaticApprovalError
                         , Target.Id, this.IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null);
                 }
             }
@@ -1442,7 +1442,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             if (Target.RequestedEmail.ToUpper() != SlUser.CurrentUser.Email.ToUpper())
             {
                 // Send Email to the user who made the initial requisition
-                isEmailSend = EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.OutOfOffice
+                isEmailSend = EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.FleetAssignmentApprovalOutOfTheOfficeError
                     , Target.Id, this.IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null);
             }
 
@@ -1479,17 +1479,17 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     // from RequestedById. This happens even with email notifications disabled; the
                     // early exit above applies only when the requester is also the current user by
                     // email.
-                    notification.HanldeStandardExNotifications(users, (int)Notification.NotificationTypes.FleetAssignmentReturn, Target.Id, ObjectType.FleetAssignment, AssignmentNumber, comment, 0);
+                    notification.HanldeStandardExNotifications(users, (int)Notification.NotificationTypes.GoodsReturned, Target.Id, ObjectType.FleetAssignment, AssignmentNumber, comment, 0);
 
-                    Notification.CreateForListOfUsers(users, Notification.NotificationTypes.FleetAssignmentReturn, Target.Id, ObjectType.FleetAssignment, comment, AssignmentNumber);
+                    Notification.CreateForListOfUsers(users, Notification.NotificationTypes.GoodsReturned, Target.Id, ObjectType.FleetAssignment, comment, AssignmentNumber);
 
                     // UsersToEmail replaces the list. The in-app notifications above therefore use
                     // the full list, and only the email below uses the narrowed one. Keep this
                     // order.
-                    users = NotificationChannel.UsersToEmail(users, Notification.NotificationTypes.FleetAssignmentReturn);
+                    users = NotificationChannel.UsersToEmail(users, Notification.NotificationTypes.GoodsReturned);
 
                     // The goods-received email type is used for returns as well.
-                    EmailProxy.SendGoodsReceivedEmail(GoodsReceivedEmail.EmailType.GoodsReceivedRequisition, Target.Id, users);
+                    EmailProxy.SendGoodsReceivedEmail(GoodsReceivedEmail.EmailType.GoodsReceived, Target.Id, users);
                 }
             }
 
@@ -1511,15 +1511,15 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 else if (SlUser.CurrentUser.Id != RequestedById)
                 {
                     List<string> users = this.IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null;
-                    notification.HanldeStandardExNotifications(users, (int)Notification.NotificationTypes.FleetAssignmentReturn, Target.Id, ObjectType.FleetAssignment, AssignmentNumber, comment, 0);
+                    notification.HanldeStandardExNotifications(users, (int)Notification.NotificationTypes.GoodsReturned, Target.Id, ObjectType.FleetAssignment, AssignmentNumber, comment, 0);
 
-                    Notification.CreateForListOfUsers(users, Notification.NotificationTypes.FleetAssignmentReturn, Target.Id, ObjectType.FleetAssignment, comment, AssignmentNumber);
+                    Notification.CreateForListOfUsers(users, Notification.NotificationTypes.GoodsReturned, Target.Id, ObjectType.FleetAssignment, comment, AssignmentNumber);
 
                     // Narrows the list for email only after the in-app notifications have used the
                     // full list.
-                    users = NotificationChannel.UsersToEmail(users, Notification.NotificationTypes.FleetAssignmentReturn);
+                    users = NotificationChannel.UsersToEmail(users, Notification.NotificationTypes.GoodsReturned);
 
-                    EmailProxy.SendGoodsReceivedEmail(GoodsReceivedEmail.EmailType.GoodsReceivedRequisition, Target.Id, users);
+                    EmailProxy.SendGoodsReceivedEmail(GoodsReceivedEmail.EmailType.GoodsReceived, Target.Id, users);
                 }
             }
 
@@ -1534,7 +1534,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             // left out when they are the rejecter. The comments go as the last positional
             // argument, after four nulls.
             if (result == (FleetAssignment.ApproveValidationResult)ApproveValidationResult.Success)
-                EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.RequisitionRejected, Target.Id, Target.RequestedEmail != Target.RejectedByEmail && this.IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null, null, null, null, null, comments);
+                EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.FleetAssignmentRejection, Target.Id, Target.RequestedEmail != Target.RejectedByEmail && this.IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null, null, null, null, null, comments);
 
             return (ApproveValidationResult)result;
         }
@@ -1549,7 +1549,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     // Sent only after a successful cancel by someone other than the requester,
                     // compared by Id. The email comparison also drops the requester if they are
                     // recorded as the canceller. Not gated by EmailNotificationsEnabled.
-                    EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.RequisitionCancelled, Target.Id
+                    EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.FleetAssignmentCancellation, Target.Id
                         , Target.RequestedEmail != Target.CancelledEmail && this.IsValidUser(Target.RequestedById)
                         ? new List<string> { Target.RequestedEmail } : null);
                 }

@@ -437,12 +437,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     // The standard and in-app notifications receive every matched address. The
                     // e-mail list is then narrowed by NotificationChannel.UsersToEmail for this
                     // notification type, so a user may get the in-app notice without an e-mail.
-                    notification.HanldeStandardExNotifications(emails, (int)Notification.NotificationTypes.InvoiceApprovalRequest, Target.Id, EntityType.Invoice,  Number, comments);
+                    notification.HanldeStandardExNotifications(emails, (int)Notification.NotificationTypes.InvoiceApproval, Target.Id, EntityType.Invoice,  Number, comments);
 
                     // Notificação Interna
-                    Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.InvoiceApprovalRequest, Target.Id, EntityType.Invoice, comments, objectCode: Number);
+                    Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.InvoiceApproval, Target.Id, EntityType.Invoice, comments, objectCode: Number);
                     // Notificação Email
-                    emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceApprovalRequest);
+                    emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceApproval);
 
                     foreach (var email in emails)
                     {
@@ -464,11 +464,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
                         var recipient = new List<string> { createdByUser.Email };
 
-                        notification.HanldeStandardExNotifications(recipient, (int)Notification.NotificationTypes.InvoiceApproved, Target.Id, EntityType.Invoice, Number, comments);
+                        notification.HanldeStandardExNotifications(recipient, (int)Notification.NotificationTypes.InvoiceAuthorisation, Target.Id, EntityType.Invoice, Number, comments);
                         // Notificação Interna
-                        Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceApproved, Target.Id, EntityType.Invoice, comments, objectCode: Number);
+                        Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceAuthorisation, Target.Id, EntityType.Invoice, comments, objectCode: Number);
                         // Notificação Email
-                        recipient = NotificationChannel.UsersToEmail(recipient, Notification.NotificationTypes.InvoiceApproved);
+                        recipient = NotificationChannel.UsersToEmail(recipient, Notification.NotificationTypes.InvoiceAuthorisation);
 
                         if (recipient.Count() > 0)
                         {
@@ -483,11 +483,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 {
                     if (recipientList.Count == 1)
                     {
-                        EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.WaitingForApproval, Id, recipientList);
+                        EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.InvoiceApproval, Id, recipientList);
                     }
                     else
                     {
-                        EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.WaitingForApproval, Id, bccReceivers: recipientList);
+                        EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.InvoiceApproval, Id, bccReceivers: recipientList);
                     }
                 }
             }
@@ -531,12 +531,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 {
                     emails = invoiceApproversOrCreatedByUser.Where(x => approversToNotify.Contains(x.Id)).Select(x => x.Email).ToList();
 
-                    notification.HanldeStandardExNotifications(emails, (int)Notification.NotificationTypes.InvoiceApprovalRequest, Target.Id, EntityType.Invoice, Number, comments);
+                    notification.HanldeStandardExNotifications(emails, (int)Notification.NotificationTypes.InvoiceApproval, Target.Id, EntityType.Invoice, Number, comments);
 
                     // Notificação Interna
-                    Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.InvoiceApprovalRequest, Target.Id, EntityType.Invoice, comments, objectCode: Number);
+                    Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.InvoiceApproval, Target.Id, EntityType.Invoice, comments, objectCode: Number);
                     // Notificação Email
-                    emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceApprovalRequest);
+                    emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceApproval);
 
                     // The creator gets a separate InvoiceRejected notification, unless they are
                     // already among the selected approvers or are the user performing the
@@ -554,11 +554,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                             {
                                 var recipient = new List<string> { createdByUser.Email };
 
-                                notification.HanldeStandardExNotifications(recipient, (int)Notification.NotificationTypes.InvoiceRejected, Target.Id, EntityType.Invoice, Number, comments);
+                                notification.HanldeStandardExNotifications(recipient, (int)Notification.NotificationTypes.InvoiceRejection, Target.Id, EntityType.Invoice, Number, comments);
                                 // Notificação Interna
-                                Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceRejected, Target.Id, EntityType.Invoice, comments, objectCode: Number);
+                                Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceRejection, Target.Id, EntityType.Invoice, comments, objectCode: Number);
                                 // Notificação Email
-                                recipient = NotificationChannel.UsersToEmail(recipient, Notification.NotificationTypes.InvoiceRejected);
+                                recipient = NotificationChannel.UsersToEmail(recipient, Notification.NotificationTypes.InvoiceRejection);
                                 if (recipient.Count() > 0)
                                 {
                                     emails.AddRange(recipient);
@@ -577,11 +577,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                         {
                             var recipient = new List<string> { createdByUser.Email };
 
-                            notification.HanldeStandardExNotifications(recipient, (int)Notification.NotificationTypes.InvoiceRejected, Target.Id, EntityType.Invoice, Number, comments);
+                            notification.HanldeStandardExNotifications(recipient, (int)Notification.NotificationTypes.InvoiceRejection, Target.Id, EntityType.Invoice, Number, comments);
                             // Notificação Interna
-                            Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceRejected, Target.Id, EntityType.Invoice, comments, objectCode: Number);
+                            Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceRejection, Target.Id, EntityType.Invoice, comments, objectCode: Number);
                             // Notificação Email
-                            recipient = NotificationChannel.UsersToEmail(recipient, Notification.NotificationTypes.InvoiceRejected);
+                            recipient = NotificationChannel.UsersToEmail(recipient, Notification.NotificationTypes.InvoiceRejection);
                             if (recipient.Count() > 0)
                             {
                                 emails.AddRange(recipient);
@@ -590,7 +590,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     }
                 }
 
-                EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.Rejected, Id, bccReceivers: emails);
+                EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.InvoiceRejection, Id, bccReceivers: emails);
             }
 
             return hasRejected;
@@ -613,12 +613,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
             var recipient = new List<string> { user.Email };
 
-            notification.HanldeStandardExNotifications(recipient, (int)Notification.NotificationTypes.InvoiceForwarded, Target.Id, EntityType.Invoice, Number);
+            notification.HanldeStandardExNotifications(recipient, (int)Notification.NotificationTypes.InvoiceApproval, Target.Id, EntityType.Invoice, Number);
 
-            Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceForwarded, Target.Id, EntityType.Invoice, null, objectCode: Number); // Notificação Interna
-            recipient = NotificationChannel.UsersToEmail(recipient, Notification.NotificationTypes.InvoiceForwarded); // Notificação Email
+            Notification.CreateForListOfUsers(recipient, Notification.NotificationTypes.InvoiceApproval, Target.Id, EntityType.Invoice, null, objectCode: Number); // Notificação Interna
+            recipient = NotificationChannel.UsersToEmail(recipient, Notification.NotificationTypes.InvoiceApproval); // Notificação Email
 
-            bool hasSent = EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.ForwardedForApproval, Id, toReceivers: recipient, forwardedTo: user.Email);
+            bool hasSent = EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.InvoiceApproval, Id, toReceivers: recipient, forwardedTo: user.Email);
 
             if (hasSent)
                 Target.ForwardForApproval(user, out validationMessages);

@@ -654,17 +654,17 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     // then the in-app notifications, and last the list is cut down by
                     // NotificationChannel.UsersToEmail to the users who get this notification type
                     // by email.
-                    notification.HanldeStandardExNotifications(notifyEmails, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceApprove,
+                    notification.HanldeStandardExNotifications(notifyEmails, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproval,
                         Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, inDescription: comments);
 
-                    VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(notifyEmails, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceApprove,
+                    VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(notifyEmails, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproval,
                         Target.Id,
                         BusinessLayer.Base.EntityType.Invoice, comments, objectCode: Number);
 
                     // After this line notifyEmails holds only the addresses that should get an
                     // email, so the email list is built from the filtered result, not from every
                     // approver.
-                    notifyEmails = NotificationChannel.UsersToEmail(notifyEmails, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceApprove);
+                    notifyEmails = NotificationChannel.UsersToEmail(notifyEmails, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproval);
 
                     foreach (var email in notifyEmails)
                     {
@@ -687,14 +687,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
                         var emailNotifications = new List<string>() { creator.Email };
 
-                        notification.HanldeStandardExNotifications(emailNotifications, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproved,
+                        notification.HanldeStandardExNotifications(emailNotifications, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceAuthorisation,
                                                                    Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, inDescription: comments);
 
-                        VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(emailNotifications, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproved,
+                        VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(emailNotifications, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceAuthorisation,
                             Target.Id,
                             BusinessLayer.Base.EntityType.Invoice, comments, objectCode: Number);
 
-                        emailNotifications = NotificationChannel.UsersToEmail(emailNotifications, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproved);
+                        emailNotifications = NotificationChannel.UsersToEmail(emailNotifications, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceAuthorisation);
 
                         if (emailNotifications.Count() > 0)
                         {
@@ -710,11 +710,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 {
                     if (selectedEmailAddresses.Count == 1)
                     {
-                        EmailProxy.SendInvoiceEmail(BusinessLayer.Email.InvoiceEmail.EmailType.Approved, Id, selectedEmailAddresses);
+                        EmailProxy.SendInvoiceEmail(BusinessLayer.Email.InvoiceEmail.EmailType.InvoiceAuthorisation, Id, selectedEmailAddresses);
                     }
                     else
                     {
-                        EmailProxy.SendInvoiceEmail(BusinessLayer.Email.InvoiceEmail.EmailType.Approved, Id, null, selectedEmailAddresses);
+                        EmailProxy.SendInvoiceEmail(BusinessLayer.Email.InvoiceEmail.EmailType.InvoiceAuthorisation, Id, null, selectedEmailAddresses);
                     }
                 }
             }
@@ -747,13 +747,13 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     // InvoiceReject.
                     selectedEmailAddresses = contacts.Where(x => approversToNotify.Contains(x.Id)).Select(x => x.Email).ToList();
 
-                    notification.HanldeStandardExNotifications(selectedEmailAddresses, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceApprove,
+                    notification.HanldeStandardExNotifications(selectedEmailAddresses, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproval,
                                                     Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, inDescription: comments);
 
-                    VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(selectedEmailAddresses, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceApprove,
+                    VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(selectedEmailAddresses, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproval,
                         Target.Id,
                         BusinessLayer.Base.EntityType.Invoice, comments, objectCode: Number);
-                    selectedEmailAddresses = NotificationChannel.UsersToEmail(selectedEmailAddresses, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceApprove);
+                    selectedEmailAddresses = NotificationChannel.UsersToEmail(selectedEmailAddresses, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproval);
 
                     //if the creator is not among users notified above, send him an email
                     if (!approversToNotify.Contains(Target.CreatedById) && !(SlUser.CurrentUser.Id == Target.CreatedById))
@@ -766,14 +766,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                         {
                             var emailCreator = new List<string>() { creator.Email };
 
-                            notification.HanldeStandardExNotifications(emailCreator, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceReject,
+                            notification.HanldeStandardExNotifications(emailCreator, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceRejection,
                                 Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, inDescription: comments);
 
-                            VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(emailCreator, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceReject,
+                            VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(emailCreator, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceRejection,
                                 Target.Id,
                                 BusinessLayer.Base.EntityType.Invoice, comments, objectCode: Number);
 
-                            emailCreator = NotificationChannel.UsersToEmail(emailCreator, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceReject);
+                            emailCreator = NotificationChannel.UsersToEmail(emailCreator, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceRejection);
 
                             if (emailCreator.Count() > 0)
                             {
@@ -793,14 +793,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                         {
                             var emailCreator = new List<string>() { creator.Email };
 
-                            notification.HanldeStandardExNotifications(emailCreator, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceReject,
+                            notification.HanldeStandardExNotifications(emailCreator, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceRejection,
                                 Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, inDescription: comments);
 
-                            VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(emailCreator, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceReject,
+                            VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(emailCreator, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceRejection,
                                 Target.Id,
                                 BusinessLayer.Base.EntityType.Invoice, comments, objectCode: Number);
 
-                            emailCreator = NotificationChannel.UsersToEmail(emailCreator, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceReject);
+                            emailCreator = NotificationChannel.UsersToEmail(emailCreator, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceRejection);
 
                             if (emailCreator.Count() > 0)
                             {
@@ -812,7 +812,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
                 // The Rejected email is always sent through the list argument, even when the list
                 // holds one address or none at all.
-                EmailProxy.SendInvoiceEmail(BusinessLayer.Email.InvoiceEmail.EmailType.Rejected, Id, null, selectedEmailAddresses);
+                EmailProxy.SendInvoiceEmail(BusinessLayer.Email.InvoiceEmail.EmailType.InvoiceRejection, Id, null, selectedEmailAddresses);
 
             }
 
@@ -838,19 +838,19 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
             var userEmail = new List<string>() { user.Email };
 
-            notification.HanldeStandardExNotifications(userEmail, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceForwarded,
+            notification.HanldeStandardExNotifications(userEmail, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproval,
                 Target.Id, BusinessLayer.Base.EntityType.Invoice, Number);
 
-            VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(userEmail, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceForwarded,
+            VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(userEmail, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproval,
                 Target.Id,
                 BusinessLayer.Base.EntityType.Invoice,
                 objectCode: Number);
 
-            userEmail = NotificationChannel.UsersToEmail(userEmail, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.NewInvoiceForwarded);
+            userEmail = NotificationChannel.UsersToEmail(userEmail, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproval);
 
             // forwardedTo always receives the user's own address, even when the channel filter
             // above took that address out of the recipient list.
-            var result = EmailProxy.SendInvoiceEmail(BusinessLayer.Email.InvoiceEmail.EmailType.Forwarded, Id, userEmail, null, forwardedTo: user.Email);
+            var result = EmailProxy.SendInvoiceEmail(BusinessLayer.Email.InvoiceEmail.EmailType.InvoiceApproval, Id, userEmail, null, forwardedTo: user.Email);
 
 
             // Any validation failure from the forward step is not part of the return value; the

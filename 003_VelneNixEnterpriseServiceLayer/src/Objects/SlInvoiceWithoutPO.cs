@@ -610,14 +610,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 					
 					slNotification.HanldeStandardExNotifications(
 						invoiceAprroversEmail,
-						(int)Notification.NotificationTypes.InvoiceApproved,
+						(int)Notification.NotificationTypes.InvoiceAuthorisation,
 						Target.Id,
 						InvoiceEmail.InvoiceEntityType,
 						Number,
 						comments);
 					
 					Notification.CreateForListOfUsers(invoiceAprroversEmail,
-						Notification.NotificationTypes.InvoiceApproved,
+						Notification.NotificationTypes.InvoiceAuthorisation,
 						Target.Id,
 						InvoiceEmail.InvoiceEntityType,
 						comments,
@@ -626,7 +626,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 					// UsersToEmail narrows the list to the addresses that receive this type by
 					// e-mail. The in-app notification above has already gone to every selected
 					// approver.
-					invoiceAprroversEmail = NotificationChannel.UsersToEmail(invoiceAprroversEmail, Notification.NotificationTypes.InvoiceApproved);
+					invoiceAprroversEmail = NotificationChannel.UsersToEmail(invoiceAprroversEmail, Notification.NotificationTypes.InvoiceAuthorisation);
 
 					foreach (var mail in invoiceAprroversEmail)
 					{
@@ -649,20 +649,20 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
 						slNotification.HanldeStandardExNotifications(
 							miscEmails,
-							(int)Notification.NotificationTypes.InvoiceUserApproved,
+							(int)Notification.NotificationTypes.InvoiceAuthorisation,
 							Target.Id,
 							InvoiceEmail.InvoiceEntityType,
 							Number,
 							comments);
 					
 						Notification.CreateForListOfUsers(miscEmails,
-							Notification.NotificationTypes.InvoiceUserApproved,
+							Notification.NotificationTypes.InvoiceAuthorisation,
 							Target.Id,
 							InvoiceEmail.InvoiceEntityType,
 							comments,
 							Number);
 					
-						miscEmails = NotificationChannel.UsersToEmail(miscEmails, Notification.NotificationTypes.InvoiceUserApproved);
+						miscEmails = NotificationChannel.UsersToEmail(miscEmails, Notification.NotificationTypes.InvoiceAuthorisation);
 
 						if (miscEmails.Count() > 0)
 						{
@@ -678,11 +678,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 					// approver plus the creator gives SendInvoiceEmail(Approve, Id, null, [a, c]).
 					if (emails.Count == 1)
 					{
-						EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.Approve, Id, emails);
+						EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.InvoiceAuthorisation, Id, emails);
 					}
 					else
 					{
-						EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.Approve, Id, null, emails);
+						EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.InvoiceAuthorisation, Id, null, emails);
 					}					
 				}								
 			}
@@ -723,14 +723,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 					
 					slNotification.HanldeStandardExNotifications(
 						emails,
-						(int)Notification.NotificationTypes.InvoiceApproved,
+						(int)Notification.NotificationTypes.InvoiceAuthorisation,
 						Target.Id,
 						InvoiceEmail.InvoiceEntityType,
 						Number,
 						comments);
 					
 					Notification.CreateForListOfUsers(emails,
-						Notification.NotificationTypes.InvoiceApproved,
+						Notification.NotificationTypes.InvoiceAuthorisation,
 						Target.Id,
 						InvoiceEmail.InvoiceEntityType,
 						comments,
@@ -739,7 +739,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 					// After this call, emails holds only the addresses whose users take this
 					// notification type by e-mail; the in-app notices above were already created
 					// for the full list.
-					emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceApproved);
+					emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceAuthorisation);
 
 					// si no pertenece a los destinatarios y no soy yo el user creador, notifico
 					if (!approversToNotify.Contains(Target.CreatedById) && !(SlUser.CurrentUser.Id == Target.CreatedById))
@@ -753,20 +753,20 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 							
 							slNotification.HanldeStandardExNotifications(
 								miscEmails,
-								(int)Notification.NotificationTypes.InvoiceUserRejected,
+								(int)Notification.NotificationTypes.InvoiceRejection,
 								Target.Id,
 								InvoiceEmail.InvoiceEntityType,
 								Number,
 								comments);
 					
 							Notification.CreateForListOfUsers(miscEmails,
-								Notification.NotificationTypes.InvoiceUserRejected,
+								Notification.NotificationTypes.InvoiceRejection,
 								Target.Id,
 								InvoiceEmail.InvoiceEntityType,
 								comments,
 								Number);
 					
-							miscEmails = NotificationChannel.UsersToEmail(miscEmails, Notification.NotificationTypes.InvoiceUserRejected);
+							miscEmails = NotificationChannel.UsersToEmail(miscEmails, Notification.NotificationTypes.InvoiceRejection);
 
 							if (miscEmails.Count() > 0)
 							{
@@ -786,20 +786,20 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 							
 							slNotification.HanldeStandardExNotifications(
 								miscEmails,
-								(int)Notification.NotificationTypes.InvoiceUserRejected,
+								(int)Notification.NotificationTypes.InvoiceRejection,
 								Target.Id,
 								InvoiceEmail.InvoiceEntityType,
 								Number,
 								comments);
 					
 							Notification.CreateForListOfUsers(miscEmails,
-								Notification.NotificationTypes.InvoiceUserRejected,
+								Notification.NotificationTypes.InvoiceRejection,
 								Target.Id,
 								InvoiceEmail.InvoiceEntityType,
 								comments,
 								Number);
 					
-							miscEmails = NotificationChannel.UsersToEmail(miscEmails, Notification.NotificationTypes.InvoiceUserRejected);
+							miscEmails = NotificationChannel.UsersToEmail(miscEmails, Notification.NotificationTypes.InvoiceRejection);
 
 							if (miscEmails.Count() > 0)
 							{
@@ -812,7 +812,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 				// The Rejection e-mail is passed through the same argument slot as the
 				// multi-recipient Approve case, whatever the number of addresses, and it is called
 				// even when emails is empty.
-				EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.Rejection, Id, null, emails);
+				EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.InvoiceRejection, Id, null, emails);
 			}
 			
 			return res;
@@ -834,25 +834,25 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 			
 			slNotification.HanldeStandardExNotifications(
 				emails,
-				(int)Notification.NotificationTypes.InvoiceForwardedForApproval,
+				(int)Notification.NotificationTypes.InvoiceApproval,
 				Target.Id,
 				InvoiceEmail.InvoiceEntityType,
 				Number);
 					
 			Notification.CreateForListOfUsers(emails,
-				Notification.NotificationTypes.InvoiceForwardedForApproval,
+				Notification.NotificationTypes.InvoiceApproval,
 				Target.Id,
 				InvoiceEmail.InvoiceEntityType,
 				null,
 				Number);
 					
-			emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceForwardedForApproval);
+			emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceApproval);
 
 			// The notification e-mail is sent before the forward is recorded, and the forward is
 			// recorded only when that send succeeds. The return value is the send result, so a
 			// failed forward after a successful send still returns true; read validationMessages
 			// to tell the two apart.
-			var res = EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.Forward, Id, emails, null, null, null, null, null, user.Email);
+			var res = EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.InvoiceApproval, Id, emails, null, null, null, null, null, user.Email);
 
 			if (res)
 				Target.ForwardForApproval(user, out validationMessages);

@@ -437,7 +437,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                             case VelneNix.Enterprise.BusinessLayer.Base.EntityType.User:
                                 inEntityType = Local.GetString("Model", "EntityType_User");
                                 break;
-                            case VelneNix.Enterprise.BusinessLayer.Base.EntityType.Ticket:
+                            case VelneNix.Enterprise.BusinessLayer.Base.EntityType.WorksOrder:
                                 // Ticket entities are labelled with the works order text, not a
                                 // ticket text.
                                 inEntityType = Local.GetString("Model", "EntityType_WorksOrder");
@@ -652,7 +652,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                             case VelneNix.Enterprise.BusinessLayer.Base.EntityType.User:
                                 inEntityType = Local.GetString("Model", "EntityType_User");
                                 break;
-                            case VelneNix.Enterprise.BusinessLayer.Base.EntityType.Ticket:
+                            case VelneNix.Enterprise.BusinessLayer.Base.EntityType.WorksOrder:
                                 inEntityType = Local.GetString("Model", "EntityType_WorksOrder");
                                 break;
                             default:

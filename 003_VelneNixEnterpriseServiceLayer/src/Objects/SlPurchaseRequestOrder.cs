@@ -1299,7 +1299,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             {
                 if(isUpdated)
                 {
-                    Notification.NotificationTypes SupplierAcceptedOrRejectedEvent = status == PurchaseRequestOrder.SupplierAcceptStatus.POAccepted ? Notification.NotificationTypes.SupplierAcceptedOrderEvent : Notification.NotificationTypes.SupplierRejectedOrderEvent;
+                    Notification.NotificationTypes SupplierAcceptedOrRejectedEvent = status == PurchaseRequestOrder.SupplierAcceptStatus.POAccepted ? Notification.NotificationTypes.SupplierAcceptedPOSentByMe : Notification.NotificationTypes.SupplierRejectedPOSentByMe;
                     // The recipient is the user who created the email audit trail, not
                     // RequestedById.
                     SlUser requestedBy = new SlUser(emailAuditTrail.CreatedById);
@@ -1308,14 +1308,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     
                     // Requisitions have no order number yet, so the requisition number is used
                     // instead.
-                    slnotification.HanldeStandardExNotifications(emailrecipients, (int)SupplierAcceptedOrRejectedEvent, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber);
+                    slnotification.HanldeStandardExNotifications(emailrecipients, (int)SupplierAcceptedOrRejectedEvent, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber);
                     // In-app notifications are created from the unfiltered list. The list is then
                     // replaced by what NotificationChannel.UsersToEmail returns for the event, and
                     // only that list is emailed.
                     Notification.CreateForListOfUsers(emailrecipients,
                         SupplierAcceptedOrRejectedEvent,
                         Id,
-                        EntityType.PurchaseOrderInstance, message,
+                        EntityType.PurchaseOrder, message,
                         OrderNumber ?? RequisitionNumber);
                     emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, SupplierAcceptedOrRejectedEvent);
                     // The comment is filled through the ref argument by the business call. No
@@ -1344,13 +1344,13 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 SlUser requestedBy = new SlUser(emailAuditTrail.CreatedById);
                 requestedBy.Load();
                 List<string> emailrecipients = new List<string> { requestedBy.Email };
-                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.SupplierSentComment, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber);
+                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.SupplierAddedCommentToThePOSentByMe, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber);
                 Notification.CreateForListOfUsers(emailrecipients,
-                    Notification.NotificationTypes.SupplierSentComment,
+                    Notification.NotificationTypes.SupplierAddedCommentToThePOSentByMe,
                     Id,
-                    EntityType.PurchaseOrderInstance, message,
+                    EntityType.PurchaseOrder, message,
                     OrderNumber ?? RequisitionNumber);
-                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.SupplierSentComment);
+                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.SupplierAddedCommentToThePOSentByMe);
 
                 if (comment != null)
                 {
@@ -1374,13 +1374,13 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 SlUser requestedBy = new SlUser(emailAuditTrail.CreatedById);
                 requestedBy.Load();
                 List<string> emailrecipients = new List<string> { requestedBy.Email };
-                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.SupplierUpdatedDeliveryDate, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber);
+                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.SupplierUpdatedConfirmedDeliveryDateOnPOSentByMe, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber);
                 Notification.CreateForListOfUsers(emailrecipients,
-                    Notification.NotificationTypes.SupplierUpdatedDeliveryDate,
+                    Notification.NotificationTypes.SupplierUpdatedConfirmedDeliveryDateOnPOSentByMe,
                     Id,
-                    EntityType.PurchaseOrderInstance, message,
+                    EntityType.PurchaseOrder, message,
                     OrderNumber ?? RequisitionNumber);
-                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.SupplierUpdatedDeliveryDate);
+                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.SupplierUpdatedConfirmedDeliveryDateOnPOSentByMe);
 
                 if (comment != null)
                 {
@@ -1427,8 +1427,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         }
 
         /// <summary>
-        /// Turns the business-layer approval result into notifications. Success means the order is
-        /// fully approved. Authorize means only an earlier approval step completed. Authorize is
+        /// Turns the business-layer approval result into notifications. Success means one approval step
+        /// completed. Authorize means the order is fully approved (authorised). Authorize is
         /// rewritten to Success through the ref parameter, so callers of Approve never see
         /// Authorize. Any other result sends nothing.
         /// </summary>
@@ -1441,32 +1441,32 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 // exact email, and IsValidUser accepts their id. Otherwise a null list is passed
                 // on to every notification call.
                 var emailrecipients = (Target.RequestedEmail != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById)) ? new List<string> { Target.RequestedEmail } : null;
-                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.PurchaseOrderApprovedEvent, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber);
-                Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.PurchaseOrderApprovedEvent, Id, EntityType.PurchaseOrderInstance, null, OrderNumber ?? RequisitionNumber);
-                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.PurchaseOrderApprovedEvent);
+                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.POMyPoApproved, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber);
+                Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.POMyPoApproved, Id, EntityType.PurchaseOrder, null, OrderNumber ?? RequisitionNumber);
+                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.POMyPoApproved);
 
                 // The BCC list for approval comes from the current user's BCC rights. It may be
                 // null when no rights or entries match.
                 var approverEmailrecipients = GetUserBccEmailList(SlPermission.PermissionObjectType.PurchaseRequisitionInstance,SlPurchaseRequestOrder.EmailNotificationEvent.PurchaseOrderApproval);
-                Notification.CreateForListOfUsers(approverEmailrecipients, Notification.NotificationTypes.PurchaseOrderApprovedEvent, Id, EntityType.PurchaseOrderInstance, null, OrderNumber ?? RequisitionNumber);
-                approverEmailrecipients = NotificationChannel.UsersToEmail(approverEmailrecipients, Notification.NotificationTypes.PurchaseOrderApprovedEvent);
+                Notification.CreateForListOfUsers(approverEmailrecipients, Notification.NotificationTypes.POMyPoApproved, Id, EntityType.PurchaseOrder, null, OrderNumber ?? RequisitionNumber);
+                approverEmailrecipients = NotificationChannel.UsersToEmail(approverEmailrecipients, Notification.NotificationTypes.POMyPoApproved);
 
-                EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.PurchaseOrderFullyApproved, Target.Id, emailrecipients, approverEmailrecipients);
+                EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.PurchaseOrderApproval, Target.Id, emailrecipients, approverEmailrecipients);
             }
             else if (result == ApproveValidationResult.Authorize)
             {
                 result = ApproveValidationResult.Success;
 
                 var emailrecipients = (Target.RequestedEmail != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById)) ? new List<string> { Target.RequestedEmail } : null;
-                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.PurchaseOrderAuthorizedEvent, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber);
-                Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.PurchaseOrderAuthorizedEvent, Id, EntityType.PurchaseOrderInstance, null, OrderNumber ?? RequisitionNumber);
-                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.PurchaseOrderAuthorizedEvent);
+                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.POMyPoFinalyApproved, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber);
+                Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.POMyPoFinalyApproved, Id, EntityType.PurchaseOrder, null, OrderNumber ?? RequisitionNumber);
+                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.POMyPoFinalyApproved);
 
                 var approverEmailrecipients = GetUserBccEmailList(SlPermission.PermissionObjectType.PurchaseRequisitionInstance, SlPurchaseRequestOrder.EmailNotificationEvent.PurchaseOrderAuthorisation);
-                Notification.CreateForListOfUsers(approverEmailrecipients, Notification.NotificationTypes.PurchaseOrderAuthorizedEvent, Id, EntityType.PurchaseOrderInstance, null, OrderNumber ?? RequisitionNumber);
-                approverEmailrecipients = NotificationChannel.UsersToEmail(approverEmailrecipients, Notification.NotificationTypes.PurchaseOrderAuthorizedEvent);
+                Notification.CreateForListOfUsers(approverEmailrecipients, Notification.NotificationTypes.POMyPoFinalyApproved, Id, EntityType.PurchaseOrder, null, OrderNumber ?? RequisitionNumber);
+                approverEmailrecipients = NotificationChannel.UsersToEmail(approverEmailrecipients, Notification.NotificationTypes.POMyPoFinalyApproved);
 
-                EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.PurchaseOrderInitialApprovalSteps, Target.Id, emailrecipients, approverEmailrecipients);
+                EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.PurchaseOrderAuthorisation, Target.Id, emailrecipients, approverEmailrecipients);
 
                 // The supplier is emailed automatically only when all three conditions hold. The
                 // order must not be an edit revision (EditParentId is null), a supplier email must
@@ -1511,26 +1511,26 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     SlPurchaseOrderApproval approval = (SlPurchaseOrderApproval)target;
                     List<string> emails = new List<string> { approval.UserEmail };
                     
-                    slnotification.HanldeStandardExNotifications(emails, (int)Notification.NotificationTypes.PurchaseOrderForwardedEvent, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber, comment);
-                    Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.PurchaseOrderForwardedEvent, Id, EntityType.PurchaseOrderInstance, comment, OrderNumber ?? RequisitionNumber);
-                    emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.PurchaseOrderForwardedEvent);
+                    slnotification.HanldeStandardExNotifications(emails, (int)Notification.NotificationTypes.POApprovalRequestSentToMe, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber, comment);
+                    Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.POApprovalRequestSentToMe, Id, EntityType.PurchaseOrder, comment, OrderNumber ?? RequisitionNumber);
+                    emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.POApprovalRequestSentToMe);
                     
-                    EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.BookkeeperOfNeedApproval, Target.Id, emails, null, attachedDocs, approval.AsProxyOfFullName, comment, approvalType: (ApprovalRule.ApprovalRuleType)approval.ApprovalType, forwardedTo: approval.UserEmail);
+                    EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.PurchaseOrderRequest, Target.Id, emails, null, attachedDocs, approval.AsProxyOfFullName, comment, approvalType: (ApprovalRule.ApprovalRuleType)approval.ApprovalType, forwardedTo: approval.UserEmail);
 
                     // The requester gets one in-app notice per approver, each tagged with that
                     // approver's user id. The requester's email is sent only once, after the loop.
                     if (Target.RequestedEmail != SlUser.CurrentUser.Email && Target.ForwardForApprovals.Where(x => x.UserEmail == Target.RequestedEmail).FirstOrDefault() == null)
                     {
                         var createrRecipients = (Target.RequestedEmail != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById)) ? new List<string> { Target.RequestedEmail } : null;
-                        slnotification.HanldeStandardExNotifications(createrRecipients, (int)Notification.NotificationTypes.PurchaseOrderForwardedEventCreater, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber, comment, approval.UserId);
-                        Notification.CreateForListOfUsers(createrRecipients, Notification.NotificationTypes.PurchaseOrderForwardedEventCreater, Id, EntityType.PurchaseOrderInstance, comment, OrderNumber ?? RequisitionNumber, userid: approval.UserId);
+                        slnotification.HanldeStandardExNotifications(createrRecipients, (int)Notification.NotificationTypes.POMyPOForwarded, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber, comment, approval.UserId);
+                        Notification.CreateForListOfUsers(createrRecipients, Notification.NotificationTypes.POMyPOForwarded, Id, EntityType.PurchaseOrder, comment, OrderNumber ?? RequisitionNumber, userid: approval.UserId);
                     }
                 }
                 if (Target.RequestedEmail != SlUser.CurrentUser.Email && Target.ForwardForApprovals.Where(x => x.UserEmail == Target.RequestedEmail).FirstOrDefault() == null)
                 {
                     List<string> emails = (Target.RequestedEmail != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById)) ? new List<string> { Target.RequestedEmail } : null;
-                    emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.PurchaseOrderForwardedEventCreater);
-                    EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.ProcurementUserOfAction, Target.Id, emails);
+                    emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.POMyPOForwarded);
+                    EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.PurchaseOrderRequestNotify, Target.Id, emails);
                 }
             }
 
@@ -1541,10 +1541,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 if (Target.RequestedEmail.ToUpper() != SlUser.CurrentUser.Email.ToUpper())
                 {
                     List<string> emails = (Target.RequestedEmail != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById)) ? new List<string> { Target.RequestedEmail } : null;
-                    slnotification.HanldeStandardExNotifications(emails, (int)Notification.NotificationTypes.PurchaseOrderNotForwardedEvent, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber, comment);
-                    Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.PurchaseOrderNotForwardedEvent, Id, EntityType.PurchaseOrderInstance, comment, OrderNumber ?? RequisitionNumber);
-                    emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.PurchaseOrderNotForwardedEvent);
-                    EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.ProcurementUserOfActionRequiredAuthorise, Target.Id, emails);
+                    slnotification.HanldeStandardExNotifications(emails, (int)Notification.NotificationTypes.POMyPOAutomaticApprovalError, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber, comment);
+                    Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.POMyPOAutomaticApprovalError, Id, EntityType.PurchaseOrder, comment, OrderNumber ?? RequisitionNumber);
+                    emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.POMyPOAutomaticApprovalError);
+                    EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.AutomaticApprovalError, Target.Id, emails);
                 }
             }
 
@@ -1570,9 +1570,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             // carries only the caller's comment. Otherwise a formatted budget message is built.
             if (isDepartmentBudgetIsOff)
             {
-                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.DepartmentBudEquals0IncreaseRequestSentToMe, Target.DepartmentId, EntityType.Department, Target.DepartmentName, comment);
-                Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.DepartmentBudEquals0IncreaseRequestSentToMe, Target.DepartmentId, EntityType.Department, comment, Target.DepartmentName);
-                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.DepartmentBudEquals0IncreaseRequestSentToMe);
+                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.DepartmentBudgetClosed, Target.DepartmentId, EntityType.Department, Target.DepartmentName, comment);
+                Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.DepartmentBudgetClosed, Target.DepartmentId, EntityType.Department, comment, Target.DepartmentName);
+                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.DepartmentBudgetClosed);
 
             }
             else
@@ -1600,9 +1600,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 {
                     fMessage += $" {comment}";
                 }
-                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.DepartmentBudIncreaseRequestSentToMe, Target.DepartmentId, EntityType.Department, Target.DepartmentName, fMessage);
-                Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.DepartmentBudIncreaseRequestSentToMe, Target.DepartmentId, EntityType.Department, fMessage, Target.DepartmentName);
-                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.DepartmentBudIncreaseRequestSentToMe);
+                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.DepartmentBudgetIncreaseRequestSentToMe, Target.DepartmentId, EntityType.Department, Target.DepartmentName, fMessage);
+                Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.DepartmentBudgetIncreaseRequestSentToMe, Target.DepartmentId, EntityType.Department, fMessage, Target.DepartmentName);
+                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.DepartmentBudgetIncreaseRequestSentToMe);
             }
             bool sent = EmailProxy.SendIncreaseDepartmentBudgetEmail(orderId, comment, emailrecipients, null, null, orderBreachedTotal,  orderBreachedMonthly, isDepartmentBudgetIsOff);
 
@@ -1627,10 +1627,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             if (Target.RequestedEmail.ToUpper() != SlUser.CurrentUser.Email.ToUpper())
             {
                 var emailrecipients = (Target.RequestedEmail != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById)) ? new List<string> { Target.RequestedEmail } : null;
-                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.OutOfTheOfficeNotificationForProcurementUser, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber);
-                Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.OutOfTheOfficeNotificationForProcurementUser, Id, EntityType.PurchaseOrderInstance, null, OrderNumber ?? RequisitionNumber);
-                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.OutOfTheOfficeNotificationForProcurementUser);
-                emailSent = EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.OutOfOfficeEnabledForUser, Target.Id, emailrecipients);
+                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.POMyPOApprovalOutOfOfficeError, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber);
+                Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.POMyPOApprovalOutOfOfficeError, Id, EntityType.PurchaseOrder, null, OrderNumber ?? RequisitionNumber);
+                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.POMyPOApprovalOutOfOfficeError);
+                emailSent = EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.ApprovalOutOfTheOfficeError, Target.Id, emailrecipients);
             }
 
             if (!emailSent)
@@ -1761,14 +1761,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     if (SlUser.CurrentUser.Id != RequestedById)
                     {
                         var emailrecipients = (Target.RequestedEmail != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById)) ? new List<string> { Target.RequestedEmail } : null;
-                        slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.PartiallyReceivedEvent, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber, comment);
+                        slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.GoodsReceived, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber, comment);
                         Notification.CreateForListOfUsers(emailrecipients,
-                            Notification.NotificationTypes.PartiallyReceivedEvent,
+                            Notification.NotificationTypes.GoodsReceived,
                             Id,
-                            EntityType.PurchaseOrderInstance, comment,
+                            EntityType.PurchaseOrder, comment,
                             OrderNumber ?? RequisitionNumber);
-                        emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.PartiallyReceivedEvent);
-                        EmailProxy.SendGoodsReceivedEmail(GoodsReceivedEmail.EmailType.GoodsPartiallyReceived, Target.Id, emailrecipients, null, null, comment);
+                        emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.GoodsReceived);
+                        EmailProxy.SendGoodsReceivedEmail(GoodsReceivedEmail.EmailType.GoodsReceived, Target.Id, emailrecipients, null, null, comment);
                     }
                 }
             }
@@ -1792,14 +1792,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 if (SlUser.CurrentUser.Id != RequestedById)
                 {
                     var emailrecipients = (Target.RequestedEmail != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById)) ? new List<string> { Target.RequestedEmail } : null;
-                    slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.PartiallyReceivedEvent, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber, comment);
+                    slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.GoodsReceived, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber, comment);
                     Notification.CreateForListOfUsers(emailrecipients,
-                        Notification.NotificationTypes.PartiallyReceivedEvent,
+                        Notification.NotificationTypes.GoodsReceived,
                         Id,
-                        EntityType.PurchaseOrderInstance, comment,
+                        EntityType.PurchaseOrder, comment,
                         OrderNumber ?? RequisitionNumber);
-                    emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.PartiallyReceivedEvent);
-                    EmailProxy.SendGoodsReceivedEmail(GoodsReceivedEmail.EmailType.GoodsPartiallyReceived, Target.Id, emailrecipients, null, null, comment);
+                    emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.GoodsReceived);
+                    EmailProxy.SendGoodsReceivedEmail(GoodsReceivedEmail.EmailType.GoodsReceived, Target.Id, emailrecipients, null, null, comment);
                 }
             }
 
@@ -1849,14 +1849,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     if (SlUser.CurrentUser.Id != RequestedById)
                     {
                         var emailrecipients = (Target.RequestedEmail != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById)) ? new List<string> { Target.RequestedEmail } : null;
-                        slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.PartiallyReturnedEvent, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber, comment);
+                        slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.GoodsReturned, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber, comment);
                         Notification.CreateForListOfUsers(emailrecipients,
-                            Notification.NotificationTypes.PartiallyReturnedEvent,
+                            Notification.NotificationTypes.GoodsReturned,
                             Id,
-                            EntityType.PurchaseOrderInstance, comment,
+                            EntityType.PurchaseOrder, comment,
                             OrderNumber ?? RequisitionNumber);
-                        emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.PartiallyReturnedEvent);
-                        EmailProxy.SendGoodsReceivedEmail(GoodsReceivedEmail.EmailType.GoodsPartiallyReturned, Target.Id, emailrecipients, null, null, comment);
+                        emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.GoodsReturned);
+                        EmailProxy.SendGoodsReceivedEmail(GoodsReceivedEmail.EmailType.GoodsReturned, Target.Id, emailrecipients, null, null, comment);
                     }
                 }
             }
@@ -1879,14 +1879,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 if (SlUser.CurrentUser.Id != RequestedById)
                 {
                     var emailrecipients = (Target.RequestedEmail != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById)) ? new List<string> { Target.RequestedEmail } : null;
-                    slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.PartiallyReturnedEvent, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber, comment);
+                    slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.GoodsReturned, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber, comment);
                     Notification.CreateForListOfUsers(emailrecipients,
-                        Notification.NotificationTypes.PartiallyReturnedEvent,
+                        Notification.NotificationTypes.GoodsReturned,
                         Id,
-                        EntityType.PurchaseOrderInstance, comment,
+                        EntityType.PurchaseOrder, comment,
                         OrderNumber ?? RequisitionNumber);
-                    emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.PartiallyReturnedEvent);
-                    EmailProxy.SendGoodsReceivedEmail(GoodsReceivedEmail.EmailType.GoodsPartiallyReturned, Target.Id, emailrecipients, null, null, comment);
+                    emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.GoodsReturned);
+                    EmailProxy.SendGoodsReceivedEmail(GoodsReceivedEmail.EmailType.GoodsReturned, Target.Id, emailrecipients, null, null, comment);
                 }
             }
 
@@ -1914,10 +1914,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             if (approveValidationResult == ApproveValidationResult.Success)
             {
                 var emailrecipients = (Target.RequestedEmail != Target.RejectedByEmail && IsValidUser(Target.RequestedById)) ? new List<string> { Target.RequestedEmail } : null;
-                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.PurchaseOrderRejectedEvent, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber, comments);
-                Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.PurchaseOrderRejectedEvent, Id, EntityType.PurchaseOrderInstance, comments, OrderNumber ?? RequisitionNumber);
-                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.PurchaseOrderRejectedEvent);
-                EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.PurchaseOrderRejected, Target.Id, emailrecipients, comments: comments);
+                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.POMyPORejected, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber, comments);
+                Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.POMyPORejected, Id, EntityType.PurchaseOrder, comments, OrderNumber ?? RequisitionNumber);
+                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.POMyPORejected);
+                EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.PurchaseOrderRejection, Target.Id, emailrecipients, comments: comments);
             }
             return approveValidationResult;
         }
@@ -1936,10 +1936,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             if (approveValidationResult == ApproveValidationResult.Success)
             {
                 var emailrecipients = (Target.RequestedEmail != Target.RejectedByEmail && IsValidUser(Target.RequestedById)) ? new List<string> { Target.RequestedEmail } : null;
-                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.PurchaseOrderReturnedEvent, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber, comments);
-                Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.PurchaseOrderReturnedEvent, Id, EntityType.PurchaseOrderInstance, comments, OrderNumber ?? RequisitionNumber);
-                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.PurchaseOrderReturnedEvent);
-                EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.OrderReturnedToRequestor, Target.Id, emailrecipients, comments: comments);
+                slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.POMyPOSentBackToMe, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber, comments);
+                Notification.CreateForListOfUsers(emailrecipients, Notification.NotificationTypes.POMyPOSentBackToMe, Id, EntityType.PurchaseOrder, comments, OrderNumber ?? RequisitionNumber);
+                emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.POMyPOSentBackToMe);
+                EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.PurchaseOrderSentBackToRequester, Target.Id, emailrecipients, comments: comments);
             }
             return approveValidationResult;
         }
@@ -1964,15 +1964,15 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 if (SlUser.CurrentUser.Id != RequestedById)
                 {
                     var emailrecipients = (Target.RequestedEmail != Target.RejectedByEmail && IsValidUser(Target.RequestedById)) ? new List<string> { Target.RequestedEmail } : null;
-                    slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.PurchaseOrderCancelledEvent, Id, EntityType.PurchaseOrderInstance, OrderNumber ?? RequisitionNumber, reasonForCancelling);
+                    slnotification.HanldeStandardExNotifications(emailrecipients, (int)Notification.NotificationTypes.POMyPOCancelled, Id, EntityType.PurchaseOrder, OrderNumber ?? RequisitionNumber, reasonForCancelling);
                     Notification.CreateForListOfUsers(emailrecipients,
-                        Notification.NotificationTypes.PurchaseOrderCancelledEvent,
+                        Notification.NotificationTypes.POMyPOCancelled,
                         Id,
-                        EntityType.PurchaseOrderInstance, reasonForCancelling,
+                        EntityType.PurchaseOrder, reasonForCancelling,
                         OrderNumber ?? RequisitionNumber);
-                    emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.PurchaseOrderCancelledEvent);
+                    emailrecipients = NotificationChannel.UsersToEmail(emailrecipients, Notification.NotificationTypes.POMyPOCancelled);
 
-                    EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.PurchaseOrderCancelled, Target.Id, emailrecipients);
+                    EmailProxy.SendPurchaseOrderEmail(PurchaseOrderEmail.EmailType.PurchaseOrderCancellation, Target.Id, emailrecipients);
                 }
             }
             return cancel;

@@ -255,7 +255,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             {
                 // A queue status of 0 is unset. Unset and Waiting both show the shipment status
                 // alone.
-                if (this.StockQueueStatus == 0 || this.StockQueueStatus == BlStockRequisition.QueueStatus.Waiting)
+                if (this.StockQueueStatus == 0 || this.StockQueueStatus == BlStockRequisition.QueueStatus.Pending)
                 {
                     return this.ShipmentStatus.ToLocalizedString();
                 }

@@ -1503,16 +1503,16 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 // The requester list is null when the requester's email equals the current user's,
                 // or when IsValidUser rejects the requester. In-app notifications are created from
                 // the unfiltered list. UsersToEmail then narrows it for the email only.
-                notification.HanldeStandardExNotifications(emailRecipientListRequested, (int)Notification.NotificationTypes.SR_APPROVED, Target.Id, EntityType.StockRequisition, RequisitionNumber);
-                Notification.CreateForListOfUsers(emailRecipientListRequested, Notification.NotificationTypes.SR_APPROVED, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
-                emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.SR_APPROVED);
+                notification.HanldeStandardExNotifications(emailRecipientListRequested, (int)Notification.NotificationTypes.InventoryMyOrderApproved, Target.Id, EntityType.StockRequisition, RequisitionNumber);
+                Notification.CreateForListOfUsers(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderApproved, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
+                emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderApproved);
 
                 // BCC recipients get an in-app notification as well as the blind copy. Their list
                 // is narrowed by UsersToEmail before it reaches the email.
                 var emailBccList = GetUserBccEmailList(SlPermission.PermissionObjectType.StockRequisitionInstance, EmailNotificationEvent.StockRequisitionApproval);
-                Notification.CreateForListOfUsers(emailBccList, Notification.NotificationTypes.SR_APPROVED, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
-                emailBccList = NotificationChannel.UsersToEmail(emailBccList, Notification.NotificationTypes.SR_APPROVED);
-                EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.SRApproved, Target.Id, emailRecipientListRequested, emailBccList);
+                Notification.CreateForListOfUsers(emailBccList, Notification.NotificationTypes.InventoryMyOrderApproved, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
+                emailBccList = NotificationChannel.UsersToEmail(emailBccList, Notification.NotificationTypes.InventoryMyOrderApproved);
+                EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.StockRequisitionApproval, Target.Id, emailRecipientListRequested, emailBccList);
 
                 // Send notification and email to original author of requisition if not the same as the user who's approving.
                 if (Target.CreatedByEmail != null && Target.CreatedByEmail != SlUser.CurrentUser.Email && (Target.CreatedByEmail != Target.RequestedEmail))
@@ -1524,10 +1524,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     // Here UsersToEmail runs before the notifications are created. The creator's
                     // in-app notification is therefore subject to the same filter as the email,
                     // unlike the requester's.
-                    emailRecipientListCreated = NotificationChannel.UsersToEmail(emailRecipientListCreated, Notification.NotificationTypes.SR_APPROVED);
-                    notification.HanldeStandardExNotifications(emailRecipientListCreated, (int)Notification.NotificationTypes.SR_APPROVED, Target.Id, EntityType.StockRequisition, RequisitionNumber);
-                    Notification.CreateForListOfUsers(emailRecipientListCreated, Notification.NotificationTypes.SR_APPROVED, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
-                    EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.SRApproved, Target.Id, emailRecipientListCreated, null);
+                    emailRecipientListCreated = NotificationChannel.UsersToEmail(emailRecipientListCreated, Notification.NotificationTypes.InventoryMyOrderApproved);
+                    notification.HanldeStandardExNotifications(emailRecipientListCreated, (int)Notification.NotificationTypes.InventoryMyOrderApproved, Target.Id, EntityType.StockRequisition, RequisitionNumber);
+                    Notification.CreateForListOfUsers(emailRecipientListCreated, Notification.NotificationTypes.InventoryMyOrderApproved, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
+                    EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.StockRequisitionApproval, Target.Id, emailRecipientListCreated, null);
                 }
             }
             else if (result == ApproveValidationResult.Authorize)
@@ -1537,23 +1537,23 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 // In this branch the requester is compared with the authorizing user's email
                 // rather than the current user's. The creator check further down still uses the
                 // current user.
-                notification.HanldeStandardExNotifications(emailRecipientListRequested, (int)Notification.NotificationTypes.SR_AUTHORISED, Target.Id, EntityType.StockRequisition, RequisitionNumber);
-                Notification.CreateForListOfUsers(emailRecipientListRequested, Notification.NotificationTypes.SR_AUTHORISED, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
-                emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.SR_AUTHORISED);
+                notification.HanldeStandardExNotifications(emailRecipientListRequested, (int)Notification.NotificationTypes.InventoryMyOrderFinallyApproved, Target.Id, EntityType.StockRequisition, RequisitionNumber);
+                Notification.CreateForListOfUsers(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderFinallyApproved, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
+                emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderFinallyApproved);
 
                 var emailBccList = GetUserBccEmailList(SlPermission.PermissionObjectType.StockRequisitionInstance, EmailNotificationEvent.StockRequisitionAuthorisation);
-                Notification.CreateForListOfUsers(emailBccList, Notification.NotificationTypes.SR_AUTHORISED, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
-                emailBccList = NotificationChannel.UsersToEmail(emailBccList, Notification.NotificationTypes.SR_AUTHORISED);
-                EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.SRAuthorised, Target.Id, emailRecipientListRequested, emailBccList);
+                Notification.CreateForListOfUsers(emailBccList, Notification.NotificationTypes.InventoryMyOrderFinallyApproved, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
+                emailBccList = NotificationChannel.UsersToEmail(emailBccList, Notification.NotificationTypes.InventoryMyOrderFinallyApproved);
+                EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.StockRequisitionAuthorisation, Target.Id, emailRecipientListRequested, emailBccList);
 
                 // Send notification and email to original author of requisition if not the same as the user who's approving.
                 if (Target.CreatedByEmail != null && Target.CreatedByEmail != SlUser.CurrentUser.Email && (Target.CreatedByEmail != Target.RequestedEmail))
                 {
                     var emailRecipientListCreated = IsValidUser(Target.CreatedById) ? new List<string> { Target.CreatedByEmail } : null;
-                    emailRecipientListCreated = NotificationChannel.UsersToEmail(emailRecipientListCreated, Notification.NotificationTypes.SR_AUTHORISED);
-                    notification.HanldeStandardExNotifications(emailRecipientListCreated, (int)Notification.NotificationTypes.SR_AUTHORISED, Target.Id, EntityType.StockRequisition, RequisitionNumber);
-                    Notification.CreateForListOfUsers(emailRecipientListCreated, Notification.NotificationTypes.SR_AUTHORISED, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
-                    EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.SRAuthorised, Target.Id, emailRecipientListCreated, null);
+                    emailRecipientListCreated = NotificationChannel.UsersToEmail(emailRecipientListCreated, Notification.NotificationTypes.InventoryMyOrderFinallyApproved);
+                    notification.HanldeStandardExNotifications(emailRecipientListCreated, (int)Notification.NotificationTypes.InventoryMyOrderFinallyApproved, Target.Id, EntityType.StockRequisition, RequisitionNumber);
+                    Notification.CreateForListOfUsers(emailRecipientListCreated, Notification.NotificationTypes.InventoryMyOrderFinallyApproved, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
+                    EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.StockRequisitionAuthorisation, Target.Id, emailRecipientListCreated, null);
                 }
             }
             else if (result == ApproveValidationResult.Success)
@@ -1561,23 +1561,23 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 // Send notification and email to user that made the requision
                 var emailRecipientListRequested = Target.RequestedEmail != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null;
                 // Same recipients and messages as the Approve branch above.
-                notification.HanldeStandardExNotifications(emailRecipientListRequested, (int)Notification.NotificationTypes.SR_APPROVED, Target.Id, EntityType.StockRequisition, RequisitionNumber);
-                Notification.CreateForListOfUsers(emailRecipientListRequested, Notification.NotificationTypes.SR_APPROVED, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
-                emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.SR_APPROVED);
+                notification.HanldeStandardExNotifications(emailRecipientListRequested, (int)Notification.NotificationTypes.InventoryMyOrderApproved, Target.Id, EntityType.StockRequisition, RequisitionNumber);
+                Notification.CreateForListOfUsers(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderApproved, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
+                emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderApproved);
 
                 var emailBccList = GetUserBccEmailList(SlPermission.PermissionObjectType.StockRequisitionInstance, EmailNotificationEvent.StockRequisitionApproval);
-                Notification.CreateForListOfUsers(emailBccList, Notification.NotificationTypes.SR_APPROVED, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
-                emailBccList = NotificationChannel.UsersToEmail(emailBccList, Notification.NotificationTypes.SR_APPROVED);
-                EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.SRApproved, Target.Id, emailRecipientListRequested, emailBccList);
+                Notification.CreateForListOfUsers(emailBccList, Notification.NotificationTypes.InventoryMyOrderApproved, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
+                emailBccList = NotificationChannel.UsersToEmail(emailBccList, Notification.NotificationTypes.InventoryMyOrderApproved);
+                EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.StockRequisitionApproval, Target.Id, emailRecipientListRequested, emailBccList);
 
                 // Send notification and email to original author of requisition if not the same as the user who's approving.
                 if (Target.CreatedByEmail != null && Target.CreatedByEmail != SlUser.CurrentUser.Email && (Target.CreatedByEmail != Target.RequestedEmail))
                 {
                     var emailRecipientListCreated = IsValidUser(Target.CreatedById) ? new List<string> { Target.CreatedByEmail } : null;
-                    emailRecipientListCreated = NotificationChannel.UsersToEmail(emailRecipientListCreated, Notification.NotificationTypes.SR_APPROVED);
-                    notification.HanldeStandardExNotifications(emailRecipientListCreated, (int)Notification.NotificationTypes.SR_APPROVED, Target.Id, EntityType.StockRequisition, RequisitionNumber);
-                    Notification.CreateForListOfUsers(emailRecipientListCreated, Notification.NotificationTypes.SR_APPROVED, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
-                    EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.SRApproved, Target.Id, emailRecipientListCreated, null);
+                    emailRecipientListCreated = NotificationChannel.UsersToEmail(emailRecipientListCreated, Notification.NotificationTypes.InventoryMyOrderApproved);
+                    notification.HanldeStandardExNotifications(emailRecipientListCreated, (int)Notification.NotificationTypes.InventoryMyOrderApproved, Target.Id, EntityType.StockRequisition, RequisitionNumber);
+                    Notification.CreateForListOfUsers(emailRecipientListCreated, Notification.NotificationTypes.InventoryMyOrderApproved, Target.Id, EntityType.StockRequisition, null, RequisitionNumber);
+                    EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.StockRequisitionApproval, Target.Id, emailRecipientListCreated, null);
                 }
             }
         }
@@ -1651,14 +1651,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                         // and creator lists. The approver's own address is also handed to the
                         // email as its last argument.
                         var sendToAuthorisersEmail = new List<string> { approval.UserEmail };
-                        notification.HanldeStandardExNotifications(sendToAuthorisersEmail, (int)Notification.NotificationTypes.SR_FORWARD_REQUEST, Target.Id, EntityType.StockRequisition, RequisitionNumber, comment);
-                        Notification.CreateForListOfUsers(sendToAuthorisersEmail, Notification.NotificationTypes.SR_FORWARD_REQUEST, Target.Id, EntityType.StockRequisition, comment, RequisitionNumber);
-                        sendToAuthorisersEmail = NotificationChannel.UsersToEmail(sendToAuthorisersEmail, Notification.NotificationTypes.SR_FORWARD_REQUEST);
+                        notification.HanldeStandardExNotifications(sendToAuthorisersEmail, (int)Notification.NotificationTypes.InventoryOrderApprovalRequestSentToMe, Target.Id, EntityType.StockRequisition, RequisitionNumber, comment);
+                        Notification.CreateForListOfUsers(sendToAuthorisersEmail, Notification.NotificationTypes.InventoryOrderApprovalRequestSentToMe, Target.Id, EntityType.StockRequisition, comment, RequisitionNumber);
+                        sendToAuthorisersEmail = NotificationChannel.UsersToEmail(sendToAuthorisersEmail, Notification.NotificationTypes.InventoryOrderApprovalRequestSentToMe);
 
                         // Sends the forward request with attachments, the proxy's full name and
                         // the comment.
                         EmailProxy.SendStockRequisitionEmail(
-                                                   StockRequisitionEmail.EmailType.SRForward
+                                                   StockRequisitionEmail.EmailType.StockRequisitionRequest
                                                  , Target.Id
                                                  , sendToAuthorisersEmail
                                                  , null
@@ -1675,10 +1675,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                             // notice per forward target. Each notice carries that approval's
                             // UserId.
                             var emailRecipientListCreated = IsValidUser(Target.CreatedById) ? new List<string> { Target.CreatedByEmail } : null;
-                            emailRecipientListCreated = NotificationChannel.UsersToEmail(emailRecipientListCreated, Notification.NotificationTypes.SR_FORWARD_ORIGINATOR);
-                            notification.HanldeStandardExNotifications(emailRecipientListCreated, (int)Notification.NotificationTypes.SR_FORWARD_ORIGINATOR, Target.Id, EntityType.StockRequisition, RequisitionNumber, comment, approval.UserId);
-                            Notification.CreateForListOfUsers(emailRecipientListCreated, Notification.NotificationTypes.SR_FORWARD_ORIGINATOR, Target.Id, EntityType.StockRequisition, null, RequisitionNumber, approval.UserId);
-                            EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.SRForwardOriginator, Target.Id, emailRecipientListCreated);
+                            emailRecipientListCreated = NotificationChannel.UsersToEmail(emailRecipientListCreated, Notification.NotificationTypes.InventoryMyOrderForwarded);
+                            notification.HanldeStandardExNotifications(emailRecipientListCreated, (int)Notification.NotificationTypes.InventoryMyOrderForwarded, Target.Id, EntityType.StockRequisition, RequisitionNumber, comment, approval.UserId);
+                            Notification.CreateForListOfUsers(emailRecipientListCreated, Notification.NotificationTypes.InventoryMyOrderForwarded, Target.Id, EntityType.StockRequisition, null, RequisitionNumber, approval.UserId);
+                            EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.StockRequisitionRequestNotify, Target.Id, emailRecipientListCreated);
                         }
                     }
                 }
@@ -1690,8 +1690,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     // skipped when they are the current user or already among the forward targets.
                     // In that case they have had the forward request itself.
                     var emailRecipientListRequested = IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null;
-                    emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.SR_FORWARD_ORIGINATOR);
-                    EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.SRForwardOriginator, Target.Id, emailRecipientListRequested);
+                    emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderForwarded);
+                    EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.StockRequisitionRequestNotify, Target.Id, emailRecipientListRequested);
                 }
             }
             if (result == ForwardValidationResult.RequiredListedApproversError)
@@ -1702,10 +1702,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     // This comparison is case-insensitive via ToUpper, while the success path
                     // compares addresses exactly.
                     var emailRecipientList = IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null;
-                    notification.HanldeStandardExNotifications(emailRecipientList, (int)Notification.NotificationTypes.SR_FORWARD_ERROR, Target.Id, EntityType.StockRequisition, RequisitionNumber, comment);
-                    Notification.CreateForListOfUsers(emailRecipientList, Notification.NotificationTypes.SR_FORWARD_ERROR, Target.Id, EntityType.StockRequisition, comment, RequisitionNumber);
-                    emailRecipientList = NotificationChannel.UsersToEmail(emailRecipientList, Notification.NotificationTypes.SR_FORWARD_ERROR);
-                    EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.SRForwardError, Target.Id, emailRecipientList);
+                    notification.HanldeStandardExNotifications(emailRecipientList, (int)Notification.NotificationTypes.InventoryMyOrderAutomaticApprovalError, Target.Id, EntityType.StockRequisition, RequisitionNumber, comment);
+                    Notification.CreateForListOfUsers(emailRecipientList, Notification.NotificationTypes.InventoryMyOrderAutomaticApprovalError, Target.Id, EntityType.StockRequisition, comment, RequisitionNumber);
+                    emailRecipientList = NotificationChannel.UsersToEmail(emailRecipientList, Notification.NotificationTypes.InventoryMyOrderAutomaticApprovalError);
+                    EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.StockRequisitionAutomaticApprovalError, Target.Id, emailRecipientList);
                 }
             }
 
@@ -1731,11 +1731,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             if (Target.RequestedEmail.ToUpper() != SlUser.CurrentUser.Email.ToUpper())
             {
                 var emailRecipientListRequested = IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null;
-                notification.HanldeStandardExNotifications(emailRecipientListRequested, (int)Notification.NotificationTypes.SR_OUT_OF_OFFICE, Target.Id, EntityType.StockRequisition, RequisitionNumber);
-                Notification.CreateForListOfUsers(emailRecipientListRequested, Notification.NotificationTypes.SR_OUT_OF_OFFICE, Target.Id, EntityType.StockRequisition, null,  RequisitionNumber);
+                notification.HanldeStandardExNotifications(emailRecipientListRequested, (int)Notification.NotificationTypes.InventoryMyOrderApprovalOutOfOfficeError, Target.Id, EntityType.StockRequisition, RequisitionNumber);
+                Notification.CreateForListOfUsers(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderApprovalOutOfOfficeError, Target.Id, EntityType.StockRequisition, null,  RequisitionNumber);
 
-                emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.SR_OUT_OF_OFFICE);
-                EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.SROutOfOffice, Target.Id, emailRecipientListRequested);
+                emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderApprovalOutOfOfficeError);
+                EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.StockRequisitionApprovalOutOfTheOfficeError, Target.Id, emailRecipientListRequested);
             }
 
             if (!result)
@@ -1771,13 +1771,13 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 var emailRecipientListRequested = Target.RequestedEmail != Target.RejectedByEmail ? new List<string> { Target.RequestedEmail } : null;
                 // The requester is left out when they rejected the requisition themselves. This
                 // list is not checked with IsValidUser.
-                notification.HanldeStandardExNotifications(emailRecipientListRequested, (int)Notification.NotificationTypes.SR_REJECTED, Target.Id, EntityType.StockRequisition, RequisitionNumber, comments);
-                Notification.CreateForListOfUsers(emailRecipientListRequested, Notification.NotificationTypes.SR_REJECTED, Target.Id, EntityType.StockRequisition, comments, RequisitionNumber);
+                notification.HanldeStandardExNotifications(emailRecipientListRequested, (int)Notification.NotificationTypes.InventoryMyOrderRejected, Target.Id, EntityType.StockRequisition, RequisitionNumber, comments);
+                Notification.CreateForListOfUsers(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderRejected, Target.Id, EntityType.StockRequisition, comments, RequisitionNumber);
 
-                emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.SR_REJECTED);
+                emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderRejected);
                 // The rejection comments go in the eighth argument of the email call. Every
                 // argument between is null.
-                EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.SRRejected, Target.Id, emailRecipientListRequested, null,null,null,null,comments);
+                EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.StockRequisitionRejection, Target.Id, emailRecipientListRequested, null,null,null,null,comments);
             }
 
             return result;
@@ -1813,12 +1813,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     // This overload decides by user Id against RequestedById. The overload below
                     // compares the requester's email with the cancelling user's email.
                     var emailRecipientListRequested = IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null;
-                    notification.HanldeStandardExNotifications(emailRecipientListRequested, (int)Notification.NotificationTypes.SR_CANCELLED, Target.Id, EntityType.StockRequisition, RequisitionNumber, reasonForCancelling);
-                    Notification.CreateForListOfUsers(emailRecipientListRequested, Notification.NotificationTypes.SR_CANCELLED, Target.Id, EntityType.StockRequisition, reasonForCancelling, RequisitionNumber);
+                    notification.HanldeStandardExNotifications(emailRecipientListRequested, (int)Notification.NotificationTypes.InventoryMyOrderCancelled, Target.Id, EntityType.StockRequisition, RequisitionNumber, reasonForCancelling);
+                    Notification.CreateForListOfUsers(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderCancelled, Target.Id, EntityType.StockRequisition, reasonForCancelling, RequisitionNumber);
 
-                    emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.SR_CANCELLED);
+                    emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderCancelled);
 
-                    EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.SRCancelled, Target.Id, emailRecipientListRequested);
+                    EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.StockRequisitionCancellation, Target.Id, emailRecipientListRequested);
                 }
             }
             return result;
@@ -1837,10 +1837,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 var emailRecipientListRequested = Target.RequestedEmail != Target.CancelledEmail ? new List<string> { Target.RequestedEmail } : null;
                 // The requester is notified unless they cancelled it themselves. The reason is
                 // passed both to the notifications and as the seventh email argument.
-                notification.HanldeStandardExNotifications(emailRecipientListRequested, (int)Notification.NotificationTypes.SR_CANCELLED, Target.Id, EntityType.StockRequisition, RequisitionNumber, reasonForCancelling);
-                Notification.CreateForListOfUsers(emailRecipientListRequested, Notification.NotificationTypes.SR_CANCELLED, Target.Id, EntityType.StockRequisition, reasonForCancelling, RequisitionNumber);
-                emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.SR_CANCELLED);
-                EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.SRCancelled, Target.Id, emailRecipientListRequested, null,null,null,reasonForCancelling);
+                notification.HanldeStandardExNotifications(emailRecipientListRequested, (int)Notification.NotificationTypes.InventoryMyOrderCancelled, Target.Id, EntityType.StockRequisition, RequisitionNumber, reasonForCancelling);
+                Notification.CreateForListOfUsers(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderCancelled, Target.Id, EntityType.StockRequisition, reasonForCancelling, RequisitionNumber);
+                emailRecipientListRequested = NotificationChannel.UsersToEmail(emailRecipientListRequested, Notification.NotificationTypes.InventoryMyOrderCancelled);
+                EmailProxy.SendStockRequisitionEmail(StockRequisitionEmail.EmailType.StockRequisitionCancellation, Target.Id, emailRecipientListRequested, null,null,null,reasonForCancelling);
             }
 
             return result;
@@ -1868,7 +1868,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             // recipients. The attachment choice passes false for the stock-requisition flag.
             bool result =
                 EmailProxy.SendStockRequisitionEmail(
-                    StockRequisitionEmail.EmailType.SRSupport,
+                    StockRequisitionEmail.EmailType.StockRequisitionNotification,
                     Target.Id,
                     null,
                     emails,

@@ -1027,19 +1027,19 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     SlSupplierApproval slApproval = approval;
 
                     List<string> approvalUser = new List<string>() { slApproval.UserEmail };
-                    util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.SUPPLIER_FORWARDED_FOR_APPROVAL, Target.Id, EntityType.Supplier, this.Name, comment);
-                    Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.SUPPLIER_FORWARDED_FOR_APPROVAL, Target.Id, EntityType.Supplier, comment, Name);
+                    util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.SupplierApprovalRequestSentToMe, Target.Id, EntityType.Supplier, this.Name, comment);
+                    Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.SupplierApprovalRequestSentToMe, Target.Id, EntityType.Supplier, comment, Name);
                     // The e-mail goes to the list UsersToEmail returns for this notification type,
                     // not to the list that received the in-app notice.
-                    approvalUser = NotificationChannel.UsersToEmail(approvalUser, Notification.NotificationTypes.SUPPLIER_FORWARDED_FOR_APPROVAL);
-                    EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.Forward, comment, approvalUser);
+                    approvalUser = NotificationChannel.UsersToEmail(approvalUser, Notification.NotificationTypes.SupplierApprovalRequestSentToMe);
+                    EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.SupplierForwardForApproval, comment, approvalUser);
 
                     if(Target.CreatedById != SlUser.CurrentUser.Id) { 
                         // When CreatedById is not a valid user, the recipient list is null rather
                         // than an empty list, and it is still passed on to the notification calls.
                         List<string> creator = this.IsValidUser(Target.CreatedById) ? new List<string>() { Target.RequestByEmail } : null;
-                        util.HanldeStandardExNotifications(creator, (int)Notification.NotificationTypes.SUPPLIER_FORWARDED_FOR_APPROVAL_TO_CREATOR, Target.Id, EntityType.Supplier, this.Name, comment, slApproval.UserId);
-                        Notification.CreateForListOfUsers(creator, Notification.NotificationTypes.SUPPLIER_FORWARDED_FOR_APPROVAL_TO_CREATOR, Target.Id, EntityType.Supplier, comment, Name, userid: slApproval.UserId);
+                        util.HanldeStandardExNotifications(creator, (int)Notification.NotificationTypes.SupplierMySupplierForwarded, Target.Id, EntityType.Supplier, this.Name, comment, slApproval.UserId);
+                        Notification.CreateForListOfUsers(creator, Notification.NotificationTypes.SupplierMySupplierForwarded, Target.Id, EntityType.Supplier, comment, Name, userid: slApproval.UserId);
                     }
                 }
 
@@ -1049,8 +1049,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 if (Target.CreatedById != SlUser.CurrentUser.Id)
                 {
                     List<string> creator = this.IsValidUser(Target.CreatedById) ? new List<string>() { Target.RequestByEmail } : null;
-                    creator = NotificationChannel.UsersToEmail(creator, Notification.NotificationTypes.SUPPLIER_FORWARDED_FOR_APPROVAL_TO_CREATOR);
-                    EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.Forward, comment, creator);
+                    creator = NotificationChannel.UsersToEmail(creator, Notification.NotificationTypes.SupplierMySupplierForwarded);
+                    EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.SupplierForwardForApproval, comment, creator);
                 }
             }
 
@@ -1061,10 +1061,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 if (Target.RequestByEmail.ToUpper() != SlUser.CurrentUser.Email.ToUpper())
                 {
                     var approvalUser = this.IsValidUser(Target.CreatedById) ? new List<string>() { Target.RequestByEmail } : null;
-                    util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.SUPPLIER_FORWARD_DENIED, Target.Id, EntityType.Supplier, this.Name, comment);
-                    Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.SUPPLIER_FORWARD_DENIED, Target.Id, EntityType.Supplier, comment, Name);
-                    approvalUser = NotificationChannel.UsersToEmail(approvalUser, Notification.NotificationTypes.SUPPLIER_FORWARD_DENIED);
-                    EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.RequiredUserError, comment, approvalUser);
+                    util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.MySupplierAutomaticApprovalError, Target.Id, EntityType.Supplier, this.Name, comment);
+                    Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.MySupplierAutomaticApprovalError, Target.Id, EntityType.Supplier, comment, Name);
+                    approvalUser = NotificationChannel.UsersToEmail(approvalUser, Notification.NotificationTypes.MySupplierAutomaticApprovalError);
+                    EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.SupplierAutomaticApprovalError, comment, approvalUser);
                 }
             }            
 
@@ -1094,10 +1094,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                         SlSupplierApproval slApproval = approval;
 
                         List<string> creator = new List<string>() { Target.RequestByEmail };
-                        util.HanldeStandardExNotifications(creator, (int)Notification.NotificationTypes.OUT_THE_OF_OFFICER_APPROVERS_TO_CREATOR, Target.Id, EntityType.Supplier, this.Name, comment);
-                        Notification.CreateForListOfUsers(creator, Notification.NotificationTypes.OUT_THE_OF_OFFICER_APPROVERS_TO_CREATOR, Target.Id, EntityType.Supplier, comment, Name);
-                        creator = NotificationChannel.UsersToEmail(creator, Notification.NotificationTypes.OUT_THE_OF_OFFICER_APPROVERS_TO_CREATOR);
-                        EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.OutOfOffices, comment, creator);
+                        util.HanldeStandardExNotifications(creator, (int)Notification.NotificationTypes.MySupplierApprovalOutOfOfficeError, Target.Id, EntityType.Supplier, this.Name, comment);
+                        Notification.CreateForListOfUsers(creator, Notification.NotificationTypes.MySupplierApprovalOutOfOfficeError, Target.Id, EntityType.Supplier, comment, Name);
+                        creator = NotificationChannel.UsersToEmail(creator, Notification.NotificationTypes.MySupplierApprovalOutOfOfficeError);
+                        EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.SupplierOutOfTheOfficeError, comment, creator);
 
                     }
                 }
@@ -1125,10 +1125,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             if (Target.CreatedById != SlUser.CurrentUser.Id && toReturn == ApproveValidationResult.Success)
             {
                 var approvalUser = new List<string>() { Target.RequestByEmail };
-                util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.SUPPLIER_REJECTED, Target.Id, EntityType.Supplier, this.Name, comments);
-                Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.SUPPLIER_REJECTED, Target.Id, EntityType.Supplier, comments, Name);
-                approvalUser = NotificationChannel.UsersToEmail(approvalUser, Notification.NotificationTypes.SUPPLIER_REJECTED);
-                EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.Reject, comments, approvalUser);
+                util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.MySupplierRejected, Target.Id, EntityType.Supplier, this.Name, comments);
+                Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.MySupplierRejected, Target.Id, EntityType.Supplier, comments, Name);
+                approvalUser = NotificationChannel.UsersToEmail(approvalUser, Notification.NotificationTypes.MySupplierRejected);
+                EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.SupplierRejected, comments, approvalUser);
             }
             return toReturn;
         }
@@ -1157,20 +1157,20 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 // No notice is sent when the creator approves their own supplier.
                 if (Target.CreatedById != SlUser.CurrentUser.Id) {
                     var approvalUser = new List<string>() { Target.RequestByEmail };
-                    util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.SUPPLIER_APPROVED, Target.Id, EntityType.Supplier, this.Name);
-                    Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.SUPPLIER_APPROVED, Target.Id, EntityType.Supplier, null, Name);
-                    approvalUser = NotificationChannel.UsersToEmail(approvalUser, Notification.NotificationTypes.SUPPLIER_APPROVED);
-                    EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.Approve, null, approvalUser);
+                    util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.MySupplierApproved, Target.Id, EntityType.Supplier, this.Name);
+                    Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.MySupplierApproved, Target.Id, EntityType.Supplier, null, Name);
+                    approvalUser = NotificationChannel.UsersToEmail(approvalUser, Notification.NotificationTypes.MySupplierApproved);
+                    EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.SupplierApprove, null, approvalUser);
                 }
             } else if (result == ApproveValidationResult.Authorize)
             {
                 if (Target.CreatedById != SlUser.CurrentUser.Id)
                 {
                     var approvalUser = new List<string>() { Target.RequestByEmail };
-                    util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.SUPPLIER_AUTHORIZED, Target.Id, EntityType.Supplier, this.Name);
-                    Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.SUPPLIER_AUTHORIZED, Target.Id, EntityType.Supplier, null, Name);
-                    approvalUser = NotificationChannel.UsersToEmail(approvalUser, Notification.NotificationTypes.SUPPLIER_AUTHORIZED);
-                    EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.Authorize, null, approvalUser);
+                    util.HanldeStandardExNotifications(approvalUser, (int)Notification.NotificationTypes.MySupplierFinallyApproved, Target.Id, EntityType.Supplier, this.Name);
+                    Notification.CreateForListOfUsers(approvalUser, Notification.NotificationTypes.MySupplierFinallyApproved, Target.Id, EntityType.Supplier, null, Name);
+                    approvalUser = NotificationChannel.UsersToEmail(approvalUser, Notification.NotificationTypes.MySupplierFinallyApproved);
+                    EmailProxy.SendSupplierApproval(Target.Id, SupplierApprovalEmail.EmailType.SupplierAuthorize, null, approvalUser);
                 }
             }
         }

@@ -764,7 +764,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 // The requester is left out when they are the acting user (exact e-mail match) or
                 // fail IsValidUser. The notification calls then receive null instead of a list.
                 List<string> userEmail = (requestedUser.Email != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById)) ? new List<string> { requestedUser.Email } : null;
-                const Notification.NotificationTypes notificationType = Notification.NotificationTypes.WoApproved;
+                const Notification.NotificationTypes notificationType = Notification.NotificationTypes.WorksOrderMyOrderApproved;
 
                 manager.HanldeStandardExNotifications(
                     userEmail,
@@ -794,8 +794,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     objectCode: WorksOrderNumber);
                 bccList = NotificationChannel.UsersToEmail(bccList, notificationType);
 
-                EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderApproved, Target.Id, 
-                                               userEmail, bccList, approvalType : ApprovalRule.ApprovalRuleType.Normal);
+                EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderApproval, Target.Id, 
+                                               userEmail, bccList, approvalType : ApprovalRule.ApprovalRuleType.Generic);
             }
             else if (result == ApproveValidationResult.Authorize)
             {
@@ -804,7 +804,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 // between approving and authorising ends inside this method.
                 result = ApproveValidationResult.Success;
                 List<string> userEmail = (requestedUser.Email != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById)) ? new List<string> { requestedUser.Email } : null;
-                const Notification.NotificationTypes notificationType = Notification.NotificationTypes.WoAuthorized;
+                const Notification.NotificationTypes notificationType = Notification.NotificationTypes.WorksOrderMyOrderFinallyApproved;
 
                 manager.HanldeStandardExNotifications(
                     userEmail,
@@ -824,8 +824,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 // goes to the e-mail without a UsersToEmail pass.
                 var bccList = GetUserBccEmailList(SlPermission.PermissionObjectType.WorksOrderInstance, EmailNotificationEvent.WorksOrderAuthorisation);
 
-                EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderAuthorized, Target.Id, 
-                                               userEmail, bccList, approvalType : ApprovalRule.ApprovalRuleType.Normal);
+                EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderAuthorisation, Target.Id, 
+                                               userEmail, bccList, approvalType : ApprovalRule.ApprovalRuleType.Generic);
             }
         }
 
@@ -851,7 +851,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     var worksOrderApproval = ((SlWorksOrderApproval)item);
                     //send forwarded notification to approver
                     List<string> userEmail = new List<string> { worksOrderApproval.UserEmail };
-                    const Notification.NotificationTypes notificationType = BusinessLayer.Objects.Notification.NotificationTypes.WoApprovalForwarded;
+                    const Notification.NotificationTypes notificationType = BusinessLayer.Objects.Notification.NotificationTypes.WorksOrderOrderApprovalRequestSentToMe;
                     manager.HanldeStandardExNotifications(
                         userEmail,
                         (int)notificationType,
@@ -867,7 +867,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                         comment: comment);
                     userEmail = NotificationChannel.UsersToEmail(userEmail, notificationType);
 
-                    EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderApprovalForwarded, Target.Id, 
+                    EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderRequest, Target.Id, 
                                                    userEmail, files: attachments,
                                                    asProxyOf: worksOrderApproval.AsProxyOfFullName, comments: comment, 
                                                    approvalType: (ApprovalRule.ApprovalRuleType)worksOrderApproval.ApprovalType, 
@@ -880,14 +880,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
                         manager.HanldeStandardExNotifications(
                             worksOrderUser,
-                            (int)BusinessLayer.Objects.Notification.NotificationTypes.WoChangesBasedOnApproverAction,
+                            (int)BusinessLayer.Objects.Notification.NotificationTypes.WorksOrderMyOrderForwarded,
                             Id,
                             BusinessLayer.Base.EntityType.WorksOrder,
                             WorksOrderNumber, comment, worksOrderApproval.UserId);
                         
                         Notification.CreateForListOfUsers(
                             worksOrderUser,
-                            BusinessLayer.Objects.Notification.NotificationTypes.WoChangesBasedOnApproverAction,
+                            BusinessLayer.Objects.Notification.NotificationTypes.WorksOrderMyOrderForwarded,
                             Id,
                             BusinessLayer.Base.EntityType.WorksOrder,
                             objectCode: WorksOrderNumber,
@@ -895,7 +895,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                             userid: worksOrderApproval.UserId);
 
                         // This e-mail uses worksOrderUser as built, without a UsersToEmail pass.
-                        EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderNewApproversList, Target.Id,
+                        EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderRequestNotify, Target.Id,
                                                        worksOrderUser, files: attachments,
                                                        asProxyOf: worksOrderApproval.AsProxyOfFullName, comments: comment,
                                                        approvalType: (ApprovalRule.ApprovalRuleType)worksOrderApproval.ApprovalType,
@@ -915,22 +915,22 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
                     manager.HanldeStandardExNotifications(
                         userEmail,
-                        (int)BusinessLayer.Objects.Notification.NotificationTypes.WoRequiredListedApproversError,
+                        (int)BusinessLayer.Objects.Notification.NotificationTypes.WorksOrderMyOrderAutomaticApprovalError,
                         Id,
                         BusinessLayer.Base.EntityType.WorksOrder,
                         WorksOrderNumber, comment);
 
                     Notification.CreateForListOfUsers(
                         userEmail,
-                        BusinessLayer.Objects.Notification.NotificationTypes.WoRequiredListedApproversError,
+                        BusinessLayer.Objects.Notification.NotificationTypes.WorksOrderMyOrderAutomaticApprovalError,
                         Id,
                         BusinessLayer.Base.EntityType.WorksOrder,
                         objectCode: WorksOrderNumber,
                         comment: comment);
 
-                    userEmail = NotificationChannel.UsersToEmail(userEmail, BusinessLayer.Objects.Notification.NotificationTypes.WoRequiredListedApproversError);
+                    userEmail = NotificationChannel.UsersToEmail(userEmail, BusinessLayer.Objects.Notification.NotificationTypes.WorksOrderMyOrderAutomaticApprovalError);
 
-                    EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderApprovalError, Target.Id, userEmail);
+                    EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.AutomaticApprovalError, Target.Id, userEmail);
                 }
             }
 
@@ -959,20 +959,20 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 List<string> userEmail = IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedBy.Email } : null;
                 manager.HanldeStandardExNotifications(
                     userEmail,
-                    (int)BusinessLayer.Objects.Notification.NotificationTypes.WoApproversAreOutOfTheOffice,
+                    (int)BusinessLayer.Objects.Notification.NotificationTypes.WorksOrderMyOrderApprovalOutOfOfficeError,
                     Target.Id,
                     BusinessLayer.Base.EntityType.WorksOrder,
                     WorksOrderNumber);
 
                 Notification.CreateForListOfUsers(
                     userEmail,
-                    BusinessLayer.Objects.Notification.NotificationTypes.WoApproversAreOutOfTheOffice,
+                    BusinessLayer.Objects.Notification.NotificationTypes.WorksOrderMyOrderApprovalOutOfOfficeError,
                     Target.Id,
                     BusinessLayer.Base.EntityType.WorksOrder,
                     objectCode: WorksOrderNumber);
 
-                userEmail = NotificationChannel.UsersToEmail(userEmail, BusinessLayer.Objects.Notification.NotificationTypes.WoApproversAreOutOfTheOffice);
-                result = EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderApproversAreOutOfTheOffice, Target.Id, userEmail);
+                userEmail = NotificationChannel.UsersToEmail(userEmail, BusinessLayer.Objects.Notification.NotificationTypes.WorksOrderMyOrderApprovalOutOfOfficeError);
+                result = EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.ApprovalOutOfTheOfficeError, Target.Id, userEmail);
             }
 
             if (!result)
@@ -995,7 +995,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 SlUser requestedUser = new SlUser(Target.RequestedById);
                 requestedUser.Load();
                 List<string> userEmail = (requestedUser.Email != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById)) ? new List<string> { requestedUser.Email } : null;
-                const Notification.NotificationTypes notificationType = Notification.NotificationTypes.WoRejected;
+                const Notification.NotificationTypes notificationType = Notification.NotificationTypes.WorksOrderMyOrderRejected;
 
                 manager.HanldeStandardExNotifications(
                     userEmail,
@@ -1012,7 +1012,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     comment: comments);
                 
                 userEmail = NotificationChannel.UsersToEmail(userEmail, notificationType);
-                EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderRejected, Target.Id, userEmail, null, null, null, null, comments);                
+                EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderRejection, Target.Id, userEmail, null, null, null, null, comments);                
             }
 
             return result;
@@ -1035,7 +1035,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     SlUser requestedUser = new SlUser(Target.RequestedById);
                     requestedUser.Load();
                     List<string> userEmail = (requestedUser.Email != SlUser.CurrentUser.Email && IsValidUser(Target.RequestedById)) ? new List<string> { requestedUser.Email } : null;
-                    const BusinessLayer.Objects.Notification.NotificationTypes notificationType = BusinessLayer.Objects.Notification.NotificationTypes.WoCancelled;
+                    const BusinessLayer.Objects.Notification.NotificationTypes notificationType = BusinessLayer.Objects.Notification.NotificationTypes.WorksOrderMyOrderCancelled;
 
                     manager.HanldeStandardExNotifications(
                         userEmail,
@@ -1052,7 +1052,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                         comment: reasonForCancelling);
                     userEmail = NotificationChannel.UsersToEmail(userEmail, notificationType);
 
-                    EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderCancelled, Target.Id, userEmail);
+                    EmailProxy.SendWorksOrderEmail(WorksOrderEmail.EmailType.WorksOrderCancellation, Target.Id, userEmail);
                 }
             }
 

@@ -66,7 +66,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
                 // The queue state is appended only when it is neither None nor Processed, giving
                 // "<shipment status> / <queue status>". Otherwise only the localized shipment
                 // status is shown.
-                if (StockQueueStatus != QueueStatus.None && StockQueueStatus != QueueStatus.Processed)
+                if (StockQueueStatus != QueueStatus.None && StockQueueStatus != QueueStatus.Completed)
                 {
                     return $"{ShipmentStatus.ToLocalizedString()} / {StockQueueStatus.ToLocalizedString()}";
                 }

@@ -62,7 +62,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
             {
                 // The queue state is appended as "shipment / queue" only while it is neither None
                 // nor Processed. Otherwise the shipment status is shown alone.
-                if(StockQueueStatus != QueueStatus.None && StockQueueStatus != QueueStatus.Processed)
+                if(StockQueueStatus != QueueStatus.None && StockQueueStatus != QueueStatus.Completed)
                 {
                     return $"{ShipmentStatus.ToLocalizedString()} / {StockQueueStatus.ToLocalizedString()}";
                 }
