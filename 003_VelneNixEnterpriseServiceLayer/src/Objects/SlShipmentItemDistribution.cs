@@ -6,6 +6,7 @@ using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.Common;
 using VelneNix.Enterprise.ServiceLayer.Base;
+using static VelneNix.Enterprise.BusinessLayer.Objects.ShipmentItemDistribution;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {

@@ -68,7 +68,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public StockQueue.StockQueueAction StockQueueAction
         {
-            get { return Target.StockQueueAction; }
+            get { return (StockQueue.StockQueueAction)Target.StockQueueAction; }
             set { Target.StockQueueAction = value; }
         }
         #endregion
