@@ -92,3 +92,9 @@ LANGUAGE sql AS $$
             "ModifiedBy", "ModifiedOn")
         RETURNING "Id", 1
 $$;
+
+-- The main company, whose settings apply across the application (Company.MainCompany).
+CREATE FUNCTION "Company_GetByMainCompany"() RETURNS SETOF "Company"
+LANGUAGE sql AS $$
+    SELECT * FROM "Company" c WHERE c."IsMainCompany" AND NOT c."IsDeleted" ORDER BY c."Id" LIMIT 1
+$$;

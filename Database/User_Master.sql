@@ -54,6 +54,128 @@ CREATE TABLE "User_Master" (
     "ModifiedOn" timestamp
 );
 
+CREATE FUNCTION "User_Master_Get"("User_Id" integer) RETURNS SETOF "User_Master"
+LANGUAGE sql AS $$
+    SELECT * FROM "User_Master" u WHERE u."User_Id" = "User_Master_Get"."User_Id"
+$$;
+
+CREATE FUNCTION "User_Master_Insert"(
+    INOUT "User_Id" integer,
+    "User_EmailId" varchar, "User_Password" varchar, "User_FirstName" varchar,
+    "User_MiddleName" varchar, "User_LastName" varchar, "User_Comment" varchar,
+    "User_Dept" integer, "User_Supervisor" integer, "TitleId" integer, "Location" varchar,
+    "ShipTo" varchar, "GroupId" integer, "AccountID" integer, "FirstLoginDate" timestamp,
+    "LastLoginDate" timestamp, "CountLoginFailed" integer, "IsLocked" boolean,
+    "PasswordDate" timestamp, "IsSystem" boolean, "LastLoginFailed" timestamp,
+    "PasswordResetGuid" uuid, "IsSplashScreenDisabled" boolean, "IsTooltipEnabled" boolean,
+    "OutOfTheOffice" boolean, "OutOfTheOfficeFrom" timestamp, "OutOfTheOfficeTo" timestamp,
+    "InheritApprovePermissions" boolean, "TimeZoneID" varchar, "Language" integer,
+    "OneTimeOnlyToken" varchar, "UseSSO" boolean, "SSOProvider" varchar, "ArchiveReasonId" integer,
+    "ProxyId" integer, "EnterpriseLicenceType" integer, "MFASecret" varchar, "MFAChannel" integer,
+    "MFARestoreCodes" varchar, "MSTeamsChannelUrl" varchar, "SlackChannelUrl" varchar,
+    "User_OffPhone" varchar, "User_IsAdmin" boolean, "User_IsActive" boolean, "IsDeleted" boolean,
+    "Guid" uuid, "UseMFA" boolean, "LastLoginProxy" integer, "CreatedBy" integer,
+    "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "User_Master" (
+            "User_EmailId", "User_Password", "User_FirstName", "User_MiddleName", "User_LastName",
+            "User_Comment", "User_Dept", "User_Supervisor", "TitleId", "Location", "ShipTo",
+            "GroupId", "AccountID", "FirstLoginDate", "LastLoginDate", "CountLoginFailed",
+            "IsLocked", "PasswordDate", "IsSystem", "LastLoginFailed", "PasswordResetGuid",
+            "IsSplashScreenDisabled", "IsTooltipEnabled", "OutOfTheOffice", "OutOfTheOfficeFrom",
+            "OutOfTheOfficeTo", "InheritApprovePermissions", "TimeZoneID", "Language",
+            "OneTimeOnlyToken", "UseSSO", "SSOProvider", "ArchiveReasonId", "ProxyId",
+            "EnterpriseLicenceType", "MFASecret", "MFAChannel", "MFARestoreCodes",
+            "MSTeamsChannelUrl", "SlackChannelUrl", "User_OffPhone", "User_IsAdmin",
+            "User_IsActive", "IsDeleted", "Guid", "UseMFA", "LastLoginProxy", "CreatedBy",
+            "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES (
+            "User_EmailId", "User_Password", "User_FirstName", "User_MiddleName", "User_LastName",
+            "User_Comment", "User_Dept", "User_Supervisor", "TitleId", "Location", "ShipTo",
+            "GroupId", "AccountID", "FirstLoginDate", "LastLoginDate", "CountLoginFailed",
+            "IsLocked", "PasswordDate", "IsSystem", "LastLoginFailed", "PasswordResetGuid",
+            "IsSplashScreenDisabled", "IsTooltipEnabled", "OutOfTheOffice", "OutOfTheOfficeFrom",
+            "OutOfTheOfficeTo", "InheritApprovePermissions", "TimeZoneID", "Language",
+            "OneTimeOnlyToken", "UseSSO", "SSOProvider", "ArchiveReasonId", "ProxyId",
+            "EnterpriseLicenceType", "MFASecret", "MFAChannel", "MFARestoreCodes",
+            "MSTeamsChannelUrl", "SlackChannelUrl", "User_OffPhone", "User_IsAdmin",
+            "User_IsActive", "IsDeleted", "Guid", "UseMFA", "LastLoginProxy", "CreatedBy",
+            "CreatedOn", "ModifiedBy", "ModifiedOn")
+        RETURNING "User_Id", 1
+$$;
+
+CREATE FUNCTION "User_Master_Update"(
+    "User_Id" integer,
+    "User_EmailId" varchar, "User_Password" varchar, "User_FirstName" varchar,
+    "User_MiddleName" varchar, "User_LastName" varchar, "User_Comment" varchar,
+    "User_Dept" integer, "User_Supervisor" integer, "TitleId" integer, "Location" varchar,
+    "ShipTo" varchar, "GroupId" integer, "AccountID" integer, "FirstLoginDate" timestamp,
+    "LastLoginDate" timestamp, "CountLoginFailed" integer, "IsLocked" boolean,
+    "PasswordDate" timestamp, "IsSystem" boolean, "LastLoginFailed" timestamp,
+    "PasswordResetGuid" uuid, "IsSplashScreenDisabled" boolean, "IsTooltipEnabled" boolean,
+    "OutOfTheOffice" boolean, "OutOfTheOfficeFrom" timestamp, "OutOfTheOfficeTo" timestamp,
+    "InheritApprovePermissions" boolean, "TimeZoneID" varchar, "Language" integer,
+    "OneTimeOnlyToken" varchar, "UseSSO" boolean, "SSOProvider" varchar, "ArchiveReasonId" integer,
+    "ProxyId" integer, "EnterpriseLicenceType" integer, "MFASecret" varchar, "MFAChannel" integer,
+    "MFARestoreCodes" varchar, "MSTeamsChannelUrl" varchar, "SlackChannelUrl" varchar,
+    "User_OffPhone" varchar, "User_IsAdmin" boolean, "User_IsActive" boolean, "IsDeleted" boolean,
+    "Guid" uuid, "UseMFA" boolean, "LastLoginProxy" integer, "CreatedBy" integer,
+    "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (
+        UPDATE "User_Master" SET
+            "User_EmailId" = "User_Master_Update"."User_EmailId",
+            "User_Password" = "User_Master_Update"."User_Password",
+            "User_FirstName" = "User_Master_Update"."User_FirstName",
+            "User_MiddleName" = "User_Master_Update"."User_MiddleName",
+            "User_LastName" = "User_Master_Update"."User_LastName",
+            "User_Comment" = "User_Master_Update"."User_Comment",
+            "User_Dept" = "User_Master_Update"."User_Dept",
+            "User_Supervisor" = "User_Master_Update"."User_Supervisor",
+            "TitleId" = "User_Master_Update"."TitleId",
+            "Location" = "User_Master_Update"."Location", "ShipTo" = "User_Master_Update"."ShipTo",
+            "GroupId" = "User_Master_Update"."GroupId",
+            "AccountID" = "User_Master_Update"."AccountID",
+            "FirstLoginDate" = "User_Master_Update"."FirstLoginDate",
+            "LastLoginDate" = "User_Master_Update"."LastLoginDate",
+            "CountLoginFailed" = "User_Master_Update"."CountLoginFailed",
+            "IsLocked" = "User_Master_Update"."IsLocked",
+            "PasswordDate" = "User_Master_Update"."PasswordDate",
+            "IsSystem" = "User_Master_Update"."IsSystem",
+            "LastLoginFailed" = "User_Master_Update"."LastLoginFailed",
+            "PasswordResetGuid" = "User_Master_Update"."PasswordResetGuid",
+            "IsSplashScreenDisabled" = "User_Master_Update"."IsSplashScreenDisabled",
+            "IsTooltipEnabled" = "User_Master_Update"."IsTooltipEnabled",
+            "OutOfTheOffice" = "User_Master_Update"."OutOfTheOffice",
+            "OutOfTheOfficeFrom" = "User_Master_Update"."OutOfTheOfficeFrom",
+            "OutOfTheOfficeTo" = "User_Master_Update"."OutOfTheOfficeTo",
+            "InheritApprovePermissions" = "User_Master_Update"."InheritApprovePermissions",
+            "TimeZoneID" = "User_Master_Update"."TimeZoneID",
+            "Language" = "User_Master_Update"."Language",
+            "OneTimeOnlyToken" = "User_Master_Update"."OneTimeOnlyToken",
+            "UseSSO" = "User_Master_Update"."UseSSO",
+            "SSOProvider" = "User_Master_Update"."SSOProvider",
+            "ArchiveReasonId" = "User_Master_Update"."ArchiveReasonId",
+            "ProxyId" = "User_Master_Update"."ProxyId",
+            "EnterpriseLicenceType" = "User_Master_Update"."EnterpriseLicenceType",
+            "MFASecret" = "User_Master_Update"."MFASecret",
+            "MFAChannel" = "User_Master_Update"."MFAChannel",
+            "MFARestoreCodes" = "User_Master_Update"."MFARestoreCodes",
+            "MSTeamsChannelUrl" = "User_Master_Update"."MSTeamsChannelUrl",
+            "SlackChannelUrl" = "User_Master_Update"."SlackChannelUrl",
+            "User_OffPhone" = "User_Master_Update"."User_OffPhone",
+            "User_IsAdmin" = "User_Master_Update"."User_IsAdmin",
+            "User_IsActive" = "User_Master_Update"."User_IsActive",
+            "IsDeleted" = "User_Master_Update"."IsDeleted", "Guid" = "User_Master_Update"."Guid",
+            "UseMFA" = "User_Master_Update"."UseMFA",
+            "LastLoginProxy" = "User_Master_Update"."LastLoginProxy",
+            "ModifiedBy" = "User_Master_Update"."ModifiedBy",
+            "ModifiedOn" = "User_Master_Update"."ModifiedOn"
+            WHERE "User_Master"."User_Id" = "User_Master_Update"."User_Id"
+            RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
 -- The users the licence counts (ActiveUsers: active, not archived, not the system user) and the
 -- number it allows (MaxUsers: the main company's; NULL when there is none or it is unset).
 CREATE FUNCTION "User_Master_GetUsersCount"(OUT "ActiveUsers" integer, OUT "MaxUsers" integer)
@@ -62,4 +184,10 @@ LANGUAGE sql AS $$
                 WHERE u."User_IsActive" AND NOT u."IsDeleted" AND NOT u."IsSystem"),
         (SELECT c."MaxUsers" FROM "Company" c WHERE c."IsMainCompany" AND NOT c."IsDeleted"
                 ORDER BY c."Id" LIMIT 1)
+$$;
+
+-- A user by login name, the e-mail address (compared case aside, as SQL Server's collation does).
+CREATE FUNCTION "User_Master_GetByUserName"("Username" varchar) RETURNS SETOF "User_Master"
+LANGUAGE sql AS $$
+    SELECT * FROM "User_Master" u WHERE lower(u."User_EmailId") = lower("User_Master_GetByUserName"."Username")
 $$;
