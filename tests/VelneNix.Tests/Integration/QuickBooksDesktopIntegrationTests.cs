@@ -1,10 +1,16 @@
 using System;
+using System.Collections.Specialized;
 using System.IO;
+using System.Threading.Tasks;
 using System.Xml.Serialization;
+using VelneNix.Enterprise.ServiceLayer.QueryObjects;
+using VelneNix.Integration.Api;
 using VelneNix.Integration.QBD;
 using VelneNix.Integration.QBD.BusinessLayer.QueryObjects;
 using VelneNix.Integration.QBD.Configuration;
 using VelneNix.Integration.QBD.Data;
+using VelneNix.Integration.QBD.Exporters;
+using VelneNix.Integration.QBD.Managers;
 using VelneNix.Integration.QBD.Objects;
 using VelneNix.Integration.QBD.ServiceLayer.QueryObjects;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Helpers;
@@ -100,6 +106,47 @@ namespace VelneNix.Tests.Integration
                 File.Delete(path);
                 QuickBooksDesktopSettings.Reset();
             }
+        }
+
+        private class Filter : IIntegrationFilter
+        {
+            public bool IsValid { get; set; } = true;
+            public string Entity { get; set; } = Entities.INVOICE;
+            public string Method { get; set; }
+            public Type[] Args { get; set; }
+        }
+
+        [Fact]
+        public void IsSupportedAnswersForTheInvoiceManagersOwnMethodsOnly()
+        {
+            var integration = new QuickBooksDesktopIntegration(null, new QuickBooksDesktopInvoiceManager());
+            Assert.True(integration.IsSupported(new Filter { Method = "MarkAsPosted", Args = new[] { typeof(string) } }));
+            Assert.True(integration.IsSupported(new Filter { Method = "Export", Args = new[] { typeof(string), typeof(NameValueCollection) } }));
+            Assert.False(integration.IsSupported(new Filter { Method = "MarkAsPosted", Args = new[] { typeof(int) } }));
+            Assert.False(integration.IsSupported(new Filter { Method = "MarkAsPosted", Args = new[] { typeof(string) }, IsValid = false }));
+            Assert.False(integration.IsSupported(new Filter { Method = "MarkAsPosted", Args = new[] { typeof(string) }, Entity = "Shipment" }));
+        }
+
+        [Fact]
+        public async Task ExportAnswersOnlyInTheFormatsItHasExportersFor()
+        {
+            var manager = new QuickBooksDesktopInvoiceManager();
+            var pdf = await manager.Export("pdf", new NameValueCollection());
+            Assert.False(pdf.Success);
+            Assert.Equal("Integration with QuickBooksDesktop does not support export of Invoice to pdf format.", pdf.Message);
+
+            // The CSV exporter writes invoices already loaded; asked by criteria it refuses.
+            Assert.False((await manager.Export("csv")).Success);
+            var csv = new QuickBooksDesktopInvoiceExporterCsv().ToFile(new SlQvInvoiceExportWithItem[0]);
+            Assert.True(csv.Success);
+            Assert.Equal("To QuickBooksDesktop CSV", csv.Result);
+        }
+
+        [Fact]
+        public async Task MarkAsPostedWithoutIdsFails()
+        {
+            var result = await new QuickBooksDesktopInvoiceManager().MarkAsPosted("");
+            Assert.Equal((false, "InvoiceId is empty."), (result.Success, result.Message));
         }
     }
 }
