@@ -392,7 +392,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             OwnershipError,
             UsageError,
             StockItemInstanceInfoError,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

@@ -195,7 +195,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             Success,
             OwnershipError,
             UsageError,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

@@ -416,7 +416,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             CodeNotUnique = 1,
             Error = 2,
             Success = 3,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

@@ -381,7 +381,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             Error,
             Success,
             AssetItemError,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

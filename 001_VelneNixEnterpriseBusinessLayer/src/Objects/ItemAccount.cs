@@ -404,7 +404,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             Success,
             NoDefaultItemAccount,
             ItemAccountIsMaster,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

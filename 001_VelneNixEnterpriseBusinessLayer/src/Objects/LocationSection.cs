@@ -308,7 +308,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             SectionNotUnique,
             Error,
             Success,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

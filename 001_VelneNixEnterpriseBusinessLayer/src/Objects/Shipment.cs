@@ -525,7 +525,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             ShipmentTrackNumberNotUnique,
             Error,
             Success,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

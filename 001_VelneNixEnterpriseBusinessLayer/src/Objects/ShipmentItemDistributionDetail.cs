@@ -180,7 +180,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             NoPermission,
             Error,
             Success,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

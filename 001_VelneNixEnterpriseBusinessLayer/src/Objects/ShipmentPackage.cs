@@ -196,7 +196,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             NoPermission,
             Error,
             Success,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

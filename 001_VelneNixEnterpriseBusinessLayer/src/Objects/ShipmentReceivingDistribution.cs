@@ -162,7 +162,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             NoPermission,
             Error,
             Success,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

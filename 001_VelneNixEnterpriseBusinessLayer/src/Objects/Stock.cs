@@ -357,7 +357,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             StockNotUnique = 1,
             Error = 2,
             Success = 3,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

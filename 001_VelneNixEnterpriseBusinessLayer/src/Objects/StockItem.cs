@@ -315,7 +315,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             MinGreaterThanMax = 2,
             Error = 3,
             Success = 4,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

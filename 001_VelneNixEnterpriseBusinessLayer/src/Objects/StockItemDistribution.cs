@@ -354,7 +354,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             QtyLessThanZero,
             Error,
             Success,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

@@ -168,7 +168,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             NoPermission,
             Error,
             Success,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

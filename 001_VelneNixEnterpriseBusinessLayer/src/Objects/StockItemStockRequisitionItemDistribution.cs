@@ -164,7 +164,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             NoPermission,
             Error,
             Success,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

@@ -258,7 +258,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             NoPermission = 0,
             Error = 1,
             Success = 2,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }

@@ -283,7 +283,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             QtyLessThanZero,
             Error,
             Success,
-            NoPermissions
+            NoPermissions = NoPermission
         }
     }
 }
