@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
@@ -109,6 +110,20 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         public string ApprovalRuleName => approvalRuleName;
+
+        /// <summary>
+        /// The system user, or one of the step's approvers, may decide at this step.
+        /// </summary>
+        public bool CanBeApprovedBy(User user)
+        {
+            if (user.IsSystem)
+            {
+                return true;
+            }
+
+            ApprovalRuleStepUsers.Load();
+            return ApprovalRuleStepUsers.Any(stepUser => stepUser.UserId == user.Id);
+        }
 
         public ApprovalRuleStepUserCollection ApprovalRuleStepUsers
         {

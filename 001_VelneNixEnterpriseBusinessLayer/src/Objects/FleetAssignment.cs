@@ -882,14 +882,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return false;
             }
 
-            var user = (User)User.CurrentUser;
-            if (user.IsSystem)
-            {
-                return true;
-            }
-
-            CurrentApprovalRuleStep.ApprovalRuleStepUsers.Load();
-            return CurrentApprovalRuleStep.ApprovalRuleStepUsers.Any(stepUser => stepUser.UserId == user.Id);
+            return CurrentApprovalRuleStep.CanBeApprovedBy((User)User.CurrentUser);
         }
 
         public bool CanApproveSpecific(ApprovalRule.ApprovalRuleType approvalRuleType)
@@ -900,37 +893,25 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         public bool CanCancel()
         {
             var user = (User)User.CurrentUser;
-            return user.IsSystem ||
-                user.HasCancelPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.All) ||
-                (RequestedById == user.Id && user.HasCancelPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.Own)) ||
-                user.GetUserPermissionDepartmentByPermissionAndDepartment(Permission.PermissionOperation.Cancel, Permission.PermissionObjectType.FleetAssignmentInstance, DepartmentId ?? 0) != null;
+            return user.HasPermissionForRecord(Permission.PermissionOperation.Cancel, Permission.PermissionObjectType.FleetAssignmentInstance, RequestedById == user.Id, DepartmentId ?? 0);
         }
 
         public bool CanDuplicate()
         {
             var user = (User)User.CurrentUser;
-            return user.IsSystem ||
-                user.HasAddPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.All) ||
-                (RequestedById == user.Id && user.HasAddPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.Own)) ||
-                user.GetUserPermissionDepartmentByPermissionAndDepartment(Permission.PermissionOperation.Add, Permission.PermissionObjectType.FleetAssignmentInstance, DepartmentId ?? 0) != null;
+            return user.HasPermissionForRecord(Permission.PermissionOperation.Add, Permission.PermissionObjectType.FleetAssignmentInstance, RequestedById == user.Id, DepartmentId ?? 0);
         }
 
         public bool CanEdit()
         {
             var user = (User)User.CurrentUser;
-            return user.IsSystem ||
-                user.HasEditPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.All) ||
-                (RequestedById == user.Id && user.HasEditPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.Own)) ||
-                user.GetUserPermissionDepartmentByPermissionAndDepartment(Permission.PermissionOperation.Edit, Permission.PermissionObjectType.FleetAssignmentInstance, DepartmentId ?? 0) != null;
+            return user.HasPermissionForRecord(Permission.PermissionOperation.Edit, Permission.PermissionObjectType.FleetAssignmentInstance, RequestedById == user.Id, DepartmentId ?? 0);
         }
 
         public bool CanView()
         {
             var user = (User)User.CurrentUser;
-            return user.IsSystem ||
-                user.HasViewPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.All) ||
-                (RequestedById == user.Id && user.HasViewPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.Own)) ||
-                user.GetUserPermissionDepartmentByPermissionAndDepartment(Permission.PermissionOperation.View, Permission.PermissionObjectType.FleetAssignmentInstance, DepartmentId ?? 0) != null;
+            return user.HasPermissionForRecord(Permission.PermissionOperation.View, Permission.PermissionObjectType.FleetAssignmentInstance, RequestedById == user.Id, DepartmentId ?? 0);
         }
 
         public bool Cancel(string reasonForCancelling, out List<string> validationMessages)

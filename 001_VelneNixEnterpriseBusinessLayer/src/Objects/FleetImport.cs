@@ -574,37 +574,25 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         public bool CanCancel()
         {
             var user = (User)User.CurrentUser;
-            return user.IsSystem ||
-                user.HasCancelPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.All) ||
-                (RequestedById == user.Id && user.HasCancelPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.Own)) ||
-                user.GetUserPermissionDepartmentByPermissionAndDepartment(Permission.PermissionOperation.Cancel, Permission.PermissionObjectType.FleetAssignmentInstance, 0) != null;
+            return user.HasPermissionForRecord(Permission.PermissionOperation.Cancel, Permission.PermissionObjectType.FleetAssignmentInstance, RequestedById == user.Id, 0);
         }
 
         public bool CanDuplicate()
         {
             var user = (User)User.CurrentUser;
-            return user.IsSystem ||
-                user.HasAddPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.All) ||
-                (RequestedById == user.Id && user.HasAddPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.Own)) ||
-                user.GetUserPermissionDepartmentByPermissionAndDepartment(Permission.PermissionOperation.Add, Permission.PermissionObjectType.FleetAssignmentInstance, 0) != null;
+            return user.HasPermissionForRecord(Permission.PermissionOperation.Add, Permission.PermissionObjectType.FleetAssignmentInstance, RequestedById == user.Id, 0);
         }
 
         public bool CanEdit()
         {
             var user = (User)User.CurrentUser;
-            return user.IsSystem ||
-                user.HasEditPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.All) ||
-                (RequestedById == user.Id && user.HasEditPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.Own)) ||
-                user.GetUserPermissionDepartmentByPermissionAndDepartment(Permission.PermissionOperation.Edit, Permission.PermissionObjectType.FleetAssignmentInstance, 0) != null;
+            return user.HasPermissionForRecord(Permission.PermissionOperation.Edit, Permission.PermissionObjectType.FleetAssignmentInstance, RequestedById == user.Id, 0);
         }
 
         public bool CanView()
         {
             var user = (User)User.CurrentUser;
-            return user.IsSystem ||
-                user.HasViewPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.All) ||
-                (RequestedById == user.Id && user.HasViewPermission(Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.Own)) ||
-                user.GetUserPermissionDepartmentByPermissionAndDepartment(Permission.PermissionOperation.View, Permission.PermissionObjectType.FleetAssignmentInstance, 0) != null;
+            return user.HasPermissionForRecord(Permission.PermissionOperation.View, Permission.PermissionObjectType.FleetAssignmentInstance, RequestedById == user.Id, 0);
         }
 
         public bool Cancel(string reasonForCancelling, out List<string> validationMessages)

@@ -828,14 +828,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return false;
             }
 
-            var user = (User)User.CurrentUser;
-            if (user.IsSystem)
-            {
-                return true;
-            }
-
-            CurrentApprovalRuleStep.ApprovalRuleStepUsers.Load();
-            return CurrentApprovalRuleStep.ApprovalRuleStepUsers.Any(stepUser => stepUser.UserId == user.Id);
+            return CurrentApprovalRuleStep.CanBeApprovedBy((User)User.CurrentUser);
         }
 
         /// <summary>

@@ -442,10 +442,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         /// or through a subset naming the department.
         /// </summary>
         private bool HasPermissionByDepartment(PermissionOperation operation, PermissionObjectType objectType, int departmentId)
+            => HasPermissionForRecord(operation, objectType, DepartmentId == departmentId, departmentId);
+
+        /// <summary>
+        /// Whether the user may do the operation on a record of the department: over all records,
+        /// over their own (isOwn: as the caller counts it), or through a subset naming the department.
+        /// </summary>
+        public bool HasPermissionForRecord(PermissionOperation operation, PermissionObjectType objectType, bool isOwn, int departmentId)
         {
             return IsSystem
                    || GetUserPermissionByPermission(operation, objectType, PermissionAccessType.All) != null
-                   || (DepartmentId == departmentId && GetUserPermissionByPermission(operation, objectType, PermissionAccessType.Own) != null)
+                   || (isOwn && GetUserPermissionByPermission(operation, objectType, PermissionAccessType.Own) != null)
                    || GetUserPermissionDepartmentByPermissionAndDepartment(operation, objectType, departmentId) != null;
         }
 

@@ -605,50 +605,31 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return false;
             }
 
-            var user = (User)User.CurrentUser;
-            if (user.IsSystem)
-            {
-                return true;
-            }
-
-            CurrentApprovalRuleStep.ApprovalRuleStepUsers.Load();
-            return CurrentApprovalRuleStep.ApprovalRuleStepUsers.Any(stepUser => stepUser.UserId == user.Id);
+            return CurrentApprovalRuleStep.CanBeApprovedBy((User)User.CurrentUser);
         }
 
         public bool CanCancel()
         {
             var user = (User)User.CurrentUser;
-            return user.IsSystem ||
-                user.HasCancelPermission(Permission.PermissionObjectType.WorksOrderInstance, Permission.PermissionAccessType.All) ||
-                (RequestedById == user.Id && user.HasCancelPermission(Permission.PermissionObjectType.WorksOrderInstance, Permission.PermissionAccessType.Own)) ||
-                user.GetUserPermissionDepartmentByPermissionAndDepartment(Permission.PermissionOperation.Cancel, Permission.PermissionObjectType.WorksOrderInstance, DepartmentId ?? 0) != null;
+            return user.HasPermissionForRecord(Permission.PermissionOperation.Cancel, Permission.PermissionObjectType.WorksOrderInstance, RequestedById == user.Id, DepartmentId ?? 0);
         }
 
         public bool CanDuplicate()
         {
             var user = (User)User.CurrentUser;
-            return user.IsSystem ||
-                user.HasAddPermission(Permission.PermissionObjectType.WorksOrderInstance, Permission.PermissionAccessType.All) ||
-                (RequestedById == user.Id && user.HasAddPermission(Permission.PermissionObjectType.WorksOrderInstance, Permission.PermissionAccessType.Own)) ||
-                user.GetUserPermissionDepartmentByPermissionAndDepartment(Permission.PermissionOperation.Add, Permission.PermissionObjectType.WorksOrderInstance, DepartmentId ?? 0) != null;
+            return user.HasPermissionForRecord(Permission.PermissionOperation.Add, Permission.PermissionObjectType.WorksOrderInstance, RequestedById == user.Id, DepartmentId ?? 0);
         }
 
         public bool CanEdit()
         {
             var user = (User)User.CurrentUser;
-            return user.IsSystem ||
-                user.HasEditPermission(Permission.PermissionObjectType.WorksOrderInstance, Permission.PermissionAccessType.All) ||
-                (RequestedById == user.Id && user.HasEditPermission(Permission.PermissionObjectType.WorksOrderInstance, Permission.PermissionAccessType.Own)) ||
-                user.GetUserPermissionDepartmentByPermissionAndDepartment(Permission.PermissionOperation.Edit, Permission.PermissionObjectType.WorksOrderInstance, DepartmentId ?? 0) != null;
+            return user.HasPermissionForRecord(Permission.PermissionOperation.Edit, Permission.PermissionObjectType.WorksOrderInstance, RequestedById == user.Id, DepartmentId ?? 0);
         }
 
         public bool CanView()
         {
             var user = (User)User.CurrentUser;
-            return user.IsSystem ||
-                user.HasViewPermission(Permission.PermissionObjectType.WorksOrderInstance, Permission.PermissionAccessType.All) ||
-                (RequestedById == user.Id && user.HasViewPermission(Permission.PermissionObjectType.WorksOrderInstance, Permission.PermissionAccessType.Own)) ||
-                user.GetUserPermissionDepartmentByPermissionAndDepartment(Permission.PermissionOperation.View, Permission.PermissionObjectType.WorksOrderInstance, DepartmentId ?? 0) != null;
+            return user.HasPermissionForRecord(Permission.PermissionOperation.View, Permission.PermissionObjectType.WorksOrderInstance, RequestedById == user.Id, DepartmentId ?? 0);
         }
 
         public bool Cancel(string reasonForCancelling, out List<string> validationMessages)
