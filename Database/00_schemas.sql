@@ -2,3 +2,4 @@
 -- stubs/SqlServer runs each stored procedure the code calls as the function of the same name in
 -- these files (README, "Database"). Files load in name order, into a fresh database.
 CREATE SCHEMA shared;
+CREATE SCHEMA stockroom;

@@ -1,0 +1,60 @@
+-- dbo.Account (Account) and its procedures.
+CREATE TABLE "Account" (
+    "Id" serial,
+    "Name" varchar,
+    "AccountGroup" integer NOT NULL,
+    "IsActive" boolean NOT NULL,
+    "FinancialPeriodType" integer NOT NULL,
+    "StartOfFinancialPeriod" timestamp,
+    "EndOfFinancialPeriod" timestamp,
+    "IsSignOff" boolean NOT NULL,
+    "Limit" numeric,
+    "LowerLimit" numeric,
+    "TransactionLimit" numeric,
+    "PeriodicLimit" numeric,
+    "AllocatedLimit" numeric,
+    "UnallocatedLimit" numeric,
+    "MonthlyLimit01" numeric,
+    "MonthlyLimit02" numeric,
+    "MonthlyLimit03" numeric,
+    "MonthlyLimit04" numeric,
+    "MonthlyLimit05" numeric,
+    "MonthlyLimit06" numeric,
+    "MonthlyLimit07" numeric,
+    "MonthlyLimit08" numeric,
+    "MonthlyLimit09" numeric,
+    "MonthlyLimit10" numeric,
+    "MonthlyLimit11" numeric,
+    "MonthlyLimit12" numeric,
+    "Spend" numeric NOT NULL,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "Account_Get"("Id" integer) RETURNS SETOF "Account"
+LANGUAGE sql AS $$
+    SELECT * FROM "Account" t WHERE t."Id" = "Account_Get"."Id"
+$$;
+
+CREATE FUNCTION "Account_Insert"(INOUT "Id" integer, "Name" varchar, "AccountGroup" integer, "IsActive" boolean, "FinancialPeriodType" integer, "StartOfFinancialPeriod" timestamp, "EndOfFinancialPeriod" timestamp, "IsSignOff" boolean, "Limit" numeric, "LowerLimit" numeric, "TransactionLimit" numeric, "PeriodicLimit" numeric, "AllocatedLimit" numeric, "UnallocatedLimit" numeric, "MonthlyLimit01" numeric, "MonthlyLimit02" numeric, "MonthlyLimit03" numeric, "MonthlyLimit04" numeric, "MonthlyLimit05" numeric, "MonthlyLimit06" numeric, "MonthlyLimit07" numeric, "MonthlyLimit08" numeric, "MonthlyLimit09" numeric, "MonthlyLimit10" numeric, "MonthlyLimit11" numeric, "MonthlyLimit12" numeric, "Spend" numeric, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "Account" ("Name", "AccountGroup", "IsActive", "FinancialPeriodType", "StartOfFinancialPeriod", "EndOfFinancialPeriod", "IsSignOff", "Limit", "LowerLimit", "TransactionLimit", "PeriodicLimit", "AllocatedLimit", "UnallocatedLimit", "MonthlyLimit01", "MonthlyLimit02", "MonthlyLimit03", "MonthlyLimit04", "MonthlyLimit05", "MonthlyLimit06", "MonthlyLimit07", "MonthlyLimit08", "MonthlyLimit09", "MonthlyLimit10", "MonthlyLimit11", "MonthlyLimit12", "Spend", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("Account_Insert"."Name", "Account_Insert"."AccountGroup", "Account_Insert"."IsActive", "Account_Insert"."FinancialPeriodType", "Account_Insert"."StartOfFinancialPeriod", "Account_Insert"."EndOfFinancialPeriod", "Account_Insert"."IsSignOff", "Account_Insert"."Limit", "Account_Insert"."LowerLimit", "Account_Insert"."TransactionLimit", "Account_Insert"."PeriodicLimit", "Account_Insert"."AllocatedLimit", "Account_Insert"."UnallocatedLimit", "Account_Insert"."MonthlyLimit01", "Account_Insert"."MonthlyLimit02", "Account_Insert"."MonthlyLimit03", "Account_Insert"."MonthlyLimit04", "Account_Insert"."MonthlyLimit05", "Account_Insert"."MonthlyLimit06", "Account_Insert"."MonthlyLimit07", "Account_Insert"."MonthlyLimit08", "Account_Insert"."MonthlyLimit09", "Account_Insert"."MonthlyLimit10", "Account_Insert"."MonthlyLimit11", "Account_Insert"."MonthlyLimit12", "Account_Insert"."Spend", "Account_Insert"."CreatedBy", "Account_Insert"."CreatedOn", "Account_Insert"."ModifiedBy", "Account_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "Account_Update"("Id" integer, "Name" varchar, "AccountGroup" integer, "IsActive" boolean, "FinancialPeriodType" integer, "StartOfFinancialPeriod" timestamp, "EndOfFinancialPeriod" timestamp, "IsSignOff" boolean, "Limit" numeric, "LowerLimit" numeric, "TransactionLimit" numeric, "PeriodicLimit" numeric, "AllocatedLimit" numeric, "UnallocatedLimit" numeric, "MonthlyLimit01" numeric, "MonthlyLimit02" numeric, "MonthlyLimit03" numeric, "MonthlyLimit04" numeric, "MonthlyLimit05" numeric, "MonthlyLimit06" numeric, "MonthlyLimit07" numeric, "MonthlyLimit08" numeric, "MonthlyLimit09" numeric, "MonthlyLimit10" numeric, "MonthlyLimit11" numeric, "MonthlyLimit12" numeric, "Spend" numeric, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "Account" t SET "Name" = "Account_Update"."Name", "AccountGroup" = "Account_Update"."AccountGroup", "IsActive" = "Account_Update"."IsActive", "FinancialPeriodType" = "Account_Update"."FinancialPeriodType", "StartOfFinancialPeriod" = "Account_Update"."StartOfFinancialPeriod", "EndOfFinancialPeriod" = "Account_Update"."EndOfFinancialPeriod", "IsSignOff" = "Account_Update"."IsSignOff", "Limit" = "Account_Update"."Limit", "LowerLimit" = "Account_Update"."LowerLimit", "TransactionLimit" = "Account_Update"."TransactionLimit", "PeriodicLimit" = "Account_Update"."PeriodicLimit", "AllocatedLimit" = "Account_Update"."AllocatedLimit", "UnallocatedLimit" = "Account_Update"."UnallocatedLimit", "MonthlyLimit01" = "Account_Update"."MonthlyLimit01", "MonthlyLimit02" = "Account_Update"."MonthlyLimit02", "MonthlyLimit03" = "Account_Update"."MonthlyLimit03", "MonthlyLimit04" = "Account_Update"."MonthlyLimit04", "MonthlyLimit05" = "Account_Update"."MonthlyLimit05", "MonthlyLimit06" = "Account_Update"."MonthlyLimit06", "MonthlyLimit07" = "Account_Update"."MonthlyLimit07", "MonthlyLimit08" = "Account_Update"."MonthlyLimit08", "MonthlyLimit09" = "Account_Update"."MonthlyLimit09", "MonthlyLimit10" = "Account_Update"."MonthlyLimit10", "MonthlyLimit11" = "Account_Update"."MonthlyLimit11", "MonthlyLimit12" = "Account_Update"."MonthlyLimit12", "Spend" = "Account_Update"."Spend", "CreatedBy" = "Account_Update"."CreatedBy", "CreatedOn" = "Account_Update"."CreatedOn", "ModifiedBy" = "Account_Update"."ModifiedBy", "ModifiedOn" = "Account_Update"."ModifiedOn"
+        WHERE t."Id" = "Account_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "Account_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "Account" t WHERE t."Id" = "Account_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,43 @@
+-- dbo.ApprovalRuleStep (ApprovalRuleStep) and its procedures.
+CREATE TABLE "ApprovalRuleStep" (
+    "Id" serial,
+    "ApprovalRuleId" integer,
+    "Description" varchar,
+    "IgnoreAddPermissionForCompany" boolean NOT NULL,
+    "IsActive" boolean,
+    "IsDeleted" boolean,
+    "NumberOfRequiredApprovers" integer NOT NULL,
+    "RuleId" integer NOT NULL,
+    "StepNumber" integer NOT NULL,
+    "StepType" integer NOT NULL,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "ApprovalRuleStep_Get"("Id" integer) RETURNS SETOF "ApprovalRuleStep"
+LANGUAGE sql AS $$
+    SELECT * FROM "ApprovalRuleStep" t WHERE t."Id" = "ApprovalRuleStep_Get"."Id"
+$$;
+
+CREATE FUNCTION "ApprovalRuleStep_Insert"(INOUT "Id" integer, "ApprovalRuleId" integer, "Description" varchar, "IgnoreAddPermissionForCompany" boolean, "IsActive" boolean, "IsDeleted" boolean, "NumberOfRequiredApprovers" integer, "RuleId" integer, "StepNumber" integer, "StepType" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "ApprovalRuleStep" ("ApprovalRuleId", "Description", "IgnoreAddPermissionForCompany", "IsActive", "IsDeleted", "NumberOfRequiredApprovers", "RuleId", "StepNumber", "StepType", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("ApprovalRuleStep_Insert"."ApprovalRuleId", "ApprovalRuleStep_Insert"."Description", "ApprovalRuleStep_Insert"."IgnoreAddPermissionForCompany", "ApprovalRuleStep_Insert"."IsActive", "ApprovalRuleStep_Insert"."IsDeleted", "ApprovalRuleStep_Insert"."NumberOfRequiredApprovers", "ApprovalRuleStep_Insert"."RuleId", "ApprovalRuleStep_Insert"."StepNumber", "ApprovalRuleStep_Insert"."StepType", "ApprovalRuleStep_Insert"."CreatedBy", "ApprovalRuleStep_Insert"."CreatedOn", "ApprovalRuleStep_Insert"."ModifiedBy", "ApprovalRuleStep_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "ApprovalRuleStep_Update"("Id" integer, "ApprovalRuleId" integer, "Description" varchar, "IgnoreAddPermissionForCompany" boolean, "IsActive" boolean, "IsDeleted" boolean, "NumberOfRequiredApprovers" integer, "RuleId" integer, "StepNumber" integer, "StepType" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "ApprovalRuleStep" t SET "ApprovalRuleId" = "ApprovalRuleStep_Update"."ApprovalRuleId", "Description" = "ApprovalRuleStep_Update"."Description", "IgnoreAddPermissionForCompany" = "ApprovalRuleStep_Update"."IgnoreAddPermissionForCompany", "IsActive" = "ApprovalRuleStep_Update"."IsActive", "IsDeleted" = "ApprovalRuleStep_Update"."IsDeleted", "NumberOfRequiredApprovers" = "ApprovalRuleStep_Update"."NumberOfRequiredApprovers", "RuleId" = "ApprovalRuleStep_Update"."RuleId", "StepNumber" = "ApprovalRuleStep_Update"."StepNumber", "StepType" = "ApprovalRuleStep_Update"."StepType", "CreatedBy" = "ApprovalRuleStep_Update"."CreatedBy", "CreatedOn" = "ApprovalRuleStep_Update"."CreatedOn", "ModifiedBy" = "ApprovalRuleStep_Update"."ModifiedBy", "ModifiedOn" = "ApprovalRuleStep_Update"."ModifiedOn"
+        WHERE t."Id" = "ApprovalRuleStep_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "ApprovalRuleStep_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "ApprovalRuleStep" t WHERE t."Id" = "ApprovalRuleStep_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

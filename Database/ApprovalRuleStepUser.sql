@@ -1,0 +1,36 @@
+-- dbo.ApprovalRuleStepUser (ApprovalRuleStepUser) and its procedures.
+CREATE TABLE "ApprovalRuleStepUser" (
+    "Id" serial,
+    "ApprovalRuleStepId" integer NOT NULL,
+    "UserId" integer,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "ApprovalRuleStepUser_Get"("Id" integer) RETURNS SETOF "ApprovalRuleStepUser"
+LANGUAGE sql AS $$
+    SELECT * FROM "ApprovalRuleStepUser" t WHERE t."Id" = "ApprovalRuleStepUser_Get"."Id"
+$$;
+
+CREATE FUNCTION "ApprovalRuleStepUser_Insert"(INOUT "Id" integer, "ApprovalRuleStepId" integer, "UserId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "ApprovalRuleStepUser" ("ApprovalRuleStepId", "UserId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("ApprovalRuleStepUser_Insert"."ApprovalRuleStepId", "ApprovalRuleStepUser_Insert"."UserId", "ApprovalRuleStepUser_Insert"."CreatedBy", "ApprovalRuleStepUser_Insert"."CreatedOn", "ApprovalRuleStepUser_Insert"."ModifiedBy", "ApprovalRuleStepUser_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "ApprovalRuleStepUser_Update"("Id" integer, "ApprovalRuleStepId" integer, "UserId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "ApprovalRuleStepUser" t SET "ApprovalRuleStepId" = "ApprovalRuleStepUser_Update"."ApprovalRuleStepId", "UserId" = "ApprovalRuleStepUser_Update"."UserId", "CreatedBy" = "ApprovalRuleStepUser_Update"."CreatedBy", "CreatedOn" = "ApprovalRuleStepUser_Update"."CreatedOn", "ModifiedBy" = "ApprovalRuleStepUser_Update"."ModifiedBy", "ModifiedOn" = "ApprovalRuleStepUser_Update"."ModifiedOn"
+        WHERE t."Id" = "ApprovalRuleStepUser_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "ApprovalRuleStepUser_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "ApprovalRuleStepUser" t WHERE t."Id" = "ApprovalRuleStepUser_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,45 @@
+-- dbo.Category (Category) and its procedures.
+CREATE TABLE "Category" (
+    "Id" serial,
+    "Code" varchar,
+    "Description" varchar,
+    "Guid" uuid NOT NULL,
+    "IsActive" boolean NOT NULL,
+    "IsDeleted" boolean NOT NULL,
+    "IsRootCategory" boolean NOT NULL,
+    "ItemTemplateId" integer,
+    "Name" varchar,
+    "ParentCategoryName" varchar,
+    "ParentId" integer,
+    "TemplateId" integer,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "Category_Get"("Id" integer) RETURNS SETOF "Category"
+LANGUAGE sql AS $$
+    SELECT * FROM "Category" t WHERE t."Id" = "Category_Get"."Id"
+$$;
+
+CREATE FUNCTION "Category_Insert"(INOUT "Id" integer, "Code" varchar, "Description" varchar, "Guid" uuid, "IsActive" boolean, "IsDeleted" boolean, "IsRootCategory" boolean, "ItemTemplateId" integer, "Name" varchar, "ParentCategoryName" varchar, "ParentId" integer, "TemplateId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "Category" ("Code", "Description", "Guid", "IsActive", "IsDeleted", "IsRootCategory", "ItemTemplateId", "Name", "ParentCategoryName", "ParentId", "TemplateId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("Category_Insert"."Code", "Category_Insert"."Description", "Category_Insert"."Guid", "Category_Insert"."IsActive", "Category_Insert"."IsDeleted", "Category_Insert"."IsRootCategory", "Category_Insert"."ItemTemplateId", "Category_Insert"."Name", "Category_Insert"."ParentCategoryName", "Category_Insert"."ParentId", "Category_Insert"."TemplateId", "Category_Insert"."CreatedBy", "Category_Insert"."CreatedOn", "Category_Insert"."ModifiedBy", "Category_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "Category_Update"("Id" integer, "Code" varchar, "Description" varchar, "Guid" uuid, "IsActive" boolean, "IsDeleted" boolean, "IsRootCategory" boolean, "ItemTemplateId" integer, "Name" varchar, "ParentCategoryName" varchar, "ParentId" integer, "TemplateId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "Category" t SET "Code" = "Category_Update"."Code", "Description" = "Category_Update"."Description", "Guid" = "Category_Update"."Guid", "IsActive" = "Category_Update"."IsActive", "IsDeleted" = "Category_Update"."IsDeleted", "IsRootCategory" = "Category_Update"."IsRootCategory", "ItemTemplateId" = "Category_Update"."ItemTemplateId", "Name" = "Category_Update"."Name", "ParentCategoryName" = "Category_Update"."ParentCategoryName", "ParentId" = "Category_Update"."ParentId", "TemplateId" = "Category_Update"."TemplateId", "CreatedBy" = "Category_Update"."CreatedBy", "CreatedOn" = "Category_Update"."CreatedOn", "ModifiedBy" = "Category_Update"."ModifiedBy", "ModifiedOn" = "Category_Update"."ModifiedOn"
+        WHERE t."Id" = "Category_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "Category_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "Category" t WHERE t."Id" = "Category_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

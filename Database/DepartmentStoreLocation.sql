@@ -1,0 +1,33 @@
+-- dbo.DepartmentStoreLocation (DepartmentStoreLocation) and its procedures.
+CREATE TABLE "DepartmentStoreLocation" (
+    "Id" serial,
+    "DefaultLocation" boolean NOT NULL,
+    "DeliveryLocationId" integer NOT NULL,
+    "DepartmentId" integer NOT NULL,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "DepartmentStoreLocation_Get"("Id" integer) RETURNS SETOF "DepartmentStoreLocation"
+LANGUAGE sql AS $$
+    SELECT * FROM "DepartmentStoreLocation" t WHERE t."Id" = "DepartmentStoreLocation_Get"."Id"
+$$;
+
+CREATE FUNCTION "DepartmentStoreLocation_Insert"(INOUT "Id" integer, "DefaultLocation" boolean, "DeliveryLocationId" integer, "DepartmentId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "DepartmentStoreLocation" ("DefaultLocation", "DeliveryLocationId", "DepartmentId")
+        VALUES ("DepartmentStoreLocation_Insert"."DefaultLocation", "DepartmentStoreLocation_Insert"."DeliveryLocationId", "DepartmentStoreLocation_Insert"."DepartmentId")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "DepartmentStoreLocation_Update"("Id" integer, "DefaultLocation" boolean, "DeliveryLocationId" integer, "DepartmentId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "DepartmentStoreLocation" t SET "DefaultLocation" = "DepartmentStoreLocation_Update"."DefaultLocation", "DeliveryLocationId" = "DepartmentStoreLocation_Update"."DeliveryLocationId", "DepartmentId" = "DepartmentStoreLocation_Update"."DepartmentId"
+        WHERE t."Id" = "DepartmentStoreLocation_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "DepartmentStoreLocation_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "DepartmentStoreLocation" t WHERE t."Id" = "DepartmentStoreLocation_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,36 @@
+-- dbo.GroupPermissionDepartment (GroupPermissionDepartment) and its procedures.
+CREATE TABLE "GroupPermissionDepartment" (
+    "Id" serial,
+    "DepartmentId" integer NOT NULL,
+    "GroupPermissionId" integer NOT NULL,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "GroupPermissionDepartment_Get"("Id" integer) RETURNS SETOF "GroupPermissionDepartment"
+LANGUAGE sql AS $$
+    SELECT * FROM "GroupPermissionDepartment" t WHERE t."Id" = "GroupPermissionDepartment_Get"."Id"
+$$;
+
+CREATE FUNCTION "GroupPermissionDepartment_Insert"(INOUT "Id" integer, "DepartmentId" integer, "GroupPermissionId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "GroupPermissionDepartment" ("DepartmentId", "GroupPermissionId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("GroupPermissionDepartment_Insert"."DepartmentId", "GroupPermissionDepartment_Insert"."GroupPermissionId", "GroupPermissionDepartment_Insert"."CreatedBy", "GroupPermissionDepartment_Insert"."CreatedOn", "GroupPermissionDepartment_Insert"."ModifiedBy", "GroupPermissionDepartment_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "GroupPermissionDepartment_Update"("Id" integer, "DepartmentId" integer, "GroupPermissionId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "GroupPermissionDepartment" t SET "DepartmentId" = "GroupPermissionDepartment_Update"."DepartmentId", "GroupPermissionId" = "GroupPermissionDepartment_Update"."GroupPermissionId", "CreatedBy" = "GroupPermissionDepartment_Update"."CreatedBy", "CreatedOn" = "GroupPermissionDepartment_Update"."CreatedOn", "ModifiedBy" = "GroupPermissionDepartment_Update"."ModifiedBy", "ModifiedOn" = "GroupPermissionDepartment_Update"."ModifiedOn"
+        WHERE t."Id" = "GroupPermissionDepartment_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "GroupPermissionDepartment_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "GroupPermissionDepartment" t WHERE t."Id" = "GroupPermissionDepartment_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,46 @@
+-- dbo.ImpApprovalRule (ImpApprovalRule) and its procedures.
+CREATE TABLE "ImpApprovalRule" (
+    "Id" serial,
+    "Applicationid" integer NOT NULL,
+    "Approver" varchar,
+    "CompanyCode" varchar,
+    "DepartmentCode" varchar,
+    "DepartmentName" varchar,
+    "ErrorMessage" varchar,
+    "ImpAction" varchar,
+    "IsValidated" boolean NOT NULL,
+    "NextRevisionNumber" varchar,
+    "NumberOfRequiredApprovers" varchar,
+    "ObjectId" integer NOT NULL,
+    "ProcessType" varchar,
+    "RuleName" varchar,
+    "StepNumber" varchar,
+    "StepType" varchar,
+    "Threshold" varchar,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "ImpApprovalRule_Get"("Id" integer) RETURNS SETOF "ImpApprovalRule"
+LANGUAGE sql AS $$
+    SELECT * FROM "ImpApprovalRule" t WHERE t."Id" = "ImpApprovalRule_Get"."Id"
+$$;
+
+CREATE FUNCTION "ImpApprovalRule_Insert"(INOUT "Id" integer, "Applicationid" integer, "Approver" varchar, "CompanyCode" varchar, "DepartmentCode" varchar, "DepartmentName" varchar, "ErrorMessage" varchar, "ImpAction" varchar, "IsValidated" boolean, "NextRevisionNumber" varchar, "NumberOfRequiredApprovers" varchar, "ObjectId" integer, "ProcessType" varchar, "RuleName" varchar, "StepNumber" varchar, "StepType" varchar, "Threshold" varchar, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "ImpApprovalRule" ("Applicationid", "Approver", "CompanyCode", "DepartmentCode", "DepartmentName", "ErrorMessage", "ImpAction", "IsValidated", "NextRevisionNumber", "NumberOfRequiredApprovers", "ObjectId", "ProcessType", "RuleName", "StepNumber", "StepType", "Threshold")
+        VALUES ("ImpApprovalRule_Insert"."Applicationid", "ImpApprovalRule_Insert"."Approver", "ImpApprovalRule_Insert"."CompanyCode", "ImpApprovalRule_Insert"."DepartmentCode", "ImpApprovalRule_Insert"."DepartmentName", "ImpApprovalRule_Insert"."ErrorMessage", "ImpApprovalRule_Insert"."ImpAction", "ImpApprovalRule_Insert"."IsValidated", "ImpApprovalRule_Insert"."NextRevisionNumber", "ImpApprovalRule_Insert"."NumberOfRequiredApprovers", "ImpApprovalRule_Insert"."ObjectId", "ImpApprovalRule_Insert"."ProcessType", "ImpApprovalRule_Insert"."RuleName", "ImpApprovalRule_Insert"."StepNumber", "ImpApprovalRule_Insert"."StepType", "ImpApprovalRule_Insert"."Threshold")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "ImpApprovalRule_Update"("Id" integer, "Applicationid" integer, "Approver" varchar, "CompanyCode" varchar, "DepartmentCode" varchar, "DepartmentName" varchar, "ErrorMessage" varchar, "ImpAction" varchar, "IsValidated" boolean, "NextRevisionNumber" varchar, "NumberOfRequiredApprovers" varchar, "ObjectId" integer, "ProcessType" varchar, "RuleName" varchar, "StepNumber" varchar, "StepType" varchar, "Threshold" varchar, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "ImpApprovalRule" t SET "Applicationid" = "ImpApprovalRule_Update"."Applicationid", "Approver" = "ImpApprovalRule_Update"."Approver", "CompanyCode" = "ImpApprovalRule_Update"."CompanyCode", "DepartmentCode" = "ImpApprovalRule_Update"."DepartmentCode", "DepartmentName" = "ImpApprovalRule_Update"."DepartmentName", "ErrorMessage" = "ImpApprovalRule_Update"."ErrorMessage", "ImpAction" = "ImpApprovalRule_Update"."ImpAction", "IsValidated" = "ImpApprovalRule_Update"."IsValidated", "NextRevisionNumber" = "ImpApprovalRule_Update"."NextRevisionNumber", "NumberOfRequiredApprovers" = "ImpApprovalRule_Update"."NumberOfRequiredApprovers", "ObjectId" = "ImpApprovalRule_Update"."ObjectId", "ProcessType" = "ImpApprovalRule_Update"."ProcessType", "RuleName" = "ImpApprovalRule_Update"."RuleName", "StepNumber" = "ImpApprovalRule_Update"."StepNumber", "StepType" = "ImpApprovalRule_Update"."StepType", "Threshold" = "ImpApprovalRule_Update"."Threshold"
+        WHERE t."Id" = "ImpApprovalRule_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "ImpApprovalRule_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "ImpApprovalRule" t WHERE t."Id" = "ImpApprovalRule_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,38 @@
+-- dbo.IntegrationHistoryDetail (IntegrationHistoryDetail) and its procedures.
+CREATE TABLE "IntegrationHistoryDetail" (
+    "Id" serial,
+    "ExternalReference" varchar,
+    "ForeignKey" varchar,
+    "IntegrationHistoryId" integer NOT NULL,
+    "IntegrationMasterId" integer,
+    "ObjectDetails" varchar,
+    "ObjectId" integer,
+    "ValicationResultMessage" varchar,
+    "ValidationMessages" varchar,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "IntegrationHistoryDetail_Get"("Id" integer) RETURNS SETOF "IntegrationHistoryDetail"
+LANGUAGE sql AS $$
+    SELECT * FROM "IntegrationHistoryDetail" t WHERE t."Id" = "IntegrationHistoryDetail_Get"."Id"
+$$;
+
+CREATE FUNCTION "IntegrationHistoryDetail_Insert"(INOUT "Id" integer, "ExternalReference" varchar, "ForeignKey" varchar, "IntegrationHistoryId" integer, "IntegrationMasterId" integer, "ObjectDetails" varchar, "ObjectId" integer, "ValicationResultMessage" varchar, "ValidationMessages" varchar, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "IntegrationHistoryDetail" ("ExternalReference", "ForeignKey", "IntegrationHistoryId", "IntegrationMasterId", "ObjectDetails", "ObjectId", "ValicationResultMessage", "ValidationMessages")
+        VALUES ("IntegrationHistoryDetail_Insert"."ExternalReference", "IntegrationHistoryDetail_Insert"."ForeignKey", "IntegrationHistoryDetail_Insert"."IntegrationHistoryId", "IntegrationHistoryDetail_Insert"."IntegrationMasterId", "IntegrationHistoryDetail_Insert"."ObjectDetails", "IntegrationHistoryDetail_Insert"."ObjectId", "IntegrationHistoryDetail_Insert"."ValicationResultMessage", "IntegrationHistoryDetail_Insert"."ValidationMessages")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "IntegrationHistoryDetail_Update"("Id" integer, "ExternalReference" varchar, "ForeignKey" varchar, "IntegrationHistoryId" integer, "IntegrationMasterId" integer, "ObjectDetails" varchar, "ObjectId" integer, "ValicationResultMessage" varchar, "ValidationMessages" varchar, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "IntegrationHistoryDetail" t SET "ExternalReference" = "IntegrationHistoryDetail_Update"."ExternalReference", "ForeignKey" = "IntegrationHistoryDetail_Update"."ForeignKey", "IntegrationHistoryId" = "IntegrationHistoryDetail_Update"."IntegrationHistoryId", "IntegrationMasterId" = "IntegrationHistoryDetail_Update"."IntegrationMasterId", "ObjectDetails" = "IntegrationHistoryDetail_Update"."ObjectDetails", "ObjectId" = "IntegrationHistoryDetail_Update"."ObjectId", "ValicationResultMessage" = "IntegrationHistoryDetail_Update"."ValicationResultMessage", "ValidationMessages" = "IntegrationHistoryDetail_Update"."ValidationMessages"
+        WHERE t."Id" = "IntegrationHistoryDetail_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "IntegrationHistoryDetail_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "IntegrationHistoryDetail" t WHERE t."Id" = "IntegrationHistoryDetail_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

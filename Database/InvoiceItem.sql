@@ -1,0 +1,48 @@
+-- dbo.InvoiceItem (InvoiceItem) and its procedures.
+CREATE TABLE "InvoiceItem" (
+    "Position" integer NOT NULL,
+    "Code" varchar,
+    "Description" varchar,
+    "Discount" numeric NOT NULL,
+    "GeneralLedgerId" integer NOT NULL,
+    "InvoiceId" integer NOT NULL,
+    "Price" numeric NOT NULL,
+    "PurchaseOrderNumber" varchar,
+    "PurchaseRequestOrderId" integer,
+    "PurchaseRequestOrderItemId" integer,
+    "Quantity" numeric NOT NULL,
+    "TaxId" integer NOT NULL,
+    "TaxRate" numeric NOT NULL,
+    "UnitOfMeasure" varchar,
+    "UnitOfMeasureId" integer NOT NULL,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Position", "InvoiceId")
+);
+
+CREATE FUNCTION "InvoiceItem_Get"("Position" integer, "InvoiceId" integer) RETURNS SETOF "InvoiceItem"
+LANGUAGE sql AS $$
+    SELECT * FROM "InvoiceItem" t WHERE t."Position" = "InvoiceItem_Get"."Position" AND t."InvoiceId" = "InvoiceItem_Get"."InvoiceId"
+$$;
+
+CREATE FUNCTION "InvoiceItem_Insert"(INOUT "Position" integer, "Code" varchar, "Description" varchar, "Discount" numeric, "GeneralLedgerId" integer, INOUT "InvoiceId" integer, "Price" numeric, "PurchaseOrderNumber" varchar, "PurchaseRequestOrderId" integer, "PurchaseRequestOrderItemId" integer, "Quantity" numeric, "TaxId" integer, "TaxRate" numeric, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "InvoiceItem" ("Position", "Code", "Description", "Discount", "GeneralLedgerId", "InvoiceId", "Price", "PurchaseOrderNumber", "PurchaseRequestOrderId", "PurchaseRequestOrderItemId", "Quantity", "TaxId", "TaxRate", "UnitOfMeasure", "UnitOfMeasureId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("InvoiceItem_Insert"."Position", "InvoiceItem_Insert"."Code", "InvoiceItem_Insert"."Description", "InvoiceItem_Insert"."Discount", "InvoiceItem_Insert"."GeneralLedgerId", "InvoiceItem_Insert"."InvoiceId", "InvoiceItem_Insert"."Price", "InvoiceItem_Insert"."PurchaseOrderNumber", "InvoiceItem_Insert"."PurchaseRequestOrderId", "InvoiceItem_Insert"."PurchaseRequestOrderItemId", "InvoiceItem_Insert"."Quantity", "InvoiceItem_Insert"."TaxId", "InvoiceItem_Insert"."TaxRate", "InvoiceItem_Insert"."UnitOfMeasure", "InvoiceItem_Insert"."UnitOfMeasureId", "InvoiceItem_Insert"."CreatedBy", "InvoiceItem_Insert"."CreatedOn", "InvoiceItem_Insert"."ModifiedBy", "InvoiceItem_Insert"."ModifiedOn")
+        RETURNING "Position", "InvoiceId", 1
+$$;
+
+CREATE FUNCTION "InvoiceItem_Update"("Position" integer, "Code" varchar, "Description" varchar, "Discount" numeric, "GeneralLedgerId" integer, "InvoiceId" integer, "Price" numeric, "PurchaseOrderNumber" varchar, "PurchaseRequestOrderId" integer, "PurchaseRequestOrderItemId" integer, "Quantity" numeric, "TaxId" integer, "TaxRate" numeric, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "InvoiceItem" t SET "Code" = "InvoiceItem_Update"."Code", "Description" = "InvoiceItem_Update"."Description", "Discount" = "InvoiceItem_Update"."Discount", "GeneralLedgerId" = "InvoiceItem_Update"."GeneralLedgerId", "Price" = "InvoiceItem_Update"."Price", "PurchaseOrderNumber" = "InvoiceItem_Update"."PurchaseOrderNumber", "PurchaseRequestOrderId" = "InvoiceItem_Update"."PurchaseRequestOrderId", "PurchaseRequestOrderItemId" = "InvoiceItem_Update"."PurchaseRequestOrderItemId", "Quantity" = "InvoiceItem_Update"."Quantity", "TaxId" = "InvoiceItem_Update"."TaxId", "TaxRate" = "InvoiceItem_Update"."TaxRate", "UnitOfMeasure" = "InvoiceItem_Update"."UnitOfMeasure", "UnitOfMeasureId" = "InvoiceItem_Update"."UnitOfMeasureId", "CreatedBy" = "InvoiceItem_Update"."CreatedBy", "CreatedOn" = "InvoiceItem_Update"."CreatedOn", "ModifiedBy" = "InvoiceItem_Update"."ModifiedBy", "ModifiedOn" = "InvoiceItem_Update"."ModifiedOn"
+        WHERE t."Position" = "InvoiceItem_Update"."Position" AND t."InvoiceId" = "InvoiceItem_Update"."InvoiceId" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "InvoiceItem_Delete"("Position" integer, "InvoiceId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "InvoiceItem" t WHERE t."Position" = "InvoiceItem_Delete"."Position" AND t."InvoiceId" = "InvoiceItem_Delete"."InvoiceId" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,49 @@
+-- dbo.ItemAccount (ItemAccount) and its procedures.
+CREATE TABLE "ItemAccount" (
+    "Id" serial,
+    "Description" varchar,
+    "GLCodeName" varchar,
+    "GeneralLedgerId" integer,
+    "IsActive" boolean NOT NULL,
+    "IsDefault" boolean NOT NULL,
+    "IsDelete" boolean NOT NULL,
+    "IsExpirationDateRequired" boolean NOT NULL,
+    "IsIdentifierRequired" boolean NOT NULL,
+    "IsOperatorAvailable" boolean NOT NULL,
+    "IsOwnerAvailable" boolean NOT NULL,
+    "IsServiceDateRequired" boolean NOT NULL,
+    "MasterItemAccountId" integer,
+    "Name" varchar,
+    "ParentId" integer,
+    "ParentItemAccountName" varchar,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "ItemAccount_Get"("Id" integer) RETURNS SETOF "ItemAccount"
+LANGUAGE sql AS $$
+    SELECT * FROM "ItemAccount" t WHERE t."Id" = "ItemAccount_Get"."Id"
+$$;
+
+CREATE FUNCTION "ItemAccount_Insert"(INOUT "Id" integer, "Description" varchar, "GLCodeName" varchar, "GeneralLedgerId" integer, "IsActive" boolean, "IsDefault" boolean, "IsDelete" boolean, "IsExpirationDateRequired" boolean, "IsIdentifierRequired" boolean, "IsOperatorAvailable" boolean, "IsOwnerAvailable" boolean, "IsServiceDateRequired" boolean, "MasterItemAccountId" integer, "Name" varchar, "ParentId" integer, "ParentItemAccountName" varchar, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "ItemAccount" ("Description", "GLCodeName", "GeneralLedgerId", "IsActive", "IsDefault", "IsDelete", "IsExpirationDateRequired", "IsIdentifierRequired", "IsOperatorAvailable", "IsOwnerAvailable", "IsServiceDateRequired", "MasterItemAccountId", "Name", "ParentId", "ParentItemAccountName", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("ItemAccount_Insert"."Description", "ItemAccount_Insert"."GLCodeName", "ItemAccount_Insert"."GeneralLedgerId", "ItemAccount_Insert"."IsActive", "ItemAccount_Insert"."IsDefault", "ItemAccount_Insert"."IsDelete", "ItemAccount_Insert"."IsExpirationDateRequired", "ItemAccount_Insert"."IsIdentifierRequired", "ItemAccount_Insert"."IsOperatorAvailable", "ItemAccount_Insert"."IsOwnerAvailable", "ItemAccount_Insert"."IsServiceDateRequired", "ItemAccount_Insert"."MasterItemAccountId", "ItemAccount_Insert"."Name", "ItemAccount_Insert"."ParentId", "ItemAccount_Insert"."ParentItemAccountName", "ItemAccount_Insert"."CreatedBy", "ItemAccount_Insert"."CreatedOn", "ItemAccount_Insert"."ModifiedBy", "ItemAccount_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "ItemAccount_Update"("Id" integer, "Description" varchar, "GLCodeName" varchar, "GeneralLedgerId" integer, "IsActive" boolean, "IsDefault" boolean, "IsDelete" boolean, "IsExpirationDateRequired" boolean, "IsIdentifierRequired" boolean, "IsOperatorAvailable" boolean, "IsOwnerAvailable" boolean, "IsServiceDateRequired" boolean, "MasterItemAccountId" integer, "Name" varchar, "ParentId" integer, "ParentItemAccountName" varchar, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "ItemAccount" t SET "Description" = "ItemAccount_Update"."Description", "GLCodeName" = "ItemAccount_Update"."GLCodeName", "GeneralLedgerId" = "ItemAccount_Update"."GeneralLedgerId", "IsActive" = "ItemAccount_Update"."IsActive", "IsDefault" = "ItemAccount_Update"."IsDefault", "IsDelete" = "ItemAccount_Update"."IsDelete", "IsExpirationDateRequired" = "ItemAccount_Update"."IsExpirationDateRequired", "IsIdentifierRequired" = "ItemAccount_Update"."IsIdentifierRequired", "IsOperatorAvailable" = "ItemAccount_Update"."IsOperatorAvailable", "IsOwnerAvailable" = "ItemAccount_Update"."IsOwnerAvailable", "IsServiceDateRequired" = "ItemAccount_Update"."IsServiceDateRequired", "MasterItemAccountId" = "ItemAccount_Update"."MasterItemAccountId", "Name" = "ItemAccount_Update"."Name", "ParentId" = "ItemAccount_Update"."ParentId", "ParentItemAccountName" = "ItemAccount_Update"."ParentItemAccountName", "CreatedBy" = "ItemAccount_Update"."CreatedBy", "CreatedOn" = "ItemAccount_Update"."CreatedOn", "ModifiedBy" = "ItemAccount_Update"."ModifiedBy", "ModifiedOn" = "ItemAccount_Update"."ModifiedOn"
+        WHERE t."Id" = "ItemAccount_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "ItemAccount_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "ItemAccount" t WHERE t."Id" = "ItemAccount_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,32 @@
+-- dbo.ItemCategory (ItemCategory) and its procedures.
+CREATE TABLE "ItemCategory" (
+    "Id" serial,
+    "CategoryId" integer NOT NULL,
+    "ItemId" integer NOT NULL,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "ItemCategory_Get"("Id" integer) RETURNS SETOF "ItemCategory"
+LANGUAGE sql AS $$
+    SELECT * FROM "ItemCategory" t WHERE t."Id" = "ItemCategory_Get"."Id"
+$$;
+
+CREATE FUNCTION "ItemCategory_Insert"(INOUT "Id" integer, "CategoryId" integer, "ItemId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "ItemCategory" ("CategoryId", "ItemId")
+        VALUES ("ItemCategory_Insert"."CategoryId", "ItemCategory_Insert"."ItemId")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "ItemCategory_Update"("Id" integer, "CategoryId" integer, "ItemId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "ItemCategory" t SET "CategoryId" = "ItemCategory_Update"."CategoryId", "ItemId" = "ItemCategory_Update"."ItemId"
+        WHERE t."Id" = "ItemCategory_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "ItemCategory_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "ItemCategory" t WHERE t."Id" = "ItemCategory_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,46 @@
+-- dbo.NumberScheme (NumberScheme) and its procedures.
+CREATE TABLE "NumberScheme" (
+    "Id" serial,
+    "Type" integer NOT NULL,
+    "TableName" varchar,
+    "Prefix" varchar,
+    "Suffix" varchar,
+    "StartValue" numeric NOT NULL,
+    "CurrentValue" numeric NOT NULL,
+    "Padding" numeric NOT NULL,
+    "IsCompanyCodeIncluded" boolean NOT NULL,
+    "IsDepartmentCodeIncluded" boolean NOT NULL,
+    "IsActive" boolean NOT NULL,
+    "IsDeleted" boolean NOT NULL,
+    "CompanyId" integer,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "NumberScheme_Get"("Id" integer) RETURNS SETOF "NumberScheme"
+LANGUAGE sql AS $$
+    SELECT * FROM "NumberScheme" t WHERE t."Id" = "NumberScheme_Get"."Id"
+$$;
+
+CREATE FUNCTION "NumberScheme_Insert"(INOUT "Id" integer, "Type" integer, "TableName" varchar, "Prefix" varchar, "Suffix" varchar, "StartValue" numeric, "CurrentValue" numeric, "Padding" numeric, "IsCompanyCodeIncluded" boolean, "IsDepartmentCodeIncluded" boolean, "IsActive" boolean, "IsDeleted" boolean, "CompanyId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "NumberScheme" ("Type", "TableName", "Prefix", "Suffix", "StartValue", "CurrentValue", "Padding", "IsCompanyCodeIncluded", "IsDepartmentCodeIncluded", "IsActive", "IsDeleted", "CompanyId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("NumberScheme_Insert"."Type", "NumberScheme_Insert"."TableName", "NumberScheme_Insert"."Prefix", "NumberScheme_Insert"."Suffix", "NumberScheme_Insert"."StartValue", "NumberScheme_Insert"."CurrentValue", "NumberScheme_Insert"."Padding", "NumberScheme_Insert"."IsCompanyCodeIncluded", "NumberScheme_Insert"."IsDepartmentCodeIncluded", "NumberScheme_Insert"."IsActive", "NumberScheme_Insert"."IsDeleted", "NumberScheme_Insert"."CompanyId", "NumberScheme_Insert"."CreatedBy", "NumberScheme_Insert"."CreatedOn", "NumberScheme_Insert"."ModifiedBy", "NumberScheme_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "NumberScheme_Update"("Id" integer, "Type" integer, "TableName" varchar, "Prefix" varchar, "Suffix" varchar, "StartValue" numeric, "CurrentValue" numeric, "Padding" numeric, "IsCompanyCodeIncluded" boolean, "IsDepartmentCodeIncluded" boolean, "IsActive" boolean, "IsDeleted" boolean, "CompanyId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "NumberScheme" t SET "Type" = "NumberScheme_Update"."Type", "TableName" = "NumberScheme_Update"."TableName", "Prefix" = "NumberScheme_Update"."Prefix", "Suffix" = "NumberScheme_Update"."Suffix", "StartValue" = "NumberScheme_Update"."StartValue", "CurrentValue" = "NumberScheme_Update"."CurrentValue", "Padding" = "NumberScheme_Update"."Padding", "IsCompanyCodeIncluded" = "NumberScheme_Update"."IsCompanyCodeIncluded", "IsDepartmentCodeIncluded" = "NumberScheme_Update"."IsDepartmentCodeIncluded", "IsActive" = "NumberScheme_Update"."IsActive", "IsDeleted" = "NumberScheme_Update"."IsDeleted", "CompanyId" = "NumberScheme_Update"."CompanyId", "CreatedBy" = "NumberScheme_Update"."CreatedBy", "CreatedOn" = "NumberScheme_Update"."CreatedOn", "ModifiedBy" = "NumberScheme_Update"."ModifiedBy", "ModifiedOn" = "NumberScheme_Update"."ModifiedOn"
+        WHERE t."Id" = "NumberScheme_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "NumberScheme_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "NumberScheme" t WHERE t."Id" = "NumberScheme_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,32 @@
+-- dbo.PurchaseRequestOrderAccount (PurchaseRequestOrderAccount) and its procedures.
+CREATE TABLE "PurchaseRequestOrderAccount" (
+    "Id" serial,
+    "AccountId" integer NOT NULL,
+    "PurchaseRequestOrderId" integer NOT NULL,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "PurchaseRequestOrderAccount_Get"("Id" integer) RETURNS SETOF "PurchaseRequestOrderAccount"
+LANGUAGE sql AS $$
+    SELECT * FROM "PurchaseRequestOrderAccount" t WHERE t."Id" = "PurchaseRequestOrderAccount_Get"."Id"
+$$;
+
+CREATE FUNCTION "PurchaseRequestOrderAccount_Insert"(INOUT "Id" integer, "AccountId" integer, "PurchaseRequestOrderId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "PurchaseRequestOrderAccount" ("AccountId", "PurchaseRequestOrderId")
+        VALUES ("PurchaseRequestOrderAccount_Insert"."AccountId", "PurchaseRequestOrderAccount_Insert"."PurchaseRequestOrderId")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "PurchaseRequestOrderAccount_Update"("Id" integer, "AccountId" integer, "PurchaseRequestOrderId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "PurchaseRequestOrderAccount" t SET "AccountId" = "PurchaseRequestOrderAccount_Update"."AccountId", "PurchaseRequestOrderId" = "PurchaseRequestOrderAccount_Update"."PurchaseRequestOrderId"
+        WHERE t."Id" = "PurchaseRequestOrderAccount_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "PurchaseRequestOrderAccount_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "PurchaseRequestOrderAccount" t WHERE t."Id" = "PurchaseRequestOrderAccount_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,44 @@
+-- dbo.UnitOfMeasure (UnitOfMeasure) and its procedures.
+CREATE TABLE "UnitOfMeasure" (
+    "Id" serial,
+    "Guid" uuid NOT NULL,
+    "IsActive" boolean NOT NULL,
+    "IsBaseUnitOfMeasure" boolean NOT NULL,
+    "IsDefault" boolean NOT NULL,
+    "IsDeleted" boolean NOT NULL,
+    "Name" varchar,
+    "RateOfConversion" numeric NOT NULL,
+    "Symbol" varchar,
+    "Type" integer NOT NULL,
+    "UNUOM" varchar,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "UnitOfMeasure_Get"("Id" integer) RETURNS SETOF "UnitOfMeasure"
+LANGUAGE sql AS $$
+    SELECT * FROM "UnitOfMeasure" t WHERE t."Id" = "UnitOfMeasure_Get"."Id"
+$$;
+
+CREATE FUNCTION "UnitOfMeasure_Insert"(INOUT "Id" integer, "Guid" uuid, "IsActive" boolean, "IsBaseUnitOfMeasure" boolean, "IsDefault" boolean, "IsDeleted" boolean, "Name" varchar, "RateOfConversion" numeric, "Symbol" varchar, "Type" integer, "UNUOM" varchar, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "UnitOfMeasure" ("Guid", "IsActive", "IsBaseUnitOfMeasure", "IsDefault", "IsDeleted", "Name", "RateOfConversion", "Symbol", "Type", "UNUOM", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("UnitOfMeasure_Insert"."Guid", "UnitOfMeasure_Insert"."IsActive", "UnitOfMeasure_Insert"."IsBaseUnitOfMeasure", "UnitOfMeasure_Insert"."IsDefault", "UnitOfMeasure_Insert"."IsDeleted", "UnitOfMeasure_Insert"."Name", "UnitOfMeasure_Insert"."RateOfConversion", "UnitOfMeasure_Insert"."Symbol", "UnitOfMeasure_Insert"."Type", "UnitOfMeasure_Insert"."UNUOM", "UnitOfMeasure_Insert"."CreatedBy", "UnitOfMeasure_Insert"."CreatedOn", "UnitOfMeasure_Insert"."ModifiedBy", "UnitOfMeasure_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "UnitOfMeasure_Update"("Id" integer, "Guid" uuid, "IsActive" boolean, "IsBaseUnitOfMeasure" boolean, "IsDefault" boolean, "IsDeleted" boolean, "Name" varchar, "RateOfConversion" numeric, "Symbol" varchar, "Type" integer, "UNUOM" varchar, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "UnitOfMeasure" t SET "Guid" = "UnitOfMeasure_Update"."Guid", "IsActive" = "UnitOfMeasure_Update"."IsActive", "IsBaseUnitOfMeasure" = "UnitOfMeasure_Update"."IsBaseUnitOfMeasure", "IsDefault" = "UnitOfMeasure_Update"."IsDefault", "IsDeleted" = "UnitOfMeasure_Update"."IsDeleted", "Name" = "UnitOfMeasure_Update"."Name", "RateOfConversion" = "UnitOfMeasure_Update"."RateOfConversion", "Symbol" = "UnitOfMeasure_Update"."Symbol", "Type" = "UnitOfMeasure_Update"."Type", "UNUOM" = "UnitOfMeasure_Update"."UNUOM", "CreatedBy" = "UnitOfMeasure_Update"."CreatedBy", "CreatedOn" = "UnitOfMeasure_Update"."CreatedOn", "ModifiedBy" = "UnitOfMeasure_Update"."ModifiedBy", "ModifiedOn" = "UnitOfMeasure_Update"."ModifiedOn"
+        WHERE t."Id" = "UnitOfMeasure_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "UnitOfMeasure_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "UnitOfMeasure" t WHERE t."Id" = "UnitOfMeasure_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

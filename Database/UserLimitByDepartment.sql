@@ -1,0 +1,41 @@
+-- dbo.UserLimitByDepartment (UserLimitByDepartment) and its procedures.
+CREATE TABLE "UserLimitByDepartment" (
+    "Id" serial,
+    "DepartmentId" integer NOT NULL,
+    "IsActive" boolean NOT NULL,
+    "IsDeleted" boolean NOT NULL,
+    "LowerLimit" numeric,
+    "PeriodicLimit" numeric NOT NULL,
+    "TransactionLimit" numeric NOT NULL,
+    "UserId" integer NOT NULL,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "UserLimitByDepartment_Get"("Id" integer) RETURNS SETOF "UserLimitByDepartment"
+LANGUAGE sql AS $$
+    SELECT * FROM "UserLimitByDepartment" t WHERE t."Id" = "UserLimitByDepartment_Get"."Id"
+$$;
+
+CREATE FUNCTION "UserLimitByDepartment_Insert"(INOUT "Id" integer, "DepartmentId" integer, "IsActive" boolean, "IsDeleted" boolean, "LowerLimit" numeric, "PeriodicLimit" numeric, "TransactionLimit" numeric, "UserId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "UserLimitByDepartment" ("DepartmentId", "IsActive", "IsDeleted", "LowerLimit", "PeriodicLimit", "TransactionLimit", "UserId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("UserLimitByDepartment_Insert"."DepartmentId", "UserLimitByDepartment_Insert"."IsActive", "UserLimitByDepartment_Insert"."IsDeleted", "UserLimitByDepartment_Insert"."LowerLimit", "UserLimitByDepartment_Insert"."PeriodicLimit", "UserLimitByDepartment_Insert"."TransactionLimit", "UserLimitByDepartment_Insert"."UserId", "UserLimitByDepartment_Insert"."CreatedBy", "UserLimitByDepartment_Insert"."CreatedOn", "UserLimitByDepartment_Insert"."ModifiedBy", "UserLimitByDepartment_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "UserLimitByDepartment_Update"("Id" integer, "DepartmentId" integer, "IsActive" boolean, "IsDeleted" boolean, "LowerLimit" numeric, "PeriodicLimit" numeric, "TransactionLimit" numeric, "UserId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "UserLimitByDepartment" t SET "DepartmentId" = "UserLimitByDepartment_Update"."DepartmentId", "IsActive" = "UserLimitByDepartment_Update"."IsActive", "IsDeleted" = "UserLimitByDepartment_Update"."IsDeleted", "LowerLimit" = "UserLimitByDepartment_Update"."LowerLimit", "PeriodicLimit" = "UserLimitByDepartment_Update"."PeriodicLimit", "TransactionLimit" = "UserLimitByDepartment_Update"."TransactionLimit", "UserId" = "UserLimitByDepartment_Update"."UserId", "CreatedBy" = "UserLimitByDepartment_Update"."CreatedBy", "CreatedOn" = "UserLimitByDepartment_Update"."CreatedOn", "ModifiedBy" = "UserLimitByDepartment_Update"."ModifiedBy", "ModifiedOn" = "UserLimitByDepartment_Update"."ModifiedOn"
+        WHERE t."Id" = "UserLimitByDepartment_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "UserLimitByDepartment_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "UserLimitByDepartment" t WHERE t."Id" = "UserLimitByDepartment_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,37 @@
+-- dbo.UserPermissionCategory (UserPermissionCategory) and its procedures.
+CREATE TABLE "UserPermissionCategory" (
+    "Id" serial,
+    "CategoryId" integer NOT NULL,
+    "DepartmentId" integer,
+    "UserPermissionId" integer NOT NULL,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "UserPermissionCategory_Get"("Id" integer) RETURNS SETOF "UserPermissionCategory"
+LANGUAGE sql AS $$
+    SELECT * FROM "UserPermissionCategory" t WHERE t."Id" = "UserPermissionCategory_Get"."Id"
+$$;
+
+CREATE FUNCTION "UserPermissionCategory_Insert"(INOUT "Id" integer, "CategoryId" integer, "DepartmentId" integer, "UserPermissionId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "UserPermissionCategory" ("CategoryId", "DepartmentId", "UserPermissionId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("UserPermissionCategory_Insert"."CategoryId", "UserPermissionCategory_Insert"."DepartmentId", "UserPermissionCategory_Insert"."UserPermissionId", "UserPermissionCategory_Insert"."CreatedBy", "UserPermissionCategory_Insert"."CreatedOn", "UserPermissionCategory_Insert"."ModifiedBy", "UserPermissionCategory_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "UserPermissionCategory_Update"("Id" integer, "CategoryId" integer, "DepartmentId" integer, "UserPermissionId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "UserPermissionCategory" t SET "CategoryId" = "UserPermissionCategory_Update"."CategoryId", "DepartmentId" = "UserPermissionCategory_Update"."DepartmentId", "UserPermissionId" = "UserPermissionCategory_Update"."UserPermissionId", "CreatedBy" = "UserPermissionCategory_Update"."CreatedBy", "CreatedOn" = "UserPermissionCategory_Update"."CreatedOn", "ModifiedBy" = "UserPermissionCategory_Update"."ModifiedBy", "ModifiedOn" = "UserPermissionCategory_Update"."ModifiedOn"
+        WHERE t."Id" = "UserPermissionCategory_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "UserPermissionCategory_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "UserPermissionCategory" t WHERE t."Id" = "UserPermissionCategory_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

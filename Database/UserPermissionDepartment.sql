@@ -1,0 +1,36 @@
+-- dbo.UserPermissionDepartment (UserPermissionDepartment) and its procedures.
+CREATE TABLE "UserPermissionDepartment" (
+    "Id" serial,
+    "DepartmentId" integer NOT NULL,
+    "UserPermissionId" integer NOT NULL,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "UserPermissionDepartment_Get"("Id" integer) RETURNS SETOF "UserPermissionDepartment"
+LANGUAGE sql AS $$
+    SELECT * FROM "UserPermissionDepartment" t WHERE t."Id" = "UserPermissionDepartment_Get"."Id"
+$$;
+
+CREATE FUNCTION "UserPermissionDepartment_Insert"(INOUT "Id" integer, "DepartmentId" integer, "UserPermissionId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "UserPermissionDepartment" ("DepartmentId", "UserPermissionId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("UserPermissionDepartment_Insert"."DepartmentId", "UserPermissionDepartment_Insert"."UserPermissionId", "UserPermissionDepartment_Insert"."CreatedBy", "UserPermissionDepartment_Insert"."CreatedOn", "UserPermissionDepartment_Insert"."ModifiedBy", "UserPermissionDepartment_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "UserPermissionDepartment_Update"("Id" integer, "DepartmentId" integer, "UserPermissionId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "UserPermissionDepartment" t SET "DepartmentId" = "UserPermissionDepartment_Update"."DepartmentId", "UserPermissionId" = "UserPermissionDepartment_Update"."UserPermissionId", "CreatedBy" = "UserPermissionDepartment_Update"."CreatedBy", "CreatedOn" = "UserPermissionDepartment_Update"."CreatedOn", "ModifiedBy" = "UserPermissionDepartment_Update"."ModifiedBy", "ModifiedOn" = "UserPermissionDepartment_Update"."ModifiedOn"
+        WHERE t."Id" = "UserPermissionDepartment_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "UserPermissionDepartment_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "UserPermissionDepartment" t WHERE t."Id" = "UserPermissionDepartment_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

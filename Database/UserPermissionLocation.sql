@@ -1,0 +1,37 @@
+-- dbo.UserPermissionLocation (UserPermissionLocation) and its procedures.
+CREATE TABLE "UserPermissionLocation" (
+    "Id" serial,
+    "DepartmentId" integer,
+    "LocationId" integer NOT NULL,
+    "UserPermissionId" integer NOT NULL,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "UserPermissionLocation_Get"("Id" integer) RETURNS SETOF "UserPermissionLocation"
+LANGUAGE sql AS $$
+    SELECT * FROM "UserPermissionLocation" t WHERE t."Id" = "UserPermissionLocation_Get"."Id"
+$$;
+
+CREATE FUNCTION "UserPermissionLocation_Insert"(INOUT "Id" integer, "DepartmentId" integer, "LocationId" integer, "UserPermissionId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "UserPermissionLocation" ("DepartmentId", "LocationId", "UserPermissionId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("UserPermissionLocation_Insert"."DepartmentId", "UserPermissionLocation_Insert"."LocationId", "UserPermissionLocation_Insert"."UserPermissionId", "UserPermissionLocation_Insert"."CreatedBy", "UserPermissionLocation_Insert"."CreatedOn", "UserPermissionLocation_Insert"."ModifiedBy", "UserPermissionLocation_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "UserPermissionLocation_Update"("Id" integer, "DepartmentId" integer, "LocationId" integer, "UserPermissionId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "UserPermissionLocation" t SET "DepartmentId" = "UserPermissionLocation_Update"."DepartmentId", "LocationId" = "UserPermissionLocation_Update"."LocationId", "UserPermissionId" = "UserPermissionLocation_Update"."UserPermissionId", "CreatedBy" = "UserPermissionLocation_Update"."CreatedBy", "CreatedOn" = "UserPermissionLocation_Update"."CreatedOn", "ModifiedBy" = "UserPermissionLocation_Update"."ModifiedBy", "ModifiedOn" = "UserPermissionLocation_Update"."ModifiedOn"
+        WHERE t."Id" = "UserPermissionLocation_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "UserPermissionLocation_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "UserPermissionLocation" t WHERE t."Id" = "UserPermissionLocation_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

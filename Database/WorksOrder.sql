@@ -1,0 +1,57 @@
+-- dbo.WorksOrder (WorksOrder) and its procedures.
+CREATE TABLE "WorksOrder" (
+    "Id" serial,
+    "AuthorizedById" integer,
+    "AuthorizedDate" timestamp,
+    "CancelledById" integer,
+    "CancelledDate" timestamp,
+    "CompanyNameCode" varchar,
+    "CurrentApprovalRuleStepId" integer,
+    "DeliveryAddress" varchar,
+    "DeliveryId" integer,
+    "DeliveryLocationId" integer,
+    "DepartmentId" integer,
+    "DepartmentNameCode" varchar,
+    "DuplicateOfId" integer,
+    "EmailGuidForOrderAuditTrail" uuid NOT NULL,
+    "ForwardedToEmail" varchar,
+    "ForwardedToFullName" varchar,
+    "IncludeReasonForCancelling" boolean NOT NULL,
+    "IsAutomaticForward" boolean NOT NULL,
+    "IsDeleted" boolean NOT NULL,
+    "IsLastApprovalInStep" boolean NOT NULL,
+    "IsQuickApproval" boolean NOT NULL,
+    "RejectedById" integer,
+    "RejectedDate" timestamp,
+    "RequestedById" integer NOT NULL,
+    "RequestedDate" timestamp NOT NULL,
+    "RequestedDeliveryDate" timestamp,
+    "Status" integer NOT NULL,
+    "WorksOrderNumber" varchar,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION "WorksOrder_Get"("Id" integer) RETURNS SETOF "WorksOrder"
+LANGUAGE sql AS $$
+    SELECT * FROM "WorksOrder" t WHERE t."Id" = "WorksOrder_Get"."Id"
+$$;
+
+CREATE FUNCTION "WorksOrder_Insert"(INOUT "Id" integer, "AuthorizedById" integer, "AuthorizedDate" timestamp, "CancelledById" integer, "CancelledDate" timestamp, "CompanyNameCode" varchar, "CurrentApprovalRuleStepId" integer, "DeliveryAddress" varchar, "DeliveryId" integer, "DeliveryLocationId" integer, "DepartmentId" integer, "DepartmentNameCode" varchar, "DuplicateOfId" integer, "EmailGuidForOrderAuditTrail" uuid, "ForwardedToEmail" varchar, "ForwardedToFullName" varchar, "IncludeReasonForCancelling" boolean, "IsAutomaticForward" boolean, "IsDeleted" boolean, "IsLastApprovalInStep" boolean, "IsQuickApproval" boolean, "RejectedById" integer, "RejectedDate" timestamp, "RequestedById" integer, "RequestedDate" timestamp, "RequestedDeliveryDate" timestamp, "Status" integer, "WorksOrderNumber" varchar, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "WorksOrder" ("AuthorizedById", "AuthorizedDate", "CancelledById", "CancelledDate", "CompanyNameCode", "CurrentApprovalRuleStepId", "DeliveryAddress", "DeliveryId", "DeliveryLocationId", "DepartmentId", "DepartmentNameCode", "DuplicateOfId", "EmailGuidForOrderAuditTrail", "ForwardedToEmail", "ForwardedToFullName", "IncludeReasonForCancelling", "IsAutomaticForward", "IsDeleted", "IsLastApprovalInStep", "IsQuickApproval", "RejectedById", "RejectedDate", "RequestedById", "RequestedDate", "RequestedDeliveryDate", "Status", "WorksOrderNumber")
+        VALUES ("WorksOrder_Insert"."AuthorizedById", "WorksOrder_Insert"."AuthorizedDate", "WorksOrder_Insert"."CancelledById", "WorksOrder_Insert"."CancelledDate", "WorksOrder_Insert"."CompanyNameCode", "WorksOrder_Insert"."CurrentApprovalRuleStepId", "WorksOrder_Insert"."DeliveryAddress", "WorksOrder_Insert"."DeliveryId", "WorksOrder_Insert"."DeliveryLocationId", "WorksOrder_Insert"."DepartmentId", "WorksOrder_Insert"."DepartmentNameCode", "WorksOrder_Insert"."DuplicateOfId", "WorksOrder_Insert"."EmailGuidForOrderAuditTrail", "WorksOrder_Insert"."ForwardedToEmail", "WorksOrder_Insert"."ForwardedToFullName", "WorksOrder_Insert"."IncludeReasonForCancelling", "WorksOrder_Insert"."IsAutomaticForward", "WorksOrder_Insert"."IsDeleted", "WorksOrder_Insert"."IsLastApprovalInStep", "WorksOrder_Insert"."IsQuickApproval", "WorksOrder_Insert"."RejectedById", "WorksOrder_Insert"."RejectedDate", "WorksOrder_Insert"."RequestedById", "WorksOrder_Insert"."RequestedDate", "WorksOrder_Insert"."RequestedDeliveryDate", "WorksOrder_Insert"."Status", "WorksOrder_Insert"."WorksOrderNumber")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION "WorksOrder_Update"("Id" integer, "AuthorizedById" integer, "AuthorizedDate" timestamp, "CancelledById" integer, "CancelledDate" timestamp, "CompanyNameCode" varchar, "CurrentApprovalRuleStepId" integer, "DeliveryAddress" varchar, "DeliveryId" integer, "DeliveryLocationId" integer, "DepartmentId" integer, "DepartmentNameCode" varchar, "DuplicateOfId" integer, "EmailGuidForOrderAuditTrail" uuid, "ForwardedToEmail" varchar, "ForwardedToFullName" varchar, "IncludeReasonForCancelling" boolean, "IsAutomaticForward" boolean, "IsDeleted" boolean, "IsLastApprovalInStep" boolean, "IsQuickApproval" boolean, "RejectedById" integer, "RejectedDate" timestamp, "RequestedById" integer, "RequestedDate" timestamp, "RequestedDeliveryDate" timestamp, "Status" integer, "WorksOrderNumber" varchar, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "WorksOrder" t SET "AuthorizedById" = "WorksOrder_Update"."AuthorizedById", "AuthorizedDate" = "WorksOrder_Update"."AuthorizedDate", "CancelledById" = "WorksOrder_Update"."CancelledById", "CancelledDate" = "WorksOrder_Update"."CancelledDate", "CompanyNameCode" = "WorksOrder_Update"."CompanyNameCode", "CurrentApprovalRuleStepId" = "WorksOrder_Update"."CurrentApprovalRuleStepId", "DeliveryAddress" = "WorksOrder_Update"."DeliveryAddress", "DeliveryId" = "WorksOrder_Update"."DeliveryId", "DeliveryLocationId" = "WorksOrder_Update"."DeliveryLocationId", "DepartmentId" = "WorksOrder_Update"."DepartmentId", "DepartmentNameCode" = "WorksOrder_Update"."DepartmentNameCode", "DuplicateOfId" = "WorksOrder_Update"."DuplicateOfId", "EmailGuidForOrderAuditTrail" = "WorksOrder_Update"."EmailGuidForOrderAuditTrail", "ForwardedToEmail" = "WorksOrder_Update"."ForwardedToEmail", "ForwardedToFullName" = "WorksOrder_Update"."ForwardedToFullName", "IncludeReasonForCancelling" = "WorksOrder_Update"."IncludeReasonForCancelling", "IsAutomaticForward" = "WorksOrder_Update"."IsAutomaticForward", "IsDeleted" = "WorksOrder_Update"."IsDeleted", "IsLastApprovalInStep" = "WorksOrder_Update"."IsLastApprovalInStep", "IsQuickApproval" = "WorksOrder_Update"."IsQuickApproval", "RejectedById" = "WorksOrder_Update"."RejectedById", "RejectedDate" = "WorksOrder_Update"."RejectedDate", "RequestedById" = "WorksOrder_Update"."RequestedById", "RequestedDate" = "WorksOrder_Update"."RequestedDate", "RequestedDeliveryDate" = "WorksOrder_Update"."RequestedDeliveryDate", "Status" = "WorksOrder_Update"."Status", "WorksOrderNumber" = "WorksOrder_Update"."WorksOrderNumber"
+        WHERE t."Id" = "WorksOrder_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION "WorksOrder_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM "WorksOrder" t WHERE t."Id" = "WorksOrder_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

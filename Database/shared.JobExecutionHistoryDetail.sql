@@ -1,0 +1,33 @@
+-- shared.JobExecutionHistoryDetail (ShJobExecutionHistoryDetail) and its procedures.
+CREATE TABLE shared."JobExecutionHistoryDetail" (
+    "Id" serial,
+    "JobExecutionHistoryId" integer NOT NULL,
+    "JobDefinitionParametersId" integer NOT NULL,
+    "Value" varchar,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION shared."JobExecutionHistoryDetail_Get"("Id" integer) RETURNS SETOF shared."JobExecutionHistoryDetail"
+LANGUAGE sql AS $$
+    SELECT * FROM shared."JobExecutionHistoryDetail" t WHERE t."Id" = "JobExecutionHistoryDetail_Get"."Id"
+$$;
+
+CREATE FUNCTION shared."JobExecutionHistoryDetail_Insert"(INOUT "Id" integer, "JobExecutionHistoryId" integer, "JobDefinitionParametersId" integer, "Value" varchar, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO shared."JobExecutionHistoryDetail" ("JobExecutionHistoryId", "JobDefinitionParametersId", "Value")
+        VALUES ("JobExecutionHistoryDetail_Insert"."JobExecutionHistoryId", "JobExecutionHistoryDetail_Insert"."JobDefinitionParametersId", "JobExecutionHistoryDetail_Insert"."Value")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION shared."JobExecutionHistoryDetail_Update"("Id" integer, "JobExecutionHistoryId" integer, "JobDefinitionParametersId" integer, "Value" varchar, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE shared."JobExecutionHistoryDetail" t SET "JobExecutionHistoryId" = "JobExecutionHistoryDetail_Update"."JobExecutionHistoryId", "JobDefinitionParametersId" = "JobExecutionHistoryDetail_Update"."JobDefinitionParametersId", "Value" = "JobExecutionHistoryDetail_Update"."Value"
+        WHERE t."Id" = "JobExecutionHistoryDetail_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION shared."JobExecutionHistoryDetail_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM shared."JobExecutionHistoryDetail" t WHERE t."Id" = "JobExecutionHistoryDetail_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

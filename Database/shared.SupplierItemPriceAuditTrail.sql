@@ -1,0 +1,37 @@
+-- shared.SupplierItemPriceAuditTrail (SupplierItemPriceAuditTrail) and its procedures.
+CREATE TABLE shared."SupplierItemPriceAuditTrail" (
+    "Id" serial,
+    "Date" timestamp NOT NULL,
+    "Price" numeric,
+    "SupplierItemId" integer NOT NULL,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION shared."SupplierItemPriceAuditTrail_Get"("Id" integer) RETURNS SETOF shared."SupplierItemPriceAuditTrail"
+LANGUAGE sql AS $$
+    SELECT * FROM shared."SupplierItemPriceAuditTrail" t WHERE t."Id" = "SupplierItemPriceAuditTrail_Get"."Id"
+$$;
+
+CREATE FUNCTION shared."SupplierItemPriceAuditTrail_Insert"(INOUT "Id" integer, "Date" timestamp, "Price" numeric, "SupplierItemId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO shared."SupplierItemPriceAuditTrail" ("Date", "Price", "SupplierItemId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("SupplierItemPriceAuditTrail_Insert"."Date", "SupplierItemPriceAuditTrail_Insert"."Price", "SupplierItemPriceAuditTrail_Insert"."SupplierItemId", "SupplierItemPriceAuditTrail_Insert"."CreatedBy", "SupplierItemPriceAuditTrail_Insert"."CreatedOn", "SupplierItemPriceAuditTrail_Insert"."ModifiedBy", "SupplierItemPriceAuditTrail_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION shared."SupplierItemPriceAuditTrail_Update"("Id" integer, "Date" timestamp, "Price" numeric, "SupplierItemId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE shared."SupplierItemPriceAuditTrail" t SET "Date" = "SupplierItemPriceAuditTrail_Update"."Date", "Price" = "SupplierItemPriceAuditTrail_Update"."Price", "SupplierItemId" = "SupplierItemPriceAuditTrail_Update"."SupplierItemId", "CreatedBy" = "SupplierItemPriceAuditTrail_Update"."CreatedBy", "CreatedOn" = "SupplierItemPriceAuditTrail_Update"."CreatedOn", "ModifiedBy" = "SupplierItemPriceAuditTrail_Update"."ModifiedBy", "ModifiedOn" = "SupplierItemPriceAuditTrail_Update"."ModifiedOn"
+        WHERE t."Id" = "SupplierItemPriceAuditTrail_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION shared."SupplierItemPriceAuditTrail_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM shared."SupplierItemPriceAuditTrail" t WHERE t."Id" = "SupplierItemPriceAuditTrail_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

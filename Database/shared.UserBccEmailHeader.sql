@@ -1,0 +1,31 @@
+-- shared.UserBccEmailHeader (UserBccEmailHeader) and its procedures.
+CREATE TABLE shared."UserBccEmailHeader" (
+    "Id" serial,
+    "UserId" integer NOT NULL,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION shared."UserBccEmailHeader_Get"("Id" integer) RETURNS SETOF shared."UserBccEmailHeader"
+LANGUAGE sql AS $$
+    SELECT * FROM shared."UserBccEmailHeader" t WHERE t."Id" = "UserBccEmailHeader_Get"."Id"
+$$;
+
+CREATE FUNCTION shared."UserBccEmailHeader_Insert"(INOUT "Id" integer, "UserId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO shared."UserBccEmailHeader" ("UserId")
+        VALUES ("UserBccEmailHeader_Insert"."UserId")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION shared."UserBccEmailHeader_Update"("Id" integer, "UserId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE shared."UserBccEmailHeader" t SET "UserId" = "UserBccEmailHeader_Update"."UserId"
+        WHERE t."Id" = "UserBccEmailHeader_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION shared."UserBccEmailHeader_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM shared."UserBccEmailHeader" t WHERE t."Id" = "UserBccEmailHeader_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

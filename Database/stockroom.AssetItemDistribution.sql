@@ -1,0 +1,40 @@
+-- stockroom.AssetItemDistribution (AssetItemDistribution) and its procedures.
+CREATE TABLE stockroom."AssetItemDistribution" (
+    "Id" serial,
+    "AssetItemId" integer NOT NULL,
+    "ItemCode" varchar,
+    "ItemName" varchar,
+    "LocationSectionId" integer,
+    "PurchaseOrderItemId" integer NOT NULL,
+    "StockItemInstanceInfoId" integer NOT NULL,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION stockroom."AssetItemDistribution_Get"("Id" integer) RETURNS SETOF stockroom."AssetItemDistribution"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."AssetItemDistribution" t WHERE t."Id" = "AssetItemDistribution_Get"."Id"
+$$;
+
+CREATE FUNCTION stockroom."AssetItemDistribution_Insert"(INOUT "Id" integer, "AssetItemId" integer, "ItemCode" varchar, "ItemName" varchar, "LocationSectionId" integer, "PurchaseOrderItemId" integer, "StockItemInstanceInfoId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO stockroom."AssetItemDistribution" ("AssetItemId", "ItemCode", "ItemName", "LocationSectionId", "PurchaseOrderItemId", "StockItemInstanceInfoId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("AssetItemDistribution_Insert"."AssetItemId", "AssetItemDistribution_Insert"."ItemCode", "AssetItemDistribution_Insert"."ItemName", "AssetItemDistribution_Insert"."LocationSectionId", "AssetItemDistribution_Insert"."PurchaseOrderItemId", "AssetItemDistribution_Insert"."StockItemInstanceInfoId", "AssetItemDistribution_Insert"."CreatedBy", "AssetItemDistribution_Insert"."CreatedOn", "AssetItemDistribution_Insert"."ModifiedBy", "AssetItemDistribution_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION stockroom."AssetItemDistribution_Update"("Id" integer, "AssetItemId" integer, "ItemCode" varchar, "ItemName" varchar, "LocationSectionId" integer, "PurchaseOrderItemId" integer, "StockItemInstanceInfoId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE stockroom."AssetItemDistribution" t SET "AssetItemId" = "AssetItemDistribution_Update"."AssetItemId", "ItemCode" = "AssetItemDistribution_Update"."ItemCode", "ItemName" = "AssetItemDistribution_Update"."ItemName", "LocationSectionId" = "AssetItemDistribution_Update"."LocationSectionId", "PurchaseOrderItemId" = "AssetItemDistribution_Update"."PurchaseOrderItemId", "StockItemInstanceInfoId" = "AssetItemDistribution_Update"."StockItemInstanceInfoId", "CreatedBy" = "AssetItemDistribution_Update"."CreatedBy", "CreatedOn" = "AssetItemDistribution_Update"."CreatedOn", "ModifiedBy" = "AssetItemDistribution_Update"."ModifiedBy", "ModifiedOn" = "AssetItemDistribution_Update"."ModifiedOn"
+        WHERE t."Id" = "AssetItemDistribution_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION stockroom."AssetItemDistribution_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM stockroom."AssetItemDistribution" t WHERE t."Id" = "AssetItemDistribution_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,35 @@
+-- stockroom.AssetUsage (AssetUsage) and its procedures.
+CREATE TABLE stockroom."AssetUsage" (
+    "Id" serial,
+    "DepartmentId" integer,
+    "IsActive" boolean NOT NULL,
+    "IsDeleted" boolean NOT NULL,
+    "LocationId" integer,
+    "UserId" integer,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION stockroom."AssetUsage_Get"("Id" integer) RETURNS SETOF stockroom."AssetUsage"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."AssetUsage" t WHERE t."Id" = "AssetUsage_Get"."Id"
+$$;
+
+CREATE FUNCTION stockroom."AssetUsage_Insert"(INOUT "Id" integer, "DepartmentId" integer, "IsActive" boolean, "IsDeleted" boolean, "LocationId" integer, "UserId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO stockroom."AssetUsage" ("DepartmentId", "IsActive", "IsDeleted", "LocationId", "UserId")
+        VALUES ("AssetUsage_Insert"."DepartmentId", "AssetUsage_Insert"."IsActive", "AssetUsage_Insert"."IsDeleted", "AssetUsage_Insert"."LocationId", "AssetUsage_Insert"."UserId")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION stockroom."AssetUsage_Update"("Id" integer, "DepartmentId" integer, "IsActive" boolean, "IsDeleted" boolean, "LocationId" integer, "UserId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE stockroom."AssetUsage" t SET "DepartmentId" = "AssetUsage_Update"."DepartmentId", "IsActive" = "AssetUsage_Update"."IsActive", "IsDeleted" = "AssetUsage_Update"."IsDeleted", "LocationId" = "AssetUsage_Update"."LocationId", "UserId" = "AssetUsage_Update"."UserId"
+        WHERE t."Id" = "AssetUsage_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION stockroom."AssetUsage_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM stockroom."AssetUsage" t WHERE t."Id" = "AssetUsage_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,57 @@
+-- stockroom.FleetImport (FleetImport) and its procedures.
+CREATE TABLE stockroom."FleetImport" (
+    "Id" serial,
+    "AuthorizedById" integer,
+    "AuthorizedDate" timestamp,
+    "CancelledById" integer,
+    "CancelledDate" timestamp,
+    "Comments" varchar,
+    "EditById" integer,
+    "EditComment" varchar,
+    "EditParentId" integer,
+    "EditPendingChangeId" integer,
+    "EditRevisionNumber" integer NOT NULL,
+    "EditStatus" integer NOT NULL,
+    "FileName" varchar,
+    "ForwardToId" integer,
+    "ImportDate" timestamp NOT NULL,
+    "ParentImportId" integer,
+    "PendingChangeId" integer,
+    "RejectedById" integer,
+    "RejectedDate" timestamp,
+    "RequestedById" integer NOT NULL,
+    "RevisionNumber" integer NOT NULL,
+    "Status" integer NOT NULL,
+    "SubType" integer NOT NULL,
+    "Type" integer NOT NULL,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION stockroom."FleetImport_Get"("Id" integer) RETURNS SETOF stockroom."FleetImport"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."FleetImport" t WHERE t."Id" = "FleetImport_Get"."Id"
+$$;
+
+CREATE FUNCTION stockroom."FleetImport_Insert"(INOUT "Id" integer, "AuthorizedById" integer, "AuthorizedDate" timestamp, "CancelledById" integer, "CancelledDate" timestamp, "Comments" varchar, "EditById" integer, "EditComment" varchar, "EditParentId" integer, "EditPendingChangeId" integer, "EditRevisionNumber" integer, "EditStatus" integer, "FileName" varchar, "ForwardToId" integer, "ImportDate" timestamp, "ParentImportId" integer, "PendingChangeId" integer, "RejectedById" integer, "RejectedDate" timestamp, "RequestedById" integer, "RevisionNumber" integer, "Status" integer, "SubType" integer, "Type" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO stockroom."FleetImport" ("AuthorizedById", "AuthorizedDate", "CancelledById", "CancelledDate", "Comments", "EditById", "EditComment", "EditParentId", "EditPendingChangeId", "EditRevisionNumber", "EditStatus", "FileName", "ForwardToId", "ImportDate", "ParentImportId", "PendingChangeId", "RejectedById", "RejectedDate", "RequestedById", "RevisionNumber", "Status", "SubType", "Type", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("FleetImport_Insert"."AuthorizedById", "FleetImport_Insert"."AuthorizedDate", "FleetImport_Insert"."CancelledById", "FleetImport_Insert"."CancelledDate", "FleetImport_Insert"."Comments", "FleetImport_Insert"."EditById", "FleetImport_Insert"."EditComment", "FleetImport_Insert"."EditParentId", "FleetImport_Insert"."EditPendingChangeId", "FleetImport_Insert"."EditRevisionNumber", "FleetImport_Insert"."EditStatus", "FleetImport_Insert"."FileName", "FleetImport_Insert"."ForwardToId", "FleetImport_Insert"."ImportDate", "FleetImport_Insert"."ParentImportId", "FleetImport_Insert"."PendingChangeId", "FleetImport_Insert"."RejectedById", "FleetImport_Insert"."RejectedDate", "FleetImport_Insert"."RequestedById", "FleetImport_Insert"."RevisionNumber", "FleetImport_Insert"."Status", "FleetImport_Insert"."SubType", "FleetImport_Insert"."Type", "FleetImport_Insert"."CreatedBy", "FleetImport_Insert"."CreatedOn", "FleetImport_Insert"."ModifiedBy", "FleetImport_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION stockroom."FleetImport_Update"("Id" integer, "AuthorizedById" integer, "AuthorizedDate" timestamp, "CancelledById" integer, "CancelledDate" timestamp, "Comments" varchar, "EditById" integer, "EditComment" varchar, "EditParentId" integer, "EditPendingChangeId" integer, "EditRevisionNumber" integer, "EditStatus" integer, "FileName" varchar, "ForwardToId" integer, "ImportDate" timestamp, "ParentImportId" integer, "PendingChangeId" integer, "RejectedById" integer, "RejectedDate" timestamp, "RequestedById" integer, "RevisionNumber" integer, "Status" integer, "SubType" integer, "Type" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE stockroom."FleetImport" t SET "AuthorizedById" = "FleetImport_Update"."AuthorizedById", "AuthorizedDate" = "FleetImport_Update"."AuthorizedDate", "CancelledById" = "FleetImport_Update"."CancelledById", "CancelledDate" = "FleetImport_Update"."CancelledDate", "Comments" = "FleetImport_Update"."Comments", "EditById" = "FleetImport_Update"."EditById", "EditComment" = "FleetImport_Update"."EditComment", "EditParentId" = "FleetImport_Update"."EditParentId", "EditPendingChangeId" = "FleetImport_Update"."EditPendingChangeId", "EditRevisionNumber" = "FleetImport_Update"."EditRevisionNumber", "EditStatus" = "FleetImport_Update"."EditStatus", "FileName" = "FleetImport_Update"."FileName", "ForwardToId" = "FleetImport_Update"."ForwardToId", "ImportDate" = "FleetImport_Update"."ImportDate", "ParentImportId" = "FleetImport_Update"."ParentImportId", "PendingChangeId" = "FleetImport_Update"."PendingChangeId", "RejectedById" = "FleetImport_Update"."RejectedById", "RejectedDate" = "FleetImport_Update"."RejectedDate", "RequestedById" = "FleetImport_Update"."RequestedById", "RevisionNumber" = "FleetImport_Update"."RevisionNumber", "Status" = "FleetImport_Update"."Status", "SubType" = "FleetImport_Update"."SubType", "Type" = "FleetImport_Update"."Type", "CreatedBy" = "FleetImport_Update"."CreatedBy", "CreatedOn" = "FleetImport_Update"."CreatedOn", "ModifiedBy" = "FleetImport_Update"."ModifiedBy", "ModifiedOn" = "FleetImport_Update"."ModifiedOn"
+        WHERE t."Id" = "FleetImport_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION stockroom."FleetImport_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM stockroom."FleetImport" t WHERE t."Id" = "FleetImport_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

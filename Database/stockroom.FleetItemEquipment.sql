@@ -1,0 +1,35 @@
+-- stockroom.FleetItemEquipment (FleetItemEquipment) and its procedures.
+CREATE TABLE stockroom."FleetItemEquipment" (
+    "Id" serial,
+    "FleetItemId" integer NOT NULL,
+    "Identifier" varchar,
+    "ItemId" integer,
+    "ItemInstanceInfoId" integer,
+    "Name" varchar,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION stockroom."FleetItemEquipment_Get"("Id" integer) RETURNS SETOF stockroom."FleetItemEquipment"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."FleetItemEquipment" t WHERE t."Id" = "FleetItemEquipment_Get"."Id"
+$$;
+
+CREATE FUNCTION stockroom."FleetItemEquipment_Insert"(INOUT "Id" integer, "FleetItemId" integer, "Identifier" varchar, "ItemId" integer, "ItemInstanceInfoId" integer, "Name" varchar, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO stockroom."FleetItemEquipment" ("FleetItemId", "Identifier", "ItemId", "ItemInstanceInfoId", "Name")
+        VALUES ("FleetItemEquipment_Insert"."FleetItemId", "FleetItemEquipment_Insert"."Identifier", "FleetItemEquipment_Insert"."ItemId", "FleetItemEquipment_Insert"."ItemInstanceInfoId", "FleetItemEquipment_Insert"."Name")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION stockroom."FleetItemEquipment_Update"("Id" integer, "FleetItemId" integer, "Identifier" varchar, "ItemId" integer, "ItemInstanceInfoId" integer, "Name" varchar, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE stockroom."FleetItemEquipment" t SET "FleetItemId" = "FleetItemEquipment_Update"."FleetItemId", "Identifier" = "FleetItemEquipment_Update"."Identifier", "ItemId" = "FleetItemEquipment_Update"."ItemId", "ItemInstanceInfoId" = "FleetItemEquipment_Update"."ItemInstanceInfoId", "Name" = "FleetItemEquipment_Update"."Name"
+        WHERE t."Id" = "FleetItemEquipment_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION stockroom."FleetItemEquipment_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM stockroom."FleetItemEquipment" t WHERE t."Id" = "FleetItemEquipment_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,42 @@
+-- stockroom.LocationSection (LocationSection) and its procedures.
+CREATE TABLE stockroom."LocationSection" (
+    "Id" serial,
+    "Coordinate1" integer,
+    "Coordinate2" integer,
+    "Coordinate3" integer,
+    "Description" varchar,
+    "IsActive" boolean NOT NULL,
+    "IsDeleted" boolean NOT NULL,
+    "IsRoot" boolean NOT NULL,
+    "LocationId" integer NOT NULL,
+    "Name" varchar,
+    "NumberOfCoordinates" integer,
+    "ParentLocationSectionId" integer,
+    "Type" integer NOT NULL,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION stockroom."LocationSection_Get"("Id" integer) RETURNS SETOF stockroom."LocationSection"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."LocationSection" t WHERE t."Id" = "LocationSection_Get"."Id"
+$$;
+
+CREATE FUNCTION stockroom."LocationSection_Insert"(INOUT "Id" integer, "Coordinate1" integer, "Coordinate2" integer, "Coordinate3" integer, "Description" varchar, "IsActive" boolean, "IsDeleted" boolean, "IsRoot" boolean, "LocationId" integer, "Name" varchar, "NumberOfCoordinates" integer, "ParentLocationSectionId" integer, "Type" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO stockroom."LocationSection" ("Coordinate1", "Coordinate2", "Coordinate3", "Description", "IsActive", "IsDeleted", "IsRoot", "LocationId", "Name", "NumberOfCoordinates", "ParentLocationSectionId", "Type")
+        VALUES ("LocationSection_Insert"."Coordinate1", "LocationSection_Insert"."Coordinate2", "LocationSection_Insert"."Coordinate3", "LocationSection_Insert"."Description", "LocationSection_Insert"."IsActive", "LocationSection_Insert"."IsDeleted", "LocationSection_Insert"."IsRoot", "LocationSection_Insert"."LocationId", "LocationSection_Insert"."Name", "LocationSection_Insert"."NumberOfCoordinates", "LocationSection_Insert"."ParentLocationSectionId", "LocationSection_Insert"."Type")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION stockroom."LocationSection_Update"("Id" integer, "Coordinate1" integer, "Coordinate2" integer, "Coordinate3" integer, "Description" varchar, "IsActive" boolean, "IsDeleted" boolean, "IsRoot" boolean, "LocationId" integer, "Name" varchar, "NumberOfCoordinates" integer, "ParentLocationSectionId" integer, "Type" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE stockroom."LocationSection" t SET "Coordinate1" = "LocationSection_Update"."Coordinate1", "Coordinate2" = "LocationSection_Update"."Coordinate2", "Coordinate3" = "LocationSection_Update"."Coordinate3", "Description" = "LocationSection_Update"."Description", "IsActive" = "LocationSection_Update"."IsActive", "IsDeleted" = "LocationSection_Update"."IsDeleted", "IsRoot" = "LocationSection_Update"."IsRoot", "LocationId" = "LocationSection_Update"."LocationId", "Name" = "LocationSection_Update"."Name", "NumberOfCoordinates" = "LocationSection_Update"."NumberOfCoordinates", "ParentLocationSectionId" = "LocationSection_Update"."ParentLocationSectionId", "Type" = "LocationSection_Update"."Type"
+        WHERE t."Id" = "LocationSection_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION stockroom."LocationSection_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM stockroom."LocationSection" t WHERE t."Id" = "LocationSection_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

@@ -1,0 +1,48 @@
+-- stockroom.Shipment (Shipment) and its procedures.
+CREATE TABLE stockroom."Shipment" (
+    "Id" serial,
+    "Comments" varchar,
+    "EditByUserId" integer,
+    "EditParentId" integer,
+    "EditRevisionNumber" integer,
+    "PickupDate" timestamp,
+    "RequestorFullName" varchar,
+    "ServiceDescription" varchar,
+    "ShipmentDate" timestamp,
+    "ShipmentNumber" varchar,
+    "ShipmentProvider" integer NOT NULL,
+    "ShipmentReceivingId" integer,
+    "ShipmentStatus" integer NOT NULL,
+    "ShipmentTrackNumber" varchar,
+    "ShipmentTrackingData" varchar,
+    "ShipmentTypeDescription" varchar,
+    "ShipperNumber" varchar,
+    "StockQueueStatus" integer NOT NULL,
+    "StockRequisitionId" integer NOT NULL,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION stockroom."Shipment_Get"("Id" integer) RETURNS SETOF stockroom."Shipment"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."Shipment" t WHERE t."Id" = "Shipment_Get"."Id"
+$$;
+
+CREATE FUNCTION stockroom."Shipment_Insert"(INOUT "Id" integer, "Comments" varchar, "EditByUserId" integer, "EditParentId" integer, "EditRevisionNumber" integer, "PickupDate" timestamp, "RequestorFullName" varchar, "ServiceDescription" varchar, "ShipmentDate" timestamp, "ShipmentNumber" varchar, "ShipmentProvider" integer, "ShipmentReceivingId" integer, "ShipmentStatus" integer, "ShipmentTrackNumber" varchar, "ShipmentTrackingData" varchar, "ShipmentTypeDescription" varchar, "ShipperNumber" varchar, "StockQueueStatus" integer, "StockRequisitionId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO stockroom."Shipment" ("Comments", "EditByUserId", "EditParentId", "EditRevisionNumber", "PickupDate", "RequestorFullName", "ServiceDescription", "ShipmentDate", "ShipmentNumber", "ShipmentProvider", "ShipmentReceivingId", "ShipmentStatus", "ShipmentTrackNumber", "ShipmentTrackingData", "ShipmentTypeDescription", "ShipperNumber", "StockQueueStatus", "StockRequisitionId")
+        VALUES ("Shipment_Insert"."Comments", "Shipment_Insert"."EditByUserId", "Shipment_Insert"."EditParentId", "Shipment_Insert"."EditRevisionNumber", "Shipment_Insert"."PickupDate", "Shipment_Insert"."RequestorFullName", "Shipment_Insert"."ServiceDescription", "Shipment_Insert"."ShipmentDate", "Shipment_Insert"."ShipmentNumber", "Shipment_Insert"."ShipmentProvider", "Shipment_Insert"."ShipmentReceivingId", "Shipment_Insert"."ShipmentStatus", "Shipment_Insert"."ShipmentTrackNumber", "Shipment_Insert"."ShipmentTrackingData", "Shipment_Insert"."ShipmentTypeDescription", "Shipment_Insert"."ShipperNumber", "Shipment_Insert"."StockQueueStatus", "Shipment_Insert"."StockRequisitionId")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION stockroom."Shipment_Update"("Id" integer, "Comments" varchar, "EditByUserId" integer, "EditParentId" integer, "EditRevisionNumber" integer, "PickupDate" timestamp, "RequestorFullName" varchar, "ServiceDescription" varchar, "ShipmentDate" timestamp, "ShipmentNumber" varchar, "ShipmentProvider" integer, "ShipmentReceivingId" integer, "ShipmentStatus" integer, "ShipmentTrackNumber" varchar, "ShipmentTrackingData" varchar, "ShipmentTypeDescription" varchar, "ShipperNumber" varchar, "StockQueueStatus" integer, "StockRequisitionId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE stockroom."Shipment" t SET "Comments" = "Shipment_Update"."Comments", "EditByUserId" = "Shipment_Update"."EditByUserId", "EditParentId" = "Shipment_Update"."EditParentId", "EditRevisionNumber" = "Shipment_Update"."EditRevisionNumber", "PickupDate" = "Shipment_Update"."PickupDate", "RequestorFullName" = "Shipment_Update"."RequestorFullName", "ServiceDescription" = "Shipment_Update"."ServiceDescription", "ShipmentDate" = "Shipment_Update"."ShipmentDate", "ShipmentNumber" = "Shipment_Update"."ShipmentNumber", "ShipmentProvider" = "Shipment_Update"."ShipmentProvider", "ShipmentReceivingId" = "Shipment_Update"."ShipmentReceivingId", "ShipmentStatus" = "Shipment_Update"."ShipmentStatus", "ShipmentTrackNumber" = "Shipment_Update"."ShipmentTrackNumber", "ShipmentTrackingData" = "Shipment_Update"."ShipmentTrackingData", "ShipmentTypeDescription" = "Shipment_Update"."ShipmentTypeDescription", "ShipperNumber" = "Shipment_Update"."ShipperNumber", "StockQueueStatus" = "Shipment_Update"."StockQueueStatus", "StockRequisitionId" = "Shipment_Update"."StockRequisitionId"
+        WHERE t."Id" = "Shipment_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION stockroom."Shipment_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM stockroom."Shipment" t WHERE t."Id" = "Shipment_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

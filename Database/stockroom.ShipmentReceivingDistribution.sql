@@ -1,0 +1,37 @@
+-- stockroom.ShipmentReceivingDistribution (ShipmentReceivingDistribution) and its procedures.
+CREATE TABLE stockroom."ShipmentReceivingDistribution" (
+    "Id" serial,
+    "Quantity" numeric NOT NULL,
+    "ShipmentItemDistributionId" integer NOT NULL,
+    "ShipmentReceivingId" integer NOT NULL,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION stockroom."ShipmentReceivingDistribution_Get"("Id" integer) RETURNS SETOF stockroom."ShipmentReceivingDistribution"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."ShipmentReceivingDistribution" t WHERE t."Id" = "ShipmentReceivingDistribution_Get"."Id"
+$$;
+
+CREATE FUNCTION stockroom."ShipmentReceivingDistribution_Insert"(INOUT "Id" integer, "Quantity" numeric, "ShipmentItemDistributionId" integer, "ShipmentReceivingId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO stockroom."ShipmentReceivingDistribution" ("Quantity", "ShipmentItemDistributionId", "ShipmentReceivingId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("ShipmentReceivingDistribution_Insert"."Quantity", "ShipmentReceivingDistribution_Insert"."ShipmentItemDistributionId", "ShipmentReceivingDistribution_Insert"."ShipmentReceivingId", "ShipmentReceivingDistribution_Insert"."CreatedBy", "ShipmentReceivingDistribution_Insert"."CreatedOn", "ShipmentReceivingDistribution_Insert"."ModifiedBy", "ShipmentReceivingDistribution_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION stockroom."ShipmentReceivingDistribution_Update"("Id" integer, "Quantity" numeric, "ShipmentItemDistributionId" integer, "ShipmentReceivingId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE stockroom."ShipmentReceivingDistribution" t SET "Quantity" = "ShipmentReceivingDistribution_Update"."Quantity", "ShipmentItemDistributionId" = "ShipmentReceivingDistribution_Update"."ShipmentItemDistributionId", "ShipmentReceivingId" = "ShipmentReceivingDistribution_Update"."ShipmentReceivingId", "CreatedBy" = "ShipmentReceivingDistribution_Update"."CreatedBy", "CreatedOn" = "ShipmentReceivingDistribution_Update"."CreatedOn", "ModifiedBy" = "ShipmentReceivingDistribution_Update"."ModifiedBy", "ModifiedOn" = "ShipmentReceivingDistribution_Update"."ModifiedOn"
+        WHERE t."Id" = "ShipmentReceivingDistribution_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION stockroom."ShipmentReceivingDistribution_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM stockroom."ShipmentReceivingDistribution" t WHERE t."Id" = "ShipmentReceivingDistribution_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

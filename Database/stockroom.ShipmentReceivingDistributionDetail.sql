@@ -1,0 +1,32 @@
+-- stockroom.ShipmentReceivingDistributionDetail (ShipmentReceivingDistributionDetail) and its procedures.
+CREATE TABLE stockroom."ShipmentReceivingDistributionDetail" (
+    "Id" serial,
+    "ShipmentItemDistributionDetailId" integer NOT NULL,
+    "ShipmentReceivingDistributionId" integer NOT NULL,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION stockroom."ShipmentReceivingDistributionDetail_Get"("Id" integer) RETURNS SETOF stockroom."ShipmentReceivingDistributionDetail"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."ShipmentReceivingDistributionDetail" t WHERE t."Id" = "ShipmentReceivingDistributionDetail_Get"."Id"
+$$;
+
+CREATE FUNCTION stockroom."ShipmentReceivingDistributionDetail_Insert"(INOUT "Id" integer, "ShipmentItemDistributionDetailId" integer, "ShipmentReceivingDistributionId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO stockroom."ShipmentReceivingDistributionDetail" ("ShipmentItemDistributionDetailId", "ShipmentReceivingDistributionId")
+        VALUES ("ShipmentReceivingDistributionDetail_Insert"."ShipmentItemDistributionDetailId", "ShipmentReceivingDistributionDetail_Insert"."ShipmentReceivingDistributionId")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION stockroom."ShipmentReceivingDistributionDetail_Update"("Id" integer, "ShipmentItemDistributionDetailId" integer, "ShipmentReceivingDistributionId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE stockroom."ShipmentReceivingDistributionDetail" t SET "ShipmentItemDistributionDetailId" = "ShipmentReceivingDistributionDetail_Update"."ShipmentItemDistributionDetailId", "ShipmentReceivingDistributionId" = "ShipmentReceivingDistributionDetail_Update"."ShipmentReceivingDistributionId"
+        WHERE t."Id" = "ShipmentReceivingDistributionDetail_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION stockroom."ShipmentReceivingDistributionDetail_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM stockroom."ShipmentReceivingDistributionDetail" t WHERE t."Id" = "ShipmentReceivingDistributionDetail_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;

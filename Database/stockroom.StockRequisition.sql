@@ -1,0 +1,95 @@
+-- stockroom.StockRequisition (StockRequisition, StockRequisitionDepartmentOrder, StockRequisitionDepartmentReturn, StockRequisitionMoveStockOrder, StockRequisitionPersonalOrder, StockRequisitionPersonalReturn, StockRequisitionPurchaseOrderReceive, StockRequisitionPurchaseOrderReturn, StockRequisitionWriteOff, StockRequisitionReceive) and its procedures.
+CREATE TABLE stockroom."StockRequisition" (
+    "Id" serial,
+    "RequisitionNumber" varchar,
+    "GroupNumber" varchar,
+    "RequisitionForStockId" integer NOT NULL,
+    "RequisitionFromStockId" integer NOT NULL,
+    "DepartmentId" integer,
+    "RequisitionedForId" integer,
+    "DeliveryLocationId" integer,
+    "DeliveryName" varchar,
+    "DeliveryAddress" varchar,
+    "DeliveryDate" timestamp NOT NULL,
+    "SupplyLocationId" integer,
+    "Status" integer NOT NULL,
+    "Type" integer NOT NULL,
+    "Reason" integer NOT NULL,
+    "ReasonComment" varchar,
+    "PurchaseOrderId" integer,
+    "RequestedById" integer NOT NULL,
+    "RequestedFirstName" varchar,
+    "RequestedLastName" varchar,
+    "RequestedEmail" varchar,
+    "RequestedDate" timestamp NOT NULL,
+    "PartiallyAuthorizedById" integer,
+    "PartiallyAuthorizedFirstName" varchar,
+    "PartiallyAuthorizedLastName" varchar,
+    "PartiallyAuthorizedEmail" varchar,
+    "PartiallyAuthorizedDate" timestamp,
+    "AuthorizedById" integer,
+    "AuthorizedFirstName" varchar,
+    "AuthorizedLastName" varchar,
+    "AuthorizedEmail" varchar,
+    "AuthorizedDate" timestamp,
+    "ForwardToId" integer,
+    "ForwardToFirstName" varchar,
+    "ForwardToLastName" varchar,
+    "ForwardToEmail" varchar,
+    "RejectedById" integer,
+    "RejectedByFirstName" varchar,
+    "RejectedByLastName" varchar,
+    "RejectedByEmail" varchar,
+    "RejectedDate" timestamp,
+    "CancelledById" integer,
+    "CancelledEmail" varchar,
+    "CancelledFirstName" varchar,
+    "CancelledLastName" varchar,
+    "CancelledDate" timestamp,
+    "EditById" integer,
+    "EditPendingChangeId" integer,
+    "EditParentId" integer,
+    "EditRevisionNumber" integer NOT NULL,
+    "EditComment" varchar,
+    "EditStatus" integer NOT NULL,
+    "RequisitionTotal" numeric NOT NULL,
+    "CurrencyConvRate" numeric NOT NULL,
+    "Comments" varchar,
+    "DuplicateOfId" integer,
+    "DuplicateOfNumber" varchar,
+    "CompanyCode" varchar,
+    "CompanyId" integer,
+    "IsDeleted" boolean NOT NULL,
+    "CurrentApprovalRuleStepId" integer,
+    "StockQueueStatus" integer NOT NULL,
+    "CreatedBy" integer NOT NULL,
+    "CreatedOn" timestamp NOT NULL,
+    "ModifiedBy" integer,
+    "ModifiedOn" timestamp,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION stockroom."StockRequisition_Get"("Id" integer) RETURNS SETOF stockroom."StockRequisition"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."StockRequisition" t WHERE t."Id" = "StockRequisition_Get"."Id"
+$$;
+
+CREATE FUNCTION stockroom."StockRequisition_Insert"(INOUT "Id" integer, "RequisitionNumber" varchar, "GroupNumber" varchar, "RequisitionForStockId" integer, "RequisitionFromStockId" integer, "DepartmentId" integer, "RequisitionedForId" integer, "DeliveryLocationId" integer, "DeliveryName" varchar, "DeliveryAddress" varchar, "DeliveryDate" timestamp, "SupplyLocationId" integer, "Status" integer, "Type" integer, "Reason" integer, "ReasonComment" varchar, "PurchaseOrderId" integer, "RequestedById" integer, "RequestedFirstName" varchar, "RequestedLastName" varchar, "RequestedEmail" varchar, "RequestedDate" timestamp, "PartiallyAuthorizedById" integer, "PartiallyAuthorizedFirstName" varchar, "PartiallyAuthorizedLastName" varchar, "PartiallyAuthorizedEmail" varchar, "PartiallyAuthorizedDate" timestamp, "AuthorizedById" integer, "AuthorizedFirstName" varchar, "AuthorizedLastName" varchar, "AuthorizedEmail" varchar, "AuthorizedDate" timestamp, "ForwardToId" integer, "ForwardToFirstName" varchar, "ForwardToLastName" varchar, "ForwardToEmail" varchar, "RejectedById" integer, "RejectedByFirstName" varchar, "RejectedByLastName" varchar, "RejectedByEmail" varchar, "RejectedDate" timestamp, "CancelledById" integer, "CancelledEmail" varchar, "CancelledFirstName" varchar, "CancelledLastName" varchar, "CancelledDate" timestamp, "EditById" integer, "EditPendingChangeId" integer, "EditParentId" integer, "EditRevisionNumber" integer, "EditComment" varchar, "EditStatus" integer, "RequisitionTotal" numeric, "CurrencyConvRate" numeric, "Comments" varchar, "DuplicateOfId" integer, "DuplicateOfNumber" varchar, "CompanyCode" varchar, "CompanyId" integer, "IsDeleted" boolean, "CurrentApprovalRuleStepId" integer, "StockQueueStatus" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO stockroom."StockRequisition" ("RequisitionNumber", "GroupNumber", "RequisitionForStockId", "RequisitionFromStockId", "DepartmentId", "RequisitionedForId", "DeliveryLocationId", "DeliveryName", "DeliveryAddress", "DeliveryDate", "SupplyLocationId", "Status", "Type", "Reason", "ReasonComment", "PurchaseOrderId", "RequestedById", "RequestedFirstName", "RequestedLastName", "RequestedEmail", "RequestedDate", "PartiallyAuthorizedById", "PartiallyAuthorizedFirstName", "PartiallyAuthorizedLastName", "PartiallyAuthorizedEmail", "PartiallyAuthorizedDate", "AuthorizedById", "AuthorizedFirstName", "AuthorizedLastName", "AuthorizedEmail", "AuthorizedDate", "ForwardToId", "ForwardToFirstName", "ForwardToLastName", "ForwardToEmail", "RejectedById", "RejectedByFirstName", "RejectedByLastName", "RejectedByEmail", "RejectedDate", "CancelledById", "CancelledEmail", "CancelledFirstName", "CancelledLastName", "CancelledDate", "EditById", "EditPendingChangeId", "EditParentId", "EditRevisionNumber", "EditComment", "EditStatus", "RequisitionTotal", "CurrencyConvRate", "Comments", "DuplicateOfId", "DuplicateOfNumber", "CompanyCode", "CompanyId", "IsDeleted", "CurrentApprovalRuleStepId", "StockQueueStatus", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("StockRequisition_Insert"."RequisitionNumber", "StockRequisition_Insert"."GroupNumber", "StockRequisition_Insert"."RequisitionForStockId", "StockRequisition_Insert"."RequisitionFromStockId", "StockRequisition_Insert"."DepartmentId", "StockRequisition_Insert"."RequisitionedForId", "StockRequisition_Insert"."DeliveryLocationId", "StockRequisition_Insert"."DeliveryName", "StockRequisition_Insert"."DeliveryAddress", "StockRequisition_Insert"."DeliveryDate", "StockRequisition_Insert"."SupplyLocationId", "StockRequisition_Insert"."Status", "StockRequisition_Insert"."Type", "StockRequisition_Insert"."Reason", "StockRequisition_Insert"."ReasonComment", "StockRequisition_Insert"."PurchaseOrderId", "StockRequisition_Insert"."RequestedById", "StockRequisition_Insert"."RequestedFirstName", "StockRequisition_Insert"."RequestedLastName", "StockRequisition_Insert"."RequestedEmail", "StockRequisition_Insert"."RequestedDate", "StockRequisition_Insert"."PartiallyAuthorizedById", "StockRequisition_Insert"."PartiallyAuthorizedFirstName", "StockRequisition_Insert"."PartiallyAuthorizedLastName", "StockRequisition_Insert"."PartiallyAuthorizedEmail", "StockRequisition_Insert"."PartiallyAuthorizedDate", "StockRequisition_Insert"."AuthorizedById", "StockRequisition_Insert"."AuthorizedFirstName", "StockRequisition_Insert"."AuthorizedLastName", "StockRequisition_Insert"."AuthorizedEmail", "StockRequisition_Insert"."AuthorizedDate", "StockRequisition_Insert"."ForwardToId", "StockRequisition_Insert"."ForwardToFirstName", "StockRequisition_Insert"."ForwardToLastName", "StockRequisition_Insert"."ForwardToEmail", "StockRequisition_Insert"."RejectedById", "StockRequisition_Insert"."RejectedByFirstName", "StockRequisition_Insert"."RejectedByLastName", "StockRequisition_Insert"."RejectedByEmail", "StockRequisition_Insert"."RejectedDate", "StockRequisition_Insert"."CancelledById", "StockRequisition_Insert"."CancelledEmail", "StockRequisition_Insert"."CancelledFirstName", "StockRequisition_Insert"."CancelledLastName", "StockRequisition_Insert"."CancelledDate", "StockRequisition_Insert"."EditById", "StockRequisition_Insert"."EditPendingChangeId", "StockRequisition_Insert"."EditParentId", "StockRequisition_Insert"."EditRevisionNumber", "StockRequisition_Insert"."EditComment", "StockRequisition_Insert"."EditStatus", "StockRequisition_Insert"."RequisitionTotal", "StockRequisition_Insert"."CurrencyConvRate", "StockRequisition_Insert"."Comments", "StockRequisition_Insert"."DuplicateOfId", "StockRequisition_Insert"."DuplicateOfNumber", "StockRequisition_Insert"."CompanyCode", "StockRequisition_Insert"."CompanyId", "StockRequisition_Insert"."IsDeleted", "StockRequisition_Insert"."CurrentApprovalRuleStepId", "StockRequisition_Insert"."StockQueueStatus", "StockRequisition_Insert"."CreatedBy", "StockRequisition_Insert"."CreatedOn", "StockRequisition_Insert"."ModifiedBy", "StockRequisition_Insert"."ModifiedOn")
+        RETURNING "Id", 1
+$$;
+
+CREATE FUNCTION stockroom."StockRequisition_Update"("Id" integer, "RequisitionNumber" varchar, "GroupNumber" varchar, "RequisitionForStockId" integer, "RequisitionFromStockId" integer, "DepartmentId" integer, "RequisitionedForId" integer, "DeliveryLocationId" integer, "DeliveryName" varchar, "DeliveryAddress" varchar, "DeliveryDate" timestamp, "SupplyLocationId" integer, "Status" integer, "Type" integer, "Reason" integer, "ReasonComment" varchar, "PurchaseOrderId" integer, "RequestedById" integer, "RequestedFirstName" varchar, "RequestedLastName" varchar, "RequestedEmail" varchar, "RequestedDate" timestamp, "PartiallyAuthorizedById" integer, "PartiallyAuthorizedFirstName" varchar, "PartiallyAuthorizedLastName" varchar, "PartiallyAuthorizedEmail" varchar, "PartiallyAuthorizedDate" timestamp, "AuthorizedById" integer, "AuthorizedFirstName" varchar, "AuthorizedLastName" varchar, "AuthorizedEmail" varchar, "AuthorizedDate" timestamp, "ForwardToId" integer, "ForwardToFirstName" varchar, "ForwardToLastName" varchar, "ForwardToEmail" varchar, "RejectedById" integer, "RejectedByFirstName" varchar, "RejectedByLastName" varchar, "RejectedByEmail" varchar, "RejectedDate" timestamp, "CancelledById" integer, "CancelledEmail" varchar, "CancelledFirstName" varchar, "CancelledLastName" varchar, "CancelledDate" timestamp, "EditById" integer, "EditPendingChangeId" integer, "EditParentId" integer, "EditRevisionNumber" integer, "EditComment" varchar, "EditStatus" integer, "RequisitionTotal" numeric, "CurrencyConvRate" numeric, "Comments" varchar, "DuplicateOfId" integer, "DuplicateOfNumber" varchar, "CompanyCode" varchar, "CompanyId" integer, "IsDeleted" boolean, "CurrentApprovalRuleStepId" integer, "StockQueueStatus" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE stockroom."StockRequisition" t SET "RequisitionNumber" = "StockRequisition_Update"."RequisitionNumber", "GroupNumber" = "StockRequisition_Update"."GroupNumber", "RequisitionForStockId" = "StockRequisition_Update"."RequisitionForStockId", "RequisitionFromStockId" = "StockRequisition_Update"."RequisitionFromStockId", "DepartmentId" = "StockRequisition_Update"."DepartmentId", "RequisitionedForId" = "StockRequisition_Update"."RequisitionedForId", "DeliveryLocationId" = "StockRequisition_Update"."DeliveryLocationId", "DeliveryName" = "StockRequisition_Update"."DeliveryName", "DeliveryAddress" = "StockRequisition_Update"."DeliveryAddress", "DeliveryDate" = "StockRequisition_Update"."DeliveryDate", "SupplyLocationId" = "StockRequisition_Update"."SupplyLocationId", "Status" = "StockRequisition_Update"."Status", "Type" = "StockRequisition_Update"."Type", "Reason" = "StockRequisition_Update"."Reason", "ReasonComment" = "StockRequisition_Update"."ReasonComment", "PurchaseOrderId" = "StockRequisition_Update"."PurchaseOrderId", "RequestedById" = "StockRequisition_Update"."RequestedById", "RequestedFirstName" = "StockRequisition_Update"."RequestedFirstName", "RequestedLastName" = "StockRequisition_Update"."RequestedLastName", "RequestedEmail" = "StockRequisition_Update"."RequestedEmail", "RequestedDate" = "StockRequisition_Update"."RequestedDate", "PartiallyAuthorizedById" = "StockRequisition_Update"."PartiallyAuthorizedById", "PartiallyAuthorizedFirstName" = "StockRequisition_Update"."PartiallyAuthorizedFirstName", "PartiallyAuthorizedLastName" = "StockRequisition_Update"."PartiallyAuthorizedLastName", "PartiallyAuthorizedEmail" = "StockRequisition_Update"."PartiallyAuthorizedEmail", "PartiallyAuthorizedDate" = "StockRequisition_Update"."PartiallyAuthorizedDate", "AuthorizedById" = "StockRequisition_Update"."AuthorizedById", "AuthorizedFirstName" = "StockRequisition_Update"."AuthorizedFirstName", "AuthorizedLastName" = "StockRequisition_Update"."AuthorizedLastName", "AuthorizedEmail" = "StockRequisition_Update"."AuthorizedEmail", "AuthorizedDate" = "StockRequisition_Update"."AuthorizedDate", "ForwardToId" = "StockRequisition_Update"."ForwardToId", "ForwardToFirstName" = "StockRequisition_Update"."ForwardToFirstName", "ForwardToLastName" = "StockRequisition_Update"."ForwardToLastName", "ForwardToEmail" = "StockRequisition_Update"."ForwardToEmail", "RejectedById" = "StockRequisition_Update"."RejectedById", "RejectedByFirstName" = "StockRequisition_Update"."RejectedByFirstName", "RejectedByLastName" = "StockRequisition_Update"."RejectedByLastName", "RejectedByEmail" = "StockRequisition_Update"."RejectedByEmail", "RejectedDate" = "StockRequisition_Update"."RejectedDate", "CancelledById" = "StockRequisition_Update"."CancelledById", "CancelledEmail" = "StockRequisition_Update"."CancelledEmail", "CancelledFirstName" = "StockRequisition_Update"."CancelledFirstName", "CancelledLastName" = "StockRequisition_Update"."CancelledLastName", "CancelledDate" = "StockRequisition_Update"."CancelledDate", "EditById" = "StockRequisition_Update"."EditById", "EditPendingChangeId" = "StockRequisition_Update"."EditPendingChangeId", "EditParentId" = "StockRequisition_Update"."EditParentId", "EditRevisionNumber" = "StockRequisition_Update"."EditRevisionNumber", "EditComment" = "StockRequisition_Update"."EditComment", "EditStatus" = "StockRequisition_Update"."EditStatus", "RequisitionTotal" = "StockRequisition_Update"."RequisitionTotal", "CurrencyConvRate" = "StockRequisition_Update"."CurrencyConvRate", "Comments" = "StockRequisition_Update"."Comments", "DuplicateOfId" = "StockRequisition_Update"."DuplicateOfId", "DuplicateOfNumber" = "StockRequisition_Update"."DuplicateOfNumber", "CompanyCode" = "StockRequisition_Update"."CompanyCode", "CompanyId" = "StockRequisition_Update"."CompanyId", "IsDeleted" = "StockRequisition_Update"."IsDeleted", "CurrentApprovalRuleStepId" = "StockRequisition_Update"."CurrentApprovalRuleStepId", "StockQueueStatus" = "StockRequisition_Update"."StockQueueStatus", "CreatedBy" = "StockRequisition_Update"."CreatedBy", "CreatedOn" = "StockRequisition_Update"."CreatedOn", "ModifiedBy" = "StockRequisition_Update"."ModifiedBy", "ModifiedOn" = "StockRequisition_Update"."ModifiedOn"
+        WHERE t."Id" = "StockRequisition_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+CREATE FUNCTION stockroom."StockRequisition_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH deleted AS (DELETE FROM stockroom."StockRequisition" t WHERE t."Id" = "StockRequisition_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM deleted
+$$;
