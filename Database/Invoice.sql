@@ -71,3 +71,62 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "Invoice" t WHERE t."Id" = "Invoice_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- qvQuickBooksDesktopInvoice (007's QvQBDInvoice): the invoices QuickBooks Desktop imports as bills,
+-- those approved (ApprovalStatus 2, Invoice.StatusApproval.Approved) and not posted (PostedStatus 1,
+-- StatusPosted.NotPosted), not deleted, with and without PO, exported for an active user (UserId).
+-- Department_Name is the department of the invoice's purchase order, else of the user who keyed it.
+-- Plpgsql, as the tables it joins load after this file.
+CREATE FUNCTION "qvQuickBooksDesktopInvoice"("UserId" integer)
+    RETURNS TABLE ("InvoiceId" integer, "SupplierName" varchar, "InvoiceDate" timestamp, "InvoiceNumber" varchar,
+        "Terms" varchar, "Department_Name" varchar, "CompanyCode" varchar)
+LANGUAGE plpgsql AS $$
+BEGIN
+    RETURN QUERY
+    SELECT i."Id", s."Name", i."Date", i."Number", coalesce(i."Terms", t."Name"),
+        coalesce((SELECT d."Name" FROM "InvoiceItem" ii
+                JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = ii."PurchaseRequestOrderId"
+                JOIN "Department" d ON d."Id" = o."Department_ID"
+                WHERE ii."InvoiceId" = i."Id" ORDER BY ii."Position" LIMIT 1),
+            (SELECT d."Name" FROM "User_Master" cu JOIN "Department" d ON d."Id" = cu."User_Dept"
+                WHERE cu."User_Id" = i."CreatedBy")),
+        c."Code"
+    FROM "Invoice" i
+    JOIN "Company" c ON c."Id" = i."CompanyId"
+    LEFT JOIN "Supplier" s ON s."Id" = i."SupplierId"
+    LEFT JOIN "Term" t ON t."Id" = i."TermId"
+    WHERE i."ApprovalStatus" = 2 AND i."PostedStatus" = 1 AND NOT i."IsDeleted"
+        AND EXISTS (SELECT 1 FROM "User_Master" u WHERE u."User_Id" = "qvQuickBooksDesktopInvoice"."UserId"
+            AND u."User_IsActive" AND NOT u."IsDeleted");
+END
+$$;
+
+CREATE FUNCTION "qvQuickBooksDesktopInvoice_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "qvQuickBooksDesktopInvoice"("UserId");
+    OPEN "Rows" FOR EXECUTE format('SELECT "InvoiceId", "SupplierName", "InvoiceDate", "InvoiceNumber", "Terms", '
+            '"Department_Name" FROM "qvQuickBooksDesktopInvoice"($1) ORDER BY %I %s LIMIT $2 OFFSET $3',
+            coalesce("OrderBy", 'InvoiceId'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "UserId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "qvQuickBooksDesktopInvoice_GetByCompanyCode"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL,
+    "CompanyCode" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "qvQuickBooksDesktopInvoice"("UserId") q
+        WHERE q."CompanyCode" = "qvQuickBooksDesktopInvoice_GetByCompanyCode"."CompanyCode";
+    OPEN "Rows" FOR EXECUTE format('SELECT "InvoiceId", "SupplierName", "InvoiceDate", "InvoiceNumber", "Terms", '
+            '"Department_Name" FROM "qvQuickBooksDesktopInvoice"($1) WHERE "CompanyCode" = $2 '
+            'ORDER BY %I %s LIMIT $3 OFFSET $4',
+            coalesce("OrderBy", 'InvoiceId'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "UserId", "CompanyCode", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

@@ -46,3 +46,56 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "InvoiceItem" t WHERE t."Position" = "InvoiceItem_Delete"."Position" AND t."InvoiceId" = "InvoiceItem_Delete"."InvoiceId" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- qvQuickBooksDesktopInvoiceItem (007's QvQBDInvoiceItem): the lines of the invoices of
+-- qvQuickBooksDesktopInvoice (Invoice.sql), so they line up with the invoices exported: the item's
+-- description, its general ledger code, the net total after the discount (a percentage) and its tax,
+-- the purchase order number and, as cost code, the charge-to of the purchase order line.
+CREATE FUNCTION "qvQuickBooksDesktopInvoiceItem"("UserId" integer)
+    RETURNS TABLE ("InvoiceId" integer, "Position" integer, "ItemName" varchar, "GeneralLedgerCode" varchar,
+        "Total" numeric, "VatTotal" numeric, "poNumber" varchar, "CostCodeName" varchar, "CompanyCode" varchar)
+LANGUAGE plpgsql AS $$
+BEGIN
+    RETURN QUERY
+    SELECT ii."InvoiceId", ii."Position", coalesce(ii."Description", ii."Code"), gl."Code",
+        round(ii."Quantity" * ii."Price" * (1 - ii."Discount" / 100), 2),
+        round(ii."Quantity" * ii."Price" * (1 - ii."Discount" / 100) * ii."TaxRate" / 100, 2),
+        ii."PurchaseOrderNumber", ct."Name", q."CompanyCode"
+    FROM "qvQuickBooksDesktopInvoice"("UserId") q
+    JOIN "InvoiceItem" ii ON ii."InvoiceId" = q."InvoiceId"
+    LEFT JOIN "GeneralLedger" gl ON gl."Id" = ii."GeneralLedgerId"
+    LEFT JOIN "PurchaseRequestOrderItem" oi ON oi."Id" = ii."PurchaseRequestOrderItemId"
+    LEFT JOIN "ChargeTo" ct ON ct."Id" = oi."ChargeToId";
+END
+$$;
+
+CREATE FUNCTION "qvQuickBooksDesktopInvoiceItem_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "qvQuickBooksDesktopInvoiceItem"("UserId");
+    OPEN "Rows" FOR EXECUTE format('SELECT "InvoiceId", "ItemName", "GeneralLedgerCode", "Total", "VatTotal", '
+            '"poNumber", "CostCodeName" FROM "qvQuickBooksDesktopInvoiceItem"($1) ORDER BY %I %s, "Position" '
+            'LIMIT $2 OFFSET $3',
+            coalesce("OrderBy", 'InvoiceId'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "UserId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "qvQuickBooksDesktopInvoiceItem_GetByCompanyCode"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL,
+    "CompanyCode" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "qvQuickBooksDesktopInvoiceItem"("UserId") q
+        WHERE q."CompanyCode" = "qvQuickBooksDesktopInvoiceItem_GetByCompanyCode"."CompanyCode";
+    OPEN "Rows" FOR EXECUTE format('SELECT "InvoiceId", "ItemName", "GeneralLedgerCode", "Total", "VatTotal", '
+            '"poNumber", "CostCodeName" FROM "qvQuickBooksDesktopInvoiceItem"($1) WHERE "CompanyCode" = $2 '
+            'ORDER BY %I %s, "Position" LIMIT $3 OFFSET $4',
+            coalesce("OrderBy", 'InvoiceId'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "UserId", "CompanyCode", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

@@ -57,7 +57,14 @@ namespace VelneNix.PcService
                 catch (Exception ex)
                 {
                     StaticProxy.Logger.Log(ex);
-                    Reply(context, 500, "application/json", Json(false, ex.Message, "Error"));
+                    try
+                    {
+                        Reply(context, 500, "application/json", Json(false, ex.Message, "Error"));
+                    }
+                    catch (Exception)
+                    {
+                        // The connection is gone (or HttpListener answered it already).
+                    }
                 }
             }
         }
@@ -89,25 +96,28 @@ namespace VelneNix.PcService
                 form = HttpUtility.ParseQueryString(reader.ReadToEnd());
             }
 
-            string refusal;
-            IUser user = SignIn(form["UserName"], form["Password"], out refusal);
-            if (user == null)
-            {
-                Reply(context, 200, "application/json", Json(false, refusal, "Unauthorized"));
-                return;
-            }
-
-            if (!integration.IsEnabled)
-            {
-                Reply(context, 200, "application/json", Json(false, QuickBooksDesktopIntegration.NAME + " integration is not enabled.", "Error"));
-                return;
-            }
-
-            var invoiceManager = (InvoiceManagerBase)integration.InvoiceManager;
-            User.CurrentUser = user;
-            ShUser.CurrentUser = user;
             try
             {
+                // Until the sign-in the request's user is the anonymous one (id -1), as the web
+                // application's request context gives it; the sign-in records the login with it.
+                ShUser.CurrentUser = new ShUser(-1);
+                string refusal;
+                IUser user = SignIn(form["UserName"], form["Password"], out refusal);
+                if (user == null)
+                {
+                    Reply(context, 200, "application/json", Json(false, refusal, "Unauthorized"));
+                    return;
+                }
+
+                if (!integration.IsEnabled)
+                {
+                    Reply(context, 200, "application/json", Json(false, QuickBooksDesktopIntegration.NAME + " integration is not enabled.", "Error"));
+                    return;
+                }
+
+                var invoiceManager = (InvoiceManagerBase)integration.InvoiceManager;
+                User.CurrentUser = user;
+                ShUser.CurrentUser = user;
                 if (load)
                 {
                     IMethodResult result = invoiceManager.Export("xml", HttpUtility.ParseQueryString(context.Request.Url.Query)).Result;

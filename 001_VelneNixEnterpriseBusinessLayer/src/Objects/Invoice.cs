@@ -33,122 +33,122 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         #region Fields
 
         [Key, Column("Id")]
-        private int id;
+        protected int id;
         [Column("ApprovalStatus")]
-        private Invoice.StatusApproval approvalStatus;
+        protected Invoice.StatusApproval approvalStatus;
         private ShAttributeCollection attributes;
         [Column("AuthorizedBy")]
-        private int? authorizedBy;
+        protected int? authorizedBy;
         [VirtualColumn("AuthorizedByEmail")]
-        private string authorizedByEmail;
+        protected string authorizedByEmail;
         [VirtualColumn("AuthorizedByFullName")]
-        private string authorizedByFullName;
+        protected string authorizedByFullName;
         [Column("AuthorizedDate")]
-        private DateTime? authorizedDate;
+        protected DateTime? authorizedDate;
         [VirtualColumn("CompanyCode")]
-        private string companyCode;
+        protected string companyCode;
         [Column("CompanyId")]
-        private int? companyId;
+        protected int? companyId;
         [VirtualColumn("CompanyName")]
-        private string companyName;
+        protected string companyName;
         [VirtualColumn("CreatedByEmail")]
-        private string createdByEmail;
+        protected string createdByEmail;
         [VirtualColumn("CreatedByFullName")]
-        private string createdByFullName;
+        protected string createdByFullName;
         private Currency currency;
         [Column("CurrencyId")]
-        private int currencyId;
+        protected int currencyId;
         [VirtualColumn("CurrencySymbol")]
-        private string currencySymbol;
+        protected string currencySymbol;
         [Column("Date")]
-        private DateTime date;
+        protected DateTime date;
         private DeliveryLocationCollection deliveryLocationsWithSpecificPermissions;
         [Column("DiscountValue")]
-        private decimal discountValue;
+        protected decimal discountValue;
         [Column("DueDate")]
-        private DateTime? dueDate;
+        protected DateTime? dueDate;
         [Column("Exported")]
-        private bool exported;
+        protected bool exported;
         [Column("ExportedDate")]
-        private DateTime? exportedDate;
+        protected DateTime? exportedDate;
         [Column("ExportedToSage")]
-        private bool exportedToSage;
+        protected bool exportedToSage;
         [Column("ExtensionData")]
-        private string extensionData;
+        protected string extensionData;
         [Column("ForwardedDate")]
-        private DateTime? forwardedDate;
+        protected DateTime? forwardedDate;
         [Column("ForwardedTo")]
-        private int? forwardedTo;
+        protected int? forwardedTo;
         [VirtualColumn("ForwardedToEmail")]
-        private string forwardedToEmail;
+        protected string forwardedToEmail;
         [VirtualColumn("ForwardedToFullName")]
-        private string forwardedToFullName;
+        protected string forwardedToFullName;
         [VirtualColumn("GrossTotal")]
-        private decimal grossTotal;
+        protected decimal grossTotal;
         [Column("Guid")]
-        private Guid guid;
+        protected Guid guid;
         [Column("IgnoreCanLoadPermissions")]
-        private bool ignoreCanLoadPermissions;
+        protected bool ignoreCanLoadPermissions;
         [Column("IntegrationAction")]
-        private Invoice.IntegrationActions integrationAction;
+        protected Invoice.IntegrationActions integrationAction;
         [Column("IsDeleted")]
-        private bool isDeleted;
+        protected bool isDeleted;
         private InvoiceItemCollection items;
         [Column("JobCostCode")]
-        private string jobCostCode;
+        protected string jobCostCode;
         [Column("NonPOInvoice")]
-        private bool nonPOInvoice;
+        protected bool nonPOInvoice;
         [Column("Notes")]
-        private string notes;
+        protected string notes;
         [Column("NumOfDaysFromInvoiceDate")]
-        private int numOfDaysFromInvoiceDate;
+        protected int numOfDaysFromInvoiceDate;
         [Column("Number")]
-        private string number;
+        protected string number;
         [Column("PercentageOfEarlyPaymentDiscount")]
-        private decimal percentageOfEarlyPaymentDiscount;
+        protected decimal percentageOfEarlyPaymentDiscount;
         [Column("PostedBy")]
-        private int? postedBy;
+        protected int? postedBy;
         [VirtualColumn("PostedByEmail")]
-        private string postedByEmail;
+        protected string postedByEmail;
         [VirtualColumn("PostedByFullName")]
-        private string postedByFullName;
+        protected string postedByFullName;
         [Column("PostedStatus")]
-        private Invoice.StatusPosted postedStatus;
+        protected Invoice.StatusPosted postedStatus;
         [Column("PostingDate")]
-        private DateTime? postingDate;
+        protected DateTime? postingDate;
         [Column("ReceiptDate")]
-        private DateTime? receiptDate;
+        protected DateTime? receiptDate;
         [Column("RejectedBy")]
-        private int? rejectedBy;
+        protected int? rejectedBy;
         [VirtualColumn("RejectedByEmail")]
-        private string rejectedByEmail;
+        protected string rejectedByEmail;
         [VirtualColumn("RejectedByFullName")]
-        private string rejectedByFullName;
+        protected string rejectedByFullName;
         [Column("RejectedDate")]
-        private DateTime? rejectedDate;
+        protected DateTime? rejectedDate;
         private DocumentCollection relatedDocuments;
         [Column("SageExportDate")]
-        private DateTime? sageExportDate;
+        protected DateTime? sageExportDate;
         private InvoiceStatusCommentCollection statusComments;
         private Supplier supplier;
         [Column("SupplierId")]
-        private int? supplierId;
+        protected int? supplierId;
         [VirtualColumn("SupplierName")]
-        private string supplierName;
+        protected string supplierName;
         [Column("Tax")]
-        private decimal tax;
+        protected decimal tax;
         [Column("TaxOverride")]
-        private decimal? taxOverride;
+        protected decimal? taxOverride;
         [Column("TermId")]
-        private int? termId;
+        protected int? termId;
         [Column("Terms")]
-        private string terms;
+        protected string terms;
         [Column("Total")]
-        private decimal total;
+        protected decimal total;
         [Column("TotalIncludingEarlyPaymentDiscount")]
-        private decimal totalIncludingEarlyPaymentDiscount;
+        protected decimal totalIncludingEarlyPaymentDiscount;
         [Column("TwinfieldPeriod")]
-        private DateTime? twinfieldPeriod;
+        protected DateTime? twinfieldPeriod;
         private Filter filter;
         private object[] args;
 

@@ -24,60 +24,60 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         /// A line is keyed by its invoice and its position on that invoice.
         /// </summary>
         [Key, Column("Position")]
-        private int id;
+        protected int id;
         private ShAttributeCollection attributes;
         [VirtualColumn("ChargeToName")]
-        private string chargeToName;
+        protected string chargeToName;
         [Column("Code")]
-        private string code;
+        protected string code;
         [VirtualColumn("DepartmentId")]
-        private int departmentId;
+        protected int departmentId;
         [Column("Description")]
-        private string description;
+        protected string description;
         [Column("Discount")]
-        private decimal discount;
+        protected decimal discount;
         [VirtualColumn("GeneralLedgerCode")]
-        private string generalLedgerCode;
+        protected string generalLedgerCode;
         [Column("GeneralLedgerId")]
-        private int generalLedgerId;
+        protected int generalLedgerId;
         private Invoice invoice;
         [Key, Column("InvoiceId")]
-        private int invoiceId;
+        protected int invoiceId;
         /// <summary>
         /// The stored position, read back from the row; zero for a line that was never saved.
         /// </summary>
         [VirtualColumn("Position")]
-        private int invoicePosition;
+        protected int invoicePosition;
         [VirtualColumn("OrderAuthorizedBy")]
-        private int orderAuthorizedBy;
+        protected int orderAuthorizedBy;
         [Column("Price")]
-        private decimal price;
+        protected decimal price;
         [Column("PurchaseOrderNumber")]
-        private string purchaseOrderNumber;
+        protected string purchaseOrderNumber;
         [Column("PurchaseRequestOrderId")]
-        private int? purchaseRequestOrderId;
+        protected int? purchaseRequestOrderId;
         [Column("PurchaseRequestOrderItemId")]
-        private int? purchaseRequestOrderItemId;
+        protected int? purchaseRequestOrderItemId;
         [Column("Quantity")]
-        private decimal quantity;
+        protected decimal quantity;
         [VirtualColumn("QuantityReceived")]
-        private decimal quantityReceived;
+        protected decimal quantityReceived;
         [VirtualColumn("TaxAmount")]
-        private decimal taxAmount;
+        protected decimal taxAmount;
         [VirtualColumn("TaxArchived")]
-        private bool taxArchived;
+        protected bool taxArchived;
         [VirtualColumn("TaxCode")]
-        private string taxCode;
+        protected string taxCode;
         [Column("TaxId")]
-        private int taxId;
+        protected int taxId;
         [Column("TaxRate")]
-        private decimal taxRate;
+        protected decimal taxRate;
         [VirtualColumn("Total")]
-        private decimal total;
+        protected decimal total;
         [Column("UnitOfMeasure")]
-        private string unitOfMeasure;
+        protected string unitOfMeasure;
         [Column("UnitOfMeasureId")]
-        private int unitOfMeasureId;
+        protected int unitOfMeasureId;
 
         #endregion
 
