@@ -19,9 +19,51 @@ CREATE TABLE "Notification" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "Notification_Get"("Id" integer) RETURNS SETOF "Notification"
+-- A notification with the names of the user who sent it and of the user it names (its VirtualColumns).
+-- plpgsql, so that User_Master may load after this file.
+CREATE FUNCTION "Notification_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR SELECT n.*, f."User_FirstName" AS "FromUserFirstName", f."User_LastName" AS "FromUserLastName",
+            t."User_FirstName" AS "ToUserFirstName", t."User_LastName" AS "ToUserLastName"
+        FROM "Notification" n
+        LEFT JOIN "User_Master" f ON f."User_Id" = n."FromUserId"
+        LEFT JOIN "User_Master" t ON t."User_Id" = n."ToUserId"
+        WHERE n."Id" = "Notification_Get"."Id";
+END
+$$;
+
+-- Every notification, paged.
+CREATE FUNCTION "Notification_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "Notification";
+    OPEN "Rows" FOR EXECUTE format('SELECT * FROM (SELECT n.*, f."User_FirstName" AS "FromUserFirstName", f."User_LastName" AS "FromUserLastName", t."User_FirstName" AS "ToUserFirstName", t."User_LastName" AS "ToUserLastName" FROM "Notification" n LEFT JOIN "User_Master" f ON f."User_Id" = n."FromUserId" LEFT JOIN "User_Master" t ON t."User_Id" = n."ToUserId") q ORDER BY %I %s LIMIT $1 OFFSET $2',
+            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+-- What the user's notification list shows: the user's notifications that are not deleted, newest first.
+CREATE FUNCTION "Notification_GetByUISearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "Notification" n WHERE n."UserId" = "Notification_GetByUISearchParameters"."UserId" AND NOT n."IsDelete";
+    OPEN "Rows" FOR EXECUTE format('SELECT * FROM (SELECT n.*, f."User_FirstName" AS "FromUserFirstName", f."User_LastName" AS "FromUserLastName", t."User_FirstName" AS "ToUserFirstName", t."User_LastName" AS "ToUserLastName" FROM "Notification" n LEFT JOIN "User_Master" f ON f."User_Id" = n."FromUserId" LEFT JOIN "User_Master" t ON t."User_Id" = n."ToUserId") q WHERE "UserId" = $3 AND NOT "IsDelete" ORDER BY %I %s LIMIT $1 OFFSET $2',
+            coalesce("OrderBy", 'CreatedOn'), CASE WHEN "OrderBy" IS NULL OR "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END, "UserId";
+END
+$$;
+
+-- qvNotificationCount: how many of the user's notifications are unread and not deleted.
+CREATE FUNCTION "qvNotificationCount_GetBySearchParameters"("UserId" integer) RETURNS TABLE ("NotificationCount" integer)
 LANGUAGE sql AS $$
-    SELECT * FROM "Notification" t WHERE t."Id" = "Notification_Get"."Id"
+    SELECT count(*)::integer FROM "Notification" n
+    WHERE n."UserId" = "qvNotificationCount_GetBySearchParameters"."UserId" AND NOT n."IsRead" AND NOT n."IsDelete"
 $$;
 
 CREATE FUNCTION "Notification_Insert"(INOUT "Id" integer, "UserId" integer, "FromUserId" integer, "ToUserId" integer, "Type" integer, "EntityId" integer, "EntityType" integer, "Description" varchar, "Link" varchar, "LinkLabel" varchar, "IsRead" boolean, "IsDelete" boolean, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)

@@ -29,6 +29,11 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings
         public SmtpDeliveryMethod DeliveryMethod { get; set; }
 
         /// <summary>
+        /// The folder each message is written to when DeliveryMethod is SpecifiedPickupDirectory
+        /// </summary>
+        public string PickupDirectoryLocation { get; set; }
+
+        /// <summary>
         /// Should use default credentials or not
         /// </summary>
         public bool UseDefaultCredentials { get; set; }
@@ -94,6 +99,7 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings
             {
                 Port = this.SmtpPort,
                 DeliveryMethod = this.DeliveryMethod,
+                PickupDirectoryLocation = this.PickupDirectoryLocation,
                 UseDefaultCredentials = this.UseDefaultCredentials,
                 Host = this.SmtpHost,
                 DeliveryFormat = this.DeliveryFormat,
@@ -115,6 +121,7 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings
             {
                 Port = this.SmtpPort,
                 DeliveryMethod = this.DeliveryMethod,
+                PickupDirectoryLocation = this.PickupDirectoryLocation,
                 UseDefaultCredentials = this.UseDefaultCredentials,
                 Host = this.SmtpHost,
                 DeliveryFormat = this.DeliveryFormat,
