@@ -66,6 +66,8 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
         private PersistentEntity memento;
         private string lastAuditTrailMessage;
 
+        private ShAuditTrailCollection auditTrail;
+
         #endregion
 
         #region Events
@@ -483,10 +485,16 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
                 if (!this.IsAuditTrailEnabled)
                     return null;
                 // This cast assumes the entity implements ISinglePrimaryKeyEntity. An auditable
-                // entity without it throws a NullReferenceException here.
-                return new ShAuditTrailCollection(ShAuditTrailCollection.Filter.ByEntityTypeAndEntityId,
-                    this.AuditableEntityAttribute.EntityType,
-                    (this as ISinglePrimaryKeyEntity).Id, null, null, null);
+                // entity without it throws a NullReferenceException here. Loaded on first use and
+                // kept, so a reload refreshes this same collection.
+                if (this.auditTrail == null)
+                {
+                    this.auditTrail = new ShAuditTrailCollection(ShAuditTrailCollection.Filter.ByEntityTypeAndEntityId,
+                        this.AuditableEntityAttribute.EntityType,
+                        (this as ISinglePrimaryKeyEntity).Id, null, null, null);
+                    this.auditTrail.Load();
+                }
+                return this.auditTrail;
             }
         }
 
