@@ -98,3 +98,44 @@ CREATE FUNCTION "Company_GetByMainCompany"() RETURNS SETOF "Company"
 LANGUAGE sql AS $$
     SELECT * FROM "Company" c WHERE c."IsMainCompany" AND NOT c."IsDeleted" ORDER BY c."Id" LIMIT 1
 $$;
+
+CREATE FUNCTION "Company_Get"("Id" integer) RETURNS SETOF "Company"
+LANGUAGE sql AS $$
+    SELECT * FROM "Company" t WHERE t."Id" = "Company_Get"."Id"
+$$;
+
+CREATE FUNCTION "Company_Update"("Id" integer, "Name" varchar, "Code" varchar, "Address" varchar, "CustomAddress" varchar, "Phone" varchar, "Fax" varchar, "Email" varchar, "Url" varchar, "Logo" varchar, "PrintLogo" boolean, "TaxLabel" varchar, "TaxNumber" varchar, "TaxId" integer, "BaseCurrencyId" integer, "IsActive" boolean, "IsDeleted" boolean, "IsDepartment" boolean, "IsMainCompany" boolean, "AuthoriseOwnPO" boolean, "DisplayPurchaseRequisitionNumber" boolean, "EditPurchaseOrderEnabled" boolean, "InvoicingModuleEnabled" boolean, "OrderAuditModuleEnabled" boolean, "QuickBooksEnabled" boolean, "SageEnabled" boolean, "InvoiceTolerance" numeric, "InvoiceTolerancePercent" numeric, "OrdersInvoicableFrom" timestamp, "DocumentsFolderSizeLimit" bigint, "EmailSenderTypeForNotifications" integer, "EmailSenderTypeForSupplierMail" integer, "MaxUsers" integer, "MonthlyPricingPlan" integer, "Periodicity" varchar, "PurchaseOrderFooter" varchar, "StartOfFinancialYear" timestamp, "TimeZoneId" varchar, "TwinfieldFinancialPeriod" timestamp, "APAutomationPrefix" varchar, "Guid" uuid, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "Company" t SET "Name" = "Company_Update"."Name", "Code" = "Company_Update"."Code", "Address" = "Company_Update"."Address", "CustomAddress" = "Company_Update"."CustomAddress", "Phone" = "Company_Update"."Phone", "Fax" = "Company_Update"."Fax", "Email" = "Company_Update"."Email", "Url" = "Company_Update"."Url", "Logo" = "Company_Update"."Logo", "PrintLogo" = "Company_Update"."PrintLogo", "TaxLabel" = "Company_Update"."TaxLabel", "TaxNumber" = "Company_Update"."TaxNumber", "TaxId" = "Company_Update"."TaxId", "BaseCurrencyId" = "Company_Update"."BaseCurrencyId", "IsActive" = "Company_Update"."IsActive", "IsDeleted" = "Company_Update"."IsDeleted", "IsDepartment" = "Company_Update"."IsDepartment", "IsMainCompany" = "Company_Update"."IsMainCompany", "AuthoriseOwnPO" = "Company_Update"."AuthoriseOwnPO", "DisplayPurchaseRequisitionNumber" = "Company_Update"."DisplayPurchaseRequisitionNumber", "EditPurchaseOrderEnabled" = "Company_Update"."EditPurchaseOrderEnabled", "InvoicingModuleEnabled" = "Company_Update"."InvoicingModuleEnabled", "OrderAuditModuleEnabled" = "Company_Update"."OrderAuditModuleEnabled", "QuickBooksEnabled" = "Company_Update"."QuickBooksEnabled", "SageEnabled" = "Company_Update"."SageEnabled", "InvoiceTolerance" = "Company_Update"."InvoiceTolerance", "InvoiceTolerancePercent" = "Company_Update"."InvoiceTolerancePercent", "OrdersInvoicableFrom" = "Company_Update"."OrdersInvoicableFrom", "DocumentsFolderSizeLimit" = "Company_Update"."DocumentsFolderSizeLimit", "EmailSenderTypeForNotifications" = "Company_Update"."EmailSenderTypeForNotifications", "EmailSenderTypeForSupplierMail" = "Company_Update"."EmailSenderTypeForSupplierMail", "MaxUsers" = "Company_Update"."MaxUsers", "MonthlyPricingPlan" = "Company_Update"."MonthlyPricingPlan", "Periodicity" = "Company_Update"."Periodicity", "PurchaseOrderFooter" = "Company_Update"."PurchaseOrderFooter", "StartOfFinancialYear" = "Company_Update"."StartOfFinancialYear", "TimeZoneId" = "Company_Update"."TimeZoneId", "TwinfieldFinancialPeriod" = "Company_Update"."TwinfieldFinancialPeriod", "APAutomationPrefix" = "Company_Update"."APAutomationPrefix", "Guid" = "Company_Update"."Guid", "CreatedBy" = "Company_Update"."CreatedBy", "CreatedOn" = "Company_Update"."CreatedOn", "ModifiedBy" = "Company_Update"."ModifiedBy", "ModifiedOn" = "Company_Update"."ModifiedOn"
+        WHERE t."Id" = "Company_Update"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+-- Archiving keeps the row: the company is marked deleted (Company.Archive has made it inactive).
+CREATE FUNCTION "Company_Delete"("Id" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH archived AS (UPDATE "Company" t SET "IsDeleted" = true, "IsActive" = false
+            WHERE t."Id" = "Company_Delete"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM archived
+$$;
+
+-- Lookups by name, code (compared case aside), guid and AP automation prefix.
+CREATE FUNCTION "Company_GetByName"("Name" varchar) RETURNS SETOF "Company"
+LANGUAGE sql AS $$
+    SELECT * FROM "Company" c WHERE lower(c."Name") = lower("Company_GetByName"."Name")
+$$;
+
+CREATE FUNCTION "Company_GetByCode"("Code" varchar) RETURNS SETOF "Company"
+LANGUAGE sql AS $$
+    SELECT * FROM "Company" c WHERE lower(c."Code") = lower("Company_GetByCode"."Code")
+$$;
+
+CREATE FUNCTION "Company_GetByGuid"("Guid" uuid) RETURNS SETOF "Company"
+LANGUAGE sql AS $$
+    SELECT * FROM "Company" c WHERE c."Guid" = "Company_GetByGuid"."Guid"
+$$;
+
+CREATE FUNCTION "Company_GetByAPAutomationPrefix"("APAutomationPrefix" varchar) RETURNS SETOF "Company"
+LANGUAGE sql AS $$
+    SELECT * FROM "Company" c WHERE c."APAutomationPrefix" = "Company_GetByAPAutomationPrefix"."APAutomationPrefix" AND NOT c."IsDeleted"
+$$;

@@ -37,3 +37,25 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "Permission" t WHERE t."Id" = "Permission_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The catalogue of permissions a user or group can be granted: each object type
+-- (Permission.PermissionObjectType) with each operation (PermissionOperation) at each reach
+-- (PermissionAccessType: Own, All, SpecificSubset; Any only matches grants). Users' and groups'
+-- permission rows point at these (User.SaveLinkedProperties looks them up).
+INSERT INTO "Permission" ("ObjectType", "Operation", "AccessType", "IsActive", "IsDeleted", "CreatedBy", "CreatedOn")
+    SELECT o, op, a, true, false, 1, timestamp '2020-01-01'
+        FROM unnest(ARRAY[1,2,3,4,5,6,7,8,9,10,11,12,13,14,16,17,18,19,20,21,22,23,24,27,28,29,30,100,101,102,103,200,201,202,203,204,205,206,300,400,401,500,501,550,551,560,561,570,571,600,610,700,701,702,703,704,705,800,1000,1001,1020,1050,1051,1052,620,621,630,631,640,641,9998,9999]) o, generate_series(1, 9) op, generate_series(2, 4) a
+        ORDER BY o, op, a;
+
+CREATE FUNCTION "Permission_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT * FROM "Permission" t WHERE NOT t."IsDeleted"';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Id'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

@@ -54,11 +54,6 @@ CREATE TABLE "User_Master" (
     "ModifiedOn" timestamp
 );
 
-CREATE FUNCTION "User_Master_Get"("User_Id" integer) RETURNS SETOF "User_Master"
-LANGUAGE sql AS $$
-    SELECT * FROM "User_Master" u WHERE u."User_Id" = "User_Master_Get"."User_Id"
-$$;
-
 CREATE FUNCTION "User_Master_Insert"(
     INOUT "User_Id" integer,
     "User_EmailId" varchar, "User_Password" varchar, "User_FirstName" varchar,
@@ -186,8 +181,104 @@ LANGUAGE sql AS $$
                 ORDER BY c."Id" LIMIT 1)
 $$;
 
+-- The user's row with the columns the user's virtual fields read: department and its company,
+-- group, supervisor, title, account limits and proxy. The loads and lists below select from it.
+CREATE FUNCTION "User_Master_Query"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $q$
+    SELECT $$SELECT u.*, d."Name" AS "DepartmentName", d."Code" AS "DepartmentCode", d."LocationId",
+            c."Id" AS "CompanyId", c."Code" AS "CompanyCode", c."Name" AS "CompanyName", g."Name" AS "GroupName",
+            nullif(concat_ws(' ', s."User_FirstName", s."User_LastName"), '') AS "SupervisorFullName",
+            ti."Name" AS "TitleName", a."TransactionLimit", a."PeriodicLimit", a."LowerLimit",
+            nullif(concat_ws(' ', p."User_FirstName", p."User_LastName"), '') AS "ProxyFullName",
+            p."User_EmailId" AS "ProxyEmailId", pd."Name" AS "ProxyDepartmentName",
+            p."InheritApprovePermissions" AS "ProxyInheritApprovePermissions"
+        FROM "User_Master" u LEFT JOIN "Department" d ON d."Id" = u."User_Dept"
+            LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Group" g ON g."Id" = u."GroupId"
+            LEFT JOIN "User_Master" s ON s."User_Id" = u."User_Supervisor"
+            LEFT JOIN "UserTitle" ti ON ti."Id" = u."TitleId" LEFT JOIN "Account" a ON a."Id" = u."AccountID"
+            LEFT JOIN "User_Master" p ON p."User_Id" = u."ProxyId" LEFT JOIN "Department" pd ON pd."Id" = p."User_Dept"$$
+$q$;
+
+CREATE FUNCTION "User_Master_Get"("User_Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "User_Master_Query"() || ' WHERE u."User_Id" = $1' USING "User_Id";
+END
+$$;
+
 -- A user by login name, the e-mail address (compared case aside, as SQL Server's collation does).
-CREATE FUNCTION "User_Master_GetByUserName"("Username" varchar) RETURNS SETOF "User_Master"
-LANGUAGE sql AS $$
-    SELECT * FROM "User_Master" u WHERE lower(u."User_EmailId") = lower("User_Master_GetByUserName"."Username")
+CREATE FUNCTION "User_Master_GetByUserName"("Username" varchar, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "User_Master_Query"() || ' WHERE lower(u."User_EmailId") = lower($1)' USING "Username";
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetByGuid"("Guid" uuid, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "User_Master_Query"() || ' WHERE u."Guid" = $1' USING "Guid";
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetByGuidAndCompanyGuid"("Guid" uuid, "CompanyGuid" uuid, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "User_Master_Query"() || ' WHERE u."Guid" = $1 AND c."Guid" = $2' USING "Guid", "CompanyGuid";
+END
+$$;
+
+-- Lists of users. A search string matches the names and the e-mail address.
+CREATE FUNCTION "User_Master_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := "User_Master_Query"();
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'User_Id'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+-- Users still in use (or, given IsActive/IsDelete, in that state) of a company, by search string.
+CREATE FUNCTION "User_Master_GetAllValid"("SearchString" varchar, "IsActive" boolean, "IsDelete" boolean, "CompanyId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := "User_Master_Query"() || ' WHERE ($1 IS NULL OR concat_ws('' '', u."User_FirstName", u."User_LastName", u."User_EmailId") ILIKE ''%'' || $1 || ''%'') AND u."User_IsActive" = coalesce($2, true) AND u."IsDeleted" = coalesce($3, false) AND ($4 IS NULL OR c."Id" = $4)';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "SearchString", "IsActive", "IsDelete", "CompanyId";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $5 OFFSET $6', coalesce("OrderBy", 'User_Id'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "SearchString", "IsActive", "IsDelete", "CompanyId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetByGroup"("GroupId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := "User_Master_Query"() || ' WHERE u."GroupId" = $1';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "GroupId";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'User_Id'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "GroupId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+-- A department's users, by search string; OnlyValid leaves out the inactive and archived.
+CREATE FUNCTION "User_Master_GetByDepartmentSearchParameters"("DepartmentId" integer, "SearchString" varchar, "OnlyValid" boolean, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := "User_Master_Query"() || ' WHERE u."User_Dept" = $1 AND ($2 IS NULL OR concat_ws('' '', u."User_FirstName", u."User_LastName", u."User_EmailId") ILIKE ''%'' || $2 || ''%'') AND (NOT coalesce($3, false) OR (u."User_IsActive" AND NOT u."IsDeleted"))';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "DepartmentId", "SearchString", "OnlyValid";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $4 OFFSET $5', coalesce("OrderBy", 'User_Id'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "DepartmentId", "SearchString", "OnlyValid", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
 $$;

@@ -29,3 +29,14 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."UserBccEmailHeader" t WHERE t."Id" = "UserBccEmailHeader_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- A user's header (by "User" or "UserId", the user's id).
+CREATE FUNCTION shared."UserBccEmailHeader_GetByUser"("User" integer) RETURNS SETOF shared."UserBccEmailHeader"
+LANGUAGE sql AS $$
+    SELECT * FROM shared."UserBccEmailHeader" t WHERE t."UserId" = "UserBccEmailHeader_GetByUser"."User"
+$$;
+
+CREATE FUNCTION shared."UserBccEmailHeader_GetByUserId"("UserId" integer) RETURNS SETOF shared."UserBccEmailHeader"
+LANGUAGE sql AS $$
+    SELECT * FROM shared."UserBccEmailHeader" t WHERE t."UserId" = "UserBccEmailHeader_GetByUserId"."UserId"
+$$;

@@ -36,6 +36,7 @@ public static class Program
         while (true)
         {
             var client = listener.AcceptTcpClient();
+            client.NoDelay = true; // each reply goes out at once, not held back for the next ACK (Nagle)
             new Thread(() => new TdsSession(client, settings).Run()) { IsBackground = true }.Start();
         }
     }

@@ -147,11 +147,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         /// <summary>
-        /// The user's budget account; read by the caller (Load).
+        /// The user's budget account, a new one while the user has none; read by the caller (Load).
         /// </summary>
         public Account Account
         {
-            get { return account ?? (accountId != 0 ? account = new Account(accountId) : null); }
+            get { return account ?? (account = new Account(accountId)); }
             set { account = value; accountId = value?.Id ?? 0; }
         }
 

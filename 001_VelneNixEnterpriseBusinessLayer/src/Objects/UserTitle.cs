@@ -17,6 +17,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         [Key, Column("Id")]
         private int id;
 
+        [Column("Name")]
+        private string name;
+
         #endregion
 
         #region Constructors
@@ -35,6 +38,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         #region Properties
 
         public int Id => id;
+
+        /// <summary>
+        /// The title's name, which UserTitleCollection looks titles up by.
+        /// </summary>
+        public string Name { get => name; set => name = value; }
 
         #endregion
     }
