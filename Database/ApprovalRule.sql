@@ -21,9 +21,38 @@ CREATE TABLE "ApprovalRule" (
     PRIMARY KEY ("RuleID")
 );
 
-CREATE FUNCTION "ApprovalRule_Get"("RuleID" integer) RETURNS SETOF "ApprovalRule"
+-- The rules of ids, with what a rule shows beside its own columns (its department, the count of
+-- its live steps and their approvers, its latest version and revision, the first being 1), one page in the order asked for (by
+-- column, else the order of ids). Every procedure below hands its rows over through it.
+CREATE FUNCTION "ApprovalRule_Rows"(ids integer[], "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1) RETURNS refcursor
+LANGUAGE plpgsql AS $$
+DECLARE
+    c refcursor;
+BEGIN
+    OPEN c FOR EXECUTE format('SELECT * FROM (SELECT r.*, d."Name" AS "Department_Name", d."Code" AS "Department_Code",
+            co."Code" AS "Company_Code", coalesce(st.n, 0)::integer AS "NumberOfSteps",
+            coalesce(st.approvers, 0)::integer AS "NumberOfRequiredApprovers", v."EditChildRuleId",
+            greatest(r."EditRevisionNumber", v.revision, 1) AS "LastEditRevisionNumber"
+        FROM "ApprovalRule" r
+        LEFT JOIN "Department" d ON d."Id" = r."DepartmentId"
+        LEFT JOIN "Company" co ON co."Id" = d."CompanyId"
+        LEFT JOIN LATERAL (SELECT count(*) AS n, sum(s."NumberOfRequiredApprovers") AS approvers FROM "ApprovalRuleStep" s
+            WHERE s."RuleId" = r."RuleID" AND s."IsActive" IS NOT FALSE AND s."IsDeleted" IS NOT TRUE) st ON true
+        LEFT JOIN LATERAL (SELECT max(x."RuleID") AS "EditChildRuleId", max(x."EditRevisionNumber") AS revision FROM "ApprovalRule" x
+            WHERE x."EditParentRuleID" = r."RuleID") v ON true
+        WHERE r."RuleID" = ANY($1)) q ORDER BY %s %s LIMIT $2 OFFSET $3',
+        CASE WHEN "OrderBy" IS NULL THEN 'array_position($1, q."RuleID")' ELSE quote_ident("OrderBy") END,
+        CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING ids, CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    RETURN c;
+END
+$$;
+
+CREATE FUNCTION "ApprovalRule_Get"("RuleID" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ApprovalRule" t WHERE t."RuleID" = "ApprovalRule_Get"."RuleID"
+    SELECT "ApprovalRule_Rows"(ARRAY["ApprovalRule_Get"."RuleID"])
 $$;
 
 CREATE FUNCTION "ApprovalRule_Insert"(INOUT "RuleID" integer, "ApplicationId" integer, "Name" varchar, "DepartmentId" integer, "Threshold" numeric, "IsActive" boolean, "IsDelete" boolean, "EditParentRuleID" integer, "EditByUserID" integer, "EditRevisionNumber" integer, "Status" integer, "ProcessType" integer, "ObjectId" integer, "Guid" uuid, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -44,4 +73,70 @@ CREATE FUNCTION "ApprovalRule_Delete"("RuleID" integer, OUT "RowsAffected" integ
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "ApprovalRule" t WHERE t."RuleID" = "ApprovalRule_Delete"."RuleID" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- A rule by its guid (Filter.ByGuid), and an accounts-payable rule of that name other than NotId
+-- (Filter.ByName).
+CREATE FUNCTION "ApprovalRule_GetByGuid"("Guid" uuid, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "ApprovalRule_Rows"(ARRAY(SELECT r."RuleID" FROM "ApprovalRule" r WHERE r."Guid" = "ApprovalRule_GetByGuid"."Guid"))
+$$;
+
+CREATE FUNCTION "ApprovalRule_GetByName"("Name" varchar, "NotId" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "ApprovalRule_Rows"(ARRAY(SELECT r."RuleID" FROM "ApprovalRule" r
+        WHERE lower(r."Name") = lower("ApprovalRule_GetByName"."Name") AND r."RuleID" <> coalesce("ApprovalRule_GetByName"."NotId", 0)
+            AND r."ApplicationId" = 7 AND NOT r."IsDelete"))
+$$;
+
+-- Every rule (All), and the live ones (AllValid: active, current, not deleted).
+CREATE FUNCTION "ApprovalRule_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."RuleID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    FROM "ApprovalRule" r
+$$;
+
+CREATE FUNCTION "ApprovalRule_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."RuleID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    FROM "ApprovalRule" r WHERE r."IsActive" AND NOT r."IsDelete" AND r."Status" = 2
+$$;
+
+-- The rules, other than RuleId, that hold the same place: the same threshold, department (or all
+-- departments), application and object, and not archived (Filter.ByThresholdAndDepartment).
+CREATE FUNCTION "ApprovalRule_GetByThresholdAndDepartment"("RuleId" integer, "Threshold" numeric, "DepartmentId" integer, "ApplicationId" integer,   "ApprovalRuleObjectId" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."RuleID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    FROM "ApprovalRule" r
+    WHERE r."RuleID" <> coalesce("ApprovalRule_GetByThresholdAndDepartment"."RuleId", 0) AND r."Threshold" = "ApprovalRule_GetByThresholdAndDepartment"."Threshold" AND r."DepartmentId" IS NOT DISTINCT FROM "ApprovalRule_GetByThresholdAndDepartment"."DepartmentId"
+        AND r."ApplicationId" = "ApprovalRule_GetByThresholdAndDepartment"."ApplicationId" AND r."ObjectId" = "ApprovalRule_GetByThresholdAndDepartment"."ApprovalRuleObjectId" AND r."Status" <> 3 AND NOT r."IsDelete"
+$$;
+
+-- The versions of the rule in that place, the latest revision first (Filter.LastRevision).
+CREATE FUNCTION "ApprovalRule_GetLastRevision"("RuleId" integer, "Threshold" numeric, "DepartmentId" integer, "ApplicationId" integer,   "ApprovalRuleObjectId" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."EditRevisionNumber" DESC, r."RuleID" DESC), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    FROM "ApprovalRule" r
+    WHERE r."RuleID" <> coalesce("ApprovalRule_GetLastRevision"."RuleId", 0) AND r."Threshold" = "ApprovalRule_GetLastRevision"."Threshold" AND r."DepartmentId" IS NOT DISTINCT FROM "ApprovalRule_GetLastRevision"."DepartmentId"
+        AND r."ApplicationId" = "ApprovalRule_GetLastRevision"."ApplicationId" AND r."ObjectId" = "ApprovalRule_GetLastRevision"."ApprovalRuleObjectId"
+$$;
+
+-- The department's own rules, not deleted (Filter.ByDepartment).
+CREATE FUNCTION "ApprovalRule_GetByDepartment"("DepartmentId" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."Threshold", r."RuleID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    FROM "ApprovalRule" r WHERE r."DepartmentId" = "ApprovalRule_GetByDepartment"."DepartmentId" AND NOT r."IsDelete"
+$$;
+
+-- QvApprovalRule: the versions made from the rule parentRuleId.
+CREATE FUNCTION "QvApprovalRule_GetByParent"("parentRuleId" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."RuleID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    FROM "ApprovalRule" r WHERE r."EditParentRuleID" = "QvApprovalRule_GetByParent"."parentRuleId"
 $$;

@@ -1,7 +1,6 @@
 -- dbo.ApprovalRuleStep (ApprovalRuleStep) and its procedures.
 CREATE TABLE "ApprovalRuleStep" (
     "Id" serial,
-    "ApprovalRuleId" integer,
     "Description" varchar,
     "IgnoreAddPermissionForCompany" boolean NOT NULL,
     "IsActive" boolean,
@@ -17,21 +16,38 @@ CREATE TABLE "ApprovalRuleStep" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ApprovalRuleStep_Get"("Id" integer) RETURNS SETOF "ApprovalRuleStep"
-LANGUAGE sql AS $$
-    SELECT * FROM "ApprovalRuleStep" t WHERE t."Id" = "ApprovalRuleStep_Get"."Id"
+-- The steps of ids in that order, each with its rule's name, department, revision, process type
+-- and threshold.
+CREATE FUNCTION "ApprovalRuleStep_Rows"(ids integer[]) RETURNS refcursor
+LANGUAGE plpgsql AS $$
+DECLARE
+    c refcursor;
+BEGIN
+    OPEN c FOR SELECT s.*, r."Name" AS "ApprovalRuleName", d."Name" AS "DepartmentName", r."EditRevisionNumber",
+            r."ProcessType", r."Threshold"
+        FROM "ApprovalRuleStep" s
+        LEFT JOIN "ApprovalRule" r ON r."RuleID" = s."RuleId"
+        LEFT JOIN "Department" d ON d."Id" = r."DepartmentId"
+        WHERE s."Id" = ANY(ids) ORDER BY array_position(ids, s."Id");
+    RETURN c;
+END
 $$;
 
-CREATE FUNCTION "ApprovalRuleStep_Insert"(INOUT "Id" integer, "ApprovalRuleId" integer, "Description" varchar, "IgnoreAddPermissionForCompany" boolean, "IsActive" boolean, "IsDeleted" boolean, "NumberOfRequiredApprovers" integer, "RuleId" integer, "StepNumber" integer, "StepType" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+CREATE FUNCTION "ApprovalRuleStep_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    INSERT INTO "ApprovalRuleStep" ("ApprovalRuleId", "Description", "IgnoreAddPermissionForCompany", "IsActive", "IsDeleted", "NumberOfRequiredApprovers", "RuleId", "StepNumber", "StepType", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
-        VALUES ("ApprovalRuleStep_Insert"."ApprovalRuleId", "ApprovalRuleStep_Insert"."Description", "ApprovalRuleStep_Insert"."IgnoreAddPermissionForCompany", "ApprovalRuleStep_Insert"."IsActive", "ApprovalRuleStep_Insert"."IsDeleted", "ApprovalRuleStep_Insert"."NumberOfRequiredApprovers", "ApprovalRuleStep_Insert"."RuleId", "ApprovalRuleStep_Insert"."StepNumber", "ApprovalRuleStep_Insert"."StepType", "ApprovalRuleStep_Insert"."CreatedBy", "ApprovalRuleStep_Insert"."CreatedOn", "ApprovalRuleStep_Insert"."ModifiedBy", "ApprovalRuleStep_Insert"."ModifiedOn")
+    SELECT "ApprovalRuleStep_Rows"(ARRAY["ApprovalRuleStep_Get"."Id"])
+$$;
+
+CREATE FUNCTION "ApprovalRuleStep_Insert"(INOUT "Id" integer, "Description" varchar, "IgnoreAddPermissionForCompany" boolean, "IsActive" boolean, "IsDeleted" boolean, "NumberOfRequiredApprovers" integer, "RuleId" integer, "StepNumber" integer, "StepType" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "ApprovalRuleStep" ("Description", "IgnoreAddPermissionForCompany", "IsActive", "IsDeleted", "NumberOfRequiredApprovers", "RuleId", "StepNumber", "StepType", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("ApprovalRuleStep_Insert"."Description", "ApprovalRuleStep_Insert"."IgnoreAddPermissionForCompany", "ApprovalRuleStep_Insert"."IsActive", "ApprovalRuleStep_Insert"."IsDeleted", "ApprovalRuleStep_Insert"."NumberOfRequiredApprovers", "ApprovalRuleStep_Insert"."RuleId", "ApprovalRuleStep_Insert"."StepNumber", "ApprovalRuleStep_Insert"."StepType", "ApprovalRuleStep_Insert"."CreatedBy", "ApprovalRuleStep_Insert"."CreatedOn", "ApprovalRuleStep_Insert"."ModifiedBy", "ApprovalRuleStep_Insert"."ModifiedOn")
         RETURNING "Id", 1
 $$;
 
-CREATE FUNCTION "ApprovalRuleStep_Update"("Id" integer, "ApprovalRuleId" integer, "Description" varchar, "IgnoreAddPermissionForCompany" boolean, "IsActive" boolean, "IsDeleted" boolean, "NumberOfRequiredApprovers" integer, "RuleId" integer, "StepNumber" integer, "StepType" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+CREATE FUNCTION "ApprovalRuleStep_Update"("Id" integer, "Description" varchar, "IgnoreAddPermissionForCompany" boolean, "IsActive" boolean, "IsDeleted" boolean, "NumberOfRequiredApprovers" integer, "RuleId" integer, "StepNumber" integer, "StepType" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
-    WITH changed AS (UPDATE "ApprovalRuleStep" t SET "ApprovalRuleId" = "ApprovalRuleStep_Update"."ApprovalRuleId", "Description" = "ApprovalRuleStep_Update"."Description", "IgnoreAddPermissionForCompany" = "ApprovalRuleStep_Update"."IgnoreAddPermissionForCompany", "IsActive" = "ApprovalRuleStep_Update"."IsActive", "IsDeleted" = "ApprovalRuleStep_Update"."IsDeleted", "NumberOfRequiredApprovers" = "ApprovalRuleStep_Update"."NumberOfRequiredApprovers", "RuleId" = "ApprovalRuleStep_Update"."RuleId", "StepNumber" = "ApprovalRuleStep_Update"."StepNumber", "StepType" = "ApprovalRuleStep_Update"."StepType", "CreatedBy" = "ApprovalRuleStep_Update"."CreatedBy", "CreatedOn" = "ApprovalRuleStep_Update"."CreatedOn", "ModifiedBy" = "ApprovalRuleStep_Update"."ModifiedBy", "ModifiedOn" = "ApprovalRuleStep_Update"."ModifiedOn"
+    WITH changed AS (UPDATE "ApprovalRuleStep" t SET "Description" = "ApprovalRuleStep_Update"."Description", "IgnoreAddPermissionForCompany" = "ApprovalRuleStep_Update"."IgnoreAddPermissionForCompany", "IsActive" = "ApprovalRuleStep_Update"."IsActive", "IsDeleted" = "ApprovalRuleStep_Update"."IsDeleted", "NumberOfRequiredApprovers" = "ApprovalRuleStep_Update"."NumberOfRequiredApprovers", "RuleId" = "ApprovalRuleStep_Update"."RuleId", "StepNumber" = "ApprovalRuleStep_Update"."StepNumber", "StepType" = "ApprovalRuleStep_Update"."StepType", "CreatedBy" = "ApprovalRuleStep_Update"."CreatedBy", "CreatedOn" = "ApprovalRuleStep_Update"."CreatedOn", "ModifiedBy" = "ApprovalRuleStep_Update"."ModifiedBy", "ModifiedOn" = "ApprovalRuleStep_Update"."ModifiedOn"
         WHERE t."Id" = "ApprovalRuleStep_Update"."Id" RETURNING 1)
     SELECT count(*)::integer FROM changed
 $$;
@@ -40,4 +56,12 @@ CREATE FUNCTION "ApprovalRuleStep_Delete"("Id" integer, OUT "RowsAffected" integ
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "ApprovalRuleStep" t WHERE t."Id" = "ApprovalRuleStep_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- The steps of a rule in step order (Filter.ByRule).
+CREATE FUNCTION "ApprovalRuleStep_GetByRule"("RuleID" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "ApprovalRuleStep_Rows"(array_agg(s."Id" ORDER BY s."StepNumber", s."Id"))
+    FROM "ApprovalRuleStep" s WHERE s."RuleId" = "ApprovalRuleStep_GetByRule"."RuleID"
 $$;

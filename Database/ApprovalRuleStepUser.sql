@@ -10,9 +10,22 @@ CREATE TABLE "ApprovalRuleStepUser" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ApprovalRuleStepUser_Get"("Id" integer) RETURNS SETOF "ApprovalRuleStepUser"
+-- The approvers of ids, each with the user's e-mail and full name.
+CREATE FUNCTION "ApprovalRuleStepUser_Rows"(ids integer[]) RETURNS refcursor
+LANGUAGE plpgsql AS $$
+DECLARE
+    c refcursor;
+BEGIN
+    OPEN c FOR SELECT su.*, u."User_EmailId", concat_ws(' ', u."User_FirstName", u."User_LastName") AS "FullName"
+        FROM "ApprovalRuleStepUser" su LEFT JOIN "User_Master" u ON u."User_Id" = su."UserId"
+        WHERE su."Id" = ANY(ids) ORDER BY array_position(ids, su."Id");
+    RETURN c;
+END
+$$;
+
+CREATE FUNCTION "ApprovalRuleStepUser_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ApprovalRuleStepUser" t WHERE t."Id" = "ApprovalRuleStepUser_Get"."Id"
+    SELECT "ApprovalRuleStepUser_Rows"(ARRAY["ApprovalRuleStepUser_Get"."Id"])
 $$;
 
 CREATE FUNCTION "ApprovalRuleStepUser_Insert"(INOUT "Id" integer, "ApprovalRuleStepId" integer, "UserId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -33,4 +46,12 @@ CREATE FUNCTION "ApprovalRuleStepUser_Delete"("Id" integer, OUT "RowsAffected" i
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "ApprovalRuleStepUser" t WHERE t."Id" = "ApprovalRuleStepUser_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- The approvers of a step (Filter.ByApprovalRuleStep).
+CREATE FUNCTION "ApprovalRuleStepUser_GetByApprovalRuleStep"("ApprovalRuleStepId" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "ApprovalRuleStepUser_Rows"(array_agg(su."Id" ORDER BY su."Id"))
+    FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = "ApprovalRuleStepUser_GetByApprovalRuleStep"."ApprovalRuleStepId"
 $$;

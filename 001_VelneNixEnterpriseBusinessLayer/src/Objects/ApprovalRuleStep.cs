@@ -29,8 +29,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         [Key, Column("Id")]
         private int id;
-        [Column("ApprovalRuleId")]
-        private int? approvalRuleId;
         private ApprovalRule approvalRule;
         [VirtualColumn("ApprovalRuleName")]
         private string approvalRuleName;
@@ -95,16 +93,16 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             get
             {
-                if (approvalRule == null && approvalRuleId.HasValue && approvalRuleId.Value != 0)
+                if (approvalRule == null && ruleId != 0)
                 {
-                    approvalRule = new ApprovalRule(approvalRuleId.Value);
+                    approvalRule = new ApprovalRule(ruleId);
                 }
 
                 return approvalRule;
             }
             set
             {
-                approvalRuleId = value?.Id;
+                ruleId = value?.Id ?? 0;
                 approvalRule = value;
             }
         }
@@ -270,7 +268,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!Save())
+                    if (!Save() || !SaveStepUsers(ref validationMessages))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "ApprovalRuleStep_AddError_Message"));
@@ -304,7 +302,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!Update())
+                    if (!Update() || !SaveStepUsers(ref validationMessages))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "ApprovalRuleStep_EditError_Message"));
@@ -322,6 +320,57 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return ValidationResult.Error;
                 }
             }
+        }
+
+        public override void LoadLinkedData()
+        {
+            ApprovalRuleStepUsers?.Load();
+        }
+
+        /// <summary>
+        /// Stores the step's approvers as they stand in memory: stored ones no longer listed are
+        /// deleted, new ones (and those carried over from another step) are inserted under this
+        /// step, the others updated.
+        /// </summary>
+        private bool SaveStepUsers(ref List<string> validationMessages)
+        {
+            if (approvalRuleStepUsers == null)
+            {
+                return true;
+            }
+
+            var stored = new ApprovalRuleStepUserCollection(ApprovalRuleStepUserCollection.Filter.ByApprovalRuleStep, Id);
+            stored.Load();
+            foreach (ApprovalRuleStepUser storedUser in stored.Where(storedUser => !approvalRuleStepUsers.Any(stepUser => stepUser.Id == storedUser.Id)).ToList())
+            {
+                if (storedUser.Delete(out validationMessages) != ApprovalRuleStepUser.ValidationResult.Success)
+                {
+                    return false;
+                }
+            }
+
+            foreach (ApprovalRuleStepUser stepUser in approvalRuleStepUsers)
+            {
+                ApprovalRuleStepUser.ValidationResult result;
+                if (stored.Any(storedUser => storedUser.Id == stepUser.Id))
+                {
+                    result = stepUser.Update(out validationMessages);
+                }
+                else
+                {
+                    stepUser.Id = 0;
+                    stepUser.ApprovalRuleStepId = Id;
+                    stepUser.IgnoreAddPermissionForCompany = IgnoreAddPermissionForCompany;
+                    result = stepUser.Create(out validationMessages);
+                }
+
+                if (result != ApprovalRuleStepUser.ValidationResult.Success)
+                {
+                    return false;
+                }
+            }
+
+            return true;
         }
 
         #endregion

@@ -89,7 +89,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Shared
 
         private static IList<ApprovalRuleStep> GetApplicableSteps(IApprovable approvable, decimal amount)
         {
-            var rules = new ApprovalRuleCollection(ApprovalRuleCollection.Filter.ByDepartment, approvable.DepartmentId ?? 0);
+            // ByDepartment holds only the department's own rules; the rules for all departments
+            // are needed too, so every rule is read and SelectSteps picks.
+            var rules = new ApprovalRuleCollection(ApprovalRuleCollection.Filter.All);
             rules.Load();
             return SelectSteps(approvable, rules, amount);
         }
