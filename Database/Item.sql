@@ -50,3 +50,21 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "Item" t WHERE t."Item_ID" = "Item_Delete"."Item_ID" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- An item of the same name and maker (Item.Create/Update when items are unique by name and maker).
+CREATE FUNCTION "Item_GetByNameMaker"("Name" varchar, "Maker" integer) RETURNS SETOF "Item"
+LANGUAGE sql AS $$
+    SELECT * FROM "Item" t WHERE t."Item_Name" = "Item_GetByNameMaker"."Name"
+        AND t."MakerId" IS NOT DISTINCT FROM "Item_GetByNameMaker"."Maker" AND NOT t."IsDelete"
+    ORDER BY t."Item_ID" LIMIT 1
+$$;
+
+-- An item can be archived unless it is still held in a stock room. PL/pgSQL: the stock tables
+-- load after this file.
+CREATE FUNCTION "Item_ExCanBeArchived"("ItemId" integer) RETURNS integer
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    RETURN CASE WHEN EXISTS (SELECT FROM stockroom."StockItem" s WHERE s."ItemId" = "ItemId" AND s."ActualQuantity" > 0) THEN 0 ELSE 1 END;
+END
+$$;

@@ -31,3 +31,16 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "ItemBundleItemSupplierItem" t WHERE t."Id" = "ItemBundleItemSupplierItem_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The bundle lines that hold an item (Item.Create/Update/Archive refuse to retire an item a bundle uses).
+CREATE FUNCTION "ItemBundleItemSupplierItem_GetByItem"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "ItemId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "ItemBundleItemSupplierItem" t WHERE t."ItemId" = "ItemId";
+    OPEN "Rows" FOR SELECT * FROM "ItemBundleItemSupplierItem" t WHERE t."ItemId" = "ItemId"
+        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(t) -> coalesce("OrderBy", 'Id') END DESC, to_jsonb(t) -> coalesce("OrderBy", 'Id')
+        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

@@ -77,3 +77,16 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "Supplier" t WHERE t."Id" = "Supplier_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The placeholder supplier that items without a supplier of their own are linked to.
+INSERT INTO "Supplier" ("Name", "AppliedToTotalIncludingVAT", "ApprovalStatus", "DisableSupplierAcceptance",
+        "DisableTrackIfSupplierHasOpenedEmail", "EarlyPaymentDiscount", "FederalSunshineReportingClasification", "Guid",
+        "IsActive", "IsAutomaticForward", "IsAutomaticallyPrepopulated", "IsDeleted", "IsDummy", "IsLastApprovalInSetp",
+        "NonPOSupplier", "NumOfDaysFromInvoiceDate", "PercentageOfEarlyPaymentDiscount", "SageImported", "CreatedBy", "CreatedOn")
+    VALUES ('All Suppliers', false, 3, false, false, false, 1, gen_random_uuid(), true, false, false, false, true, false,
+        false, 0, 0, false, 1, now());
+
+CREATE FUNCTION "Supplier_GetByIsDummy"("IsDummy" boolean) RETURNS SETOF "Supplier"
+LANGUAGE sql AS $$
+    SELECT * FROM "Supplier" s WHERE s."IsDummy" = "Supplier_GetByIsDummy"."IsDummy" AND NOT s."IsDeleted" ORDER BY s."Id" LIMIT 1
+$$;

@@ -17,11 +17,6 @@ CREATE TABLE "SupplierItem" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "SupplierItem_Get"("Id" integer) RETURNS SETOF "SupplierItem"
-LANGUAGE sql AS $$
-    SELECT * FROM "SupplierItem" t WHERE t."Id" = "SupplierItem_Get"."Id"
-$$;
-
 CREATE FUNCTION "SupplierItem_Insert"(INOUT "Id" integer, "Code" varchar, "Description" varchar, "GeneralLedgerId" integer, "IdentifiableDistributionSize" integer, "IsActive" boolean, "IsDeleted" boolean, "ItemId" integer, "MakerId" integer, "Price" numeric, "SupplierId" integer, "TaxId" integer, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO "SupplierItem" ("Code", "Description", "GeneralLedgerId", "IdentifiableDistributionSize", "IsActive", "IsDeleted", "ItemId", "MakerId", "Price", "SupplierId", "TaxId", "UnitOfMeasure", "UnitOfMeasureId")
@@ -41,3 +36,51 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "SupplierItem" t WHERE t."Id" = "SupplierItem_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- A supplier item with the names its entity reads beside the row (item, supplier, tax).
+CREATE FUNCTION "SupplierItem_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    OPEN "Rows" FOR SELECT t.*, i."Item_Name" AS "ItemName", s."Name" AS "SupplierName",
+            s."Name" || coalesce(' (' || s."Code" || ')', '') AS "SupplierNameCode", x."Code" AS "TaxCode"
+        FROM "SupplierItem" t JOIN "Item" i ON i."Item_ID" = t."ItemId" JOIN "Supplier" s ON s."Id" = t."SupplierId"
+            LEFT JOIN "Tax" x ON x."Id" = t."TaxId"
+        WHERE t."Id" = "Id";
+END
+$$;
+
+-- The supplier items of an item or of a supplier (null: any), all of them or only those not
+-- deleted, a page of them in the order asked for (by code by default).
+CREATE FUNCTION "SupplierItem_Page"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
+    "ItemId" integer, "SupplierId" integer, "OnlyValid" boolean, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "SupplierItem" t
+        WHERE t."ItemId" = coalesce("ItemId", t."ItemId") AND t."SupplierId" = coalesce("SupplierId", t."SupplierId") AND NOT ("OnlyValid" AND t."IsDeleted");
+    OPEN "Rows" FOR SELECT * FROM (SELECT t.*, i."Item_Name" AS "ItemName", s."Name" AS "SupplierName",
+            s."Name" || coalesce(' (' || s."Code" || ')', '') AS "SupplierNameCode", x."Code" AS "TaxCode"
+        FROM "SupplierItem" t JOIN "Item" i ON i."Item_ID" = t."ItemId" JOIN "Supplier" s ON s."Id" = t."SupplierId"
+            LEFT JOIN "Tax" x ON x."Id" = t."TaxId"
+        WHERE t."ItemId" = coalesce("ItemId", t."ItemId") AND t."SupplierId" = coalesce("SupplierId", t."SupplierId") AND NOT ("OnlyValid" AND t."IsDeleted")) r
+        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'Code') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'Code'), r."Id"
+        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "SupplierItem_GetByItem"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "ItemId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "SupplierItem_Page"($1, $2, $3, $4, $5, NULL, false) $$;
+
+CREATE FUNCTION "SupplierItem_GetByItemValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "ItemId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "SupplierItem_Page"($1, $2, $3, $4, $5, NULL, true) $$;
+
+CREATE FUNCTION "SupplierItem_GetAllBySupplier"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SupplierId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "SupplierItem_Page"($1, $2, $3, $4, NULL, $5, false) $$;
+
+CREATE FUNCTION "SupplierItem_GetBySupplierValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SupplierId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "SupplierItem_Page"($1, $2, $3, $4, NULL, $5, true) $$;

@@ -35,3 +35,21 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."SupplierItemPriceAuditTrail" t WHERE t."Id" = "SupplierItemPriceAuditTrail_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The price history of an item's supplier item, found by the item, the supplier item's code and
+-- its supplier, newest first unless another order is asked for.
+CREATE FUNCTION shared."SupplierItemPriceAuditTrail_GetByItemCodeAndSupplier"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "ItemId" integer DEFAULT NULL, "Code" varchar DEFAULT NULL,
+    "SupplierId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM shared."SupplierItemPriceAuditTrail" t JOIN "SupplierItem" si ON si."Id" = t."SupplierItemId"
+        WHERE si."ItemId" = "ItemId" AND si."Code" IS NOT DISTINCT FROM "Code" AND si."SupplierId" = "SupplierId";
+    OPEN "Rows" FOR SELECT * FROM (SELECT t.*, si."Code", s."Name" AS "SupplierName"
+        FROM shared."SupplierItemPriceAuditTrail" t JOIN "SupplierItem" si ON si."Id" = t."SupplierItemId" JOIN "Supplier" s ON s."Id" = si."SupplierId"
+        WHERE si."ItemId" = "ItemId" AND si."Code" IS NOT DISTINCT FROM "Code" AND si."SupplierId" = "SupplierId") r
+        ORDER BY CASE WHEN "OrderBy" IS NULL OR "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'Id') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'Id')
+        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

@@ -29,3 +29,15 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."ItemControlTag" t WHERE t."Id" = "ItemControlTag_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- An item's control tags (Item.Update compares them with the tags it is given).
+CREATE FUNCTION stockroom."ItemControlTag_GetByItem"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "ItemId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM stockroom."ItemControlTag" t WHERE t."ItemId" = "ItemId";
+    OPEN "Rows" FOR SELECT * FROM stockroom."ItemControlTag" t WHERE t."ItemId" = "ItemId" ORDER BY t."Id"
+        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

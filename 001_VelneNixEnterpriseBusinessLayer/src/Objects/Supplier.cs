@@ -1186,7 +1186,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             get
             {
-                var supplier = new Supplier(Filter.ByIsDummy);
+                var supplier = new Supplier(Filter.ByIsDummy, true);
                 supplier.Load();
                 return supplier;
             }

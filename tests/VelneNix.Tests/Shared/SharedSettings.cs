@@ -43,7 +43,7 @@ namespace VelneNix.Tests.Shared
                 PrivateAndPublicKeyXml = rsa.ToXmlString(true);
             }
 
-            Write(ClientFolder, "Client.config", "<ClientApp><General><TimeZoneId>UTC</TimeZoneId><AllowedFileTypes>.pdf,.txt</AllowedFileTypes></General></ClientApp>");
+            Write(ClientFolder, "Client.config", "<ClientApp><General><TimeZoneId>UTC</TimeZoneId><AllowedFileTypes>.pdf,.txt</AllowedFileTypes></General><Formatting><DecimalFormat>0.00</DecimalFormat><QuantityDecimalFormat>0.00</QuantityDecimalFormat></Formatting><AuditTrailSettings><IsEnabled>true</IsEnabled></AuditTrailSettings></ClientApp>");
             // The data layer's connection, as shipped: the SQL Server stand-in on this machine.
             File.Copy(Path.Combine(VelneNix.Tests.Data.PersistentEntityTests.RepositoryRoot(), "Database", "ConnectionStrings.config"), Path.Combine(ClientFolder, "ConnectionStrings.config"));
             Write(ClientFolder, "LicenceStatus.config", "<LicenceStatus><IsSuspended>false</IsSuspended></LicenceStatus>");

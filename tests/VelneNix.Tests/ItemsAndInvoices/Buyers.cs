@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using System.Linq;
+using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
+using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Shared.BusinessLayer;
+using VelneNix.Shared.BusinessLayer.Attributes.Managers;
+using VelneNix.Shared.BusinessLayer.Cache.Providers;
+using VelneNix.Shared.BusinessLayer.Logging;
+using VelneNix.Shared.BusinessLayer.Objects;
+using VelneNix.Shared.BusinessLayer.User.Managers;
+using VelneNix.Tests.Shared;
+using Xunit;
+using Operation = VelneNix.Enterprise.BusinessLayer.Objects.Permission.PermissionOperation;
+using ObjectType = VelneNix.Enterprise.BusinessLayer.Objects.Permission.PermissionObjectType;
+
+namespace VelneNix.Tests.ItemsAndInvoices
+{
+    /// <summary>
+    /// The host setup these tests run behind (the settings folders of SharedSettings, StaticProxy's
+    /// services) and the users they act as: a user saved in the database with the rights given.
+    /// </summary>
+    internal static class Buyers
+    {
+        static Buyers()
+        {
+            SharedSettings.Use();
+            // The enterprise module's settings, and the entities that carry user-defined fields.
+            Write(SharedSettings.ClientFolder, "ModuleSettings.config", "<ModuleSettings><ApplicationSettings /></ModuleSettings>");
+            Write(SharedSettings.ApplicationFolder, "Attribute.config", "<Attributes><AttributeContainers><Definitions>"
+                + "<Definition Name=\"Item\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Item</Type></Definition>"
+                + "<Definition Name=\"Supplier\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Supplier</Type></Definition>"
+                + "</Definitions></AttributeContainers></Attributes>");
+            ShUser.CurrentUser = new ShUser(1);
+            StaticProxy.UserManager = new DefaultUserManager();
+            StaticProxy.Logger = Log;
+            StaticProxy.AttributeManager = new DefaultAttributeManager(new DefaultMemoryCacheProvider(), null, new DefaultAttributeContainerManager());
+        }
+
+        private static void Write(string folder, string fileName, string content)
+        {
+            var path = Path.Combine(folder, fileName);
+            if (!File.Exists(path)) File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + content);
+        }
+
+        public static void Use()
+        {
+        }
+
+        /// <summary>The errors the code logged, newest last.</summary>
+        public static readonly Logger Log = new Logger();
+
+        public sealed class Logger : VelneNix.Shared.BusinessLayer.Interfaces.ILogger
+        {
+            public readonly System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
+            public void Log(Exception x) => Errors.Add(x.GetType().Name + ": " + x.Message + " " + string.Join(" < ", (x.StackTrace ?? "").Split('\n').Where(l => l.Contains("VelneNix.Enterprise")).Select(l => l.Trim().Split(' ')[1]).Take(4)));
+            public void LogError(Exception x) => Log(x);
+            public void LogFatal(Exception x) => Log(x);
+            public void LogError(string message) => Errors.Add(message);
+            public void LogFatal(string message) => Errors.Add(message);
+            public void LogDebug(string message) { }
+            public void LogInfo(string message) { }
+            public void LogWarning(string message) { }
+        }
+
+        /// <summary>
+        /// A unique text, so rows of one run don't meet those of another.
+        /// </summary>
+        public static string Unique(string prefix) => prefix + "-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        /// <summary>
+        /// Saves a user with a permission row for each right (all departments) and makes it the
+        /// current user.
+        /// </summary>
+        public static User SignIn(params (Operation, ObjectType)[] rights)
+        {
+            var user = new User { Email = Unique("buyer") + "@example.com", FirstName = "Bea", LastName = "Buyer", IsActive = true };
+            Assert.True(user.Save());
+            var permissions = new UserPermissionCollection();
+            foreach (var (operation, objectType) in rights)
+            {
+                var permission = new UserPermission { UserId = user.Id, Operation = operation, ObjectType = objectType, AccessType = Permission.PermissionAccessType.All, IsActive = true };
+                Assert.True(permission.Save());
+                permissions.Add(permission);
+            }
+            user.UserPermissions = permissions;
+            User.currentUser = user;
+            return user;
+        }
+    }
+}
