@@ -47,3 +47,43 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "ItemAccount" t WHERE t."Id" = "ItemAccount_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The item account of a name, not archived (Create and Update refuse a second one).
+CREATE FUNCTION "ItemAccount_GetByName"("Name" varchar) RETURNS SETOF "ItemAccount"
+LANGUAGE sql AS $$
+    SELECT * FROM "ItemAccount" t WHERE t."Name" = "ItemAccount_GetByName"."Name" AND NOT t."IsDelete" ORDER BY t."Id" LIMIT 1
+$$;
+
+-- Item accounts with their depth in the tree (Level) and their parent's name; all of them, or only
+-- those not archived, or the children of one parent. A page in the order asked for, else as the
+-- tree runs (each account after its parent, by name).
+CREATE FUNCTION "ItemAccount_Page"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
+    "OnlyValid" boolean, "ParentId" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    CREATE TEMP TABLE IF NOT EXISTS item_account_rows ON COMMIT DROP AS
+        SELECT t.*, 0 AS "Level", ''::varchar AS "SortPath" FROM "ItemAccount" t WITH NO DATA;
+    DELETE FROM item_account_rows;
+    INSERT INTO item_account_rows
+    WITH RECURSIVE tree AS (
+        SELECT t.*, 0 AS "Level", t."Name"::varchar AS "SortPath" FROM "ItemAccount" t WHERE t."ParentId" IS NULL
+        UNION ALL
+        SELECT c.*, p."Level" + 1, (p."SortPath" || '/' || c."Name")::varchar FROM "ItemAccount" c JOIN tree p ON c."ParentId" = p."Id")
+    SELECT tree.* FROM tree
+        WHERE NOT ("OnlyValid" AND tree."IsDelete") AND ("ParentId" IS NULL OR tree."ParentId" = "ParentId");
+    UPDATE item_account_rows r SET "ParentItemAccountName" = p."Name" FROM "ItemAccount" p WHERE p."Id" = r."ParentId";
+    SELECT count(*) INTO "RowCount" FROM item_account_rows;
+    OPEN "Rows" FOR SELECT * FROM item_account_rows r
+        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'SortPath') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'SortPath')
+        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "ItemAccount_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "ItemAccount_Page"($1, $2, $3, $4, false, NULL) $$;
+
+CREATE FUNCTION "ItemAccount_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "ItemAccount_Page"($1, $2, $3, $4, true, NULL) $$;

@@ -294,6 +294,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             }
 
             IsActive = false;
+            IsDelete = true;
             AuditAction = AuditableAction.Archive;
 
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
@@ -330,6 +331,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            if (!IsNameUnique())
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "ItemAccount_NameNotUnique_Message"));
+                return ValidationResult.NameNotUnique;
+            }
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -364,6 +371,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            if (!IsNameUnique())
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "ItemAccount_NameNotUnique_Message"));
+                return ValidationResult.NameNotUnique;
+            }
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -386,6 +399,15 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return ValidationResult.Error;
                 }
             }
+        }
+
+        /// <summary>
+        /// No other item account that is not archived carries this name.
+        /// </summary>
+        private bool IsNameUnique()
+        {
+            var sameName = new ItemAccount(Filter.ByName, Name);
+            return !sameName.Load() || sameName.Id == Id;
         }
 
         #endregion

@@ -75,5 +75,23 @@ namespace VelneNix.Tests.ItemsAndInvoices
             var all = SlSupplierItemCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 }, SlSupplierItemCollection.Filter.ByItem, item.Id);
             Assert.Equal(new[] { (true, false), (true, false) }, all.Select(s => (SupplierItem)s).Select(s => (s.IsDeleted, s.IsActive)));
         }
+
+        [Fact]
+        public void ItemWithoutSupplierGoesToAllSuppliersAndIsRefusedWithoutTheRightOrUnderATakenName()
+        {
+            Buyers.SignIn(ItemRights);
+            var item = NewItem();
+            Assert.Equal(new[] { ("All Suppliers", item.Code) }, SupplierItemsOf(item.Id).Select(s => (s.SupplierName, s.Code)));
+
+            var twin = new SlItem { Name = item.Name, Code = Buyers.Unique("B"), IsActive = true };
+            Assert.Equal(SlItem.ValidationResult.NameMakerNotUnique, twin.Create(out var messages));
+            Assert.Equal(new[] { "Item_NameMakerNotUnique_Message" }, messages);
+
+            Buyers.SignIn((Operation.View, ObjectType.Item));
+            twin.Name = Buyers.Unique("Nut");
+            Assert.Equal(SlItem.ValidationResult.NoPermissions, twin.Create(out messages));
+            Assert.Equal(new[] { "Item_NoPermissions_Message" }, messages);
+            Assert.Equal(SlItem.ValidationResult.NoPermissions, item.Archive(out messages));
+        }
     }
 }
