@@ -5,6 +5,10 @@
 -- row itself.
 CREATE TABLE shared."AuditTrail" (
     "Id" serial PRIMARY KEY,
+-- shared.AuditTrail (ShAuditTrail): the changes made to audited entities, and its procedures. The
+-- entity marks no key, so Id goes in as a plain argument and the row takes the next number.
+CREATE TABLE shared."AuditTrail" (
+    "Id" serial,
     "EntityId" integer NOT NULL,
     "EntityType" integer NOT NULL,
     "UserId" integer NOT NULL,
@@ -41,6 +45,13 @@ LANGUAGE sql AS $$
     SELECT a.*, concat_ws(' ', u."User_FirstName", u."User_LastName")
         FROM shared."AuditTrail" a LEFT JOIN "User_Master" u ON u."User_Id" = a."UserId"
         WHERE a."Id" = "AuditTrail_Get"."Id"
+    "Action" integer NOT NULL,
+    PRIMARY KEY ("Id")
+);
+
+CREATE FUNCTION shared."AuditTrail_Get"("Id" integer) RETURNS SETOF shared."AuditTrail"
+LANGUAGE sql AS $$
+    SELECT * FROM shared."AuditTrail" t WHERE t."Id" = "AuditTrail_Get"."Id"
 $$;
 
 CREATE FUNCTION shared."AuditTrail_Insert"("Id" integer, "EntityId" integer, "EntityType" integer, "UserId" integer,
@@ -118,4 +129,7 @@ LANGUAGE sql AS $$
     SELECT * FROM shared."AuditTrail" a
         WHERE a."UserId" = "AuditTrail_GetByUserAuthToken"."UserId" AND a."OldValue" = "AuditTrail_GetByUserAuthToken"."OldValue"
         ORDER BY a."Id" LIMIT 1
+$$;
+        VALUES ("EntityId", "EntityType", "UserId", "Timestamp", "Value", "OldValue", "Action") RETURNING 1)
+    SELECT count(*)::integer FROM added
 $$;
