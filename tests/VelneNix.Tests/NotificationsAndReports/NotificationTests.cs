@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using VelneNix.Enterprise.BusinessLayer.Base;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
@@ -67,6 +68,60 @@ namespace VelneNix.Tests.NotificationsAndReports
                 finally
                 {
                     context.Transaction.Rollback();
+                }
+            }
+        }
+
+        [Fact]
+        public void StoredSubscriptionsDecideWhoIsMailedAndWhichHooksHearOfAnImport()
+        {
+            var type = (int)SlNotification.NotificationTypes.MySupplierImportedFromXeroNotification;
+            var local = StaticProxy.Local;
+            using (var hook = new Webhook())
+            using (var context = DatabaseAccessContext.CreateTransactionContext())
+            {
+                try
+                {
+                    StaticProxy.Local = new TemplateLocal(new Dictionary<string, string>
+                    {
+                        [$"{(SlNotification.NotificationTypes)type}_MSTeams_Notification_Message"] = "Teams: suppliers imported, {0}",
+                        [$"{(SlNotification.NotificationTypes)type}_Slack_Notification_Message"] = "Slack: suppliers imported, {0}",
+                    });
+                    User.currentUser = new User { Email = "dee@example.com", FirstName = "Dee", LastName = "Fox" };
+                    var ann = new User { Email = "ann@example.com", IsActive = true, MSTeamsChannelUrl = hook.Url, SlackChannelUrl = hook.Url };
+                    var bob = new User { Email = "bob@example.com", IsActive = true, MSTeamsChannelUrl = hook.Url };
+                    Assert.True(ann.Save() && bob.Save());
+                    void Subscribe(User user, Notification.ChannelTypes channel, bool active)
+                    {
+                        var row = new SlNotificationChannel { UserId = user.Id, NotificationType = type, ChannelType = (int)channel, IsActive = active };
+                        Assert.Equal(SlNotificationChannel.ValidationResult.Success, row.Create(out _));
+                    }
+                    Subscribe(ann, Notification.ChannelTypes.MSTeams, true);
+                    Subscribe(ann, Notification.ChannelTypes.Slack, true);
+                    Subscribe(bob, Notification.ChannelTypes.MSTeams, false);
+                    Subscribe(bob, Notification.ChannelTypes.Email, false);
+
+                    var anns = SlNotificationChannelCollection.Load(new SlObjectCollectionDescriptor(), SlNotificationChannelCollection.Filter.BySearchParameters, ann.Id, type, null, true);
+                    Assert.Equal(new[] { (3, "ann@example.com"), (4, "ann@example.com") }, anns.Select(c => (c.ChannelType, c.UserEmail)).OrderBy(c => c));
+                    Assert.Equal(new[] { "ann@example.com" }, NotificationChannel.UsersToEmail(new List<string> { "ann@example.com", "bob@example.com" }, type));
+
+                    new SlNotification().HanldeIntegrationExNotifications(new List<string> { "ann@example.com", "bob@example.com" }, type, null,
+                        EntityType.Supplier, "Xero import", "12 suppliers", "http://localhost/IntegrationHistory/5");
+
+                    var card = hook.Next();
+                    Assert.Equal("Teams: suppliers imported, [Xero import](http://localhost/IntegrationHistory/5)", (string)card["summary"]);
+                    Assert.Equal("http://localhost/IntegrationHistory/5", (string)card["potentialAction"][0]["targets"][0]["uri"]);
+                    var post = hook.Next();
+                    Assert.Equal(("Slack: suppliers imported, <http://localhost/IntegrationHistory/5|Xero import>", "ann@example.com", "12 suppliers"),
+                        ((string)post["text"], (string)post["username"], (string)post["attachments"][0]["text"]));
+                    Assert.False(hook.Any());
+                }
+                finally
+                {
+                    context.Transaction.Rollback();
+                    NotificationChannel.AllNotificationChannels = null;
+                    User.currentUser = null;
+                    StaticProxy.Local = local;
                 }
             }
         }

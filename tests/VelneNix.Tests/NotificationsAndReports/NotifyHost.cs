@@ -1,11 +1,20 @@
 using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Xml.Linq;
+using Newtonsoft.Json.Linq;
+using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.User.Managers;
 using VelneNix.Tests.Shared;
+using Xunit;
 
 namespace VelneNix.Tests.NotificationsAndReports
 {
@@ -54,5 +63,71 @@ namespace VelneNix.Tests.NotificationsAndReports
             }
             document.Save(path);
         }
+    }
+
+    /// <summary>
+    /// The texts: the template given for a resource key, else the key itself.
+    /// </summary>
+    public sealed class TemplateLocal : ILocal
+    {
+        private readonly Dictionary<string, string> templates;
+
+        public TemplateLocal(Dictionary<string, string> templates)
+        {
+            this.templates = templates;
+        }
+
+        public string GetString(string resourceName, string key) => templates.TryGetValue(key, out var template) ? template : key;
+        public string GetString(string resourceName, string key, CultureInfo culture) => GetString(resourceName, key);
+    }
+
+    /// <summary>
+    /// A channel's incoming webhook on this machine: keeps each posted JSON body and answers "1".
+    /// </summary>
+    public sealed class Webhook : IDisposable
+    {
+        private readonly HttpListener listener = new HttpListener();
+        private readonly BlockingCollection<JObject> bodies = new BlockingCollection<JObject>();
+        public readonly string Url;
+
+        public Webhook()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Url = $"http://localhost:{port}/hook/";
+            listener.Prefixes.Add(Url);
+            listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        private void Serve()
+        {
+            try
+            {
+                while (listener.IsListening)
+                {
+                    var context = listener.GetContext();
+                    using (var reader = new StreamReader(context.Request.InputStream))
+                        bodies.Add(JObject.Parse(reader.ReadToEnd()));
+                    using (var writer = new StreamWriter(context.Response.OutputStream))
+                        writer.Write("1");
+                }
+            }
+            catch (HttpListenerException) { }
+            catch (ObjectDisposedException) { }
+        }
+
+        public JObject Next()
+        {
+            Assert.True(bodies.TryTake(out var body, TimeSpan.FromSeconds(10)));
+            return body;
+        }
+
+        /// <summary>Whether anything more was posted (the sends are made before the call returns).</summary>
+        public bool Any() => bodies.Count > 0;
+
+        public void Dispose() => listener.Close();
     }
 }
