@@ -45,3 +45,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "ApprovalRule" t WHERE t."RuleID" = "ApprovalRule_Delete"."RuleID" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE OR REPLACE FUNCTION "ApprovalRule_GetByDepartment"("DepartmentId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "ApprovalRule" t' || ' WHERE (t."DepartmentId" IS NULL OR t."DepartmentId" = ($1->>''DepartmentId'')::integer)',
+        jsonb_build_object('DepartmentId', "DepartmentId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'RuleID'), "OrderDirection") p;
+END
+$$;

@@ -41,3 +41,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "ApprovalRuleStep" t WHERE t."Id" = "ApprovalRuleStep_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE OR REPLACE FUNCTION "ApprovalRuleStep_GetByRule"("RuleID" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "ApprovalRuleStep" t' || ' WHERE coalesce(t."RuleId", t."ApprovalRuleId") = ($1->>''RuleID'')::integer',
+        jsonb_build_object('RuleID', "RuleID"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'StepNumber'), "OrderDirection") p;
+END
+$$;

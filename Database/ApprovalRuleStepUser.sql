@@ -34,3 +34,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "ApprovalRuleStepUser" t WHERE t."Id" = "ApprovalRuleStepUser_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE OR REPLACE FUNCTION "ApprovalRuleStepUser_GetByApprovalRuleStep"("ApprovalRuleStepId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "ApprovalRuleStepUser" t' || ' WHERE t."ApprovalRuleStepId" = ($1->>''ApprovalRuleStepId'')::integer',
+        jsonb_build_object('ApprovalRuleStepId', "ApprovalRuleStepId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

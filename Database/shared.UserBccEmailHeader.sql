@@ -29,3 +29,9 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."UserBccEmailHeader" t WHERE t."Id" = "UserBccEmailHeader_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- A user's BCC e-mail rights (User.BccRights), by the user's id.
+CREATE OR REPLACE FUNCTION shared."UserBccEmailHeader_GetByUser"("User" integer) RETURNS SETOF shared."UserBccEmailHeader"
+LANGUAGE sql AS $$
+    SELECT * FROM shared."UserBccEmailHeader" t WHERE t."UserId" = "UserBccEmailHeader_GetByUser"."User"
+$$;

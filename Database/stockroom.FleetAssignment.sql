@@ -41,9 +41,48 @@ CREATE TABLE stockroom."FleetAssignment" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."FleetAssignment_Get"("Id" integer) RETURNS SETOF stockroom."FleetAssignment"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."FleetAssignment" t WHERE t."Id" = "FleetAssignment_Get"."Id"
+-- What every read of an assignment selects: the row (t) with the names, emails, number and totals
+-- its virtual columns read. Run as dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."FleetAssignment_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, t."Id"::text AS "AssignmentNumber", coalesce(t."EditParentId", t."Id")::text AS "GroupNumber",
+        t."CreatedOn" AS "RequestedDate", CASE WHEN t."AssignedForId" IS NULL THEN 2 ELSE 1 END AS "TypeOfAssignee",
+        concat_ws(' ', af."User_FirstName", af."User_LastName") AS "AssignedForName",
+        rq."User_EmailId" AS "RequestedEmail", rq."User_FirstName" AS "RequestedFirstName", rq."User_LastName" AS "RequestedLastName",
+        concat_ws(' ', rq."User_FirstName", rq."User_LastName") AS "RequestedByFullName",
+        au."User_EmailId" AS "AuthorizedEmail", au."User_FirstName" AS "AuthorizedFirstName", au."User_LastName" AS "AuthorizedLastName",
+        concat_ws(' ', au."User_FirstName", au."User_LastName") AS "AuthorizedByFullName",
+        ca."User_EmailId" AS "CancelledEmail", ca."User_FirstName" AS "CancelledFirstName", ca."User_LastName" AS "CancelledLastName",
+        concat_ws(' ', ca."User_FirstName", ca."User_LastName") AS "CancelledByFullName",
+        rj."User_EmailId" AS "RejectedByEmail", rj."User_FirstName" AS "RejectedByFirstName", rj."User_LastName" AS "RejectedByLastName",
+        concat_ws(' ', rj."User_FirstName", rj."User_LastName") AS "RejectedByFullName",
+        fw."User_EmailId" AS "ForwardToEmail", fw."User_FirstName" AS "ForwardToFirstName", fw."User_LastName" AS "ForwardToLastName",
+        concat_ws(' ', fw."User_FirstName", fw."User_LastName") AS "ForwardToFullName",
+        c."Code" AS "CompanyCode", d."Name" AS "DepartmentName", dl."Name" AS "DeliveryLocationName", sl."Name" AS "SupplyLocationName",
+        coalesce(i."Ordered", 0) AS "TotalQuantityOrdered", coalesce(i."Sent", 0) AS "TotalQuantitySent",
+        coalesce(i."Received", 0) AS "TotalQuantityReceived"
+    FROM stockroom."FleetAssignment" t
+        LEFT JOIN "User_Master" af ON af."User_Id" = t."AssignedForId"
+        LEFT JOIN "User_Master" rq ON rq."User_Id" = t."RequestedById"
+        LEFT JOIN "User_Master" au ON au."User_Id" = t."AuthorizedById"
+        LEFT JOIN "User_Master" ca ON ca."User_Id" = t."CancelledById"
+        LEFT JOIN "User_Master" rj ON rj."User_Id" = t."RejectedById"
+        LEFT JOIN "User_Master" fw ON fw."User_Id" = t."ForwardToId"
+        LEFT JOIN "Company" c ON c."Id" = t."CompanyId"
+        LEFT JOIN "Department" d ON d."Id" = t."DepartmentId"
+        LEFT JOIN "DeliveryLocation" dl ON dl."Id" = t."DeliveryLocationId"
+        LEFT JOIN "DeliveryLocation" sl ON sl."Id" = t."SupplyLocationId"
+        LEFT JOIN (SELECT "FleetAssignmentId", sum("Quantity") AS "Ordered", sum("QuantitySent") AS "Sent",
+                sum("QuantityReceived") AS "Received"
+            FROM stockroom."FleetAssignmentItem" GROUP BY "FleetAssignmentId") i ON i."FleetAssignmentId" = t."Id"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."FleetAssignment_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."FleetAssignment_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."FleetAssignment_Insert"(INOUT "Id" integer, "AssignedForId" integer, "AuthorizedById" integer, "AuthorizedDate" timestamp, "CancelledById" integer, "CancelledDate" timestamp, "Comments" varchar, "CompanyId" integer, "CurrentApprovalRuleStepId" integer, "DeliveryDate" timestamp, "DeliveryLocationId" integer, "DeliveryName" varchar, "DepartmentId" integer, "EditById" integer, "EditComment" varchar, "EditParentId" integer, "EditPendingChangeId" integer, "EditRevisionNumber" integer, "EditStatus" integer, "ForwardToId" integer, "IsAutomaticForward" boolean, "IsClosed" boolean, "IsLastApprovalInStep" boolean, "IsOpened" boolean, "ParentAssignmentId" integer, "PendingChangeId" integer, "ReasonComment" varchar, "ReasonId" integer, "RejectedById" integer, "RejectedDate" timestamp, "RequestedById" integer, "Status" integer, "SupplyLocationId" integer, "Type" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)

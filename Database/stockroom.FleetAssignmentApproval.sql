@@ -20,9 +20,23 @@ CREATE TABLE stockroom."FleetAssignmentApproval" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."FleetAssignmentApproval_Get"("Id" integer) RETURNS SETOF stockroom."FleetAssignmentApproval"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."FleetAssignmentApproval" t WHERE t."Id" = "FleetAssignmentApproval_Get"."Id"
+-- What every read of a FleetAssignmentApproval row selects (t), with the columns its virtual columns read. Run as
+-- dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."FleetAssignmentApproval_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, u."User_EmailId" AS "UserEmail", concat_ws(' ', u."User_FirstName", u."User_LastName") AS "UserFullName",
+        concat_ws(' ', p."User_FirstName", p."User_LastName") AS "AsProxyOfFullName"
+    FROM stockroom."FleetAssignmentApproval" t
+        LEFT JOIN "User_Master" u ON u."User_Id" = t."UserId"
+        LEFT JOIN "User_Master" p ON p."User_Id" = t."AsProxyOf"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."FleetAssignmentApproval_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."FleetAssignmentApproval_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."FleetAssignmentApproval_Insert"(INOUT "Id" integer, "ApplicationId" integer, "ApprovalRuleStepId" integer, "ApprovalType" integer, "AsProxyOf" integer, "AsProxyOfEmailId" varchar, "Date" timestamp, "DepartmentId" integer, "EditRevisionNumber" integer, "FleetAssignmentId" integer, "InheritApprovePermissions" boolean, "Notes" varchar, "NumberOfRequiredApprovers" integer, "Status" integer, "StepNumber" integer, "Threshold" numeric, "UserId" integer, OUT "RowsAffected" integer)
@@ -43,4 +57,13 @@ CREATE FUNCTION stockroom."FleetAssignmentApproval_Delete"("Id" integer, OUT "Ro
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."FleetAssignmentApproval" t WHERE t."Id" = "FleetAssignmentApproval_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+CREATE FUNCTION stockroom."FleetAssignmentApproval_GetByFleetAssignment"("FleetAssignmentId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetAssignmentApproval_Select"() || ' WHERE t."FleetAssignmentId" = ($1->>''FleetAssignmentId'')::integer',
+        jsonb_build_object('FleetAssignmentId', "FleetAssignmentId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
 $$;

@@ -38,3 +38,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."FleetAssignmentAuditTrail" t WHERE t."FleetAssignmentId" = "FleetAssignmentAuditTrail_Delete"."FleetAssignmentId" AND t."EventOrder" = "FleetAssignmentAuditTrail_Delete"."EventOrder" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION stockroom."FleetAssignmentAuditTrail_GetByFleetAssignment"("FleetAssignmentId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetAssignmentAuditTrail" t' || ' WHERE t."FleetAssignmentId" = ($1->>''FleetAssignmentId'')::integer',
+        jsonb_build_object('FleetAssignmentId', "FleetAssignmentId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'EventOrder'), "OrderDirection") p;
+END
+$$;

@@ -18,9 +18,24 @@ CREATE TABLE stockroom."FleetAssignmentItem" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."FleetAssignmentItem_Get"("Id" integer) RETURNS SETOF stockroom."FleetAssignmentItem"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."FleetAssignmentItem" t WHERE t."Id" = "FleetAssignmentItem_Get"."Id"
+-- What every read of a FleetAssignmentItem row selects (t), with the columns its virtual columns read. Run as
+-- dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."FleetAssignmentItem_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, t."Quantity" - t."QuantityReceived" AS "QuantityRemainingToReceive",
+        t."Quantity" - t."QuantitySent" AS "QuantityRemainingToSend", t."Quantity" * t."Price" - t."Discount" AS "Total",
+        si."SupplierId", ls."Name" AS "LocationSectionName"
+    FROM stockroom."FleetAssignmentItem" t
+        LEFT JOIN "SupplierItem" si ON si."Id" = t."SupplierItemId"
+        LEFT JOIN stockroom."LocationSection" ls ON ls."Id" = t."LocationSectionId"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."FleetAssignmentItem_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."FleetAssignmentItem_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."FleetAssignmentItem_Insert"(INOUT "Id" integer, "Code" varchar, "DateAuthorized" timestamp, "Discount" numeric, "FleetAssignmentId" integer, "Identifier" varchar, "ItemInstanceInfoId" integer, "LocationSectionId" integer, "Name" varchar, "PreviousRevisionId" integer, "Price" numeric, "Quantity" numeric, "QuantityReceived" numeric, "QuantitySent" numeric, "SupplierItemId" integer, OUT "RowsAffected" integer)
@@ -41,4 +56,22 @@ CREATE FUNCTION stockroom."FleetAssignmentItem_Delete"("Id" integer, OUT "RowsAf
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."FleetAssignmentItem" t WHERE t."Id" = "FleetAssignmentItem_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+CREATE FUNCTION stockroom."FleetAssignmentItem_GetByFleetAssignment"("FleetAssignmentId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetAssignmentItem_Select"() || ' WHERE t."FleetAssignmentId" = ($1->>''FleetAssignmentId'')::integer',
+        jsonb_build_object('FleetAssignmentId', "FleetAssignmentId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION stockroom."FleetAssignmentItem_GetByFleetAssignmentItem"("FleetAssignmentItemId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetAssignmentItem_Select"() || ' WHERE t."PreviousRevisionId" = ($1->>''FleetAssignmentItemId'')::integer',
+        jsonb_build_object('FleetAssignmentItemId', "FleetAssignmentItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
 $$;

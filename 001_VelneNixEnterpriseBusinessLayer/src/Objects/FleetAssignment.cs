@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
+using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Shared;
@@ -20,7 +21,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     /// approval.
     /// </summary>
     [Table("stockroom.FleetAssignment")]
-    public class FleetAssignment : ShAuditBase, ISinglePrimaryKeyEntity
+    public class FleetAssignment : ShAuditBase, ISinglePrimaryKeyEntity, IApprovable
     {
         #region Constants
 
@@ -415,7 +416,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         public int? CurrentApprovalRuleStepId
         {
             get { return currentApprovalRuleStepId; }
-            set { currentApprovalRuleStepId = value; }
+            // The step read before belongs to the old id.
+            set { currentApprovalRuleStepId = value; currentApprovalRuleStep = null; }
         }
 
         public DateTime DeliveryDate
@@ -1019,14 +1021,19 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         /// <summary>
-        /// The step that follows the given one in the rule that applies to this record's
-        /// department; with no step given, the rule's first step. Null when there is none.
+        /// The step that follows the given one among the steps of the rules that apply to this
+        /// record's department; with no step given, the first step. Null when there is none.
         /// </summary>
         public ApprovalRuleStep GetNextApprovalRuleStep(ApprovalRuleStep currentStep = null)
         {
-            var nextStep = new ApprovalRuleStep(ApprovalRuleStep.Filter.ByNext, ApprovalRule.Application.FleetManager, ApprovalRule.ApprovalRuleObject.FleetAssignment, DepartmentId ?? 0, 0m, currentStep?.Id);
-            return nextStep.Load() ? nextStep : null;
+            return Extensions.GetNextApprovalRuleStep(this, currentStep);
         }
+
+        public ApprovalRule.Application ApprovalApplication => ApprovalRule.Application.FleetManager;
+
+        public ApprovalRule.ApprovalRuleObject ApprovalObject => ApprovalRule.ApprovalRuleObject.FleetAssignment;
+
+        bool IApprovable.IsQuickApproval { get; set; }
 
         public bool HasItemsWithControlTag(ControlTag.TagType controlTag)
         {

@@ -284,7 +284,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         public int? CurrentApprovalRuleStepId
         {
             get { return currentApprovalRuleStepId; }
-            set { currentApprovalRuleStepId = value; }
+            // The step read before belongs to the old id.
+            set { currentApprovalRuleStepId = value; currentApprovalRuleStep = null; }
         }
 
         public string DeliveryAddress

@@ -1,0 +1,73 @@
+using System;
+using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Shared.BusinessLayer;
+using VelneNix.Shared.BusinessLayer.Logging;
+using VelneNix.Shared.BusinessLayer.User.Managers;
+using VelneNix.Shared.ServiceLayer.Email;
+using VelneNix.Tests.Shared;
+using Xunit;
+
+namespace VelneNix.Tests.FleetAndShipments
+{
+    /// <summary>
+    /// Rows the fleet, works-order, shipment and asset tests stand on, made through the project's
+    /// own calls with unique names (the jobs open transactions of their own, so nothing is rolled
+    /// back): users, and approval rules with their steps and approvers.
+    /// </summary>
+    internal static class FleetData
+    {
+        static FleetData()
+        {
+            SharedSettings.Use();
+            StaticProxy.UserManager = StaticProxy.UserManager ?? new DefaultUserManager();
+            StaticProxy.Logger = StaticProxy.Logger ?? new NLogger();
+            StaticProxy.EmailManager = StaticProxy.EmailManager ?? new EnterpriseEmailManager();
+        }
+
+        private static readonly Lazy<User> admin = new Lazy<User>(() => NewUser("admin", isSystem: true));
+
+        /// <summary>
+        /// The system user, who may set up what the tests need.
+        /// </summary>
+        public static User Admin => admin.Value;
+
+        public static string Unique(string name) => name + "-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        /// <summary>
+        /// A saved, active user; the system user passes every permission and approval check.
+        /// </summary>
+        public static User NewUser(string name, bool isSystem = false, int? departmentId = null)
+        {
+            var user = new User { Email = Unique(name) + "@example.com", FirstName = name, LastName = "Fleet", IsActive = true, IsSystem = isSystem, DepartmentId = departmentId };
+            Assert.True(user.Save());
+            return user;
+        }
+
+        /// <summary>
+        /// Makes the user the one the business and service layers act for.
+        /// </summary>
+        public static void ActAs(User user) => User.CurrentUser = user;
+
+        /// <summary>
+        /// A current rule of the application and kind for the department (all departments when
+        /// null), one step a user in the order given.
+        /// </summary>
+        public static ApprovalRule NewRule(ApprovalRule.Application application, ApprovalRule.ApprovalRuleObject kind, int? departmentId, params User[] approvers)
+        {
+            ActAs(Admin);
+            var rule = new ApprovalRule
+            {
+                Name = Unique("rule"), ApplicationId = application, ApprovalRuleObjectId = kind, DepartmentId = departmentId,
+                IsActive = true, Status = ApprovalRule.StatusOfRule.Current,
+            };
+            Assert.True(rule.Save());
+            for (int i = 0; i < approvers.Length; i++)
+            {
+                var step = new ApprovalRuleStep { RuleId = rule.Id, StepNumber = i + 1, StepType = ApprovalRule.ApprovalRuleType.Generic, IsActive = true, IsDeleted = false, NumberOfRequiredApprovers = 1 };
+                Assert.True(step.Save());
+                Assert.True(new ApprovalRuleStepUser { ApprovalRuleStepId = step.Id, UserId = approvers[i].Id }.Save());
+            }
+            return rule;
+        }
+    }
+}
