@@ -39,3 +39,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "UserPermission" t WHERE t."Id" = "UserPermission_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE OR REPLACE FUNCTION "UserPermission_GetByUser"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "UserPermission" t' || ' WHERE t."UserId" = ($1->>''UserId'')::integer AND NOT t."IsDeleted"',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -69,6 +69,8 @@ namespace VelneNix.Tests.FleetAndShipments
             Assert.Equal(SlFleetAssignment.FleetAssignmentStatus.Unsent, loaded.Status);
             Assert.Equal(second.Id, loaded.AuthorizedById);
             Assert.Equal(new[] { first.Id, second.Id }, loaded.GetApprovals(true).OrderBy(a => a.Id).Select(a => a.UserId));
+            // The authorisation goes to the requester through the pickup folder.
+            Assert.Contains(requester.Email, Mail.WaitFor(requester.Email));
 
             ActAs(requester);
             Assert.True(loaded.ReturnAllItems("back in the yard"));
@@ -76,6 +78,50 @@ namespace VelneNix.Tests.FleetAndShipments
             Assert.True(loaded.Load());
             Assert.Equal(SlFleetAssignment.FleetAssignmentStatus.Closed, loaded.Status);
             Assert.All(loaded.GetAssignmentItems(true), i => Assert.Equal(i.Quantity, i.QuantityReceived));
+        }
+    
+
+        [Fact]
+        public void OnlyAForwardedAssignmentIsDecidedAndOnlyByPermittedUsers()
+        {
+            var requester = NewUser("req");
+            var approver = NewUser("appr");
+            var departmentId = new Random().Next(100000, int.MaxValue);
+            NewRule(ApprovalRule.Application.FleetManager, ApprovalRule.ApprovalRuleObject.FleetAssignment, departmentId, approver);
+            ActAs(requester);
+            var assignment = NewAssignment(requester, departmentId);
+
+            // A step out of order: nothing to approve or reject before it is forwarded.
+            ActAs(approver);
+            Assert.Equal(SlFleetAssignment.ApproveValidationResult.StatusNotCorrect, assignment.Approve(out var messages));
+            Assert.Equal(new[] { "FleetAssignment_StatusNotCorrect_Message" }, messages);
+            Assert.Equal(SlFleetAssignment.ApproveValidationResult.StatusNotCorrect, assignment.Reject(out messages, "no"));
+
+            // Without a permission the requester can neither cancel nor edit it.
+            ActAs(requester);
+            Assert.False(assignment.Cancel("not needed", out messages));
+            Assert.Equal(new[] { "FleetAssignment_NoPermissions_Message" }, messages);
+            Assert.False(assignment.Edit("change", out messages));
+
+            Assert.Equal(SlFleetAssignment.ForwardValidationResult.Success, assignment.Forward(out messages, null, SlApprovalRule.ApprovalRuleType.Generic));
+            Assert.Equal(SlFleetAssignment.ApproveValidationResult.HasNoApprovalRights, assignment.Reject(out messages, "mine"));
+            ActAs(approver);
+            Assert.Equal(SlFleetAssignment.ApproveValidationResult.Success, assignment.Reject(out messages, "too many vans"));
+
+            var loaded = new SlFleetAssignment(assignment.Id);
+            Assert.True(loaded.Load());
+            Assert.Equal((SlFleetAssignment.FleetAssignmentStatus.RejectedFleetAssignment, (int?)approver.Id), (loaded.Status, loaded.RejectedById));
+            var rejection = Assert.Single(loaded.GetApprovals(true));
+            Assert.Equal((approver.Id, "too many vans"), (rejection.UserId, rejection.Notes));
+
+            // The system user edits it back into a new revision, and cancels it.
+            ActAs(Admin);
+            Assert.True(loaded.Edit("fewer vans", out messages));
+            Assert.True(loaded.Cancel("not needed", out messages));
+            loaded = new SlFleetAssignment(assignment.Id);
+            Assert.True(loaded.Load());
+            Assert.Equal((SlFleetAssignment.FleetAssignmentStatus.Cancelled, 1, "fewer vans", (int?)Admin.Id),
+                (loaded.Status, loaded.EditRevisionNumber, loaded.EditComment, loaded.CancelledById));
         }
     }
 }

@@ -1,10 +1,15 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Tests.Shared;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Logging;
 using VelneNix.Shared.BusinessLayer.User.Managers;
 using VelneNix.Shared.ServiceLayer.Email;
-using VelneNix.Tests.Shared;
+using VelneNix.Tests.NotificationsAndReports;
 using Xunit;
 
 namespace VelneNix.Tests.FleetAndShipments
@@ -18,7 +23,14 @@ namespace VelneNix.Tests.FleetAndShipments
     {
         static FleetData()
         {
-            SharedSettings.Use();
+            NotifyHost.Use();
+            // The module settings the fleet and works-order mails read, as the host ships them.
+            var moduleSettings = Path.Combine(SharedSettings.ClientFolder, PcApplicationSettings.SETTINGS_FILE_NAME);
+            if (!File.Exists(moduleSettings))
+            {
+                File.Copy(Path.Combine(VelneNix.Tests.Data.PersistentEntityTests.RepositoryRoot(), "stubs", "PcService", "Settings", "Client", PcApplicationSettings.SETTINGS_FILE_NAME), moduleSettings);
+                PcApplicationSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
+            }
             StaticProxy.UserManager = StaticProxy.UserManager ?? new DefaultUserManager();
             StaticProxy.Logger = StaticProxy.Logger ?? new NLogger();
             StaticProxy.EmailManager = StaticProxy.EmailManager ?? new EnterpriseEmailManager();
@@ -68,6 +80,27 @@ namespace VelneNix.Tests.FleetAndShipments
                 Assert.True(new ApprovalRuleStepUser { ApprovalRuleStepId = step.Id, UserId = approvers[i].Id }.Save());
             }
             return rule;
+        }
+    }
+
+    /// <summary>
+    /// The mail written to the pickup folder of the e-mail settings (sent on a thread of its own).
+    /// </summary>
+    internal static class Mail
+    {
+        /// <summary>
+        /// The first message to the address, waiting a while for it.
+        /// </summary>
+        public static string WaitFor(string address)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                var message = Directory.GetFiles(NotifyHost.PickupFolder, "*.eml").Select(File.ReadAllText).FirstOrDefault(text => text.Contains("To: " + address));
+                if (message != null)
+                    return message;
+                Thread.Sleep(100);
+            }
+            return "";
         }
     }
 }
