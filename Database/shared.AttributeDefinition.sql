@@ -58,3 +58,24 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."AttributeDefinition" t WHERE t."Id" = "AttributeDefinition_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The definitions of one container type (ShAttributeDefinitionCollection.ByContainerTypeAndSubType,
+-- the attribute cache's list): with a subtype, those of that subtype; without one, all of the type.
+-- Paging as in shared.Schedule_GetAll; ordered by Index when no order is given.
+CREATE FUNCTION shared."AttributeDefinition_GetByContainerTypeAndSubType"("ContainerType" varchar, "ContainerSubType" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM shared."AttributeDefinition" d
+        WHERE d."ContainerType" = "AttributeDefinition_GetByContainerTypeAndSubType"."ContainerType"
+            AND ("AttributeDefinition_GetByContainerTypeAndSubType"."ContainerSubType" IS NULL
+                OR d."ContainerSubType" = "AttributeDefinition_GetByContainerTypeAndSubType"."ContainerSubType");
+    OPEN "Rows" FOR EXECUTE format('SELECT * FROM shared."AttributeDefinition" d WHERE d."ContainerType" = $1
+            AND ($2 IS NULL OR d."ContainerSubType" = $2) ORDER BY %I %s LIMIT $3 OFFSET $4',
+            coalesce("OrderBy", 'Index'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "AttributeDefinition_GetByContainerTypeAndSubType"."ContainerType",
+            "AttributeDefinition_GetByContainerTypeAndSubType"."ContainerSubType", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

@@ -33,3 +33,29 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."AttributeListValue" t WHERE t."Id" = "AttributeListValue_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- One definition's list values (ShAttributeListValueCollection.ByAttributeDefinition), in Index order
+-- unless another is given; paging as in shared.Schedule_GetAll.
+CREATE FUNCTION shared."AttributeListValue_GetByAttributeDefinition"("AttributeDefinitionId" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM shared."AttributeListValue" l 
+        WHERE l."AttributeDefinitionId" = "AttributeListValue_GetByAttributeDefinition"."AttributeDefinitionId";
+    OPEN "Rows" FOR EXECUTE format('SELECT * FROM shared."AttributeListValue" l WHERE l."AttributeDefinitionId" = $1
+            ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Index'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "AttributeListValue_GetByAttributeDefinition"."AttributeDefinitionId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+-- The list value of a definition that has this value (ShAttributeListValue.ByAttributeDefinitionAndValue).
+CREATE FUNCTION shared."AttributeListValue_GetByAttributeDefinitionAndValue"("AttributeDefinitionId" integer, "Value" varchar)
+    RETURNS SETOF shared."AttributeListValue"
+LANGUAGE sql AS $$
+    SELECT * FROM shared."AttributeListValue" l
+    WHERE l."AttributeDefinitionId" = "AttributeListValue_GetByAttributeDefinitionAndValue"."AttributeDefinitionId"
+        AND l."Value" = "AttributeListValue_GetByAttributeDefinitionAndValue"."Value"
+    ORDER BY l."Index" LIMIT 1
+$$;

@@ -62,10 +62,11 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.TypedValues
                 return true; // Null is an acceptable value
             }
 
-            // Parsing is handled by the shared formatter, and this method always returns true.
+            // Parsing is handled by the shared formatter; text it cannot read is refused, as the
+            // integer and decimal values refuse theirs.
             result = StaticProxy.AttributeManager.FormattingManager.NullableDateTimeFormatter.StringToValue(strValue);
 
-            return true;
+            return result.HasValue;
         }
 
         /// <summary>

@@ -1,0 +1,132 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Shared.BusinessLayer;
+using VelneNix.Shared.BusinessLayer.Attributes.Enums;
+using VelneNix.Shared.BusinessLayer.Attributes.Managers;
+using VelneNix.Shared.BusinessLayer.Attributes.Objects;
+using VelneNix.Shared.BusinessLayer.Cache.Providers;
+using VelneNix.Shared.BusinessLayer.Formatting.Managers;
+using VelneNix.Shared.BusinessLayer.Logging;
+using VelneNix.Shared.BusinessLayer.Objects;
+using VelneNix.Shared.BusinessLayer.User.Managers;
+using VelneNix.Tests.Shared;
+using Xunit;
+
+namespace VelneNix.Tests.SharedLayers
+{
+    /// <summary>
+    /// S4: user-defined fields on items. Attribute.config names the Item container, StaticProxy's
+    /// attribute manager is wired as a host wires it, and the definitions and values go through
+    /// shared.AttributeDefinition and shared.AttributeValue (each definition is named uniquely, since
+    /// the attribute layer commits in transactions of its own).
+    /// </summary>
+    [Collection(SharedSettingsCollection.Name)]
+    public class CustomAttributeTests : IDisposable
+    {
+        private readonly List<ShAttributeDefinition> defined = new List<ShAttributeDefinition>();
+
+        private static readonly string Suffix = Guid.NewGuid().ToString("N").Substring(0, 8);
+
+        static CustomAttributeTests()
+        {
+            SharedSettings.Use();
+            File.WriteAllText(Path.Combine(SharedSettings.ApplicationFolder, "Attribute.config"),
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><Attributes><AttributeContainers><Definitions>" +
+                "<Definition Name=\"Item\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Item</Type></Definition>" +
+                "</Definitions></AttributeContainers></Attributes>");
+            StaticProxy.AttributeManager = new DefaultAttributeManager(new DefaultMemoryCacheProvider(), new DefaultFormattingManager(), new DefaultAttributeContainerManager());
+            StaticProxy.UserManager = new DefaultUserManager();
+            StaticProxy.Logger = new NLogger();
+            ShUser.CurrentUser = new ShUser(1);
+            User.currentUser = new User { IsSystem = true };
+        }
+
+        /// <summary>
+        /// Every container of the type loads every definition, so this test's go again.
+        /// </summary>
+        public void Dispose()
+        {
+            defined.ForEach(definition => definition.Delete());
+        }
+
+        private ShAttributeDefinition Define(AttributeDataType type, string suffix, bool required = false)
+        {
+            var definition = new ShAttributeDefinition { Name = type + suffix, ContainerType = "Item", AttributeDataType = type, AttributeValueType = AttributeValueType.Single, IsActive = true, IsRequired = required };
+            Assert.True(definition.Save(out var errors));
+            Assert.Empty(errors);
+            defined.Add(definition);
+            return definition;
+        }
+
+        private static Item NewItem()
+        {
+            var item = new Item { Name = "Crate " + Suffix, Code = "C-" + Guid.NewGuid().ToString("N").Substring(0, 6) };
+            Assert.True(item.Save());
+            return item;
+        }
+
+        [Fact]
+        public void ValuesOfEveryDataTypeAreSetOnAnItemSavedAndReadBack()
+        {
+            var samples = new (AttributeDataType Type, string Text, object Read)[]
+            {
+                (AttributeDataType.Boolean, "True", true),
+                (AttributeDataType.Integer, "42", 42),
+                (AttributeDataType.Decimal, "12.5", 12.5m),
+                (AttributeDataType.String, "blue", "blue"),
+                (AttributeDataType.DateTime, "2024-03-01 10:30", new DateTime(2024, 3, 1, 10, 30, 0)),
+                (AttributeDataType.DropDownList, "Large", "Large"),
+                (AttributeDataType.Reference, "7", "7"),
+                (AttributeDataType.Hyperlink, "https://example.org/spec", new Uri("https://example.org/spec")),
+            };
+            foreach (var sample in samples)
+            {
+                Define(sample.Type, Suffix);
+            }
+            var item = NewItem();
+            var other = NewItem();
+            foreach (var sample in samples)
+            {
+                Assert.True(item.Attributes.GetAttribute(sample.Type + Suffix).SetSingleValue(sample.Text));
+            }
+            Assert.True(other.Attributes.GetAttribute("String" + Suffix).SetSingleValue("red"));
+            Assert.True(item.Attributes.Update());
+            Assert.True(other.Attributes.Update());
+
+            var loaded = new Item(item.Id);
+            loaded.LoadAttributes(true);
+            foreach (var sample in samples)
+            {
+                Assert.Equal(sample.Read, loaded.Attributes.GetAttribute(sample.Type + Suffix).GetValue());
+            }
+            var otherLoaded = new Item(other.Id);
+            otherLoaded.LoadAttributes(true);
+            Assert.Equal("red", otherLoaded.Attributes.GetAttribute("String" + Suffix).GetValue());
+            Assert.Null(otherLoaded.Attributes.GetAttribute("Integer" + Suffix).GetValue());
+        }
+
+        [Fact]
+        public void DefinitionsAndValuesThatBreakTheirRulesAreRefused()
+        {
+            var noContainer = new ShAttributeDefinition { Name = "Loose" + Suffix, AttributeDataType = AttributeDataType.String, AttributeValueType = AttributeValueType.Single };
+            Assert.False(noContainer.Save(out var errors));
+            Assert.Equal(new[] { ShAttributeDefinition.Error.ContainerIsNotDefined }, errors);
+            var backwards = new ShAttributeDefinition { Name = "Range" + Suffix, ContainerType = "Item", AttributeDataType = AttributeDataType.Integer, AttributeValueType = AttributeValueType.Single, Min = 5, Max = 1 };
+            Assert.False(backwards.Save(out errors));
+            Assert.Equal(new[] { ShAttributeDefinition.Error.MinIsGreaterThanMax }, errors);
+
+            var count = Define(AttributeDataType.Integer, "R" + Suffix, required: true);
+            Define(AttributeDataType.DateTime, "R" + Suffix);
+            var attributes = NewItem().Attributes;
+            Assert.False(attributes.GetAttribute("Integer" + "R" + Suffix).SetSingleValue("many"));
+            Assert.False(attributes.GetAttribute("Integer" + "R" + Suffix).AddValue(""));
+            Assert.False(attributes.GetAttribute("DateTime" + "R" + Suffix).SetSingleValue("someday"));
+            Assert.True(attributes.GetAttribute("Integer" + "R" + Suffix).SetSingleValue("3"));
+            Assert.False(attributes.GetAttribute("Integer" + "R" + Suffix).AddValue("4"));
+            Assert.False(count.IsValueValid((object)"x"));
+        }
+    }
+}
