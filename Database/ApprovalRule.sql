@@ -139,11 +139,4 @@ CREATE FUNCTION "QvApprovalRule_GetByParent"("parentRuleId" integer, "PageNumber
 LANGUAGE sql AS $$
     SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."RuleID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
     FROM "ApprovalRule" r WHERE r."EditParentRuleID" = "QvApprovalRule_GetByParent"."parentRuleId"
-CREATE OR REPLACE FUNCTION "ApprovalRule_GetByDepartment"("DepartmentId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
-    OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "ApprovalRule" t' || ' WHERE (t."DepartmentId" IS NULL OR t."DepartmentId" = ($1->>''DepartmentId'')::integer)',
-        jsonb_build_object('DepartmentId', "DepartmentId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'RuleID'), "OrderDirection") p;
-END
 $$;

@@ -64,11 +64,4 @@ CREATE FUNCTION "ApprovalRuleStep_GetByRule"("RuleID" integer, "PageNumber" inte
 LANGUAGE sql AS $$
     SELECT count(*)::integer, "ApprovalRuleStep_Rows"(array_agg(s."Id" ORDER BY s."StepNumber", s."Id"))
     FROM "ApprovalRuleStep" s WHERE s."RuleId" = "ApprovalRuleStep_GetByRule"."RuleID"
-CREATE OR REPLACE FUNCTION "ApprovalRuleStep_GetByRule"("RuleID" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
-    OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "ApprovalRuleStep" t' || ' WHERE coalesce(t."RuleId", t."ApprovalRuleId") = ($1->>''RuleID'')::integer',
-        jsonb_build_object('RuleID', "RuleID"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'StepNumber'), "OrderDirection") p;
-END
 $$;

@@ -54,11 +54,4 @@ CREATE FUNCTION "ApprovalRuleStepUser_GetByApprovalRuleStep"("ApprovalRuleStepId
 LANGUAGE sql AS $$
     SELECT count(*)::integer, "ApprovalRuleStepUser_Rows"(array_agg(su."Id" ORDER BY su."Id"))
     FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = "ApprovalRuleStepUser_GetByApprovalRuleStep"."ApprovalRuleStepId"
-CREATE OR REPLACE FUNCTION "ApprovalRuleStepUser_GetByApprovalRuleStep"("ApprovalRuleStepId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
-    OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "ApprovalRuleStepUser" t' || ' WHERE t."ApprovalRuleStepId" = ($1->>''ApprovalRuleStepId'')::integer',
-        jsonb_build_object('ApprovalRuleStepId', "ApprovalRuleStepId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
-END
 $$;

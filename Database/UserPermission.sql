@@ -64,11 +64,5 @@ BEGIN
             CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
         USING "UserId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
             CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-CREATE OR REPLACE FUNCTION "UserPermission_GetByUser"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
-    OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "UserPermission" t' || ' WHERE t."UserId" = ($1->>''UserId'')::integer AND NOT t."IsDeleted"',
-        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

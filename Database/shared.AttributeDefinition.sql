@@ -59,19 +59,6 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
--- The definitions of one container (and subtype, when given), in their order.
-CREATE FUNCTION shared."AttributeDefinition_GetByContainerTypeAndSubType"("PageNumber" integer, "RowsPerPage" integer,
-    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "ContainerType" varchar DEFAULT NULL,
-    "ContainerSubType" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM shared."AttributeDefinition" t
-        WHERE t."ContainerType" = "ContainerType" AND NOT t."IsDeleted" AND t."ContainerSubType" IS NOT DISTINCT FROM "ContainerSubType";
-    OPEN "Rows" FOR SELECT * FROM shared."AttributeDefinition" t
-        WHERE t."ContainerType" = "ContainerType" AND NOT t."IsDeleted" AND t."ContainerSubType" IS NOT DISTINCT FROM "ContainerSubType"
-        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(t) -> coalesce("OrderBy", 'Index') END DESC, to_jsonb(t) -> coalesce("OrderBy", 'Index')
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
 -- The definitions of one container type (ShAttributeDefinitionCollection.ByContainerTypeAndSubType,
 -- the attribute cache's list): with a subtype, those of that subtype; without one, all of the type.
 -- Paging as in shared.Schedule_GetAll; ordered by Index when no order is given.

@@ -40,8 +40,3 @@ CREATE FUNCTION shared."UserBccEmailHeader_GetByUserId"("UserId" integer) RETURN
 LANGUAGE sql AS $$
     SELECT * FROM shared."UserBccEmailHeader" t WHERE t."UserId" = "UserBccEmailHeader_GetByUserId"."UserId"
 $$;
--- A user's BCC e-mail rights (User.BccRights), by the user's id.
-CREATE OR REPLACE FUNCTION shared."UserBccEmailHeader_GetByUser"("User" integer) RETURNS SETOF shared."UserBccEmailHeader"
-LANGUAGE sql AS $$
-    SELECT * FROM shared."UserBccEmailHeader" t WHERE t."UserId" = "UserBccEmailHeader_GetByUser"."User"
-$$;
