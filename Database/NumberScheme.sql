@@ -44,3 +44,17 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "NumberScheme" t WHERE t."Id" = "NumberScheme_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The schemes numbering a table's documents: those of the company and those shared by all.
+CREATE FUNCTION "NumberScheme_GetByTableName"("TableName" varchar, "CompanyId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "NumberScheme" t WHERE t."TableName" = "NumberScheme_GetByTableName"."TableName"
+        AND (t."CompanyId" IS NULL OR t."CompanyId" = "NumberScheme_GetByTableName"."CompanyId");
+    OPEN "Rows" FOR EXECUTE format('SELECT * FROM "NumberScheme" t WHERE t."TableName" = $1 AND (t."CompanyId" IS NULL OR t."CompanyId" = $2) ORDER BY %I %s LIMIT $3 OFFSET $4',
+            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "TableName", "CompanyId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

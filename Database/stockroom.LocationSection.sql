@@ -40,3 +40,29 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."LocationSection" t WHERE t."Id" = "LocationSection_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- What the lists of location sections select (t).
+CREATE FUNCTION stockroom."LocationSection_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.* FROM stockroom."LocationSection" t
+$q$ $f$;
+
+-- The sections of a storage location, not archived.
+CREATE FUNCTION stockroom."LocationSection_GetByLocation"("LocationId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."LocationSection_Select"() || ' WHERE t."LocationId" = ($1->>''LocationId'')::integer AND NOT t."IsDeleted"',
+        jsonb_build_object('LocationId', "LocationId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The sections within a section, not archived.
+CREATE FUNCTION stockroom."LocationSection_GetByParentLocationSection"("ParentLocationSectionId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."LocationSection_Select"() || ' WHERE t."ParentLocationSectionId" = ($1->>''ParentLocationSectionId'')::integer AND NOT t."IsDeleted"',
+        jsonb_build_object('ParentLocationSectionId', "ParentLocationSectionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

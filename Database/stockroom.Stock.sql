@@ -37,3 +37,19 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."Stock" t WHERE t."Id" = "Stock_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The stock of a department, of a location or of a user (the one not archived).
+CREATE FUNCTION stockroom."Stock_GetByDepartment"("DepartmentId" integer) RETURNS SETOF stockroom."Stock"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."Stock" t WHERE t."DepartmentId" = "Stock_GetByDepartment"."DepartmentId" AND NOT t."IsDeleted" ORDER BY t."Id" LIMIT 1
+$$;
+
+CREATE FUNCTION stockroom."Stock_GetByLocation"("LocationId" integer) RETURNS SETOF stockroom."Stock"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."Stock" t WHERE t."LocationId" = "Stock_GetByLocation"."LocationId" AND NOT t."IsDeleted" ORDER BY t."Id" LIMIT 1
+$$;
+
+CREATE FUNCTION stockroom."Stock_GetByUser"("UserId" integer) RETURNS SETOF stockroom."Stock"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."Stock" t WHERE t."UserId" = "Stock_GetByUser"."UserId" AND NOT t."IsDeleted" ORDER BY t."Id" LIMIT 1
+$$;

@@ -93,3 +93,9 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockRequisition" t WHERE t."Id" = "StockRequisition_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The kind of requisition (its Type), which picks the class that handles it.
+CREATE FUNCTION stockroom."StockRequisition_ExGetTypeOfRequisition"("Id" integer) RETURNS integer
+LANGUAGE sql AS $$
+    SELECT t."Type" FROM stockroom."StockRequisition" t WHERE t."Id" = "StockRequisition_ExGetTypeOfRequisition"."Id"
+$$;

@@ -20,9 +20,22 @@ CREATE TABLE stockroom."StockRequisitionApproval" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."StockRequisitionApproval_Get"("Id" integer) RETURNS SETOF stockroom."StockRequisitionApproval"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."StockRequisitionApproval" t WHERE t."Id" = "StockRequisitionApproval_Get"."Id"
+-- What every read of an approval selects (t): its approver's and the one stood in for. Run as dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."StockRequisitionApproval_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, u."User_EmailId" AS "UserEmail", concat_ws(' ', u."User_FirstName", u."User_LastName") AS "UserFullName",
+        concat_ws(' ', p."User_FirstName", p."User_LastName") AS "AsProxyOfFullName"
+    FROM stockroom."StockRequisitionApproval" t
+        LEFT JOIN "User_Master" u ON u."User_Id" = t."UserId"
+        LEFT JOIN "User_Master" p ON p."User_Id" = t."AsProxyOf"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."StockRequisitionApproval_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."StockRequisitionApproval_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."StockRequisitionApproval_Insert"(INOUT "Id" integer, "ApplicationId" integer, "ApprovalRuleStepId" integer, "ApprovalType" integer, "AsProxyOf" integer, "AsProxyOfEmailId" varchar, "Date" timestamp, "DepartmentId" integer, "EditRevisionNumber" integer, "InheritApprovePermissions" boolean, "Notes" varchar, "NumberOfRequiredApprovers" integer, "Status" integer, "StepNumber" integer, "StockRequisitionId" integer, "Threshold" numeric, "UserId" integer, OUT "RowsAffected" integer)
@@ -43,4 +56,54 @@ CREATE FUNCTION stockroom."StockRequisitionApproval_Delete"("Id" integer, OUT "R
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockRequisitionApproval" t WHERE t."Id" = "StockRequisitionApproval_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- The approvals given on a requisition.
+CREATE FUNCTION stockroom."StockRequisitionApproval_GetByStockRequisition"("StockRequisitionId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionApproval_Select"() || ' WHERE t."StockRequisitionId" = ($1->>''StockRequisitionId'')::integer',
+        jsonb_build_object('StockRequisitionId', "StockRequisitionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The approvals of a user.
+CREATE FUNCTION stockroom."StockRequisitionApproval_GetByUser"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionApproval_Select"() || ' WHERE t."UserId" = ($1->>''UserId'')::integer',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The approvals given (status Approved) on a step of a requisition.
+CREATE FUNCTION stockroom."StockRequisitionApproval_GetByRequisitionStepApproved"("StockRequisitionId" integer, "ApprovalRuleStepId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionApproval_Select"() || ' WHERE t."StockRequisitionId" = ($1->>''StockRequisitionId'')::integer AND t."ApprovalRuleStepId" = ($1->>''ApprovalRuleStepId'')::integer AND t."Status" = 1',
+        jsonb_build_object('StockRequisitionId', "StockRequisitionId", 'ApprovalRuleStepId', "ApprovalRuleStepId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- qvUserRequisitionApprovePermissionForDepartment: the user, when the user may approve the
+-- requisition at its current step: one of the step's approvers, or the proxy of one who is out of
+-- the office at Now; with advanced approval, only within the user's transaction limit (if any).
+CREATE FUNCTION stockroom."qvUserRequisitionApprovePermissionForDepartment_Get"("UserId" integer, "DepartmentId" integer,
+    "Amount" numeric, "RequisitionId" integer, "ExcludeOrderId" integer, "CurrentApprovalRuleStepId" integer, "Now" timestamp,
+    "Offset" integer, "IsAdvancedApproval" boolean, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR SELECT u."User_Id" AS "UserId", u."User_EmailId" AS "UserEmail",
+            concat_ws(' ', u."User_FirstName", u."User_LastName") AS "FullName", d."Name" AS "DepartmentName", 0::numeric AS "UserExpenditure"
+        FROM "User_Master" u LEFT JOIN "Department" d ON d."Id" = "DepartmentId" LEFT JOIN "Account" a ON a."Id" = u."AccountID"
+        WHERE u."User_Id" = "UserId" AND u."User_IsActive" AND NOT u."IsDeleted"
+            AND (NOT coalesce("IsAdvancedApproval", false) OR coalesce("Amount", 0) <= coalesce(a."TransactionLimit", coalesce("Amount", 0)))
+            AND EXISTS (SELECT 1 FROM "ApprovalRuleStepUser" su JOIN "User_Master" approver ON approver."User_Id" = su."UserId"
+                WHERE su."ApprovalRuleStepId" = "CurrentApprovalRuleStepId"
+                    AND (su."UserId" = u."User_Id" OR (approver."ProxyId" = u."User_Id" AND approver."OutOfTheOffice"
+                        AND "Now" >= coalesce(approver."OutOfTheOfficeFrom", "Now") AND "Now" <= coalesce(approver."OutOfTheOfficeTo", "Now"))));
+END
 $$;

@@ -19,10 +19,11 @@ LANGUAGE sql AS $$
     SELECT * FROM stockroom."StockRequisitionAuditTrail" t WHERE t."StockRequisitionId" = "StockRequisitionAuditTrail_Get"."StockRequisitionId" AND t."EventOrder" = "StockRequisitionAuditTrail_Get"."EventOrder"
 $$;
 
+-- The event takes the next number among the requisition's events.
 CREATE FUNCTION stockroom."StockRequisitionAuditTrail_Insert"(INOUT "StockRequisitionId" integer, INOUT "EventOrder" integer, "StockRequisitionEventId" integer, "EventDate" timestamp, "EventUserComment" varchar, "EventSystemComment" varchar, "TransRefNumber" varchar, "UserId" integer, "UserName" varchar, "SecondaryUserId" integer, "SecondaryUserName" varchar, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO stockroom."StockRequisitionAuditTrail" ("StockRequisitionId", "EventOrder", "StockRequisitionEventId", "EventDate", "EventUserComment", "EventSystemComment", "TransRefNumber", "UserId", "UserName", "SecondaryUserId", "SecondaryUserName")
-        VALUES ("StockRequisitionAuditTrail_Insert"."StockRequisitionId", "StockRequisitionAuditTrail_Insert"."EventOrder", "StockRequisitionAuditTrail_Insert"."StockRequisitionEventId", "StockRequisitionAuditTrail_Insert"."EventDate", "StockRequisitionAuditTrail_Insert"."EventUserComment", "StockRequisitionAuditTrail_Insert"."EventSystemComment", "StockRequisitionAuditTrail_Insert"."TransRefNumber", "StockRequisitionAuditTrail_Insert"."UserId", "StockRequisitionAuditTrail_Insert"."UserName", "StockRequisitionAuditTrail_Insert"."SecondaryUserId", "StockRequisitionAuditTrail_Insert"."SecondaryUserName")
+        VALUES ("StockRequisitionAuditTrail_Insert"."StockRequisitionId", (SELECT coalesce(max(a."EventOrder"), 0) + 1 FROM stockroom."StockRequisitionAuditTrail" a WHERE a."StockRequisitionId" = "StockRequisitionAuditTrail_Insert"."StockRequisitionId"), "StockRequisitionAuditTrail_Insert"."StockRequisitionEventId", "StockRequisitionAuditTrail_Insert"."EventDate", "StockRequisitionAuditTrail_Insert"."EventUserComment", "StockRequisitionAuditTrail_Insert"."EventSystemComment", "StockRequisitionAuditTrail_Insert"."TransRefNumber", "StockRequisitionAuditTrail_Insert"."UserId", "StockRequisitionAuditTrail_Insert"."UserName", "StockRequisitionAuditTrail_Insert"."SecondaryUserId", "StockRequisitionAuditTrail_Insert"."SecondaryUserName")
         RETURNING "StockRequisitionId", "EventOrder", 1
 $$;
 

@@ -4,7 +4,6 @@ CREATE TABLE stockroom."StockRequisitionItem" (
     "Comment" varchar,
     "DateAuthorized" timestamp,
     "Discount" numeric NOT NULL,
-    "Distributions" varchar /*StockRequisitionItemDistributionCollection*/,
     "ItemAccountId" integer NOT NULL,
     "ItemId" integer,
     "ItemMakerId" integer,
@@ -23,21 +22,37 @@ CREATE TABLE stockroom."StockRequisitionItem" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."StockRequisitionItem_Get"("Id" integer) RETURNS SETOF stockroom."StockRequisitionItem"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."StockRequisitionItem" t WHERE t."Id" = "StockRequisitionItem_Get"."Id"
+-- What every read of a requisition line selects (t): what its item and item account tell of it, the
+-- quantities still to send and to receive, and its total. Run as dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."StockRequisitionItem_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, coalesce(a."IsExpirationDateRequired", false) AS "IsExpirationDateRequired",
+        coalesce(a."IsIdentifierRequired", false) AS "IsIdentifierRequired", coalesce(a."IsServiceDateRequired", false) AS "IsServiceDateRequired",
+        a."Name" AS "ItemAccountName", i."Item_Description" AS "ItemDescription", m."Name" AS "ItemMakerName",
+        t."Quantity" - t."QuantityReceived" AS "QuantityRemainingToReceive", t."Quantity" - t."QuantitySent" AS "QuantityRemainingToSend",
+        t."Quantity" * t."Price" - t."Discount" AS "Total"
+    FROM stockroom."StockRequisitionItem" t LEFT JOIN "Item" i ON i."Item_ID" = t."ItemId"
+        LEFT JOIN "ItemAccount" a ON a."Id" = t."ItemAccountId" LEFT JOIN "ItemMaker" m ON m."Id" = t."ItemMakerId"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."StockRequisitionItem_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."StockRequisitionItem_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
-CREATE FUNCTION stockroom."StockRequisitionItem_Insert"(INOUT "Id" integer, "Comment" varchar, "DateAuthorized" timestamp, "Discount" numeric, "Distributions" varchar, "ItemAccountId" integer, "ItemId" integer, "ItemMakerId" integer, "Name" varchar, "PreviousRevisionId" integer, "Price" numeric, "PurchaseRequestOrderItemId" integer, "Quantity" numeric, "QuantityReceived" numeric, "QuantitySent" numeric, "StockRequisitionId" integer, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, "RequisitionNumber" varchar, "DeliveryLocationId" integer, OUT "RowsAffected" integer)
+CREATE FUNCTION stockroom."StockRequisitionItem_Insert"(INOUT "Id" integer, "Comment" varchar, "DateAuthorized" timestamp, "Discount" numeric, "ItemAccountId" integer, "ItemId" integer, "ItemMakerId" integer, "Name" varchar, "PreviousRevisionId" integer, "Price" numeric, "PurchaseRequestOrderItemId" integer, "Quantity" numeric, "QuantityReceived" numeric, "QuantitySent" numeric, "StockRequisitionId" integer, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, "RequisitionNumber" varchar, "DeliveryLocationId" integer, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
-    INSERT INTO stockroom."StockRequisitionItem" ("Comment", "DateAuthorized", "Discount", "Distributions", "ItemAccountId", "ItemId", "ItemMakerId", "Name", "PreviousRevisionId", "Price", "PurchaseRequestOrderItemId", "Quantity", "QuantityReceived", "QuantitySent", "StockRequisitionId", "UnitOfMeasure", "UnitOfMeasureId", "RequisitionNumber", "DeliveryLocationId")
-        VALUES ("StockRequisitionItem_Insert"."Comment", "StockRequisitionItem_Insert"."DateAuthorized", "StockRequisitionItem_Insert"."Discount", "StockRequisitionItem_Insert"."Distributions", "StockRequisitionItem_Insert"."ItemAccountId", "StockRequisitionItem_Insert"."ItemId", "StockRequisitionItem_Insert"."ItemMakerId", "StockRequisitionItem_Insert"."Name", "StockRequisitionItem_Insert"."PreviousRevisionId", "StockRequisitionItem_Insert"."Price", "StockRequisitionItem_Insert"."PurchaseRequestOrderItemId", "StockRequisitionItem_Insert"."Quantity", "StockRequisitionItem_Insert"."QuantityReceived", "StockRequisitionItem_Insert"."QuantitySent", "StockRequisitionItem_Insert"."StockRequisitionId", "StockRequisitionItem_Insert"."UnitOfMeasure", "StockRequisitionItem_Insert"."UnitOfMeasureId", "StockRequisitionItem_Insert"."RequisitionNumber", "StockRequisitionItem_Insert"."DeliveryLocationId")
+    INSERT INTO stockroom."StockRequisitionItem" ("Comment", "DateAuthorized", "Discount", "ItemAccountId", "ItemId", "ItemMakerId", "Name", "PreviousRevisionId", "Price", "PurchaseRequestOrderItemId", "Quantity", "QuantityReceived", "QuantitySent", "StockRequisitionId", "UnitOfMeasure", "UnitOfMeasureId", "RequisitionNumber", "DeliveryLocationId")
+        VALUES ("StockRequisitionItem_Insert"."Comment", "StockRequisitionItem_Insert"."DateAuthorized", "StockRequisitionItem_Insert"."Discount", "StockRequisitionItem_Insert"."ItemAccountId", "StockRequisitionItem_Insert"."ItemId", "StockRequisitionItem_Insert"."ItemMakerId", "StockRequisitionItem_Insert"."Name", "StockRequisitionItem_Insert"."PreviousRevisionId", "StockRequisitionItem_Insert"."Price", "StockRequisitionItem_Insert"."PurchaseRequestOrderItemId", "StockRequisitionItem_Insert"."Quantity", "StockRequisitionItem_Insert"."QuantityReceived", "StockRequisitionItem_Insert"."QuantitySent", "StockRequisitionItem_Insert"."StockRequisitionId", "StockRequisitionItem_Insert"."UnitOfMeasure", "StockRequisitionItem_Insert"."UnitOfMeasureId", "StockRequisitionItem_Insert"."RequisitionNumber", "StockRequisitionItem_Insert"."DeliveryLocationId")
         RETURNING "Id", 1
 $$;
 
-CREATE FUNCTION stockroom."StockRequisitionItem_Update"("Id" integer, "Comment" varchar, "DateAuthorized" timestamp, "Discount" numeric, "Distributions" varchar, "ItemAccountId" integer, "ItemId" integer, "ItemMakerId" integer, "Name" varchar, "PreviousRevisionId" integer, "Price" numeric, "PurchaseRequestOrderItemId" integer, "Quantity" numeric, "QuantityReceived" numeric, "QuantitySent" numeric, "StockRequisitionId" integer, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, "RequisitionNumber" varchar, "DeliveryLocationId" integer, OUT "RowsAffected" integer)
+CREATE FUNCTION stockroom."StockRequisitionItem_Update"("Id" integer, "Comment" varchar, "DateAuthorized" timestamp, "Discount" numeric, "ItemAccountId" integer, "ItemId" integer, "ItemMakerId" integer, "Name" varchar, "PreviousRevisionId" integer, "Price" numeric, "PurchaseRequestOrderItemId" integer, "Quantity" numeric, "QuantityReceived" numeric, "QuantitySent" numeric, "StockRequisitionId" integer, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, "RequisitionNumber" varchar, "DeliveryLocationId" integer, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
-    WITH changed AS (UPDATE stockroom."StockRequisitionItem" t SET "Comment" = "StockRequisitionItem_Update"."Comment", "DateAuthorized" = "StockRequisitionItem_Update"."DateAuthorized", "Discount" = "StockRequisitionItem_Update"."Discount", "Distributions" = "StockRequisitionItem_Update"."Distributions", "ItemAccountId" = "StockRequisitionItem_Update"."ItemAccountId", "ItemId" = "StockRequisitionItem_Update"."ItemId", "ItemMakerId" = "StockRequisitionItem_Update"."ItemMakerId", "Name" = "StockRequisitionItem_Update"."Name", "PreviousRevisionId" = "StockRequisitionItem_Update"."PreviousRevisionId", "Price" = "StockRequisitionItem_Update"."Price", "PurchaseRequestOrderItemId" = "StockRequisitionItem_Update"."PurchaseRequestOrderItemId", "Quantity" = "StockRequisitionItem_Update"."Quantity", "QuantityReceived" = "StockRequisitionItem_Update"."QuantityReceived", "QuantitySent" = "StockRequisitionItem_Update"."QuantitySent", "StockRequisitionId" = "StockRequisitionItem_Update"."StockRequisitionId", "UnitOfMeasure" = "StockRequisitionItem_Update"."UnitOfMeasure", "UnitOfMeasureId" = "StockRequisitionItem_Update"."UnitOfMeasureId", "RequisitionNumber" = "StockRequisitionItem_Update"."RequisitionNumber", "DeliveryLocationId" = "StockRequisitionItem_Update"."DeliveryLocationId"
+    WITH changed AS (UPDATE stockroom."StockRequisitionItem" t SET "Comment" = "StockRequisitionItem_Update"."Comment", "DateAuthorized" = "StockRequisitionItem_Update"."DateAuthorized", "Discount" = "StockRequisitionItem_Update"."Discount", "ItemAccountId" = "StockRequisitionItem_Update"."ItemAccountId", "ItemId" = "StockRequisitionItem_Update"."ItemId", "ItemMakerId" = "StockRequisitionItem_Update"."ItemMakerId", "Name" = "StockRequisitionItem_Update"."Name", "PreviousRevisionId" = "StockRequisitionItem_Update"."PreviousRevisionId", "Price" = "StockRequisitionItem_Update"."Price", "PurchaseRequestOrderItemId" = "StockRequisitionItem_Update"."PurchaseRequestOrderItemId", "Quantity" = "StockRequisitionItem_Update"."Quantity", "QuantityReceived" = "StockRequisitionItem_Update"."QuantityReceived", "QuantitySent" = "StockRequisitionItem_Update"."QuantitySent", "StockRequisitionId" = "StockRequisitionItem_Update"."StockRequisitionId", "UnitOfMeasure" = "StockRequisitionItem_Update"."UnitOfMeasure", "UnitOfMeasureId" = "StockRequisitionItem_Update"."UnitOfMeasureId", "RequisitionNumber" = "StockRequisitionItem_Update"."RequisitionNumber", "DeliveryLocationId" = "StockRequisitionItem_Update"."DeliveryLocationId"
         WHERE t."Id" = "StockRequisitionItem_Update"."Id" RETURNING 1)
     SELECT count(*)::integer FROM changed
 $$;
@@ -46,4 +61,34 @@ CREATE FUNCTION stockroom."StockRequisitionItem_Delete"("Id" integer, OUT "RowsA
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockRequisitionItem" t WHERE t."Id" = "StockRequisitionItem_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- The lines of a requisition.
+CREATE FUNCTION stockroom."StockRequisitionItem_GetByStockRequisition"("StockRequisitionId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionItem_Select"() || ' WHERE t."StockRequisitionId" = ($1->>''StockRequisitionId'')::integer',
+        jsonb_build_object('StockRequisitionId', "StockRequisitionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The lines that revise a line.
+CREATE FUNCTION stockroom."StockRequisitionItem_GetByStockRequisitionItem"("StockRequisitionItemId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionItem_Select"() || ' WHERE t."PreviousRevisionId" = ($1->>''StockRequisitionItemId'')::integer',
+        jsonb_build_object('StockRequisitionItemId', "StockRequisitionItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The lines of an item.
+CREATE FUNCTION stockroom."StockRequisitionItem_GetByItem"("SupplierItemId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionItem_Select"() || ' WHERE t."ItemId" = ($1->>''SupplierItemId'')::integer',
+        jsonb_build_object('SupplierItemId', "SupplierItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
 $$;

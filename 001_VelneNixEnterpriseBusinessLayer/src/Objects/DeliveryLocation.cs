@@ -62,7 +62,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private bool isDeleted;
         [Column("IsStorageLocation")]
         private bool isStorageLocation;
-        [Column("LocationSections")]
         private LocationSectionCollection locationSections;
         private Department managingDepartment;
         [Column("ManagingDepartmentId")]
@@ -216,7 +215,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         public LocationSectionCollection LocationSections
         {
-            get { return locationSections; }
+            get { return locationSections ?? (locationSections = new LocationSectionCollection(LocationSectionCollection.Filter.ByLocation, id)); }
             set { locationSections = value; }
         }
 

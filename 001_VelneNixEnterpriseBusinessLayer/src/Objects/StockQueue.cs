@@ -78,11 +78,13 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         /// <summary>
-        /// A movement of an item's quantity between two stocks. The base quantity and unit are the
-        /// quantity converted to the item's base unit; the remaining values describe the line of
-        /// the document that caused the movement.
+        /// A movement of an item's quantity between two stocks: into the stock a requisition is
+        /// for, out of the one it takes from (the callers hand the requisition's For and From
+        /// stocks in that order). The base quantity and unit are the quantity converted to the
+        /// item's base unit; the remaining values describe the line of the document that caused
+        /// the movement.
         /// </summary>
-        public StockQueue(StockQueueAction action, int stockFromId, int stockToId, int itemId, decimal quantity,
+        public StockQueue(StockQueueAction action, int stockToId, int stockFromId, int itemId, decimal quantity,
             int? unitId = null, decimal? baseQuantity = null, int? baseUnitId = null, int? customerDocumentPositionId = null,
             DateTime? batchExpirationDate = null, decimal? costing = null, decimal? discount = null, decimal? total = null,
             DateTime? movementDate = null, int? customerDocumentId = null, int? stockItemBatchId = null, decimal? vatRate = null)

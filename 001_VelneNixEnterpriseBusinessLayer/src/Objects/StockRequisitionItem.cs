@@ -25,7 +25,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private DateTime? dateAuthorized;
         [Column("Discount")]
         private decimal discount;
-        [Column("Distributions")]
         private StockRequisitionItemDistributionCollection distributions;
         [VirtualColumn("IsExpirationDateRequired")]
         private bool isExpirationDateRequired;
@@ -120,7 +119,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         public StockRequisitionItemDistributionCollection Distributions
         {
-            get { return distributions; }
+            get { return distributions ?? (distributions = new StockRequisitionItemDistributionCollection(StockRequisitionItemDistributionCollection.Filter.ByStockRequisitionItem, id)); }
             set { distributions = value; }
         }
 

@@ -28,7 +28,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private DateTime? batchExpirationDate;
         [Column("BatchIdentifier")]
         private string batchIdentifier;
-        [Column("DistributionDetails")]
         private StockRequisitionItemDistributionDetailCollection distributionDetails;
         [Column("ItemAccountId")]
         private int itemAccountId;
@@ -89,7 +88,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         public StockRequisitionItemDistributionDetailCollection DistributionDetails
         {
-            get { return distributionDetails; }
+            get { return distributionDetails ?? (distributionDetails = new StockRequisitionItemDistributionDetailCollection(StockRequisitionItemDistributionDetailCollection.Filter.ByStockRequisitionItemDistribution, id)); }
             set { distributionDetails = value; }
         }
 
