@@ -17,9 +17,26 @@ CREATE TABLE stockroom."StockItem" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."StockItem_Get"("Id" integer) RETURNS SETOF stockroom."StockItem"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."StockItem" t WHERE t."Id" = "StockItem_Get"."Id"
+-- What every read of a stock item selects (t): its item's names, unit and account, and the location
+-- of its stock. Run as dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."StockItem_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, coalesce(a."IsExpirationDateRequired", false) AS "IsExpirationDateRequired",
+        coalesce(a."IsIdentifierRequired", false) AS "IsIdentifierRequired", coalesce(a."IsServiceDateRequired", false) AS "IsServiceDateRequired",
+        i."ItemAccountId", a."Name" AS "ItemAccountName", i."Item_Code" AS "ItemCode", m."Name" AS "ItemMake", i."Item_Name" AS "ItemName",
+        u."Symbol" AS "ItemUnitOfMeasure", l."Name" AS "Location", st."LocationId"
+    FROM stockroom."StockItem" t JOIN stockroom."Stock" st ON st."Id" = t."StockId"
+        LEFT JOIN "Item" i ON i."Item_ID" = t."ItemId" LEFT JOIN "ItemAccount" a ON a."Id" = i."ItemAccountId"
+        LEFT JOIN "ItemMaker" m ON m."Id" = i."MakerId" LEFT JOIN "UnitOfMeasure" u ON u."Id" = i."BaseUnitOfMeasureId"
+        LEFT JOIN "DeliveryLocation" l ON l."Id" = st."LocationId"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."StockItem_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."StockItem_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."StockItem_Insert"(INOUT "Id" integer, "ActualQuantity" numeric, "ItemId" integer, "MaxQuantity" numeric, "MinQuantity" numeric, "NotificationFlag" varchar, "PointOfReorderQty" numeric, "RequestedByBaseUOMQuantity" numeric, "RequestedFromBaseUOMQuantity" numeric, "StockId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -40,4 +57,24 @@ CREATE FUNCTION stockroom."StockItem_Delete"("Id" integer, OUT "RowsAffected" in
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockItem" t WHERE t."Id" = "StockItem_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- The items held in a stock.
+CREATE FUNCTION stockroom."StockItem_GetByStock"("StockId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockItem_Select"() || ' WHERE t."StockId" = ($1->>''StockId'')::integer',
+        jsonb_build_object('StockId', "StockId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The stock items of an item, in every stock.
+CREATE FUNCTION stockroom."StockItem_GetByItem"("ItemId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockItem_Select"() || ' WHERE t."ItemId" = ($1->>''ItemId'')::integer',
+        jsonb_build_object('ItemId', "ItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
 $$;

@@ -58,7 +58,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         public override bool Save(out List<string> validationMessages, Guid tempGuid = default(Guid))
         {
             validationMessages = new List<string>();
-            string requisitionNumber = string.Empty;
             if (Id != 0)
                 return Update();
             else

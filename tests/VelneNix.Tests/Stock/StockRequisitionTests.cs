@@ -1,75 +1,64 @@
-using System;
-using System.Collections.Generic;
 using System.Linq;
+using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
-using VelneNix.Shared.BusinessLayer;
-using VelneNix.Shared.BusinessLayer.Objects;
-using VelneNix.Shared.BusinessLayer.User.Managers;
 using VelneNix.Tests.FleetAndShipments;
 using VelneNix.Tests.Shared;
 using Xunit;
-using Xunit.Abstractions;
+using Result = VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition.ApproveValidationResult;
+using Status = VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition.StockRequisitionStatus;
+using Type = VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition.StockRequisitionType;
 
 namespace VelneNix.Tests.Stock
 {
+    /// <summary>
+    /// E5: stock requisitions of each kind through SlStockRequisition on the database, made and
+    /// approved by users of a department with the stock room's approval rule, and the stock each
+    /// one moves.
+    /// </summary>
     [Collection(SharedSettingsCollection.Name)]
     public class StockRequisitionTests
     {
-        private readonly ITestOutputHelper output;
+        private readonly StockWorld world = new StockWorld();
 
-        static StockRequisitionTests()
+        private SlStockRequisition SavedAndAuthorised(Type type) => Authorised(world.New(type, (world.Bolts, 4), (world.Nuts, 6)));
+
+        private SlStockRequisition Authorised(SlStockRequisition form)
         {
-            FleetData.ActAs(FleetData.Admin);
-        }
-
-        public StockRequisitionTests(ITestOutputHelper output) { this.output = output; }
-
-        private sealed class CapturingLog : VelneNix.Shared.BusinessLayer.Interfaces.ILogger
-        {
-            public readonly List<string> Lines = new List<string>();
-            public void LogDebug(string m) => Lines.Add(m);
-            public void Log(Exception x) => Lines.Add(x.ToString());
-            public void LogError(string m) => Lines.Add(m);
-            public void LogError(Exception x) => Lines.Add(x.ToString());
-            public void LogFatal(Exception x) => Lines.Add(x.ToString());
-            public void LogFatal(string m) => Lines.Add(m);
-            public void LogInfo(string m) => Lines.Add(m);
-            public void LogWarning(string m) => Lines.Add(m);
+            var saved = world.Saved(world.Requester, form);
+            var result = world.Load(world.Approver, saved.Id).Approve(out var messages);
+            Assert.True(result == Result.Authorize, result + ": " + world.Report(messages));
+            return world.Load(world.Approver, saved.Id);
         }
 
         [Fact]
         public void PersonalOrderIsSavedAndApproved()
         {
-            var log = new CapturingLog();
-            StaticProxy.Logger = log;
-            try
-            {
-                var world = new StockWorld();
-                FleetData.ActAs(world.Requester);
-                var requisition = new SlStockRequisition(SlStockRequisition.StockRequisitionType.Personal)
-                {
-                    RequestedById = world.Requester.Id,
-                    SupplyLocationId = world.Location.Id,
-                    DepartmentId = world.Department.Id,
-                    DeliveryDate = DateTime.UtcNow.AddDays(3),
-                    ReasonId = world.Reason.Id,
-                    Type = SlStockRequisition.StockRequisitionType.Personal,
-                };
-                requisition.AddRequisitionItem(world.Line(world.Bolts, 4));
-                requisition.AddRequisitionItem(world.Line(world.Nuts, 6));
-                var saved = requisition.Save(out var messages);
-                Assert.True(saved, string.Join("|", messages ?? new List<string>()) + string.Join("\n", log.Lines));
-                FleetData.ActAs(world.Approver);
-                var loaded = new SlStockRequisition(requisition.Id);
-                Assert.True(loaded.Load());
-                var result = loaded.Approve(out messages);
-                Assert.True(result == SlStockRequisition.ApproveValidationResult.Authorize, result + string.Join("|", messages ?? new List<string>()) + string.Join("\n", log.Lines));
-            }
-            finally
-            {
-                if (log.Lines.Count > 0) output.WriteLine(log.Lines.Count + " logged");
-            }
+            var requisition = SavedAndAuthorised(Type.Personal);
+            Assert.Equal(Status.Unsent, requisition.Status);
+        }
+
+        [Fact]
+        public void DepartmentOrderIsSavedAndApproved()
+        {
+            var requisition = SavedAndAuthorised(Type.Department);
+            Assert.Equal(Status.Unsent, requisition.Status);
+        }
+
+        [Fact]
+        public void MoveStockOrderIsSavedAndApproved()
+        {
+            var requisition = SavedAndAuthorised(Type.Location2Location);
+            Assert.Equal(Status.Unsent, requisition.Status);
+        }
+
+        [Fact]
+        public void GoodsIntakeIsSavedAndApproved()
+        {
+            var intake = world.New(Type.GoodsIntake, (world.Bolts, 40), (world.Nuts, 60));
+            intake.DeliveryLocationId = world.Location.Id;
+            var requisition = Authorised(intake);
+            Assert.Equal(Status.Closed, requisition.Status);
         }
     }
 }

@@ -1,10 +1,14 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Attributes.Managers;
+using VelneNix.Shared.BusinessLayer.Cache.Providers;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Tests.FleetAndShipments;
 using VelneNix.Tests.Shared;
@@ -28,14 +32,29 @@ namespace VelneNix.Tests.Stock
         static StockWorld()
         {
             FleetData.ActAs(FleetData.Admin);
-            var attributes = Path.Combine(SharedSettings.ApplicationFolder, "Attribute.config");
-            if (!File.Exists(attributes))
-                File.WriteAllText(attributes, "<Attributes><AttributeContainers><Definitions /></AttributeContainers></Attributes>");
-            StaticProxy.AttributeManager = StaticProxy.AttributeManager ?? new DefaultAttributeManager(null, null, new DefaultAttributeContainerManager());
+        }
+
+        /// <summary>
+        /// Stock requisitions carry user-defined fields (some kinds save theirs unchecked): their
+        /// container stays in Attribute.config, which other tests write too.
+        /// </summary>
+        private static void KeepRequisitionFields()
+        {
+            if (StaticProxy.AttributeManager?.CacheProvider == null)
+                StaticProxy.AttributeManager = new DefaultAttributeManager(new DefaultMemoryCacheProvider(), null, new DefaultAttributeContainerManager());
+            var path = Path.Combine(SharedSettings.ApplicationFolder, "Attribute.config");
+            var document = File.Exists(path) ? XDocument.Load(path) : XDocument.Parse("<Attributes><AttributeContainers><Definitions /></AttributeContainers></Attributes>");
+            var definitions = document.Root.Element("AttributeContainers").Element("Definitions");
+            if (definitions.Elements("Definition").Any(d => (string)d.Element("Type") == typeof(StockRequisition).FullName))
+                return;
+            definitions.Add(new XElement("Definition", new XAttribute("Name", "StockRequisition"), new XAttribute("Active", "true"), new XElement("Type", typeof(StockRequisition).FullName)));
+            document.Save(path);
+            ShAttributeSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
         }
 
         public readonly string Tag = Guid.NewGuid().ToString("N").Substring(0, 8);
-        public readonly DeliveryLocation Location;
+        public readonly RecordingLog Log = new RecordingLog();
+        public readonly DeliveryLocation Location, Yard;
         public readonly Department Department;
         public readonly User Requester, Approver;
         public readonly UnitOfMeasure Unit;
@@ -45,7 +64,10 @@ namespace VelneNix.Tests.Stock
         public StockWorld()
         {
             FleetData.ActAs(FleetData.Admin);
+            KeepRequisitionFields();
+            StaticProxy.Logger = Log;
             Location = Saved(new DeliveryLocation { Name = "Store " + Tag, Code = "S" + Tag, IsActive = true, IsStorageLocation = true });
+            Yard = Saved(new DeliveryLocation { Name = "Yard " + Tag, Code = "Y" + Tag, IsActive = true, IsStorageLocation = true });
             Department = Saved(new Department { Name = "Dept " + Tag, Code = "D" + Tag, LocationId = Location.Id, IsActive = true });
             Requester = Granted(FleetData.NewUser("Rob", departmentId: Department.Id), Operation.Add, Operation.View);
             Approver = Granted(FleetData.NewUser("Ann", departmentId: Department.Id), Operation.Edit, Operation.View, Operation.Approve);
@@ -57,6 +79,45 @@ namespace VelneNix.Tests.Stock
                 Saved(new NumberScheme { Type = type, TableName = "stockroom.StockRequisition", Prefix = "SR-", Padding = 5, StartValue = 1, IsActive = true });
             FleetData.NewRule(ApprovalRule.Application.StockRoom, ApprovalRule.ApprovalRuleObject.StockRequisition, Department.Id, Approver);
         }
+
+        /// <summary>
+        /// A requisition of the type from the store for the department, as its form fills it.
+        /// </summary>
+        public SlStockRequisition New(SlStockRequisition.StockRequisitionType type, params (Item item, decimal quantity)[] lines)
+        {
+            var requisition = new SlStockRequisition(type)
+            {
+                Type = type, RequestedById = Requester.Id, DepartmentId = Department.Id, SupplyLocationId = Location.Id,
+                DeliveryLocationId = Yard.Id, DeliveryDate = DateTime.UtcNow.AddDays(3), ReasonId = Reason.Id,
+            };
+            foreach (var (item, quantity) in lines)
+                requisition.AddRequisitionItem(Line(item, quantity));
+            return requisition;
+        }
+
+        /// <summary>
+        /// Saves the requisition as the user, failing with the messages and what was logged.
+        /// </summary>
+        public SlStockRequisition Saved(User user, SlStockRequisition requisition)
+        {
+            FleetData.ActAs(user);
+            Assert.True(requisition.Save(out var messages), Report(messages));
+            return requisition;
+        }
+
+        /// <summary>
+        /// The requisition loaded afresh, as the user, through its kind's class.
+        /// </summary>
+        public SlStockRequisition Load(User user, int id)
+        {
+            FleetData.ActAs(user);
+            var requisition = new SlStockRequisition(id);
+            Assert.True(requisition.Load());
+            return requisition;
+        }
+
+        public string Report(System.Collections.Generic.List<string> messages) =>
+            string.Join(" | ", messages ?? new System.Collections.Generic.List<string>()) + Environment.NewLine + string.Join(Environment.NewLine, Log.Lines);
 
         public SlStockRequisitionItem Line(Item item, decimal quantity) =>
             new SlStockRequisitionItem { ItemId = item.Id, Name = item.Name, Quantity = quantity, UnitOfMeasureId = Unit.Id, UnitOfMeasure = Unit.Symbol };
@@ -70,6 +131,22 @@ namespace VelneNix.Tests.Stock
             foreach (var operation in operations)
                 user.UserPermissions.Add(new UserPermission { Id = user.UserPermissions.Count + 1, Operation = operation, ObjectType = Permission.PermissionObjectType.StockRequisitionInstance, AccessType = Permission.PermissionAccessType.All });
             return user;
+        }
+
+        /// <summary>
+        /// What the code logs, kept to tell why a call failed.
+        /// </summary>
+        internal sealed class RecordingLog : VelneNix.Shared.BusinessLayer.Interfaces.ILogger
+        {
+            public readonly System.Collections.Generic.List<string> Lines = new System.Collections.Generic.List<string>();
+            public void LogDebug(string message) { }
+            public void Log(Exception x) { lock (Lines) Lines.Add(x.ToString()); }
+            public void LogError(string message) { lock (Lines) Lines.Add(message); }
+            public void LogError(Exception x) => Log(x);
+            public void LogFatal(Exception x) => Log(x);
+            public void LogFatal(string message) => LogError(message);
+            public void LogInfo(string message) { }
+            public void LogWarning(string message) { }
         }
 
         private static T Saved<T>(T entity) where T : PersistentEntity
