@@ -23,9 +23,23 @@ CREATE TABLE stockroom."StockItemDistribution" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."StockItemDistribution_Get"("Id" integer) RETURNS SETOF stockroom."StockItemDistribution"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."StockItemDistribution" t WHERE t."Id" = "StockItemDistribution_Get"."Id"
+-- What every read of a stock item distribution selects (t): its batch, its section's name, and the
+-- item, stock and location it belongs to. Run as dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."StockItemDistribution_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, b."BatchExpirationDate", b."BatchIdentifier", l."Name" AS "LocationSectionName", si."StockId", si."ItemId", st."LocationId"
+    FROM stockroom."StockItemDistribution" t JOIN stockroom."StockItem" si ON si."Id" = t."StockItemId"
+        JOIN stockroom."Stock" st ON st."Id" = si."StockId"
+        LEFT JOIN stockroom."StockItemBatch" b ON b."Id" = t."StockItemBatchId"
+        LEFT JOIN stockroom."LocationSection" l ON l."Id" = t."LocationSectionId"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."StockItemDistribution_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."StockItemDistribution_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."StockItemDistribution_Insert"(INOUT "Id" integer, "BaseUOMBookedQuantity" numeric, "BaseUOMId" integer, "BaseUOMQuantity" numeric, "BookedQuantity" numeric, "ItemAccountId" integer, "ItemCode" varchar, "ItemHasExpirationDate" boolean, "ItemHasIdentifier" boolean, "ItemHasServiceDate" boolean, "ItemName" varchar, "LocationSectionId" integer, "Quantity" numeric, "StockItemBatchId" integer, "StockItemDistributionParentId" integer, "StockItemId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -46,4 +60,54 @@ CREATE FUNCTION stockroom."StockItemDistribution_Delete"("Id" integer, OUT "Rows
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockItemDistribution" t WHERE t."Id" = "StockItemDistribution_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- The distributions of the items of a stock.
+CREATE FUNCTION stockroom."StockItemDistribution_GetByStock"("StockId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockItemDistribution_Select"() || ' WHERE si."StockId" = ($1->>''StockId'')::integer',
+        jsonb_build_object('StockId', "StockId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The distributions of a stock item.
+CREATE FUNCTION stockroom."StockItemDistribution_GetByStockItem"("StockItemId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockItemDistribution_Select"() || ' WHERE t."StockItemId" = ($1->>''StockItemId'')::integer',
+        jsonb_build_object('StockItemId', "StockItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The distributions of an item, in every stock.
+CREATE FUNCTION stockroom."StockItemDistribution_GetByItem"("ItemId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockItemDistribution_Select"() || ' WHERE si."ItemId" = ($1->>''ItemId'')::integer',
+        jsonb_build_object('ItemId', "ItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The distributions of an item at a section.
+CREATE FUNCTION stockroom."StockItemDistribution_GetByItemAndLocationSection"("ItemId" integer, "LocationSectionId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockItemDistribution_Select"() || ' WHERE si."ItemId" = ($1->>''ItemId'')::integer AND t."LocationSectionId" = ($1->>''LocationSectionId'')::integer',
+        jsonb_build_object('ItemId', "ItemId", 'LocationSectionId', "LocationSectionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The distributions whose ids are in a comma-separated list.
+CREATE FUNCTION stockroom."StockItemDistribution_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockItemDistribution_Select"() || ' WHERE t."Id" = ANY (string_to_array(nullif(($1->>''IdCollection'')::text, ''''), '','')::integer[])',
+        jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
 $$;

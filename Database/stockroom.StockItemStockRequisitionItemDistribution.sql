@@ -6,9 +6,22 @@ CREATE TABLE stockroom."StockItemStockRequisitionItemDistribution" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."StockItemStockRequisitionItemDistribution_Get"("Id" integer) RETURNS SETOF stockroom."StockItemStockRequisitionItemDistribution"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."StockItemStockRequisitionItemDistribution" t WHERE t."Id" = "StockItemStockRequisitionItemDistribution_Get"."Id"
+-- What every read of the link between a requisition line's distribution and the stock it takes
+-- selects (t): the quantities, batch and section of that stock. Run as dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."StockItemStockRequisitionItemDistribution_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, d."Quantity" - d."BookedQuantity" AS "AvailableQuantity", b."BatchExpirationDate", b."BatchIdentifier", d."BookedQuantity",
+        d."LocationSectionId", d."Quantity"
+    FROM stockroom."StockItemStockRequisitionItemDistribution" t JOIN stockroom."StockItemDistribution" d ON d."Id" = t."StockItemDistributionId"
+        LEFT JOIN stockroom."StockItemBatch" b ON b."Id" = d."StockItemBatchId"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."StockItemStockRequisitionItemDistribution_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."StockItemStockRequisitionItemDistribution_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."StockItemStockRequisitionItemDistribution_Insert"(INOUT "Id" integer, "StockItemDistributionId" integer, "StockRequisitionItemDistributionId" integer, OUT "RowsAffected" integer)
@@ -29,4 +42,21 @@ CREATE FUNCTION stockroom."StockItemStockRequisitionItemDistribution_Delete"("Id
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockItemStockRequisitionItemDistribution" t WHERE t."Id" = "StockItemStockRequisitionItemDistribution_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- The link of a requisition line's distribution, and the first of a stock item distribution.
+CREATE FUNCTION stockroom."StockItemStockRequisitionItemDistribution_GetByStockRequisitionDistribution"("StockRequisitionDistribution" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."StockItemStockRequisitionItemDistribution_Select"() || ' WHERE t."StockRequisitionItemDistributionId" = ($1->>''StockRequisitionDistribution'')::integer',
+        jsonb_build_object('StockRequisitionDistribution', "StockRequisitionDistribution"), 1, 1) p;
+END
+$$;
+
+CREATE FUNCTION stockroom."StockItemStockRequisitionItemDistribution_GetByItemDistribution"("ItemDistribution" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."StockItemStockRequisitionItemDistribution_Select"() || ' WHERE t."StockItemDistributionId" = ($1->>''ItemDistribution'')::integer',
+        jsonb_build_object('ItemDistribution', "ItemDistribution"), 1, 1) p;
+END
 $$;

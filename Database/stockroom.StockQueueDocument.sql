@@ -38,3 +38,8 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockQueueDocument" t WHERE t."Id" = "StockQueueDocument_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The stock queue job runs on each document when the transaction that queued it commits (see
+-- stockroom.StockQueue).
+CREATE CONSTRAINT TRIGGER "StockQueueDocument_Queued" AFTER INSERT ON stockroom."StockQueueDocument"
+    DEFERRABLE INITIALLY DEFERRED FOR EACH ROW EXECUTE FUNCTION stockroom."StockQueueDocument_Queued"();

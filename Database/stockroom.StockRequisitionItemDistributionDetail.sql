@@ -6,9 +6,19 @@ CREATE TABLE stockroom."StockRequisitionItemDistributionDetail" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."StockRequisitionItemDistributionDetail_Get"("Id" integer) RETURNS SETOF stockroom."StockRequisitionItemDistributionDetail"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."StockRequisitionItemDistributionDetail" t WHERE t."Id" = "StockRequisitionItemDistributionDetail_Get"."Id"
+-- What every read of a distribution's detail selects (t): what its item instance tells of it. Run as dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."StockRequisitionItemDistributionDetail_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, i."Booked", i."Identifier", i."Information", i."OperatorUserId", i."OwnerDepartmentId", i."ServiceDate"
+    FROM stockroom."StockRequisitionItemDistributionDetail" t LEFT JOIN stockroom."StockItemInstanceInfo" i ON i."Id" = t."StockItemInstanceInfoId"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."StockRequisitionItemDistributionDetail_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."StockRequisitionItemDistributionDetail_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."StockRequisitionItemDistributionDetail_Insert"(INOUT "Id" integer, "StockItemInstanceInfoId" integer, "StockRequisitionItemDistributionId" integer, OUT "RowsAffected" integer)
@@ -29,4 +39,14 @@ CREATE FUNCTION stockroom."StockRequisitionItemDistributionDetail_Delete"("Id" i
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockRequisitionItemDistributionDetail" t WHERE t."Id" = "StockRequisitionItemDistributionDetail_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- The item instances of a requisition line's distribution.
+CREATE FUNCTION stockroom."StockRequisitionItemDistributionDetail_GetByStockRequisitionItemDistribution"("StockRequisitionItemDistributionId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionItemDistributionDetail_Select"() || ' WHERE t."StockRequisitionItemDistributionId" = ($1->>''StockRequisitionItemDistributionId'')::integer',
+        jsonb_build_object('StockRequisitionItemDistributionId', "StockRequisitionItemDistributionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
 $$;

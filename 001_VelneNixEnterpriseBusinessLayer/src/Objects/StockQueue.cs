@@ -116,6 +116,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             : this(action, requisition.RequisitionForStockId, requisition.RequisitionFromStockId, item.ItemId.Value, item.Quantity,
                   unitOfMeasure.Id, item.Quantity * unitOfMeasure.RateOfConversion, unitOfMeasure.Id, item.Id, customerDocumentId: requisition.Id)
         {
+            stockRequisitionId = requisition.Id;
+            stockRequisitionItemId = item.Id;
         }
 
         #endregion

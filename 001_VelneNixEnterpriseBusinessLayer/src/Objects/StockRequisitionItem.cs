@@ -119,7 +119,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         public StockRequisitionItemDistributionCollection Distributions
         {
-            get { return distributions ?? (distributions = new StockRequisitionItemDistributionCollection(StockRequisitionItemDistributionCollection.Filter.ByStockRequisitionItem, id)); }
+            get
+            {
+                // A saved line's distributions are read with it, when first asked for.
+                if (distributions == null)
+                {
+                    distributions = new StockRequisitionItemDistributionCollection(StockRequisitionItemDistributionCollection.Filter.ByStockRequisitionItem, id);
+                    if (id != 0)
+                        distributions.Load();
+                }
+                return distributions;
+            }
             set { distributions = value; }
         }
 

@@ -88,7 +88,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         public StockRequisitionItemDistributionDetailCollection DistributionDetails
         {
-            get { return distributionDetails ?? (distributionDetails = new StockRequisitionItemDistributionDetailCollection(StockRequisitionItemDistributionDetailCollection.Filter.ByStockRequisitionItemDistribution, id)); }
+            get
+            {
+                // A saved distribution's details are read with it, when first asked for.
+                if (distributionDetails == null)
+                {
+                    distributionDetails = new StockRequisitionItemDistributionDetailCollection(StockRequisitionItemDistributionDetailCollection.Filter.ByStockRequisitionItemDistribution, id);
+                    if (id != 0)
+                        distributionDetails.Load();
+                }
+                return distributionDetails;
+            }
             set { distributionDetails = value; }
         }
 
@@ -134,20 +144,24 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             set { quantity = value; }
         }
 
+        /// <summary>
+        /// The link to the stock item distribution the line takes from (StockItemDistributionId),
+        /// saved with the distribution; a saved one is read by this distribution's id.
+        /// </summary>
         public StockItemStockRequisitionItemDistribution StockItemDistribution
         {
             get
             {
-                if (stockItemDistribution == null && stockItemDistributionId.HasValue && stockItemDistributionId.Value != 0)
+                if (stockItemDistribution == null && id != 0)
                 {
-                    stockItemDistribution = new StockItemStockRequisitionItemDistribution(stockItemDistributionId.Value);
+                    stockItemDistribution = new StockItemStockRequisitionItemDistribution(StockItemStockRequisitionItemDistribution.Filter.ByStockRequisitionDistribution, id);
                 }
 
                 return stockItemDistribution;
             }
             set
             {
-                stockItemDistributionId = value?.Id;
+                stockItemDistributionId = value?.StockItemDistributionId ?? stockItemDistributionId;
                 stockItemDistribution = value;
             }
         }

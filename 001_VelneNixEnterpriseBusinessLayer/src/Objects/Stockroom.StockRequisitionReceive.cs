@@ -136,7 +136,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                                     ItemAccountId = item.ItemAccountId,
                                     LocationSectionId = locationSection.Id
                                 };
-                                d.Save();
                                 item.Distributions = new StockRequisitionItemDistributionCollection();
                                 item.Distributions.Add(d);
                             }
@@ -666,7 +665,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                                 ItemAccountId = item.ItemAccountId,
                                 LocationSectionId = locationSection.Id
                             };
-                            d.Save();
                             item.Distributions = new StockRequisitionItemDistributionCollection();
                             item.Distributions.Add(d);
                         }
@@ -735,7 +733,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                                 ItemAccountId = item.ItemAccountId,
                                 LocationSectionId = locationSection.Id
                             };
-                            d.Save();
                             item.Distributions = new StockRequisitionItemDistributionCollection();
                             item.Distributions.Add(d);
                         }

@@ -5,6 +5,8 @@ using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Tests.FleetAndShipments;
 using VelneNix.Tests.Shared;
 using Xunit;
+using Owner = VelneNix.Enterprise.BusinessLayer.Objects.Stock.Filter;
+using Queue = VelneNix.Enterprise.BusinessLayer.Objects.StockRequisition.QueueStatus;
 using Result = VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition.ApproveValidationResult;
 using Status = VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition.StockRequisitionStatus;
 using Type = VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition.StockRequisitionType;
@@ -32,33 +34,63 @@ namespace VelneNix.Tests.Stock
         }
 
         [Fact]
-        public void PersonalOrderIsSavedAndApproved()
+        public void PersonalOrderAsksTheStoreForTheRequestersStock()
         {
             var requisition = SavedAndAuthorised(Type.Personal);
-            Assert.Equal(Status.Unsent, requisition.Status);
+
+            Assert.Equal((Status.Unsent, Queue.Completed), (requisition.Status, requisition.StockQueueStatus));
+            var mine = world.Holding(Owner.ByUser, world.Requester.Id);
+            var store = world.Holding(Owner.ByLocation, world.Location.Id);
+            Assert.Equal((0m, 4m, 0m), mine[world.Bolts.Id]);
+            Assert.Equal((0m, 0m, 6m), store[world.Nuts.Id]);
         }
 
         [Fact]
-        public void DepartmentOrderIsSavedAndApproved()
+        public void DepartmentOrderAsksTheStoreForTheDepartmentsStock()
         {
             var requisition = SavedAndAuthorised(Type.Department);
+
             Assert.Equal(Status.Unsent, requisition.Status);
+            Assert.Equal((0m, 6m, 0m), world.Holding(Owner.ByDepartment, world.Department.Id)[world.Nuts.Id]);
+            Assert.Equal((0m, 0m, 4m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id]);
         }
 
         [Fact]
-        public void MoveStockOrderIsSavedAndApproved()
+        public void MoveStockOrderAsksTheStoreForTheYardsStock()
         {
             var requisition = SavedAndAuthorised(Type.Location2Location);
+
             Assert.Equal(Status.Unsent, requisition.Status);
+            Assert.Equal((0m, 4m, 0m), world.Holding(Owner.ByLocation, world.Yard.Id)[world.Bolts.Id]);
+            Assert.Equal((0m, 0m, 4m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id]);
         }
 
         [Fact]
-        public void GoodsIntakeIsSavedAndApproved()
+        public void GoodsIntakePutsTheItemsInTheStore()
         {
-            var intake = world.New(Type.GoodsIntake, (world.Bolts, 40), (world.Nuts, 60));
-            intake.DeliveryLocationId = world.Location.Id;
-            var requisition = Authorised(intake);
-            Assert.Equal(Status.Closed, requisition.Status);
+            world.Intake();
+
+            var store = world.Holding(Owner.ByLocation, world.Location.Id);
+            Assert.Equal((40m, 0m, 0m), store[world.Bolts.Id]);
+            Assert.Equal((60m, 0m, 0m), store[world.Nuts.Id]);
+        }
+
+        [Fact]
+        public void WriteOffTakesTheItemsOutOfTheirBatch()
+        {
+            world.Intake();
+            var bolts = world.Batch(world.Bolts);
+            var writeOff = world.New(Type.WriteOff, (world.Bolts, 15));
+            writeOff.GetRequisitionItems().Single().AddStockRequisitionItemDistribution(new SlStockRequisitionItemDistribution
+            {
+                LocationSectionId = bolts.LocationSectionId,
+                StockItemDistribution = new SlStockItemStockRequisitionItemDistribution { StockItemDistributionId = bolts.Id },
+            });
+            var requisition = Authorised(writeOff);
+
+            Assert.Equal((Status.Closed, Queue.Completed), (requisition.Status, requisition.StockQueueStatus));
+            Assert.Equal((25m, 0m, 0m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id]);
+            Assert.Equal(25m, world.Batch(world.Bolts).Quantity);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -13,6 +14,7 @@ using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Tests.FleetAndShipments;
 using VelneNix.Tests.Shared;
 using Xunit;
+using StockEntity = VelneNix.Enterprise.BusinessLayer.Objects.Stock;
 using Operation = VelneNix.Enterprise.BusinessLayer.Objects.Permission.PermissionOperation;
 
 namespace VelneNix.Tests.Stock
@@ -114,6 +116,43 @@ namespace VelneNix.Tests.Stock
             var requisition = new SlStockRequisition(id);
             Assert.True(requisition.Load());
             return requisition;
+        }
+
+        /// <summary>
+        /// The quantities of the items held in the stock of a location, a department or a user:
+        /// actual, asked for by it and asked of it.
+        /// </summary>
+        public Dictionary<int, (decimal Actual, decimal RequestedBy, decimal RequestedFrom)> Holding(StockEntity.Filter owner, int ownerId)
+        {
+            var stock = new StockEntity(owner, ownerId);
+            var items = new StockItemCollection(StockItemCollection.Filter.ByStock, stock.Load() ? stock.Id : -1);
+            items.Load();
+            return items.ToDictionary(i => i.ItemId, i => (i.ActualQuantity, i.RequestedByBaseUOMQuantity, i.RequestedFromBaseUOMQuantity));
+        }
+
+        /// <summary>
+        /// Goods taken into the store and approved: 40 bolts and 60 nuts in a batch each.
+        /// </summary>
+        public void Intake()
+        {
+            var intake = New(SlStockRequisition.StockRequisitionType.GoodsIntake, (Bolts, 40), (Nuts, 60));
+            intake.DeliveryLocationId = Location.Id;
+            Saved(Requester, intake);
+            Assert.Equal(SlStockRequisition.ApproveValidationResult.Authorize, Load(Approver, intake.Id).Approve(out _));
+        }
+
+        /// <summary>
+        /// The batch of the item in the store (a stock item distribution), as the stock lists it.
+        /// </summary>
+        public StockItemDistribution Batch(Item item)
+        {
+            var stock = new StockEntity(StockEntity.Filter.ByLocation, Location.Id);
+            Assert.True(stock.Load());
+            var batches = new StockItemDistributionCollection(StockItemDistributionCollection.Filter.ByStock, stock.Id);
+            batches.Load();
+            var stockItems = new StockItemCollection(StockItemCollection.Filter.ByStock, stock.Id);
+            stockItems.Load();
+            return batches.Single(b => b.StockItemId == stockItems.Single(i => i.ItemId == item.Id).Id);
         }
 
         public string Report(System.Collections.Generic.List<string> messages) =>
