@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Starts the PC web service stand-in (Program.cs) in the background on the database that
 # stubs/SqlServer/start.sh started, loading the sample data (Database/sample/*.sql) first when the
-# database has no company yet. An argument replaces the address of PcService.exe.config.
+# database has no company SB (the sample company) yet. An argument replaces the address of PcService.exe.config.
 # Run again, it restarts the stand-in. Log and pid: $PG_DATA/pcservice.log, $PG_DATA/pcservice.pid.
 set -euo pipefail
 here="$(cd "$(dirname "$0")" && pwd)"
@@ -10,7 +10,7 @@ source "$root/stubs/SqlServer/settings.conf"
 export PGPASSWORD="$PG_PASSWORD"
 psql_db() { psql -X -q -v ON_ERROR_STOP=1 -h "$PG_HOST" -p "$PG_PORT" -U "$PG_USER" -d "$PG_DATABASE" "$@"; }
 
-if [ "$(psql_db -tAc 'SELECT count(*) FROM "Company"')" = 0 ]; then
+if [ "$(psql_db -tAc "SELECT count(*) FROM \"Company\" WHERE \"Code\" = 'SB'")" = 0 ]; then
   for f in "$root"/Database/sample/*.sql; do psql_db -f "$f"; done
   echo "sample data loaded"
 fi
