@@ -130,3 +130,82 @@ BEGIN
             CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
 END
 $$;
+
+-- qvInvoiceExportWithItem (001's QvInvoiceExportWithItem), filter ByAuthorizedAndSearchParameters: a row
+-- per line of the invoices an export selects, with the invoice's supplier, company, currency and purchase
+-- order; for an active user (UserId). Each filter that is not null narrows the rows: invoice number,
+-- supplier, company name, department, charge-to, general ledger and tax code as parts of the text,
+-- purchase order number, invoice date range, approval status (Status), posted status and notes.
+CREATE FUNCTION "qvInvoiceExportWithItem_GetByAuthorizedAndSearchParameters"("PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    "UserId" integer DEFAULT NULL, "InvoiceNumber" varchar DEFAULT NULL, "SupplierName" varchar DEFAULT NULL,
+    "OrderNumber" varchar DEFAULT NULL, "InvoiceDateFrom" timestamp DEFAULT NULL, "InvoiceDateTo" timestamp DEFAULT NULL,
+    "Status" integer DEFAULT NULL, "DepartmentName" varchar DEFAULT NULL, "ChargeToName" varchar DEFAULT NULL,
+    "GeneralLedgerCode" varchar DEFAULT NULL, "TaxCode" varchar DEFAULT NULL, "CompanyName" varchar DEFAULT NULL,
+    "PostedStatusID" integer DEFAULT NULL, "Notes" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE
+    query text := 'SELECT i."Id" AS "PK_InvoiceID", i."Number" AS "InvoiceNumber", i."Date" AS "InvoiceDate",
+            cu."Name" AS "Currency_Name", cu."Symbol" AS "Currency_Symbol", cu."ThreeLetterCode",
+            coalesce(o."Currency_Conv_Rate", 1) AS "Currency_Conv_Rate", i."Total" AS "InvoiceTotal", i."Tax" AS "InvoiceTax",
+            coalesce(i."Terms", t."Name") AS "Terms", s."Name" AS "Supplier_Name", s."Code" AS "Supplier_Code",
+            s."Phone" AS "Supplier_Phone", s."Address" AS "Supplier_Address", s."Email" AS "Supplier_Email",
+            s."ContactName" AS "Supplier_Contact_Name", s."ContactEmail" AS "Supplier_Contact_Email",
+            s."ContactPhone" AS "Supplier_Contact_Phone", s."Comment" AS "Supplier_Comment",
+            s."FederalSunshineReportingClasification" AS "FSRC", d."Name" AS "Department_Name", d."Code" AS "Department_Code",
+            o."Delivery_Name", o."Delivery_Address", o."Delivery_Phone", c."Code" AS "Company_Code", c."Name" AS "Company_Name",
+            c."Address" AS "Company_Address", c."Phone" AS "Company_Phone", c."Email" AS "Company_Email",
+            ct."Name" AS "Charge_Name", ct."Description" AS "ChargeDescription", ct."Name" AS "Item_ChargeToName",
+            i."ReceiptDate", i."DueDate", i."PostingDate", ii."PurchaseOrderNumber" AS "Po_No", i."ApprovalStatus",
+            i."PostedStatus", tx."Code" AS "TaxCode", ii."TaxRate", gl."Code" AS "GeneralLedgerCode",
+            gl."Description" AS "GeneralLedgerDescription", ii."Code", ii."Description", ii."Price", ii."Quantity",
+            ii."UnitOfMeasure", ii."Discount", round(ii."Quantity" * ii."Price" * (1 - ii."Discount" / 100), 2) AS "Total",
+            i."JobCostCode", i."Notes", i."CreatedOn", i."CreatedOn" AS "DateAdded",
+            trim(cb."User_FirstName" || '' '' || coalesce(cb."User_LastName", '''')) AS "CreatedByFullName",
+            trim(ab."User_FirstName" || '' '' || coalesce(ab."User_LastName", '''')) AS "AuthorizedByFullName",
+            trim(pb."User_FirstName" || '' '' || coalesce(pb."User_LastName", '''')) AS "PostedByFullName",
+            oi."Code" AS "OrderItemCode", oi."Description" AS "OrderItemDescription", oi."Quantity" AS "OrderItemQty",
+            oi."QuantityReceived" AS "OrderItemQtyReceived", oi."UnitOfMeasure" AS "OrderItemUnitOfMeasure",
+            oi."Price" AS "OrderItemPrice", oi."Discount" AS "OrderItemDiscount",
+            round(oi."Quantity" * oi."Price" * (1 - oi."Discount" / 100), 2) AS "OrderItemTotal"
+        FROM "Invoice" i
+        JOIN "InvoiceItem" ii ON ii."InvoiceId" = i."Id"
+        LEFT JOIN "Company" c ON c."Id" = i."CompanyId"
+        LEFT JOIN "Currency" cu ON cu."Id" = i."CurrencyId"
+        LEFT JOIN "Supplier" s ON s."Id" = i."SupplierId"
+        LEFT JOIN "Term" t ON t."Id" = i."TermId"
+        LEFT JOIN "Tax" tx ON tx."Id" = ii."TaxId"
+        LEFT JOIN "GeneralLedger" gl ON gl."Id" = ii."GeneralLedgerId"
+        LEFT JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = ii."PurchaseRequestOrderId"
+        LEFT JOIN "PurchaseRequestOrderItem" oi ON oi."Id" = ii."PurchaseRequestOrderItemId"
+        LEFT JOIN "ChargeTo" ct ON ct."Id" = oi."ChargeToId"
+        LEFT JOIN "Department" d ON d."Id" = o."Department_ID"
+        LEFT JOIN "User_Master" cb ON cb."User_Id" = i."CreatedBy"
+        LEFT JOIN "User_Master" ab ON ab."User_Id" = i."AuthorizedBy"
+        LEFT JOIN "User_Master" pb ON pb."User_Id" = i."PostedBy"
+        WHERE NOT i."IsDeleted"
+            AND EXISTS (SELECT 1 FROM "User_Master" u WHERE u."User_Id" = $1 AND u."User_IsActive" AND NOT u."IsDeleted")
+            AND ($2 IS NULL OR i."Number" ILIKE ''%'' || $2 || ''%'')
+            AND ($3 IS NULL OR s."Name" ILIKE ''%'' || $3 || ''%'')
+            AND ($4 IS NULL OR ii."PurchaseOrderNumber" = $4)
+            AND ($5 IS NULL OR i."Date" >= $5) AND ($6 IS NULL OR i."Date" <= $6)
+            AND ($7 IS NULL OR i."ApprovalStatus" = $7)
+            AND ($8 IS NULL OR d."Name" ILIKE ''%'' || $8 || ''%'')
+            AND ($9 IS NULL OR ct."Name" ILIKE ''%'' || $9 || ''%'')
+            AND ($10 IS NULL OR gl."Code" ILIKE ''%'' || $10 || ''%'')
+            AND ($11 IS NULL OR tx."Code" ILIKE ''%'' || $11 || ''%'')
+            AND ($12 IS NULL OR c."Name" ILIKE ''%'' || $12 || ''%'')
+            AND ($13 IS NULL OR i."PostedStatus" = $13)
+            AND ($14 IS NULL OR i."Notes" ILIKE ''%'' || $14 || ''%'')';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') q' INTO "RowCount"
+        USING "UserId", "InvoiceNumber", "SupplierName", "OrderNumber", "InvoiceDateFrom", "InvoiceDateTo", "Status",
+            "DepartmentName", "ChargeToName", "GeneralLedgerCode", "TaxCode", "CompanyName", "PostedStatusID", "Notes";
+    OPEN "Rows" FOR EXECUTE format('SELECT * FROM (%s) q ORDER BY %I %s, "PK_InvoiceID", "Code" LIMIT $15 OFFSET $16', query,
+            coalesce("OrderBy", 'InvoiceNumber'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "UserId", "InvoiceNumber", "SupplierName", "OrderNumber", "InvoiceDateFrom", "InvoiceDateTo", "Status",
+            "DepartmentName", "ChargeToName", "GeneralLedgerCode", "TaxCode", "CompanyName", "PostedStatusID", "Notes",
+            CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

@@ -5,14 +5,19 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
+using VelneNix.Integration.Api;
+using VelneNix.Integration.QBD.Managers;
 using VelneNix.Integration.QBD.Data;
 using VelneNix.Integration.QBDLib.Managers;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.Principals;
 using VelneNix.Shared.BusinessLayer.User.Managers;
+using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.Shared;
 using Xunit;
 
@@ -33,6 +38,7 @@ namespace VelneNix.Tests.PcService
         private readonly Process service;
         private readonly string baseUrl;
         private readonly string userName;
+        private readonly int userId;
         private readonly Dictionary<string, int> invoiceIds = new Dictionary<string, int>();
 
         public PcServiceTests()
@@ -46,6 +52,7 @@ namespace VelneNix.Tests.PcService
             userName = code.ToLowerInvariant() + "@test.local";
             var user = new User { Email = userName, Password = ProxyProvider.EncryptPassword(userName, Password), IsActive = true, PasswordDate = DateTime.UtcNow };
             Assert.True(user.Save());
+            userId = user.Id;
             var supplier = new Supplier { Name = "Acme Timber", IsActive = true };
             Assert.True(supplier.Save());
 
@@ -142,6 +149,35 @@ namespace VelneNix.Tests.PcService
             Assert.Empty(statuses);
             Assert.Empty(Bills);
             Assert.Equal(Invoice.StatusPosted.NotPosted, PostedStatus(code + "-1"));
+        }
+
+        private class Criteria : IInvoiceCriteria
+        {
+            public int UserId { get; set; }
+            public string InvoiceNumber { get; set; }
+            public string Supplier { get; set; }
+            public string PurchaseOrderNumber { get; set; }
+            public DateTime? DateFrom { get; set; }
+            public DateTime? DateTo { get; set; }
+            public int ApprovalStatus { get; set; }
+            public string Department { get; set; }
+            public string ChargeTo { get; set; }
+            public string GeneralLedgerCode { get; set; }
+            public string TaxCode { get; set; }
+            public string CompanyName { get; set; }
+            public int PostedStatus { get; set; }
+            public string Notes { get; set; }
+        }
+
+        [Fact]
+        public async Task ExportBySearchFilterTakesTheApprovedUnpostedLinesOfTheCompany()
+        {
+            var manager = new QuickBooksDesktopInvoiceManager();
+            object[] args = manager.CreateArgsForExport(new Criteria { UserId = userId, CompanyName = "Company " + code });
+
+            Assert.True((await manager.Export("csv", manager.FilterForExport, args)).Success);
+            var lines = SlQvInvoiceExportWithItemCollection.Load(new SlObjectCollectionDescriptor(), (SlQvInvoiceExportWithItemCollection.Filter)manager.FilterForExport, args);
+            Assert.Equal(new[] { code + "-1", code + "-2" }, lines.Select(l => l.InvoiceNumber));
         }
     }
 }
