@@ -33,3 +33,16 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "IntegrationHistory" t WHERE t."Id" = "IntegrationHistory_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The integration runs, newest first unless another order is asked.
+CREATE FUNCTION "IntegrationHistory_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 2, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "IntegrationHistory";
+    OPEN "Rows" FOR EXECUTE format('SELECT * FROM "IntegrationHistory" ORDER BY %I %s LIMIT $1 OFFSET $2',
+            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

@@ -36,3 +36,26 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "IntegrationHistoryDetail" t WHERE t."Id" = "IntegrationHistoryDetail_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The details of one integration run (IntegrationHistoryId); SearchString, when given, is part of the
+-- object details, external reference or validation messages; SuccessValidationMessage, when given, is the
+-- detail's validation result message.
+CREATE FUNCTION "IntegrationHistoryDetail_GetByHistoryMaster"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "IntegrationHistoryId" integer DEFAULT NULL,
+    "SearchString" varchar DEFAULT NULL, "SuccessValidationMessage" varchar DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE
+    query text := 'SELECT * FROM "IntegrationHistoryDetail" d WHERE d."IntegrationHistoryId" = $1
+        AND ($2 IS NULL OR concat_ws('' '', d."ObjectDetails", d."ExternalReference", d."ValidationMessages") ILIKE ''%'' || $2 || ''%'')
+        AND ($3 IS NULL OR d."ValicationResultMessage" = $3)';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') q' INTO "RowCount"
+        USING "IntegrationHistoryId", "SearchString", "SuccessValidationMessage";
+    OPEN "Rows" FOR EXECUTE format('%s ORDER BY %I %s LIMIT $4 OFFSET $5', query,
+            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "IntegrationHistoryId", "SearchString", "SuccessValidationMessage",
+            CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

@@ -8,6 +8,8 @@ using System.Net.Sockets;
 using System.Threading.Tasks;
 using System.Xml.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
 using VelneNix.Integration.Api;
 using VelneNix.Integration.QBD.Managers;
@@ -178,6 +180,22 @@ namespace VelneNix.Tests.PcService
             Assert.True((await manager.Export("csv", manager.FilterForExport, args)).Success);
             var lines = SlQvInvoiceExportWithItemCollection.Load(new SlObjectCollectionDescriptor(), (SlQvInvoiceExportWithItemCollection.Filter)manager.FilterForExport, args);
             Assert.Equal(new[] { code + "-1", code + "-2" }, lines.Select(l => l.InvoiceNumber));
+        }
+
+        [Fact]
+        public void ExportHistoryKeepsItsDetailsByRun()
+        {
+            var manager = new QuickBooksDesktopInvoiceManager();
+            SlIntegrationHistory run = manager.CreateIntegration(SlIntegrationHistory.IntegrationOperation.Export, VelneNix.Enterprise.BusinessLayer.Base.EntityType.Invoice);
+            Assert.NotNull(run);
+            manager.CreateIntegrationDetail(run, code + "-1", invoiceIds[code + "-1"], "BILL-1", "Success");
+            manager.CreateIntegrationDetail(run, code + "-2", invoiceIds[code + "-2"], null, "Error", "Vendor missing");
+            manager.CreateIntegrationDetail(manager.CreateIntegration(SlIntegrationHistory.IntegrationOperation.Export, VelneNix.Enterprise.BusinessLayer.Base.EntityType.Invoice), code + "-3");
+
+            var all = SlIntegrationHistoryDetailCollection.Load(new SlObjectCollectionDescriptor(), SlIntegrationHistoryDetailCollection.Filter.ByHistoryMaster, run.Id, null, null);
+            Assert.Equal(new[] { code + "-1", code + "-2" }, all.Cast<SlIntegrationHistoryDetail>().Select(d => d.ObjectDetails));
+            var failed = SlIntegrationHistoryDetailCollection.Load(new SlObjectCollectionDescriptor(), SlIntegrationHistoryDetailCollection.Filter.ByHistoryMaster, run.Id, "vendor", "Error");
+            Assert.Equal(invoiceIds[code + "-2"], Assert.Single(failed.Cast<SlIntegrationHistoryDetail>()).ObjectId);
         }
     }
 }
