@@ -58,3 +58,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "Account" t WHERE t."Id" = "Account_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- A department's account for a financial year (Account.Filter: YearOffset -1, 0 or 1 around Now).
+CREATE FUNCTION "Account_GetByDepartmentFinancialYear"("DepartmentId" integer, "YearOffset" integer, "Now" timestamp,
+    OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR SELECT * FROM "Account" a WHERE a."Id" = "DepartmentAccount_Find"("DepartmentId", "YearOffset", "Now");
+END
+$$;

@@ -34,3 +34,32 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "DepartmentAccount" t WHERE t."Id" = "DepartmentAccount_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The department's account for the financial year around "Now" (YearOffset 0), the one before
+-- (-1) or after (1): its accounts in the order of their periods, counted from the one whose period
+-- holds Now (an account without a period holds any date), else the last begun before Now, else the
+-- first. NULL when there is none.
+CREATE FUNCTION "DepartmentAccount_Find"("DepartmentId" integer, "YearOffset" integer, "Now" timestamp) RETURNS integer
+LANGUAGE sql STABLE AS $$
+    WITH a AS (SELECT x."Id", x."StartOfFinancialPeriod" s, x."EndOfFinancialPeriod" e,
+                    row_number() OVER (ORDER BY x."StartOfFinancialPeriod" NULLS FIRST, x."Id") n
+                FROM "DepartmentAccount" da JOIN "Account" x ON x."Id" = da."AccountId"
+                WHERE da."DepartmentId" = "DepartmentAccount_Find"."DepartmentId"),
+        cur AS (SELECT coalesce(
+                (SELECT max(n) FROM a WHERE (s IS NULL OR s <= "Now") AND (e IS NULL OR "Now" < e + interval '1 day')),
+                (SELECT max(n) FROM a WHERE s <= "Now"), 1) n)
+    SELECT a."Id" FROM a, cur WHERE a.n = cur.n + "YearOffset"
+$$;
+
+CREATE FUNCTION "DepartmentAccount_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT * FROM "DepartmentAccount" t';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Id'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

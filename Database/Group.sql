@@ -16,11 +16,6 @@ CREATE TABLE "Group" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "Group_Get"("Id" integer) RETURNS SETOF "Group"
-LANGUAGE sql AS $$
-    SELECT * FROM "Group" t WHERE t."Id" = "Group_Get"."Id"
-$$;
-
 CREATE FUNCTION "Group_Insert"(INOUT "Id" integer, "AccountId" integer, "Description" varchar, "EnterpriseLicenceType" integer, "IsActive" boolean, "IsDeleted" boolean, "Name" varchar, "OrganizationUnitId" integer, "SessionExpiration" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO "Group" ("AccountId", "Description", "EnterpriseLicenceType", "IsActive", "IsDeleted", "Name", "OrganizationUnitId", "SessionExpiration", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
@@ -39,4 +34,53 @@ CREATE FUNCTION "Group_Delete"("Id" integer, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "Group" t WHERE t."Id" = "Group_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- A group (role) with the number of its users (those not archived).
+CREATE FUNCTION "Group_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR SELECT t.*, (SELECT count(*)::integer FROM "User_Master" u WHERE u."GroupId" = t."Id" AND NOT u."IsDeleted") AS "UserCount"
+        FROM "Group" t WHERE t."Id" = "Group_Get"."Id";
+END
+$$;
+
+-- Lists of groups: all, those in use, by a search string matching the name and description.
+CREATE FUNCTION "Group_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT t.*, (SELECT count(*)::integer FROM "User_Master" u WHERE u."GroupId" = t."Id" AND NOT u."IsDeleted") AS "UserCount" FROM "Group" t';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Name'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "Group_GetAllValid"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT t.*, (SELECT count(*)::integer FROM "User_Master" u WHERE u."GroupId" = t."Id" AND NOT u."IsDeleted") AS "UserCount" FROM "Group" t WHERE t."IsActive" AND NOT t."IsDeleted"';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Name'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "Group_GetBySearchString"("SearchString" varchar, "OnlyValid" boolean, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT t.*, (SELECT count(*)::integer FROM "User_Master" u WHERE u."GroupId" = t."Id" AND NOT u."IsDeleted") AS "UserCount" FROM "Group" t WHERE ($1 IS NULL OR concat_ws('' '', t."Name", t."Description") ILIKE ''%'' || $1 || ''%'') AND (NOT coalesce($2, false) OR (t."IsActive" AND NOT t."IsDeleted"))';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "SearchString", "OnlyValid";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $3 OFFSET $4', coalesce("OrderBy", 'Name'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "SearchString", "OnlyValid", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
 $$;

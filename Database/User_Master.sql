@@ -282,3 +282,67 @@ BEGIN
             CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
 END
 $$;
+
+-- A new password, the date it was set and a new reset guid (ExUser.ExChangePassword).
+CREATE FUNCTION "User_Master_ExChangePassword"("UserId" integer, "Password" varchar, "PasswordDate" timestamp,
+    "PasswordResetGuid" uuid, "ModifiedOn" timestamp, "ModifiedById" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "User_Master" u SET "User_Password" = "User_Master_ExChangePassword"."Password",
+            "PasswordDate" = "User_Master_ExChangePassword"."PasswordDate",
+            "PasswordResetGuid" = "User_Master_ExChangePassword"."PasswordResetGuid",
+            "ModifiedOn" = "User_Master_ExChangePassword"."ModifiedOn", "ModifiedBy" = "User_Master_ExChangePassword"."ModifiedById"
+        WHERE u."User_Id" = "User_Master_ExChangePassword"."UserId" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+-- The user's second factor: whether it is used, its secret, channel and restore codes.
+CREATE FUNCTION "User_Master_ExUpdateAdvancedSecuritySettings"("Id" integer, "UseMFA" boolean, "MFASecret" varchar,
+    "MFAChannel" integer, "MFARestoreCodes" varchar, "modifiedBy" integer, "modifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "User_Master" u SET "UseMFA" = "User_Master_ExUpdateAdvancedSecuritySettings"."UseMFA",
+            "MFASecret" = "User_Master_ExUpdateAdvancedSecuritySettings"."MFASecret",
+            "MFAChannel" = "User_Master_ExUpdateAdvancedSecuritySettings"."MFAChannel",
+            "MFARestoreCodes" = "User_Master_ExUpdateAdvancedSecuritySettings"."MFARestoreCodes",
+            "ModifiedBy" = "User_Master_ExUpdateAdvancedSecuritySettings"."modifiedBy",
+            "ModifiedOn" = "User_Master_ExUpdateAdvancedSecuritySettings"."modifiedOn"
+        WHERE u."User_Id" = "User_Master_ExUpdateAdvancedSecuritySettings"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+-- The group's (role's) permissions, with their department, company, category and location scopes,
+-- and its limits by department, in place of the user's own (ExUser.CopyPermissionsFromGroup).
+CREATE FUNCTION "User_Master_ExCopyPermissionsFromGroup"("UserId" integer, "GroupId" integer, "ActionUserId" integer,
+    OUT "RowsAffected" integer)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+DECLARE
+    source record;
+    copy integer;
+    stamp timestamp := (now() AT TIME ZONE 'UTC')::timestamp;
+BEGIN
+    DELETE FROM "UserPermissionDepartment" s USING "UserPermission" p WHERE s."UserPermissionId" = p."Id" AND p."UserId" = "UserId";
+    DELETE FROM "UserPermissionCompany" s USING "UserPermission" p WHERE s."UserPermissionId" = p."Id" AND p."UserId" = "UserId";
+    DELETE FROM "UserPermissionCategory" s USING "UserPermission" p WHERE s."UserPermissionId" = p."Id" AND p."UserId" = "UserId";
+    DELETE FROM "UserPermissionLocation" s USING "UserPermission" p WHERE s."UserPermissionId" = p."Id" AND p."UserId" = "UserId";
+    DELETE FROM "UserPermission" p WHERE p."UserId" = "UserId";
+    "RowsAffected" := 0;
+    FOR source IN SELECT * FROM "GroupPermission" g WHERE g."GroupId" = "GroupId" AND NOT g."IsDeleted" LOOP
+        INSERT INTO "UserPermission" ("AccessType", "IsActive", "IsDeleted", "ObjectType", "Operation", "PermissionId", "UserId", "CreatedBy", "CreatedOn")
+            VALUES (source."AccessType", source."IsActive", false, source."ObjectType", source."Operation", source."PermissionId", "UserId", "ActionUserId", stamp)
+            RETURNING "Id" INTO copy;
+        INSERT INTO "UserPermissionDepartment" ("DepartmentId", "UserPermissionId", "CreatedBy", "CreatedOn")
+            SELECT s."DepartmentId", copy, "ActionUserId", stamp FROM "GroupPermissionDepartment" s WHERE s."GroupPermissionId" = source."Id";
+        INSERT INTO "UserPermissionCompany" ("CompanyId", "UserPermissionId")
+            SELECT s."CompanyId", copy FROM "GroupPermissionCompany" s WHERE s."GroupPermissionId" = source."Id";
+        INSERT INTO "UserPermissionCategory" ("CategoryId", "DepartmentId", "UserPermissionId", "CreatedBy", "CreatedOn")
+            SELECT s."CategoryId", s."DepartmentId", copy, "ActionUserId", stamp FROM "GroupPermissionCategory" s WHERE s."GroupPermissionId" = source."Id";
+        INSERT INTO "UserPermissionLocation" ("DepartmentId", "LocationId", "UserPermissionId", "CreatedBy", "CreatedOn")
+            SELECT s."DepartmentId", s."LocationId", copy, "ActionUserId", stamp FROM "GroupPermissionLocation" s WHERE s."GroupPermissionId" = source."Id";
+        "RowsAffected" := "RowsAffected" + 1;
+    END LOOP;
+    DELETE FROM "UserLimitByDepartment" l WHERE l."UserId" = "UserId";
+    INSERT INTO "UserLimitByDepartment" ("DepartmentId", "IsActive", "IsDeleted", "LowerLimit", "PeriodicLimit", "TransactionLimit", "UserId", "CreatedBy", "CreatedOn")
+        SELECT l."DepartmentId", l."IsActive", false, l."LowerLimit", l."PeriodicLimit", l."TransactionLimit", "UserId", "ActionUserId", stamp
+            FROM "GroupLimitByDepartment" l WHERE l."GroupId" = "GroupId" AND NOT l."IsDeleted";
+END
+$$;

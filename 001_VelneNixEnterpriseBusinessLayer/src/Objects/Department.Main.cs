@@ -320,14 +320,19 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             set { nextFinancialYearAccount = value; }
         }
 
+        /// <summary>
+        /// The department's delivery, store and supply locations: a stored department's loaded
+        /// when first read, an empty list for a new one.
+        /// </summary>
         public DepartmentDeliveryLocationCollection DepartmentDeliveryLocations
         {
             get
             {
-                if (departmentDeliveryLocations == null && id != 0)
+                if (departmentDeliveryLocations == null)
                 {
                     departmentDeliveryLocations = new DepartmentDeliveryLocationCollection(DepartmentDeliveryLocationCollection.Filter.ByDepartment, id);
-                    departmentDeliveryLocations.Load();
+                    if (id != 0)
+                        departmentDeliveryLocations.Load();
                 }
                 return departmentDeliveryLocations;
             }
@@ -338,10 +343,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             get
             {
-                if (departmentStoreLocations == null && id != 0)
+                if (departmentStoreLocations == null)
                 {
                     departmentStoreLocations = new DepartmentStoreLocationCollection(DepartmentStoreLocationCollection.Filter.ByDepartment, id);
-                    departmentStoreLocations.Load();
+                    if (id != 0)
+                        departmentStoreLocations.Load();
                 }
                 return departmentStoreLocations;
             }
@@ -352,10 +358,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             get
             {
-                if (departmentSupplyLocations == null && id != 0)
+                if (departmentSupplyLocations == null)
                 {
                     departmentSupplyLocations = new DepartmentSupplyLocationCollection(DepartmentSupplyLocationCollection.Filter.ByDepartment, id);
-                    departmentSupplyLocations.Load();
+                    if (id != 0)
+                        departmentSupplyLocations.Load();
                 }
                 return departmentSupplyLocations;
             }
@@ -377,14 +384,13 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             get => StaticProxy.AttributeManager.ContainerManager.GetContainerByType(this.GetType().FullName);
         }
 
+        /// <summary>
+        /// The user-defined fields; none (an empty collection) when no active container is defined
+        /// for the type, as the saves loop over them.
+        /// </summary>
         public ShAttributeCollection Attributes
         {
-            get
-            {
-                if (attributes == null && ContainerDefinition.IsActive)
-                    attributes = new ShAttributeCollection(this, default(int?));
-                return attributes;
-            }
+            get { return attributes ?? (attributes = new ShAttributeCollection(this, default(int?))); }
         }
 
         #endregion

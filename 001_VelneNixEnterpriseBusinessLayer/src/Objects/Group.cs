@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
@@ -185,6 +186,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 if (groupPermissions == null && Id != 0)
                 {
                     groupPermissions = new GroupPermissionCollection(GroupPermissionCollection.Filter.ByGroup, Id);
+                    groupPermissions.Load();
                 }
 
                 return groupPermissions;
@@ -206,7 +208,16 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         public GroupLimitByDepartmentCollection LimitsByDepartments
         {
-            get { return limitsByDepartments; }
+            get
+            {
+                if (limitsByDepartments == null && Id != 0)
+                {
+                    limitsByDepartments = new GroupLimitByDepartmentCollection(GroupLimitByDepartmentCollection.Filter.ValidByGroup, Id);
+                    limitsByDepartments.Load();
+                }
+
+                return limitsByDepartments;
+            }
             set { limitsByDepartments = value; }
         }
 
@@ -314,7 +325,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!Save())
+                    if (!Save() || !SaveLinkedProperties())
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "Group_AddError_Message"));
@@ -361,7 +372,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!Update())
+                    if (!Update() || !SaveLinkedProperties())
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "Group_EditError_Message"));
@@ -379,6 +390,61 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return ValidationResult.Error;
                 }
             }
+        }
+
+        /// <summary>
+        /// Writes the permissions (each pointed at the catalogue's permission of its operation,
+        /// object type and reach, with its scopes) and the limits by department the group holds,
+        /// and deletes the stored ones it no longer holds. Collections never read or set are left
+        /// as stored.
+        /// </summary>
+        private bool SaveLinkedProperties()
+        {
+            if (groupPermissions != null)
+            {
+                var stored = new GroupPermissionCollection(GroupPermissionCollection.Filter.ByGroup, Id);
+                stored.Load();
+                foreach (GroupPermission permission in stored.Where(old => !groupPermissions.Any(item => item.Id == old.Id)))
+                {
+                    if (!permission.Delete())
+                        return false;
+                }
+
+                var catalogue = new PermissionCollection(PermissionCollection.Filter.All);
+                catalogue.Load();
+                foreach (GroupPermission permission in groupPermissions)
+                {
+                    var match = catalogue.FirstOrDefault(item => item.Operation == permission.Operation
+                        && item.ObjectType == permission.ObjectType && item.AccessType == permission.AccessType);
+                    if (match == null)
+                        return false;
+                    permission.GroupId = Id;
+                    permission.PermissionId = match.Id;
+                    if (!(permission.Id != 0 ? permission.Update() : permission.Save()))
+                        return false;
+                }
+            }
+
+            if (limitsByDepartments != null)
+            {
+                var stored = new GroupLimitByDepartmentCollection(GroupLimitByDepartmentCollection.Filter.ValidByGroup, Id);
+                stored.Load();
+                foreach (GroupLimitByDepartment limit in stored.Where(old => !limitsByDepartments.Any(item => item.Id == old.Id)))
+                {
+                    if (!limit.Delete())
+                        return false;
+                }
+
+                foreach (GroupLimitByDepartment limit in limitsByDepartments)
+                {
+                    limit.GroupId = Id;
+                    limit.IsActive = true;
+                    if (!(limit.Id != 0 ? limit.Update() : limit.Save()))
+                        return false;
+                }
+            }
+
+            return true;
         }
 
         #endregion

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
@@ -94,6 +96,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 if (groupPermissionCategories == null && Id != 0)
                 {
                     groupPermissionCategories = new GroupPermissionCategoryCollection(GroupPermissionCategoryCollection.Filter.ByGroupPermission, Id);
+                    groupPermissionCategories.Load();
                 }
 
                 return groupPermissionCategories;
@@ -108,6 +111,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 if (groupPermissionCompanies == null && Id != 0)
                 {
                     groupPermissionCompanies = new GroupPermissionCompanyCollection(GroupPermissionCompanyCollection.Filter.ByGroupPermission, Id);
+                    groupPermissionCompanies.Load();
                 }
 
                 return groupPermissionCompanies;
@@ -122,6 +126,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 if (groupPermissionDepartments == null && Id != 0)
                 {
                     groupPermissionDepartments = new GroupPermissionDepartmentCollection(GroupPermissionDepartmentCollection.Filter.ByGroupPermission, Id);
+                    groupPermissionDepartments.Load();
                 }
 
                 return groupPermissionDepartments;
@@ -136,6 +141,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 if (groupPermissionLocations == null && Id != 0)
                 {
                     groupPermissionLocations = new GroupPermissionLocationCollection(GroupPermissionLocationCollection.Filter.ByGroupPermission, Id);
+                    groupPermissionLocations.Load();
                 }
 
                 return groupPermissionLocations;
@@ -189,6 +195,67 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             get { return permissionId; }
             set { permissionId = value; }
+        }
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// Saves the new permission with the department, company, category and location scopes it
+        /// was given.
+        /// </summary>
+        public override bool Save()
+        {
+            return base.Save() && SaveScopes(groupPermissionDepartments, groupPermissionCompanies, groupPermissionCategories, groupPermissionLocations);
+        }
+
+        /// <summary>
+        /// Updates the permission and replaces its stored scopes with those it holds now (the
+        /// stored ones, read before, unless they were changed).
+        /// </summary>
+        public override bool Update()
+        {
+            var departments = GroupPermissionDepartments.ToList();
+            var companies = GroupPermissionCompanies.ToList();
+            var categories = GroupPermissionCategories.ToList();
+            var locations = GroupPermissionLocations.ToList();
+
+            if (!base.Update())
+                return false;
+
+            if (!new GroupPermission(Id).Delete(false))
+                return false;
+
+            return SaveScopes(departments, companies, categories, locations);
+        }
+
+        /// <summary>
+        /// Deletes the permission with its scopes.
+        /// </summary>
+        public override bool Delete()
+        {
+            return Delete(true);
+        }
+
+        /// <summary>
+        /// Deletes the stored scopes, and with withPermission the permission too.
+        /// </summary>
+        private bool Delete(bool withPermission)
+        {
+            var scopes = GroupPermissionDepartments.Cast<PersistentEntity>().Concat(GroupPermissionCompanies)
+                .Concat(GroupPermissionCategories).Concat(GroupPermissionLocations).ToList();
+            return scopes.All(scope => scope.Delete()) && (!withPermission || base.Delete());
+        }
+
+        private bool SaveScopes(IEnumerable<GroupPermissionDepartment> departments, IEnumerable<GroupPermissionCompany> companies,
+            IEnumerable<GroupPermissionCategory> categories, IEnumerable<GroupPermissionLocation> locations)
+        {
+            foreach (var scope in departments ?? Enumerable.Empty<GroupPermissionDepartment>()) { scope.GroupPermissionId = Id; if (!scope.Save()) return false; }
+            foreach (var scope in companies ?? Enumerable.Empty<GroupPermissionCompany>()) { scope.GroupPermissionId = Id; if (!scope.Save()) return false; }
+            foreach (var scope in categories ?? Enumerable.Empty<GroupPermissionCategory>()) { scope.GroupPermissionId = Id; if (!scope.Save()) return false; }
+            foreach (var scope in locations ?? Enumerable.Empty<GroupPermissionLocation>()) { scope.GroupPermissionId = Id; if (!scope.Save()) return false; }
+            return true;
         }
 
         #endregion

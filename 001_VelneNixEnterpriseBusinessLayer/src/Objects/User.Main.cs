@@ -147,11 +147,20 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         /// <summary>
-        /// The user's budget account, a new one while the user has none; read by the caller (Load).
+        /// The user's budget account, loaded when first read; a new one while the user has none.
         /// </summary>
         public Account Account
         {
-            get { return account ?? (account = new Account(accountId)); }
+            get
+            {
+                if (account == null)
+                {
+                    account = new Account(accountId);
+                    if (accountId != 0)
+                        account.Load();
+                }
+                return account;
+            }
             set { account = value; accountId = value?.Id ?? 0; }
         }
 
@@ -260,14 +269,13 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             get => StaticProxy.AttributeManager.ContainerManager.GetContainerByType(this.GetType().FullName);
         }
 
+        /// <summary>
+        /// The user-defined fields; none (an empty collection) when no active container is defined
+        /// for the type, as the saves loop over them.
+        /// </summary>
         public ShAttributeCollection Attributes
         {
-            get
-            {
-                if (attributes == null && ContainerDefinition.IsActive)
-                    attributes = new ShAttributeCollection(this, default(int?));
-                return attributes;
-            }
+            get { return attributes ?? (attributes = new ShAttributeCollection(this, default(int?))); }
         }
 
         #endregion

@@ -17,11 +17,13 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         [Key, Column("Id")]
         private int id;
-        [VirtualColumn("Email")]
+        [Column("HeaderId")]
+        private int headerId;
+        [Column("Email")]
         private string email;
-        [VirtualColumn("EventId")]
+        [Column("EventId")]
         private int? eventId;
-        [VirtualColumn("ObjectType")]
+        [Column("ObjectType")]
         private int objectType;
 
         #endregion
@@ -43,11 +45,16 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         public int Id => id;
 
-        public string Email => email;
+        /// <summary>
+        /// The user's header (UserBccEmailHeader) the address belongs to.
+        /// </summary>
+        public int HeaderId { get => headerId; set => headerId = value; }
 
-        public int? EventId => eventId;
+        public string Email { get => email; set => email = value; }
 
-        public int ObjectType => objectType;
+        public int? EventId { get => eventId; set => eventId = value; }
+
+        public int ObjectType { get => objectType; set => objectType = value; }
 
         #endregion
     }

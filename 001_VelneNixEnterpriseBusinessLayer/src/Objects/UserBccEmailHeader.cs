@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
@@ -60,9 +61,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             get
             {
-                if (details == null && Id != 0)
+                if (details == null)
                 {
                     details = new UserBccEmailDetailCollection(UserBccEmailDetailCollection.Filter.ByHeader, Id);
+                    if (Id != 0)
+                        details.Load();
                 }
 
                 return details;
@@ -99,6 +102,28 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             }
 
             return false;
+        }
+
+        /// <summary>
+        /// Stores the header (added the first time, updated after) and replaces its stored
+        /// addresses with those it holds now.
+        /// </summary>
+        public override bool Save()
+        {
+            var current = Details.ToList();
+            if (!(id != 0 ? Update() : base.Save()))
+                return false;
+            var stored = new UserBccEmailDetailCollection(UserBccEmailDetailCollection.Filter.ByHeader, id);
+            stored.Load();
+            foreach (UserBccEmailDetail detail in stored)
+                detail.Delete();
+            foreach (UserBccEmailDetail detail in current)
+            {
+                detail.HeaderId = id;
+                if (!detail.Save())
+                    return false;
+            }
+            return true;
         }
 
         #endregion

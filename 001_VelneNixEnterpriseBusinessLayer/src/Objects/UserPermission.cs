@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
@@ -147,6 +148,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 if (userPermissionCategories == null && Id != 0)
                 {
                     userPermissionCategories = new UserPermissionCategoryCollection(UserPermissionCategoryCollection.Filter.ByUserPermission, Id);
+                    userPermissionCategories.Load();
                 }
 
                 return userPermissionCategories;
@@ -161,6 +163,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 if (userPermissionCompanies == null && Id != 0)
                 {
                     userPermissionCompanies = new UserPermissionCompanyCollection(UserPermissionCompanyCollection.Filter.ByUserPermission, Id);
+                    userPermissionCompanies.Load();
                 }
 
                 return userPermissionCompanies;
@@ -175,6 +178,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 if (userPermissionDepartments == null && Id != 0)
                 {
                     userPermissionDepartments = new UserPermissionDepartmentCollection(UserPermissionDepartmentCollection.Filter.ByUserPermission, Id);
+                    userPermissionDepartments.Load();
                 }
 
                 return userPermissionDepartments;
@@ -189,6 +193,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 if (userPermissionLocations == null && Id != 0)
                 {
                     userPermissionLocations = new UserPermissionLocationCollection(UserPermissionLocationCollection.Filter.ByUserPermission, Id);
+                    userPermissionLocations.Load();
                 }
 
                 return userPermissionLocations;
@@ -201,13 +206,27 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         #region Methods
 
         /// <summary>
+        /// Saves the new permission with the department, company, category and location scopes it
+        /// was given.
+        /// </summary>
+        public override bool Save()
+        {
+            return base.Save() && SaveScopes(userPermissionDepartments, userPermissionCompanies, userPermissionCategories, userPermissionLocations);
+        }
+
+        /// <summary>
         /// Updates the permission and replaces its department, company, category and location
         /// scopes: the given existing rows of this permission are deleted and the scopes now held
-        /// are saved.
+        /// (the stored ones, read before, unless they were changed) are saved.
         /// </summary>
         public bool Update(UserPermissionDepartmentCollection existingDepartments, UserPermissionCompanyCollection existingCompanies,
             UserPermissionCategoryCollection existingCategories, UserPermissionLocationCollection existingLocations)
         {
+            var departments = UserPermissionDepartments.ToList();
+            var companies = UserPermissionCompanies.ToList();
+            var categories = UserPermissionCategories.ToList();
+            var locations = UserPermissionLocations.ToList();
+
             if (!Update())
             {
                 return false;
@@ -218,10 +237,16 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             foreach (UserPermissionCategory scope in existingCategories.Where(scope => scope.UserPermissionId == Id)) scope.Delete();
             foreach (UserPermissionLocation scope in existingLocations.Where(scope => scope.UserPermissionId == Id)) scope.Delete();
 
-            foreach (UserPermissionDepartment scope in UserPermissionDepartments) { scope.UserPermissionId = Id; if (!scope.Save()) return false; }
-            foreach (UserPermissionCompany scope in UserPermissionCompanies) { scope.UserPermissionId = Id; if (!scope.Save()) return false; }
-            foreach (UserPermissionCategory scope in UserPermissionCategories) { scope.UserPermissionId = Id; if (!scope.Save()) return false; }
-            foreach (UserPermissionLocation scope in UserPermissionLocations) { scope.UserPermissionId = Id; if (!scope.Save()) return false; }
+            return SaveScopes(departments, companies, categories, locations);
+        }
+
+        private bool SaveScopes(IEnumerable<UserPermissionDepartment> departments, IEnumerable<UserPermissionCompany> companies,
+            IEnumerable<UserPermissionCategory> categories, IEnumerable<UserPermissionLocation> locations)
+        {
+            foreach (UserPermissionDepartment scope in departments ?? Enumerable.Empty<UserPermissionDepartment>()) { scope.UserPermissionId = Id; if (!scope.Save()) return false; }
+            foreach (UserPermissionCompany scope in companies ?? Enumerable.Empty<UserPermissionCompany>()) { scope.UserPermissionId = Id; if (!scope.Save()) return false; }
+            foreach (UserPermissionCategory scope in categories ?? Enumerable.Empty<UserPermissionCategory>()) { scope.UserPermissionId = Id; if (!scope.Save()) return false; }
+            foreach (UserPermissionLocation scope in locations ?? Enumerable.Empty<UserPermissionLocation>()) { scope.UserPermissionId = Id; if (!scope.Save()) return false; }
 
             return true;
         }

@@ -43,7 +43,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Base
             var key = INTEGRATION_INVOICE_COMPANIES_KEY + userId.ToString();
 
             // A null value removes the entry rather than storing null, since the ASP.NET cache
-            // does not accept null values.
+            // does not accept null values. Outside a web request there is no cache to change.
+            if (HttpContext.Current == null)
+                return;
             if (value != null)
                 HttpContext.Current.Cache.Insert(key, value, null, DateTime.Now.AddMinutes(60), System.Web.Caching.Cache.NoSlidingExpiration);
             else

@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Attributes.Managers;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.BusinessLayer.User.Interfaces;
+using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.Shared;
 using Xunit;
 
@@ -37,6 +39,10 @@ namespace VelneNix.Tests.Organisation
             if (!File.Exists(attributes))
                 File.WriteAllText(attributes, "<Attributes><AttributeContainers><Definitions /></AttributeContainers></Attributes>");
             StaticProxy.AttributeManager = new DefaultAttributeManager(null, null, new DefaultAttributeContainerManager());
+            // The enterprise modules' settings, with departments in a hierarchy whose budgets are shared out.
+            var modules = Path.Combine(SharedSettings.ClientFolder, "ModuleSettings.config");
+            if (!File.Exists(modules))
+                File.WriteAllText(modules, "<ModuleSettings><ApplicationSettings><IsDepartmentHierarchyEnabled>true</IsDepartmentHierarchyEnabled></ApplicationSettings></ModuleSettings>");
         }
 
         public static readonly RecordingLogger Log = new RecordingLogger();
@@ -63,6 +69,34 @@ namespace VelneNix.Tests.Organisation
             MainCompany.MaxUsers = active + 50;
             Ok(madeMainCompany ? MainCompany.Create(out var messages) : MainCompany.Update(out messages), messages);
         }
+
+        /// <summary>
+        /// A department of the main company with a budget (its current year's account), through
+        /// SlDepartment.Create.
+        /// </summary>
+        public SlDepartment NewDepartment(string name, decimal? limit, int? parentId = null)
+        {
+            var department = new SlDepartment { Name = $"{name} {Tag}", Code = $"{name.Substring(0, 3)}{Tag}", CompanyId = MainCompany.Id,
+                IsActive = true, ParentId = parentId, CurrentFinancialYearAccount = new SlAccount { Limit = limit } };
+            Ok(department.Create(out var messages), messages);
+            return department;
+        }
+
+        /// <summary>
+        /// An active user in the department, through SlUser.Create.
+        /// </summary>
+        public SlUser NewUser(string name, int? departmentId)
+        {
+            var user = new SlUser { Email = $"{name}.{Tag}@example.org", FirstName = name, LastName = "Lee", DepartmentId = departmentId, IsActive = true };
+            Ok(user.Create(out var messages), messages);
+            return user;
+        }
+
+        /// <summary>
+        /// The catalogue's permission for an operation on an object type with the given reach.
+        /// </summary>
+        public static SlPermission Permission(SlPermission.PermissionOperation operation, SlPermission.PermissionObjectType objectType, SlPermission.PermissionAccessType accessType)
+            => SlPermissionCollection.Load(new SlObjectCollectionDescriptor()).Single(p => p.Operation == operation && p.ObjectType == objectType && p.AccessType == accessType);
 
         /// <summary>
         /// Makes the user the signed-in one.
