@@ -8,7 +8,12 @@ using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Attributes.Managers;
 using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.User.Interfaces;
+using VelneNix.Shared.BusinessLayer.Cache.Providers;
+using VelneNix.Shared.BusinessLayer.Objects;
+using VelneNix.Shared.BusinessLayer.User.Managers;
+using VelneNix.Shared.ServiceLayer.Email;
+using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
+using VelneNix.Tests.NotificationsAndReports;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.Shared;
 using Xunit;
@@ -32,17 +37,21 @@ namespace VelneNix.Tests.Organisation
         static Organisation()
         {
             SharedSettings.Use();
-            StaticProxy.UserManager = new CurrentUserManager();
-            StaticProxy.Logger = Log;
-            // No user-defined fields on any entity.
-            var attributes = Path.Combine(SharedSettings.ApplicationFolder, "Attribute.config");
-            if (!File.Exists(attributes))
-                File.WriteAllText(attributes, "<Attributes><AttributeContainers><Definitions /></AttributeContainers></Attributes>");
-            StaticProxy.AttributeManager = new DefaultAttributeManager(null, null, new DefaultAttributeContainerManager());
-            // The enterprise modules' settings, with departments in a hierarchy whose budgets are shared out.
-            var modules = Path.Combine(SharedSettings.ClientFolder, "ModuleSettings.config");
-            if (!File.Exists(modules))
-                File.WriteAllText(modules, "<ModuleSettings><ApplicationSettings><IsDepartmentHierarchyEnabled>true</IsDepartmentHierarchyEnabled></ApplicationSettings></ModuleSettings>");
+            // Mail to the pickup folder of the e-mail settings, and the audit trail switches.
+            NotifyHost.Use();
+            // The entities that carry user-defined fields, and the enterprise modules' settings (defaults).
+            Write(SharedSettings.ApplicationFolder, "Attribute.config", "<Attributes><AttributeContainers><Definitions>"
+                + "<Definition Name=\"Item\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Item</Type></Definition>"
+                + "<Definition Name=\"Supplier\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Supplier</Type></Definition>"
+                + "</Definitions></AttributeContainers></Attributes>");
+            Write(SharedSettings.ClientFolder, "ModuleSettings.config", "<ModuleSettings><ApplicationSettings /></ModuleSettings>");
+        }
+
+        private static void Write(string path, string fileName, string content)
+        {
+            path = Path.Combine(path, fileName);
+            if (!File.Exists(path))
+                File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + content);
         }
 
         public static readonly RecordingLogger Log = new RecordingLogger();
@@ -104,7 +113,19 @@ namespace VelneNix.Tests.Organisation
         public static void As(User user)
         {
             User.CurrentUser = user;
+            ShUser.CurrentUser = user;
+            StaticProxy.UserManager = new DefaultUserManager();
+            StaticProxy.Logger = Log;
+            StaticProxy.EmailManager = new EnterpriseEmailManager();
+            if (StaticProxy.AttributeManager?.CacheProvider == null)
+                StaticProxy.AttributeManager = new DefaultAttributeManager(new DefaultMemoryCacheProvider(), null, new DefaultAttributeContainerManager());
         }
+
+        /// <summary>
+        /// The enterprise modules' settings as the host reads them.
+        /// </summary>
+        public static ApplicationSettings Modules
+            => PcApplicationSettings.Instance.ApplicationSettings ?? (PcApplicationSettings.Instance.ApplicationSettings = new ApplicationSettings());
 
         /// <summary>
         /// Asserts a call's success, showing its messages and what was logged when it failed.
@@ -123,15 +144,6 @@ namespace VelneNix.Tests.Organisation
                 MainCompany.MaxUsers = previousMaxUsers;
             MainCompany.Update(out _);
             User.CurrentUser = null;
-        }
-
-        /// <summary>
-        /// The host's user manager: the signed-in user is the enterprise layer's current user.
-        /// </summary>
-        private sealed class CurrentUserManager : IUserManager
-        {
-            public IUser CurrentUser => User.CurrentUser;
-            public bool CheckAndLoginUser(string username, string password) => throw new NotSupportedException();
         }
 
         /// <summary>
