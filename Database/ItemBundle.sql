@@ -3,7 +3,6 @@ CREATE TABLE "ItemBundle" (
     "Id" serial,
     "IsActive" boolean NOT NULL,
     "IsDelete" boolean NOT NULL,
-    "ItemBundleItemSupplierItems" varchar /*ItemBundleItemSupplierItemCollection*/,
     "Name" varchar,
     "SupplierId" integer,
     "Type" integer NOT NULL,
@@ -19,16 +18,16 @@ LANGUAGE sql AS $$
     SELECT * FROM "ItemBundle" t WHERE t."Id" = "ItemBundle_Get"."Id"
 $$;
 
-CREATE FUNCTION "ItemBundle_Insert"(INOUT "Id" integer, "IsActive" boolean, "IsDelete" boolean, "ItemBundleItemSupplierItems" varchar, "Name" varchar, "SupplierId" integer, "Type" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+CREATE FUNCTION "ItemBundle_Insert"(INOUT "Id" integer, "IsActive" boolean, "IsDelete" boolean, "Name" varchar, "SupplierId" integer, "Type" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
-    INSERT INTO "ItemBundle" ("IsActive", "IsDelete", "ItemBundleItemSupplierItems", "Name", "SupplierId", "Type", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
-        VALUES ("ItemBundle_Insert"."IsActive", "ItemBundle_Insert"."IsDelete", "ItemBundle_Insert"."ItemBundleItemSupplierItems", "ItemBundle_Insert"."Name", "ItemBundle_Insert"."SupplierId", "ItemBundle_Insert"."Type", "ItemBundle_Insert"."CreatedBy", "ItemBundle_Insert"."CreatedOn", "ItemBundle_Insert"."ModifiedBy", "ItemBundle_Insert"."ModifiedOn")
+    INSERT INTO "ItemBundle" ("IsActive", "IsDelete", "Name", "SupplierId", "Type", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("ItemBundle_Insert"."IsActive", "ItemBundle_Insert"."IsDelete", "ItemBundle_Insert"."Name", "ItemBundle_Insert"."SupplierId", "ItemBundle_Insert"."Type", "ItemBundle_Insert"."CreatedBy", "ItemBundle_Insert"."CreatedOn", "ItemBundle_Insert"."ModifiedBy", "ItemBundle_Insert"."ModifiedOn")
         RETURNING "Id", 1
 $$;
 
-CREATE FUNCTION "ItemBundle_Update"("Id" integer, "IsActive" boolean, "IsDelete" boolean, "ItemBundleItemSupplierItems" varchar, "Name" varchar, "SupplierId" integer, "Type" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+CREATE FUNCTION "ItemBundle_Update"("Id" integer, "IsActive" boolean, "IsDelete" boolean, "Name" varchar, "SupplierId" integer, "Type" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
-    WITH changed AS (UPDATE "ItemBundle" t SET "IsActive" = "ItemBundle_Update"."IsActive", "IsDelete" = "ItemBundle_Update"."IsDelete", "ItemBundleItemSupplierItems" = "ItemBundle_Update"."ItemBundleItemSupplierItems", "Name" = "ItemBundle_Update"."Name", "SupplierId" = "ItemBundle_Update"."SupplierId", "Type" = "ItemBundle_Update"."Type", "CreatedBy" = "ItemBundle_Update"."CreatedBy", "CreatedOn" = "ItemBundle_Update"."CreatedOn", "ModifiedBy" = "ItemBundle_Update"."ModifiedBy", "ModifiedOn" = "ItemBundle_Update"."ModifiedOn"
+    WITH changed AS (UPDATE "ItemBundle" t SET "IsActive" = "ItemBundle_Update"."IsActive", "IsDelete" = "ItemBundle_Update"."IsDelete", "Name" = "ItemBundle_Update"."Name", "SupplierId" = "ItemBundle_Update"."SupplierId", "Type" = "ItemBundle_Update"."Type", "CreatedBy" = "ItemBundle_Update"."CreatedBy", "CreatedOn" = "ItemBundle_Update"."CreatedOn", "ModifiedBy" = "ItemBundle_Update"."ModifiedBy", "ModifiedOn" = "ItemBundle_Update"."ModifiedOn"
         WHERE t."Id" = "ItemBundle_Update"."Id" RETURNING 1)
     SELECT count(*)::integer FROM changed
 $$;
@@ -37,4 +36,24 @@ CREATE FUNCTION "ItemBundle_Delete"("Id" integer, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "ItemBundle" t WHERE t."Id" = "ItemBundle_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- The bundle of a name, not archived (Create and Update refuse a second one).
+CREATE FUNCTION "ItemBundle_GetByName"("Name" varchar) RETURNS SETOF "ItemBundle"
+LANGUAGE sql AS $$
+    SELECT * FROM "ItemBundle" t WHERE t."Name" = "ItemBundle_GetByName"."Name" AND NOT t."IsDelete" ORDER BY t."Id" LIMIT 1
+$$;
+
+-- The bundles not archived, with their supplier's name and code, by name unless asked otherwise.
+CREATE FUNCTION "ItemBundle_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "ItemBundle" t WHERE NOT t."IsDelete";
+    OPEN "Rows" FOR SELECT * FROM (SELECT t.*, s."Name" AS "SupplierName", s."Code" AS "SupplierCode"
+            FROM "ItemBundle" t LEFT JOIN "Supplier" s ON s."Id" = t."SupplierId" WHERE NOT t."IsDelete") r
+        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'Name') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'Name'), r."Id"
+        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
 $$;

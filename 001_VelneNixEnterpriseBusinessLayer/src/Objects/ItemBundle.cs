@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Enterprise.BusinessLayer.Base;
@@ -33,7 +34,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private bool isActive;
         [Column("IsDelete")]
         private bool isDelete;
-        [Column("ItemBundleItemSupplierItems")]
         private ItemBundleItemSupplierItemCollection itemBundleItemSupplierItems;
         [Column("Name")]
         private string name;
@@ -85,9 +85,21 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             set { isDelete = value; }
         }
 
+        /// <summary>
+        /// The bundle's lines: those stored (to be loaded) once it is saved, or those given. Create
+        /// and Update store the lines given and drop the stored ones no longer among them.
+        /// </summary>
         public ItemBundleItemSupplierItemCollection ItemBundleItemSupplierItems
         {
-            get { return itemBundleItemSupplierItems; }
+            get
+            {
+                if (itemBundleItemSupplierItems == null && id != 0)
+                {
+                    itemBundleItemSupplierItems = new ItemBundleItemSupplierItemCollection(ItemBundleItemSupplierItemCollection.Filter.ByItemBundle, id);
+                }
+
+                return itemBundleItemSupplierItems;
+            }
             set { itemBundleItemSupplierItems = value; }
         }
 
@@ -158,6 +170,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             }
 
             IsActive = false;
+            IsDelete = true;
             AuditAction = AuditableAction.Archive;
 
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
@@ -194,11 +207,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            if (!IsNameUnique())
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "ItemBundle_NameNotUnique_Message"));
+                return ValidationResult.NameNotUnique;
+            }
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
                 {
-                    if (!Save())
+                    if (!Save() || !SaveLines())
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "ItemBundle_AddError_Message"));
@@ -228,11 +247,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            if (!IsNameUnique())
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "ItemBundle_NameNotUnique_Message"));
+                return ValidationResult.NameNotUnique;
+            }
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
                 {
-                    if (!Update())
+                    if (!Update() || !SaveLines())
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "ItemBundle_EditError_Message"));
@@ -250,6 +275,48 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return ValidationResult.Error;
                 }
             }
+        }
+
+        /// <summary>
+        /// No other bundle that is not archived carries this name.
+        /// </summary>
+        private bool IsNameUnique()
+        {
+            var sameName = new ItemBundle(Filter.ByName, Name);
+            return !sameName.Load() || sameName.Id == Id;
+        }
+
+        /// <summary>
+        /// Stores the lines given (each stamped with this bundle) and deletes the stored lines no
+        /// longer among them; with no lines given, the stored ones stay.
+        /// </summary>
+        private bool SaveLines()
+        {
+            if (itemBundleItemSupplierItems == null)
+            {
+                return true;
+            }
+
+            var stored = new ItemBundleItemSupplierItemCollection(ItemBundleItemSupplierItemCollection.Filter.ByItemBundle, Id);
+            stored.Load();
+            foreach (ItemBundleItemSupplierItem line in stored)
+            {
+                if (!itemBundleItemSupplierItems.Any(kept => kept.Id == line.Id) && !line.Delete())
+                {
+                    return false;
+                }
+            }
+
+            foreach (ItemBundleItemSupplierItem line in itemBundleItemSupplierItems)
+            {
+                line.ItemBundleId = Id;
+                if (!(line.Id == 0 ? line.Save() : line.Update()))
+                {
+                    return false;
+                }
+            }
+
+            return true;
         }
 
         #endregion
