@@ -6,7 +6,7 @@ using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Attributes.Managers;
 using VelneNix.Shared.BusinessLayer.Cache.Providers;
-using VelneNix.Shared.BusinessLayer.Logging;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.User.Managers;
 using VelneNix.Tests.Shared;
@@ -25,26 +25,30 @@ namespace VelneNix.Tests.ItemsAndInvoices
         static Buyers()
         {
             SharedSettings.Use();
-            // The enterprise module's settings, and the entities that carry user-defined fields.
-            Write(SharedSettings.ClientFolder, "ModuleSettings.config", "<ModuleSettings><ApplicationSettings /></ModuleSettings>");
-            Write(SharedSettings.ApplicationFolder, "Attribute.config", "<Attributes><AttributeContainers><Definitions>"
-                + "<Definition Name=\"Item\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Item</Type></Definition>"
-                + "<Definition Name=\"Supplier\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Supplier</Type></Definition>"
-                + "</Definitions></AttributeContainers></Attributes>");
+            // The enterprise module's settings, as a host ships them (its defaults).
+            var moduleSettings = Path.Combine(SharedSettings.ClientFolder, "ModuleSettings.config");
+            if (!File.Exists(moduleSettings)) File.WriteAllText(moduleSettings, "<ModuleSettings><ApplicationSettings /></ModuleSettings>");
+        }
+
+        /// <summary>
+        /// Puts back what these tests run behind, which other test classes of the process set
+        /// their own way: StaticProxy's services, and items as a container of user-defined fields
+        /// (Item.Create stores an item's field values).
+        /// </summary>
+        public static void Use()
+        {
             ShUser.CurrentUser = new ShUser(1);
             StaticProxy.UserManager = new DefaultUserManager();
             StaticProxy.Logger = Log;
             StaticProxy.AttributeManager = new DefaultAttributeManager(new DefaultMemoryCacheProvider(), null, new DefaultAttributeContainerManager());
-        }
-
-        private static void Write(string folder, string fileName, string content)
-        {
-            var path = Path.Combine(folder, fileName);
-            if (!File.Exists(path)) File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + content);
-        }
-
-        public static void Use()
-        {
+            var containers = ShConfigurationManager.Instance.Attributes.Containers.Definitions;
+            if (containers == null || !containers.Any(c => c.IsActive && c.FullTypeName == typeof(Item).FullName))
+            {
+                File.WriteAllText(Path.Combine(SharedSettings.ApplicationFolder, "Attribute.config"), "<Attributes><AttributeContainers><Definitions>"
+                    + "<Definition Name=\"Item\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Item</Type></Definition>"
+                    + "</Definitions></AttributeContainers></Attributes>");
+                ShConfigurationManager.Instance.Attributes.LastCheck = DateTime.UtcNow.AddMinutes(-10);
+            }
         }
 
         /// <summary>The errors the code logged, newest last.</summary>

@@ -15,7 +15,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
     [Collection(SharedSettingsCollection.Name)]
     public class ItemAccountTests
     {
-        static ItemAccountTests() => Buyers.Use();
+        public ItemAccountTests() => Buyers.Use();
 
         private static SlItemAccount NewAccount(string name, int? parentId = null)
         {

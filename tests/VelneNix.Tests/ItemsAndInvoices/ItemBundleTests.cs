@@ -14,7 +14,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
     [Collection(SharedSettingsCollection.Name)]
     public class ItemBundleTests
     {
-        static ItemBundleTests() => Buyers.Use();
+        public ItemBundleTests() => Buyers.Use();
 
         private static SlItemBundleItemSupplierItem Line(SlItem item) =>
             new SlItemBundleItemSupplierItem { ItemId = item.Id, SupplierItemId = new SlItem(item.Id).GetSupplierItems(reload: true).Single().Id };

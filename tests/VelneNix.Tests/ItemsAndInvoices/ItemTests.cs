@@ -17,7 +17,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
     [Collection(SharedSettingsCollection.Name)]
     public class ItemTests
     {
-        static ItemTests() => Buyers.Use();
+        public ItemTests() => Buyers.Use();
 
         internal static readonly (Operation, ObjectType)[] ItemRights =
             { (Operation.Add, ObjectType.Item), (Operation.Edit, ObjectType.Item), (Operation.Add, ObjectType.Supplier) };
