@@ -32,3 +32,37 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "CommentStatus" t WHERE t."Id" = "CommentStatus_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- Marks every comment on the entity as seen by the user: a row for each comment the user has none
+-- for, and Seen on the rows there are (ExCommentStatus.ExSetCommentsAsSeen).
+CREATE FUNCTION "CommentStatus_ExSetCommentsAsSeen"("UserId" integer, "EntityId" integer, "EntityType" integer, OUT "RowsAffected" integer)
+LANGUAGE plpgsql AS $$
+DECLARE
+    "Marked" integer;
+BEGIN
+    UPDATE "CommentStatus" s SET "Seen" = true FROM shared."Comment" c
+        WHERE s."CommentId" = c."Id" AND s."UserId" = "CommentStatus_ExSetCommentsAsSeen"."UserId" AND NOT s."Seen"
+            AND c."EntityId" = "CommentStatus_ExSetCommentsAsSeen"."EntityId" AND c."EntityType" = "CommentStatus_ExSetCommentsAsSeen"."EntityType";
+    GET DIAGNOSTICS "Marked" = ROW_COUNT;
+    INSERT INTO "CommentStatus" ("CommentId", "Seen", "UserId")
+        SELECT c."Id", true, "CommentStatus_ExSetCommentsAsSeen"."UserId" FROM shared."Comment" c
+        WHERE c."EntityId" = "CommentStatus_ExSetCommentsAsSeen"."EntityId" AND c."EntityType" = "CommentStatus_ExSetCommentsAsSeen"."EntityType"
+            AND NOT EXISTS (SELECT 1 FROM "CommentStatus" s WHERE s."CommentId" = c."Id" AND s."UserId" = "CommentStatus_ExSetCommentsAsSeen"."UserId");
+    GET DIAGNOSTICS "RowsAffected" = ROW_COUNT;
+    "RowsAffected" := "RowsAffected" + "Marked";
+END
+$$;
+
+-- qvNumberOfUnseenComments: the comments on the entity, by others, that the user has not seen.
+CREATE FUNCTION "qvNumberOfUnseenComments_GetBySearchParameters"("UserId" integer, "EntityId" integer, "EntityType" integer,
+    OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR SELECT count(*)::integer AS "NumberOfUnseenComments" FROM shared."Comment" c
+        WHERE c."EntityId" = "qvNumberOfUnseenComments_GetBySearchParameters"."EntityId"
+            AND c."EntityType" = "qvNumberOfUnseenComments_GetBySearchParameters"."EntityType"
+            AND c."UserId" <> "qvNumberOfUnseenComments_GetBySearchParameters"."UserId"
+            AND NOT EXISTS (SELECT 1 FROM "CommentStatus" s WHERE s."CommentId" = c."Id" AND s."Seen"
+                AND s."UserId" = "qvNumberOfUnseenComments_GetBySearchParameters"."UserId");
+END
+$$;

@@ -41,3 +41,33 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."EmailAuditTrail" t WHERE t."Id" = "EmailAuditTrail_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION shared."EmailAuditTrail_GetByUniqueIdentifier"("UniqueIdentifier" uuid) RETURNS SETOF shared."EmailAuditTrail"
+LANGUAGE sql AS $$
+    SELECT * FROM shared."EmailAuditTrail" t WHERE t."UniqueIdentifier" = "EmailAuditTrail_GetByUniqueIdentifier"."UniqueIdentifier"
+$$;
+
+-- The mails of a record (entity and its type), newest first unless asked otherwise; a search string
+-- matches the sender, the recipients or the subject, and a unique identifier picks one mail. A null
+-- argument matches any.
+CREATE FUNCTION shared."EmailAuditTrail_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "EntityId" integer DEFAULT NULL, "EntityTypeId" integer DEFAULT NULL,
+    "SearchString" varchar DEFAULT NULL, "UniqueIdentifier" uuid DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE
+    "Query" text := 'SELECT * FROM shared."EmailAuditTrail" WHERE ($1 IS NULL OR "EntityId" = $1) AND ($2 IS NULL OR "EntityTypeId" = $2)
+        AND ($3 IS NULL OR strpos(lower(concat_ws('' '', "From", "To", "Subject")), lower($3)) > 0) AND ($4 IS NULL OR "UniqueIdentifier" = $4)';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || "Query" || ') n' INTO "RowCount" USING "EntityId", "EntityTypeId", "SearchString", "UniqueIdentifier";
+    OPEN "Rows" FOR EXECUTE format("Query" || ' ORDER BY %I %s, "Id" LIMIT $5 OFFSET $6',
+            coalesce("OrderBy", 'DateTime'), CASE WHEN "OrderBy" IS NULL OR "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "EntityId", "EntityTypeId", "SearchString", "UniqueIdentifier", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION shared."EmailAuditTrail_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM shared."EmailAuditTrail_GetBySearchParameters"("PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

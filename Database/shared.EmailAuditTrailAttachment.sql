@@ -37,3 +37,44 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."EmailAuditTrailAttachment" t WHERE t."Id" = "EmailAuditTrailAttachment_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION shared."EmailAuditTrailAttachment_GetByEmailAuditTrail"("EmailAuditTrailId" integer) RETURNS SETOF shared."EmailAuditTrailAttachment"
+LANGUAGE sql AS $$
+    SELECT * FROM shared."EmailAuditTrailAttachment" t WHERE t."EmailAuditTrailId" = "EmailAuditTrailAttachment_GetByEmailAuditTrail"."EmailAuditTrailId"
+        AND NOT t."IsArchived" ORDER BY t."Id" LIMIT 1
+$$;
+
+-- The attachments, not archived, of one mail given by its id or its unique identifier (a null
+-- argument matches any), with the file name of the document each one is.
+CREATE FUNCTION shared."EmailAuditTrailAttachment_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "EmailAuditTrailId" integer DEFAULT NULL, "EmailAuditTrailUniqueIdentifier" uuid DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE
+    "Query" text := 'SELECT * FROM (SELECT a."Id", a."CurrentUserId", a."DocumentId", a."EmailAuditTrailId", coalesce(a."FileName", d."Name") AS "FileName",
+            a."IsArchived", a."CreatedBy", a."CreatedOn", a."ModifiedBy", a."ModifiedOn"
+        FROM shared."EmailAuditTrailAttachment" a JOIN shared."EmailAuditTrail" m ON m."Id" = a."EmailAuditTrailId"
+        LEFT JOIN shared."Document" d ON d."Id" = a."DocumentId"
+        WHERE NOT a."IsArchived" AND ($1 IS NULL OR m."Id" = $1) AND ($2 IS NULL OR m."UniqueIdentifier" = $2)) q';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || "Query" || ') n' INTO "RowCount" USING "EmailAuditTrailId", "EmailAuditTrailUniqueIdentifier";
+    OPEN "Rows" FOR EXECUTE format("Query" || ' ORDER BY %I %s LIMIT $3 OFFSET $4',
+            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "EmailAuditTrailId", "EmailAuditTrailUniqueIdentifier", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION shared."EmailAuditTrailAttachment_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM shared."EmailAuditTrailAttachment_GetBySearchParameters"("PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- A document taken off its record: the mails that carried it no longer list it.
+CREATE FUNCTION shared."EmailAuditTrailAttachment_ExArchiveAttachmentByDocumentId"("DocumentId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH archived AS (UPDATE shared."EmailAuditTrailAttachment" t SET "IsArchived" = true
+        WHERE t."DocumentId" = "EmailAuditTrailAttachment_ExArchiveAttachmentByDocumentId"."DocumentId" AND NOT t."IsArchived" RETURNING 1)
+    SELECT count(*)::integer FROM archived
+$$;

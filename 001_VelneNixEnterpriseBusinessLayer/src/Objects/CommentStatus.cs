@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Enterprise.BusinessLayer.Base;
+using VelneNix.Enterprise.BusinessLayer.DAL.ObjectExtensions;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 
@@ -14,12 +15,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     [Table("CommentStatus")]
     public class CommentStatus : PersistentEntity, ISinglePrimaryKeyEntity
     {
-        #region Constants
-
-        private const string SET_ALL_COMMENTS_AS_SEEN = "SetAllCommentsAsSeen";
-
-        #endregion
-
         #region Fields
 
         [Key, Column("Id")]
@@ -81,12 +76,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         #region Methods
 
         /// <summary>
-        /// Marks every comment of the entity as seen by the user, through the table's procedure of
-        /// the same name.
+        /// Marks every comment of the entity as seen by the user (ExCommentStatus's procedure).
         /// </summary>
         public bool SetAllCommentsAsSeen(int userId, int entityId, int entityType)
         {
-            return Load(SET_ALL_COMMENTS_AS_SEEN, new KeyValuePair<string, object>("UserId", userId), new KeyValuePair<string, object>("EntityId", entityId), new KeyValuePair<string, object>("EntityType", entityType)) || Exists;
+            return this.ExSetCommentsAsSeen(userId, entityId, entityType);
         }
 
         #endregion

@@ -9,6 +9,8 @@ using System.Threading;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using VelneNix.Shared.BusinessLayer.Interfaces;
+using VelneNix.Shared.BusinessLayer.Logging;
+using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.BusinessLayer.Objects;
@@ -38,10 +40,14 @@ namespace VelneNix.Tests.NotificationsAndReports
             AddSettings(SharedSettings.ApplicationFolder, "Application.config",
                 "<Email><SmtpHost>localhost</SmtpHost><SmtpPort>25</SmtpPort><DeliveryMethod>SpecifiedPickupDirectory</DeliveryMethod>"
                 + "<PickupDirectoryLocation>" + PickupFolder + "</PickupDirectoryLocation><Timeout>10000</Timeout></Email>");
+            AddSettings(SharedSettings.ClientFolder, "ModuleSettings.config", "<ApplicationSettings><ReturnBouncedEmails>false</ReturnBouncedEmails></ApplicationSettings>");
             ShClientApplicationSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
             ShApplicationSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
+            PcApplicationSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
             ShUser.CurrentUser = new ShUser(1);
             StaticProxy.UserManager = new DefaultUserManager();
+            if (StaticProxy.Logger == null)
+                StaticProxy.Logger = new NLogger();
         }
 
         public static void Use()
@@ -49,12 +55,13 @@ namespace VelneNix.Tests.NotificationsAndReports
         }
 
         /// <summary>
-        /// Adds each element to the settings file unless one of its name is there already.
+        /// Adds each element to the settings file (made with the root its name says when there is
+        /// none) unless one of its name is there already.
         /// </summary>
         private static void AddSettings(string folder, string fileName, params string[] elements)
         {
             var path = Path.Combine(folder, fileName);
-            var document = XDocument.Load(path);
+            var document = File.Exists(path) ? XDocument.Load(path) : new XDocument(new XElement(Path.GetFileNameWithoutExtension(fileName)));
             foreach (var element in elements)
             {
                 var added = XElement.Parse(element);

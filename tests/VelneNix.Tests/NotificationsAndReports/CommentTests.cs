@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using VelneNix.Enterprise.BusinessLayer.Base;
+using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.Email;
+using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.QueryObjects;
+using VelneNix.Shared.BusinessLayer;
+using VelneNix.Shared.BusinessLayer.DAL;
+using VelneNix.Shared.ServiceLayer.Descriptors;
+using EnterpriseEmailManager = VelneNix.Shared.ServiceLayer.Email.EnterpriseEmailManager;
+using VelneNix.Tests.Shared;
+using Xunit;
+
+namespace VelneNix.Tests.NotificationsAndReports
+{
+    /// <summary>
+    /// SlComment on the database, the comment's mail through the project's mail manager into the
+    /// pickup folder, and the mail's audit trail.
+    /// </summary>
+    [Collection(SharedSettingsCollection.Name)]
+    public class CommentTests
+    {
+        static CommentTests()
+        {
+            NotifyHost.Use();
+        }
+
+        [Fact]
+        public void CommentsOnARecordAreListedWithTheirAuthorAndCountedUntilSeen()
+        {
+            using (var context = DatabaseAccessContext.CreateTransactionContext())
+            {
+                try
+                {
+                    var dee = new User { Email = "dee@example.com", FirstName = "Dee", LastName = "Fox", IsActive = true };
+                    var ann = new User { Email = "ann@example.com", FirstName = "Ann", LastName = "Lee", IsActive = true };
+                    var eve = new User { Email = "eve@example.com", FirstName = "Eve", LastName = "Ray", IsActive = true };
+                    Assert.True(dee.Save() && ann.Save() && eve.Save());
+                    User.currentUser = dee;
+                    SlComment Add(string text)
+                    {
+                        var comment = new SlComment { EntityId = eve.Id, EntityType = (int)EntityType.User, UserId = dee.Id, CommentDate = DateTime.UtcNow, Value = text };
+                        comment.AddToSubscribersToComment(new SlUser[] { ann, eve });
+                        Assert.Equal(SlComment.ValidationResult.Success, comment.Create(out var messages));
+                        Assert.Empty(messages);
+                        return comment;
+                    }
+                    var first = Add("Please check the limits");
+                    Add("Done?");
+
+                    var listed = SlCommentCollection.Load(new SlObjectCollectionDescriptor(), SlCommentCollection.Filter.ByEntityTypeAndEntityId, (int)EntityType.User, eve.Id).ToList();
+                    Assert.Equal(new[] { ("Please check the limits", "Dee Fox"), ("Done?", "Dee Fox") }, listed.Select(c => (c.Value, c.UserFullName)));
+                    Assert.Equal("To: ann@example.com;eve@example.com", listed[0].SentTo);
+                    var byGuid = new SlComment(first.Guid);
+                    Assert.True(byGuid.Load());
+                    Assert.Equal((first.Id, "Please check the limits"), (byGuid.Id, byGuid.Value));
+
+                    int Unseen(User user)
+                    {
+                        var count = new SlQvNumberOfUnseenComments(SlQvNumberOfUnseenComments.Filter.BySearchParameters, user.Id, eve.Id, (int)EntityType.User);
+                        Assert.True(count.Load());
+                        return count.NumberOfUnseenComments;
+                    }
+                    Assert.Equal((2, 0), (Unseen(ann), Unseen(dee)));
+                    Assert.True(new SlCommentStatus().SetAllCommentsAsSeen(ann.Id, eve.Id, (int)EntityType.User));
+                    Assert.Equal((0, 2), (Unseen(ann), Unseen(eve)));
+                }
+                finally
+                {
+                    context.Transaction.Rollback();
+                    User.currentUser = null;
+                }
+            }
+        }
+
+        [Fact]
+        public void CommentOnWhatIsNoRecordIsRefusedWithItsMessageAndNotStored()
+        {
+            var local = StaticProxy.Local;
+            using (var context = DatabaseAccessContext.CreateTransactionContext())
+            {
+                try
+                {
+                    StaticProxy.Local = new TemplateLocal(new Dictionary<string, string> { ["Comment_AddError_Message"] = "The comment could not be added." });
+                    var dee = new User { Email = "dee@example.com", FirstName = "Dee", LastName = "Fox", IsActive = true };
+                    Assert.True(dee.Save());
+                    User.currentUser = dee;
+                    // EntityType.None names no class of record.
+                    var comment = new SlComment { EntityId = dee.Id, EntityType = (int)EntityType.None, UserId = dee.Id, CommentDate = DateTime.UtcNow, Value = "Lost?" };
+
+                    Assert.Equal(SlComment.ValidationResult.Error, comment.Create(out var messages));
+                    Assert.Equal(new[] { "The comment could not be added." }, messages);
+                    Assert.Null(SlCommentCollection.Load(new SlObjectCollectionDescriptor(), SlCommentCollection.Filter.ByUserId, dee.Id));
+                }
+                finally
+                {
+                    context.Transaction.Rollback();
+                    User.currentUser = null;
+                    StaticProxy.Local = local;
+                }
+            }
+        }
+
+        [Fact]
+        public void CommentMailGoesToThePickupFolderAndIsKeptInTheRecordsMailAuditTrail()
+        {
+            var (local, emailManager) = (StaticProxy.Local, StaticProxy.EmailManager);
+            // The mail is sent and its audit trail stored on a thread of its own, outside any
+            // transaction, so the rows are made unique by a mark of this run.
+            var mark = Guid.NewGuid().ToString("N").Substring(0, 8);
+            try
+            {
+                StaticProxy.Local = new TemplateLocal(new Dictionary<string, string>
+                {
+                    ["EntityComment_Message_Subject"] = "{1} commented on {0}",
+                    ["EntityComment_Message_Body"] = "{1} wrote: {3} ({4} {5} {8}) {2}",
+                    ["_EntityType_User"] = "user",
+                });
+                StaticProxy.EmailManager = new EnterpriseEmailManager();
+                var dee = new User { Email = $"dee.{mark}@example.com", FirstName = "Dee", LastName = "Fox", IsActive = true };
+                var eve = new User { Email = $"eve.{mark}@example.com", FirstName = "Eve", LastName = "Ray", IsActive = true };
+                Assert.True(dee.Save() && eve.Save());
+                User.currentUser = dee;
+                var comment = new SlComment { EntityId = eve.Id, EntityType = (int)EntityType.User, UserId = dee.Id, CommentDate = new DateTime(2024, 3, 5, 14, 30, 0, DateTimeKind.Utc), Value = $"[b]Limits[/b] {mark}" };
+                Assert.Equal(SlComment.ValidationResult.Success, comment.Create(out _));
+
+                EmailProxy.SendCommentEmail(comment, comment.Link, comment.Value, new List<string> { eve.Email, $"ann.{mark}@example.com" });
+
+                // The sender is the author (the main company sends notifications from the user's
+                // own address unless it names the default one).
+                var mail = WaitForMail(mark);
+                Assert.Contains($"From: \"Dee Fox\" <{dee.Email}>", mail);
+                Assert.Contains($"To: {eve.Email}, ann.{mark}@example.com", mail);
+                Assert.Contains("Subject: Dee Fox commented on user", mail);
+                Assert.Contains($"Dee Fox wrote: <strong>Limits</strong> {mark} (2024-03-05 14:30 GMT) Administration/User/{eve.Id}", mail);
+                var id = Guid.Parse(Regex.Match(mail, "X-Zenrovex-POUniqueIdentifier: ([0-9a-f-]+)").Groups[1].Value);
+
+                SlEmailAuditTrail trail = null;
+                for (var tries = 0; tries < 50 && trail == null; tries++, Thread.Sleep(100))
+                {
+                    var found = new SlEmailAuditTrail(EmailAuditTrail.FilterEnum.ByUniqueIdentifier, id);
+                    trail = found.Load() ? found : null;
+                }
+                Assert.NotNull(trail);
+                Assert.Equal((eve.Id, (int)EntityType.User, dee.Email, $"{eve.Email}; ann.{mark}@example.com", "Dee Fox commented on user"),
+                    (trail.EntityId, trail.EntityTypeId, trail.From, trail.To, trail.Subject));
+                var ofRecord = SlEmailAuditTrailCollection.Load(new SlObjectCollectionDescriptor(), SlEmailAuditTrailCollection.Filter.BySearchParameters, eve.Id, (int)EntityType.User, "commented", null);
+                Assert.Equal(new[] { id }, ofRecord.Select(t => t.UniqueIdentifier));
+            }
+            finally
+            {
+                User.currentUser = null;
+                (StaticProxy.Local, StaticProxy.EmailManager) = (local, emailManager);
+            }
+        }
+
+        /// <summary>
+        /// The message in the pickup folder that holds the mark, once it is written.
+        /// </summary>
+        internal static string WaitForMail(string mark)
+        {
+            for (var tries = 0; tries < 100; tries++, Thread.Sleep(100))
+            {
+                foreach (var file in Directory.GetFiles(NotifyHost.PickupFolder, "*.eml"))
+                {
+                    var text = File.ReadAllText(file);
+                    if (text.Contains(mark))
+                        return text;
+                }
+            }
+            throw new TimeoutException("no mail with " + mark);
+        }
+    }
+}
