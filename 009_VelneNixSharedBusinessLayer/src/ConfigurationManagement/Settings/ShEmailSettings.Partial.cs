@@ -29,7 +29,7 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings
         public SmtpDeliveryMethod DeliveryMethod { get; set; }
 
         /// <summary>
-        /// The folder each message is written to when DeliveryMethod is SpecifiedPickupDirectory
+        /// The folder (absolute) that mail is written to when DeliveryMethod is SpecifiedPickupDirectory
         /// </summary>
         public string PickupDirectoryLocation { get; set; }
 
