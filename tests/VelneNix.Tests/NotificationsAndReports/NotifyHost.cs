@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -56,7 +57,7 @@ namespace VelneNix.Tests.NotificationsAndReports
 
         /// <summary>
         /// Adds each element to the settings file (made with the root its name says when there is
-        /// none) unless one of its name is there already.
+        /// none), or the children it lacks to the element of that name that is there already.
         /// </summary>
         private static void AddSettings(string folder, string fileName, params string[] elements)
         {
@@ -65,8 +66,11 @@ namespace VelneNix.Tests.NotificationsAndReports
             foreach (var element in elements)
             {
                 var added = XElement.Parse(element);
-                if (document.Root.Element(added.Name) == null)
+                var present = document.Root.Element(added.Name);
+                if (present == null)
                     document.Root.Add(added);
+                else
+                    present.Add(added.Elements().Where(child => present.Element(child.Name) == null).ToList());
             }
             document.Save(path);
         }
