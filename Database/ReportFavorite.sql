@@ -30,3 +30,40 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "ReportFavorite" t WHERE t."Id" = "ReportFavorite_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The favourite marks of a report (all reports when it is null), paged.
+CREATE FUNCTION "ReportFavorite_List"("ReportId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE
+    "Query" text := 'SELECT * FROM (SELECT * FROM "ReportFavorite") q WHERE $1 IS NULL OR "ReportId" = $1';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || "Query" || ') n' INTO "RowCount" USING "ReportId";
+    OPEN "Rows" FOR EXECUTE "Query" || format(' ORDER BY %I %s, "Id" LIMIT $2 OFFSET $3',
+            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "ReportId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "ReportFavorite_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "ReportFavorite_List"(NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "ReportFavorite_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "ReportFavorite_List"(NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- The user's favourite mark of the report, if the user has one.
+CREATE FUNCTION "ReportFavorite_GetByReportAndUser"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "ReportID" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "ReportFavorite" f WHERE f."ReportId" = "ReportID" AND f."UserId" = "ReportFavorite_GetByReportAndUser"."UserId";
+    OPEN "Rows" FOR SELECT * FROM "ReportFavorite" f WHERE f."ReportId" = "ReportID" AND f."UserId" = "ReportFavorite_GetByReportAndUser"."UserId" ORDER BY f."Id";
+END
+$$;

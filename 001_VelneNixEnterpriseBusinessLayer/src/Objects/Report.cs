@@ -44,7 +44,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private bool isDeleted;
         [Column("IsExport")]
         private bool isExport;
-        [Column("IsInFavorite")]
+        [VirtualColumn("IsInFavorite")]
         private bool isInFavorite;
         [Column("Name")]
         private string name;
@@ -283,6 +283,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            if (!IsNameUnique())
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Report_NameNotUnique_Message"));
+                return ValidationResult.NameNotUnique;
+            }
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -317,6 +323,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            if (!IsNameUnique())
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Report_NameNotUnique_Message"));
+                return ValidationResult.NameNotUnique;
+            }
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -339,6 +351,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return ValidationResult.Error;
                 }
             }
+        }
+
+        /// <summary>
+        /// Whether no other report that is not deleted has this name (any case).
+        /// </summary>
+        private bool IsNameUnique()
+        {
+            return !new Report().Load("ByName", new KeyValuePair<string, object>("Name", Name), new KeyValuePair<string, object>("Id", Id));
         }
 
         #endregion

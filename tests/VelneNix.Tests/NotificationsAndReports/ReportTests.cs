@@ -1,0 +1,112 @@
+using System.Collections.Generic;
+using System.Linq;
+using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Shared.BusinessLayer;
+using VelneNix.Shared.BusinessLayer.DAL;
+using VelneNix.Shared.ServiceLayer.Descriptors;
+using VelneNix.Tests.Shared;
+using Xunit;
+
+namespace VelneNix.Tests.NotificationsAndReports
+{
+    /// <summary>
+    /// SlReport with its columns, filters, sharing and favourites on the database, in a transaction
+    /// that is rolled back.
+    /// </summary>
+    [Collection(SharedSettingsCollection.Name)]
+    public class ReportTests
+    {
+        static ReportTests()
+        {
+            NotifyHost.Use();
+        }
+
+        [Fact]
+        public void ReportIsSavedWithItsColumnsFiltersAndUsersListedForWhomItIsSharedAndArchived()
+        {
+            using (var context = DatabaseAccessContext.CreateTransactionContext())
+            {
+                try
+                {
+                    var ann = new User { Email = "ann@example.com", FirstName = "Ann", LastName = "Lee", IsActive = true };
+                    var bob = new User { Email = "bob@example.com", FirstName = "Bob", LastName = "Day", IsActive = true };
+                    Assert.True(ann.Save() && bob.Save());
+                    var placeholder = SlReport.PlaceholderType.ExpenditureReport;
+                    var spend = new SlReport { Name = "Spend by user", Placeholder = placeholder, ReportEntityTypeId = SlReport.ReportEntityType.SlQvReportUserExpenditure, IsActive = true, SharedWithSpecificUsers = true };
+                    var suppliers = new SlReport { Name = "Spend by supplier", Placeholder = placeholder, ReportEntityTypeId = SlReport.ReportEntityType.SlQvReportCompanyExpenditureBySupplier, IsActive = true, SharedWithAllUsers = true };
+                    Assert.Equal(SlReport.ValidationResult.Success, spend.Create(out var messages));
+                    Assert.Equal(SlReport.ValidationResult.Success, suppliers.Create(out messages));
+                    foreach (var (number, property) in new[] { (1, "Email"), (2, "TotalExpenditure") })
+                        Assert.Equal(SlReportColumn.ValidationResult.Success, new SlReportColumn { ReportId = spend.Id, ColumnNumber = number, PropertyName = property }.Create(out messages));
+                    Assert.Equal(SlReportFilter.ValidationResult.Success, new SlReportFilter { ReportId = spend.Id, FilterPropertyName = "CompanyId", DefaultValue = "3" }.Create(out messages));
+                    Assert.Equal(SlReportSharedWithUser.ValidationResult.Success, new SlReportSharedWithUser { ReportId = spend.Id, UserId = ann.Id }.Create(out messages));
+                    Assert.Equal(SlReportFavorite.ValidationResult.Success, new SlReportFavorite { ReportId = spend.Id, UserId = ann.Id }.Create(out messages));
+
+                    var stored = new SlReport(spend.Id);
+                    Assert.True(stored.Load());
+                    Assert.Equal(new[] { (1, "Email"), (2, "TotalExpenditure") }, stored.GetReportColumns(reload: true).Select(c => (c.ColumnNumber, c.PropertyName)));
+                    Assert.Equal(new[] { ("CompanyId", "3") }, stored.GetReportFilters(reload: true).Select(f => (f.FilterPropertyName, f.DefaultValue)));
+                    var shared = stored.GetReportSharedWithUsers(reload: true).ToList();
+                    Assert.Equal(new[] { "Ann Lee" }, shared.Select(s => s.UserFullName));
+                    stored.RemoveReportSharedWithUsers(shared[0]);
+                    Assert.Empty(stored.GetReportSharedWithUsers());
+
+                    List<(string, bool?, bool)> Listed(User user, SlReportCollection.Filter filter, params object[] args)
+                    {
+                        User.currentUser = user;
+                        return (SlReportCollection.Load(new SlObjectCollectionDescriptor(), filter, args) ?? new SlReport[0])
+                            .Select(r => (r.Name, r.SharedOnlyWithMe, r.IsInFavorite)).ToList();
+                    }
+                    Assert.Equal(new[] { ("Spend by supplier", (bool?)false, false), ("Spend by user", true, true) }, Listed(ann, SlReportCollection.Filter.Placeholder, placeholder, null));
+                    Assert.Equal(new[] { ("Spend by supplier", (bool?)false, false) }, Listed(bob, SlReportCollection.Filter.Placeholder, placeholder, null));
+                    Assert.Equal(new[] { ("Spend by user", (bool?)true, true) }, Listed(ann, SlReportCollection.Filter.FavoriteByUser, "user"));
+
+                    stored.Name = "Spend by person";
+                    Assert.Equal(SlReport.ValidationResult.Success, stored.Update(out messages));
+                    Assert.Equal(SlReport.ValidationResult.Success, suppliers.Archive(out messages));
+                    Assert.Equal(new[] { ("Spend by person", (bool?)true, true) }, Listed(ann, SlReportCollection.Filter.Placeholder, placeholder, "spend"));
+                    Assert.Empty(Listed(bob, SlReportCollection.Filter.Placeholder, placeholder, null));
+                }
+                finally
+                {
+                    context.Transaction.Rollback();
+                    User.currentUser = null;
+                }
+            }
+        }
+
+        [Fact]
+        public void ReportUnderANameTakenByAnotherIsRefusedWithItsMessage()
+        {
+            var local = StaticProxy.Local;
+            using (var context = DatabaseAccessContext.CreateTransactionContext())
+            {
+                try
+                {
+                    StaticProxy.Local = new TemplateLocal(new Dictionary<string, string> { ["Report_NameNotUnique_Message"] = "A report of this name exists." });
+                    SlReport New(string name) => new SlReport { Name = name, Placeholder = SlReport.PlaceholderType.ExpenditureReport, ReportEntityTypeId = SlReport.ReportEntityType.SlQvReportUserExpenditure, IsActive = true };
+                    var first = New("Monthly spend");
+                    var other = New("Yearly spend");
+                    Assert.Equal(SlReport.ValidationResult.Success, first.Create(out var messages));
+                    Assert.Equal(SlReport.ValidationResult.Success, other.Create(out messages));
+
+                    Assert.Equal(SlReport.ValidationResult.NameNotUnique, New("MONTHLY SPEND").Create(out messages));
+                    Assert.Equal(new[] { "A report of this name exists." }, messages);
+                    other.Name = "Monthly spend";
+                    Assert.Equal(SlReport.ValidationResult.NameNotUnique, other.Update(out messages));
+                    // Its own name, and the name of an archived report, are free.
+                    Assert.Equal(SlReport.ValidationResult.Success, first.Update(out messages));
+                    Assert.Equal(SlReport.ValidationResult.Success, first.Archive(out messages));
+                    Assert.Equal(SlReport.ValidationResult.Success, other.Update(out messages));
+                }
+                finally
+                {
+                    context.Transaction.Rollback();
+                    StaticProxy.Local = local;
+                }
+            }
+        }
+    }
+}
