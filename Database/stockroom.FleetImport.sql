@@ -31,9 +31,31 @@ CREATE TABLE stockroom."FleetImport" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."FleetImport_Get"("Id" integer) RETURNS SETOF stockroom."FleetImport"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."FleetImport" t WHERE t."Id" = "FleetImport_Get"."Id"
+-- What every read of FleetImport selects: the row (t) with the columns its virtual columns read. Run as
+-- dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."FleetImport_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, t."Id"::text AS "ImportNumber", coalesce(t."EditParentId", t."Id")::text AS "GroupNumber",
+        t."CreatedOn" AS "RequestedDate", t."Status" IN (7, 8) AS "IsClosed",
+        rq."User_EmailId" AS "RequestedEmail", rq."User_FirstName" AS "RequestedFirstName", rq."User_LastName" AS "RequestedLastName",
+        au."User_EmailId" AS "AuthorizedEmail", au."User_FirstName" AS "AuthorizedFirstName", au."User_LastName" AS "AuthorizedLastName",
+        ca."User_EmailId" AS "CancelledEmail", ca."User_FirstName" AS "CancelledFirstName", ca."User_LastName" AS "CancelledLastName",
+        rj."User_EmailId" AS "RejectedByEmail", rj."User_FirstName" AS "RejectedByFirstName", rj."User_LastName" AS "RejectedByLastName",
+        fw."User_EmailId" AS "ForwardToEmail", fw."User_FirstName" AS "ForwardToFirstName", fw."User_LastName" AS "ForwardToLastName"
+    FROM stockroom."FleetImport" t
+        LEFT JOIN "User_Master" rq ON rq."User_Id" = t."RequestedById"
+        LEFT JOIN "User_Master" au ON au."User_Id" = t."AuthorizedById"
+        LEFT JOIN "User_Master" ca ON ca."User_Id" = t."CancelledById"
+        LEFT JOIN "User_Master" rj ON rj."User_Id" = t."RejectedById"
+        LEFT JOIN "User_Master" fw ON fw."User_Id" = t."ForwardToId"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."FleetImport_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."FleetImport_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."FleetImport_Insert"(INOUT "Id" integer, "AuthorizedById" integer, "AuthorizedDate" timestamp, "CancelledById" integer, "CancelledDate" timestamp, "Comments" varchar, "EditById" integer, "EditComment" varchar, "EditParentId" integer, "EditPendingChangeId" integer, "EditRevisionNumber" integer, "EditStatus" integer, "FileName" varchar, "ForwardToId" integer, "ImportDate" timestamp, "ParentImportId" integer, "PendingChangeId" integer, "RejectedById" integer, "RejectedDate" timestamp, "RequestedById" integer, "RevisionNumber" integer, "Status" integer, "SubType" integer, "Type" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)

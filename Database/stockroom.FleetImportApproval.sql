@@ -9,9 +9,21 @@ CREATE TABLE stockroom."FleetImportApproval" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."FleetImportApproval_Get"("Id" integer) RETURNS SETOF stockroom."FleetImportApproval"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."FleetImportApproval" t WHERE t."Id" = "FleetImportApproval_Get"."Id"
+-- What every read of FleetImportApproval selects: the row (t) with the columns its virtual columns read. Run as
+-- dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."FleetImportApproval_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, u."User_EmailId" AS "UserEmail", concat_ws(' ', u."User_FirstName", u."User_LastName") AS "UserFullName"
+    FROM stockroom."FleetImportApproval" t
+        LEFT JOIN "User_Master" u ON u."User_Id" = t."UserId"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."FleetImportApproval_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."FleetImportApproval_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."FleetImportApproval_Insert"(INOUT "Id" integer, "ApprovalType" integer, "Date" timestamp, "FleetImportId" integer, "Notes" varchar, "UserId" integer, OUT "RowsAffected" integer)
@@ -32,4 +44,13 @@ CREATE FUNCTION stockroom."FleetImportApproval_Delete"("Id" integer, OUT "RowsAf
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."FleetImportApproval" t WHERE t."Id" = "FleetImportApproval_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+CREATE FUNCTION stockroom."FleetImportApproval_GetByFleetImport"("FleetImportId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetImportApproval_Select"() || ' WHERE t."FleetImportId" = ($1->>''FleetImportId'')::integer',
+        jsonb_build_object('FleetImportId', "FleetImportId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
 $$;

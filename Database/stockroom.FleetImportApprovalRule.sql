@@ -37,3 +37,11 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."FleetImportApprovalRule" t WHERE t."Id" = "FleetImportApprovalRule_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The rule for imports at an amount: the active one of the highest threshold the amount reaches.
+CREATE FUNCTION stockroom."FleetImportApprovalRule_GetByThreshold"("Threshold" numeric) RETURNS SETOF stockroom."FleetImportApprovalRule"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."FleetImportApprovalRule" t
+    WHERE t."IsActive" AND NOT t."IsDeleted" AND t."Threshold" <= "FleetImportApprovalRule_GetByThreshold"."Threshold"
+    ORDER BY t."Threshold" DESC, t."Id" DESC LIMIT 1
+$$;

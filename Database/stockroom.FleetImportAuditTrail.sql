@@ -38,3 +38,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."FleetImportAuditTrail" t WHERE t."FleetImportId" = "FleetImportAuditTrail_Delete"."FleetImportId" AND t."EventOrder" = "FleetImportAuditTrail_Delete"."EventOrder" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION stockroom."FleetImportAuditTrail_GetByFleetImport"("FleetImportId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetImportAuditTrail" t' || ' WHERE t."FleetImportId" = ($1->>''FleetImportId'')::integer',
+        jsonb_build_object('FleetImportId', "FleetImportId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'EventOrder'), "OrderDirection") p;
+END
+$$;

@@ -32,3 +32,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."FleetItem" t WHERE t."Id" = "FleetItem_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION stockroom."FleetItem_GetByLicenseNumber"("LicenseNumber" text, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetItem" t' || ' WHERE t."Id" IN (SELECT l."FleetItemId" FROM stockroom."FleetItemLicense" l WHERE l."Number" = ($1->>''LicenseNumber'')::text)',
+        jsonb_build_object('LicenseNumber', "LicenseNumber"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

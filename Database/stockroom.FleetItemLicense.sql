@@ -32,3 +32,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."FleetItemLicense" t WHERE t."Id" = "FleetItemLicense_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION stockroom."FleetItemLicense_GetByFleetItem"("FleetItemId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetItemLicense" t' || ' WHERE t."FleetItemId" = ($1->>''FleetItemId'')::integer',
+        jsonb_build_object('FleetItemId', "FleetItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
@@ -306,7 +307,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!(Id == 0 ? Save() : Update()))
+                    if (!(Id == 0 ? Save() : Update())
+                        || !SaveNewLines(equipmentItems, line => line.FleetItemId = Id) || !SaveNewLines(licenses, line => line.FleetItemId = Id)
+                        || !SaveNewLines(mileages, line => line.FleetItemId = Id) || !SaveNewLines(maintenances, line => line.FleetItemId = Id)
+                        || !SaveNewLines(fuelCosts, line => line.FleetItemId = Id))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "FleetItem_EditError_Message"));
@@ -332,6 +336,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return ValidationResult.Error;
                 }
             }
+        }
+
+        /// <summary>
+        /// Saves the lines added to the item (equipment, licences, mileages, ...) that have no row yet.
+        /// </summary>
+        private static bool SaveNewLines<T>(IEnumerable<T> lines, Action<T> belong) where T : PersistentEntity
+        {
+            return lines == null || lines.Where(line => !line.Exists).All(line => { belong(line); return line.Save(); });
         }
 
         public ValidationResult Update(out List<string> validationMessages)
