@@ -30,8 +30,13 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
--- A user's BCC e-mail rights (User.BccRights), by the user's id.
-CREATE OR REPLACE FUNCTION shared."UserBccEmailHeader_GetByUser"("User" integer) RETURNS SETOF shared."UserBccEmailHeader"
+-- A user's header (by "User" or "UserId", the user's id).
+CREATE FUNCTION shared."UserBccEmailHeader_GetByUser"("User" integer) RETURNS SETOF shared."UserBccEmailHeader"
 LANGUAGE sql AS $$
     SELECT * FROM shared."UserBccEmailHeader" t WHERE t."UserId" = "UserBccEmailHeader_GetByUser"."User"
+$$;
+
+CREATE FUNCTION shared."UserBccEmailHeader_GetByUserId"("UserId" integer) RETURNS SETOF shared."UserBccEmailHeader"
+LANGUAGE sql AS $$
+    SELECT * FROM shared."UserBccEmailHeader" t WHERE t."UserId" = "UserBccEmailHeader_GetByUserId"."UserId"
 $$;
