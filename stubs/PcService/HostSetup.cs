@@ -4,11 +4,13 @@
 // Usage: VelneNix.PcService.HostSetup.Start();   (reference PcService.exe; once a process, later calls do nothing)
 using System.IO;
 using VelneNix.Shared.BusinessLayer;
+using VelneNix.Shared.BusinessLayer.Attributes.Managers;
 using VelneNix.Shared.BusinessLayer.Audit.Managers;
 using VelneNix.Shared.BusinessLayer.Cache.Providers;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Helpers;
 using VelneNix.Shared.BusinessLayer.EntityManagers;
+using VelneNix.Shared.BusinessLayer.Formatting.Managers;
 using VelneNix.Shared.BusinessLayer.Localization;
 using VelneNix.Shared.BusinessLayer.Logging;
 using VelneNix.Shared.BusinessLayer.User.Managers;
@@ -56,6 +58,8 @@ namespace VelneNix.PcService
                 // data layer keeps its context per thread.
                 StaticProxy.ContextManager = new WebContext();
                 StaticProxy.SettingsAuditTrailManager = new SettingsAuditTrailManager();
+                StaticProxy.AuditTrailManager = new AuditTrailManager();
+                StaticProxy.AttributeManager = new DefaultAttributeManager(StaticProxy.CacheProvider, new DefaultFormattingManager(), new DefaultAttributeContainerManager());
 
                 Directory.CreateDirectory(ShConfigurationManager.Instance.Email.PickupDirectoryLocation);
                 started = true;
