@@ -22,16 +22,19 @@ LANGUAGE sql AS $$
     SELECT * FROM shared."Document" t WHERE t."Id" = "Document_Get"."Id"
 $$;
 
-CREATE FUNCTION shared."Document_Insert"(INOUT "Id" integer, "ExternalLink" varchar, "Guid" uuid, "IsArchived" boolean, "IsAttached" boolean, "Name" varchar, "Object" integer, "ObjectId" integer, "ObjectType" integer, "Size" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+-- 009's ShDocument stores a document without the link, guid and object type that 001's Document
+-- adds: those three come last and default (a new guid, object type 0); an update without a guid
+-- leaves them as they are.
+CREATE FUNCTION shared."Document_Insert"(INOUT "Id" integer, "IsArchived" boolean, "IsAttached" boolean, "Name" varchar, "Object" integer, "ObjectId" integer, "Size" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, "ExternalLink" varchar DEFAULT NULL, "Guid" uuid DEFAULT gen_random_uuid(), "ObjectType" integer DEFAULT 0, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO shared."Document" ("ExternalLink", "Guid", "IsArchived", "IsAttached", "Name", "Object", "ObjectId", "ObjectType", "Size", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
         VALUES ("Document_Insert"."ExternalLink", "Document_Insert"."Guid", "Document_Insert"."IsArchived", "Document_Insert"."IsAttached", "Document_Insert"."Name", "Document_Insert"."Object", "Document_Insert"."ObjectId", "Document_Insert"."ObjectType", "Document_Insert"."Size", "Document_Insert"."CreatedBy", "Document_Insert"."CreatedOn", "Document_Insert"."ModifiedBy", "Document_Insert"."ModifiedOn")
         RETURNING "Id", 1
 $$;
 
-CREATE FUNCTION shared."Document_Update"("Id" integer, "ExternalLink" varchar, "Guid" uuid, "IsArchived" boolean, "IsAttached" boolean, "Name" varchar, "Object" integer, "ObjectId" integer, "ObjectType" integer, "Size" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+CREATE FUNCTION shared."Document_Update"("Id" integer, "IsArchived" boolean, "IsAttached" boolean, "Name" varchar, "Object" integer, "ObjectId" integer, "Size" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, "ExternalLink" varchar DEFAULT NULL, "Guid" uuid DEFAULT NULL, "ObjectType" integer DEFAULT NULL, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
-    WITH changed AS (UPDATE shared."Document" t SET "ExternalLink" = "Document_Update"."ExternalLink", "Guid" = "Document_Update"."Guid", "IsArchived" = "Document_Update"."IsArchived", "IsAttached" = "Document_Update"."IsAttached", "Name" = "Document_Update"."Name", "Object" = "Document_Update"."Object", "ObjectId" = "Document_Update"."ObjectId", "ObjectType" = "Document_Update"."ObjectType", "Size" = "Document_Update"."Size", "CreatedBy" = "Document_Update"."CreatedBy", "CreatedOn" = "Document_Update"."CreatedOn", "ModifiedBy" = "Document_Update"."ModifiedBy", "ModifiedOn" = "Document_Update"."ModifiedOn"
+    WITH changed AS (UPDATE shared."Document" t SET "ExternalLink" = CASE WHEN "Document_Update"."Guid" IS NULL THEN t."ExternalLink" ELSE "Document_Update"."ExternalLink" END, "Guid" = coalesce("Document_Update"."Guid", t."Guid"), "IsArchived" = "Document_Update"."IsArchived", "IsAttached" = "Document_Update"."IsAttached", "Name" = "Document_Update"."Name", "Object" = "Document_Update"."Object", "ObjectId" = "Document_Update"."ObjectId", "ObjectType" = CASE WHEN "Document_Update"."Guid" IS NULL THEN t."ObjectType" ELSE "Document_Update"."ObjectType" END, "Size" = "Document_Update"."Size", "CreatedBy" = "Document_Update"."CreatedBy", "CreatedOn" = "Document_Update"."CreatedOn", "ModifiedBy" = "Document_Update"."ModifiedBy", "ModifiedOn" = "Document_Update"."ModifiedOn"
         WHERE t."Id" = "Document_Update"."Id" RETURNING 1)
     SELECT count(*)::integer FROM changed
 $$;
@@ -40,4 +43,32 @@ CREATE FUNCTION shared."Document_Delete"("Id" integer, OUT "RowsAffected" intege
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."Document" t WHERE t."Id" = "Document_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- The documents (ShDocumentCollection.All) and those of one record (ByObject: Object and ObjectId),
+-- paging as in shared.Schedule_GetAll; ordered by Id unless another order is given.
+CREATE FUNCTION shared."Document_Page"("Object" integer, "ObjectId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text, "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE
+    filtered text := 'FROM shared."Document" d WHERE ($1 IS NULL OR d."Object" = $1) AND ($2 IS NULL OR d."ObjectId" = $2)';
+BEGIN
+    EXECUTE 'SELECT count(*) ' || filtered INTO "RowCount" USING "Document_Page"."Object", "Document_Page"."ObjectId";
+    OPEN "Rows" FOR EXECUTE format('SELECT d.* %s ORDER BY %I %s LIMIT $3 OFFSET $4', filtered, coalesce("OrderBy", 'Id'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "Document_Page"."Object", "Document_Page"."ObjectId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION shared."Document_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM shared."Document_Page"(NULL, NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION shared."Document_GetByObject"("Object" integer, "ObjectId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM shared."Document_Page"("Object", "ObjectId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;

@@ -17,9 +17,75 @@ CREATE TABLE shared."JobDefinition" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION shared."JobDefinition_Get"("Id" integer) RETURNS SETOF shared."JobDefinition"
+-- A definition with its schedule's dates and its recurrence's fields (ShJobDefinition's virtual
+-- columns). The functions that read it are plpgsql: the schedule tables load after this file.
+CREATE TYPE shared."JobDefinitionRow" AS ("Id" integer, "Name" varchar, "Assembly" varchar, "Namespace" varchar,
+    "Class" varchar, "Method" varchar, "LogLevel" varchar, "ScheduleId" integer, "IsActive" boolean, "IsArchived" boolean,
+    "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, "Sec" varchar, "Min" varchar,
+    "Hour" varchar, "Day" varchar, "DayOfWeek" varchar, "Month" varchar, "StartDate" timestamp, "EndDate" timestamp);
+
+CREATE FUNCTION shared."JobDefinition_Rows"() RETURNS SETOF shared."JobDefinitionRow"
+LANGUAGE plpgsql STABLE AS $$
+BEGIN
+    RETURN QUERY SELECT j.*, r."Sec", r."Min", r."Hour", r."Day", r."DayOfWeek", r."Month", s."StartDate", s."EndDate"
+        FROM shared."JobDefinition" j LEFT JOIN shared."Schedule" s ON s."Id" = j."ScheduleId"
+            LEFT JOIN shared."ScheduleRecurrence" r ON r."Id" = s."ScheduleRecurrenceId";
+END
+$$;
+
+CREATE FUNCTION shared."JobDefinition_Get"("Id" integer) RETURNS SETOF shared."JobDefinitionRow"
 LANGUAGE sql AS $$
-    SELECT * FROM shared."JobDefinition" t WHERE t."Id" = "JobDefinition_Get"."Id"
+    SELECT * FROM shared."JobDefinition_Rows"() j WHERE j."Id" = "JobDefinition_Get"."Id"
+$$;
+
+-- ShJobDefinition.ByName.
+CREATE FUNCTION shared."JobDefinition_GetByName"("Name" varchar) RETURNS SETOF shared."JobDefinitionRow"
+LANGUAGE sql AS $$
+    SELECT * FROM shared."JobDefinition_Rows"() j WHERE j."Name" = "JobDefinition_GetByName"."Name" ORDER BY j."Id" LIMIT 1
+$$;
+
+-- ShJobDefinitionCollection's pages (paging as in shared.Schedule_GetAll, by Id unless another
+-- order is given): the rows where the condition holds, with the name ($1), include-active ($2) and
+-- include-archived ($3) flags at hand.
+CREATE FUNCTION shared."JobDefinition_Page"("Where" text, "Name" varchar, "IncludeActive" boolean, "IncludeArchived" boolean,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    EXECUTE 'SELECT count(*) FROM shared."JobDefinition_Rows"() j WHERE ' || "Where" INTO "RowCount"
+        USING "JobDefinition_Page"."Name", "IncludeActive", "IncludeArchived";
+    OPEN "Rows" FOR EXECUTE format('SELECT * FROM shared."JobDefinition_Rows"() j WHERE %s ORDER BY %I %s LIMIT $4 OFFSET $5',
+            "Where", coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "JobDefinition_Page"."Name", "IncludeActive", "IncludeArchived", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION shared."JobDefinition_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM shared."JobDefinition_Page"('true', NULL, NULL, NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- What the batch engine runs: active, unarchived definitions whose schedule is active.
+CREATE FUNCTION shared."JobDefinition_GetAllByBatchEngine"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM shared."JobDefinition_Page"(
+        'j."IsActive" AND NOT j."IsArchived" AND EXISTS (SELECT 1 FROM shared."Schedule" s WHERE s."Id" = j."ScheduleId" AND s."IsActive")',
+        NULL, NULL, NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- A search: the name (part of it, any case; all when null), active definitions when IncludeActive,
+-- archived ones when IncludeArchived (inactive unarchived ones always).
+CREATE FUNCTION shared."JobDefinition_GetBySearchParameters"("Name" varchar, "IncludeActive" boolean, "IncludeArchived" boolean,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM shared."JobDefinition_Page"(
+        '($1 IS NULL OR j."Name" ILIKE ''%'' || $1 || ''%'') AND CASE WHEN j."IsArchived" THEN coalesce($3, false)
+            WHEN j."IsActive" THEN coalesce($2, true) ELSE true END',
+        "Name", "IncludeActive", "IncludeArchived", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 CREATE FUNCTION shared."JobDefinition_Insert"(INOUT "Id" integer, "Name" varchar, "Assembly" varchar, "Namespace" varchar, "Class" varchar, "Method" varchar, "LogLevel" varchar, "ScheduleId" integer, "IsActive" boolean, "IsArchived" boolean, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)

@@ -16,6 +16,7 @@ namespace VelneNix.Shared.BusinessLayer.Objects
 	/// <summary>
 	/// Represents a Document.
 	/// </summary>
+	[Table("shared.Document")]
 	public class ShDocument : ShAuditBase, ISinglePrimaryKeyEntity, IDocument
 	{
 		#region Fields
