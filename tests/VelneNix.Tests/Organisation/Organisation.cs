@@ -108,6 +108,41 @@ namespace VelneNix.Tests.Organisation
             => SlPermissionCollection.Load(new SlObjectCollectionDescriptor()).Single(p => p.Operation == operation && p.ObjectType == objectType && p.AccessType == accessType);
 
         /// <summary>
+        /// Runs the call with the mail texts that show the link or code (the welcome and reset
+        /// mails' "{1}", the reset link; the validation code mail's "{0}", the code) and returns
+        /// the new mail to the address in the pickup folder. The mail is made and written on a
+        /// thread of its own, so it is waited for.
+        /// </summary>
+        public static string MailFrom(Func<bool> call, string address)
+        {
+            var before = new HashSet<string>(Directory.GetFiles(NotifyHost.PickupFolder));
+            var local = StaticProxy.Local;
+            StaticProxy.Local = new TemplateLocal(new Dictionary<string, string>
+            {
+                ["WelcomeEmail_Message_Body"] = "{1}",
+                ["PasswordReminder_Message_Body"] = "{1}",
+                ["ValidationCode_Message_Body"] = "Code {0}",
+            });
+            try
+            {
+                Assert.True(call(), Log.Take());
+                for (var waited = 0; waited < 100; waited++)
+                {
+                    var mail = Directory.GetFiles(NotifyHost.PickupFolder).Where(file => !before.Contains(file))
+                        .Select(File.ReadAllText).FirstOrDefault(text => text.Contains("To: " + address));
+                    if (mail != null)
+                        return mail;
+                    global::System.Threading.Thread.Sleep(100);
+                }
+                throw new Xunit.Sdk.XunitException("No mail to " + address);
+            }
+            finally
+            {
+                StaticProxy.Local = local;
+            }
+        }
+
+        /// <summary>
         /// Makes the user the signed-in one.
         /// </summary>
         public static void As(User user)
