@@ -19,10 +19,14 @@ LANGUAGE sql AS $$
     SELECT * FROM "Order_AuditTrail" t WHERE t."Purchase_Request_Order_ID" = "Order_AuditTrail_Get"."Purchase_Request_Order_ID" AND t."Order_Event" = "Order_AuditTrail_Get"."Order_Event"
 $$;
 
+-- An order's events are numbered in turn (Order_Event, with the order the key); the number the
+-- caller sends is not used: the entry takes the next one and hands it back.
 CREATE FUNCTION "Order_AuditTrail_Insert"(INOUT "Purchase_Request_Order_ID" integer, INOUT "Order_Event" integer, "User_ID" integer, "Event_ID" integer, "Event_Date" timestamp, "Event_UserComment" varchar, "Event_SystemComment" varchar, "Seccondary_User_ID" integer, "TransRefNumber" varchar, "User_Name" varchar, "Seccondary_User_Name" varchar, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO "Order_AuditTrail" ("Purchase_Request_Order_ID", "Order_Event", "User_ID", "Event_ID", "Event_Date", "Event_UserComment", "Event_SystemComment", "Seccondary_User_ID", "TransRefNumber", "User_Name", "Seccondary_User_Name")
-        VALUES ("Order_AuditTrail_Insert"."Purchase_Request_Order_ID", "Order_AuditTrail_Insert"."Order_Event", "Order_AuditTrail_Insert"."User_ID", "Order_AuditTrail_Insert"."Event_ID", "Order_AuditTrail_Insert"."Event_Date", "Order_AuditTrail_Insert"."Event_UserComment", "Order_AuditTrail_Insert"."Event_SystemComment", "Order_AuditTrail_Insert"."Seccondary_User_ID", "Order_AuditTrail_Insert"."TransRefNumber", "Order_AuditTrail_Insert"."User_Name", "Order_AuditTrail_Insert"."Seccondary_User_Name")
+        VALUES ("Order_AuditTrail_Insert"."Purchase_Request_Order_ID",
+            (SELECT coalesce(max(t."Order_Event"), 0) + 1 FROM "Order_AuditTrail" t WHERE t."Purchase_Request_Order_ID" = "Order_AuditTrail_Insert"."Purchase_Request_Order_ID"),
+            "Order_AuditTrail_Insert"."User_ID", "Order_AuditTrail_Insert"."Event_ID", "Order_AuditTrail_Insert"."Event_Date", "Order_AuditTrail_Insert"."Event_UserComment", "Order_AuditTrail_Insert"."Event_SystemComment", "Order_AuditTrail_Insert"."Seccondary_User_ID", "Order_AuditTrail_Insert"."TransRefNumber", "Order_AuditTrail_Insert"."User_Name", "Order_AuditTrail_Insert"."Seccondary_User_Name")
         RETURNING "Purchase_Request_Order_ID", "Order_Event", 1
 $$;
 
@@ -37,4 +41,45 @@ CREATE FUNCTION "Order_AuditTrail_Delete"("Purchase_Request_Order_ID" integer, "
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "Order_AuditTrail" t WHERE t."Purchase_Request_Order_ID" = "Order_AuditTrail_Delete"."Purchase_Request_Order_ID" AND t."Order_Event" = "Order_AuditTrail_Delete"."Order_Event" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- An order's trail (ByPurchaseOrder), a user's entries, as the one acting (ByUser) or the one
+-- addressed (BySecondaryUser), and the entries of one event (ByEvent): in the order they were
+-- written unless another order is asked for.
+CREATE FUNCTION "Order_AuditTrail_Page"(filter text, value integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text, "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE
+    query text := format('SELECT * FROM "Order_AuditTrail" t WHERE t.%I = $1', filter);
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') q' INTO "RowCount" USING value;
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %s %s, t."Purchase_Request_Order_ID", t."Order_Event" LIMIT $2 OFFSET $3',
+            CASE WHEN "OrderBy" IS NULL THEN 't."Event_Date"' ELSE quote_ident("OrderBy") END, CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING value, CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "Order_AuditTrail_GetByPurchaseOrder"("PurchaseOrderId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Order_AuditTrail_Page"('Purchase_Request_Order_ID', "PurchaseOrderId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Order_AuditTrail_GetByUser"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Order_AuditTrail_Page"('User_ID', "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Order_AuditTrail_GetBySecondaryUser"("SecondaryUserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Order_AuditTrail_Page"('Seccondary_User_ID', "SecondaryUserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Order_AuditTrail_GetByEvent"("EventId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Order_AuditTrail_Page"('Event_ID', "EventId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;

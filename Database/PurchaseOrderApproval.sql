@@ -20,9 +20,26 @@ CREATE TABLE "PurchaseOrderApproval" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "PurchaseOrderApproval_Get"("Id" integer) RETURNS SETOF "PurchaseOrderApproval"
+-- The approvals of ids in that order, with the approver's e-mail and name and the name of whom
+-- the approver stands in for.
+CREATE FUNCTION "PurchaseOrderApproval_Rows"(ids integer[]) RETURNS refcursor
+LANGUAGE plpgsql AS $$
+DECLARE
+    c refcursor;
+BEGIN
+    OPEN c FOR SELECT a.*, u."User_EmailId" AS "UserEmail", concat_ws(' ', u."User_FirstName", u."User_LastName") AS "UserFullName",
+            nullif(concat_ws(' ', p."User_FirstName", p."User_LastName"), '') AS "AsProxyOfFullName"
+        FROM "PurchaseOrderApproval" a
+        LEFT JOIN "User_Master" u ON u."User_Id" = a."UserId"
+        LEFT JOIN "User_Master" p ON p."User_Id" = a."AsProxyOf"
+        WHERE a."Id" = ANY(ids) ORDER BY array_position(ids, a."Id");
+    RETURN c;
+END
+$$;
+
+CREATE FUNCTION "PurchaseOrderApproval_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "PurchaseOrderApproval" t WHERE t."Id" = "PurchaseOrderApproval_Get"."Id"
+    SELECT "PurchaseOrderApproval_Rows"(ARRAY["PurchaseOrderApproval_Get"."Id"])
 $$;
 
 CREATE FUNCTION "PurchaseOrderApproval_Insert"(INOUT "Id" integer, "ApplicationId" integer, "ApprovalRuleStepId" integer, "ApprovalType" integer, "AsProxyOf" integer, "AsProxyOfEmailId" varchar, "Date" timestamp, "DepartmentId" integer, "EditRevisionNumber" integer, "InheritApprovePermissions" boolean, "Notes" varchar, "NumberOfRequiredApprovers" integer, "PurchaseRequestOrderId" integer, "Status" integer, "StepNumber" integer, "Threshold" numeric, "UserId" integer, OUT "RowsAffected" integer)
@@ -43,4 +60,47 @@ CREATE FUNCTION "PurchaseOrderApproval_Delete"("Id" integer, OUT "RowsAffected" 
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "PurchaseOrderApproval" t WHERE t."Id" = "PurchaseOrderApproval_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- An order's approval of a step by an approver (standing in for AsProxyOf, or for nobody).
+CREATE FUNCTION "PurchaseOrderApproval_GetByOrderStepUser"("PurchaseRequestOrderId" integer, "ApprovalRuleStepId" integer,
+    "UserId" integer, "AsProxyOf" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "PurchaseOrderApproval_Rows"(ARRAY(SELECT a."Id" FROM "PurchaseOrderApproval" a
+        WHERE a."PurchaseRequestOrderId" = "PurchaseOrderApproval_GetByOrderStepUser"."PurchaseRequestOrderId"
+            AND a."ApprovalRuleStepId" = "PurchaseOrderApproval_GetByOrderStepUser"."ApprovalRuleStepId"
+            AND a."UserId" = "PurchaseOrderApproval_GetByOrderStepUser"."UserId"
+            AND a."AsProxyOf" IS NOT DISTINCT FROM "PurchaseOrderApproval_GetByOrderStepUser"."AsProxyOf" ORDER BY a."Id" DESC))
+$$;
+
+-- An approval of the order by the user, or by one who stands in for the user.
+CREATE FUNCTION "PurchaseOrderApproval_GetByOrderUserInheritProxy"("PurchaseRequestOrderId" integer, "UserId" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "PurchaseOrderApproval_Rows"(ARRAY(SELECT a."Id" FROM "PurchaseOrderApproval" a
+        WHERE a."PurchaseRequestOrderId" = "PurchaseOrderApproval_GetByOrderUserInheritProxy"."PurchaseRequestOrderId"
+            AND "PurchaseOrderApproval_GetByOrderUserInheritProxy"."UserId" IN (a."UserId", a."AsProxyOf") ORDER BY a."Id"))
+$$;
+
+-- An order's approvals (ByPurchaseOrder), a user's (ByUser), and those given on a step of an order
+-- (GetByOrderStepApproved), in the order they were made.
+CREATE FUNCTION "PurchaseOrderApproval_GetByPurchaseOrder"("PurchaseOrderId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "PurchaseOrderApproval_Rows"(array_agg(a."Id" ORDER BY a."Id"))
+    FROM "PurchaseOrderApproval" a WHERE a."PurchaseRequestOrderId" = "PurchaseOrderApproval_GetByPurchaseOrder"."PurchaseOrderId"
+$$;
+
+CREATE FUNCTION "PurchaseOrderApproval_GetByUser"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "PurchaseOrderApproval_Rows"(array_agg(a."Id" ORDER BY a."Id"))
+    FROM "PurchaseOrderApproval" a WHERE a."UserId" = "PurchaseOrderApproval_GetByUser"."UserId"
+$$;
+
+CREATE FUNCTION "PurchaseOrderApproval_GetByOrderStepApproved"("PurchaseOrderId" integer, "ApprovalRuleStepId" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "PurchaseOrderApproval_Rows"(array_agg(a."Id" ORDER BY a."Id"))
+    FROM "PurchaseOrderApproval" a WHERE a."PurchaseRequestOrderId" = "PurchaseOrderApproval_GetByOrderStepApproved"."PurchaseOrderId"
+        AND a."ApprovalRuleStepId" = "PurchaseOrderApproval_GetByOrderStepApproved"."ApprovalRuleStepId" AND a."Status" = 1
 $$;

@@ -8,7 +8,6 @@ CREATE TABLE "PurchaseRequestOrderItem" (
     "Discount" numeric NOT NULL,
     "FromDuplicateOrder" boolean NOT NULL,
     "ItemId" integer,
-    "NextRevisions" varchar /*PurchaseRequestOrderItemCollection*/,
     "ParentItemId" integer,
     "Position" integer,
     "PreviousRevisionId" integer,
@@ -24,21 +23,51 @@ CREATE TABLE "PurchaseRequestOrderItem" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "PurchaseRequestOrderItem_Get"("Id" integer) RETURNS SETOF "PurchaseRequestOrderItem"
-LANGUAGE sql AS $$
-    SELECT * FROM "PurchaseRequestOrderItem" t WHERE t."Id" = "PurchaseRequestOrderItem_Get"."Id"
+-- The lines of ids in that order, with what a line shows beside its own columns: its order's
+-- numbers and supplier, what is still to come, what has been invoiced (invoices not deleted) and
+-- accrued (received but not invoiced), and its item's, charge-to's and tax's details.
+CREATE FUNCTION "PurchaseRequestOrderItem_Rows"(ids integer[]) RETURNS refcursor
+LANGUAGE plpgsql AS $$
+DECLARE
+    c refcursor;
+BEGIN
+    OPEN c FOR SELECT i.*, o."PO_No" AS "OrderNumber", o."PR_No" AS "RequisitionNumber", o."Supplier_ID" AS "SupplierId",
+            s."IsDummy" AS "IsDummySupplier", greatest(i."Quantity" - i."QuantityReceived", 0) AS "QuantityRemaining",
+            inv.quantity AS "InvoicedQuantity", inv.total AS "InvoicedTotal", inv.quantity IS NOT NULL AS "IsInvoiced",
+            greatest(i."QuantityReceived" - coalesce(inv.quantity, 0), 0) * i."Price" * (100 - i."Discount") / 100 AS "TotalAccrued",
+            coalesce(it."IsStockable", false) AS "IsStockable", it."MakerId" AS "ItemMakerId", it."ItemAccountId",
+            ia."Name" AS "ItemAccountName", coalesce(ia."GeneralLedgerId", it."GeneralLedgerId") AS "GeneralLedgerId",
+            ct."Name" AS "ChargeToName", t."Code" AS "TaxCode",
+            EXISTS (SELECT FROM "SupplierItem" si WHERE si."ItemId" = i."ItemId" AND si."SupplierId" = o."Supplier_ID" AND NOT si."IsDeleted") AS "ItemPriceIsSetInCP"
+        FROM "PurchaseRequestOrderItem" i
+        JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = i."PurchaseRequestOrderId"
+        LEFT JOIN "Supplier" s ON s."Id" = o."Supplier_ID"
+        LEFT JOIN "Item" it ON it."Item_ID" = i."ItemId"
+        LEFT JOIN "ItemAccount" ia ON ia."Id" = it."ItemAccountId"
+        LEFT JOIN "ChargeTo" ct ON ct."Id" = i."ChargeToId"
+        LEFT JOIN "Tax" t ON t."Id" = i."TaxId"
+        LEFT JOIN LATERAL (SELECT sum(ii."Quantity") AS quantity, sum(ii."Quantity" * ii."Price" * (100 - ii."Discount") / 100) AS total
+            FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId" WHERE ii."PurchaseRequestOrderItemId" = i."Id" AND NOT v."IsDeleted") inv ON true
+        WHERE i."Id" = ANY(ids) ORDER BY array_position(ids, i."Id");
+    RETURN c;
+END
 $$;
 
-CREATE FUNCTION "PurchaseRequestOrderItem_Insert"(INOUT "Id" integer, "ChargeToId" integer, "Code" varchar, "DateAuthorized" timestamp, "Description" varchar, "Discount" numeric, "FromDuplicateOrder" boolean, "ItemId" integer, "NextRevisions" varchar, "ParentItemId" integer, "Position" integer, "PreviousRevisionId" integer, "Price" numeric, "PunchOutExternalReference" varchar, "PurchaseRequestOrderId" integer, "Quantity" numeric, "QuantityReceived" numeric, "TaxId" integer, "TaxRate" numeric, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, OUT "RowsAffected" integer)
+CREATE FUNCTION "PurchaseRequestOrderItem_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    INSERT INTO "PurchaseRequestOrderItem" ("ChargeToId", "Code", "DateAuthorized", "Description", "Discount", "FromDuplicateOrder", "ItemId", "NextRevisions", "ParentItemId", "Position", "PreviousRevisionId", "Price", "PunchOutExternalReference", "PurchaseRequestOrderId", "Quantity", "QuantityReceived", "TaxId", "TaxRate", "UnitOfMeasure", "UnitOfMeasureId")
-        VALUES ("PurchaseRequestOrderItem_Insert"."ChargeToId", "PurchaseRequestOrderItem_Insert"."Code", "PurchaseRequestOrderItem_Insert"."DateAuthorized", "PurchaseRequestOrderItem_Insert"."Description", "PurchaseRequestOrderItem_Insert"."Discount", "PurchaseRequestOrderItem_Insert"."FromDuplicateOrder", "PurchaseRequestOrderItem_Insert"."ItemId", "PurchaseRequestOrderItem_Insert"."NextRevisions", "PurchaseRequestOrderItem_Insert"."ParentItemId", "PurchaseRequestOrderItem_Insert"."Position", "PurchaseRequestOrderItem_Insert"."PreviousRevisionId", "PurchaseRequestOrderItem_Insert"."Price", "PurchaseRequestOrderItem_Insert"."PunchOutExternalReference", "PurchaseRequestOrderItem_Insert"."PurchaseRequestOrderId", "PurchaseRequestOrderItem_Insert"."Quantity", "PurchaseRequestOrderItem_Insert"."QuantityReceived", "PurchaseRequestOrderItem_Insert"."TaxId", "PurchaseRequestOrderItem_Insert"."TaxRate", "PurchaseRequestOrderItem_Insert"."UnitOfMeasure", "PurchaseRequestOrderItem_Insert"."UnitOfMeasureId")
+    SELECT "PurchaseRequestOrderItem_Rows"(ARRAY["PurchaseRequestOrderItem_Get"."Id"])
+$$;
+
+CREATE FUNCTION "PurchaseRequestOrderItem_Insert"(INOUT "Id" integer, "ChargeToId" integer, "Code" varchar, "DateAuthorized" timestamp, "Description" varchar, "Discount" numeric, "FromDuplicateOrder" boolean, "ItemId" integer, "ParentItemId" integer, "Position" integer, "PreviousRevisionId" integer, "Price" numeric, "PunchOutExternalReference" varchar, "PurchaseRequestOrderId" integer, "Quantity" numeric, "QuantityReceived" numeric, "TaxId" integer, "TaxRate" numeric, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "PurchaseRequestOrderItem" ("ChargeToId", "Code", "DateAuthorized", "Description", "Discount", "FromDuplicateOrder", "ItemId", "ParentItemId", "Position", "PreviousRevisionId", "Price", "PunchOutExternalReference", "PurchaseRequestOrderId", "Quantity", "QuantityReceived", "TaxId", "TaxRate", "UnitOfMeasure", "UnitOfMeasureId")
+        VALUES ("PurchaseRequestOrderItem_Insert"."ChargeToId", "PurchaseRequestOrderItem_Insert"."Code", "PurchaseRequestOrderItem_Insert"."DateAuthorized", "PurchaseRequestOrderItem_Insert"."Description", "PurchaseRequestOrderItem_Insert"."Discount", "PurchaseRequestOrderItem_Insert"."FromDuplicateOrder", "PurchaseRequestOrderItem_Insert"."ItemId", "PurchaseRequestOrderItem_Insert"."ParentItemId", "PurchaseRequestOrderItem_Insert"."Position", "PurchaseRequestOrderItem_Insert"."PreviousRevisionId", "PurchaseRequestOrderItem_Insert"."Price", "PurchaseRequestOrderItem_Insert"."PunchOutExternalReference", "PurchaseRequestOrderItem_Insert"."PurchaseRequestOrderId", "PurchaseRequestOrderItem_Insert"."Quantity", "PurchaseRequestOrderItem_Insert"."QuantityReceived", "PurchaseRequestOrderItem_Insert"."TaxId", "PurchaseRequestOrderItem_Insert"."TaxRate", "PurchaseRequestOrderItem_Insert"."UnitOfMeasure", "PurchaseRequestOrderItem_Insert"."UnitOfMeasureId")
         RETURNING "Id", 1
 $$;
 
-CREATE FUNCTION "PurchaseRequestOrderItem_Update"("Id" integer, "ChargeToId" integer, "Code" varchar, "DateAuthorized" timestamp, "Description" varchar, "Discount" numeric, "FromDuplicateOrder" boolean, "ItemId" integer, "NextRevisions" varchar, "ParentItemId" integer, "Position" integer, "PreviousRevisionId" integer, "Price" numeric, "PunchOutExternalReference" varchar, "PurchaseRequestOrderId" integer, "Quantity" numeric, "QuantityReceived" numeric, "TaxId" integer, "TaxRate" numeric, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, OUT "RowsAffected" integer)
+CREATE FUNCTION "PurchaseRequestOrderItem_Update"("Id" integer, "ChargeToId" integer, "Code" varchar, "DateAuthorized" timestamp, "Description" varchar, "Discount" numeric, "FromDuplicateOrder" boolean, "ItemId" integer, "ParentItemId" integer, "Position" integer, "PreviousRevisionId" integer, "Price" numeric, "PunchOutExternalReference" varchar, "PurchaseRequestOrderId" integer, "Quantity" numeric, "QuantityReceived" numeric, "TaxId" integer, "TaxRate" numeric, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
-    WITH changed AS (UPDATE "PurchaseRequestOrderItem" t SET "ChargeToId" = "PurchaseRequestOrderItem_Update"."ChargeToId", "Code" = "PurchaseRequestOrderItem_Update"."Code", "DateAuthorized" = "PurchaseRequestOrderItem_Update"."DateAuthorized", "Description" = "PurchaseRequestOrderItem_Update"."Description", "Discount" = "PurchaseRequestOrderItem_Update"."Discount", "FromDuplicateOrder" = "PurchaseRequestOrderItem_Update"."FromDuplicateOrder", "ItemId" = "PurchaseRequestOrderItem_Update"."ItemId", "NextRevisions" = "PurchaseRequestOrderItem_Update"."NextRevisions", "ParentItemId" = "PurchaseRequestOrderItem_Update"."ParentItemId", "Position" = "PurchaseRequestOrderItem_Update"."Position", "PreviousRevisionId" = "PurchaseRequestOrderItem_Update"."PreviousRevisionId", "Price" = "PurchaseRequestOrderItem_Update"."Price", "PunchOutExternalReference" = "PurchaseRequestOrderItem_Update"."PunchOutExternalReference", "PurchaseRequestOrderId" = "PurchaseRequestOrderItem_Update"."PurchaseRequestOrderId", "Quantity" = "PurchaseRequestOrderItem_Update"."Quantity", "QuantityReceived" = "PurchaseRequestOrderItem_Update"."QuantityReceived", "TaxId" = "PurchaseRequestOrderItem_Update"."TaxId", "TaxRate" = "PurchaseRequestOrderItem_Update"."TaxRate", "UnitOfMeasure" = "PurchaseRequestOrderItem_Update"."UnitOfMeasure", "UnitOfMeasureId" = "PurchaseRequestOrderItem_Update"."UnitOfMeasureId"
+    WITH changed AS (UPDATE "PurchaseRequestOrderItem" t SET "ChargeToId" = "PurchaseRequestOrderItem_Update"."ChargeToId", "Code" = "PurchaseRequestOrderItem_Update"."Code", "DateAuthorized" = "PurchaseRequestOrderItem_Update"."DateAuthorized", "Description" = "PurchaseRequestOrderItem_Update"."Description", "Discount" = "PurchaseRequestOrderItem_Update"."Discount", "FromDuplicateOrder" = "PurchaseRequestOrderItem_Update"."FromDuplicateOrder", "ItemId" = "PurchaseRequestOrderItem_Update"."ItemId", "ParentItemId" = "PurchaseRequestOrderItem_Update"."ParentItemId", "Position" = "PurchaseRequestOrderItem_Update"."Position", "PreviousRevisionId" = "PurchaseRequestOrderItem_Update"."PreviousRevisionId", "Price" = "PurchaseRequestOrderItem_Update"."Price", "PunchOutExternalReference" = "PurchaseRequestOrderItem_Update"."PunchOutExternalReference", "PurchaseRequestOrderId" = "PurchaseRequestOrderItem_Update"."PurchaseRequestOrderId", "Quantity" = "PurchaseRequestOrderItem_Update"."Quantity", "QuantityReceived" = "PurchaseRequestOrderItem_Update"."QuantityReceived", "TaxId" = "PurchaseRequestOrderItem_Update"."TaxId", "TaxRate" = "PurchaseRequestOrderItem_Update"."TaxRate", "UnitOfMeasure" = "PurchaseRequestOrderItem_Update"."UnitOfMeasure", "UnitOfMeasureId" = "PurchaseRequestOrderItem_Update"."UnitOfMeasureId"
         WHERE t."Id" = "PurchaseRequestOrderItem_Update"."Id" RETURNING 1)
     SELECT count(*)::integer FROM changed
 $$;
@@ -47,4 +76,54 @@ CREATE FUNCTION "PurchaseRequestOrderItem_Delete"("Id" integer, OUT "RowsAffecte
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "PurchaseRequestOrderItem" t WHERE t."Id" = "PurchaseRequestOrderItem_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- An order's lines (ByPurchaseOrder), in their positions.
+CREATE FUNCTION "PurchaseRequestOrderItem_GetByPurchaseOrder"("PurchaseOrderId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*)::integer, "PurchaseRequestOrderItem_Rows"(array_agg(i."Id" ORDER BY i."Position", i."Id")) INTO "RowCount", "Rows"
+    FROM "PurchaseRequestOrderItem" i WHERE i."PurchaseRequestOrderId" = "PurchaseRequestOrderItem_GetByPurchaseOrder"."PurchaseOrderId";
+END
+$$;
+
+-- One line by its id (ByPurchaseOrderItem).
+CREATE FUNCTION "PurchaseRequestOrderItem_GetByPurchaseOrderItem"("PurchaseOrderItemId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*)::integer, "PurchaseRequestOrderItem_Rows"(array_agg(i."Id" ORDER BY i."Position", i."Id")) INTO "RowCount", "Rows"
+    FROM "PurchaseRequestOrderItem" i WHERE i."Id" = "PurchaseRequestOrderItem_GetByPurchaseOrderItem"."PurchaseOrderItemId";
+END
+$$;
+
+-- The lines of an item (ByItem).
+CREATE FUNCTION "PurchaseRequestOrderItem_GetByItem"("ItemId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*)::integer, "PurchaseRequestOrderItem_Rows"(array_agg(i."Id" ORDER BY i."Position", i."Id")) INTO "RowCount", "Rows"
+    FROM "PurchaseRequestOrderItem" i WHERE i."ItemId" = "PurchaseRequestOrderItem_GetByItem"."ItemId";
+END
+$$;
+
+-- The lines an invoice bills (ByInvoice).
+CREATE FUNCTION "PurchaseRequestOrderItem_GetByInvoice"("InvoiceId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*)::integer, "PurchaseRequestOrderItem_Rows"(array_agg(i."Id" ORDER BY i."Position", i."Id")) INTO "RowCount", "Rows"
+    FROM "PurchaseRequestOrderItem" i WHERE i."Id" IN (SELECT ii."PurchaseRequestOrderItemId" FROM "InvoiceItem" ii WHERE ii."InvoiceId" = "PurchaseRequestOrderItem_GetByInvoice"."InvoiceId");
+END
+$$;
+
+-- The lines of every revision of an order number (ByPurchaseOrderNumber).
+CREATE FUNCTION "PurchaseRequestOrderItem_GetByPurchaseOrderNumber"("OrderNumber" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*)::integer, "PurchaseRequestOrderItem_Rows"(array_agg(i."Id" ORDER BY i."Position", i."Id")) INTO "RowCount", "Rows"
+    FROM "PurchaseRequestOrderItem" i WHERE i."PurchaseRequestOrderId" IN (SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o WHERE o."PO_No" = "PurchaseRequestOrderItem_GetByPurchaseOrderNumber"."OrderNumber");
+END
 $$;

@@ -91,9 +91,42 @@ CREATE TABLE "Purchase_Request_Order" (
     PRIMARY KEY ("Purchase_Request_Order_ID")
 );
 
-CREATE FUNCTION "Purchase_Request_Order_Get"("Purchase_Request_Order_ID" integer) RETURNS SETOF "Purchase_Request_Order"
+-- The orders of ids, with what an order shows beside its own columns (currency symbol, total in
+-- the base currency, the names with codes of its company, department, parent department and
+-- supplier, its punch-out reference: the order-level PunchOut reference of object 23, the order), one page in the order asked for (by column, else the order
+-- of ids). The procedures below hand their rows over through it.
+CREATE FUNCTION "Purchase_Request_Order_Rows"(ids integer[], "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1) RETURNS refcursor
+LANGUAGE plpgsql AS $$
+DECLARE
+    c refcursor;
+BEGIN
+    OPEN c FOR EXECUTE format('SELECT * FROM (SELECT o.*, cu."Symbol" AS "OrderCurrencySymbol",
+            CASE WHEN o."Currency_Conv_Rate" <> 0 THEN round(o."Order_total" / o."Currency_Conv_Rate", 2) ELSE o."Order_total" END AS "Order_total_base_currency",
+            concat_ws('' - '', co."Code", co."Name") AS "CompanyNameCode", d."Code" AS "Department_Code",
+            concat_ws('' - '', d."Code", d."Name") AS "DepartmentNameCode", concat_ws('' - '', pd."Code", pd."Name") AS "MasterDepartmentNameCode",
+            concat_ws('' - '', s."Code", s."Name") AS "SupplierNameCode", concat_ws('' - '', s."Code", co."Code") AS "SupplierCodeCompanyCode",
+            x."ExternalRef" IS NOT NULL AS "FromPunchOut", x."ExternalRef" AS "PunchOutExternalReference"
+        FROM "Purchase_Request_Order" o
+        LEFT JOIN "Currency" cu ON cu."Id" = o."OrderCurrencyId"
+        LEFT JOIN "Company" co ON co."Id" = o."Company_ID"
+        LEFT JOIN "Department" d ON d."Id" = o."Department_ID"
+        LEFT JOIN "Department" pd ON pd."Id" = d."ParentId"
+        LEFT JOIN "Supplier" s ON s."Id" = o."Supplier_ID"
+        LEFT JOIN LATERAL (SELECT e."ExternalReference" AS "ExternalRef" FROM shared."ExternalReference" e
+            WHERE e."Integration" = 8 AND e."Object" = 23 AND e."ObjectId" = o."Purchase_Request_Order_ID" LIMIT 1) x ON true
+        WHERE o."Purchase_Request_Order_ID" = ANY($1)) q ORDER BY %s %s LIMIT $2 OFFSET $3',
+        CASE WHEN "OrderBy" IS NULL THEN 'array_position($1, q."Purchase_Request_Order_ID")' ELSE quote_ident("OrderBy") END,
+        CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING ids, CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    RETURN c;
+END
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_Get"("Purchase_Request_Order_ID" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Purchase_Request_Order" t WHERE t."Purchase_Request_Order_ID" = "Purchase_Request_Order_Get"."Purchase_Request_Order_ID"
+    SELECT "Purchase_Request_Order_Rows"(ARRAY["Purchase_Request_Order_Get"."Purchase_Request_Order_ID"])
 $$;
 
 CREATE FUNCTION "Purchase_Request_Order_Insert"(INOUT "Purchase_Request_Order_ID" integer, "PO_No" varchar, "PR_No" varchar, "Department_Name" varchar, "Department_ID" integer, "Company_ID" integer, "Company_Code" varchar, "Supplier_ID" integer, "Supplier_Code" varchar, "Supplier_Name" varchar, "Supplier_Address" varchar, "Supplier_Phone" varchar, "Supplier_Email" varchar, "Supplier_Fax" varchar, "Supplier_FAO" varchar, "Delivery_ID" integer, "Delivery_Name" varchar, "Delivery_Address" varchar, "Delivery_Phone" varchar, "Delivery_PaidBy" varchar, "Delivery_Date" timestamp, "TermId" integer, "Terms" varchar, "Base_Currency" varchar, "Base_Currency_Symbol" varchar, "Currency" varchar, "Currency_Symbol" varchar, "Vat_Status" varchar, "Currency_Conv_Rate" numeric, "Comments" varchar, "SupplierComments" varchar, "Order_total" numeric, "Status" integer, "Requested_By" integer, "Requested_First_Name" varchar, "Requested_Last_Name" varchar, "Requested_Email" varchar, "Requested_Date" timestamp, "Authorized_By" integer, "Authorized_First_Name" varchar, "Authorized_Last_Name" varchar, "Authorized_Email" varchar, "Authorized_Date" timestamp, "ForwardTo_Id" integer, "ForwardTo_First_Name" varchar, "ForwardTo_Last_Name" varchar, "ForwardTo_Email" varchar, "RejectedBy_ID" integer, "RejectedBy_Email" varchar, "RejectedBy_First_Name" varchar, "RejectedBy_Last_Name" varchar, "RejectedDate" timestamp, "AmendmentById" integer, "AmendmentByEmail" varchar, "AmendmentByFirstName" varchar, "AmendmentByLastName" varchar, "Cancelled_By" integer, "Cancelled_First_Name" varchar, "Cancelled_Last_Name" varchar, "Cancelled_Email" varchar, "Cancelled_Date" timestamp, "sageimported" integer, "Currency_Code" integer, "EditComment" varchar, "EditParentID" integer, "EditByUserID" integer, "EditRevisionNumber" integer, "EditStatus" integer, "EditPendingChangeID" integer, "DuplicateOfId" integer, "DuplicateOfNumber" varchar, "BaseCurrencyId" integer, "OrderCurrencyId" integer, "CurrentApprovalRuleStepId" integer, "BudgetingDate" timestamp, "IsInvoicingManuallyCompleted" boolean, "InvoicingManuallyCompletedBy" integer, "InvoicingManuallyCompletedComment" varchar, "OrderTax" numeric, "Seen" boolean, "SupplierAcceptStatus" integer, "ConfirmedDeliveryDate" timestamp, "Guid" uuid, "IsDeleted" boolean, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -114,4 +147,62 @@ CREATE FUNCTION "Purchase_Request_Order_Delete"("Purchase_Request_Order_ID" inte
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "Purchase_Request_Order" t WHERE t."Purchase_Request_Order_ID" = "Purchase_Request_Order_Delete"."Purchase_Request_Order_ID" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- The accounts an order is charged to, as seen by the user: those of its department and the
+-- user's own account; they replace the ones set before.
+CREATE FUNCTION "Purchase_Request_Order_ExSetAccounts"("PurchaseRequestOrderId" integer, "UserId" integer, OUT "RowsAffected" integer)
+LANGUAGE plpgsql AS $$
+BEGIN
+    DELETE FROM "PurchaseRequestOrderAccount" a WHERE a."PurchaseRequestOrderId" = "Purchase_Request_Order_ExSetAccounts"."PurchaseRequestOrderId";
+    INSERT INTO "PurchaseRequestOrderAccount" ("AccountId", "PurchaseRequestOrderId")
+        SELECT DISTINCT accounts.id, "Purchase_Request_Order_ExSetAccounts"."PurchaseRequestOrderId" FROM (
+            SELECT da."AccountId" AS id FROM "DepartmentAccount" da JOIN "Purchase_Request_Order" o ON o."Department_ID" = da."DepartmentId"
+                WHERE o."Purchase_Request_Order_ID" = "Purchase_Request_Order_ExSetAccounts"."PurchaseRequestOrderId"
+            UNION SELECT u."AccountID" FROM "User_Master" u WHERE u."User_Id" = "Purchase_Request_Order_ExSetAccounts"."UserId" AND u."AccountID" <> 0) accounts;
+    GET DIAGNOSTICS "RowsAffected" = ROW_COUNT;
+END
+$$;
+
+-- The order's received and invoiced quantities and amounts, for each line and for the order,
+-- worked out again (amounts rounded to NumberOfDecimals; an invoice counts unless deleted, its
+-- approved part apart).
+CREATE FUNCTION "Purchase_Request_Order_ExUpdatePurchaseOrderDetails"("PurchaseOrderId" integer, "NumberOfDecimals" integer, OUT "RowsAffected" integer)
+LANGUAGE plpgsql AS $$
+DECLARE
+    n integer;
+BEGIN
+    DELETE FROM "PurchaseOrderItemDetails" d WHERE d."PurchaseOrderId" = "Purchase_Request_Order_ExUpdatePurchaseOrderDetails"."PurchaseOrderId";
+    DELETE FROM "PurchaseOrderDetails" d WHERE d."PurchaseOrderId" = "Purchase_Request_Order_ExUpdatePurchaseOrderDetails"."PurchaseOrderId";
+    CREATE TEMP TABLE IF NOT EXISTS order_lines (id integer, qty numeric, received numeric, amount numeric, received_amount numeric,
+        invoiced numeric, invoiced_amount numeric, approved_amount numeric) ON COMMIT DROP;
+    DELETE FROM order_lines;
+    INSERT INTO order_lines
+        SELECT i."Id", i."Quantity", i."QuantityReceived", i."Quantity" * i."Price" * (100 - i."Discount") / 100,
+            i."QuantityReceived" * i."Price" * (100 - i."Discount") / 100,
+            coalesce(sum(ii."Quantity"), 0), coalesce(sum(ii."Quantity" * ii."Price" * (100 - ii."Discount") / 100), 0),
+            coalesce(sum(ii."Quantity" * ii."Price" * (100 - ii."Discount") / 100) FILTER (WHERE inv."ApprovalStatus" = 2), 0)
+        FROM "PurchaseRequestOrderItem" i
+        LEFT JOIN "InvoiceItem" ii ON ii."PurchaseRequestOrderItemId" = i."Id"
+        LEFT JOIN "Invoice" inv ON inv."Id" = ii."InvoiceId"
+        WHERE i."PurchaseRequestOrderId" = "Purchase_Request_Order_ExUpdatePurchaseOrderDetails"."PurchaseOrderId" AND (ii."InvoiceId" IS NULL OR NOT inv."IsDeleted")
+        GROUP BY i."Id";
+    INSERT INTO "PurchaseOrderItemDetails" ("PurchaseOrderId", "PurchaseOrderItemId", "QtyReceivedInvoiced", "QtyReceivedNotInvoiced",
+            "TotaInvoiced", "TotalNotInvoiced", "TotalReceivedNotInvoiced")
+        SELECT "Purchase_Request_Order_ExUpdatePurchaseOrderDetails"."PurchaseOrderId", l.id, least(l.received, l.invoiced), greatest(l.received - l.invoiced, 0),
+            round(l.invoiced_amount, "NumberOfDecimals"), round(greatest(l.amount - l.invoiced_amount, 0), "NumberOfDecimals"),
+            round(greatest(l.received_amount - l.invoiced_amount, 0), "NumberOfDecimals")
+        FROM order_lines l;
+    GET DIAGNOSTICS n = ROW_COUNT;
+    INSERT INTO "PurchaseOrderDetails" ("PurchaseOrderId", "Qty", "QtyReceived", "QtyReceivedInvoiced", "QtyReceivedNotInvoiced",
+            "TotalInvoiced", "TotalInvoicedApproved", "TotalNotInvoiced", "TotalReceived", "TotalReceivedNotInvoiced")
+        SELECT "Purchase_Request_Order_ExUpdatePurchaseOrderDetails"."PurchaseOrderId", coalesce(sum(l.qty), 0), coalesce(sum(l.received), 0),
+            coalesce(sum(least(l.received, l.invoiced)), 0), coalesce(sum(greatest(l.received - l.invoiced, 0)), 0),
+            round(coalesce(sum(l.invoiced_amount), 0), "NumberOfDecimals"), round(coalesce(sum(l.approved_amount), 0), "NumberOfDecimals"),
+            round(coalesce(sum(greatest(l.amount - l.invoiced_amount, 0)), 0), "NumberOfDecimals"),
+            round(coalesce(sum(l.received_amount), 0), "NumberOfDecimals"),
+            round(coalesce(sum(greatest(l.received_amount - l.invoiced_amount, 0)), 0), "NumberOfDecimals")
+        FROM order_lines l;
+    "RowsAffected" := n + 1;
+END
 $$;

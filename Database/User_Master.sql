@@ -346,3 +346,54 @@ BEGIN
             FROM "GroupLimitByDepartment" l WHERE l."GroupId" = "GroupId" AND NOT l."IsDeleted";
 END
 $$;
+
+-- The users who may approve an order at its step (UserCollection.PurchaseOrderApprovers), by name:
+-- active users listed on the step, or, on a step that lists nobody, the users whose limit for the
+-- order's department covers the order's total in the base currency.
+CREATE FUNCTION "User_Master_GetPurchaseOrderApprovers"("UserId" integer, "PurchaseRequestOrderId" integer,
+    "CurrentApprovalRuleStepId" integer, "Now" timestamp, "Offset" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := "User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND (u."User_Id" IN (
+        SELECT su."UserId" FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = $2)
+    OR NOT EXISTS (SELECT FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = $2 AND su."UserId" IS NOT NULL)
+        AND u."User_Id" IN (SELECT l."UserId" FROM "UserLimitByDepartment" l JOIN "Purchase_Request_Order" o ON o."Department_ID" = l."DepartmentId"
+            WHERE o."Purchase_Request_Order_ID" = $1 AND l."IsActive" AND NOT l."IsDeleted"
+                AND l."TransactionLimit" >= CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Order_total" / o."Currency_Conv_Rate" ELSE o."Order_total" END))';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "PurchaseRequestOrderId", "CurrentApprovalRuleStepId";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY u."User_FirstName" %1$s, u."User_LastName" %1$s LIMIT $3 OFFSET $4',
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "PurchaseRequestOrderId", "CurrentApprovalRuleStepId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+-- qvUserOrderApprovePermissionForDepartment: the user of the account, when that user may approve
+-- an order of the department for the amount at the step. With advanced approval, a user listed on
+-- the step may; on a step that lists nobody, and without advanced approval, a user whose limit
+-- for the department covers the amount, and whose orders of the department authorised this month
+-- (UserExpenditure; the order and the one it revises left out) leave room for it under the
+-- periodic limit. The month is the site's (Now moved by Offset hours).
+CREATE FUNCTION "qvUserOrderApprovePermissionForDepartment_Get"("AccountId" integer, "DepartmentId" integer, "Amount" numeric,
+    "OrderId" integer, "ExcludeOrderId" integer, "CurrentApprovalRuleStepId" integer, "Now" timestamp, "Offset" integer,
+    "IsAdvancedApproval" boolean, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    OPEN "Rows" FOR SELECT u."User_Id" AS "UserId", u."User_EmailId" AS "UserEmail",
+            concat_ws(' ', u."User_FirstName", u."User_LastName") AS "FullName", d."Name" AS "DepartmentName", spent.total AS "UserExpenditure"
+        FROM "User_Master" u
+        LEFT JOIN "Department" d ON d."Id" = "DepartmentId"
+        LEFT JOIN "UserLimitByDepartment" l ON l."UserId" = u."User_Id" AND l."DepartmentId" = "DepartmentId" AND l."IsActive" AND NOT l."IsDeleted"
+        LEFT JOIN LATERAL (SELECT coalesce(sum(o."Order_total"), 0) AS total FROM "Purchase_Request_Order" o
+            WHERE o."Authorized_By" = u."User_Id" AND o."Department_ID" = "DepartmentId"
+                AND o."Purchase_Request_Order_ID" <> coalesce("OrderId", 0) AND o."Purchase_Request_Order_ID" <> coalesce("ExcludeOrderId", 0)
+                AND date_trunc('month', o."Authorized_Date" + make_interval(hours => "Offset")) = date_trunc('month', "Now" + make_interval(hours => "Offset"))) spent ON true
+        WHERE u."AccountID" = "AccountId" AND u."User_IsActive" AND NOT u."IsDeleted"
+            AND CASE WHEN "IsAdvancedApproval" AND EXISTS (SELECT FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = "CurrentApprovalRuleStepId" AND su."UserId" IS NOT NULL)
+                THEN u."User_Id" IN (SELECT su."UserId" FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = "CurrentApprovalRuleStepId")
+                ELSE l."TransactionLimit" >= "Amount" AND spent.total + "Amount" <= l."PeriodicLimit" END
+        LIMIT 1;
+END
+$$;

@@ -247,6 +247,23 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         #region Methods
 
+        /// <summary>
+        /// The date of an approval is when it was last given, forwarded or set aside; one copied
+        /// with its date keeps it.
+        /// </summary>
+        protected override void ApplyCreateChanges()
+        {
+            if (date == default(DateTime))
+            {
+                date = DateTime.UtcNow;
+            }
+        }
+
+        protected override void ApplyUpdateChanges()
+        {
+            date = DateTime.UtcNow;
+        }
+
         public override bool Load()
         {
             // A known id loads by primary key; otherwise the filter given to the constructor picks
@@ -258,12 +275,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
             switch (filter)
             {
+                // The order, the step, the approver and whom the approver stands in for (Forward).
                 case Filter.ByOrderStepUser:
-                    if (args.Length != 1) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
-                    return Load(BY_ORDER_STEP_USER_FILTER, new KeyValuePair<string, object>("OrderStepUser", args[0]));
+                    if (args.Length != 4) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
+                    return Load(BY_ORDER_STEP_USER_FILTER, new KeyValuePair<string, object>("PurchaseRequestOrderId", args[0]),
+                        new KeyValuePair<string, object>("ApprovalRuleStepId", args[1]), new KeyValuePair<string, object>("UserId", args[2]),
+                        new KeyValuePair<string, object>("AsProxyOf", args[3]));
+                // The order and a user among its approvers, or one they stand in for (CanView).
                 case Filter.ByOrderUserInheritProxy:
-                    if (args.Length != 1) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
-                    return Load(BY_ORDER_USER_INHERIT_PROXY_FILTER, new KeyValuePair<string, object>("OrderUserInheritProxy", args[0]));
+                    if (args.Length != 2) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
+                    return Load(BY_ORDER_USER_INHERIT_PROXY_FILTER, new KeyValuePair<string, object>("PurchaseRequestOrderId", args[0]),
+                        new KeyValuePair<string, object>("UserId", args[1]));
             }
 
             return false;

@@ -62,7 +62,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private int? itemMakerId;
         [VirtualColumn("ItemPriceIsSetInCP")]
         private bool itemPriceIsSetInCP;
-        [Column("NextRevisions")]
         private PurchaseRequestOrderItemCollection nextRevisions;
         [VirtualColumn("OrderNumber")]
         private string orderNumber;
@@ -97,8 +96,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private int? taxId;
         [Column("TaxRate")]
         private decimal? taxRate;
-        [VirtualColumn("Total")]
-        private decimal total;
         [VirtualColumn("TotalAccrued")]
         private decimal? totalAccrued;
         [Column("UnitOfMeasure")]
@@ -369,7 +366,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             set { taxRate = value; }
         }
 
-        public decimal Total => total;
+        /// <summary>
+        /// The line's amount: quantity at the price, less the discount (a percentage); the order
+        /// sums it before its lines are stored.
+        /// </summary>
+        public decimal Total => Quantity * Price * (100m - Discount) / 100m;
 
         public decimal? TotalAccrued => totalAccrued;
 

@@ -1,5 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
 using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
@@ -85,5 +89,49 @@ namespace VelneNix.Tests.Orders
         private readonly Action action;
         public Undo(Action action) { this.action = action; }
         public void Dispose() => action();
+    }
+
+    /// <summary>
+    /// The messages SmtpClient wrote into the e-mail settings' pickup folder (NotifyHost's).
+    /// </summary>
+    internal static class Mail
+    {
+        public sealed class Message
+        {
+            public string To, Subject, Body;
+        }
+
+        /// <summary>
+        /// The messages to the address, waiting until count have come (an order's mails go out
+        /// on threads of their own).
+        /// </summary>
+        public static IList<Message> To(string address, int count = 1)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(10);
+            while (true)
+            {
+                var found = Directory.GetFiles(NotificationsAndReports.NotifyHost.PickupFolder, "*.eml").Select(Read)
+                    .Where(message => message != null && message.To.Contains(address)).ToList();
+                if (found.Count >= count || DateTime.UtcNow > deadline)
+                    return found;
+                Thread.Sleep(100);
+            }
+        }
+
+        private static Message Read(string path)
+        {
+            try
+            {
+                var text = File.ReadAllText(path).Replace("\r\n", "\n");
+                var split = text.IndexOf("\n\n", StringComparison.Ordinal);
+                var headers = Regex.Replace(text.Substring(0, split), "\n[ \t]+", " ").Split('\n');
+                string Header(string name) => headers.FirstOrDefault(line => line.StartsWith(name + ": "))?.Substring(name.Length + 2) ?? "";
+                return new Message { To = Header("To"), Subject = Header("Subject"), Body = text.Substring(split + 2) };
+            }
+            catch (Exception e) when (e is IOException || e is ArgumentOutOfRangeException)
+            {
+                return null; // still being written
+            }
+        }
     }
 }

@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Shared.BusinessLayer;
+using VelneNix.Shared.BusinessLayer.Attributes.Managers;
+using VelneNix.Shared.BusinessLayer.Cache.Providers;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
+using VelneNix.Shared.BusinessLayer.Formatting.Managers;
+using VelneNix.Shared.ServiceLayer.Email;
+using Xunit;
+using ObjectType = VelneNix.Enterprise.BusinessLayer.Objects.Permission.PermissionObjectType;
+using Operation = VelneNix.Enterprise.BusinessLayer.Objects.Permission.PermissionOperation;
+using RuleType = VelneNix.Enterprise.ServiceLayer.Objects.SlApprovalRule.ApprovalRuleType;
+
+namespace VelneNix.Tests.Orders
+{
+    /// <summary>
+    /// What an order needs around it, made through the project's own calls with codes of its own:
+    /// a company with its currency, a department, a supplier, a payment term, the numbering schemes of
+    /// requisitions and orders, the buyer and two approvers, and the department's approval rules
+    /// (one step for Ann from 0, one for Bob from 1000). The host's settings for orders: the
+    /// advanced approval type, the custom-field containers of orders and their lines, the modules
+    /// (none of stock room and works orders shown unless listed), and
+    /// NotifyHost's (formats, mail to a pickup folder).
+    /// </summary>
+    internal sealed class Purchasing
+    {
+        /// <summary>
+        /// What an approver may do with the orders they approve.
+        /// </summary>
+        public static readonly (Operation, ObjectType)[] Approving = { (Operation.View, ObjectType.PurchaseOrderInstance), (Operation.Edit, ObjectType.PurchaseOrderInstance) };
+
+        public readonly User Admin = People.Save("Ada", ApprovalRuleJobTests.RuleAdministration.Append((Operation.Add, ObjectType.Term)).ToArray());
+        public readonly User Buyer = People.Save("Bea", (Operation.Add, ObjectType.PR), (Operation.Edit, ObjectType.PR),
+            (Operation.View, ObjectType.PurchaseOrderInstance), (Operation.Edit, ObjectType.PurchaseOrderInstance),
+            (Operation.View, ObjectType.PurchaseGoodsReceived), (Operation.Add, ObjectType.PurchaseGoodsReceived));
+        public readonly User Ann = People.Save("Ann", Approving);
+        public readonly User Bob = People.Save("Bob", Approving);
+        public readonly string Code = Guid.NewGuid().ToString("N").Substring(0, 5).ToUpperInvariant();
+        public Company Company;
+        public Currency Currency;
+        public Department Department;
+        public Supplier Supplier;
+        public Term Term;
+
+        static Purchasing()
+        {
+            NotificationsAndReports.NotifyHost.Use();
+        }
+
+        /// <summary>
+        /// Signs the user in behind the host's settings for orders until the result is disposed.
+        /// </summary>
+        public static IDisposable As(User user)
+        {
+            var signIn = People.SignIn(user);
+            var advanced = ApprovalRuleJobTests.Advanced();
+            var (attributeManager, emailManager) = (StaticProxy.AttributeManager, StaticProxy.EmailManager);
+            StaticProxy.EmailManager = new EnterpriseEmailManager();
+            StaticProxy.AttributeManager = new DefaultAttributeManager(new DefaultMemoryCacheProvider(), new DefaultFormattingManager(), new DefaultAttributeContainerManager());
+            var client = ShClientApplicationSettings.Instance;
+            if (client.Modules?.ModuleVisibility == null)
+                client.Modules = new ShModulesSettings { ModuleVisibility = new List<ShModule>() };
+            var containers = ShConfigurationManager.Instance.Attributes.Containers;
+            containers.Definitions = containers.Definitions ?? new List<ShAttributeContainerDefinition>();
+            foreach (var type in new[] { typeof(PurchaseRequestOrder), typeof(PurchaseRequestOrderItem) })
+                if (!containers.Definitions.Any(definition => definition.FullTypeName == type.FullName))
+                    containers.Definitions.Add(new ShAttributeContainerDefinition { Name = type.Name, FullTypeName = type.FullName, IsActive = true });
+            return new Undo(() =>
+            {
+                (StaticProxy.AttributeManager, StaticProxy.EmailManager) = (attributeManager, emailManager);
+                advanced.Dispose();
+                signIn.Dispose();
+            });
+        }
+
+        public Purchasing()
+        {
+            using (As(Admin))
+            {
+                Currency = new Currency { Name = "Pound " + Code, Symbol = "£", Code = 826, ThreeLetterCode = "GBP", Rate = 1m, IsActive = true };
+                Assert.True(Currency.Save());
+                Company = new Company { Name = "Company " + Code, Code = "C" + Code, BaseCurrencyId = Currency.Id, IsActive = true };
+                Assert.True(Company.Save());
+                Department = new Department { Name = "Department " + Code, Code = "D" + Code, CompanyId = Company.Id, IsActive = true };
+                Assert.True(Department.Save());
+                Supplier = new Supplier { Name = "Supplier " + Code, Code = "S" + Code, Email = $"orders.{Code}@supplier.example.com", IsActive = true };
+                Assert.True(Supplier.Save());
+                Term = new Term { Name = "30 days " + Code, Value = 30, CompanyId = Company.Id, IsActive = true };
+                Assert.Equal(Term.ValidationResult.Success, Term.Create(out _));
+                foreach (var (type, prefix) in new[] { (NumberScheme.SchemeType.Requisition, "REQ-"), (NumberScheme.SchemeType.Order, "PO-") })
+                    Assert.True(new NumberScheme { Type = type, TableName = "Purchase_Request_Order", Prefix = prefix, StartValue = 1, Padding = 3, IsCompanyCodeIncluded = true, IsActive = true, CompanyId = Company.Id }.Save());
+                Assert.Equal(SlApprovalRule.ValidationResult.Success, ApprovalRuleJobTests.Rule(Department.Id, 0m, ApprovalRuleJobTests.Step(1, RuleType.Generic, Ann)).Create(out _));
+                Assert.Equal(SlApprovalRule.ValidationResult.Success, ApprovalRuleJobTests.Rule(Department.Id, 1000m, ApprovalRuleJobTests.Step(1, RuleType.Generic, Bob)).Create(out _));
+            }
+        }
+
+        /// <summary>
+        /// A requisition of the department to the supplier with a line for each (quantity, price).
+        /// </summary>
+        public SlPurchaseRequestOrder Order(params (decimal Quantity, decimal Price)[] lines)
+        {
+            var order = new SlPurchaseRequestOrder
+            {
+                CompanyId = Company.Id, CompanyCode = Company.Code, DepartmentId = Department.Id, DepartmentName = Department.Name, SupplierId = Supplier.Id, SupplierName = Supplier.Name, SupplierEmail = Supplier.Email,
+                BaseCurrencyId = Currency.Id, OrderCurrencyId = Currency.Id, TermId = Term.Id, DeliveryDate = DateTime.UtcNow.Date.AddDays(7),
+            };
+            int n = 1;
+            foreach (var (quantity, price) in lines)
+                order.AddOrderItem(new SlPurchaseRequestOrderItem { Description = "Line " + n++, Quantity = quantity, Price = price, UnitOfMeasure = "each" });
+            return order;
+        }
+    }
+}
