@@ -53,11 +53,6 @@ CREATE TABLE "Supplier" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "Supplier_Get"("Id" integer) RETURNS SETOF "Supplier"
-LANGUAGE sql AS $$
-    SELECT * FROM "Supplier" t WHERE t."Id" = "Supplier_Get"."Id"
-$$;
-
 CREATE FUNCTION "Supplier_Insert"(INOUT "Id" integer, "Address" varchar, "AppliedToTotalIncludingVAT" boolean, "ApprovalStatus" integer, "AuthorizedBy" integer, "AuthorizedDate" timestamp, "Code" varchar, "Comment" varchar, "ContactEmail" varchar, "ContactName" varchar, "ContactPhone" varchar, "CurrencyId" integer, "CurrencyThreeLetterCode" varchar, "CurrentApprovalRuleStepId" integer, "CustomAddress" varchar, "DisableSupplierAcceptance" boolean, "DisableTrackIfSupplierHasOpenedEmail" boolean, "EarlyPaymentDiscount" boolean, "EditedBy" integer, "Email" varchar, "Fax" varchar, "FederalSunshineReportingClasification" integer, "GeneralLedgerId" integer, "Guid" uuid, "IntegrationType" varchar, "IsActive" boolean, "IsAutomaticForward" boolean, "IsAutomaticallyPrepopulated" boolean, "IsDeleted" boolean, "IsDummy" boolean, "IsLastApprovalInSetp" boolean, "Name" varchar, "NonPOSupplier" boolean, "NumOfDaysFromInvoiceDate" integer, "OnlineCatalogURL" varchar, "PercentageOfEarlyPaymentDiscount" numeric, "Phone" varchar, "PunchOutReference" varchar, "RejectedBy" integer, "RejectedComment" varchar, "RejectedDate" timestamp, "SageImported" boolean, "SingleCodeId" integer, "SupplierFriendlyName" varchar, "SupplierInvoiceTemplateIdentifier" varchar, "TermId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO "Supplier" ("Address", "AppliedToTotalIncludingVAT", "ApprovalStatus", "AuthorizedBy", "AuthorizedDate", "Code", "Comment", "ContactEmail", "ContactName", "ContactPhone", "CurrencyId", "CurrencyThreeLetterCode", "CurrentApprovalRuleStepId", "CustomAddress", "DisableSupplierAcceptance", "DisableTrackIfSupplierHasOpenedEmail", "EarlyPaymentDiscount", "EditedBy", "Email", "Fax", "FederalSunshineReportingClasification", "GeneralLedgerId", "Guid", "IntegrationType", "IsActive", "IsAutomaticForward", "IsAutomaticallyPrepopulated", "IsDeleted", "IsDummy", "IsLastApprovalInSetp", "Name", "NonPOSupplier", "NumOfDaysFromInvoiceDate", "OnlineCatalogURL", "PercentageOfEarlyPaymentDiscount", "Phone", "PunchOutReference", "RejectedBy", "RejectedComment", "RejectedDate", "SageImported", "SingleCodeId", "SupplierFriendlyName", "SupplierInvoiceTemplateIdentifier", "TermId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
@@ -89,4 +84,47 @@ INSERT INTO "Supplier" ("Name", "AppliedToTotalIncludingVAT", "ApprovalStatus", 
 CREATE FUNCTION "Supplier_GetByIsDummy"("IsDummy" boolean) RETURNS SETOF "Supplier"
 LANGUAGE sql AS $$
     SELECT * FROM "Supplier" s WHERE s."IsDummy" = "Supplier_GetByIsDummy"."IsDummy" AND NOT s."IsDeleted" ORDER BY s."Id" LIMIT 1
+$$;
+
+-- Suppliers with the names their entity reads beside the row: who asked for them (RequestByEmail,
+-- the creator), authorised and rejected them, their currency and terms. PL/pgSQL: those tables
+-- may load after this file.
+CREATE FUNCTION "Supplier_Rows"(ids integer[], "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1) RETURNS refcursor
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+DECLARE rows refcursor;
+BEGIN
+    OPEN rows FOR SELECT * FROM (SELECT t.*, c."User_EmailId" AS "RequestByEmail",
+            concat_ws(' ', a."User_FirstName", a."User_LastName") AS "AuthorizedByName", a."User_EmailId" AS "AuthorizedByEmail",
+            concat_ws(' ', r."User_FirstName", r."User_LastName") AS "RejectedByName", r."User_EmailId" AS "RejectedByEmail",
+            cu."Name" AS "CurrencyName", te."Name" AS "TermName"
+        FROM "Supplier" t LEFT JOIN "User_Master" c ON c."User_Id" = t."CreatedBy"
+            LEFT JOIN "User_Master" a ON a."User_Id" = t."AuthorizedBy" LEFT JOIN "User_Master" r ON r."User_Id" = t."RejectedBy"
+            LEFT JOIN "Currency" cu ON cu."Id" = t."CurrencyId" LEFT JOIN "Term" te ON te."Id" = t."TermId"
+        WHERE t."Id" = ANY(ids)) x
+        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(x) -> coalesce("OrderBy", 'Name') END DESC, to_jsonb(x) -> coalesce("OrderBy", 'Name'), x."Id"
+        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    RETURN rows;
+END
+$$;
+
+CREATE FUNCTION "Supplier_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT "Supplier_Rows"(ARRAY["Id"]) $$;
+
+-- The suppliers that can be ordered from: active, not archived, not the placeholder, and approved
+-- when suppliers go through approval.
+CREATE FUNCTION "Supplier_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "IsSupplierApprovalEnabled" boolean DEFAULT false, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "Supplier_Rows"(array_agg(s."Id"), $1, $2, $3, $4) FROM "Supplier" s
+    WHERE s."IsActive" AND NOT s."IsDeleted" AND NOT s."IsDummy" AND (NOT $5 OR s."ApprovalStatus" = 3)
+$$;
+
+-- The suppliers a user asked for (created), archived ones aside.
+CREATE FUNCTION "Supplier_GetByUserCreated"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "CreatedByUserId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "Supplier_Rows"(array_agg(s."Id"), $1, $2, $3, $4) FROM "Supplier" s
+    WHERE s."CreatedBy" = $5 AND NOT s."IsDeleted"
 $$;

@@ -18,11 +18,6 @@ CREATE TABLE "SupplierApproval" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "SupplierApproval_Get"("Id" integer) RETURNS SETOF "SupplierApproval"
-LANGUAGE sql AS $$
-    SELECT * FROM "SupplierApproval" t WHERE t."Id" = "SupplierApproval_Get"."Id"
-$$;
-
 CREATE FUNCTION "SupplierApproval_Insert"(INOUT "Id" integer, "ApplicationId" integer, "ApprovalRuleStepId" integer, "AsProxyOf" integer, "Date" timestamp, "DepartmentId" integer, "EditRevisionNumber" integer, "Notes" varchar, "NumberOfRequiredApprovers" integer, "ProxyUserFullName" varchar, "Status" integer, "StepNumber" integer, "SupplierId" integer, "Threshold" numeric, "UserId" integer, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO "SupplierApproval" ("ApplicationId", "ApprovalRuleStepId", "AsProxyOf", "Date", "DepartmentId", "EditRevisionNumber", "Notes", "NumberOfRequiredApprovers", "ProxyUserFullName", "Status", "StepNumber", "SupplierId", "Threshold", "UserId")
@@ -41,4 +36,40 @@ CREATE FUNCTION "SupplierApproval_Delete"("Id" integer, OUT "RowsAffected" integ
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "SupplierApproval" t WHERE t."Id" = "SupplierApproval_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- Supplier approvals with their approver's name and address and their step's type, in the order
+-- they were made unless asked otherwise.
+CREATE FUNCTION "SupplierApproval_Rows"(ids integer[], "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1) RETURNS refcursor
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+DECLARE rows refcursor;
+BEGIN
+    OPEN rows FOR SELECT * FROM (SELECT t.*, u."User_EmailId" AS "UserEmail", concat_ws(' ', u."User_FirstName", u."User_LastName") AS "UserFullName",
+            st."StepType"
+        FROM "SupplierApproval" t LEFT JOIN "User_Master" u ON u."User_Id" = t."UserId" LEFT JOIN "ApprovalRuleStep" st ON st."Id" = t."ApprovalRuleStepId"
+        WHERE t."Id" = ANY(ids)) x
+        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(x) -> coalesce("OrderBy", 'Id') END DESC, to_jsonb(x) -> coalesce("OrderBy", 'Id')
+        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    RETURN rows;
+END
+$$;
+
+CREATE FUNCTION "SupplierApproval_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT "SupplierApproval_Rows"(ARRAY["Id"]) $$;
+
+CREATE FUNCTION "SupplierApproval_GetBySupplier"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SupplierId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "SupplierApproval_Rows"(array_agg(a."Id"), $1, $2, $3, $4) FROM "SupplierApproval" a WHERE a."SupplierId" = $5
+$$;
+
+-- The approvals (status Approved) given to a supplier at a step.
+CREATE FUNCTION "SupplierApproval_GetBySupplierStepApproved"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SupplierId" integer DEFAULT NULL, "ApprovalRuleStepId" integer DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "SupplierApproval_Rows"(array_agg(a."Id"), $1, $2, $3, $4) FROM "SupplierApproval" a
+    WHERE a."SupplierId" = $5 AND a."ApprovalRuleStepId" = $6 AND a."Status" = 1
 $$;

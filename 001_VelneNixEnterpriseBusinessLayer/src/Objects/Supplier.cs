@@ -6,6 +6,7 @@ using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Base;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
+using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
 using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
@@ -22,7 +23,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     /// A supplier with its codes, terms and approval state.
     /// </summary>
     [Table("Supplier")]
-    public class Supplier : IntegrationBase, ISinglePrimaryKeyEntity, IAttributeContainer, IGuidIdentifiable
+    public class Supplier : IntegrationBase, ISinglePrimaryKeyEntity, IAttributeContainer, IGuidIdentifiable, IApprovable
     {
         #region Constants
 
@@ -358,7 +359,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 if (currentApprovalRuleStep == null && currentApprovalRuleStepId.HasValue && currentApprovalRuleStepId.Value != 0)
                 {
+                    // Read, as the approval reads the step's number and required approvers.
                     currentApprovalRuleStep = new ApprovalRuleStep(currentApprovalRuleStepId.Value);
+                    currentApprovalRuleStep.Load();
                 }
 
                 return currentApprovalRuleStep;
@@ -373,7 +376,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         public int? CurrentApprovalRuleStepId
         {
             get { return currentApprovalRuleStepId; }
-            set { currentApprovalRuleStepId = value; }
+            // The step read before belongs to the old id.
+            set { currentApprovalRuleStepId = value; currentApprovalRuleStep = null; }
         }
 
         public string CustomAddress
@@ -695,6 +699,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ApproveValidationResult.HasNoApprovalRights;
             }
 
+            if (ApprovalStatus != StatusOfApproval.Approved)
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Supplier_StatusNotCorrect_Message"));
+                return ApproveValidationResult.StatusNotCorrect;
+            }
+
             IsActive = true;
             AuditMessage = comments;
 
@@ -734,6 +744,16 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ApproveValidationResult.HasNoApprovalRights;
             }
 
+            // Each approver of a step approves once; the step is passed when as many approvers as
+            // it requires have approved.
+            var approvedInStep = new SupplierApprovalCollection(SupplierApprovalCollection.Filter.BySupplierStepApproved, Id, CurrentApprovalRuleStep.Id);
+            approvedInStep.Load();
+            if (approvedInStep.Any(approved => approved.UserId == User.CurrentUser.Id))
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Supplier_AlreadyApproved_Message"));
+                return ApproveValidationResult.AlreadyApproved;
+            }
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -744,8 +764,23 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         UserId = User.CurrentUser.Id,
                         Date = DateTime.UtcNow,
                         ApprovalRuleStepId = CurrentApprovalRuleStep.Id,
+                        StepNumber = CurrentApprovalRuleStep.StepNumber,
+                        NumberOfRequiredApprovers = CurrentApprovalRuleStep.NumberOfRequiredApprovers,
                         Status = SupplierApproval.ApprovalStatus.Approved
                     };
+
+                    if (approvedInStep.Count + 1 < CurrentApprovalRuleStep.NumberOfRequiredApprovers)
+                    {
+                        if (!approval.Save())
+                        {
+                            dbContext.Transaction.Rollback();
+                            validationMessages.Add(StaticProxy.Local.GetString("Admin", "Supplier_ApproveError_Message"));
+                            return ApproveValidationResult.Error;
+                        }
+
+                        dbContext.Transaction.Commit();
+                        return ApproveValidationResult.Success;
+                    }
 
                     var nextStep = GetNextApprovalRuleStep(CurrentApprovalRuleStep);
                     if (nextStep == null)
@@ -916,6 +951,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ApproveValidationResult.HasNoApprovalRights;
             }
 
+            if (ApprovalStatus != StatusOfApproval.Approved)
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Supplier_StatusNotCorrect_Message"));
+                return ApproveValidationResult.StatusNotCorrect;
+            }
+
             IsActive = false;
             AuditMessage = comments;
 
@@ -946,6 +987,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 validationMessages.Add(StaticProxy.Local.GetString("Admin", "Supplier_HasNoApprovalRights_Message"));
                 return ApproveValidationResult.HasNoApprovalRights;
+            }
+
+            if (ApprovalStatus != StatusOfApproval.Approved)
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Supplier_StatusNotCorrect_Message"));
+                return ApproveValidationResult.StatusNotCorrect;
             }
 
             ApprovalStatus = StatusOfApproval.WaitingForApproval;
@@ -987,14 +1034,45 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 }
                 else
                 {
+                    // The approvers the step's request goes to are those listed by the caller
+                    // (AddForwardForApproval); they are kept as forwarded approvals of the step.
+                    if (forwardForApprovals == null || forwardForApprovals.Count == 0)
+                    {
+                        validationMessages.Add(StaticProxy.Local.GetString("Admin", "Supplier_NoForwardToUser_Message"));
+                        return ForwardValidationResult.Error;
+                    }
+
                     ApprovalStatus = StatusOfApproval.ForwardForApproval;
-                    CurrentApprovalRuleStepId = firstStep.Id;
+                    CurrentApprovalRuleStep = firstStep;
                 }
 
                 AuditMessage = comment;
-                if (Update())
+                using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
                 {
-                    return ForwardValidationResult.Success;
+                    bool saved = Update();
+                    foreach (SupplierApproval forwarded in (IEnumerable<SupplierApproval>)forwardForApprovals ?? new SupplierApproval[0])
+                    {
+                        if (firstStep == null)
+                        {
+                            break;
+                        }
+
+                        forwarded.SupplierId = Id;
+                        forwarded.ApprovalRuleStepId = firstStep.Id;
+                        forwarded.StepNumber = firstStep.StepNumber;
+                        forwarded.NumberOfRequiredApprovers = firstStep.NumberOfRequiredApprovers;
+                        forwarded.Status = SupplierApproval.ApprovalStatus.Forwarded;
+                        forwarded.Date = DateTime.UtcNow;
+                        saved = saved && forwarded.Save();
+                    }
+
+                    if (saved)
+                    {
+                        dbContext.Transaction.Commit();
+                        return ForwardValidationResult.Success;
+                    }
+
+                    dbContext.Transaction.Rollback();
                 }
             }
             catch (Exception ex)
@@ -1012,9 +1090,19 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         /// </summary>
         public ApprovalRuleStep GetNextApprovalRuleStep(ApprovalRuleStep currentStep = null, decimal amount = 0m)
         {
-            var nextStep = new ApprovalRuleStep(ApprovalRuleStep.Filter.ByNext, ApprovalRule.Application.VelneNix, ApprovalRule.ApprovalRuleObject.Supplier, 0, amount, currentStep?.Id);
-            return nextStep.Load() ? nextStep : null;
+            return Extensions.GetNextApprovalRuleStep(this, currentStep, amount);
         }
+
+        // Suppliers are approved by the rules for all departments.
+        int? IApprovable.DepartmentId { get { return null; } set { } }
+
+        public ApprovalRule.Application ApprovalApplication => ApprovalRule.Application.VelneNix;
+
+        public ApprovalRule.ApprovalRuleObject ApprovalObject => ApprovalRule.ApprovalRuleObject.Supplier;
+
+        bool IApprovable.IsQuickApproval { get; set; }
+
+        public bool HasItemsWithControlTag(ControlTag.TagType controlTag) => false;
 
         /// <summary>
         /// Records the current user's rejection at the current step and closes the approval.

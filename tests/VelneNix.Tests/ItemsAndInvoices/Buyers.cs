@@ -24,7 +24,8 @@ namespace VelneNix.Tests.ItemsAndInvoices
     {
         static Buyers()
         {
-            SharedSettings.Use();
+            // Mail goes to the pickup folder of NotifyHost's e-mail settings.
+            VelneNix.Tests.NotificationsAndReports.NotifyHost.Use();
             // The enterprise module's settings, as a host ships them (its defaults).
             var moduleSettings = Path.Combine(SharedSettings.ClientFolder, "ModuleSettings.config");
             if (!File.Exists(moduleSettings)) File.WriteAllText(moduleSettings, "<ModuleSettings><ApplicationSettings /></ModuleSettings>");
@@ -40,6 +41,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
             ShUser.CurrentUser = new ShUser(1);
             StaticProxy.UserManager = new DefaultUserManager();
             StaticProxy.Logger = Log;
+            StaticProxy.EmailManager = StaticProxy.EmailManager ?? new VelneNix.Shared.ServiceLayer.Email.EnterpriseEmailManager();
             StaticProxy.AttributeManager = new DefaultAttributeManager(new DefaultMemoryCacheProvider(), null, new DefaultAttributeContainerManager());
             var containers = ShConfigurationManager.Instance.Attributes.Containers.Definitions;
             if (containers == null || !containers.Any(c => c.IsActive && c.FullTypeName == typeof(Item).FullName))
@@ -73,10 +75,18 @@ namespace VelneNix.Tests.ItemsAndInvoices
         public static string Unique(string prefix) => prefix + "-" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
         /// <summary>
-        /// Saves a user with a permission row for each right (all departments) and makes it the
-        /// current user.
+        /// Makes the user the one the layers act for, as a host's sign-in does.
         /// </summary>
-        public static User SignIn(params (Operation, ObjectType)[] rights)
+        public static void SignIn(User user)
+        {
+            User.currentUser = user;
+            ShUser.CurrentUser = user;
+        }
+
+        /// <summary>
+        /// Saves a user with a permission row for each right (all departments).
+        /// </summary>
+        public static User NewUser(params (Operation, ObjectType)[] rights)
         {
             var user = new User { Email = Unique("buyer") + "@example.com", FirstName = "Bea", LastName = "Buyer", IsActive = true };
             Assert.True(user.Save());
@@ -88,7 +98,16 @@ namespace VelneNix.Tests.ItemsAndInvoices
                 permissions.Add(permission);
             }
             user.UserPermissions = permissions;
-            User.currentUser = user;
+            return user;
+        }
+
+        /// <summary>
+        /// Saves a user with the rights given and signs it in.
+        /// </summary>
+        public static User SignIn(params (Operation, ObjectType)[] rights)
+        {
+            var user = NewUser(rights);
+            SignIn(user);
             return user;
         }
     }
