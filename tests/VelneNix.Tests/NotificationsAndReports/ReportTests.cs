@@ -12,8 +12,9 @@ using Xunit;
 namespace VelneNix.Tests.NotificationsAndReports
 {
     /// <summary>
-    /// SlReport with its columns, filters, sharing and favourites on the database, in a transaction
-    /// that is rolled back.
+    /// SlReport with its columns, filters, sharing and favourites on the database. Each of these
+    /// saves in a transaction of its own, which the test's does not undo, so a mark of the run
+    /// makes the names unique.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
     public class ReportTests
@@ -22,6 +23,8 @@ namespace VelneNix.Tests.NotificationsAndReports
         {
             NotifyHost.Use();
         }
+
+        private static readonly string Mark = System.Guid.NewGuid().ToString("N").Substring(0, 8);
 
         [Fact]
         public void ReportIsSavedWithItsColumnsFiltersAndUsersListedForWhomItIsSharedAndArchived()
@@ -34,8 +37,8 @@ namespace VelneNix.Tests.NotificationsAndReports
                     var bob = new User { Email = "bob@example.com", FirstName = "Bob", LastName = "Day", IsActive = true };
                     Assert.True(ann.Save() && bob.Save());
                     var placeholder = SlReport.PlaceholderType.ExpenditureReport;
-                    var spend = new SlReport { Name = "Spend by user", Placeholder = placeholder, ReportEntityTypeId = SlReport.ReportEntityType.SlQvReportUserExpenditure, IsActive = true, SharedWithSpecificUsers = true };
-                    var suppliers = new SlReport { Name = "Spend by supplier", Placeholder = placeholder, ReportEntityTypeId = SlReport.ReportEntityType.SlQvReportCompanyExpenditureBySupplier, IsActive = true, SharedWithAllUsers = true };
+                    var spend = new SlReport { Name = $"Spend by user {Mark}", Placeholder = placeholder, ReportEntityTypeId = SlReport.ReportEntityType.SlQvReportUserExpenditure, IsActive = true, SharedWithSpecificUsers = true };
+                    var suppliers = new SlReport { Name = $"Spend by supplier {Mark}", Placeholder = placeholder, ReportEntityTypeId = SlReport.ReportEntityType.SlQvReportCompanyExpenditureBySupplier, IsActive = true, SharedWithAllUsers = true };
                     Assert.Equal(SlReport.ValidationResult.Success, spend.Create(out var messages));
                     Assert.Equal(SlReport.ValidationResult.Success, suppliers.Create(out messages));
                     foreach (var (number, property) in new[] { (1, "Email"), (2, "TotalExpenditure") })
@@ -59,15 +62,15 @@ namespace VelneNix.Tests.NotificationsAndReports
                         return (SlReportCollection.Load(new SlObjectCollectionDescriptor(), filter, args) ?? new SlReport[0])
                             .Select(r => (r.Name, r.SharedOnlyWithMe, r.IsInFavorite)).ToList();
                     }
-                    Assert.Equal(new[] { ("Spend by supplier", (bool?)false, false), ("Spend by user", true, true) }, Listed(ann, SlReportCollection.Filter.Placeholder, placeholder, null));
-                    Assert.Equal(new[] { ("Spend by supplier", (bool?)false, false) }, Listed(bob, SlReportCollection.Filter.Placeholder, placeholder, null));
-                    Assert.Equal(new[] { ("Spend by user", (bool?)true, true) }, Listed(ann, SlReportCollection.Filter.FavoriteByUser, "user"));
+                    Assert.Equal(new[] { ($"Spend by supplier {Mark}", (bool?)false, false), ($"Spend by user {Mark}", true, true) }, Listed(ann, SlReportCollection.Filter.Placeholder, placeholder, Mark));
+                    Assert.Equal(new[] { ($"Spend by supplier {Mark}", (bool?)false, false) }, Listed(bob, SlReportCollection.Filter.Placeholder, placeholder, Mark));
+                    Assert.Equal(new[] { ($"Spend by user {Mark}", (bool?)true, true) }, Listed(ann, SlReportCollection.Filter.FavoriteByUser, "user " + Mark));
 
-                    stored.Name = "Spend by person";
+                    stored.Name = $"Spend by person {Mark}";
                     Assert.Equal(SlReport.ValidationResult.Success, stored.Update(out messages));
                     Assert.Equal(SlReport.ValidationResult.Success, suppliers.Archive(out messages));
-                    Assert.Equal(new[] { ("Spend by person", (bool?)true, true) }, Listed(ann, SlReportCollection.Filter.Placeholder, placeholder, "spend"));
-                    Assert.Empty(Listed(bob, SlReportCollection.Filter.Placeholder, placeholder, null));
+                    Assert.Equal(new[] { ($"Spend by person {Mark}", (bool?)true, true) }, Listed(ann, SlReportCollection.Filter.Placeholder, placeholder, $"SPEND BY PERSON {Mark}"));
+                    Assert.Empty(Listed(bob, SlReportCollection.Filter.Placeholder, placeholder, Mark));
                 }
                 finally
                 {
@@ -87,14 +90,14 @@ namespace VelneNix.Tests.NotificationsAndReports
                 {
                     StaticProxy.Local = new TemplateLocal(new Dictionary<string, string> { ["Report_NameNotUnique_Message"] = "A report of this name exists." });
                     SlReport New(string name) => new SlReport { Name = name, Placeholder = SlReport.PlaceholderType.ExpenditureReport, ReportEntityTypeId = SlReport.ReportEntityType.SlQvReportUserExpenditure, IsActive = true };
-                    var first = New("Monthly spend");
-                    var other = New("Yearly spend");
+                    var first = New($"Monthly spend {Mark}");
+                    var other = New($"Yearly spend {Mark}");
                     Assert.Equal(SlReport.ValidationResult.Success, first.Create(out var messages));
                     Assert.Equal(SlReport.ValidationResult.Success, other.Create(out messages));
 
-                    Assert.Equal(SlReport.ValidationResult.NameNotUnique, New("MONTHLY SPEND").Create(out messages));
+                    Assert.Equal(SlReport.ValidationResult.NameNotUnique, New($"MONTHLY SPEND {Mark}").Create(out messages));
                     Assert.Equal(new[] { "A report of this name exists." }, messages);
-                    other.Name = "Monthly spend";
+                    other.Name = $"Monthly spend {Mark}";
                     Assert.Equal(SlReport.ValidationResult.NameNotUnique, other.Update(out messages));
                     // Its own name, and the name of an archived report, are free.
                     Assert.Equal(SlReport.ValidationResult.Success, first.Update(out messages));
