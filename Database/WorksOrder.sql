@@ -31,9 +31,33 @@ CREATE TABLE "WorksOrder" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "WorksOrder_Get"("Id" integer) RETURNS SETOF "WorksOrder"
-LANGUAGE sql AS $$
-    SELECT * FROM "WorksOrder" t WHERE t."Id" = "WorksOrder_Get"."Id"
+-- What every read of WorksOrder selects: the row (t) with the columns its virtual columns read. Run as
+-- dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION "WorksOrder_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, d."CompanyId", dl."Name" AS "DeliveryName", dup."WorksOrderNumber" AS "DuplicateOfNumber",
+        concat_ws(' / ', d."Name", d."Code", c."Code") AS "DepartmentNameCodeCompanyCode",
+        concat_ws(' ', rq."User_FirstName", rq."User_LastName") AS "RequestedByFullName",
+        concat_ws(' ', au."User_FirstName", au."User_LastName") AS "ApprovedByFullName",
+        concat_ws(' ', ca."User_FirstName", ca."User_LastName") AS "CancelledByFullName",
+        concat_ws(' ', rj."User_FirstName", rj."User_LastName") AS "RejectedByFullName"
+    FROM "WorksOrder" t
+        LEFT JOIN "Department" d ON d."Id" = t."DepartmentId"
+        LEFT JOIN "Company" c ON c."Id" = d."CompanyId"
+        LEFT JOIN "DeliveryLocation" dl ON dl."Id" = t."DeliveryLocationId"
+        LEFT JOIN "WorksOrder" dup ON dup."Id" = t."DuplicateOfId"
+        LEFT JOIN "User_Master" rq ON rq."User_Id" = t."RequestedById"
+        LEFT JOIN "User_Master" au ON au."User_Id" = t."AuthorizedById"
+        LEFT JOIN "User_Master" ca ON ca."User_Id" = t."CancelledById"
+        LEFT JOIN "User_Master" rj ON rj."User_Id" = t."RejectedById"
+$q$ $f$;
+
+CREATE FUNCTION "WorksOrder_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION "WorksOrder_Insert"(INOUT "Id" integer, "AuthorizedById" integer, "AuthorizedDate" timestamp, "CancelledById" integer, "CancelledDate" timestamp, "CompanyNameCode" varchar, "CurrentApprovalRuleStepId" integer, "DeliveryAddress" varchar, "DeliveryId" integer, "DeliveryLocationId" integer, "DepartmentId" integer, "DepartmentNameCode" varchar, "DuplicateOfId" integer, "EmailGuidForOrderAuditTrail" uuid, "ForwardedToEmail" varchar, "ForwardedToFullName" varchar, "IncludeReasonForCancelling" boolean, "IsAutomaticForward" boolean, "IsDeleted" boolean, "IsLastApprovalInStep" boolean, "IsQuickApproval" boolean, "RejectedById" integer, "RejectedDate" timestamp, "RequestedById" integer, "RequestedDate" timestamp, "RequestedDeliveryDate" timestamp, "Status" integer, "WorksOrderNumber" varchar, OUT "RowsAffected" integer)

@@ -20,9 +20,23 @@ CREATE TABLE "WorksOrderApproval" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "WorksOrderApproval_Get"("Id" integer) RETURNS SETOF "WorksOrderApproval"
-LANGUAGE sql AS $$
-    SELECT * FROM "WorksOrderApproval" t WHERE t."Id" = "WorksOrderApproval_Get"."Id"
+-- What every read of WorksOrderApproval selects: the row (t) with the columns its virtual columns read. Run as
+-- dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION "WorksOrderApproval_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, u."User_EmailId" AS "UserEmail", concat_ws(' ', u."User_FirstName", u."User_LastName") AS "UserFullName",
+        concat_ws(' ', p."User_FirstName", p."User_LastName") AS "AsProxyOfFullName"
+    FROM "WorksOrderApproval" t
+        LEFT JOIN "User_Master" u ON u."User_Id" = t."UserId"
+        LEFT JOIN "User_Master" p ON p."User_Id" = t."AsProxyOf"
+$q$ $f$;
+
+CREATE FUNCTION "WorksOrderApproval_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"("WorksOrderApproval_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION "WorksOrderApproval_Insert"(INOUT "Id" integer, "ApplicationId" integer, "ApprovalRuleStepId" integer, "ApprovalType" integer, "AsProxyOf" integer, "AsProxyOfEmailId" varchar, "CurrentWorksOrderId" integer, "Date" timestamp, "DepartmentId" integer, "EditRevisionNumber" integer, "InheritApprovePermissions" boolean, "Notes" varchar, "NumberOfRequiredApprovers" integer, "Status" integer, "StepNumber" integer, "UserId" integer, "WorksOrderId" integer, OUT "RowsAffected" integer)
@@ -43,4 +57,13 @@ CREATE FUNCTION "WorksOrderApproval_Delete"("Id" integer, OUT "RowsAffected" int
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "WorksOrderApproval" t WHERE t."Id" = "WorksOrderApproval_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+CREATE FUNCTION "WorksOrderApproval_GetByWorksOrder"("WorksOrderId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrderApproval_Select"() || ' WHERE t."WorksOrderId" = ($1->>''WorksOrderId'')::integer',
+        jsonb_build_object('WorksOrderId', "WorksOrderId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
 $$;

@@ -16,9 +16,31 @@ CREATE TABLE "WorksOrderItem" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "WorksOrderItem_Get"("Id" integer) RETURNS SETOF "WorksOrderItem"
-LANGUAGE sql AS $$
-    SELECT * FROM "WorksOrderItem" t WHERE t."Id" = "WorksOrderItem_Get"."Id"
+-- What every read of WorksOrderItem selects: the row (t) with the columns its virtual columns read. Run as
+-- dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION "WorksOrderItem_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, w."WorksOrderNumber", w."Status", w."RequestedDeliveryDate",
+        t."Quantity" - coalesce(t."QuantityReceived", 0) AS "QuantityRemaining",
+        i."Item_Name" AS "ItemName", u."Symbol" AS "UnitOfMeasureSymbol",
+        concat_ws(' ', rq."User_FirstName", rq."User_LastName") AS "RequestedByFullName",
+        concat_ws(' ', rq."User_FirstName", rq."User_LastName") AS "FullName",
+        concat_ws(' / ', d."Name", d."Code", c."Code") AS "DepartmentNameCodeCompanyCode"
+    FROM "WorksOrderItem" t
+        JOIN "WorksOrder" w ON w."Id" = t."WorksOrderId"
+        LEFT JOIN "Item" i ON i."Item_ID" = t."ItemId"
+        LEFT JOIN "UnitOfMeasure" u ON u."Id" = t."UnitOfMeasureId"
+        LEFT JOIN "User_Master" rq ON rq."User_Id" = w."RequestedById"
+        LEFT JOIN "Department" d ON d."Id" = w."DepartmentId"
+        LEFT JOIN "Company" c ON c."Id" = d."CompanyId"
+$q$ $f$;
+
+CREATE FUNCTION "WorksOrderItem_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"("WorksOrderItem_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION "WorksOrderItem_Insert"(INOUT "Id" integer, "Comment" varchar, "ConnectedToPOItem" boolean, "CurrentWorksOrderId" integer, "IsAuthorized" boolean, "IsRejected" boolean, "ItemId" integer, "Quantity" numeric, "QuantityReceived" numeric, "RejectedById" integer, "RejectedDate" timestamp, "UnitOfMeasureId" integer, "WorksOrderId" integer, OUT "RowsAffected" integer)
@@ -39,4 +61,13 @@ CREATE FUNCTION "WorksOrderItem_Delete"("Id" integer, OUT "RowsAffected" integer
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "WorksOrderItem" t WHERE t."Id" = "WorksOrderItem_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+CREATE FUNCTION "WorksOrderItem_GetByWorksOrder"("WorksOrderId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrderItem_Select"() || ' WHERE t."WorksOrderId" = ($1->>''WorksOrderId'')::integer',
+        jsonb_build_object('WorksOrderId', "WorksOrderId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
 $$;

@@ -35,3 +35,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."WorksOrderAuditTrail" t WHERE t."Id" = "WorksOrderAuditTrail_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION shared."WorksOrderAuditTrail_GetByWorksOrder"("WorksOrderId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM shared."WorksOrderAuditTrail" t' || ' WHERE t."WorksOrderId" = ($1->>''WorksOrderId'')::integer',
+        jsonb_build_object('WorksOrderId', "WorksOrderId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
+using VelneNix.Enterprise.BusinessLayer.Interfaces;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
+using VelneNix.Enterprise.BusinessLayer.Objects.ObjectCollections;
+using VelneNix.Enterprise.BusinessLayer.Shared;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Attributes.Interfaces;
 using VelneNix.Shared.BusinessLayer.Attributes.NonDb;
@@ -20,7 +23,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     /// A works order with its lines and approval.
     /// </summary>
     [Table("WorksOrder")]
-    public class WorksOrder : PersistentEntity, ISinglePrimaryKeyEntity, IAttributeContainer
+    public class WorksOrder : PersistentEntity, ISinglePrimaryKeyEntity, IAttributeContainer, IApprovable
     {
         #region Fields
 
@@ -703,13 +706,37 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         /// <summary>
-        /// The step that follows the given one in the rule that applies to this record's
-        /// department; with no step given, the rule's first step. Null when there is none.
+        /// The step that follows the given one among the steps of the rules that apply to this
+        /// record's department; with no step given, the first step. Null when there is none.
         /// </summary>
         public ApprovalRuleStep GetNextApprovalRuleStep(ApprovalRuleStep currentStep = null)
         {
-            var nextStep = new ApprovalRuleStep(ApprovalRuleStep.Filter.ByNext, ApprovalRule.Application.WorksOrder, ApprovalRule.ApprovalRuleObject.WorksOrder, DepartmentId ?? 0, 0m, currentStep?.Id);
-            return nextStep.Load() ? nextStep : null;
+            return Extensions.GetNextApprovalRuleStep(this, currentStep);
+        }
+
+        public ApprovalRule.Application ApprovalApplication => ApprovalRule.Application.WorksOrder;
+
+        public ApprovalRule.ApprovalRuleObject ApprovalObject => ApprovalRule.ApprovalRuleObject.WorksOrder;
+
+        /// <summary>
+        /// Whether a line's item carries the tag (material and capital steps apply only then).
+        /// </summary>
+        public bool HasItemsWithControlTag(ControlTag.TagType controlTag)
+        {
+            OrderItems.Load();
+            return OrderItems.Where(item => item.ItemId.HasValue).Any(item =>
+            {
+                var tags = new ItemControlTagCollection(ItemControlTagCollection.Filter.ByItem, item.ItemId.Value);
+                return tags.Load() && tags.Any(tag => tag.Type == controlTag);
+            });
+        }
+
+        /// <summary>
+        /// Saves the order's lines that have no row yet.
+        /// </summary>
+        private bool SaveNewItems()
+        {
+            return orderItems == null || orderItems.Where(item => !item.Exists).All(item => { item.WorksOrderId = Id; return item.Save(); });
         }
 
         public bool HasActiveCompany()
@@ -800,7 +827,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!(Id == 0 ? Save() : Update()))
+                    if (!(Id == 0 ? Save() : Update()) || !SaveNewItems())
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "WorksOrder_EditError_Message"));

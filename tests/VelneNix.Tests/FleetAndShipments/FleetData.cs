@@ -6,6 +6,9 @@ using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Tests.Shared;
 using VelneNix.Shared.BusinessLayer;
+using VelneNix.Shared.BusinessLayer.Attributes.Managers;
+using VelneNix.Shared.BusinessLayer.Cache.Providers;
+using VelneNix.Shared.BusinessLayer.Formatting.Managers;
 using VelneNix.Shared.BusinessLayer.Logging;
 using VelneNix.Shared.BusinessLayer.User.Managers;
 using VelneNix.Shared.ServiceLayer.Email;
@@ -34,6 +37,15 @@ namespace VelneNix.Tests.FleetAndShipments
             StaticProxy.UserManager = StaticProxy.UserManager ?? new DefaultUserManager();
             StaticProxy.Logger = StaticProxy.Logger ?? new NLogger();
             StaticProxy.EmailManager = StaticProxy.EmailManager ?? new EnterpriseEmailManager();
+            // The entities that carry user-defined fields, as the item tests set them (items and
+            // suppliers; none of this folder's entities).
+            var attributes = Path.Combine(SharedSettings.ApplicationFolder, "Attribute.config");
+            if (!File.Exists(attributes))
+                File.WriteAllText(attributes, "<Attributes><AttributeContainers><Definitions>"
+                    + "<Definition Name=\"Item\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Item</Type></Definition>"
+                    + "<Definition Name=\"Supplier\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Supplier</Type></Definition>"
+                    + "</Definitions></AttributeContainers></Attributes>");
+            StaticProxy.AttributeManager = StaticProxy.AttributeManager ?? new DefaultAttributeManager(new DefaultMemoryCacheProvider(), new DefaultFormattingManager(), new DefaultAttributeContainerManager());
         }
 
         private static readonly Lazy<User> admin = new Lazy<User>(() => NewUser("admin", isSystem: true));
@@ -53,6 +65,19 @@ namespace VelneNix.Tests.FleetAndShipments
             var user = new User { Email = Unique(name) + "@example.com", FirstName = name, LastName = "Fleet", IsActive = true, IsSystem = isSystem, DepartmentId = departmentId };
             Assert.True(user.Save());
             return user;
+        }
+
+        /// <summary>
+        /// A saved, active department of a new active company.
+        /// </summary>
+        public static Department NewDepartment()
+        {
+            ActAs(Admin);
+            var company = new Company { Name = Unique("company"), Code = Unique("C"), IsActive = true };
+            Assert.True(company.Save());
+            var department = new Department { Name = Unique("department"), Code = Unique("D"), CompanyId = company.Id, IsActive = true };
+            Assert.True(department.Save());
+            return department;
         }
 
         /// <summary>
