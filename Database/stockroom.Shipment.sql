@@ -46,3 +46,27 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."Shipment" t WHERE t."Id" = "Shipment_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The shipment going under a track number (Shipment.Load by ShipmentTrackNumber).
+CREATE FUNCTION stockroom."Shipment_GetByShipmentTrackNumber"("ShipmentTrackNumber" varchar) RETURNS SETOF stockroom."Shipment"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."Shipment" t WHERE t."ShipmentTrackNumber" = "Shipment_GetByShipmentTrackNumber"."ShipmentTrackNumber"
+    ORDER BY t."Id" LIMIT 1
+$$;
+
+-- The stock requisition's shipment still in creation.
+CREATE FUNCTION stockroom."Shipment_GetInCreationByStockRequisition"("StockRequisition" integer) RETURNS SETOF stockroom."Shipment"
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."Shipment" t
+    WHERE t."StockRequisitionId" = "Shipment_GetInCreationByStockRequisition"."StockRequisition" AND t."ShipmentStatus" = 1
+    ORDER BY t."Id" DESC LIMIT 1
+$$;
+
+CREATE FUNCTION stockroom."Shipment_GetByStockRequisition"("StockRequisitionId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."Shipment" t' || ' WHERE t."StockRequisitionId" = ($1->>''StockRequisitionId'')::integer',
+        jsonb_build_object('StockRequisitionId', "StockRequisitionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

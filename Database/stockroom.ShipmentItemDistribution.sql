@@ -24,9 +24,24 @@ CREATE TABLE stockroom."ShipmentItemDistribution" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."ShipmentItemDistribution_Get"("Id" integer) RETURNS SETOF stockroom."ShipmentItemDistribution"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."ShipmentItemDistribution" t WHERE t."Id" = "ShipmentItemDistribution_Get"."Id"
+-- What every read of ShipmentItemDistribution selects: the row (t) with the columns its virtual columns read. Run as
+-- dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."ShipmentItemDistribution_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, ls."Name" AS "LocationSectionName", ia."Description" AS "ItemAccountName",
+        b."BatchIdentifier", b."BatchExpirationDate", b."ReceivedDate", b."Quantity" AS "AvailableQuantity"
+    FROM stockroom."ShipmentItemDistribution" t
+        LEFT JOIN stockroom."LocationSection" ls ON ls."Id" = t."LocationSectionId"
+        LEFT JOIN "ItemAccount" ia ON ia."Id" = t."ItemAccountId"
+        LEFT JOIN stockroom."StockItemBatch" b ON b."Id" = t."StockItemBatchId"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."ShipmentItemDistribution_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."ShipmentItemDistribution_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."ShipmentItemDistribution_Insert"(INOUT "Id" integer, "IsShipped" boolean, "ItemAccountId" integer, "ItemCode" varchar, "ItemHasExpirationDate" boolean, "ItemHasIdentifier" boolean, "ItemHasServiceDate" boolean, "ItemName" varchar, "LocationSectionId" integer, "QuantityReceived" numeric, "QuantitySent" numeric, "ShipmentId" integer, "StockItemBatchId" integer, "StockItemDistributionId" integer, "StockRequisitionItemId" integer, "TransferDate" timestamp, "TransferNumber" varchar, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -47,4 +62,13 @@ CREATE FUNCTION stockroom."ShipmentItemDistribution_Delete"("Id" integer, OUT "R
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."ShipmentItemDistribution" t WHERE t."Id" = "ShipmentItemDistribution_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+CREATE FUNCTION stockroom."ShipmentItemDistribution_GetByShipment"("ShipmentId" integer, "IsShipped" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."ShipmentItemDistribution_Select"() || ' WHERE t."ShipmentId" = ($1->>''ShipmentId'')::integer AND (($1->>''IsShipped'')::boolean IS NULL OR t."IsShipped" = ($1->>''IsShipped'')::boolean)',
+        jsonb_build_object('ShipmentId', "ShipmentId", 'IsShipped', "IsShipped"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
 $$;

@@ -9,9 +9,22 @@ CREATE TABLE stockroom."ShipmentItemDistributionDetail" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."ShipmentItemDistributionDetail_Get"("Id" integer) RETURNS SETOF stockroom."ShipmentItemDistributionDetail"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."ShipmentItemDistributionDetail" t WHERE t."Id" = "ShipmentItemDistributionDetail_Get"."Id"
+-- What every read of ShipmentItemDistributionDetail selects: the row (t) with the columns its virtual columns read. Run as
+-- dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."ShipmentItemDistributionDetail_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, i."Booked", i."ExpirationDate" AS "ExpiryDate", i."Identifier", i."Information", i."OperatorUserId",
+        i."OwnerDepartmentId", i."ServiceDate"
+    FROM stockroom."ShipmentItemDistributionDetail" t
+        LEFT JOIN stockroom."StockItemInstanceInfo" i ON i."Id" = t."StockItemInstanceInfoId"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."ShipmentItemDistributionDetail_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."ShipmentItemDistributionDetail_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."ShipmentItemDistributionDetail_Insert"(INOUT "Id" integer, "IsShipped" boolean, "LocationSectionId" integer, "ShipmentItemDistributionId" integer, "StockItemBatchId" integer, "StockItemInstanceInfoId" integer, OUT "RowsAffected" integer)
@@ -32,4 +45,13 @@ CREATE FUNCTION stockroom."ShipmentItemDistributionDetail_Delete"("Id" integer, 
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."ShipmentItemDistributionDetail" t WHERE t."Id" = "ShipmentItemDistributionDetail_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+CREATE FUNCTION stockroom."ShipmentItemDistributionDetail_GetByShipmentItemDistribution"("ShipmentItemDistributionId" integer, "IsShipped" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."ShipmentItemDistributionDetail_Select"() || ' WHERE t."ShipmentItemDistributionId" = ($1->>''ShipmentItemDistributionId'')::integer AND (($1->>''IsShipped'')::boolean IS NULL OR t."IsShipped" = ($1->>''IsShipped'')::boolean)',
+        jsonb_build_object('ShipmentItemDistributionId', "ShipmentItemDistributionId", 'IsShipped', "IsShipped"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
 $$;

@@ -31,3 +31,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."ShipmentPackage" t WHERE t."Id" = "ShipmentPackage_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION stockroom."ShipmentPackage_GetByShipment"("ShipmentId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."ShipmentPackage" t' || ' WHERE t."ShipmentId" = ($1->>''ShipmentId'')::integer',
+        jsonb_build_object('ShipmentId', "ShipmentId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -34,3 +34,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."ShipmentPackageActivity" t WHERE t."Id" = "ShipmentPackageActivity_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION stockroom."ShipmentPackageActivity_GetByShipmentPackage"("ShipmentPackageId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."ShipmentPackageActivity" t' || ' WHERE t."ShipmentPackageId" = ($1->>''ShipmentPackageId'')::integer',
+        jsonb_build_object('ShipmentPackageId', "ShipmentPackageId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -12,15 +12,31 @@ CREATE TABLE stockroom."ShipmentReceiving" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."ShipmentReceiving_Get"("Id" integer) RETURNS SETOF stockroom."ShipmentReceiving"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."ShipmentReceiving" t WHERE t."Id" = "ShipmentReceiving_Get"."Id"
+-- What every read of ShipmentReceiving selects: the row (t) with the columns its virtual columns read. Run as
+-- dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."ShipmentReceiving_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, concat_ws(' ', u."User_FirstName", u."User_LastName") AS "CreatedByName"
+    FROM stockroom."ShipmentReceiving" t
+        LEFT JOIN "User_Master" u ON u."User_Id" = t."CreatedBy"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."ShipmentReceiving_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."ShipmentReceiving_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."ShipmentReceiving_Insert"(INOUT "Id" integer, "ReceivingDate" timestamp, "ReceivingNumber" integer, "ShipmentId" integer, "StockRequisitionId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO stockroom."ShipmentReceiving" ("ReceivingDate", "ReceivingNumber", "ShipmentId", "StockRequisitionId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
-        VALUES ("ShipmentReceiving_Insert"."ReceivingDate", "ShipmentReceiving_Insert"."ReceivingNumber", "ShipmentReceiving_Insert"."ShipmentId", "ShipmentReceiving_Insert"."StockRequisitionId", "ShipmentReceiving_Insert"."CreatedBy", "ShipmentReceiving_Insert"."CreatedOn", "ShipmentReceiving_Insert"."ModifiedBy", "ShipmentReceiving_Insert"."ModifiedOn")
+        VALUES ("ShipmentReceiving_Insert"."ReceivingDate",
+            -- Unless one is given, the receiving takes the next number among the shipment's.
+            CASE WHEN coalesce("ShipmentReceiving_Insert"."ReceivingNumber", 0) = 0
+                THEN (SELECT count(*)::integer + 1 FROM stockroom."ShipmentReceiving" r WHERE r."ShipmentId" = "ShipmentReceiving_Insert"."ShipmentId")
+                ELSE "ShipmentReceiving_Insert"."ReceivingNumber" END, "ShipmentReceiving_Insert"."ShipmentId", "ShipmentReceiving_Insert"."StockRequisitionId", "ShipmentReceiving_Insert"."CreatedBy", "ShipmentReceiving_Insert"."CreatedOn", "ShipmentReceiving_Insert"."ModifiedBy", "ShipmentReceiving_Insert"."ModifiedOn")
         RETURNING "Id", 1
 $$;
 
@@ -35,4 +51,13 @@ CREATE FUNCTION stockroom."ShipmentReceiving_Delete"("Id" integer, OUT "RowsAffe
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."ShipmentReceiving" t WHERE t."Id" = "ShipmentReceiving_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+CREATE FUNCTION stockroom."ShipmentReceiving_GetByShipmentId"("ShipmentId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."ShipmentReceiving_Select"() || ' WHERE t."ShipmentId" = ($1->>''ShipmentId'')::integer',
+        jsonb_build_object('ShipmentId', "ShipmentId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
 $$;

@@ -35,3 +35,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."ShipmentReceivingDistribution" t WHERE t."Id" = "ShipmentReceivingDistribution_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION stockroom."ShipmentReceivingDistribution_GetByShipmentReceiving"("ShipmentReceivingId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."ShipmentReceivingDistribution" t' || ' WHERE t."ShipmentReceivingId" = ($1->>''ShipmentReceivingId'')::integer',
+        jsonb_build_object('ShipmentReceivingId', "ShipmentReceivingId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -30,3 +30,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."ShipmentReceivingDistributionDetail" t WHERE t."Id" = "ShipmentReceivingDistributionDetail_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION stockroom."ShipmentReceivingDistributionDetail_GetByShipmentReceivingDistribution"("ShipmentReceivingDistributionId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."ShipmentReceivingDistributionDetail" t' || ' WHERE t."ShipmentReceivingDistributionId" = ($1->>''ShipmentReceivingDistributionId'')::integer',
+        jsonb_build_object('ShipmentReceivingDistributionId', "ShipmentReceivingDistributionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

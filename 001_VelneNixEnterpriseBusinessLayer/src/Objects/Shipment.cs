@@ -110,7 +110,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 if (distributions == null && Id != 0)
                 {
-                    distributions = new ShipmentItemDistributionCollection(ShipmentItemDistributionCollection.Filter.ByShipment, Id);
+                    distributions = new ShipmentItemDistributionCollection(ShipmentItemDistributionCollection.Filter.ByShipment, Id, null);
                 }
 
                 return distributions;
@@ -284,7 +284,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
-
+            ShipmentStatus = Status.Historic;
             AuditAction = AuditableAction.Archive;
 
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
@@ -345,11 +345,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            if (!IsShipmentTrackNumberUnique())
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Shipment_ShipmentTrackNumberNotUnique_Message"));
+                return ValidationResult.ShipmentTrackNumberNotUnique;
+            }
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
                 {
-                    if (!Save())
+                    if (!Save() || !SaveNewLines())
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "Shipment_AddError_Message"));
@@ -415,6 +421,36 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         /// <summary>
+        /// No other shipment goes under this track number.
+        /// </summary>
+        private bool IsShipmentTrackNumberUnique()
+        {
+            var other = new Shipment(Filter.ByShipmentTrackNumber, ShipmentTrackNumber);
+            return !other.Load() || other.Id == Id;
+        }
+
+        /// <summary>
+        /// Saves what was added to the shipment and has no row yet: its distributions with their
+        /// details, its packages with their activities.
+        /// </summary>
+        private bool SaveNewLines()
+        {
+            return SaveNew(distributions, distribution => distribution.ShipmentId = Id,
+                       distribution => SaveNew(distribution.ShipmentDistributionDetails, detail => detail.ShipmentItemDistributionId = distribution.Id))
+                   && SaveNew(shipmentPackages, package => package.ShipmentId = Id,
+                       package => SaveNew(package.ShipmentPackageActivities, activity => activity.ShipmentPackageId = package.Id));
+        }
+
+        /// <summary>
+        /// Saves the lines that have no row yet, each made the parent's first, then their own lines.
+        /// </summary>
+        internal static bool SaveNew<T>(IEnumerable<T> lines, Action<T> belong, Func<T, bool> saveOwnLines = null) where T : PersistentEntity
+        {
+            return lines == null || lines.Where(line => !line.Exists).ToList()
+                       .All(line => { belong(line); return line.Save() && (saveOwnLines == null || saveOwnLines(line)); });
+        }
+
+        /// <summary>
         /// Inserts a new row or updates the existing one, then moves the files staged under the
         /// temporary folder into this record's folder. A failed move rolls the row back.
         /// </summary>
@@ -432,7 +468,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!(Id == 0 ? Save() : Update()))
+                    if (!(Id == 0 ? Save() : Update()) || !SaveNewLines())
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "Shipment_EditError_Message"));
@@ -470,11 +506,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            if (!IsShipmentTrackNumberUnique())
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Shipment_ShipmentTrackNumberNotUnique_Message"));
+                return ValidationResult.ShipmentTrackNumberNotUnique;
+            }
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
                 {
-                    if (!Update())
+                    if (!Update() || !SaveNewLines())
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "Shipment_EditError_Message"));

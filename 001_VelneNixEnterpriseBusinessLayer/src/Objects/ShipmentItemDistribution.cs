@@ -189,7 +189,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 if (shipmentDistributionDetails == null && Id != 0)
                 {
-                    shipmentDistributionDetails = new ShipmentItemDistributionDetailCollection(ShipmentItemDistributionDetailCollection.Filter.ByShipmentItemDistribution, Id);
+                    shipmentDistributionDetails = new ShipmentItemDistributionDetailCollection(ShipmentItemDistributionDetailCollection.Filter.ByShipmentItemDistribution, Id, null);
                 }
 
                 return shipmentDistributionDetails;

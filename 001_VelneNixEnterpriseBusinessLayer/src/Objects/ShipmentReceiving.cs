@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
@@ -129,7 +130,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!(Id == 0 ? Save() : Update()))
+                    if (!(Id == 0 ? Save() : Update()) || !ReceiveNewLines())
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "ShipmentReceiving_EditError_Message"));
@@ -155,6 +156,36 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return false;
                 }
             }
+        }
+
+        /// <summary>
+        /// Saves the received lines that have no row yet, with their details; books each line's
+        /// quantity as received on the shipment's distribution, and marks the shipment partially
+        /// or fully received by this receiving.
+        /// </summary>
+        private bool ReceiveNewLines()
+        {
+            var received = new Shipment(ShipmentId);
+            if (!received.Load() || !received.Distributions.Load())
+            {
+                return false;
+            }
+
+            bool saved = Shipment.SaveNew(receivingDistributions, line => line.ShipmentReceivingId = Id, line =>
+            {
+                var distribution = received.Distributions.FirstOrDefault(shipped => shipped.Id == line.ShipmentItemDistributionId);
+                if (distribution == null)
+                {
+                    return false;
+                }
+
+                distribution.QuantityReceived += line.Quantity;
+                return distribution.Update() && Shipment.SaveNew(line.ShipmentReceivingDistributionDetails, detail => detail.ShipmentReceivingDistributionId = line.Id);
+            });
+
+            received.ShipmentStatus = received.Distributions.All(shipped => shipped.QuantityReceived >= shipped.QuantitySent) ? Shipment.Status.FullyReceived : Shipment.Status.PartiallyReceived;
+            received.ShipmentReceivingId = Id;
+            return saved && received.Update();
         }
 
         public ValidationResult Update(out List<string> validationMessages)
