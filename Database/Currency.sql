@@ -40,3 +40,16 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "Currency" t WHERE t."Id" = "Currency_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- Every row (CurrencyCollection.All, which RequireInitialization counts), paging as in shared.Schedule_GetAll.
+CREATE OR REPLACE FUNCTION "Currency_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "Currency";
+    OPEN "Rows" FOR EXECUTE format('SELECT * FROM "Currency" ORDER BY %I %s LIMIT $1 OFFSET $2',
+            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

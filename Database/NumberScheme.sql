@@ -44,3 +44,16 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "NumberScheme" t WHERE t."Id" = "NumberScheme_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- Every row (NumberSchemeCollection.All, which RequireInitialization counts), paging as in shared.Schedule_GetAll.
+CREATE OR REPLACE FUNCTION "NumberScheme_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "NumberScheme";
+    OPEN "Rows" FOR EXECUTE format('SELECT * FROM "NumberScheme" ORDER BY %I %s LIMIT $1 OFFSET $2',
+            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

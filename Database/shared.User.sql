@@ -55,3 +55,17 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."User" t WHERE t."Id" = "User_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- ShUser.ByUsername: the account with this user name (any case).
+CREATE FUNCTION shared."User_GetByUserName"("Username" varchar) RETURNS SETOF shared."User"
+LANGUAGE sql AS $$
+    SELECT * FROM shared."User" u WHERE lower(u."Username") = lower("User_GetByUserName"."Username") ORDER BY u."Id" LIMIT 1
+$$;
+
+-- The system user, Id 1: the user the internal application's token stands for (TokenAuthorization)
+-- and the audit trail's user when no one is signed in.
+INSERT INTO shared."User" ("Id", "Guid", "Username", "FirstName", "LastName", "IsLocked", "IsSystem", "IsDeleted",
+        "PasswordResetGuid", "CountLoginFailed", "ClientGuid", "IsActive", "IsArchived", "UseSSO", "LastLoginProxy", "CreatedBy", "CreatedOn")
+    VALUES (1, gen_random_uuid(), 'system', 'System', '', false, true, false, gen_random_uuid(), 0, gen_random_uuid(), true, false, false, 0, 1, now())
+    ON CONFLICT DO NOTHING;
+SELECT setval(pg_get_serial_sequence('shared."User"', 'Id'), (SELECT max("Id") FROM shared."User"));
