@@ -93,3 +93,12 @@ LANGUAGE sql AS $$
         'a."EntityType" = $1 AND a."EntityId" = $2 AND ($4 = ''%%'' OR a."Value" ILIKE $4 OR a."OldValue" ILIKE $4 OR a."userFullName" ILIKE $4)',
         "EntityType", "EntityId", NULL, "SearchString")
 $$;
+
+CREATE FUNCTION shared."AuditTrail_Get"("Id" integer)
+RETURNS TABLE ("Id" integer, "EntityId" integer, "EntityType" integer, "UserId" integer, "Timestamp" timestamp,
+    "Value" varchar, "OldValue" varchar, "Action" integer, "userFullName" text)
+LANGUAGE sql AS $$
+    SELECT a.*, concat_ws(' ', u."User_FirstName", u."User_LastName")
+        FROM shared."AuditTrail" a LEFT JOIN "User_Master" u ON u."User_Id" = a."UserId"
+        WHERE a."Id" = "AuditTrail_Get"."Id"
+$$;
