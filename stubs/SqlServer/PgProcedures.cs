@@ -250,7 +250,7 @@ public static class PgProcedures
 
     /// <summary>Runs work in a transaction of its own, or in a savepoint of the client's transaction,
     /// so that an error undoes only this call, as a failed statement does in SQL Server.</summary>
-    static void InOwnTransaction(TdsSession session, Action work)
+    internal static void InOwnTransaction(TdsSession session, Action work)
     {
         var inTransaction = session.InTransaction;
         session.Postgres(inTransaction ? "SAVEPOINT tds_call" : "BEGIN");

@@ -19,6 +19,7 @@
 //  - The client's BeginTransaction/Commit/Rollback become BEGIN/COMMIT/ROLLBACK. A call outside a
 //    transaction runs in one of its own.
 //  - A text command (CommandType.Text) runs as given.
+//  - SqlBulkCopy's rows go into the table of the destination's name (BulkCopy.cs).
 using System.Net;
 using System.Net.Sockets;
 

@@ -1,5 +1,5 @@
 // Part of the SQL Server stand-in (see Program.cs): one client connection. It reads TDS messages
-// (pre-login, login, RPC, SQL batch, transaction manager, attention) and answers them.
+// (pre-login, login, RPC, SQL batch, bulk load, transaction manager, attention) and answers them.
 using System.Buffers.Binary;
 using System.Net.Sockets;
 using System.Text;
@@ -9,7 +9,7 @@ namespace VelneNix.Stubs.SqlServer;
 
 public sealed class TdsSession
 {
-    const byte SqlBatch = 0x01, Rpc = 0x03, Reply = 0x04, Attention = 0x06, Login7 = 0x10,
+    const byte SqlBatch = 0x01, Rpc = 0x03, Reply = 0x04, Attention = 0x06, BulkLoad = 0x07, Login7 = 0x10,
         TransactionManager = 0x0E, PreLogin = 0x12;
     public const ushort DoneMore = 0x01, DoneError = 0x02, DoneCount = 0x10, DoneAttention = 0x20;
     public const byte DoneToken = 0xFD, DoneProcToken = 0xFE, DoneInProcToken = 0xFF;
@@ -173,6 +173,7 @@ public sealed class TdsSession
             {
                 case Rpc: HandleRpc(message.Data, w); break;
                 case SqlBatch: HandleBatch(message.Data, w); break;
+                case BulkLoad: BulkCopy.Load(this, message.Data, w); break;
                 case TransactionManager: HandleTransaction(message.Data, w); break;
                 case Attention: Done(w, DoneToken, DoneAttention, 0, 0); break;
                 default: throw new NotSupportedException($"TDS message type 0x{message.Type:X2}");
@@ -218,7 +219,7 @@ public sealed class TdsSession
     {
         var p = SkipAllHeaders(d);
         var sql = Encoding.Unicode.GetString(d, p, d.Length - p);
-        PgProcedures.RunText(this, sql, w);
+        if (!BulkCopy.TryText(this, sql, w)) PgProcedures.RunText(this, sql, w);
     }
 
     void HandleTransaction(byte[] d, TdsWriter w)
@@ -263,6 +264,9 @@ public sealed class TdsSession
 
     public NpgsqlConnection Connection => pg;
     public bool InTransaction => transaction != 0;
+
+    /// <summary>The table and columns of the bulk load the client announced ("insert bulk").</summary>
+    public (string Table, string[] Columns)? BulkTarget { get; set; }
 
     public void Postgres(string sql)
     {

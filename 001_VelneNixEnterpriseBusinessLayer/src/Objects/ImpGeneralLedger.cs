@@ -20,19 +20,19 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         [Key, Column("Id")]
         private int id;
-        [Column("Code")]
+        [Column("Code"), ImportColumn(1, "SlImpGeneralLedger_Code_DisplayName")]
         private string code;
-        [Column("CompanyCode")]
+        [Column("CompanyCode"), ImportColumn(3, "SlImpGeneralLedger_CompanyCode_DisplayName")]
         private string companyCode;
-        [Column("Description")]
+        [Column("Description"), ImportColumn(2, "SlImpGeneralLedger_Description_DisplayName")]
         private string description;
         [Column("ErrorMessage")]
         private string errorMessage;
-        [Column("ImpAction")]
+        [Column("ImpAction"), ImportColumn(6, "SlImpGeneralLedger_ImpAction_DisplayName", false)]
         private string impAction;
-        [Column("IsActive")]
+        [Column("IsActive"), ImportColumn(4, "SlImpGeneralLedger_IsActive_DisplayName", false)]
         private string isActive;
-        [Column("IsArchive")]
+        [Column("IsArchive"), ImportColumn(5, "SlImpGeneralLedger_IsArchive_DisplayName", false)]
         private string isArchive;
         [VirtualColumn("IsValid")]
         private bool isValid;
