@@ -282,3 +282,118 @@ BEGIN
             CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
 END
 $$;
+
+-- A new password, the date it was set and a new reset guid (ExUser.ExChangePassword).
+CREATE FUNCTION "User_Master_ExChangePassword"("UserId" integer, "Password" varchar, "PasswordDate" timestamp,
+    "PasswordResetGuid" uuid, "ModifiedOn" timestamp, "ModifiedById" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "User_Master" u SET "User_Password" = "User_Master_ExChangePassword"."Password",
+            "PasswordDate" = "User_Master_ExChangePassword"."PasswordDate",
+            "PasswordResetGuid" = "User_Master_ExChangePassword"."PasswordResetGuid",
+            "ModifiedOn" = "User_Master_ExChangePassword"."ModifiedOn", "ModifiedBy" = "User_Master_ExChangePassword"."ModifiedById"
+        WHERE u."User_Id" = "User_Master_ExChangePassword"."UserId" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+-- The user's second factor: whether it is used, its secret, channel and restore codes.
+CREATE FUNCTION "User_Master_ExUpdateAdvancedSecuritySettings"("Id" integer, "UseMFA" boolean, "MFASecret" varchar,
+    "MFAChannel" integer, "MFARestoreCodes" varchar, "modifiedBy" integer, "modifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH changed AS (UPDATE "User_Master" u SET "UseMFA" = "User_Master_ExUpdateAdvancedSecuritySettings"."UseMFA",
+            "MFASecret" = "User_Master_ExUpdateAdvancedSecuritySettings"."MFASecret",
+            "MFAChannel" = "User_Master_ExUpdateAdvancedSecuritySettings"."MFAChannel",
+            "MFARestoreCodes" = "User_Master_ExUpdateAdvancedSecuritySettings"."MFARestoreCodes",
+            "ModifiedBy" = "User_Master_ExUpdateAdvancedSecuritySettings"."modifiedBy",
+            "ModifiedOn" = "User_Master_ExUpdateAdvancedSecuritySettings"."modifiedOn"
+        WHERE u."User_Id" = "User_Master_ExUpdateAdvancedSecuritySettings"."Id" RETURNING 1)
+    SELECT count(*)::integer FROM changed
+$$;
+
+-- The group's (role's) permissions, with their department, company, category and location scopes,
+-- and its limits by department, in place of the user's own (ExUser.CopyPermissionsFromGroup).
+CREATE FUNCTION "User_Master_ExCopyPermissionsFromGroup"("UserId" integer, "GroupId" integer, "ActionUserId" integer,
+    OUT "RowsAffected" integer)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+DECLARE
+    source record;
+    copy integer;
+    stamp timestamp := (now() AT TIME ZONE 'UTC')::timestamp;
+BEGIN
+    DELETE FROM "UserPermissionDepartment" s USING "UserPermission" p WHERE s."UserPermissionId" = p."Id" AND p."UserId" = "UserId";
+    DELETE FROM "UserPermissionCompany" s USING "UserPermission" p WHERE s."UserPermissionId" = p."Id" AND p."UserId" = "UserId";
+    DELETE FROM "UserPermissionCategory" s USING "UserPermission" p WHERE s."UserPermissionId" = p."Id" AND p."UserId" = "UserId";
+    DELETE FROM "UserPermissionLocation" s USING "UserPermission" p WHERE s."UserPermissionId" = p."Id" AND p."UserId" = "UserId";
+    DELETE FROM "UserPermission" p WHERE p."UserId" = "UserId";
+    "RowsAffected" := 0;
+    FOR source IN SELECT * FROM "GroupPermission" g WHERE g."GroupId" = "GroupId" AND NOT g."IsDeleted" LOOP
+        INSERT INTO "UserPermission" ("AccessType", "IsActive", "IsDeleted", "ObjectType", "Operation", "PermissionId", "UserId", "CreatedBy", "CreatedOn")
+            VALUES (source."AccessType", source."IsActive", false, source."ObjectType", source."Operation", source."PermissionId", "UserId", "ActionUserId", stamp)
+            RETURNING "Id" INTO copy;
+        INSERT INTO "UserPermissionDepartment" ("DepartmentId", "UserPermissionId", "CreatedBy", "CreatedOn")
+            SELECT s."DepartmentId", copy, "ActionUserId", stamp FROM "GroupPermissionDepartment" s WHERE s."GroupPermissionId" = source."Id";
+        INSERT INTO "UserPermissionCompany" ("CompanyId", "UserPermissionId")
+            SELECT s."CompanyId", copy FROM "GroupPermissionCompany" s WHERE s."GroupPermissionId" = source."Id";
+        INSERT INTO "UserPermissionCategory" ("CategoryId", "DepartmentId", "UserPermissionId", "CreatedBy", "CreatedOn")
+            SELECT s."CategoryId", s."DepartmentId", copy, "ActionUserId", stamp FROM "GroupPermissionCategory" s WHERE s."GroupPermissionId" = source."Id";
+        INSERT INTO "UserPermissionLocation" ("DepartmentId", "LocationId", "UserPermissionId", "CreatedBy", "CreatedOn")
+            SELECT s."DepartmentId", s."LocationId", copy, "ActionUserId", stamp FROM "GroupPermissionLocation" s WHERE s."GroupPermissionId" = source."Id";
+        "RowsAffected" := "RowsAffected" + 1;
+    END LOOP;
+    DELETE FROM "UserLimitByDepartment" l WHERE l."UserId" = "UserId";
+    INSERT INTO "UserLimitByDepartment" ("DepartmentId", "IsActive", "IsDeleted", "LowerLimit", "PeriodicLimit", "TransactionLimit", "UserId", "CreatedBy", "CreatedOn")
+        SELECT l."DepartmentId", l."IsActive", false, l."LowerLimit", l."PeriodicLimit", l."TransactionLimit", "UserId", "ActionUserId", stamp
+            FROM "GroupLimitByDepartment" l WHERE l."GroupId" = "GroupId" AND NOT l."IsDeleted";
+END
+$$;
+
+-- The users who may approve an order at its step (UserCollection.PurchaseOrderApprovers), by name:
+-- active users listed on the step, or, on a step that lists nobody, the users whose limit for the
+-- order's department covers the order's total in the base currency.
+CREATE FUNCTION "User_Master_GetPurchaseOrderApprovers"("UserId" integer, "PurchaseRequestOrderId" integer,
+    "CurrentApprovalRuleStepId" integer, "Now" timestamp, "Offset" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := "User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND (u."User_Id" IN (
+        SELECT su."UserId" FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = $2)
+    OR NOT EXISTS (SELECT FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = $2 AND su."UserId" IS NOT NULL)
+        AND u."User_Id" IN (SELECT l."UserId" FROM "UserLimitByDepartment" l JOIN "Purchase_Request_Order" o ON o."Department_ID" = l."DepartmentId"
+            WHERE o."Purchase_Request_Order_ID" = $1 AND l."IsActive" AND NOT l."IsDeleted"
+                AND l."TransactionLimit" >= CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Order_total" / o."Currency_Conv_Rate" ELSE o."Order_total" END))';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "PurchaseRequestOrderId", "CurrentApprovalRuleStepId";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY u."User_FirstName" %1$s, u."User_LastName" %1$s LIMIT $3 OFFSET $4',
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "PurchaseRequestOrderId", "CurrentApprovalRuleStepId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+-- qvUserOrderApprovePermissionForDepartment: the user of the account, when that user may approve
+-- an order of the department for the amount at the step. With advanced approval, a user listed on
+-- the step may; on a step that lists nobody, and without advanced approval, a user whose limit
+-- for the department covers the amount, and whose orders of the department authorised this month
+-- (UserExpenditure; the order and the one it revises left out) leave room for it under the
+-- periodic limit. The month is the site's (Now moved by Offset hours).
+CREATE FUNCTION "qvUserOrderApprovePermissionForDepartment_Get"("AccountId" integer, "DepartmentId" integer, "Amount" numeric,
+    "OrderId" integer, "ExcludeOrderId" integer, "CurrentApprovalRuleStepId" integer, "Now" timestamp, "Offset" integer,
+    "IsAdvancedApproval" boolean, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    OPEN "Rows" FOR SELECT u."User_Id" AS "UserId", u."User_EmailId" AS "UserEmail",
+            concat_ws(' ', u."User_FirstName", u."User_LastName") AS "FullName", d."Name" AS "DepartmentName", spent.total AS "UserExpenditure"
+        FROM "User_Master" u
+        LEFT JOIN "Department" d ON d."Id" = "DepartmentId"
+        LEFT JOIN "UserLimitByDepartment" l ON l."UserId" = u."User_Id" AND l."DepartmentId" = "DepartmentId" AND l."IsActive" AND NOT l."IsDeleted"
+        LEFT JOIN LATERAL (SELECT coalesce(sum(o."Order_total"), 0) AS total FROM "Purchase_Request_Order" o
+            WHERE o."Authorized_By" = u."User_Id" AND o."Department_ID" = "DepartmentId"
+                AND o."Purchase_Request_Order_ID" <> coalesce("OrderId", 0) AND o."Purchase_Request_Order_ID" <> coalesce("ExcludeOrderId", 0)
+                AND date_trunc('month', o."Authorized_Date" + make_interval(hours => "Offset")) = date_trunc('month', "Now" + make_interval(hours => "Offset"))) spent ON true
+        WHERE u."AccountID" = "AccountId" AND u."User_IsActive" AND NOT u."IsDeleted"
+            AND CASE WHEN "IsAdvancedApproval" AND EXISTS (SELECT FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = "CurrentApprovalRuleStepId" AND su."UserId" IS NOT NULL)
+                THEN u."User_Id" IN (SELECT su."UserId" FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = "CurrentApprovalRuleStepId")
+                ELSE l."TransactionLimit" >= "Amount" AND spent.total + "Amount" <= l."PeriodicLimit" END
+        LIMIT 1;
+END
+$$;

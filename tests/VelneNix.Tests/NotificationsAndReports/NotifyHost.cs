@@ -3,12 +3,15 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using VelneNix.Shared.BusinessLayer.Interfaces;
+using VelneNix.Shared.BusinessLayer.Logging;
+using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.BusinessLayer.Objects;
@@ -38,10 +41,14 @@ namespace VelneNix.Tests.NotificationsAndReports
             AddSettings(SharedSettings.ApplicationFolder, "Application.config",
                 "<Email><SmtpHost>localhost</SmtpHost><SmtpPort>25</SmtpPort><DeliveryMethod>SpecifiedPickupDirectory</DeliveryMethod>"
                 + "<PickupDirectoryLocation>" + PickupFolder + "</PickupDirectoryLocation><Timeout>10000</Timeout></Email>");
+            AddSettings(SharedSettings.ClientFolder, "ModuleSettings.config", "<ApplicationSettings><ReturnBouncedEmails>false</ReturnBouncedEmails></ApplicationSettings>");
             ShClientApplicationSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
             ShApplicationSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
+            PcApplicationSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
             ShUser.CurrentUser = new ShUser(1);
             StaticProxy.UserManager = new DefaultUserManager();
+            if (StaticProxy.Logger == null)
+                StaticProxy.Logger = new NLogger();
         }
 
         public static void Use()
@@ -49,17 +56,21 @@ namespace VelneNix.Tests.NotificationsAndReports
         }
 
         /// <summary>
-        /// Adds each element to the settings file unless one of its name is there already.
+        /// Adds each element to the settings file (made with the root its name says when there is
+        /// none), or the children it lacks to the element of that name that is there already.
         /// </summary>
         private static void AddSettings(string folder, string fileName, params string[] elements)
         {
             var path = Path.Combine(folder, fileName);
-            var document = XDocument.Load(path);
+            var document = File.Exists(path) ? XDocument.Load(path) : new XDocument(new XElement(Path.GetFileNameWithoutExtension(fileName)));
             foreach (var element in elements)
             {
                 var added = XElement.Parse(element);
-                if (document.Root.Element(added.Name) == null)
+                var present = document.Root.Element(added.Name);
+                if (present == null)
                     document.Root.Add(added);
+                else
+                    present.Add(added.Elements().Where(child => present.Element(child.Name) == null).ToList());
             }
             document.Save(path);
         }
