@@ -397,3 +397,23 @@ BEGIN
         LIMIT 1;
 END
 $$;
+
+-- The users who may approve a stock requisition at a step (Filter.StockRequisitionApprovers):
+-- the step's approvers and the proxies of those out of the office at Now, active, by name (the
+-- order the callers ask for, first name then last name).
+CREATE FUNCTION "User_Master_GetStockRequisitionApprovers"("UserId" integer, "StockRequisitionId" integer, "CurrentApprovalRuleStepId" integer,
+    "Now" timestamp, "Offset" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := "User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND u."User_Id" IN (
+        SELECT su."UserId" FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = $1
+        UNION SELECT a."ProxyId" FROM "ApprovalRuleStepUser" su JOIN "User_Master" a ON a."User_Id" = su."UserId"
+            WHERE su."ApprovalRuleStepId" = $1 AND a."OutOfTheOffice" AND $2 BETWEEN coalesce(a."OutOfTheOfficeFrom", $2) AND coalesce(a."OutOfTheOfficeTo", $2))';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "CurrentApprovalRuleStepId", "Now";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY concat(u."User_FirstName", u."User_LastName") %s LIMIT $3 OFFSET $4',
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "CurrentApprovalRuleStepId", "Now", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

@@ -62,7 +62,7 @@ LANGUAGE sql AS $$
     ORDER BY t."Id" DESC LIMIT 1
 $$;
 
-CREATE FUNCTION stockroom."Shipment_GetByStockRequisition"("StockRequisitionId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+CREATE FUNCTION stockroom."Shipment_GetByStockRequisition"("StockRequisitionId" integer, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN

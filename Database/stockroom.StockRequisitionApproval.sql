@@ -107,3 +107,15 @@ BEGIN
                         AND "Now" >= coalesce(approver."OutOfTheOfficeFrom", "Now") AND "Now" <= coalesce(approver."OutOfTheOfficeTo", "Now"))));
 END
 $$;
+
+-- The approval of a user (standing in for AsProxyOf, or for no one) at a step of a requisition.
+CREATE FUNCTION stockroom."StockRequisitionApproval_GetByRequisitionStepUser"("StockRequisitionId" integer, "ApprovalRuleStepId" integer,
+    "UserId" integer, "AsProxyOf" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."StockRequisitionApproval_Select"() || ' WHERE t."StockRequisitionId" = ($1->>''StockRequisitionId'')::integer
+            AND t."ApprovalRuleStepId" = ($1->>''ApprovalRuleStepId'')::integer AND t."UserId" = ($1->>''UserId'')::integer
+            AND t."AsProxyOf" IS NOT DISTINCT FROM ($1->>''AsProxyOf'')::integer',
+        jsonb_build_object('StockRequisitionId', "StockRequisitionId", 'ApprovalRuleStepId', "ApprovalRuleStepId", 'UserId', "UserId", 'AsProxyOf', "AsProxyOf"), 1, 1) p;
+END
+$$;

@@ -37,8 +37,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private string asProxyOfEmailId;
         [VirtualColumn("AsProxyOfFullName")]
         private string asProxyOfFullName;
+        /// <summary>
+        /// When the decision was made: now, for one made here without a date.
+        /// </summary>
         [Column("Date")]
-        private DateTime date;
+        private DateTime date = DateTime.UtcNow;
         [Column("DepartmentId")]
         private int departmentId;
         [Column("EditRevisionNumber")]
@@ -262,8 +265,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     if (args.Length != 1) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
                     return Load(BY_ORDER_USER_INHERIT_PROXY_FILTER, new KeyValuePair<string, object>("OrderUserInheritProxy", args[0]));
                 case Filter.ByRequisitionStepUser:
-                    if (args.Length != 1) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
-                    return Load(BY_REQUISITION_STEP_USER_FILTER, new KeyValuePair<string, object>("RequisitionStepUser", args[0]));
+                    // The requisition, the step, the user and the one the user stands in for (or null).
+                    if (args.Length != 4) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
+                    return Load(BY_REQUISITION_STEP_USER_FILTER, new KeyValuePair<string, object>("StockRequisitionId", args[0]),
+                        new KeyValuePair<string, object>("ApprovalRuleStepId", args[1]), new KeyValuePair<string, object>("UserId", args[2]),
+                        new KeyValuePair<string, object>("AsProxyOf", args[3]));
             }
 
             return false;

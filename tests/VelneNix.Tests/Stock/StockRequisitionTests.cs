@@ -92,5 +92,76 @@ namespace VelneNix.Tests.Stock
             Assert.Equal((25m, 0m, 0m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id]);
             Assert.Equal(25m, world.Batch(world.Bolts).Quantity);
         }
+
+        [Fact]
+        public void RequisitionForwardedToTheStepsApproverIsApprovedByThem()
+        {
+            var saved = world.Saved(world.Requester, world.New(Type.Personal, (world.Bolts, 2)));
+            var requisition = world.Load(world.Requester, saved.Id);
+            var step = requisition.GetNextApprovalRuleStep(null);
+            requisition.CurrentApprovalRuleStepId = step.Id;
+            var approver = Assert.Single(requisition.GetApprovers());
+            Assert.Equal(world.Approver.Id, approver.Id);
+            requisition.AddForwardForApproval(new SlStockRequisitionApproval
+            {
+                StockRequisitionId = saved.Id, UserId = approver.Id, UserEmail = approver.Email, UserFullName = approver.FullName, ApprovalRuleStepId = step.Id, StepNumber = step.StepNumber,
+                Status = SlStockRequisitionApproval.ApprovalStatus.Forwarded, ApprovalType = SlApprovalRule.ApprovalRuleType.Generic, Date = System.DateTime.UtcNow,
+            });
+
+            Assert.Equal(SlStockRequisition.ForwardValidationResult.Success, requisition.Forward(out var messages, "Needed this week", SlApprovalRule.ApprovalRuleType.Generic));
+
+            Assert.Equal(Status.Forwarded, world.Load(world.Approver, saved.Id).Status);
+            Assert.Contains("Subject: StockRequisitionRequest_Message_Subject", Mail.WaitFor(world.Approver.Email));
+            var result = world.Load(world.Approver, saved.Id).Approve(out messages);
+            Assert.True(result == Result.Authorize, result + ": " + world.Report(messages));
+            var approvals = world.Load(world.Approver, saved.Id).GetApprovals(true);
+            Assert.Equal(new[] { (world.Approver.Id, SlStockRequisitionApproval.ApprovalStatus.Approved) }, approvals.Select(a => (a.UserId, a.Status)));
+            Assert.Contains("Subject: StockRequisitionAuthorisation_Message_Subject", Mail.WaitFor(world.Requester.Email));
+        }
+
+        [Fact]
+        public void RejectedRequisitionTellsTheRequesterWhy()
+        {
+            var saved = world.Saved(world.Requester, world.New(Type.Department, (world.Nuts, 3)));
+
+            var rejected = world.Load(world.Approver, saved.Id).Reject(out var messages, "Use the old stock");
+            Assert.True(rejected == Result.Success, rejected + ": " + world.Report(messages));
+
+            var requisition = world.Load(world.Approver, saved.Id);
+            Assert.Equal((Status.RejectedStockRequisition, world.Approver.Id), (requisition.Status, requisition.RejectedById));
+            Assert.Contains("Subject: StockRequisitionRejection_Message_Subject", Mail.WaitFor(world.Requester.Email));
+            // A rejected requisition is approved no more.
+            Assert.Equal(Result.StatusNotCorrect, world.Load(world.Approver, saved.Id).Approve(out messages));
+        }
+
+        [Fact]
+        public void AuthorisedOrderIsClosedIncompleteAndReopened()
+        {
+            var id = SavedAndAuthorised(Type.Personal).Id;
+            var requisition = world.Load(world.Approver, id);
+            requisition.LoadLinkedData();
+
+            Assert.True(requisition.Close("Not needed any more"));
+            Assert.Equal(Status.ClosedIncomplete, world.Load(world.Approver, id).Status);
+            requisition = world.Load(world.Approver, id);
+            requisition.LoadLinkedData();
+            Assert.True(requisition.Reopen("Needed after all"));
+            Assert.Equal(Status.Unsent, world.Load(world.Approver, id).Status);
+            Assert.False(world.Load(world.Approver, id).Reopen("Twice"));
+        }
+
+        [Fact]
+        public void CancelledOrderGivesBackWhatItAskedFor()
+        {
+            var id = SavedAndAuthorised(Type.Personal).Id;
+
+            Assert.True(world.Load(world.Requester, id).Cancel("Found some", out var messages), world.Report(messages));
+
+            var requisition = world.Load(world.Requester, id);
+            Assert.Equal((Status.Cancelled, Queue.Completed), (requisition.Status, requisition.StockQueueStatus));
+            Assert.Equal((0m, 0m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Bolts.Id]);
+            Assert.Equal((0m, 0m, 0m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Nuts.Id]);
+            Assert.False(world.Load(world.Requester, id).Cancel("Again", out messages));
+        }
     }
 }

@@ -71,7 +71,7 @@ namespace VelneNix.Tests.Stock
             Location = Saved(new DeliveryLocation { Name = "Store " + Tag, Code = "S" + Tag, IsActive = true, IsStorageLocation = true });
             Yard = Saved(new DeliveryLocation { Name = "Yard " + Tag, Code = "Y" + Tag, IsActive = true, IsStorageLocation = true });
             Department = Saved(new Department { Name = "Dept " + Tag, Code = "D" + Tag, LocationId = Location.Id, IsActive = true });
-            Requester = Granted(FleetData.NewUser("Rob", departmentId: Department.Id), Operation.Add, Operation.View);
+            Requester = Granted(FleetData.NewUser("Rob", departmentId: Department.Id), Operation.Add, Operation.View, Operation.Cancel);
             Approver = Granted(FleetData.NewUser("Ann", departmentId: Department.Id), Operation.Edit, Operation.View, Operation.Approve);
             Unit = Saved(new UnitOfMeasure { Name = "Each " + Tag, Symbol = "ea", RateOfConversion = 1, IsActive = true, IsBaseUnitOfMeasure = true });
             Bolts = Saved(new Item { Name = "Bolt " + Tag, Code = "B" + Tag, IsActive = true, IsStockable = true, BaseUnitOfMeasureId = Unit.Id });
