@@ -163,14 +163,18 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         #endregion
 
+        /// <summary>
+        /// The returns' events under the names their requisitions use; the numbers are the
+        /// StockRequisitionEvent ones.
+        /// </summary>
         public enum StockAuditTrailEvent
         {
-            StockRequisitionReturnFromUser
+            StockRequisitionReturnFromUser = StockRequisitionEvent.ReturnFromUser
         }
 
         public enum StockEvent
         {
-            ReturnFromDepartment
+            ReturnFromDepartment = StockRequisitionEvent.ReturnFromDepartment
         }
 
         public enum StockRequisitionEvent

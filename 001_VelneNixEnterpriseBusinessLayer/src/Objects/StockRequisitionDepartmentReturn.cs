@@ -869,6 +869,22 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         /// <summary>
+        /// The items go back from the department's stock into the stock of the location they are
+        /// returned to (the delivery location); EnsureStock makes either one when missing.
+        /// </summary>
+        protected override bool SetStockInfo(ref List<string> validationMessages)
+        {
+            Stock from = Stock.EnsureStock(Stock.Filter.ByDepartment, this.DepartmentId, ref validationMessages);
+            Stock to = Stock.EnsureStock(Stock.Filter.ByLocation, this.DeliveryLocationId, ref validationMessages);
+            if (from == null || to == null)
+                return false;
+
+            this.RequisitionFromStockId = from.Id;
+            this.RequisitionForStockId = to.Id;
+            return validationMessages.Count == 0;
+        }
+
+        /// <summary>
         /// Sums the requested quantities per item across all lines and checks each total against
         /// the item's actual quantity in the given stock. Lines with zero or negative quantity or
         /// no item are ignored; for an item listed twice with 4 and 3 units, the 7 units must be

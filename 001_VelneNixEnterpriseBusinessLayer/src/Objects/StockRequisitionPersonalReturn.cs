@@ -899,6 +899,22 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         /// <summary>
+        /// The items go back from the requester's own stock into the stock of the location they are
+        /// returned to (the delivery location); EnsureStock makes either one when missing.
+        /// </summary>
+        protected override bool SetStockInfo(ref List<string> validationMessages)
+        {
+            Stock from = Stock.EnsureStock(Stock.Filter.ByUser, this.RequestedById, ref validationMessages);
+            Stock to = Stock.EnsureStock(Stock.Filter.ByLocation, this.DeliveryLocationId, ref validationMessages);
+            if (from == null || to == null)
+                return false;
+
+            this.RequisitionFromStockId = from.Id;
+            this.RequisitionForStockId = to.Id;
+            return validationMessages.Count == 0;
+        }
+
+        /// <summary>
         /// Quantities are summed per item before the check. For example, lines of 2 and 3 for the
         /// same item are compared as 5 against the stock's ActualQuantity.
         /// </summary>

@@ -81,11 +81,7 @@ namespace VelneNix.Tests.Stock
             world.Intake();
             var bolts = world.Batch(world.Bolts);
             var writeOff = world.New(Type.WriteOff, (world.Bolts, 15));
-            writeOff.GetRequisitionItems().Single().AddStockRequisitionItemDistribution(new SlStockRequisitionItemDistribution
-            {
-                LocationSectionId = bolts.LocationSectionId,
-                StockItemDistribution = new SlStockItemStockRequisitionItemDistribution { StockItemDistributionId = bolts.Id },
-            });
+            StockWorld.TakenFrom(writeOff, bolts);
             var requisition = Authorised(writeOff);
 
             Assert.Equal((Status.Closed, Queue.Completed), (requisition.Status, requisition.StockQueueStatus));
@@ -162,6 +158,35 @@ namespace VelneNix.Tests.Stock
             Assert.Equal((0m, 0m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Bolts.Id]);
             Assert.Equal((0m, 0m, 0m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Nuts.Id]);
             Assert.False(world.Load(world.Requester, id).Cancel("Again", out messages));
+        }
+
+        [Fact]
+        public void PersonalReturnPutsTheUsersItemsBackInTheStore()
+        {
+            var held = world.Holds(Owner.ByUser, world.Requester.Id, world.Bolts, 5);
+            var giveBack = world.New(Type.PersonalReturn, (world.Bolts, 2));
+            giveBack.DeliveryLocationId = world.Location.Id;
+            StockWorld.TakenFrom(giveBack, held);
+
+            var requisition = Authorised(giveBack);
+
+            Assert.Equal(Queue.Completed, requisition.StockQueueStatus);
+            Assert.Equal(3m, world.Holding(Owner.ByUser, world.Requester.Id)[world.Bolts.Id].Actual);
+            Assert.Equal(2m, world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id].Actual);
+        }
+
+        [Fact]
+        public void DepartmentReturnPutsTheDepartmentsItemsBackInTheStore()
+        {
+            var held = world.Holds(Owner.ByDepartment, world.Department.Id, world.Nuts, 10);
+            var giveBack = world.New(Type.DepartmentReturn, (world.Nuts, 10));
+            giveBack.DeliveryLocationId = world.Location.Id;
+            StockWorld.TakenFrom(giveBack, held);
+
+            Authorised(giveBack);
+
+            Assert.Equal(0m, world.Holding(Owner.ByDepartment, world.Department.Id)[world.Nuts.Id].Actual);
+            Assert.Equal(10m, world.Holding(Owner.ByLocation, world.Location.Id)[world.Nuts.Id].Actual);
         }
     }
 }

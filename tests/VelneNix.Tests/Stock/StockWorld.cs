@@ -155,6 +155,32 @@ namespace VelneNix.Tests.Stock
             return batches.Single(b => b.StockItemId == stockItems.Single(i => i.ItemId == item.Id).Id);
         }
 
+        /// <summary>
+        /// Items a user or a department holds in its own stock, in a batch of their own (as a
+        /// shipment it received leaves them).
+        /// </summary>
+        public StockItemDistribution Holds(StockEntity.Filter owner, int ownerId, Item item, decimal quantity)
+        {
+            FleetData.ActAs(FleetData.Admin);
+            var messages = new List<string>();
+            var stock = StockEntity.EnsureStock(owner, ownerId, ref messages);
+            var stockItem = Saved(new StockItem { StockId = stock.Id, ItemId = item.Id, ActualQuantity = quantity });
+            var batch = Saved(new StockItemBatch { Quantity = quantity, UnitOfMeasureId = Unit.Id, ReceivedDate = DateTime.UtcNow });
+            return Saved(new StockItemDistribution { StockItemId = stockItem.Id, Quantity = quantity, BaseUOMQuantity = quantity, StockItemBatchId = batch.Id });
+        }
+
+        /// <summary>
+        /// A line taking its quantity out of the stock item distribution given.
+        /// </summary>
+        public static void TakenFrom(SlStockRequisition requisition, StockItemDistribution batch)
+        {
+            requisition.GetRequisitionItems().Single().AddStockRequisitionItemDistribution(new SlStockRequisitionItemDistribution
+            {
+                LocationSectionId = batch.LocationSectionId,
+                StockItemDistribution = new SlStockItemStockRequisitionItemDistribution { StockItemDistributionId = batch.Id },
+            });
+        }
+
         public string Report(System.Collections.Generic.List<string> messages) =>
             string.Join(" | ", messages ?? new System.Collections.Generic.List<string>()) + Environment.NewLine + string.Join(Environment.NewLine, Log.Lines);
 
