@@ -42,3 +42,19 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockQueueDocumentTransactionLog" t WHERE t."Id" = "StockQueueDocumentTransactionLog_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- What the lists of StockQueueDocumentTransactionLog select (t).
+CREATE FUNCTION stockroom."StockQueueDocumentTransactionLog_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.* FROM stockroom."StockQueueDocumentTransactionLog" t
+$q$ $f$;
+
+-- Every record, the latest last.
+CREATE FUNCTION stockroom."StockQueueDocumentTransactionLog_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockQueueDocumentTransactionLog_Select"() || ' WHERE true',
+        '{}'::jsonb, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -38,3 +38,19 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockQueueInstanceTransactionLog" t WHERE t."Id" = "StockQueueInstanceTransactionLog_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- What the lists of StockQueueInstanceTransactionLog select (t).
+CREATE FUNCTION stockroom."StockQueueInstanceTransactionLog_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.* FROM stockroom."StockQueueInstanceTransactionLog" t
+$q$ $f$;
+
+-- Every record, the latest last.
+CREATE FUNCTION stockroom."StockQueueInstanceTransactionLog_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockQueueInstanceTransactionLog_Select"() || ' WHERE true',
+        '{}'::jsonb, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -188,5 +188,38 @@ namespace VelneNix.Tests.Stock
             Assert.Equal(0m, world.Holding(Owner.ByDepartment, world.Department.Id)[world.Nuts.Id].Actual);
             Assert.Equal(10m, world.Holding(Owner.ByLocation, world.Location.Id)[world.Nuts.Id].Actual);
         }
+
+        [Fact]
+        public void RequisitionIsRefusedToWhoeverMayNotAddOrApproveIt()
+        {
+            var outsider = FleetData.NewUser("Olga", departmentId: world.Department.Id);
+            FleetData.ActAs(outsider);
+            var refused = world.New(Type.Personal, (world.Bolts, 1));
+            Assert.False(refused.Save(out var messages));
+            Assert.Contains("Save_Error_Message", messages);
+
+            var saved = world.Saved(world.Requester, world.New(Type.Personal, (world.Bolts, 1)));
+            Assert.Equal(Result.HasNoApprovalRights, world.Load(outsider, saved.Id).Approve(out messages));
+            Assert.Equal(Result.HasNoApprovalRights, world.Load(world.Requester, saved.Id).Approve(out messages));
+            Assert.Equal(Result.Authorize, world.Load(world.Approver, saved.Id).Approve(out messages));
+            Assert.Equal(Result.StatusNotCorrect, world.Load(world.Approver, saved.Id).Approve(out messages));
+            Assert.Contains("Approve_StatusNotCorrect_Message", messages);
+        }
+
+        [Fact]
+        public void WriteOffOfMoreThanTheBatchHoldsMovesNothing()
+        {
+            world.Intake();
+            var writeOff = world.New(Type.WriteOff, (world.Bolts, 41));
+            StockWorld.TakenFrom(writeOff, world.Batch(world.Bolts));
+
+            var requisition = Authorised(writeOff);
+
+            Assert.Equal(Queue.Error, requisition.StockQueueStatus);
+            Assert.Equal(40m, world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id].Actual);
+            var log = new StockQueueDocumentTransactionLogCollection();
+            log.Load();
+            Assert.Contains(log, entry => entry.ObjectId == requisition.Id && !entry.IsValid && entry.ErrorMessage == "StockQueue_QuantityNotInStock");
+        }
     }
 }
