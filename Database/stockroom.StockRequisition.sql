@@ -99,3 +99,15 @@ CREATE FUNCTION stockroom."StockRequisition_ExGetTypeOfRequisition"("Id" integer
 LANGUAGE sql AS $$
     SELECT t."Type" FROM stockroom."StockRequisition" t WHERE t."Id" = "StockRequisition_ExGetTypeOfRequisition"."Id"
 $$;
+
+-- An approved revision becomes the current one of its requisition number: the one it revised, and
+-- any other revision still current, are historic from now on.
+CREATE FUNCTION stockroom."StockRequisition_ExUpdateRevisions"("StockRequisitionId" integer, "ParentStockRequisitionId" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    WITH revised AS (
+        UPDATE stockroom."StockRequisition" r SET "EditStatus" = CASE WHEN r."Id" = "StockRequisitionId" THEN 1 ELSE 3 END
+        WHERE r."Id" = "StockRequisitionId" OR r."Id" = "ParentStockRequisitionId"
+            OR (r."EditStatus" = 1 AND r."RequisitionNumber" = (SELECT n."RequisitionNumber" FROM stockroom."StockRequisition" n WHERE n."Id" = "StockRequisitionId"))
+        RETURNING 1)
+    SELECT count(*)::integer FROM revised
+$$;

@@ -221,5 +221,28 @@ namespace VelneNix.Tests.Stock
             log.Load();
             Assert.Contains(log, entry => entry.ObjectId == requisition.Id && !entry.IsValid && entry.ErrorMessage == "StockQueue_QuantityNotInStock");
         }
+
+        [Fact]
+        public void EditedOrderIsApprovedInPlaceOfTheOneItRevises()
+        {
+            var original = SavedAndAuthorised(Type.Personal).Id;
+
+            Assert.True(world.Load(world.Requester, original).Edit("Two more nuts", out var messages), world.Report(messages));
+            var revisionId = world.Load(world.Requester, original).EditPendingChangeId.Value;
+            var revision = world.Load(world.Requester, revisionId);
+            Assert.Equal((SlStockRequisition.StockRequisitionEditStatus.Pending, original), (revision.EditStatus, revision.EditParentId));
+            revision.GetRequisitionItems(true).Single(i => i.ItemId == world.Nuts.Id).Quantity = 8;
+            Assert.True(revision.Update(out messages), world.Report(messages));
+            // Only one change is pending at a time.
+            Assert.False(world.Load(world.Requester, original).Edit("Again", out messages));
+
+            var approved = world.Load(world.Approver, revisionId).Approve(out messages);
+            Assert.True(approved == Result.Authorize, approved + ": " + world.Report(messages));
+
+            Assert.Equal(Status.Historic, world.Load(world.Approver, original).Status);
+            Assert.Equal((Status.Unsent, Queue.Completed), (world.Load(world.Approver, revisionId).Status, world.Load(world.Approver, revisionId).StockQueueStatus));
+            Assert.Equal((0m, 8m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Nuts.Id]);
+            Assert.Equal((0m, 4m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Bolts.Id]);
+        }
     }
 }

@@ -29,11 +29,18 @@ namespace VelneNix.Tests.Stock
     {
         /// <summary>
         /// The host's settings as FleetData sets them (mail to NotifyHost's pickup folder, the
-        /// module settings as shipped), and no user-defined fields unless another test set some.
+        /// module settings as shipped), and a documents' root folder unless another test set one.
         /// </summary>
         static StockWorld()
         {
             FleetData.ActAs(FleetData.Admin);
+            // The documents' folders (an approved revision takes over its parent's documents).
+            var paths = Path.Combine(SharedSettings.ClientFolder, "Path.config");
+            if (!File.Exists(paths))
+            {
+                File.WriteAllText(paths, "<Path><Folders><Folder Name=\"RootPath\" Path=\"" + Path.Combine(SharedSettings.Root, "files") + "\" /></Folders></Path>");
+                ShPathSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
+            }
         }
 
         /// <summary>
@@ -71,7 +78,7 @@ namespace VelneNix.Tests.Stock
             Location = Saved(new DeliveryLocation { Name = "Store " + Tag, Code = "S" + Tag, IsActive = true, IsStorageLocation = true });
             Yard = Saved(new DeliveryLocation { Name = "Yard " + Tag, Code = "Y" + Tag, IsActive = true, IsStorageLocation = true });
             Department = Saved(new Department { Name = "Dept " + Tag, Code = "D" + Tag, LocationId = Location.Id, IsActive = true });
-            Requester = Granted(FleetData.NewUser("Rob", departmentId: Department.Id), Operation.Add, Operation.View, Operation.Cancel);
+            Requester = Granted(FleetData.NewUser("Rob", departmentId: Department.Id), Operation.Add, Operation.View, Operation.Cancel, Operation.Edit);
             Approver = Granted(FleetData.NewUser("Ann", departmentId: Department.Id), Operation.Edit, Operation.View, Operation.Approve);
             Unit = Saved(new UnitOfMeasure { Name = "Each " + Tag, Symbol = "ea", RateOfConversion = 1, IsActive = true, IsBaseUnitOfMeasure = true });
             Bolts = Saved(new Item { Name = "Bolt " + Tag, Code = "B" + Tag, IsActive = true, IsStockable = true, BaseUnitOfMeasureId = Unit.Id });
