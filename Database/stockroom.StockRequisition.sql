@@ -69,9 +69,29 @@ CREATE TABLE stockroom."StockRequisition" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."StockRequisition_Get"("Id" integer) RETURNS SETOF stockroom."StockRequisition"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."StockRequisition" t WHERE t."Id" = "StockRequisition_Get"."Id"
+-- What every read of a requisition selects (t): the names of its department, locations and the
+-- user it is for, its creator's e-mail, and the names the lists sort by (SlStockRequisitionCollection's
+-- ORDER_BY_ values). Run as dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."StockRequisition_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, d."Name" AS "DepartmentName", nullif(concat_ws(' ', f."User_FirstName", f."User_LastName"), '') AS "RequisitionedForName",
+        dl."Name" AS "DeliveryLocationName", sl."Name" AS "SupplyLocationName", c."User_EmailId" AS "CreatedByEmail",
+        dl."Address" AS "DeliveryLocationAddress", sl."Address" AS "SupplyLocationAddress",
+        concat_ws(' ', t."RequestedFirstName", t."RequestedLastName") AS "RequestedFirstName + ' ' + RequestedLastName",
+        concat_ws(' ', t."AuthorizedFirstName", t."AuthorizedLastName") AS "AuthorizedFirstName + ' ' + AuthorizedLastName",
+        concat_ws(' ', t."ForwardToFirstName", t."ForwardToLastName") AS "ForwardToFirstName + ' ' + ForwardToLastName",
+        concat_ws(' ', t."RejectedByFirstName", t."RejectedByLastName") AS "RejectedByFirstName + ' ' + RejectedByLastName"
+    FROM stockroom."StockRequisition" t LEFT JOIN "Department" d ON d."Id" = t."DepartmentId"
+        LEFT JOIN "User_Master" f ON f."User_Id" = t."RequisitionedForId" LEFT JOIN "User_Master" c ON c."User_Id" = t."CreatedBy"
+        LEFT JOIN "DeliveryLocation" dl ON dl."Id" = t."DeliveryLocationId" LEFT JOIN "DeliveryLocation" sl ON sl."Id" = t."SupplyLocationId"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."StockRequisition_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."StockRequisition_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."StockRequisition_Insert"(INOUT "Id" integer, "RequisitionNumber" varchar, "GroupNumber" varchar, "RequisitionForStockId" integer, "RequisitionFromStockId" integer, "DepartmentId" integer, "RequisitionedForId" integer, "DeliveryLocationId" integer, "DeliveryName" varchar, "DeliveryAddress" varchar, "DeliveryDate" timestamp, "SupplyLocationId" integer, "Status" integer, "Type" integer, "Reason" integer, "ReasonComment" varchar, "PurchaseOrderId" integer, "RequestedById" integer, "RequestedFirstName" varchar, "RequestedLastName" varchar, "RequestedEmail" varchar, "RequestedDate" timestamp, "PartiallyAuthorizedById" integer, "PartiallyAuthorizedFirstName" varchar, "PartiallyAuthorizedLastName" varchar, "PartiallyAuthorizedEmail" varchar, "PartiallyAuthorizedDate" timestamp, "AuthorizedById" integer, "AuthorizedFirstName" varchar, "AuthorizedLastName" varchar, "AuthorizedEmail" varchar, "AuthorizedDate" timestamp, "ForwardToId" integer, "ForwardToFirstName" varchar, "ForwardToLastName" varchar, "ForwardToEmail" varchar, "RejectedById" integer, "RejectedByFirstName" varchar, "RejectedByLastName" varchar, "RejectedByEmail" varchar, "RejectedDate" timestamp, "CancelledById" integer, "CancelledEmail" varchar, "CancelledFirstName" varchar, "CancelledLastName" varchar, "CancelledDate" timestamp, "EditById" integer, "EditPendingChangeId" integer, "EditParentId" integer, "EditRevisionNumber" integer, "EditComment" varchar, "EditStatus" integer, "RequisitionTotal" numeric, "CurrencyConvRate" numeric, "Comments" varchar, "DuplicateOfId" integer, "DuplicateOfNumber" varchar, "CompanyCode" varchar, "CompanyId" integer, "IsDeleted" boolean, "CurrentApprovalRuleStepId" integer, "StockQueueStatus" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -107,7 +127,114 @@ LANGUAGE sql AS $$
     WITH revised AS (
         UPDATE stockroom."StockRequisition" r SET "EditStatus" = CASE WHEN r."Id" = "StockRequisitionId" THEN 1 ELSE 3 END
         WHERE r."Id" = "StockRequisitionId" OR r."Id" = "ParentStockRequisitionId"
-            OR (r."EditStatus" = 1 AND r."RequisitionNumber" = (SELECT n."RequisitionNumber" FROM stockroom."StockRequisition" n WHERE n."Id" = "StockRequisitionId"))
+            OR (r."EditStatus" IN (0, 1) AND r."RequisitionNumber" = (SELECT n."RequisitionNumber" FROM stockroom."StockRequisition" n WHERE n."Id" = "StockRequisitionId"))
         RETURNING 1)
     SELECT count(*)::integer FROM revised
+$$;
+
+-- Every requisition.
+CREATE FUNCTION stockroom."StockRequisition_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisition_Select"() || ' WHERE true',
+        '{}'::jsonb, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The requisitions in use: not deleted, not pending, historic or rejected revisions.
+CREATE FUNCTION stockroom."StockRequisition_GetAllValid"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisition_Select"() || ' WHERE NOT t."IsDeleted" AND t."EditStatus" NOT IN (2, 3, 4)',
+        '{}'::jsonb, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The requisitions the user may see (their own, those they decide on, or all with the right to view
+-- them all), current revisions, narrowed by each search value given.
+CREATE FUNCTION stockroom."StockRequisition_GetBySearchParameters"("UserId" integer, "RequisitionNumber" varchar, "PersonName" varchar, "ProductName" varchar, "DepartmentName" varchar, "Location" varchar, "SupplyLocationId" integer, "RequisitionDateFrom" timestamp, "RequisitionDateTo" timestamp, "Status" integer, "Type" integer, "RequestedById" integer, "GetOnlyPersonalAndDepartmentRequisitions" boolean, "GetOnlyWarehouseRequisitions" boolean, "StockQueueStatus" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisition_Select"() || ' WHERE NOT t."IsDeleted" AND t."EditStatus" NOT IN (2, 3, 4) AND (t."RequestedById" = ($1->>''UserId'')::integer OR t."CreatedBy" = ($1->>''UserId'')::integer
+            OR EXISTS (SELECT 1 FROM stockroom."StockRequisitionApproval" a WHERE a."StockRequisitionId" = t."Id" AND a."UserId" = ($1->>''UserId'')::integer)
+            OR EXISTS (SELECT 1 FROM "User_Master" u WHERE u."User_Id" = ($1->>''UserId'')::integer AND u."IsSystem")
+            OR EXISTS (SELECT 1 FROM "UserPermission" up WHERE up."UserId" = ($1->>''UserId'')::integer AND up."ObjectType" = 200 AND up."Operation" = 3 AND up."AccessType" IN (1, 3) AND NOT up."IsDeleted"))
+            AND (($1->>''RequisitionNumber'')::text IS NULL OR t."RequisitionNumber" ILIKE ''%'' || ($1->>''RequisitionNumber'')::text || ''%'')
+            AND (($1->>''PersonName'')::text IS NULL OR concat_ws('' '', t."RequestedFirstName", t."RequestedLastName") ILIKE ''%'' || ($1->>''PersonName'')::text || ''%'')
+            AND (($1->>''ProductName'')::text IS NULL OR EXISTS (SELECT 1 FROM stockroom."StockRequisitionItem" i WHERE i."StockRequisitionId" = t."Id" AND i."Name" ILIKE ''%'' || ($1->>''ProductName'')::text || ''%''))
+            AND (($1->>''DepartmentName'')::text IS NULL OR d."Name" ILIKE ''%'' || ($1->>''DepartmentName'')::text || ''%'')
+            AND (($1->>''Location'')::text IS NULL OR dl."Name" ILIKE ''%'' || ($1->>''Location'')::text || ''%'')
+            AND (($1->>''SupplyLocationId'')::integer IS NULL OR t."SupplyLocationId" = ($1->>''SupplyLocationId'')::integer)
+            AND (($1->>''RequisitionDateFrom'')::timestamp IS NULL OR t."RequestedDate" >= ($1->>''RequisitionDateFrom'')::timestamp)
+            AND (($1->>''RequisitionDateTo'')::timestamp IS NULL OR t."RequestedDate" <= ($1->>''RequisitionDateTo'')::timestamp)
+            AND (($1->>''Status'')::integer IS NULL OR t."Status" = ($1->>''Status'')::integer) AND (($1->>''Type'')::integer IS NULL OR t."Type" = ($1->>''Type'')::integer)
+            AND (($1->>''RequestedById'')::integer IS NULL OR t."RequestedById" = ($1->>''RequestedById'')::integer)
+            AND (NOT coalesce(($1->>''GetOnlyPersonalAndDepartmentRequisitions'')::boolean, false) OR t."Type" IN (1, 9))
+            AND (NOT coalesce(($1->>''GetOnlyWarehouseRequisitions'')::boolean, false) OR t."Type" IN (2, 3, 4, 5, 6, 7, 8, 10))
+            AND (($1->>''StockQueueStatus'')::integer IS NULL OR t."StockQueueStatus" = ($1->>''StockQueueStatus'')::integer)',
+        jsonb_build_object('UserId', "UserId", 'RequisitionNumber', "RequisitionNumber", 'PersonName', "PersonName", 'ProductName', "ProductName", 'DepartmentName', "DepartmentName", 'Location', "Location", 'SupplyLocationId', "SupplyLocationId", 'RequisitionDateFrom', "RequisitionDateFrom", 'RequisitionDateTo', "RequisitionDateTo", 'Status', "Status", 'Type', "Type", 'RequestedById', "RequestedById", 'GetOnlyPersonalAndDepartmentRequisitions', "GetOnlyPersonalAndDepartmentRequisitions", 'GetOnlyWarehouseRequisitions', "GetOnlyWarehouseRequisitions", 'StockQueueStatus', "StockQueueStatus"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'RequestedDate'), "OrderDirection") p;
+END
+$$;
+
+-- The requisitions of a status the user may see, by who asked for, authorised, was forwarded or
+-- rejected them (each when given).
+CREATE FUNCTION stockroom."StockRequisition_GetByStatus"("UserId" integer, "RequisitionerUserId" integer, "ApproverUserId" integer, "ForwardedUserId" integer, "RejecterUserId" integer, "Status" integer, "GetOnlyPersonalAndDepartmentRequisitions" boolean, "GetOnlyWarehouseRequisitions" boolean, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisition_Select"() || ' WHERE NOT t."IsDeleted" AND t."EditStatus" IN (1, 2) AND t."Status" = ($1->>''Status'')::integer AND (t."RequestedById" = ($1->>''UserId'')::integer OR t."CreatedBy" = ($1->>''UserId'')::integer
+            OR EXISTS (SELECT 1 FROM stockroom."StockRequisitionApproval" a WHERE a."StockRequisitionId" = t."Id" AND a."UserId" = ($1->>''UserId'')::integer)
+            OR EXISTS (SELECT 1 FROM "User_Master" u WHERE u."User_Id" = ($1->>''UserId'')::integer AND u."IsSystem")
+            OR EXISTS (SELECT 1 FROM "UserPermission" up WHERE up."UserId" = ($1->>''UserId'')::integer AND up."ObjectType" = 200 AND up."Operation" = 3 AND up."AccessType" IN (1, 3) AND NOT up."IsDeleted"))
+            AND (($1->>''RequisitionerUserId'')::integer IS NULL OR t."RequestedById" = ($1->>''RequisitionerUserId'')::integer)
+            AND (($1->>''ApproverUserId'')::integer IS NULL OR t."AuthorizedById" = ($1->>''ApproverUserId'')::integer)
+            AND (($1->>''ForwardedUserId'')::integer IS NULL OR t."ForwardToId" = ($1->>''ForwardedUserId'')::integer)
+            AND (($1->>''RejecterUserId'')::integer IS NULL OR t."RejectedById" = ($1->>''RejecterUserId'')::integer)
+            AND (NOT coalesce(($1->>''GetOnlyPersonalAndDepartmentRequisitions'')::boolean, false) OR t."Type" IN (1, 9))
+            AND (NOT coalesce(($1->>''GetOnlyWarehouseRequisitions'')::boolean, false) OR t."Type" IN (2, 3, 4, 5, 6, 7, 8, 10))',
+        jsonb_build_object('UserId', "UserId", 'RequisitionerUserId', "RequisitionerUserId", 'ApproverUserId', "ApproverUserId", 'ForwardedUserId', "ForwardedUserId", 'RejecterUserId', "RejecterUserId", 'Status', "Status", 'GetOnlyPersonalAndDepartmentRequisitions', "GetOnlyPersonalAndDepartmentRequisitions", 'GetOnlyWarehouseRequisitions', "GetOnlyWarehouseRequisitions"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'RequestedDate'), "OrderDirection") p;
+END
+$$;
+
+-- The revisions of a requisition: those sharing its group number (Filter.Revisions).
+CREATE FUNCTION stockroom."StockRequisition_GetByStockRequisition"("GroupNumber" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisition_Select"() || ' WHERE t."GroupNumber" = ($1->>''GroupNumber'')::text',
+        jsonb_build_object('GroupNumber', "GroupNumber"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'EditRevisionNumber'), "OrderDirection") p;
+END
+$$;
+
+-- The requisitions (revisions) of a number.
+CREATE FUNCTION stockroom."StockRequisition_GetByStockRequisitionNumber"("RequisitionNumber" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisition_Select"() || ' WHERE t."RequisitionNumber" = ($1->>''RequisitionNumber'')::text',
+        jsonb_build_object('RequisitionNumber', "RequisitionNumber"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'EditRevisionNumber'), "OrderDirection") p;
+END
+$$;
+
+-- The requisitions made as duplicates of one.
+CREATE FUNCTION stockroom."StockRequisition_GetDuplicates"("RequisitionId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisition_Select"() || ' WHERE t."DuplicateOfId" = ($1->>''RequisitionId'')::integer AND NOT t."IsDeleted"',
+        jsonb_build_object('RequisitionId', "RequisitionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The authorised requisitions, current revisions.
+CREATE FUNCTION stockroom."StockRequisition_GetAllAuthorizedBySearchParameters"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisition_Select"() || ' WHERE NOT t."IsDeleted" AND t."EditStatus" NOT IN (2, 3, 4) AND t."AuthorizedDate" IS NOT NULL',
+        '{}'::jsonb, "PageNumber", "RowsPerPage", coalesce("OrderBy", 'AuthorizedDate'), "OrderDirection") p;
+END
 $$;

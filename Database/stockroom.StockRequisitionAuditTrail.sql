@@ -39,3 +39,77 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockRequisitionAuditTrail" t WHERE t."StockRequisitionId" = "StockRequisitionAuditTrail_Delete"."StockRequisitionId" AND t."EventOrder" = "StockRequisitionAuditTrail_Delete"."EventOrder" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- What the lists of a requisition's events select (t): the requisition's number, kind and states. Run as dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."StockRequisitionAuditTrail_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, t."EventDate" AS "CreatedOn", r."Type", r."RequisitionNumber", r."Status" AS "StockRequisitionStatus",
+        r."StockQueueStatus" AS "StockRequisitionStockQueueStatus", r."PurchaseOrderId"
+    FROM stockroom."StockRequisitionAuditTrail" t JOIN stockroom."StockRequisition" r ON r."Id" = t."StockRequisitionId"
+$q$ $f$;
+
+-- The events of a requisition, in order.
+CREATE FUNCTION stockroom."StockRequisitionAuditTrail_GetByStockRequisition"("StockRequisitionId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionAuditTrail_Select"() || ' WHERE t."StockRequisitionId" = ($1->>''StockRequisitionId'')::integer',
+        jsonb_build_object('StockRequisitionId', "StockRequisitionId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'EventOrder'), "OrderDirection") p;
+END
+$$;
+
+-- The events of a kind.
+CREATE FUNCTION stockroom."StockRequisitionAuditTrail_GetByEvent"("EventId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionAuditTrail_Select"() || ' WHERE t."StockRequisitionEventId" = ($1->>''EventId'')::integer',
+        jsonb_build_object('EventId', "EventId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'EventDate'), "OrderDirection") p;
+END
+$$;
+
+-- The events a user caused.
+CREATE FUNCTION stockroom."StockRequisitionAuditTrail_GetByUser"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionAuditTrail_Select"() || ' WHERE t."UserId" = ($1->>''UserId'')::integer',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'EventDate'), "OrderDirection") p;
+END
+$$;
+
+-- The events naming a user second (the one forwarded to).
+CREATE FUNCTION stockroom."StockRequisitionAuditTrail_GetBySecondaryUser"("SecondaryUserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionAuditTrail_Select"() || ' WHERE t."SecondaryUserId" = ($1->>''SecondaryUserId'')::integer',
+        jsonb_build_object('SecondaryUserId', "SecondaryUserId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'EventDate'), "OrderDirection") p;
+END
+$$;
+
+-- The events of the requisitions of a purchase order.
+CREATE FUNCTION stockroom."StockRequisitionAuditTrail_GetByPurchaseOrder"("PurchaseOrderId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionAuditTrail_Select"() || ' WHERE r."PurchaseOrderId" = ($1->>''PurchaseOrderId'')::integer',
+        jsonb_build_object('PurchaseOrderId', "PurchaseOrderId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'EventDate'), "OrderDirection") p;
+END
+$$;
+
+-- The events of a requisition with each of its lines (ByStockRequisitionAndDistribution): the line's
+-- item, quantity, unit and item account beside every event.
+CREATE FUNCTION stockroom."StockRequisitionAuditTrail_GetByStockRequisitionAndDistribution"("StockRequisitionId" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT e.*, i."Id" AS "StockRequisitionItemId", it."Item_Code" AS "StockRequisitionItemCode",
+            i."Name" AS "StockRequisitionItemName", i."Quantity" AS "ItemQty", i."UnitOfMeasure", i."ItemAccountId", a."Name" AS "ItemAccountName",
+            m."Name" AS "ItemMaker", e."EventOrder" * 100000 + i."Id" AS "Id"
+        FROM (' || stockroom."StockRequisitionAuditTrail_Select"() || ') e JOIN stockroom."StockRequisitionItem" i ON i."StockRequisitionId" = e."StockRequisitionId"
+            LEFT JOIN "Item" it ON it."Item_ID" = i."ItemId" LEFT JOIN "ItemAccount" a ON a."Id" = i."ItemAccountId" LEFT JOIN "ItemMaker" m ON m."Id" = i."ItemMakerId"
+        WHERE e."StockRequisitionId" = ($1->>''StockRequisitionId'')::integer',
+        jsonb_build_object('StockRequisitionId', "StockRequisitionId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Id'), "OrderDirection") p;
+END
+$$;

@@ -1,7 +1,9 @@
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.FleetAndShipments;
 using VelneNix.Tests.Shared;
 using Xunit;
@@ -243,6 +245,29 @@ namespace VelneNix.Tests.Stock
             Assert.Equal((Status.Unsent, Queue.Completed), (world.Load(world.Approver, revisionId).Status, world.Load(world.Approver, revisionId).StockQueueStatus));
             Assert.Equal((0m, 8m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Nuts.Id]);
             Assert.Equal((0m, 4m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Bolts.Id]);
+        }
+
+        [Fact]
+        public void RequisitionsAreFoundBySearchAndTheirEventsReadInOrder()
+        {
+            var bolts = SavedAndAuthorised(Type.Personal);
+            var nuts = world.Saved(world.Requester, world.New(Type.Department, (world.Nuts, 1)));
+            var outsider = FleetData.NewUser("Olga", departmentId: world.Department.Id);
+            SlStockRequisition[] Search(User user, string product, Status? status)
+            {
+                var descriptor = new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 10, OrderBy = SlStockRequisitionCollection.ORDER_BY_REQUESTED_BY };
+                return SlStockRequisitionCollection.Load(descriptor, SlStockRequisitionCollection.Filter.BySearchParameters, user.Id, null, "Rob", product,
+                    world.Department.Name, null, world.Location.Id, null, null, (int?)status, null, null, null, null, null)?.ToArray() ?? new SlStockRequisition[0];
+            }
+
+            Assert.Equal(new[] { bolts.Id, nuts.Id }, Search(world.Requester, null, null).Select(r => r.Id).OrderBy(id => id));
+            Assert.Equal(new[] { nuts.Id }, Search(world.Requester, "Nut", Status.StockRequisition).Select(r => r.Id));
+            Assert.Equal(new[] { bolts.Id }, Search(world.Approver, null, null).Select(r => r.Id));
+            Assert.Empty(Search(outsider, null, null));
+
+            var events = world.Load(world.Requester, bolts.Id).GetAuditTrails(true).Select(e => (e.EventOrder, e.Event)).ToArray();
+            Assert.Equal(new[] { 1, 2, 3 }, events.Select(e => e.EventOrder));
+            Assert.Equal(SlStockRequisitionAuditTrail.StockRequisitionEvent.Created, events[0].Event);
         }
     }
 }
