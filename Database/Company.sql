@@ -139,3 +139,41 @@ CREATE FUNCTION "Company_GetByAPAutomationPrefix"("APAutomationPrefix" varchar) 
 LANGUAGE sql AS $$
     SELECT * FROM "Company" c WHERE c."APAutomationPrefix" = "Company_GetByAPAutomationPrefix"."APAutomationPrefix" AND NOT c."IsDeleted"
 $$;
+
+-- Companies: all, those in use.
+CREATE FUNCTION "Company_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT * FROM "Company" t';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Name'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "Company_GetAllValid"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT * FROM "Company" t WHERE t."IsActive" AND NOT t."IsDeleted"';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Name'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+-- A company's departments archived with it (ExCompany.ArchiveDepartments; UserId is who archives).
+CREATE FUNCTION "Company_ExArchiveDepartments"("CompanyId" integer, "UserId" integer, OUT "RowsAffected" integer)
+LANGUAGE plpgsql AS $$
+BEGIN
+    UPDATE "Department" d SET "IsDeleted" = true, "IsActive" = false,
+            "ModifiedBy" = "Company_ExArchiveDepartments"."UserId", "ModifiedOn" = (now() AT TIME ZONE 'UTC')::timestamp
+        WHERE d."CompanyId" = "Company_ExArchiveDepartments"."CompanyId" AND NOT d."IsDeleted";
+    GET DIAGNOSTICS "RowsAffected" = ROW_COUNT;
+END
+$$;

@@ -10,7 +10,6 @@ CREATE TABLE "DeliveryLocation" (
     "IsDefaultStockRoomSupplyLocation" boolean NOT NULL,
     "IsDeleted" boolean NOT NULL,
     "IsStorageLocation" boolean NOT NULL,
-    "LocationSections" varchar /*LocationSectionCollection*/,
     "ManagingDepartmentId" integer,
     "Name" varchar,
     "Phone" varchar,
@@ -29,16 +28,16 @@ LANGUAGE sql AS $$
     SELECT * FROM "DeliveryLocation" t WHERE t."Id" = "DeliveryLocation_Get"."Id"
 $$;
 
-CREATE FUNCTION "DeliveryLocation_Insert"(INOUT "Id" integer, "Address" varchar, "Code" varchar, "CompanyId" integer, "CustomAddress" varchar, "Guid" uuid, "IsActive" boolean, "IsDefaultStockRoomSupplyLocation" boolean, "IsDeleted" boolean, "IsStorageLocation" boolean, "LocationSections" varchar, "ManagingDepartmentId" integer, "Name" varchar, "Phone" varchar, "RequiresOutwardApproval" boolean, "Type" integer, "UseSpecialPermission" boolean, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+CREATE FUNCTION "DeliveryLocation_Insert"(INOUT "Id" integer, "Address" varchar, "Code" varchar, "CompanyId" integer, "CustomAddress" varchar, "Guid" uuid, "IsActive" boolean, "IsDefaultStockRoomSupplyLocation" boolean, "IsDeleted" boolean, "IsStorageLocation" boolean, "ManagingDepartmentId" integer, "Name" varchar, "Phone" varchar, "RequiresOutwardApproval" boolean, "Type" integer, "UseSpecialPermission" boolean, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
-    INSERT INTO "DeliveryLocation" ("Address", "Code", "CompanyId", "CustomAddress", "Guid", "IsActive", "IsDefaultStockRoomSupplyLocation", "IsDeleted", "IsStorageLocation", "LocationSections", "ManagingDepartmentId", "Name", "Phone", "RequiresOutwardApproval", "Type", "UseSpecialPermission", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
-        VALUES ("DeliveryLocation_Insert"."Address", "DeliveryLocation_Insert"."Code", "DeliveryLocation_Insert"."CompanyId", "DeliveryLocation_Insert"."CustomAddress", "DeliveryLocation_Insert"."Guid", "DeliveryLocation_Insert"."IsActive", "DeliveryLocation_Insert"."IsDefaultStockRoomSupplyLocation", "DeliveryLocation_Insert"."IsDeleted", "DeliveryLocation_Insert"."IsStorageLocation", "DeliveryLocation_Insert"."LocationSections", "DeliveryLocation_Insert"."ManagingDepartmentId", "DeliveryLocation_Insert"."Name", "DeliveryLocation_Insert"."Phone", "DeliveryLocation_Insert"."RequiresOutwardApproval", "DeliveryLocation_Insert"."Type", "DeliveryLocation_Insert"."UseSpecialPermission", "DeliveryLocation_Insert"."CreatedBy", "DeliveryLocation_Insert"."CreatedOn", "DeliveryLocation_Insert"."ModifiedBy", "DeliveryLocation_Insert"."ModifiedOn")
+    INSERT INTO "DeliveryLocation" ("Address", "Code", "CompanyId", "CustomAddress", "Guid", "IsActive", "IsDefaultStockRoomSupplyLocation", "IsDeleted", "IsStorageLocation", "ManagingDepartmentId", "Name", "Phone", "RequiresOutwardApproval", "Type", "UseSpecialPermission", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        VALUES ("DeliveryLocation_Insert"."Address", "DeliveryLocation_Insert"."Code", "DeliveryLocation_Insert"."CompanyId", "DeliveryLocation_Insert"."CustomAddress", "DeliveryLocation_Insert"."Guid", "DeliveryLocation_Insert"."IsActive", "DeliveryLocation_Insert"."IsDefaultStockRoomSupplyLocation", "DeliveryLocation_Insert"."IsDeleted", "DeliveryLocation_Insert"."IsStorageLocation", "DeliveryLocation_Insert"."ManagingDepartmentId", "DeliveryLocation_Insert"."Name", "DeliveryLocation_Insert"."Phone", "DeliveryLocation_Insert"."RequiresOutwardApproval", "DeliveryLocation_Insert"."Type", "DeliveryLocation_Insert"."UseSpecialPermission", "DeliveryLocation_Insert"."CreatedBy", "DeliveryLocation_Insert"."CreatedOn", "DeliveryLocation_Insert"."ModifiedBy", "DeliveryLocation_Insert"."ModifiedOn")
         RETURNING "Id", 1
 $$;
 
-CREATE FUNCTION "DeliveryLocation_Update"("Id" integer, "Address" varchar, "Code" varchar, "CompanyId" integer, "CustomAddress" varchar, "Guid" uuid, "IsActive" boolean, "IsDefaultStockRoomSupplyLocation" boolean, "IsDeleted" boolean, "IsStorageLocation" boolean, "LocationSections" varchar, "ManagingDepartmentId" integer, "Name" varchar, "Phone" varchar, "RequiresOutwardApproval" boolean, "Type" integer, "UseSpecialPermission" boolean, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+CREATE FUNCTION "DeliveryLocation_Update"("Id" integer, "Address" varchar, "Code" varchar, "CompanyId" integer, "CustomAddress" varchar, "Guid" uuid, "IsActive" boolean, "IsDefaultStockRoomSupplyLocation" boolean, "IsDeleted" boolean, "IsStorageLocation" boolean, "ManagingDepartmentId" integer, "Name" varchar, "Phone" varchar, "RequiresOutwardApproval" boolean, "Type" integer, "UseSpecialPermission" boolean, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
-    WITH changed AS (UPDATE "DeliveryLocation" t SET "Address" = "DeliveryLocation_Update"."Address", "Code" = "DeliveryLocation_Update"."Code", "CompanyId" = "DeliveryLocation_Update"."CompanyId", "CustomAddress" = "DeliveryLocation_Update"."CustomAddress", "Guid" = "DeliveryLocation_Update"."Guid", "IsActive" = "DeliveryLocation_Update"."IsActive", "IsDefaultStockRoomSupplyLocation" = "DeliveryLocation_Update"."IsDefaultStockRoomSupplyLocation", "IsDeleted" = "DeliveryLocation_Update"."IsDeleted", "IsStorageLocation" = "DeliveryLocation_Update"."IsStorageLocation", "LocationSections" = "DeliveryLocation_Update"."LocationSections", "ManagingDepartmentId" = "DeliveryLocation_Update"."ManagingDepartmentId", "Name" = "DeliveryLocation_Update"."Name", "Phone" = "DeliveryLocation_Update"."Phone", "RequiresOutwardApproval" = "DeliveryLocation_Update"."RequiresOutwardApproval", "Type" = "DeliveryLocation_Update"."Type", "UseSpecialPermission" = "DeliveryLocation_Update"."UseSpecialPermission", "CreatedBy" = "DeliveryLocation_Update"."CreatedBy", "CreatedOn" = "DeliveryLocation_Update"."CreatedOn", "ModifiedBy" = "DeliveryLocation_Update"."ModifiedBy", "ModifiedOn" = "DeliveryLocation_Update"."ModifiedOn"
+    WITH changed AS (UPDATE "DeliveryLocation" t SET "Address" = "DeliveryLocation_Update"."Address", "Code" = "DeliveryLocation_Update"."Code", "CompanyId" = "DeliveryLocation_Update"."CompanyId", "CustomAddress" = "DeliveryLocation_Update"."CustomAddress", "Guid" = "DeliveryLocation_Update"."Guid", "IsActive" = "DeliveryLocation_Update"."IsActive", "IsDefaultStockRoomSupplyLocation" = "DeliveryLocation_Update"."IsDefaultStockRoomSupplyLocation", "IsDeleted" = "DeliveryLocation_Update"."IsDeleted", "IsStorageLocation" = "DeliveryLocation_Update"."IsStorageLocation", "ManagingDepartmentId" = "DeliveryLocation_Update"."ManagingDepartmentId", "Name" = "DeliveryLocation_Update"."Name", "Phone" = "DeliveryLocation_Update"."Phone", "RequiresOutwardApproval" = "DeliveryLocation_Update"."RequiresOutwardApproval", "Type" = "DeliveryLocation_Update"."Type", "UseSpecialPermission" = "DeliveryLocation_Update"."UseSpecialPermission", "CreatedBy" = "DeliveryLocation_Update"."CreatedBy", "CreatedOn" = "DeliveryLocation_Update"."CreatedOn", "ModifiedBy" = "DeliveryLocation_Update"."ModifiedBy", "ModifiedOn" = "DeliveryLocation_Update"."ModifiedOn"
         WHERE t."Id" = "DeliveryLocation_Update"."Id" RETURNING 1)
     SELECT count(*)::integer FROM changed
 $$;
@@ -47,4 +46,32 @@ CREATE FUNCTION "DeliveryLocation_Delete"("Id" integer, OUT "RowsAffected" integ
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "DeliveryLocation" t WHERE t."Id" = "DeliveryLocation_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- Delivery locations with their company and managing department: all, and those in use
+-- (UserId is who asks).
+CREATE FUNCTION "DeliveryLocation_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT t.*, c."Name" AS "CompanyName", t."Address" AS "DeliveryLocationAddress", m."Name" AS "ManagingDepartmentName" FROM "DeliveryLocation" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "Department" m ON m."Id" = t."ManagingDepartmentId"';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Name'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "DeliveryLocation_GetAllValid"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT t.*, c."Name" AS "CompanyName", t."Address" AS "DeliveryLocationAddress", m."Name" AS "ManagingDepartmentName" FROM "DeliveryLocation" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "Department" m ON m."Id" = t."ManagingDepartmentId" WHERE t."IsActive" AND NOT t."IsDeleted"';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "UserId";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Name'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "UserId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
 $$;

@@ -44,3 +44,57 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "NumberScheme" t WHERE t."Id" = "NumberScheme_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- Number schemes: all, those in use, those of a table for a company (and those shared by all
+-- companies), and those with the same prefix and suffix as another (NotEqualToId).
+CREATE FUNCTION "NumberScheme_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT * FROM "NumberScheme" t';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Id'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "NumberScheme_GetAllValid"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT * FROM "NumberScheme" t WHERE t."IsActive" AND NOT t."IsDeleted"';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Id'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "NumberScheme_GetByTableName"("TableName" varchar, "CompanyId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT * FROM "NumberScheme" t WHERE t."TableName" = $1 AND (t."CompanyId" IS NULL OR t."CompanyId" = $2)';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "TableName", "CompanyId";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $3 OFFSET $4', coalesce("OrderBy", 'Id'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "TableName", "CompanyId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "NumberScheme_GetByPrefixAndSuffix"("Prefix" varchar, "Suffix" varchar, "NotEqualToId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT * FROM "NumberScheme" t WHERE t."Prefix" IS NOT DISTINCT FROM $1 AND t."Suffix" IS NOT DISTINCT FROM $2 AND t."Id" <> coalesce($3, 0)';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "Prefix", "Suffix", "NotEqualToId";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $4 OFFSET $5', coalesce("OrderBy", 'Id'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "Prefix", "Suffix", "NotEqualToId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

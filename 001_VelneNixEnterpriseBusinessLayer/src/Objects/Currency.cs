@@ -214,7 +214,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!Save())
+                    if (!Save() || !SaveRateAuditTrail(null))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "Currency_AddError_Message"));
@@ -234,6 +234,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             }
         }
 
+        /// <summary>
+        /// Records the rate with the date it took effect, when it is new or differs from the
+        /// stored one (the currency's rate history, CurrencyRateAuditTrail).
+        /// </summary>
+        private bool SaveRateAuditTrail(decimal? previousRate)
+        {
+            if (Rate == previousRate)
+                return true;
+            return new CurrencyRateAuditTrail { CurrencyId = Id, Date = DateTime.UtcNow, Rate = Rate }.Save();
+        }
+
         public ValidationResult Update(out List<string> validationMessages)
         {
             validationMessages = new List<string>();
@@ -248,7 +259,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!Update())
+                    var stored = new Currency(Id);
+                    stored.Load();
+                    if (!Update() || !SaveRateAuditTrail(stored.Rate))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "Currency_EditError_Message"));

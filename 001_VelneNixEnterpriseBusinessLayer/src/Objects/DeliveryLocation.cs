@@ -62,7 +62,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private bool isDeleted;
         [Column("IsStorageLocation")]
         private bool isStorageLocation;
-        [Column("LocationSections")]
         private LocationSectionCollection locationSections;
         private Department managingDepartment;
         [Column("ManagingDepartmentId")]
@@ -214,9 +213,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             set { isStorageLocation = value; }
         }
 
+        /// <summary>
+        /// The sections of the location (stored with them, not in a column); read by the caller.
+        /// </summary>
         public LocationSectionCollection LocationSections
         {
-            get { return locationSections; }
+            get { return locationSections ?? (Id != 0 ? locationSections = new LocationSectionCollection(LocationSectionCollection.Filter.ByLocation, Id) : null); }
             set { locationSections = value; }
         }
 
