@@ -67,3 +67,21 @@ BEGIN
     OPEN "Rows" FOR SELECT * FROM "Account" a WHERE a."Id" = "DepartmentAccount_Find"("DepartmentId", "YearOffset", "Now");
 END
 $$;
+
+-- qvDepartmentTotalExpenditure (QvDepartmentTotalExpenditure.ByDepartment): what the department's
+-- account has spent, the totals of the authorised orders charged to it (sent, received or closed;
+-- not requisitions, rejected, cancelled or replaced ones). Now and Offset (the default zone's hours)
+-- are the caller's clock; the account's own period bounds the orders.
+CREATE FUNCTION "qvDepartmentTotalExpenditure_GetByDepartment"("AccountID" integer, "Now" timestamp, "Offset" integer,
+    OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR
+        SELECT a."Id" AS "AccountID", coalesce((SELECT sum(o."Order_total") FROM "PurchaseRequestOrderAccount" pa
+                JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = pa."PurchaseRequestOrderId"
+                WHERE pa."AccountId" = a."Id" AND NOT o."IsDeleted" AND o."Status" IN (4, 5, 6, 7, 8)
+                    AND (a."StartOfFinancialPeriod" IS NULL OR o."Requested_Date" >= a."StartOfFinancialPeriod")
+                    AND (a."EndOfFinancialPeriod" IS NULL OR o."Requested_Date" < a."EndOfFinancialPeriod" + interval '1 day')), 0) AS "TotalExpenditure"
+            FROM "Account" a WHERE a."Id" = "qvDepartmentTotalExpenditure_GetByDepartment"."AccountID";
+END
+$$;
