@@ -47,3 +47,31 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "DeliveryLocation" t WHERE t."Id" = "DeliveryLocation_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- Delivery locations with their company and managing department: all, and those in use
+-- (UserId is who asks).
+CREATE FUNCTION "DeliveryLocation_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT t.*, c."Name" AS "CompanyName", t."Address" AS "DeliveryLocationAddress", m."Name" AS "ManagingDepartmentName" FROM "DeliveryLocation" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "Department" m ON m."Id" = t."ManagingDepartmentId"';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Name'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "DeliveryLocation_GetAllValid"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := 'SELECT t.*, c."Name" AS "CompanyName", t."Address" AS "DeliveryLocationAddress", m."Name" AS "ManagingDepartmentName" FROM "DeliveryLocation" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "Department" m ON m."Id" = t."ManagingDepartmentId" WHERE t."IsActive" AND NOT t."IsDeleted"';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "UserId";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Name'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "UserId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
