@@ -53,6 +53,8 @@ namespace VelneNix.Tests.ItemsAndInvoices
             Assert.Equal(new[] { (acme.Name, "AC-1", 2.50m, item.Name), (bolts.Name, "BO-1", 3m, item.Name) },
                 stored.Select(s => (s.SupplierName, s.Code, s.Price.Value, s.ItemName)));
 
+            Assert.Equal(new[] { (item.Name, acme.Name, "2.5") }, new SlSupplier(acme.Id).GetItems(reload: true).Select(i => (i.Name, i.SupplierName, i.Price)));
+
             var loaded = new SlItem(item.Id);
             Assert.True(loaded.Load());
             loaded.Name += " M8";
