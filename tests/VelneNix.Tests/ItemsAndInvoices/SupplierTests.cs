@@ -4,7 +4,7 @@ using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Descriptors;
-using VelneNix.Tests.FleetAndShipments;
+using Mail = VelneNix.Tests.FleetAndShipments.Mail;
 using VelneNix.Tests.Orders;
 using VelneNix.Tests.Shared;
 using Xunit;
