@@ -206,3 +206,472 @@ BEGIN
     "RowsAffected" := n + 1;
 END
 $$;
+
+-- ===== The expenditure reports and charts (qvReport*): what approved orders spent, by user,
+-- department, company, supplier, delivery location, item, category and charge-to.
+-- The lines they read: "Expenditure", each line of an approved order (Unsent, Sent, Partial, Closed,
+-- ClosedIncomplete; not deleted), its net (quantity x price less its discount %) on the order's
+-- budgeting date, else authorised, else requested, with what is invoiced against it; "Pending", each
+-- line of a requisition awaiting approval (PurchaseRequisition, Forwarded); "Invoiced", each invoice
+-- line (invoice not deleted) against an approved order's line, on the invoice's date. plpgsql, so the
+-- tables they read may load after this file.
+CREATE FUNCTION "qvExpenditure_Lines"() RETURNS TABLE ("Kind" text, "Date" timestamp, "Amount" numeric, "Invoiced" numeric,
+    "OrderId" integer, "CompanyId" integer, "DepartmentId" integer, "UserId" integer, "SupplierId" integer, "LocationId" integer,
+    "ItemId" integer, "ChargeToId" integer, "CategoryId" integer)
+LANGUAGE plpgsql AS $$
+BEGIN
+    RETURN QUERY
+    WITH lines AS (
+        SELECT o."Purchase_Request_Order_ID" AS order_id, o."Status" AS status,
+            coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date") AS date,
+            o."Company_ID" AS company, o."Department_ID" AS department, o."Requested_By" AS requester, o."Supplier_ID" AS supplier,
+            o."Delivery_ID" AS location, i."Id" AS line, i."ItemId" AS item, i."ChargeToId" AS charge_to,
+            (SELECT min(c."CategoryId") FROM "ItemCategory" c WHERE c."ItemId" = i."ItemId") AS category,
+            i."Quantity" * i."Price" * (1 - i."Discount" / 100) AS net
+        FROM "Purchase_Request_Order" o
+        JOIN "PurchaseRequestOrderItem" i ON i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
+        WHERE NOT o."IsDeleted" AND o."Status" IN (1, 3, 4, 5, 6, 7, 8)),
+    invoiced AS (
+        SELECT ii."PurchaseRequestOrderItemId" AS line, v."Date" AS date, ii."Quantity" * ii."Price" * (1 - ii."Discount" / 100) AS net
+        FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId" AND NOT v."IsDeleted")
+    SELECT CASE WHEN l.status IN (1, 3) THEN 'Pending' ELSE 'Expenditure' END, l.date, l.net,
+            coalesce((SELECT sum(v.net) FROM invoiced v WHERE v.line = l.line), 0),
+            l.order_id, l.company, l.department, l.requester, l.supplier, l.location, l.item, l.charge_to, l.category
+        FROM lines l
+    UNION ALL
+    SELECT 'Invoiced', v.date, v.net, v.net, l.order_id, l.company, l.department, l.requester, l.supplier, l.location, l.item, l.charge_to, l.category
+        FROM invoiced v JOIN lines l ON l.line = v.line WHERE l.status IN (4, 5, 6, 7, 8);
+END
+$$;
+
+-- The key of a line in a dimension: User, Department, Company, Supplier, Location, Item, ChargeTo or Category.
+CREATE FUNCTION "qvExpenditure_Key"("Dimension" text, "UserId" integer, "DepartmentId" integer, "CompanyId" integer, "SupplierId" integer,
+    "LocationId" integer, "ItemId" integer, "ChargeToId" integer, "CategoryId" integer) RETURNS integer
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT CASE "Dimension" WHEN 'User' THEN "UserId" WHEN 'Department' THEN "DepartmentId" WHEN 'Company' THEN "CompanyId"
+        WHEN 'Supplier' THEN "SupplierId" WHEN 'Location' THEN "LocationId" WHEN 'Item' THEN "ItemId" WHEN 'ChargeTo' THEN "ChargeToId"
+        WHEN 'Category' THEN "CategoryId" END
+$$;
+
+-- How many months before the month of Now (local: Now plus Offset hours) the local date falls: 1 for
+-- Now's own month (MonthlyExpenditure01), 2 the month before, up to 12.
+CREATE FUNCTION "qvExpenditure_Month"("Date" timestamp, "Now" timestamp, "Offset" integer) RETURNS integer
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT ((extract(year FROM "Now" + make_interval(hours => coalesce("Offset", 0))) * 12 + extract(month FROM "Now" + make_interval(hours => coalesce("Offset", 0))))
+        - (extract(year FROM "Date" + make_interval(hours => coalesce("Offset", 0))) * 12 + extract(month FROM "Date" + make_interval(hours => coalesce("Offset", 0)))) + 1)::integer
+$$;
+
+-- Each key of the dimension (Key2: a second one, or null) with its expenditure from From to To (both
+-- days included; without either, the twelve months up to Now's), its expenditure in each of the twelve
+-- months up to Now's (E01 Now's month, E12 eleven months before) and what was invoiced in each (I01..I12);
+-- only the lines of the company when one is given.
+CREATE FUNCTION "qvExpenditure_Months"("Dimension" text, "Dimension2" text, "Now" timestamp, "Offset" integer, "From" timestamp,
+    "To" timestamp, "OfCompanyId" integer)
+RETURNS TABLE ("Key" integer, "Key2" integer, "TotalExpenditure" numeric, "E01" numeric, "E02" numeric, "E03" numeric, "E04" numeric, "E05" numeric, "E06" numeric, "E07" numeric, "E08" numeric, "E09" numeric, "E10" numeric, "E11" numeric, "E12" numeric, "I01" numeric, "I02" numeric, "I03" numeric, "I04" numeric, "I05" numeric, "I06" numeric, "I07" numeric, "I08" numeric, "I09" numeric, "I10" numeric, "I11" numeric, "I12" numeric)
+LANGUAGE plpgsql AS $$
+BEGIN
+    RETURN QUERY
+    WITH l AS (SELECT "qvExpenditure_Key"("Dimension", x."UserId", x."DepartmentId", x."CompanyId", x."SupplierId", x."LocationId", x."ItemId", x."ChargeToId", x."CategoryId") AS k,
+            "qvExpenditure_Key"("Dimension2", x."UserId", x."DepartmentId", x."CompanyId", x."SupplierId", x."LocationId", x."ItemId", x."ChargeToId", x."CategoryId") AS k2,
+            x."Kind" AS kind, x."Amount" AS amount, x."Date" AS date, "qvExpenditure_Month"(x."Date", "Now", "Offset") AS n
+        FROM "qvExpenditure_Lines"() x WHERE "OfCompanyId" IS NULL OR x."CompanyId" = "OfCompanyId")
+    SELECT l.k, l.k2, coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND CASE WHEN "From" IS NULL AND "To" IS NULL THEN l.n BETWEEN 1 AND 12
+            ELSE ("From" IS NULL OR l.date >= "From"::date) AND ("To" IS NULL OR l.date < "To"::date + 1) END), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 1), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 2), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 3), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 4), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 5), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 6), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 7), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 8), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 9), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 10), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 11), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 12), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 1), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 2), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 3), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 4), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 5), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 6), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 7), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 8), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 9), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 10), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 11), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 12), 0)
+    FROM l WHERE l.k IS NOT NULL AND l.kind <> 'Pending' GROUP BY l.k, l.k2;
+END
+$$;
+
+-- The top of the dimension for a chart: the Count keys (ranked 1 to Count) with the most Kind
+-- (Expenditure; NotInvoiced, what approved lines spent less what is invoiced against them; Pending) from
+-- DateFrom to DateTo (both days included; without either, in Now's month), then one row (IsOther, no key)
+-- with what the other keys hold when there is any; keys whose Name (of the Names given) lacks SearchString left out.
+CREATE FUNCTION "qvExpenditure_Top"("Dimension" text, "Kind" text, "Now" timestamp, "Offset" integer, "DateFrom" timestamp,
+    "DateTo" timestamp, "Count" integer, "SearchString" text, "Names" jsonb)
+RETURNS TABLE ("Key" integer, "Exp12" numeric, "IsOther" boolean, "Rank" integer)
+LANGUAGE plpgsql AS $$
+BEGIN
+    RETURN QUERY
+    WITH l AS (SELECT "qvExpenditure_Key"("Dimension", x."UserId", x."DepartmentId", x."CompanyId", x."SupplierId", x."LocationId", x."ItemId", x."ChargeToId", x."CategoryId") AS k,
+            CASE WHEN "qvExpenditure_Top"."Kind" = 'NotInvoiced' THEN greatest(x."Amount" - x."Invoiced", 0) ELSE x."Amount" END AS amount
+        FROM "qvExpenditure_Lines"() x
+        WHERE x."Kind" = CASE WHEN "qvExpenditure_Top"."Kind" = 'Pending' THEN 'Pending' ELSE 'Expenditure' END
+            AND CASE WHEN "DateFrom" IS NULL AND "DateTo" IS NULL THEN "qvExpenditure_Month"(x."Date", "Now", "Offset") = 1
+                ELSE ("DateFrom" IS NULL OR x."Date" >= "DateFrom"::date) AND ("DateTo" IS NULL OR x."Date" < "DateTo"::date + 1) END),
+    totals AS (SELECT l.k, sum(l.amount) AS amount FROM l WHERE l.k IS NOT NULL
+            AND ("SearchString" IS NULL OR strpos(lower(coalesce("Names"->>(l.k::text), '')), lower("SearchString")) > 0)
+        GROUP BY l.k HAVING sum(l.amount) > 0),
+    ranked AS (SELECT t.k, t.amount, (row_number() OVER (ORDER BY t.amount DESC, t.k))::integer AS r FROM totals t)
+    SELECT r.k, r.amount, false, r.r FROM ranked r WHERE r.r <= "Count"
+    UNION ALL
+    SELECT NULL::integer, sum(r.amount), true, "Count" + 1 FROM ranked r WHERE r.r > "Count" HAVING count(*) > 0;
+END
+$$;
+
+
+-- The charts of the top five (qvReportTop*): see qvExpenditure_Top.
+
+CREATE FUNCTION "qvReportTopCategoriesExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", c."Id" AS "CategoryId", c."Name", c."Code"
+        FROM "qvExpenditure_Top"('Category', 'Expenditure', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Category" c ON c."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopCategoriesNotInvoicedExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", c."Id" AS "CategoryId", c."Name", c."Code"
+        FROM "qvExpenditure_Top"('Category', 'NotInvoiced', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Category" c ON c."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopChargeToExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", c."Name" AS "Charge_Name"
+        FROM "qvExpenditure_Top"('ChargeTo', 'Expenditure', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "ChargeTo" c ON c."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopChargeToNotInvoicedExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", c."Name" AS "Charge_Name"
+        FROM "qvExpenditure_Top"('ChargeTo', 'NotInvoiced', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "ChargeTo" c ON c."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopDepartmentsExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", d."Name" AS "Department_Name", d."Code" AS "Department_Code", c."Name" AS "Company_Name", c."Code" AS "Company_Code"
+        FROM "qvExpenditure_Top"('Department', 'Expenditure', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Department" d ON d."Id" = t."Key" LEFT JOIN "Company" c ON c."Id" = d."CompanyId"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopDepartmentsNotInvoicedExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", d."Name" AS "Department_Name", d."Code" AS "Department_Code", c."Name" AS "Company_Name", c."Code" AS "Company_Code"
+        FROM "qvExpenditure_Top"('Department', 'NotInvoiced', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Department" d ON d."Id" = t."Key" LEFT JOIN "Company" c ON c."Id" = d."CompanyId"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopItemsExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", i."Item_Name" AS "ItemName"
+        FROM "qvExpenditure_Top"('Item', 'Expenditure', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Item" i ON i."Item_ID" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopItemsNotInvoicedExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", i."Item_Name" AS "ItemName"
+        FROM "qvExpenditure_Top"('Item', 'NotInvoiced', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Item" i ON i."Item_ID" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopLocationsExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", l."Name" AS "LocationName"
+        FROM "qvExpenditure_Top"('Location', 'Expenditure', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopLocationsNotInvoicedExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", l."Name" AS "LocationName"
+        FROM "qvExpenditure_Top"('Location', 'NotInvoiced', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopSuppliersExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", s."Id" AS "Supplier_ID", s."Name" AS "Supplier_Name", s."Code" AS "Supplier_Code"
+        FROM "qvExpenditure_Top"('Supplier', 'Expenditure', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Supplier" s ON s."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopSuppliersNotInvoicedExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", s."Id" AS "Supplier_ID", s."Name" AS "Supplier_Name", s."Code" AS "Supplier_Code"
+        FROM "qvExpenditure_Top"('Supplier', 'NotInvoiced', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Supplier" s ON s."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopUsersExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", u."User_FirstName", u."User_MiddleName", u."User_LastName"
+        FROM "qvExpenditure_Top"('User', 'Expenditure', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "User_Master" u ON u."User_Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopUsersNotInvoicedExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", u."User_FirstName", u."User_MiddleName", u."User_LastName"
+        FROM "qvExpenditure_Top"('User', 'NotInvoiced', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "User_Master" u ON u."User_Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+-- The departments with the most awaiting approval: NumberOfTopResultsToReturn of them (five when not
+-- given), those whose name or code holds SearchString.
+CREATE FUNCTION "qvReportTopDepartmentsPendingExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    "SearchString" varchar DEFAULT NULL, "NumberOfTopResultsToReturn" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", d."Name" AS "Department_Name", d."Code" AS "Department_Code", c."Name" AS "Company_Name", c."Code" AS "Company_Code"
+        FROM "qvExpenditure_Top"('Department', 'Pending', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, coalesce(($1->>'Count')::integer, 5), $1->>'SearchString',
+            (SELECT jsonb_object_agg(d."Id"::text, concat_ws(' ', d."Name", d."Code")) FROM "Department" d)) t LEFT JOIN "Department" d ON d."Id" = t."Key" LEFT JOIN "Company" c ON c."Id" = d."CompanyId"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo", 'SearchString', "SearchString",
+            'Count', "NumberOfTopResultsToReturn"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+-- qvReportUserExpenditure: each user the filters pick (a null filter picks any; text filters match a part, in any case; Status 1
+-- active, other inactive; archived ones only with IncludeArchived), with its expenditure (qvExpenditure_Months).
+CREATE FUNCTION "qvReportUserExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "UserName" varchar DEFAULT NULL, "FirstName" varchar DEFAULT NULL, "LastName" varchar DEFAULT NULL, "Phone" varchar DEFAULT NULL, "Comment" varchar DEFAULT NULL, "DepartmentId" integer DEFAULT NULL, "RoleId" integer DEFAULT NULL, "Status" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT u."User_Id" AS "User_ID", u."User_EmailId", u."User_FirstName", u."User_LastName", g."Name", d."Name" AS "Department_Name", d."Code" AS "Department_Code", d."Location" AS "Department_Location", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", NULL::numeric AS "Limit", NULL::numeric AS "PeriodicLimit", NULL::numeric AS "TransactionLimit", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "User_Master" u LEFT JOIN "Department" d ON d."Id" = u."User_Dept" LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Group" g ON g."Id" = u."GroupId"
+        LEFT JOIN "qvExpenditure_Months"('User', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL) m ON m."Key" = u."User_Id"
+        WHERE NOT u."IsSystem" AND ($1->>'UserName' IS NULL OR strpos(lower(coalesce(u."User_EmailId", '')), lower($1->>'UserName')) > 0) AND ($1->>'FirstName' IS NULL OR strpos(lower(coalesce(u."User_FirstName", '')), lower($1->>'FirstName')) > 0) AND ($1->>'LastName' IS NULL OR strpos(lower(coalesce(u."User_LastName", '')), lower($1->>'LastName')) > 0) AND ($1->>'Phone' IS NULL OR strpos(lower(coalesce(u."User_OffPhone", '')), lower($1->>'Phone')) > 0) AND ($1->>'Comment' IS NULL OR strpos(lower(coalesce(u."User_Comment", '')), lower($1->>'Comment')) > 0) AND ($1->>'DepartmentId' IS NULL OR u."User_Dept" = ($1->>'DepartmentId')::integer) AND ($1->>'RoleId' IS NULL OR u."GroupId" = ($1->>'RoleId')::integer) AND ($1->>'Status' IS NULL OR u."User_IsActive" = (($1->>'Status')::integer = 1)) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT u."IsDeleted")$q$,
+        jsonb_build_object('UserName', "UserName", 'FirstName', "FirstName", 'LastName', "LastName", 'Phone', "Phone", 'Comment', "Comment", 'DepartmentId', "DepartmentId", 'RoleId', "RoleId", 'Status', "Status", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'User_LastName'), "OrderDirection")
+$$;
+
+-- qvReportUserExpenditure for the expenditure and invoiced chart: the user UserByID (every one that spent, when null) with what it
+-- spent and what was invoiced in each of the twelve months up to Now's, in the company CompanyId (in all, when null).
+CREATE FUNCTION "qvReportUserExpenditure_GetBySearchParametersForExpenditureAndInvoiced"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "UserByID" integer DEFAULT NULL,
+    "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT u."User_Id" AS "User_ID", u."User_EmailId", u."User_FirstName", u."User_LastName", g."Name", d."Name" AS "Department_Name", d."Code" AS "Department_Code", d."Location" AS "Department_Location", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", NULL::numeric AS "Limit", NULL::numeric AS "PeriodicLimit", NULL::numeric AS "TransactionLimit", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "User_Master" u LEFT JOIN "Department" d ON d."Id" = u."User_Dept" LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Group" g ON g."Id" = u."GroupId"
+        JOIN "qvExpenditure_Months"('User', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, NULL, NULL,
+            ($1->>'CompanyId')::integer) m ON m."Key" = u."User_Id"
+        WHERE ($1->>'UserByID' IS NULL OR u."User_Id" = ($1->>'UserByID')::integer)$q$,
+        jsonb_build_object('CompanyId', "CompanyId", 'UserByID', "UserByID", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'User_LastName'), "OrderDirection")
+$$;
+
+-- qvReportDepartmentExpenditure: each department the filters pick (a null filter picks any; text filters match a part, in any case; Status 1
+-- active, other inactive; archived ones only with IncludeArchived), with its expenditure (qvExpenditure_Months).
+CREATE FUNCTION "qvReportDepartmentExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "Location" varchar DEFAULT NULL, "AccountLimit" numeric DEFAULT NULL, "Status" integer DEFAULT NULL, "ParentDepartmentId" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT d."Id" AS "Department_ID", d."Name" AS "Department_Name", d."Location" AS "Department_Location", d."Code" AS "Department_Code", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", d."CompanyId" AS "CompanyID", d."FinancialPeriodType" AS "CurrentFinancialPeriodType", CASE WHEN d."ParentId" IS NULL THEN 0 ELSE 1 END AS "Level", p."Name" AS "MasterDepartmentName", p."Code" AS "MasterDepartmentCode", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "Department" d LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Department" p ON p."Id" = d."ParentId"
+        LEFT JOIN "qvExpenditure_Months"('Department', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL) m ON m."Key" = d."Id"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(d."Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(d."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'CompanyId' IS NULL OR d."CompanyId" = ($1->>'CompanyId')::integer) AND ($1->>'Location' IS NULL OR strpos(lower(coalesce(d."Location", '')), lower($1->>'Location')) > 0) AND ($1->>'Status' IS NULL OR d."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'ParentDepartmentId' IS NULL OR d."ParentId" = ($1->>'ParentDepartmentId')::integer) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT d."IsDeleted")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'CompanyId', "CompanyId", 'Location', "Location", 'AccountLimit', "AccountLimit", 'Status', "Status", 'ParentDepartmentId', "ParentDepartmentId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Department_Name'), "OrderDirection")
+$$;
+
+-- qvReportDepartmentExpenditure: each department the filters pick (a null filter picks any; text filters match a part, in any case; Status 1
+-- active, other inactive; archived ones only with IncludeArchived), with its expenditure (qvExpenditure_Months).
+CREATE FUNCTION "qvReportDepartmentExpenditure_GetByDepartmentBudgetSearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "Location" varchar DEFAULT NULL, "AccountLimit" numeric DEFAULT NULL, "Status" integer DEFAULT NULL, "ParentDepartmentId" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT d."Id" AS "Department_ID", d."Name" AS "Department_Name", d."Location" AS "Department_Location", d."Code" AS "Department_Code", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", d."CompanyId" AS "CompanyID", d."FinancialPeriodType" AS "CurrentFinancialPeriodType", CASE WHEN d."ParentId" IS NULL THEN 0 ELSE 1 END AS "Level", p."Name" AS "MasterDepartmentName", p."Code" AS "MasterDepartmentCode", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "Department" d LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Department" p ON p."Id" = d."ParentId"
+        LEFT JOIN "qvExpenditure_Months"('Department', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL) m ON m."Key" = d."Id"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(d."Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(d."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'CompanyId' IS NULL OR d."CompanyId" = ($1->>'CompanyId')::integer) AND ($1->>'Location' IS NULL OR strpos(lower(coalesce(d."Location", '')), lower($1->>'Location')) > 0) AND ($1->>'Status' IS NULL OR d."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'ParentDepartmentId' IS NULL OR d."ParentId" = ($1->>'ParentDepartmentId')::integer) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT d."IsDeleted")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'CompanyId', "CompanyId", 'Location', "Location", 'AccountLimit', "AccountLimit", 'Status', "Status", 'ParentDepartmentId', "ParentDepartmentId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Department_Name'), "OrderDirection")
+$$;
+
+-- qvReportDepartmentExpenditure for the expenditure and invoiced chart: the department DepartmentId (every one that spent, when null) with what it
+-- spent and what was invoiced in each of the twelve months up to Now's, in the company CompanyId (in all, when null).
+CREATE FUNCTION "qvReportDepartmentExpenditure_GetBySearchParametersForExpenditureAndInvoiced"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "DepartmentId" integer DEFAULT NULL,
+    "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT d."Id" AS "Department_ID", d."Name" AS "Department_Name", d."Location" AS "Department_Location", d."Code" AS "Department_Code", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", d."CompanyId" AS "CompanyID", d."FinancialPeriodType" AS "CurrentFinancialPeriodType", CASE WHEN d."ParentId" IS NULL THEN 0 ELSE 1 END AS "Level", p."Name" AS "MasterDepartmentName", p."Code" AS "MasterDepartmentCode", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "Department" d LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Department" p ON p."Id" = d."ParentId"
+        JOIN "qvExpenditure_Months"('Department', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, NULL, NULL,
+            ($1->>'CompanyId')::integer) m ON m."Key" = d."Id"
+        WHERE ($1->>'DepartmentId' IS NULL OR d."Id" = ($1->>'DepartmentId')::integer)$q$,
+        jsonb_build_object('CompanyId', "CompanyId", 'DepartmentId', "DepartmentId", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Department_Name'), "OrderDirection")
+$$;
+
+-- qvReportCompanyExpenditure: each company the filters pick (a null filter picks any; text filters match a part, in any case; Status 1
+-- active, other inactive; archived ones only with IncludeArchived), with its expenditure (qvExpenditure_Months).
+CREATE FUNCTION "qvReportCompanyExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "Address" varchar DEFAULT NULL, "Phone" varchar DEFAULT NULL, "Status" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT c."Id" AS "Company_ID", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MExp01", coalesce(m."E02", 0) AS "MExp02", coalesce(m."E03", 0) AS "MExp03", coalesce(m."E04", 0) AS "MExp04", coalesce(m."E05", 0) AS "MExp05", coalesce(m."E06", 0) AS "MExp06", coalesce(m."E07", 0) AS "MExp07", coalesce(m."E08", 0) AS "MExp08", coalesce(m."E09", 0) AS "MExp09", coalesce(m."E10", 0) AS "MExp10", coalesce(m."E11", 0) AS "MExp11", coalesce(m."E12", 0) AS "MExp12"
+        FROM "Company" c
+        LEFT JOIN "qvExpenditure_Months"('Company', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL) m ON m."Key" = c."Id"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(c."Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(c."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'Address' IS NULL OR strpos(lower(coalesce(c."Address", '')), lower($1->>'Address')) > 0) AND ($1->>'Phone' IS NULL OR strpos(lower(coalesce(c."Phone", '')), lower($1->>'Phone')) > 0) AND ($1->>'Status' IS NULL OR c."IsActive" = (($1->>'Status')::integer = 1)) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT c."IsDeleted")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'Address', "Address", 'Phone', "Phone", 'Status', "Status", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Company_Name'), "OrderDirection")
+$$;
+
+-- qvReportSupplierExpenditure for the expenditure and invoiced chart: the supplier SupplierId (every one that spent, when null) with what it
+-- spent and what was invoiced in each of the twelve months up to Now's, in the company CompanyId (in all, when null).
+CREATE FUNCTION "qvReportSupplierExpenditure_GetBySearchParametersForExpenditureAndInvoiced"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "SupplierId" integer DEFAULT NULL,
+    "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT s."Id" AS "Supplier_ID", s."Name" AS "Supplier_Name", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "Supplier" s
+        JOIN "qvExpenditure_Months"('Supplier', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, NULL, NULL,
+            ($1->>'CompanyId')::integer) m ON m."Key" = s."Id"
+        WHERE ($1->>'SupplierId' IS NULL OR s."Id" = ($1->>'SupplierId')::integer)$q$,
+        jsonb_build_object('CompanyId', "CompanyId", 'SupplierId', "SupplierId", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Supplier_Name'), "OrderDirection")
+$$;
+
+-- qvReportLocationExpenditure for the expenditure and invoiced chart: the location LocationId (every one that spent, when null) with what it
+-- spent and what was invoiced in each of the twelve months up to Now's, in the company CompanyId (in all, when null).
+CREATE FUNCTION "qvReportLocationExpenditure_GetBySearchParametersForExpenditureAndInvoiced"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "LocationId" integer DEFAULT NULL,
+    "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT l."Id" AS "DeliveryLocation_ID", l."Name" AS "DeliveryLocation_Name", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "DeliveryLocation" l
+        JOIN "qvExpenditure_Months"('Location', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, NULL, NULL,
+            ($1->>'CompanyId')::integer) m ON m."Key" = l."Id"
+        WHERE ($1->>'LocationId' IS NULL OR l."Id" = ($1->>'LocationId')::integer)$q$,
+        jsonb_build_object('CompanyId', "CompanyId", 'LocationId', "LocationId", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'DeliveryLocation_Name'), "OrderDirection")
+$$;
+
+-- qvReportItemExpenditure: each item the filters pick (a null filter picks any; text filters match a part, in any case; Status 1
+-- active, other inactive; archived ones only with IncludeArchived), with its expenditure (qvExpenditure_Months).
+CREATE FUNCTION shared."qvReportItemExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "Status" integer DEFAULT NULL, "SupplierId" integer DEFAULT NULL, "Description" varchar DEFAULT NULL, "CategoryId" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT i."Item_ID", i."Item_Name", g."Name" AS "Category_Name", g."Code" AS "Category_Code", k."Name" AS "ItemMake", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "Item" i LEFT JOIN "Category" g ON g."Id" = (SELECT min(ic."CategoryId") FROM "ItemCategory" ic WHERE ic."ItemId" = i."Item_ID") LEFT JOIN "ItemMaker" k ON k."Id" = i."MakerId"
+        LEFT JOIN "qvExpenditure_Months"('Item', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL) m ON m."Key" = i."Item_ID"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(i."Item_Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(i."Item_Name", '')), lower($1->>'Name')) > 0) AND ($1->>'Status' IS NULL OR i."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'Description' IS NULL OR strpos(lower(coalesce(i."Item_Description", '')), lower($1->>'Description')) > 0) AND ($1->>'CategoryId' IS NULL OR EXISTS (SELECT 1 FROM "ItemCategory" ic WHERE ic."ItemId" = i."Item_ID" AND ic."CategoryId" = ($1->>'CategoryId')::integer)) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT i."IsDelete")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'Status', "Status", 'SupplierId', "SupplierId", 'Description', "Description", 'CategoryId', "CategoryId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Item_Name'), "OrderDirection")
+$$;
+
+-- qvReportItemExpenditure for the expenditure and invoiced chart: the item ItemId (every one that spent, when null) with what it
+-- spent and what was invoiced in each of the twelve months up to Now's, in the company CompanyId (in all, when null).
+CREATE FUNCTION shared."qvReportItemExpenditure_GetBySearchParametersForExpenditureAndInvoiced"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "ItemId" integer DEFAULT NULL,
+    "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT i."Item_ID", i."Item_Name", g."Name" AS "Category_Name", g."Code" AS "Category_Code", k."Name" AS "ItemMake", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "Item" i LEFT JOIN "Category" g ON g."Id" = (SELECT min(ic."CategoryId") FROM "ItemCategory" ic WHERE ic."ItemId" = i."Item_ID") LEFT JOIN "ItemMaker" k ON k."Id" = i."MakerId"
+        JOIN "qvExpenditure_Months"('Item', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, NULL, NULL,
+            ($1->>'CompanyId')::integer) m ON m."Key" = i."Item_ID"
+        WHERE ($1->>'ItemId' IS NULL OR i."Item_ID" = ($1->>'ItemId')::integer)$q$,
+        jsonb_build_object('CompanyId', "CompanyId", 'ItemId', "ItemId", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Item_Name'), "OrderDirection")
+$$;
+
+-- qvReportCategoryExpenditure: each category the filters pick (a null filter picks any; text filters match a part, in any case; Status 1
+-- active, other inactive; archived ones only with IncludeArchived), with its expenditure (qvExpenditure_Months).
+CREATE FUNCTION "qvReportCategoryExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "Status" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT g."Id" AS "ID", g."Name", g."Code", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MExp01", coalesce(m."E02", 0) AS "MExp02", coalesce(m."E03", 0) AS "MExp03", coalesce(m."E04", 0) AS "MExp04", coalesce(m."E05", 0) AS "MExp05", coalesce(m."E06", 0) AS "MExp06", coalesce(m."E07", 0) AS "MExp07", coalesce(m."E08", 0) AS "MExp08", coalesce(m."E09", 0) AS "MExp09", coalesce(m."E10", 0) AS "MExp10", coalesce(m."E11", 0) AS "MExp11", coalesce(m."E12", 0) AS "MExp12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "Category" g
+        LEFT JOIN "qvExpenditure_Months"('Category', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL) m ON m."Key" = g."Id"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(g."Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(g."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'Status' IS NULL OR g."IsActive" = (($1->>'Status')::integer = 1)) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT g."IsDeleted")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'Status', "Status", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Name'), "OrderDirection")
+$$;
+
+-- qvReportCategoryExpenditure for the expenditure and invoiced chart: the category CategoryId (every one that spent, when null) with what it
+-- spent and what was invoiced in each of the twelve months up to Now's, in the company CompanyId (in all, when null).
+CREATE FUNCTION "qvReportCategoryExpenditure_GetBySearchParametersForExpenditureAndInvoiced"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "CategoryId" integer DEFAULT NULL,
+    "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT g."Id" AS "ID", g."Name", g."Code", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MExp01", coalesce(m."E02", 0) AS "MExp02", coalesce(m."E03", 0) AS "MExp03", coalesce(m."E04", 0) AS "MExp04", coalesce(m."E05", 0) AS "MExp05", coalesce(m."E06", 0) AS "MExp06", coalesce(m."E07", 0) AS "MExp07", coalesce(m."E08", 0) AS "MExp08", coalesce(m."E09", 0) AS "MExp09", coalesce(m."E10", 0) AS "MExp10", coalesce(m."E11", 0) AS "MExp11", coalesce(m."E12", 0) AS "MExp12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12", c."Code" AS "CompanyCode"
+        FROM "Category" g
+        JOIN "qvExpenditure_Months"('Category', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, NULL, NULL,
+            ($1->>'CompanyId')::integer) m ON m."Key" = g."Id" LEFT JOIN "Company" c ON c."Id" = ($1->>'CompanyId')::integer
+        WHERE ($1->>'CategoryId' IS NULL OR g."Id" = ($1->>'CategoryId')::integer)$q$,
+        jsonb_build_object('CompanyId', "CompanyId", 'CategoryId', "CategoryId", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Name'), "OrderDirection")
+$$;
+
+-- qvReportChargeToExpenditure: each chargeto the filters pick (a null filter picks any; text filters match a part, in any case; Status 1
+-- active, other inactive; archived ones only with IncludeArchived), with its expenditure (qvExpenditure_Months).
+CREATE FUNCTION "qvReportChargeToExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Name" varchar DEFAULT NULL, "Description" varchar DEFAULT NULL, "Status" integer DEFAULT NULL, "DeliveryLocationId" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Id" AS "Charge_ID", t."Name" AS "Charge_Name", t."Description", l."Name" AS "DeliveryLocation_Name", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "ChargeTo" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId"
+        LEFT JOIN "qvExpenditure_Months"('ChargeTo', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL) m ON m."Key" = t."Id"
+        WHERE ($1->>'Name' IS NULL OR strpos(lower(coalesce(t."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'Description' IS NULL OR strpos(lower(coalesce(t."Description", '')), lower($1->>'Description')) > 0) AND ($1->>'Status' IS NULL OR t."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'DeliveryLocationId' IS NULL OR t."DeliveryLocationId" = ($1->>'DeliveryLocationId')::integer) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT t."IsDeleted")$q$,
+        jsonb_build_object('Name', "Name", 'Description', "Description", 'Status', "Status", 'DeliveryLocationId', "DeliveryLocationId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Charge_Name'), "OrderDirection")
+$$;
+
+-- qvReportChargeToExpenditure for the expenditure and invoiced chart: the chargeto ChargeToId (every one that spent, when null) with what it
+-- spent and what was invoiced in each of the twelve months up to Now's, in the company CompanyId (in all, when null).
+CREATE FUNCTION "qvReportChargeToExpenditure_GetBySearchParametersForExpenditureAndInvoiced"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "ChargeToId" integer DEFAULT NULL,
+    "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Id" AS "Charge_ID", t."Name" AS "Charge_Name", t."Description", l."Name" AS "DeliveryLocation_Name", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12", c."Code" AS "CompanyCode"
+        FROM "ChargeTo" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId"
+        JOIN "qvExpenditure_Months"('ChargeTo', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, NULL, NULL,
+            ($1->>'CompanyId')::integer) m ON m."Key" = t."Id" LEFT JOIN "Company" c ON c."Id" = ($1->>'CompanyId')::integer
+        WHERE ($1->>'ChargeToId' IS NULL OR t."Id" = ($1->>'ChargeToId')::integer)$q$,
+        jsonb_build_object('CompanyId', "CompanyId", 'ChargeToId', "ChargeToId", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Charge_Name'), "OrderDirection")
+$$;

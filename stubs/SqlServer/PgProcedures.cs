@@ -101,7 +101,9 @@ sealed class PgFunction
               WHERE lower(n.nspname) = lower($1) AND lower(p.proname) = lower($2) AND p.prokind = 'f'
               ORDER BY (n.nspname = $1 AND p.proname = $2) DESC", pg);
         command.Parameters.Add(new NpgsqlParameter { Value = schema });
-        command.Parameters.Add(new NpgsqlParameter { Value = parts[^1] });
+        // PostgreSQL keeps the first 63 bytes of a longer name (NAMEDATALEN), as it did when the
+        // function was created.
+        command.Parameters.Add(new NpgsqlParameter { Value = parts[^1].Length > 63 ? parts[^1][..63] : parts[^1] });
         using var reader = command.ExecuteReader();
         if (!reader.Read()) return null;
         var function = new PgFunction

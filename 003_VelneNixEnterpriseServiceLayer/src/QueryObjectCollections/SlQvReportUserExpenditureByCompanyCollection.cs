@@ -37,7 +37,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         public static IEnumerable<SlQvReportUserExpenditureByCompany>
                     Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var reportUsers = new QvReportUserExpenditureByCompanyCollection(filter, args);
+            var reportUsers = new QvReportUserExpenditureByCompanyCollection((QvReportUserExpenditureByCompanyCollection.Filter)filter, args);
 
             // Paging and sort settings must be copied before Load runs, because Load reads them
             // when it builds the page.

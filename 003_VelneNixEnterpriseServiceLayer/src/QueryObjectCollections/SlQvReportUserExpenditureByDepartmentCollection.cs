@@ -37,7 +37,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         public static IEnumerable<SlQvReportUserExpenditureByDepartment>
                     Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var reportUsers = new QvReportUserExpenditureByDepartmentCollection(filter, args);
+            var reportUsers = new QvReportUserExpenditureByDepartmentCollection((QvReportUserExpenditureByDepartmentCollection.Filter)filter, args);
 
             // Settings go onto the collection before Load, since Load uses the page number, page
             // size and sort it holds then.

@@ -44,7 +44,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         public static IEnumerable<SlQvReportUserExpenditureBySupplier>
                     Load(SlObjectCollectionDescriptor descriptor, Filter filter, params object[] args)
         {
-            var reportUsers = new QvReportUserExpenditureBySupplierCollection(filter, args);
+            var reportUsers = new QvReportUserExpenditureBySupplierCollection((QvReportUserExpenditureBySupplierCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, reportUsers);
 

@@ -54,7 +54,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         {
             // Only Load and LoadAsync pass the filter and its arguments. The paging and table
             // methods build an unfiltered collection.
-            QvReportUserExpenditureCollection reportUsers = new QvReportUserExpenditureCollection(filter, args);
+            QvReportUserExpenditureCollection reportUsers = new QvReportUserExpenditureCollection((QvReportUserExpenditureCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, reportUsers);
 
@@ -71,7 +71,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
         public static async Task<IEnumerable<SlQvReportUserExpenditure>> LoadAsync(SlObjectCollectionDescriptor descriptor,
             CancellationToken cancellationToken, Filter filter, params object[] args)
         {
-            QvReportUserExpenditureCollection reportUsers = new QvReportUserExpenditureCollection(filter, args);
+            QvReportUserExpenditureCollection reportUsers = new QvReportUserExpenditureCollection((QvReportUserExpenditureCollection.Filter)filter, args);
 
             SetLoadParameters(descriptor, reportUsers);
 

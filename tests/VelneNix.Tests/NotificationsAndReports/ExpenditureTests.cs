@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
+using VelneNix.Shared.ServiceLayer.Descriptors;
+using VelneNix.Tests.Orders;
+using VelneNix.Tests.Shared;
+using Xunit;
+using ObjectType = VelneNix.Enterprise.BusinessLayer.Objects.Permission.PermissionObjectType;
+using Operation = VelneNix.Enterprise.BusinessLayer.Objects.Permission.PermissionOperation;
+
+namespace VelneNix.Tests.NotificationsAndReports
+{
+    /// <summary>
+    /// The expenditure reports and charts over orders of their own: requisitions saved by two buyers
+    /// and approved through SlPurchaseRequestOrder (the orders' tests' Purchasing world: a company,
+    /// department, rules and approvers of its own). Invoices with a purchase order do not save through
+    /// SlInvoiceWithPO on main yet, so the invoice and its line are stored through the wrappers' own
+    /// persistence (SlObject.Save). The order calls commit their own transactions: the rows stay,
+    /// unique to the world.
+    /// </summary>
+    [Collection(SharedSettingsCollection.Name)]
+    public class ExpenditureTests
+    {
+        static ExpenditureTests()
+        {
+            NotifyHost.Use();
+        }
+
+        /// <summary>
+        /// Bea's order to the world's supplier (120 this month, 30 of it invoiced), Cal's to Bolt
+        /// budgeted a month back (100), and Bea's requisition to Bolt awaiting approval (100).
+        /// </summary>
+        private sealed class Spend
+        {
+            public readonly Purchasing World = new Purchasing();
+            public readonly User Bea, Cal;
+            public readonly Supplier Bolt;
+            public readonly DateTime LastMonth = DateTime.UtcNow.AddMonths(-1);
+
+            public Spend()
+            {
+                Bea = Buyer("Bea");
+                Cal = Buyer("Cal");
+                using (Purchasing.As(World.Admin))
+                {
+                    Bolt = new Supplier { Name = "Bolt " + World.Code, Code = "B" + World.Code, Email = $"orders.{World.Code}@bolt.example.com", IsActive = true };
+                    Assert.True(Bolt.Save());
+                }
+                var paper = Approved(Bea, World.Supplier, null, (3m, 10m), (1m, 90m)).GetOrderItems(true).OrderBy(line => line.Id).First();
+                Approved(Cal, Bolt, LastMonth, (2m, 50m));
+                using (Purchasing.As(Bea))
+                    Assert.True(Order(Bolt, null, (5m, 20m)).Save(out _));
+                using (Purchasing.As(World.Admin))
+                {
+                    var invoice = new SlInvoice { Number = "INV-" + World.Code, Date = DateTime.UtcNow, CompanyId = World.Company.Id, SupplierId = World.Supplier.Id };
+                    Assert.True(invoice.Save());
+                    Assert.True(new SlInvoiceItem { InvoiceId = invoice.Id, Position = 1, PurchaseRequestOrderItemId = paper.Id, Quantity = 3m, Price = 10m }.Save());
+                }
+            }
+
+            private User Buyer(string firstName)
+            {
+                var buyer = People.Save(firstName, (Operation.Add, ObjectType.PR), (Operation.Edit, ObjectType.PR), (Operation.View, ObjectType.PurchaseOrderInstance));
+                buyer.LastName = World.Code;
+                Assert.True(buyer.Update());
+                return buyer;
+            }
+
+            private SlPurchaseRequestOrder Order(Supplier supplier, DateTime? budgetingDate, params (decimal, decimal)[] lines)
+            {
+                var order = World.Order(lines);
+                (order.SupplierId, order.SupplierName, order.SupplierEmail, order.BudgetingDate) = (supplier.Id, supplier.Name, supplier.Email, budgetingDate);
+                return order;
+            }
+
+            /// <summary>The buyer's requisition, forwarded to the department's first step (Ann) and approved by her.</summary>
+            private SlPurchaseRequestOrder Approved(User buyer, Supplier supplier, DateTime? budgetingDate, params (decimal, decimal)[] lines)
+            {
+                SlPurchaseRequestOrder order;
+                using (Purchasing.As(buyer))
+                {
+                    order = Order(supplier, budgetingDate, lines);
+                    Assert.True(order.Save(out var messages));
+                    var step = order.GetNextApprovalRuleStep(null);
+                    order.CurrentApprovalRuleStep = step;
+                    var ann = Assert.Single(order.GetApprovers());
+                    order.AddForwardForApproval(new SlPurchaseOrderApproval
+                    {
+                        PurchaseOrderId = order.Id, ApprovalRuleStepId = step.Id, UserId = ann.Id, UserEmail = ann.Email, UserFullName = ann.FullName,
+                        Status = SlPurchaseOrderApproval.ApprovalStatus.Forwarded, ApprovalType = step.StepType,
+                    });
+                    Assert.Equal(SlPurchaseRequestOrder.ForwardValidationResult.Success, order.Forward(out messages, "Please approve", step.StepType));
+                }
+                using (Purchasing.As(World.Ann))
+                {
+                    var forwarded = new SlPurchaseRequestOrder(order.Id);
+                    Assert.True(forwarded.Load());
+                    Assert.Equal(SlPurchaseRequestOrder.ApproveValidationResult.Success, forwarded.Approve(out _, Guid.NewGuid()));
+                    return forwarded;
+                }
+            }
+        }
+
+        [Fact]
+        public void ExpenditureReportsAndChartsAddUpTheApprovedOrdersOfEachRow()
+        {
+            var spend = new Spend();
+            var code = spend.World.Code;
+            using (Purchasing.As(spend.World.Admin))
+            {
+                var users = SlQvReportUserExpenditureCollection.Load(new SlObjectCollectionDescriptor { OrderBy = SlQvReportUserExpenditureCollection.ORDER_BY_FIRSTNAME },
+                    SlQvReportUserExpenditureCollection.Filter.BySearchParameters, null, null, code, null, null, null, null, null, null, null, false);
+                Assert.Equal(new[] { ("Bea", 120m, 120m, 0m), ("Cal", 100m, 0m, 100m) },
+                    users.Select(u => (u.FirstName, u.TotalExpenditure, u.MonthlyExpenditure01, u.MonthlyExpenditure02)));
+
+                var suppliers = SlQvReportSupplierExpenditureCollection.Load(new SlObjectCollectionDescriptor(),
+                    SlQvReportSupplierExpenditureCollection.Filter.BySearchParametersForExpenditureAndInvoiced, spend.World.Company.Id, null);
+                Assert.Equal(new[] { ("Bolt " + code, 0m, 0m, 100m), ("Supplier " + code, 120m, 30m, 0m) },
+                    suppliers.Select(s => (s.SupplierName, s.MonthlyExpenditure01, s.MonthlyInvoiced01, s.MonthlyExpenditure02)));
+
+                // Charts: what was not invoiced on the day a month back (Cal's order alone), and the
+                // department's requisitions awaiting approval.
+                var notInvoiced = SlQvReportTopSuppliersNotInvoicedExpenditureCollection.Load(new SlObjectCollectionDescriptor(),
+                    SlQvReportTopSuppliersNotInvoicedExpenditureCollection.Filter.BySearchParameters, spend.LastMonth.Date, spend.LastMonth.Date);
+                Assert.Contains(("Bolt " + code, 100m, false), notInvoiced.Select(s => (s.SupplierName, s.ExpenditureLastMonth, s.IsOther)));
+                var pending = SlQvReportTopDepartmentsPendingExpenditureCollection.Load(new SlObjectCollectionDescriptor(),
+                    SlQvReportTopDepartmentsPendingExpenditureCollection.Filter.BySearchParameters, DateTime.UtcNow.Date, DateTime.UtcNow.Date, spend.World.Department.Name, 5);
+                Assert.Equal(new[] { (spend.World.Department.Name, 100m, false) }, pending.Select(d => (d.DepartmentName, d.ExpenditureLastMonth, d.IsOther)));
+            }
+        }
+    }
+}
