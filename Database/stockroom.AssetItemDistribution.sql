@@ -14,9 +14,21 @@ CREATE TABLE stockroom."AssetItemDistribution" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."AssetItemDistribution_Get"("Id" integer) RETURNS SETOF stockroom."AssetItemDistribution"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."AssetItemDistribution" t WHERE t."Id" = "AssetItemDistribution_Get"."Id"
+-- What every read of AssetItemDistribution selects: the row (t) with the columns its virtual columns read. Run as
+-- dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."AssetItemDistribution_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, ls."Name" AS "LocationSectionName"
+    FROM stockroom."AssetItemDistribution" t
+        LEFT JOIN stockroom."LocationSection" ls ON ls."Id" = t."LocationSectionId"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."AssetItemDistribution_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."AssetItemDistribution_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."AssetItemDistribution_Insert"(INOUT "Id" integer, "AssetItemId" integer, "ItemCode" varchar, "ItemName" varchar, "LocationSectionId" integer, "PurchaseOrderItemId" integer, "StockItemInstanceInfoId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)

@@ -9,9 +9,20 @@ CREATE TABLE stockroom."AssetOwnership" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."AssetOwnership_Get"("Id" integer) RETURNS SETOF stockroom."AssetOwnership"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."AssetOwnership" t WHERE t."Id" = "AssetOwnership_Get"."Id"
+-- What every read of AssetOwnership selects: the row (t) with the columns its virtual columns read. Run as
+-- dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."AssetOwnership_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, CASE WHEN t."UserId" IS NOT NULL THEN 1 WHEN t."DepartmentId" IS NOT NULL THEN 2 ELSE 3 END AS "Type"
+    FROM stockroom."AssetOwnership" t
+$q$ $f$;
+
+CREATE FUNCTION stockroom."AssetOwnership_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."AssetOwnership_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."AssetOwnership_Insert"(INOUT "Id" integer, "DepartmentId" integer, "IsActive" boolean, "IsDeleted" boolean, "LocationId" integer, "UserId" integer, OUT "RowsAffected" integer)

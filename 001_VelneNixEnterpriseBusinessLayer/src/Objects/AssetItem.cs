@@ -9,6 +9,7 @@ using VelneNix.Shared.BusinessLayer.Audit.Enumeration;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
 using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
+using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.StorageManagers.Enums;
 
@@ -18,6 +19,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     /// A tracked asset: one stock item instance with its owner, user and location.
     /// </summary>
     [Table("stockroom.AssetItem")]
+    [FilePathAttibute("AssetItems", 5)]
     public class AssetItem : PersistentEntity, ISinglePrimaryKeyEntity, IAttributeContainer
     {
         #region Constants
@@ -318,6 +320,18 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
+                    // What the asset was given and has no row yet (its instance information,
+                    // ownership and usage) is saved first, so the asset's row holds their ids.
+                    var owned = SaveNew(assetItemInstanceInfo, info => info.Id, id => assetItemInstanceInfoId = id, ValidationResult.StockItemInstanceInfoError)
+                                ?? SaveNew(ownership, owner => owner.Id, id => ownershipId = id, ValidationResult.OwnershipError)
+                                ?? SaveNew(usage, use => use.Id, id => usageId = id, ValidationResult.UsageError);
+                    if (owned.HasValue)
+                    {
+                        dbContext.Transaction.Rollback();
+                        validationMessages.Add(StaticProxy.Local.GetString("Admin", "AssetItem_" + owned + "_Message"));
+                        return owned.Value;
+                    }
+
                     if (!(Id == 0 ? Save() : Update()))
                     {
                         dbContext.Transaction.Rollback();
@@ -349,6 +363,26 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         /// <summary>
         /// Updates the row; the caller's description of what changed becomes the audit message.
         /// </summary>
+        /// <summary>
+        /// Saves a part of the asset that has no row yet and hands its id to the asset; the
+        /// refusal when it cannot be saved, else null.
+        /// </summary>
+        private static ValidationResult? SaveNew<T>(T part, Func<T, int> idOf, Action<int> keep, ValidationResult refusal) where T : PersistentEntity
+        {
+            if (part == null || idOf(part) != 0)
+            {
+                return null;
+            }
+
+            if (!part.Save())
+            {
+                return refusal;
+            }
+
+            keep(idOf(part));
+            return null;
+        }
+
         public ValidationResult Update(string changes, out List<string> validationMessages)
         {
             validationMessages = new List<string>();

@@ -21,6 +21,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     /// approval.
     /// </summary>
     [Table("stockroom.FleetAssignment")]
+    [FilePathAttibute("FleetAssignments", 5)]
+    [UrlPath("FleetAssignment/View")]
     public class FleetAssignment : ShAuditBase, ISinglePrimaryKeyEntity, IApprovable
     {
         #region Constants

@@ -45,6 +45,10 @@ namespace VelneNix.Tests.FleetAndShipments
                     + "<Definition Name=\"Item\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Item</Type></Definition>"
                     + "<Definition Name=\"Supplier\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Supplier</Type></Definition>"
                     + "</Definitions></AttributeContainers></Attributes>");
+            // The entities' files, where the service-layer tests keep theirs.
+            var paths = Path.Combine(SharedSettings.ClientFolder, "Path.config");
+            if (!File.Exists(paths))
+                File.WriteAllText(paths, "<Path><Folders><Folder Name=\"RootPath\" Path=\"" + Path.Combine(SharedSettings.Root, "files") + "\" /></Folders></Path>");
             StaticProxy.AttributeManager = StaticProxy.AttributeManager ?? new DefaultAttributeManager(new DefaultMemoryCacheProvider(), new DefaultFormattingManager(), new DefaultAttributeContainerManager());
         }
 
