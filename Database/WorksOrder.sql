@@ -79,3 +79,30 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "WorksOrder" t WHERE t."Id" = "WorksOrder_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION "WorksOrder_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION "WorksOrder_GetMyWaitingForApproval"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE t."Status" = 2 AND EXISTS (SELECT 1 FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = t."CurrentApprovalRuleStepId" AND su."UserId" = ($1->>''UserId'')::integer)',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION "WorksOrder_GetBySearchParameters"("UserId" integer, "WONo" text, "RequestedById" integer, "DepartmentId" integer, "CompanyId" integer, "ItemName" text, "ItemComment" text, "Status" integer, "RequestedDeliveryDateFrom" timestamp, "RequestedDeliveryDateTo" timestamp, "RequestedDateFrom" timestamp, "RequestedDateTo" timestamp, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE (($1->>''UserId'')::integer IN (SELECT u."User_Id" FROM "User_Master" u WHERE u."IsSystem") OR t."RequestedById" = ($1->>''UserId'')::integer OR t."DepartmentId" = (SELECT u."User_Dept" FROM "User_Master" u WHERE u."User_Id" = ($1->>''UserId'')::integer)) AND (($1->>''WONo'')::text IS NULL OR t."WorksOrderNumber" ILIKE ''%'' || ($1->>''WONo'')::text || ''%'') AND (($1->>''RequestedById'')::integer IS NULL OR t."RequestedById" = ($1->>''RequestedById'')::integer) AND (($1->>''DepartmentId'')::integer IS NULL OR t."DepartmentId" = ($1->>''DepartmentId'')::integer) AND (($1->>''CompanyId'')::integer IS NULL OR d."CompanyId" = ($1->>''CompanyId'')::integer) AND (($1->>''ItemName'')::text IS NULL OR EXISTS (SELECT 1 FROM "WorksOrderItem" i JOIN "Item" it ON it."Item_ID" = i."ItemId" WHERE i."WorksOrderId" = t."Id" AND it."Item_Name" ILIKE ''%'' || ($1->>''ItemName'')::text || ''%'')) AND (($1->>''ItemComment'')::text IS NULL OR EXISTS (SELECT 1 FROM "WorksOrderItem" i WHERE i."WorksOrderId" = t."Id" AND i."Comment" ILIKE ''%'' || ($1->>''ItemComment'')::text || ''%'')) AND (($1->>''Status'')::integer IS NULL OR t."Status" = ($1->>''Status'')::integer) AND (($1->>''RequestedDeliveryDateFrom'')::timestamp IS NULL OR t."RequestedDeliveryDate" >= ($1->>''RequestedDeliveryDateFrom'')::timestamp) AND (($1->>''RequestedDeliveryDateTo'')::timestamp IS NULL OR t."RequestedDeliveryDate" < ($1->>''RequestedDeliveryDateTo'')::timestamp + interval ''1 day'') AND (($1->>''RequestedDateFrom'')::timestamp IS NULL OR t."RequestedDate" >= ($1->>''RequestedDateFrom'')::timestamp) AND (($1->>''RequestedDateTo'')::timestamp IS NULL OR t."RequestedDate" < ($1->>''RequestedDateTo'')::timestamp + interval ''1 day'')',
+        jsonb_build_object('UserId', "UserId", 'WONo', "WONo", 'RequestedById', "RequestedById", 'DepartmentId', "DepartmentId", 'CompanyId', "CompanyId", 'ItemName', "ItemName", 'ItemComment', "ItemComment", 'Status', "Status", 'RequestedDeliveryDateFrom', "RequestedDeliveryDateFrom", 'RequestedDeliveryDateTo', "RequestedDeliveryDateTo", 'RequestedDateFrom', "RequestedDateFrom", 'RequestedDateTo', "RequestedDateTo"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -104,3 +104,21 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."FleetAssignment" t WHERE t."Id" = "FleetAssignment_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION stockroom."FleetAssignment_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetAssignment_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION stockroom."FleetAssignment_GetBySearchParameters"("UserId" integer, "AssignmentNumber" text, "PersonName" text, "ProductName" text, "DepartmentName" text, "Location" text, "AssignmentDateFrom" timestamp, "AssignmentDateTo" timestamp, "Status" integer, "Type" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetAssignment_Select"() || ' WHERE (($1->>''UserId'')::integer IN (SELECT u."User_Id" FROM "User_Master" u WHERE u."IsSystem") OR t."RequestedById" = ($1->>''UserId'')::integer OR t."DepartmentId" = (SELECT u."User_Dept" FROM "User_Master" u WHERE u."User_Id" = ($1->>''UserId'')::integer) OR t."AssignedForId" = ($1->>''UserId'')::integer) AND (($1->>''AssignmentNumber'')::text IS NULL OR t."Id"::text ILIKE ''%'' || ($1->>''AssignmentNumber'')::text || ''%'') AND (($1->>''PersonName'')::text IS NULL OR concat_ws('' '', rq."User_FirstName", rq."User_LastName") ILIKE ''%'' || ($1->>''PersonName'')::text || ''%'' OR concat_ws('' '', af."User_FirstName", af."User_LastName") ILIKE ''%'' || ($1->>''PersonName'')::text || ''%'') AND (($1->>''ProductName'')::text IS NULL OR EXISTS (SELECT 1 FROM stockroom."FleetAssignmentItem" i WHERE i."FleetAssignmentId" = t."Id" AND i."Name" ILIKE ''%'' || ($1->>''ProductName'')::text || ''%'')) AND (($1->>''DepartmentName'')::text IS NULL OR d."Name" ILIKE ''%'' || ($1->>''DepartmentName'')::text || ''%'') AND (($1->>''Location'')::text IS NULL OR dl."Name" ILIKE ''%'' || ($1->>''Location'')::text || ''%'' OR sl."Name" ILIKE ''%'' || ($1->>''Location'')::text || ''%'') AND (($1->>''AssignmentDateFrom'')::timestamp IS NULL OR t."CreatedOn" >= ($1->>''AssignmentDateFrom'')::timestamp) AND (($1->>''AssignmentDateTo'')::timestamp IS NULL OR t."CreatedOn" < ($1->>''AssignmentDateTo'')::timestamp + interval ''1 day'') AND (($1->>''Status'')::integer IS NULL OR t."Status" = ($1->>''Status'')::integer) AND (($1->>''Type'')::integer IS NULL OR t."Type" = ($1->>''Type'')::integer)',
+        jsonb_build_object('UserId', "UserId", 'AssignmentNumber', "AssignmentNumber", 'PersonName', "PersonName", 'ProductName', "ProductName", 'DepartmentName', "DepartmentName", 'Location', "Location", 'AssignmentDateFrom', "AssignmentDateFrom", 'AssignmentDateTo', "AssignmentDateTo", 'Status', "Status", 'Type', "Type"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -77,3 +77,21 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."FleetImport" t WHERE t."Id" = "FleetImport_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION stockroom."FleetImport_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetImport_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION stockroom."FleetImport_GetBySearchParameters"("UserId" integer, "ImportNumber" text, "PersonName" text, "ImportDateFrom" timestamp, "ImportDateTo" timestamp, "Status" integer, "Type" integer, "SubType" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetImport_Select"() || ' WHERE (($1->>''UserId'')::integer IN (SELECT u."User_Id" FROM "User_Master" u WHERE u."IsSystem") OR t."RequestedById" = ($1->>''UserId'')::integer) AND (($1->>''ImportNumber'')::text IS NULL OR t."Id"::text ILIKE ''%'' || ($1->>''ImportNumber'')::text || ''%'') AND (($1->>''PersonName'')::text IS NULL OR concat_ws('' '', rq."User_FirstName", rq."User_LastName") ILIKE ''%'' || ($1->>''PersonName'')::text || ''%'') AND (($1->>''ImportDateFrom'')::timestamp IS NULL OR t."ImportDate" >= ($1->>''ImportDateFrom'')::timestamp) AND (($1->>''ImportDateTo'')::timestamp IS NULL OR t."ImportDate" < ($1->>''ImportDateTo'')::timestamp + interval ''1 day'') AND (($1->>''Status'')::integer IS NULL OR t."Status" = ($1->>''Status'')::integer) AND (($1->>''Type'')::integer IS NULL OR t."Type" = ($1->>''Type'')::integer) AND (($1->>''SubType'')::integer IS NULL OR t."SubType" = ($1->>''SubType'')::integer)',
+        jsonb_build_object('UserId', "UserId", 'ImportNumber', "ImportNumber", 'PersonName', "PersonName", 'ImportDateFrom', "ImportDateFrom", 'ImportDateTo', "ImportDateTo", 'Status', "Status", 'Type', "Type", 'SubType', "SubType"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -1,0 +1,76 @@
+using System;
+using System.Linq;
+using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Shared.BusinessLayer.DAL.Base;
+using VelneNix.Shared.ServiceLayer.Descriptors;
+using VelneNix.Tests.Shared;
+using Xunit;
+using static VelneNix.Tests.FleetAndShipments.FleetData;
+
+namespace VelneNix.Tests.FleetAndShipments
+{
+    /// <summary>
+    /// E12 for these jobs: the assignments, imports and works orders their lists find, a page at
+    /// a time, in the order asked, filtered by what the user typed and by what the user may see.
+    /// </summary>
+    [Collection(SharedSettingsCollection.Name)]
+    public class ListTests
+    {
+        private static SlObjectCollectionDescriptor Page(int rows) =>
+            new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = rows, OrderBy = "id", OrderDirection = DbObject.OrderByDirection.Descending };
+
+        [Fact]
+        public void AssignmentSearchPagesByPersonStatusAndWhatTheUserMaySee()
+        {
+            var requester = NewUser(Unique("lister"));
+            var reason = new FleetAssignmentReason { Name = Unique("reason") };
+            ActAs(requester);
+            Assert.True(reason.Save());
+            var saved = Enumerable.Range(0, 3).Select(i =>
+            {
+                var assignment = new SlFleetAssignment { ReasonId = reason.Id, RequestedById = requester.Id, DeliveryDate = DateTime.UtcNow,
+                    Type = SlFleetAssignment.FleetAssignmentType.Assignment,
+                    Status = i == 0 ? SlFleetAssignment.FleetAssignmentStatus.Cancelled : SlFleetAssignment.FleetAssignmentStatus.FleetAssignment };
+                Assert.True(assignment.Save(out _));
+                return assignment.Id;
+            }).ToList();
+
+            object[] Search(int userId, int? status) => new object[] { userId, null, requester.FirstName, null, null, null, DateTime.UtcNow.Date, null, status, null };
+            var descriptor = Page(2);
+            var page = SlFleetAssignmentCollection.Load(descriptor, SlFleetAssignmentCollection.Filter.BySearchParameters, Search(Admin.Id, null)).ToList();
+            Assert.Equal(3, descriptor.RowCount);
+            Assert.Equal(new[] { saved[2], saved[1] }, page.Select(a => a.Id));
+            Assert.Equal(requester.Email, page[0].RequestedEmail);
+
+            var open = SlFleetAssignmentCollection.Load(Page(-1), SlFleetAssignmentCollection.Filter.BySearchParameters, Search(requester.Id, (int)FleetAssignment.FleetAssignmentStatus.Cancelled));
+            Assert.Equal(new[] { saved[0] }, open.Select(a => a.Id));
+            // Someone else's assignments of another department are not listed for a plain user.
+            Assert.Null(SlFleetAssignmentCollection.Load(Page(-1), SlFleetAssignmentCollection.Filter.BySearchParameters, Search(NewUser("other", departmentId: NewDepartment().Id).Id, null)));
+        }
+
+        [Fact]
+        public void ApproverSeesTheWorksOrdersWaitingAtTheirStep()
+        {
+            User requester = NewUser("req"), approver = NewUser("appr");
+            var department = NewDepartment();
+            NewRule(ApprovalRule.Application.WorksOrder, ApprovalRule.ApprovalRuleObject.WorksOrder, department.Id, approver);
+            ActAs(requester);
+            var numbers = new[] { Unique("WO"), Unique("WO") };
+            var orders = numbers.Select(number =>
+            {
+                var order = new SlWorksOrder { WorksOrderNumber = number, RequestedById = requester.Id, RequestedDate = DateTime.UtcNow, DepartmentId = department.Id, Status = SlWorksOrder.WorksOrderStatus.InCreation };
+                Assert.True(order.Save(out _));
+                return order;
+            }).ToList();
+            Assert.Equal(SlWorksOrder.ForwardValidationResult.Success, orders[1].Forward(out _, null, SlApprovalRule.ApprovalRuleType.Generic));
+
+            var waiting = SlWorksOrderCollection.Load(Page(-1), SlWorksOrderCollection.Filter.MyWaitingForApproval, approver.Id);
+            Assert.Equal(new[] { numbers[1] }, waiting.Select(o => o.WorksOrderNumber));
+            var search = SlWorksOrderCollection.Load(Page(-1), SlWorksOrderCollection.Filter.BySearchParameters,
+                requester.Id, null, null, department.Id, department.CompanyId, null, null, (int)WorksOrder.WorksOrderStatus.InCreation, null, null, null, null);
+            Assert.Equal(new[] { numbers[0] }, search.Select(o => o.WorksOrderNumber));
+        }
+    }
+}
