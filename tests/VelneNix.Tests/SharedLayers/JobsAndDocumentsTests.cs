@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using NPOI.HSSF.UserModel;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.BusinessLayer.Logging;
@@ -9,6 +11,8 @@ using VelneNix.Shared.BusinessLayer.User.Managers;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Shared.ServiceLayer.ObjectCollections;
 using VelneNix.Shared.ServiceLayer.Objects;
+using VelneNix.Shared.ReportLibrary.ExportManager;
+using VelneNix.Shared.WebCommon.EntityManagers;
 using VelneNix.Tests.Shared;
 using Xunit;
 
@@ -79,7 +83,7 @@ namespace VelneNix.Tests.SharedLayers
         }
 
         [Fact]
-        public void DocumentsAreStoredAndListedByTheRecordTheyBelongTo()
+        public void DocumentsAreStoredListedByTheRecordTheyBelongToAndExported()
         {
             var objectId = new Random().Next(100000, int.MaxValue);
             foreach (var name in new[] { "quote.pdf", "drawing.pdf" })
@@ -93,6 +97,23 @@ namespace VelneNix.Tests.SharedLayers
             var listed = ShShSlDocumentCollection.Load(descriptor, ShShSlDocumentCollection.Filter.ByObject, 7, objectId);
             Assert.Equal(new[] { "quote.pdf", "drawing.pdf" }, listed.Select(d => d.Name).ToArray());
             Assert.All(listed, d => Assert.Equal((2048, true), (d.Size, d.IsAttached)));
+
+            // ShExportManager writes the listed documents into an .xls template (S9's exports).
+            var template = Path.Combine(SharedSettings.Root, "documents-" + objectId + ".xls");
+            var workbook = new HSSFWorkbook();
+            workbook.CreateSheet("Documents").CreateRow(0).CreateCell(0).SetCellValue("%Placeholder:Files%");
+            using (var file = File.Create(template))
+            {
+                workbook.Write(file);
+            }
+            var mapping = new ExportSheetMapping
+            {
+                SheetName = "Documents", PlaceholderName = "Files",
+                CellMappings = new List<ExportCellMapping> { new ExportCellMapping { Source = "Name", CellHeader = "File", CellIndexOffset = 0 }, new ExportCellMapping { Source = "Size", CellHeader = "Bytes", CellIndexOffset = 1 } },
+            };
+            var sheet = new HSSFWorkbook(new MemoryStream(ShExportManager.Export(ExportFormat.Excel, listed, template, new List<ExportSheetMapping> { mapping }))).GetSheet("Documents");
+            Assert.Equal(new[] { "File", "Bytes", "quote.pdf", "2048", "drawing.pdf", "2048" },
+                Enumerable.Range(0, 3).SelectMany(r => new[] { sheet.GetRow(r).GetCell(0).ToString(), sheet.GetRow(r).GetCell(1).ToString() }).ToArray());
 
             var missing = new ShSlDocument(int.MaxValue) { Name = "gone.pdf" };
             Assert.Equal(ShSlDocument.ValidationResult.Error, missing.Update(out var messages));
