@@ -6,6 +6,7 @@ using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Attributes.Enums;
 using VelneNix.Shared.BusinessLayer.Attributes.Managers;
+using VelneNix.Shared.BusinessLayer.Attributes.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Attributes.Objects;
 using VelneNix.Shared.BusinessLayer.Cache.Providers;
 using VelneNix.Shared.BusinessLayer.Formatting.Managers;
@@ -127,6 +128,31 @@ namespace VelneNix.Tests.SharedLayers
             Assert.True(attributes.GetAttribute("Integer" + "R" + Suffix).SetSingleValue("3"));
             Assert.False(attributes.GetAttribute("Integer" + "R" + Suffix).AddValue("4"));
             Assert.False(count.IsValueValid((object)"x"));
+        }
+
+        [Fact]
+        public void ListAttributeTakesOnlyItsListedValuesUpToItsMaximum()
+        {
+            var sizes = new ShAttributeDefinition { Name = "Sizes" + Suffix, ContainerType = "Item", AttributeDataType = AttributeDataType.String, AttributeValueType = AttributeValueType.List, IsActive = true, Max = 2, ListOfValues = new ShAttributeListValueCollection() };
+            foreach (var size in new[] { "Small", "Medium", "Large" })
+            {
+                sizes.AddListValue(size);
+            }
+            Assert.True(sizes.Save(out var errors));
+            defined.Add(sizes);
+
+            var item = NewItem();
+            var attribute = item.Attributes.GetAttribute(sizes.Name);
+            Assert.False(attribute.AddValue("Huge"));
+            Assert.True(attribute.AddValue("Small"));
+            Assert.False(attribute.AddValue("Small"));
+            Assert.True(attribute.AddValue("Large"));
+            Assert.False(attribute.AddValue("Medium"));
+            Assert.True(item.Attributes.Update());
+
+            var loaded = new Item(item.Id);
+            loaded.LoadAttributes(true);
+            Assert.Equal(new[] { "Large", "Small" }, loaded.Attributes.GetAttribute(sizes.Name).Values.Select(v => v.Value).OrderBy(v => v).ToArray());
         }
     }
 }
