@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.IO;
 using System.Linq;
@@ -110,6 +111,8 @@ namespace VelneNix.Tests.SharedLayers
             Assert.Equal("<input class=\"input-validation-error\" id=\"Order_Attachment\" name=\"Order.Attachment\" type=\"file\" />", html.FileFor(m => m.Attachment).ToString());
             Assert.Equal("<label class=\"caption\" for=\"Order_Supplier\" id=\"supplierLabel\"><span class=\"star\">*</span>SlOrder_Supplier_DisplayName</label>",
                 html.RequiredLabelFor(m => m.Supplier, "supplierLabel", "caption", "star", "Model", "SlOrder_Supplier_DisplayName").ToString());
+            var notes = html.RequiredTextAreaFor(m => m.Supplier, "Supplier is required", new Dictionary<string, object> { ["rows"] = 4 }).ToString();
+            Assert.StartsWith("<textarea cols=\"20\" data-val=\"true\" data-val-required=\"Supplier is required\" id=\"Order_Supplier\" name=\"Order.Supplier\" rows=\"4\">", notes);
         }
 
         [Fact]
