@@ -59,6 +59,41 @@ namespace VelneNix.Tests.Organisation
         }
 
         [Fact]
+        public void GroupPermissionsAreCopiedToItsUsersInABatchUpdate()
+        {
+            var depot = org.NewDepartment("Depot", 2000);
+            var drivers = new SlGroup { Name = "Drivers " + org.Tag, IsActive = true };
+            var requisition = new SlGroupPermission { Permission = Permission(Operation.Add, ObjectType.StockRequisitionInstance, Access.SpecificSubset) };
+            requisition.AddGroupPermissionDepartment(new SlGroupPermissionDepartment { DepartmentId = depot.Id });
+            drivers.AddGroupPermission(requisition);
+            drivers.AddGroupLimitByDepartment(new SlGroupLimitByDepartment { DepartmentId = depot.Id, TransactionLimit = 75, PeriodicLimit = 300 });
+            Ok(drivers.Create(out var messages), messages);
+
+            // The group's permissions change: one more, stored with the one it had.
+            var group = new SlGroup(drivers.Id);
+            Assert.True(group.Load());
+            group.AddGroupPermission(new SlGroupPermission { Permission = Permission(Operation.View, ObjectType.FleetItemInstance, Access.All) });
+            Ok(group.Update(out messages), messages);
+            var stored = new SlGroup(drivers.Id);
+            Assert.True(stored.Load());
+            Assert.Equal(2, stored.GetGroupPermissions().Count());
+            Assert.Equal(new[] { depot.Id }, stored.GetGroupPermissionDepartments(true).Select(d => d.DepartmentId));
+
+            var user = Loaded(org.NewUser("nia", null).Id);
+            user.GroupId = drivers.Id;
+            Ok(user.Update(out messages, isBatch: true, copyPermissionsFromRole: true), messages);
+            var nia = Loaded(user.Id);
+            Assert.Equal("Drivers " + org.Tag, nia.GroupName);
+            Assert.True(nia.CanRequisitionOnBehalfByDepartment(depot.Id) && nia.CanFleetItemViewByDepartment(depot.Id));
+            Assert.Equal(new[] { (depot.Id, 75m, 300m) }, nia.GetUserLimitByDepartments(true).Select(l => (l.DepartmentId, l.TransactionLimit, l.PeriodicLimit)));
+
+            As(nia);
+            Assert.Equal(SlGroup.ValidationResult.NoPermissions, new SlGroup { Name = "Riders " + org.Tag }.Create(out messages));
+            Assert.Equal(SlUser.ValidationResult.NoPermissions, Loaded(user.Id).Update(out messages));
+            Assert.Equal(new[] { "User_NoPermissions_Message" }, messages);
+        }
+
+        [Fact]
         public void CreateAddsTheUserAndMailsTheWelcome()
         {
             var sales = org.NewDepartment("Desk", 1000);
