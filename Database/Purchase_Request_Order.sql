@@ -210,7 +210,7 @@ $$;
 -- ===== The expenditure reports and charts (qvReport*): what approved orders spent, by user,
 -- department, company, supplier, delivery location, item, category and charge-to.
 -- The lines they read: "Expenditure", each line of an approved order (Unsent, Sent, Partial, Closed,
--- ClosedIncomplete; not deleted), its net (quantity x price less its discount %) on the order's
+-- ClosedIncomplete; not deleted), its net (quantity x price less its discount %, to the cent) on the order's
 -- budgeting date, else authorised, else requested, with what is invoiced against it; "Pending", each
 -- line of a requisition awaiting approval (PurchaseRequisition, Forwarded); "Invoiced", each invoice
 -- line (invoice not deleted) against an approved order's line, on the invoice's date. plpgsql, so the
@@ -227,12 +227,12 @@ BEGIN
             o."Company_ID" AS company, o."Department_ID" AS department, o."Requested_By" AS requester, o."Supplier_ID" AS supplier,
             o."Delivery_ID" AS location, i."Id" AS line, i."ItemId" AS item, i."ChargeToId" AS charge_to,
             (SELECT min(c."CategoryId") FROM "ItemCategory" c WHERE c."ItemId" = i."ItemId") AS category,
-            i."Quantity" * i."Price" * (1 - i."Discount" / 100) AS net
+            round(i."Quantity" * i."Price" * (1 - i."Discount" / 100), 2) AS net
         FROM "Purchase_Request_Order" o
         JOIN "PurchaseRequestOrderItem" i ON i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
         WHERE NOT o."IsDeleted" AND o."Status" IN (1, 3, 4, 5, 6, 7, 8)),
     invoiced AS (
-        SELECT ii."PurchaseRequestOrderItemId" AS line, v."Date" AS date, ii."Quantity" * ii."Price" * (1 - ii."Discount" / 100) AS net
+        SELECT ii."PurchaseRequestOrderItemId" AS line, v."Date" AS date, round(ii."Quantity" * ii."Price" * (1 - ii."Discount" / 100), 2) AS net
         FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId" AND NOT v."IsDeleted")
     SELECT CASE WHEN l.status IN (1, 3) THEN 'Pending' ELSE 'Expenditure' END, l.date, l.net,
             coalesce((SELECT sum(v.net) FROM invoiced v WHERE v.line = l.line), 0),

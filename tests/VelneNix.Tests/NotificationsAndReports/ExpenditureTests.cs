@@ -4,6 +4,7 @@ using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.QueryObjects;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.Orders;
 using VelneNix.Tests.Shared;
@@ -121,6 +122,24 @@ namespace VelneNix.Tests.NotificationsAndReports
                 Assert.Equal(new[] { ("Bolt " + code, 0m, 0m, 100m), ("Supplier " + code, 120m, 30m, 0m) },
                     suppliers.Select(s => (s.SupplierName, s.MonthlyExpenditure01, s.MonthlyInvoiced01, s.MonthlyExpenditure02)));
 
+                // The saved report on the user expenditure query: its query object, its graph's
+                // label and value, and its columns read off the rows the query gives for its filter.
+                var report = new SlReport { Name = "Spend " + code, Placeholder = SlReport.PlaceholderType.ExpenditureReport, ReportEntityTypeId = SlReport.ReportEntityType.SlQvReportUserExpenditure, IsActive = true, SharedWithAllUsers = true };
+                Assert.Equal(SlReport.ValidationResult.Success, report.Create(out var messages));
+                foreach (var (number, property) in new[] { (1, "FirstName"), (2, "TotalExpenditure") })
+                    Assert.Equal(SlReportColumn.ValidationResult.Success, new SlReportColumn { ReportId = report.Id, ColumnNumber = number, PropertyName = property }.Create(out messages));
+                Assert.Equal(SlReportFilter.ValidationResult.Success, new SlReportFilter { ReportId = report.Id, FilterPropertyName = "LastName", DefaultValue = code }.Create(out messages));
+                var stored = new SlReport(report.Id);
+                Assert.True(stored.Load());
+                var query = SlReport.GetObject(stored.ReportEntityTypeId);
+                Assert.Equal((typeof(SlQvReportUserExpenditure), "GraphLabel", "GraphValue"),
+                    (query, SlReport.GetGraphLabelPropertyName(stored.ReportEntityTypeId), SlReport.GetGraphValuePropertyName(stored.ReportEntityTypeId)));
+                var lastName = stored.GetReportFilters(reload: true).Single(f => f.FilterPropertyName == "LastName").DefaultValue;
+                var rows = SlQvReportUserExpenditureCollection.Load(new SlObjectCollectionDescriptor { OrderBy = SlQvReportUserExpenditureCollection.ORDER_BY_FIRSTNAME },
+                    SlQvReportUserExpenditureCollection.Filter.BySearchParameters, null, null, lastName, null, null, null, null, null, null, null, false);
+                var columns = stored.GetReportColumns(reload: true).OrderBy(c => c.ColumnNumber).Select(c => query.GetProperty(c.PropertyName)).ToList();
+                Assert.Equal(new[] { "Bea|120.00", "Cal|100.00" }, rows.Select(row => string.Join("|", columns.Select(column => Convert.ToString(column.GetValue(row))))));
+
                 // Charts: what was not invoiced on the day a month back (Cal's order alone), and the
                 // department's requisitions awaiting approval.
                 var notInvoiced = SlQvReportTopSuppliersNotInvoicedExpenditureCollection.Load(new SlObjectCollectionDescriptor(),
@@ -130,6 +149,17 @@ namespace VelneNix.Tests.NotificationsAndReports
                     SlQvReportTopDepartmentsPendingExpenditureCollection.Filter.BySearchParameters, DateTime.UtcNow.Date, DateTime.UtcNow.Date, spend.World.Department.Name, 5);
                 Assert.Equal(new[] { (spend.World.Department.Name, 100m, false) }, pending.Select(d => (d.DepartmentName, d.ExpenditureLastMonth, d.IsOther)));
             }
+        }
+
+        [Fact]
+        public void QueryAskedWithTheWrongNumberOfFiltersIsRefusedWithItsMessage()
+        {
+            var refused = Assert.Throws<Exception>(() => SlQvReportUserExpenditureCollection.Load(new SlObjectCollectionDescriptor(),
+                SlQvReportUserExpenditureCollection.Filter.BySearchParametersForExpenditureAndInvoiced, 1));
+            Assert.Equal("Wrong number of parameters for query!", refused.Message);
+            refused = Assert.Throws<Exception>(() => SlQvReportTopSuppliersExpenditureCollection.Load(new SlObjectCollectionDescriptor(),
+                SlQvReportTopSuppliersExpenditureCollection.Filter.BySearchParameters, DateTime.UtcNow));
+            Assert.Equal("Wrong number of parameters for query!", refused.Message);
         }
     }
 }
