@@ -22,7 +22,11 @@ $$;
 CREATE FUNCTION stockroom."FleetAssignmentAuditTrail_Insert"(INOUT "FleetAssignmentId" integer, INOUT "EventOrder" integer, "FleetAssignmentEventId" integer, "EventDate" timestamp, "EventUserComment" varchar, "EventSystemComment" varchar, "TransRefNumber" varchar, "UserId" integer, "UserName" varchar, "SecondaryUserId" integer, "SecondaryUserName" varchar, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO stockroom."FleetAssignmentAuditTrail" ("FleetAssignmentId", "EventOrder", "FleetAssignmentEventId", "EventDate", "EventUserComment", "EventSystemComment", "TransRefNumber", "UserId", "UserName", "SecondaryUserId", "SecondaryUserName")
-        VALUES ("FleetAssignmentAuditTrail_Insert"."FleetAssignmentId", "FleetAssignmentAuditTrail_Insert"."EventOrder", "FleetAssignmentAuditTrail_Insert"."FleetAssignmentEventId", "FleetAssignmentAuditTrail_Insert"."EventDate", "FleetAssignmentAuditTrail_Insert"."EventUserComment", "FleetAssignmentAuditTrail_Insert"."EventSystemComment", "FleetAssignmentAuditTrail_Insert"."TransRefNumber", "FleetAssignmentAuditTrail_Insert"."UserId", "FleetAssignmentAuditTrail_Insert"."UserName", "FleetAssignmentAuditTrail_Insert"."SecondaryUserId", "FleetAssignmentAuditTrail_Insert"."SecondaryUserName")
+        VALUES ("FleetAssignmentAuditTrail_Insert"."FleetAssignmentId",
+            -- Unless one is given, the event takes the next place in the assignment's trail.
+            CASE WHEN coalesce("FleetAssignmentAuditTrail_Insert"."EventOrder", 0) = 0
+                THEN (SELECT coalesce(max(a."EventOrder"), 0) + 1 FROM stockroom."FleetAssignmentAuditTrail" a WHERE a."FleetAssignmentId" = "FleetAssignmentAuditTrail_Insert"."FleetAssignmentId")
+                ELSE "FleetAssignmentAuditTrail_Insert"."EventOrder" END, "FleetAssignmentAuditTrail_Insert"."FleetAssignmentEventId", "FleetAssignmentAuditTrail_Insert"."EventDate", "FleetAssignmentAuditTrail_Insert"."EventUserComment", "FleetAssignmentAuditTrail_Insert"."EventSystemComment", "FleetAssignmentAuditTrail_Insert"."TransRefNumber", "FleetAssignmentAuditTrail_Insert"."UserId", "FleetAssignmentAuditTrail_Insert"."UserName", "FleetAssignmentAuditTrail_Insert"."SecondaryUserId", "FleetAssignmentAuditTrail_Insert"."SecondaryUserName")
         RETURNING "FleetAssignmentId", "EventOrder", 1
 $$;
 

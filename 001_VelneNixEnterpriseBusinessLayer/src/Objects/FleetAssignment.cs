@@ -855,7 +855,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         CurrentApprovalRuleStepId = nextStep.Id;
                     }
 
-                    if (!approval.Save() || !Update())
+                    if (!approval.Save() || !Update() || !Record(nextStep == null ? FleetAssignmentAuditTrail.FleetAssignmentEvent.FleetAssignmentAuthorised : FleetAssignmentAuditTrail.FleetAssignmentEvent.Approved, null))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("FleetAssignment", "FleetAssignment_ApproveError_Message"));
@@ -935,7 +935,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
             try
             {
-                if (Update())
+                if (Update() && Record(FleetAssignmentAuditTrail.FleetAssignmentEvent.Cancelled, reasonForCancelling))
                 {
                     return true;
                 }
@@ -970,7 +970,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
             try
             {
-                if (Update())
+                if (Update() && Record(FleetAssignmentAuditTrail.FleetAssignmentEvent.Edited, reasonForEditing))
                 {
                     return true;
                 }
@@ -1008,7 +1008,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 }
 
                 AuditMessage = comment;
-                if (Update())
+                if (Update() && Record(firstStep == null ? FleetAssignmentAuditTrail.FleetAssignmentEvent.FleetAssignmentAuthorised : FleetAssignmentAuditTrail.FleetAssignmentEvent.Forwarded, comment))
                 {
                     return ForwardValidationResult.Success;
                 }
@@ -1120,7 +1120,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     RejectedById = User.CurrentUser.Id;
                     RejectedDate = DateTime.UtcNow;
 
-                    if (!rejection.Save() || !Update())
+                    if (!rejection.Save() || !Update() || !Record(FleetAssignmentAuditTrail.FleetAssignmentEvent.Rejected, comments))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("FleetAssignment", "FleetAssignment_RejectError_Message"));
@@ -1174,7 +1174,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     }
 
                     AuditMessage = comment;
-                    if (!Update())
+                    if (!Update() || !Record(IsClosed ? FleetAssignmentAuditTrail.FleetAssignmentEvent.Closed : FleetAssignmentAuditTrail.FleetAssignmentEvent.GoodsReturned, comment))
                     {
                         dbContext.Transaction.Rollback();
                         return false;
@@ -1190,6 +1190,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return false;
                 }
             }
+        }
+
+        /// <summary>
+        /// Records the event in the assignment's audit trail as the current user's.
+        /// </summary>
+        private bool Record(FleetAssignmentAuditTrail.FleetAssignmentEvent assignmentEvent, string comment)
+        {
+            return new FleetAssignmentAuditTrail(Id, User.CurrentUser.Id, User.CurrentUser.FullName, comment, assignmentEvent).Save();
         }
 
         /// <summary>
@@ -1210,7 +1218,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!(Id == 0 ? Save() : Update()))
+                    if (!(Id == 0 ? Save() && Record(FleetAssignmentAuditTrail.FleetAssignmentEvent.Created, Comments) : Update()))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "FleetAssignment_EditError_Message"));

@@ -36,9 +36,9 @@ namespace VelneNix.Tests.FleetAndShipments
         [Fact]
         public void AssignmentWalksItsStepsAndItsVehiclesComeBack()
         {
-            var requester = NewUser("req");
-            var first = NewUser("first");
-            var second = NewUser("second");
+            var requester = NewFleetRequester("req");
+            var first = NewFleetManager("first");
+            var second = NewFleetManager("second");
             var departmentId = new Random().Next(100000, int.MaxValue);
             NewRule(ApprovalRule.Application.FleetManager, ApprovalRule.ApprovalRuleObject.FleetAssignment, departmentId, first, second);
             ActAs(requester);
@@ -78,18 +78,27 @@ namespace VelneNix.Tests.FleetAndShipments
             Assert.True(loaded.Load());
             Assert.Equal(SlFleetAssignment.FleetAssignmentStatus.Closed, loaded.Status);
             Assert.All(loaded.GetAssignmentItems(true), i => Assert.Equal(i.Quantity, i.QuantityReceived));
+            // Each step is in the assignment's audit trail, in order, with who took it.
+            Assert.Equal(new[] { ("Created", requester.Id), ("Forwarded", requester.Id), ("Approved", first.Id), ("FleetAssignmentAuthorised", second.Id), ("Closed", requester.Id) },
+                loaded.GetAuditTrails(true).OrderBy(e => e.EventOrder).Select(e => (e.Event.ToString(), e.UserId)));
         }
     
 
         [Fact]
         public void OnlyAForwardedAssignmentIsDecidedAndOnlyByPermittedUsers()
         {
-            var requester = NewUser("req");
-            var approver = NewUser("appr");
+            var requester = NewFleetRequester("req");
+            var approver = NewFleetManager("appr");
             var departmentId = new Random().Next(100000, int.MaxValue);
             NewRule(ApprovalRule.Application.FleetManager, ApprovalRule.ApprovalRuleObject.FleetAssignment, departmentId, approver);
             ActAs(requester);
             var assignment = NewAssignment(requester, departmentId);
+
+            // Someone with no fleet right cannot raise one: its creation is not recorded for them.
+            var clerk = NewUser("clerk");
+            ActAs(clerk);
+            Assert.False(new SlFleetAssignment { ReasonId = assignment.ReasonId, RequestedById = clerk.Id, DeliveryDate = DateTime.UtcNow }.Save(out var refused));
+            Assert.Equal(new[] { "FleetAssignment_EditError_Message" }, refused);
 
             // A step out of order: nothing to approve or reject before it is forwarded.
             ActAs(approver);

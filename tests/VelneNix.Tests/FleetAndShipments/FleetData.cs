@@ -85,6 +85,30 @@ namespace VelneNix.Tests.FleetAndShipments
         }
 
         /// <summary>
+        /// Gives the user the right, as the user administration does (a permission row of the user).
+        /// </summary>
+        public static User Grant(User user, Permission.PermissionOperation operation, Permission.PermissionObjectType objectType, Permission.PermissionAccessType accessType)
+        {
+            var acting = User.CurrentUser;
+            ActAs(Admin);
+            Assert.True(new UserPermission { UserId = user.Id, Operation = operation, ObjectType = objectType, AccessType = accessType, IsActive = true }.Save());
+            User.CurrentUser = acting;
+            return user;
+        }
+
+        /// <summary>
+        /// A requester who may raise fleet assignments of their own.
+        /// </summary>
+        public static User NewFleetRequester(string name) =>
+            Grant(NewUser(name), Permission.PermissionOperation.Add, Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.Own);
+
+        /// <summary>
+        /// A fleet manager, who may change the fleet.
+        /// </summary>
+        public static User NewFleetManager(string name) =>
+            Grant(NewUser(name), Permission.PermissionOperation.Edit, Permission.PermissionObjectType.FM, Permission.PermissionAccessType.All);
+
+        /// <summary>
         /// Makes the user the one the business and service layers act for.
         /// </summary>
         public static void ActAs(User user) => User.CurrentUser = user;

@@ -24,7 +24,7 @@ namespace VelneNix.Tests.FleetAndShipments
         [Fact]
         public void AssignmentSearchPagesByPersonStatusAndWhatTheUserMaySee()
         {
-            var requester = NewUser(Unique("lister"));
+            var requester = NewFleetRequester(Unique("lister"));
             var reason = new FleetAssignmentReason { Name = Unique("reason") };
             ActAs(requester);
             Assert.True(reason.Save());
