@@ -31,6 +31,14 @@ BEGIN
             department, 0, 0, 0, false, now(), false, '00000000-0000-0000-0000-000000000000', false, false, false, false, 'UTC', false, 0, 0,
             true, true, false, gen_random_uuid(), false, 0, 1, now()) RETURNING "User_Id" INTO buyer;
 
+    -- The system user a new installation signs in with (the README's enterprise example acts as it).
+    INSERT INTO "User_Master" ("User_EmailId", "User_FirstName", "GroupId", "AccountID", "CountLoginFailed", "IsLocked", "IsSystem",
+            "PasswordResetGuid", "IsSplashScreenDisabled", "IsTooltipEnabled", "OutOfTheOffice", "InheritApprovePermissions", "UseSSO",
+            "ArchiveReasonId", "EnterpriseLicenceType", "User_IsAdmin", "User_IsActive", "IsDeleted", "Guid", "UseMFA", "LastLoginProxy",
+            "CreatedBy", "CreatedOn")
+        VALUES ('system@sample.local', 'System', 0, 0, 0, false, true, gen_random_uuid(), false, false, false, false, false, 0, 0, true, true,
+            false, gen_random_uuid(), false, 0, 1, now());
+
     INSERT INTO "Supplier" ("Name", "Code", "AppliedToTotalIncludingVAT", "ApprovalStatus", "DisableSupplierAcceptance",
             "DisableTrackIfSupplierHasOpenedEmail", "EarlyPaymentDiscount", "FederalSunshineReportingClasification", "Guid", "IsActive",
             "IsAutomaticForward", "IsAutomaticallyPrepopulated", "IsDeleted", "IsDummy", "IsLastApprovalInSetp", "NonPOSupplier",
