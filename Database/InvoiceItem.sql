@@ -99,3 +99,20 @@ BEGIN
             CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
 END
 $$;
+
+-- The invoice lines billing an order (InvoiceItemCollection.ByPurchaseOrder), invoices not
+-- deleted, each with its amount (quantity at price less the discount percentage) as Total and
+-- its order line's received quantity.
+CREATE FUNCTION "InvoiceItem_GetByPurchaseOrder"("PurchaseOrderId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId"
+        WHERE ii."PurchaseRequestOrderId" = "InvoiceItem_GetByPurchaseOrder"."PurchaseOrderId" AND NOT v."IsDeleted";
+    OPEN "Rows" FOR SELECT ii.*, ii."Quantity" * ii."Price" * (100 - ii."Discount") / 100 AS "Total", oi."QuantityReceived"
+        FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId"
+        LEFT JOIN "PurchaseRequestOrderItem" oi ON oi."Id" = ii."PurchaseRequestOrderItemId"
+        WHERE ii."PurchaseRequestOrderId" = "InvoiceItem_GetByPurchaseOrder"."PurchaseOrderId" AND NOT v."IsDeleted"
+        ORDER BY ii."InvoiceId", ii."Position";
+END
+$$;

@@ -14,9 +14,24 @@ CREATE TABLE "PurchaseOrderReceiving" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "PurchaseOrderReceiving_Get"("Id" integer) RETURNS SETOF "PurchaseOrderReceiving"
+-- The receivings and returns of ids in that order, with their order's number and who made them.
+CREATE FUNCTION "PurchaseOrderReceiving_Rows"(ids integer[]) RETURNS refcursor
+LANGUAGE plpgsql AS $$
+DECLARE
+    c refcursor;
+BEGIN
+    OPEN c FOR SELECT r.*, o."PO_No" AS "PurchaseOrderNumber", concat_ws(' ', u."User_FirstName", u."User_LastName") AS "CreatedByName"
+        FROM "PurchaseOrderReceiving" r
+        LEFT JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = r."PurchaseOrderId"
+        LEFT JOIN "User_Master" u ON u."User_Id" = r."CreatedBy"
+        WHERE r."Id" = ANY(ids) ORDER BY array_position(ids, r."Id");
+    RETURN c;
+END
+$$;
+
+CREATE FUNCTION "PurchaseOrderReceiving_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "PurchaseOrderReceiving" t WHERE t."Id" = "PurchaseOrderReceiving_Get"."Id"
+    SELECT "PurchaseOrderReceiving_Rows"(ARRAY["PurchaseOrderReceiving_Get"."Id"])
 $$;
 
 CREATE FUNCTION "PurchaseOrderReceiving_Insert"(INOUT "Id" integer, "ActionDate" timestamp, "ActionType" integer, "Comment" varchar, "PurchaseOrderId" integer, "ReceivingNumber" varchar, "ReturnNumber" varchar, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -37,4 +52,28 @@ CREATE FUNCTION "PurchaseOrderReceiving_Delete"("Id" integer, OUT "RowsAffected"
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "PurchaseOrderReceiving" t WHERE t."Id" = "PurchaseOrderReceiving_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- An order's latest receiving or return (PurchaseOrderReceiving.Filter.ByPurchaseOrder).
+CREATE FUNCTION "PurchaseOrderReceiving_GetByPurchaseOrder"("PurchaseOrder" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "PurchaseOrderReceiving_Rows"(ARRAY(SELECT r."Id" FROM "PurchaseOrderReceiving" r
+        WHERE r."PurchaseOrderId" = "PurchaseOrderReceiving_GetByPurchaseOrder"."PurchaseOrder" ORDER BY r."Id" DESC))
+$$;
+
+-- Every receiving and return (All), and an order's, in the order they were made (ByPO).
+CREATE FUNCTION "PurchaseOrderReceiving_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "PurchaseOrderReceiving_Rows"((array_agg(r."Id" ORDER BY r."Id"))[
+        CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" + 1 ELSE 1 END :
+        CASE WHEN "RowsPerPage" > 0 THEN "PageNumber" * "RowsPerPage" END])
+    FROM "PurchaseOrderReceiving" r
+$$;
+
+CREATE FUNCTION "PurchaseOrderReceiving_GetByPO"("POId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "PurchaseOrderReceiving_Rows"(array_agg(r."Id" ORDER BY r."Id"))
+    FROM "PurchaseOrderReceiving" r WHERE r."PurchaseOrderId" = "PurchaseOrderReceiving_GetByPO"."POId"
 $$;

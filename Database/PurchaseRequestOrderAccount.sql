@@ -30,3 +30,25 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "PurchaseRequestOrderAccount" t WHERE t."Id" = "PurchaseRequestOrderAccount_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The accounts an order is charged to (ByPurchaseOrder) and the orders charged to an account
+-- (ByAccount).
+CREATE FUNCTION "PurchaseRequestOrderAccount_GetByPurchaseOrder"("PurchaseOrderId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "PurchaseRequestOrderAccount" a WHERE a."PurchaseRequestOrderId" = "PurchaseRequestOrderAccount_GetByPurchaseOrder"."PurchaseOrderId";
+    OPEN "Rows" FOR SELECT a.* FROM "PurchaseRequestOrderAccount" a
+        WHERE a."PurchaseRequestOrderId" = "PurchaseRequestOrderAccount_GetByPurchaseOrder"."PurchaseOrderId" ORDER BY a."Id";
+END
+$$;
+
+CREATE FUNCTION "PurchaseRequestOrderAccount_GetByAccount"("AccountId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "PurchaseRequestOrderAccount" a WHERE a."AccountId" = "PurchaseRequestOrderAccount_GetByAccount"."AccountId";
+    OPEN "Rows" FOR SELECT a.* FROM "PurchaseRequestOrderAccount" a
+        WHERE a."AccountId" = "PurchaseRequestOrderAccount_GetByAccount"."AccountId" ORDER BY a."Id";
+END
+$$;

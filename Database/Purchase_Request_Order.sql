@@ -675,3 +675,124 @@ LANGUAGE sql AS $$
         jsonb_build_object('CompanyId', "CompanyId", 'ChargeToId', "ChargeToId", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
         coalesce("OrderBy", 'Charge_Name'), "OrderDirection")
 $$;
+
+-- The orders of a query (its first column the order's id), one page of them.
+CREATE FUNCTION "Purchase_Request_Order_Page"(query text, args jsonb, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text, "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE
+    ids integer[];
+BEGIN
+    EXECUTE 'SELECT array_agg(id) FROM (' || query || ') q(id)' INTO ids USING args;
+    "RowCount" := coalesce(array_length(ids, 1), 0);
+    "Rows" := "Purchase_Request_Order_Rows"(ids, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
+END
+$$;
+
+-- Every revision of an order number, the first first (Filter.Revisions).
+CREATE FUNCTION "Purchase_Request_Order_GetByPurchaseOrder"("OrderNumber" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_Page"('SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o
+            WHERE o."PO_No" = $1->>''OrderNumber'' ORDER BY o."EditRevisionNumber", o."Purchase_Request_Order_ID"',
+        jsonb_build_object('OrderNumber', "OrderNumber"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- The orders an invoice bills (ByInvoice), and a supplier's orders (BySupplier).
+CREATE FUNCTION "Purchase_Request_Order_GetByInvoice"("InvoiceId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_Page"('SELECT DISTINCT ii."PurchaseRequestOrderId" FROM "InvoiceItem" ii
+            WHERE ii."InvoiceId" = ($1->>''InvoiceId'')::integer AND ii."PurchaseRequestOrderId" IS NOT NULL',
+        jsonb_build_object('InvoiceId', "InvoiceId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetBySupplier"("SupplierId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_Page"('SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o
+            WHERE o."Supplier_ID" = ($1->>''SupplierId'')::integer ORDER BY o."Purchase_Request_Order_ID"',
+        jsonb_build_object('SupplierId', "SupplierId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- The user's requisitions waiting for approval, approved and rejected (My...), and those the user
+-- was asked to approve, approved or rejected (Other...), newest first.
+CREATE FUNCTION "Purchase_Request_Order_ForUser"(kind text, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text, "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_Page"('SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o WHERE NOT o."IsDeleted" AND '
+        || CASE kind
+            WHEN 'MyWaitingForApproval' THEN 'o."Requested_By" = ($1->>''UserId'')::integer AND o."Status" IN (1, 3)'
+            WHEN 'MyApproved' THEN 'o."Requested_By" = ($1->>''UserId'')::integer AND o."Status" BETWEEN 4 AND 8'
+            WHEN 'MyRejected' THEN 'o."Requested_By" = ($1->>''UserId'')::integer AND o."Status" = 2'
+            WHEN 'OtherWaitingForApproval' THEN 'o."Status" = 3 AND EXISTS (SELECT FROM "PurchaseOrderApproval" a WHERE a."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
+                AND a."ApprovalRuleStepId" = o."CurrentApprovalRuleStepId" AND a."UserId" = ($1->>''UserId'')::integer AND a."Status" = 0)'
+            WHEN 'OtherApproved' THEN 'EXISTS (SELECT FROM "PurchaseOrderApproval" a WHERE a."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
+                AND a."UserId" = ($1->>''UserId'')::integer AND a."Status" = 1)'
+            ELSE 'o."RejectedBy_ID" = ($1->>''UserId'')::integer AND o."Status" = 2' END
+        || ' ORDER BY o."Purchase_Request_Order_ID" DESC', jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetMyWaitingForApproval"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_ForUser"('MyWaitingForApproval', "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetOtherWaitingForApproval"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_ForUser"('OtherWaitingForApproval', "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetMyApproved"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_ForUser"('MyApproved', "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetOtherApproved"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_ForUser"('OtherApproved', "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetMyRejected"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_ForUser"('MyRejected', "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetOtherRejected"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_ForUser"('OtherRejected', "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- A revision takes its parent's place: the invoice lines and the goods received or returned on
+-- the parent's lines move to the revision's lines made from them (PreviousRevisionId), with the
+-- receivings themselves.
+CREATE FUNCTION "Purchase_Request_Order_ExUpdateRevisions"("PurchaseRequestOrderId" integer, "ParentPurchaseRequestOrderId" integer,
+    OUT "RowsAffected" integer)
+LANGUAGE plpgsql AS $$
+DECLARE
+    n integer;
+BEGIN
+    UPDATE "InvoiceItem" ii SET "PurchaseRequestOrderId" = r."PurchaseRequestOrderId", "PurchaseRequestOrderItemId" = r."Id"
+        FROM "PurchaseRequestOrderItem" r
+        WHERE r."PurchaseRequestOrderId" = "Purchase_Request_Order_ExUpdateRevisions"."PurchaseRequestOrderId"
+            AND ii."PurchaseRequestOrderItemId" = r."PreviousRevisionId";
+    GET DIAGNOSTICS n = ROW_COUNT;
+    "RowsAffected" := n;
+    UPDATE "PurchaseOrderReceivingDetails" d SET "PurchaseRequestOrderItemId" = r."Id"
+        FROM "PurchaseRequestOrderItem" r
+        WHERE r."PurchaseRequestOrderId" = "Purchase_Request_Order_ExUpdateRevisions"."PurchaseRequestOrderId"
+            AND d."PurchaseRequestOrderItemId" = r."PreviousRevisionId";
+    GET DIAGNOSTICS n = ROW_COUNT;
+    "RowsAffected" := "RowsAffected" + n;
+    UPDATE "PurchaseOrderReceiving" g SET "PurchaseOrderId" = "Purchase_Request_Order_ExUpdateRevisions"."PurchaseRequestOrderId"
+        WHERE g."PurchaseOrderId" = "Purchase_Request_Order_ExUpdateRevisions"."ParentPurchaseRequestOrderId";
+    GET DIAGNOSTICS n = ROW_COUNT;
+    "RowsAffected" := "RowsAffected" + n;
+END
+$$;

@@ -92,9 +92,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
             get
             {
+                // Read when first asked for: the numbering reads the order's company.
                 if (purchaseOrder == null && purchaseOrderId != 0)
                 {
                     purchaseOrder = new PurchaseRequestOrder(purchaseOrderId);
+                    purchaseOrder.Load();
                 }
 
                 return purchaseOrder;

@@ -155,11 +155,16 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         /// <summary>
         /// Whether the order has been sent to its supplier: its audit trail holds a send by
-        /// e-mail.
+        /// e-mail (read from the store when not read yet).
         /// </summary>
         public bool AlreadyEmailed
         {
-            get { return AuditTrails != null && AuditTrails.Any(entry => entry.Event == OrderAuditTrail.OrderEvent.Emailed); }
+            get
+            {
+                if (id != 0 && AuditTrails.Count == 0)
+                    AuditTrails.Load();
+                return AuditTrails.Any(entry => entry.Event == OrderAuditTrail.OrderEvent.Emailed);
+            }
         }
 
         /// <summary>

@@ -399,9 +399,27 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             }
         }
 
+        /// <summary>
+        /// The line's links to works-order lines: a stored line's as stored, read when first asked
+        /// for; none yet for a new line.
+        /// </summary>
         public PurchaseRequestOrderItemWorksOrderItemCollection WorksOrderItems
         {
-            get { return worksOrderItems; }
+            get
+            {
+                if (worksOrderItems == null)
+                {
+                    worksOrderItems = id != 0
+                        ? new PurchaseRequestOrderItemWorksOrderItemCollection(PurchaseRequestOrderItemWorksOrderItemCollection.Filter.ByPurchaseOrderItem, id)
+                        : new PurchaseRequestOrderItemWorksOrderItemCollection();
+                    if (id != 0)
+                    {
+                        worksOrderItems.Load();
+                    }
+                }
+
+                return worksOrderItems;
+            }
             set { worksOrderItems = value; }
         }
 

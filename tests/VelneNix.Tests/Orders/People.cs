@@ -19,7 +19,8 @@ using Operation = VelneNix.Enterprise.BusinessLayer.Objects.Permission.Permissio
 namespace VelneNix.Tests.Orders
 {
     /// <summary>
-    /// The users of the orders' tests, saved through User.Save with unique e-mails, and signed in
+    /// The users of the orders' tests, saved through User.Save with unique e-mails and accounts of
+    /// their own, and signed in
     /// the way a host signs a user in (User.CurrentUser, ShUser.CurrentUser), holding the
     /// permissions a sign-in loads. Errors the code logs are kept in Logged.
     /// </summary>
@@ -34,7 +35,11 @@ namespace VelneNix.Tests.Orders
 
         public static User Save(string firstName, params (Operation, ObjectType)[] grants)
         {
-            var user = new User { Email = $"{firstName.ToLowerInvariant()}.{Guid.NewGuid():N}@example.com", FirstName = firstName, LastName = "Tester", IsActive = true };
+            // Each user spends from an account of their own, as SlUser.Create gives them.
+            var account = new Account { Name = firstName + " " + Guid.NewGuid().ToString("N") };
+            if (!account.Save())
+                throw new InvalidOperationException("Account not saved");
+            var user = new User { Email = $"{firstName.ToLowerInvariant()}.{Guid.NewGuid():N}@example.com", FirstName = firstName, LastName = "Tester", IsActive = true, AccountId = account.Id };
             if (!user.Save())
                 throw new InvalidOperationException("User not saved");
             var permissions = new UserPermissionCollection();

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.Shared;
 using Xunit;
 using OrderEvent = VelneNix.Enterprise.ServiceLayer.Objects.SlOrderAuditTrail.SlOrderEvent;
@@ -27,6 +29,10 @@ namespace VelneNix.Tests.Orders
                 order = world.Order((2m, 400m), (3m, 250m));
                 Assert.True(order.Save(out var messages));
                 Assert.Equal(("REQ-C" + world.Code + "001", Status.PurchaseRequisition, 1550m), (order.RequisitionNumber, order.Status, order.OrderTotal));
+
+                // Over budget, the buyer asks Ada to raise it.
+                Assert.True(order.SendRequest(out messages, "Please raise it", world.Admin.Id, order.Id, 550m));
+                Assert.Single(Mail.To(world.Admin.Email));
 
                 // 1550 reaches both of the department's rules: Ann's step (from 0), then Bob's (from 1000).
                 var first = order.GetNextApprovalRuleStep(null);
@@ -59,13 +65,128 @@ namespace VelneNix.Tests.Orders
                 Assert.Equal(new[] { (world.Ann.Id, SlPurchaseOrderApproval.ApprovalStatus.Approved), (world.Bob.Id, SlPurchaseOrderApproval.ApprovalStatus.Approved) },
                     stored.GetApprovals(true).OrderBy(a => a.Id).Select(a => (a.UserId, a.Status)));
                 // The forward writes the rule's header, then an entry for each approver it went to.
-                Assert.Equal(new[] { (OrderEvent.Created, "Bea"), (OrderEvent.Forwarded, "Bea"), (OrderEvent.Forwarded, "Bea"), (OrderEvent.Approved, "Ann"), (OrderEvent.Approved, "Bob") },
+                Assert.Equal(new[] { (OrderEvent.Created, "Bea"), (OrderEvent.IncreaseDepartmentBudget, "Bea"), (OrderEvent.Forwarded, "Bea"), (OrderEvent.Forwarded, "Bea"), (OrderEvent.Approved, "Ann"), (OrderEvent.Approved, "Bob") },
                     stored.GetAuditTrails(true).Select(entry => (entry.Event, entry.UserName.Split(' ')[0])));
                 // Ann was asked by mail; the buyer heard of each approval.
                 Assert.Equal("PurchaseOrderRequest_Message_Subject", Mail.To(world.Ann.Email).Single().Subject);
                 Assert.Equal(new[] { "PurchaseOrderApproval_Message_Subject", "PurchaseOrderAuthorisation_Message_Subject" },
                     Mail.To(world.Buyer.Email, 2).Select(mail => mail.Subject).OrderBy(subject => subject));
             }
+        }
+
+        [Fact]
+        public void OrderIsEmailedToTheSupplierReceivedReturnedClosedAndReopened()
+        {
+            var world = new Purchasing();
+            var order = world.Approved((2m, 100m), (3m, 50m));
+            using (Purchasing.As(world.Buyer))
+            {
+                order = new SlPurchaseRequestOrder(order.Id);
+                Assert.True(order.Load());
+                Assert.True(order.Email(new List<string> { world.Supplier.Email }, Guid.NewGuid(), out var messages));
+                Assert.Equal($"Purchase order PO-C{world.Code}001 from Company {world.Code}", Mail.To(world.Supplier.Email).Single().Subject);
+                Assert.Equal(Status.Sent, Reloaded(order).Status);
+
+                Assert.True(order.ReceiveAllItems(new Dictionary<int, int>(), "All came", new Dictionary<int, DateTime?>(), DateTime.UtcNow));
+                var received = Reloaded(order);
+                Assert.Equal(Status.Closed, received.Status);
+                Assert.Equal(new[] { 2m, 3m }, received.GetOrderItems(true).Select(item => item.QuantityReceived));
+
+                Assert.True(order.ReturnAllItems(new Dictionary<int, int>(), "Wrong colour", new Dictionary<int, DateTime?>(), DateTime.UtcNow));
+                var returned = Reloaded(order);
+                Assert.Equal(Status.Sent, returned.Status);
+                Assert.Equal(new[] { 0m, 0m }, returned.GetOrderItems(true).Select(item => item.QuantityReceived));
+                Assert.Equal(new[] { ("GR-001", (string)null, "All came"), (null, "RT-001", "Wrong colour") },
+                    SlPurchaseOrderReceivingCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 }, SlPurchaseOrderReceivingCollection.Filter.ByPurchaseOrder, order.Id)
+                        .Select(r => (r.ReceivingNumber, r.ReturnNumber, r.Comment)));
+
+                Assert.True(returned.Close("Not needed"));
+                Assert.Equal(Status.ClosedIncomplete, Reloaded(order).Status);
+                var closed = Reloaded(order);
+                Assert.True(closed.Reopen("Needed after all"));
+                Assert.Equal(Status.Sent, Reloaded(order).Status);
+                Assert.Equal(new[] { OrderEvent.Emailed, OrderEvent.GoodsReceived, OrderEvent.GoodsReturned, OrderEvent.ClosedIncomplete, OrderEvent.Reopened },
+                    Reloaded(order).GetAuditTrails(true).Select(entry => entry.Event).SkipWhile(e => e != OrderEvent.Emailed).ToArray());
+            }
+        }
+
+        [Fact]
+        public void EditMakesARevisionThatCompleteChangesPutsInTheOrdersPlace()
+        {
+            var world = new Purchasing();
+            var order = world.Approved((2m, 100m));
+            using (Purchasing.As(world.Buyer))
+            {
+                Assert.True(Reloaded(order).Edit("Two more", out var messages));
+                var parent = Reloaded(order);
+                // One revision at a time.
+                Assert.False(parent.Edit("And another", out messages));
+                Assert.Equal(new[] { "EditOrder_OrderHasPendingChanges_Message" }, messages);
+
+                var revision = new SlPurchaseRequestOrder(parent.EditPendingChangeId.Value);
+                Assert.True(revision.Load());
+                Assert.Equal((order.OrderNumber, 1, Status.PurchaseRequisition, order.Id), (revision.OrderNumber, revision.EditRevisionNumber, revision.Status, revision.EditParentId.Value));
+                revision.GetOrderItems(true).Single().Quantity = 4m;
+                Assert.True(revision.Update(out messages));
+
+                Assert.Equal(SlPurchaseRequestOrder.ApproveValidationResult.Success, revision.CompleteChanges(out messages, Guid.NewGuid()));
+                var current = Reloaded(revision);
+                Assert.Equal((Status.Unsent, 400m, world.Ann.Id), (current.Status, current.OrderTotal, current.AuthorizedById.Value));
+                Assert.Equal(Status.Historic, Reloaded(order).Status);
+                Assert.Equal(new[] { (order.Id, Status.Historic), (revision.Id, Status.Unsent) }, current.GetRevisions(true).Select(r => (r.Id, r.Status)));
+                Assert.Contains(Reloaded(order).GetAuditTrails(true), entry => entry.Event == OrderEvent.Edited && entry.UserComment == "Two more");
+            }
+        }
+
+        [Fact]
+        public void StepsTakenWithoutTheRightOrOutOfTurnAreRefused()
+        {
+            var world = new Purchasing();
+            var order = world.Order((1m, 100m));
+            var clerk = People.Save("Cal");
+            List<string> messages;
+            using (Purchasing.As(clerk))
+            {
+                Assert.False(world.Order((1m, 100m)).Save(out messages));
+                Assert.Equal(new[] { "Save_Error_Message" }, messages);
+            }
+            using (Purchasing.As(world.Buyer))
+            {
+                // Without a numbering scheme for its company a requisition gets no number.
+                var elsewhere = world.Order((1m, 100m));
+                elsewhere.CompanyId = world.Currency.Id + 100000;
+                Assert.False(elsewhere.Save(out messages));
+                Assert.Equal(new[] { "NumberScheme_NotFound_Message" }, messages);
+
+                Assert.True(order.Save(out messages));
+                Assert.Equal(SlPurchaseRequestOrder.ForwardValidationResult.Error, order.Forward(out messages, null, SlApprovalRule.ApprovalRuleType.Generic));
+                Assert.Equal(new[] { "Forward_NoForwardToUserException_Message" }, messages);
+                Assert.False(order.Close(null));
+            }
+            using (Purchasing.As(world.Bob))
+            {
+                // Bob approves the second rule's step only.
+                Assert.Equal(SlPurchaseRequestOrder.ApproveValidationResult.HasNoApprovalRights, Reloaded(order).Approve(out messages, Guid.NewGuid()));
+                Assert.Equal(new[] { "Approve_NoApprovalRights_Message" }, messages);
+            }
+            using (Purchasing.As(world.Ann))
+            {
+                Assert.Equal(SlPurchaseRequestOrder.ApproveValidationResult.Success, Reloaded(order).Approve(out messages, Guid.NewGuid()));
+                Assert.Equal(SlPurchaseRequestOrder.ApproveValidationResult.StatusNotCorrect, Reloaded(order).Approve(out messages, Guid.NewGuid()));
+                Assert.Equal(new[] { "Approve_StatusNotCorrect_Message" }, messages);
+            }
+            using (Purchasing.As(clerk))
+            {
+                Assert.False(Reloaded(order).Edit("Change", out messages));
+                Assert.Equal(new[] { "EditOrder_InsufficientPermissions_Message" }, messages);
+            }
+        }
+
+        private static SlPurchaseRequestOrder Reloaded(SlPurchaseRequestOrder order)
+        {
+            var stored = new SlPurchaseRequestOrder(order.Id);
+            Assert.True(stored.Load());
+            return stored;
         }
     }
 }

@@ -11,6 +11,8 @@ using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.BusinessLayer.Formatting.Managers;
 using VelneNix.Shared.ServiceLayer.Email;
+using VelneNix.Tests.NotificationsAndReports;
+using VelneNix.Tests.Shared;
 using Xunit;
 using ObjectType = VelneNix.Enterprise.BusinessLayer.Objects.Permission.PermissionObjectType;
 using Operation = VelneNix.Enterprise.BusinessLayer.Objects.Permission.PermissionOperation;
@@ -21,10 +23,10 @@ namespace VelneNix.Tests.Orders
     /// <summary>
     /// What an order needs around it, made through the project's own calls with codes of its own:
     /// a company with its currency, a department, a supplier, a payment term, the numbering schemes of
-    /// requisitions and orders, the buyer and two approvers, and the department's approval rules
+    /// requisitions, orders, receivings and returns, the buyer and two approvers, and the department's approval rules
     /// (one step for Ann from 0, one for Bob from 1000). The host's settings for orders: the
     /// advanced approval type, the custom-field containers of orders and their lines, the modules
-    /// (none of stock room and works orders shown unless listed), and
+    /// (none of stock room and works orders shown unless listed), the files' root folder, and
     /// NotifyHost's (formats, mail to a pickup folder).
     /// </summary>
     internal sealed class Purchasing
@@ -49,8 +51,19 @@ namespace VelneNix.Tests.Orders
 
         static Purchasing()
         {
-            NotificationsAndReports.NotifyHost.Use();
+            NotifyHost.Use();
         }
+
+        /// <summary>
+        /// The texts of the goods received and returned entries and of the order's mail to its
+        /// supplier (a host's resources); other texts are their keys.
+        /// </summary>
+        private static readonly TemplateLocal Texts = new TemplateLocal(new Dictionary<string, string>
+        {
+            ["AuditTrail_ReceivedAllItems_Message"] = "{0} received: ", ["AuditTrail_ReceivedAllReceivedItem_Message"] = "{0} x {1}, ",
+            ["AuditTrail_ReturnedAllItems_Message"] = "{0} returned: ", ["AuditTrail_ReturnedAllReturnedItems_Message"] = "{0} x {1}, ",
+            ["Supplier_Message_Subject"] = "Purchase order {1} from {0}",
+        });
 
         /// <summary>
         /// Signs the user in behind the host's settings for orders until the result is disposed.
@@ -59,9 +72,13 @@ namespace VelneNix.Tests.Orders
         {
             var signIn = People.SignIn(user);
             var advanced = ApprovalRuleJobTests.Advanced();
-            var (attributeManager, emailManager) = (StaticProxy.AttributeManager, StaticProxy.EmailManager);
+            var (attributeManager, emailManager, local) = (StaticProxy.AttributeManager, StaticProxy.EmailManager, StaticProxy.Local);
             StaticProxy.EmailManager = new EnterpriseEmailManager();
+            StaticProxy.Local = Texts;
             StaticProxy.AttributeManager = new DefaultAttributeManager(new DefaultMemoryCacheProvider(), new DefaultFormattingManager(), new DefaultAttributeContainerManager());
+            var paths = ShPathSettings.Instance;
+            if (paths.Folders == null)
+                paths.Folders = new List<ShBasePath> { new ShBasePath { Name = "RootPath", Path = System.IO.Path.Combine(SharedSettings.Root, "files") } };
             var client = ShClientApplicationSettings.Instance;
             if (client.Modules?.ModuleVisibility == null)
                 client.Modules = new ShModulesSettings { ModuleVisibility = new List<ShModule>() };
@@ -72,7 +89,7 @@ namespace VelneNix.Tests.Orders
                     containers.Definitions.Add(new ShAttributeContainerDefinition { Name = type.Name, FullTypeName = type.FullName, IsActive = true });
             return new Undo(() =>
             {
-                (StaticProxy.AttributeManager, StaticProxy.EmailManager) = (attributeManager, emailManager);
+                (StaticProxy.AttributeManager, StaticProxy.EmailManager, StaticProxy.Local) = (attributeManager, emailManager, local);
                 advanced.Dispose();
                 signIn.Dispose();
             });
@@ -84,7 +101,7 @@ namespace VelneNix.Tests.Orders
             {
                 Currency = new Currency { Name = "Pound " + Code, Symbol = "£", Code = 826, ThreeLetterCode = "GBP", Rate = 1m, IsActive = true };
                 Assert.True(Currency.Save());
-                Company = new Company { Name = "Company " + Code, Code = "C" + Code, BaseCurrencyId = Currency.Id, IsActive = true };
+                Company = new Company { Name = "Company " + Code, Code = "C" + Code, Address = "1 High Street\r\nLeeds", BaseCurrencyId = Currency.Id, IsActive = true };
                 Assert.True(Company.Save());
                 Department = new Department { Name = "Department " + Code, Code = "D" + Code, CompanyId = Company.Id, IsActive = true };
                 Assert.True(Department.Save());
@@ -92,11 +109,35 @@ namespace VelneNix.Tests.Orders
                 Assert.True(Supplier.Save());
                 Term = new Term { Name = "30 days " + Code, Value = 30, CompanyId = Company.Id, IsActive = true };
                 Assert.Equal(Term.ValidationResult.Success, Term.Create(out _));
-                foreach (var (type, prefix) in new[] { (NumberScheme.SchemeType.Requisition, "REQ-"), (NumberScheme.SchemeType.Order, "PO-") })
-                    Assert.True(new NumberScheme { Type = type, TableName = "Purchase_Request_Order", Prefix = prefix, StartValue = 1, Padding = 3, IsCompanyCodeIncluded = true, IsActive = true, CompanyId = Company.Id }.Save());
+                foreach (var (table, type, prefix) in new[] { ("Purchase_Request_Order", NumberScheme.SchemeType.Requisition, "REQ-"), ("Purchase_Request_Order", NumberScheme.SchemeType.Order, "PO-"),
+                    ("PurchaseOrderReceiving", NumberScheme.SchemeType.Order, "GR-"), ("PurchaseOrderReturn", NumberScheme.SchemeType.Order, "RT-") })
+                    Assert.True(new NumberScheme { Type = type, TableName = table, Prefix = prefix, StartValue = 1, Padding = 3, IsCompanyCodeIncluded = true, IsActive = true, CompanyId = Company.Id }.Save());
                 Assert.Equal(SlApprovalRule.ValidationResult.Success, ApprovalRuleJobTests.Rule(Department.Id, 0m, ApprovalRuleJobTests.Step(1, RuleType.Generic, Ann)).Create(out _));
                 Assert.Equal(SlApprovalRule.ValidationResult.Success, ApprovalRuleJobTests.Rule(Department.Id, 1000m, ApprovalRuleJobTests.Step(1, RuleType.Generic, Bob)).Create(out _));
             }
+        }
+
+        /// <summary>
+        /// An order below 1000 saved by the buyer and approved by Ann, the one step it needs.
+        /// </summary>
+        public SlPurchaseRequestOrder Approved(params (decimal Quantity, decimal Price)[] lines)
+        {
+            var order = Order(lines);
+            using (As(Buyer))
+            {
+                Assert.True(order.Save(out _));
+                var step = order.GetNextApprovalRuleStep(null);
+                order.CurrentApprovalRuleStep = step;
+                order.AddForwardForApproval(new SlPurchaseOrderApproval { PurchaseOrderId = order.Id, ApprovalRuleStepId = step.Id, UserId = Ann.Id, UserEmail = Ann.Email, Status = SlPurchaseOrderApproval.ApprovalStatus.Forwarded });
+                Assert.Equal(SlPurchaseRequestOrder.ForwardValidationResult.Success, order.Forward(out _, null, step.StepType));
+            }
+            using (As(Ann))
+            {
+                order = new SlPurchaseRequestOrder(order.Id);
+                Assert.True(order.Load());
+                Assert.Equal(SlPurchaseRequestOrder.ApproveValidationResult.Success, order.Approve(out _, Guid.NewGuid()));
+            }
+            return order;
         }
 
         /// <summary>
