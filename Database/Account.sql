@@ -85,3 +85,39 @@ BEGIN
             FROM "Account" a WHERE a."Id" = "qvDepartmentTotalExpenditure_GetByDepartment"."AccountID";
 END
 $$;
+
+-- The accounts an order is charged to (as set for the user about to approve it) that the order
+-- breaches (AccountCollection.BreachedByPurchaseOrder): the order's total in the base currency
+-- over the transaction limit (SpendOnPr), the approved orders charged to the account with this
+-- one over its limit (TotalSpend), or those of the site's month (Now moved by Offset hours) over
+-- the periodic limit (SpendThisPeriod, PeriodicBudget).
+CREATE FUNCTION "Account_GetBreachedByPurchaseOrder"("PurchaseRequestOrderId" integer, "UserId" integer, "Now" timestamp, "Offset" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    CREATE TEMP TABLE IF NOT EXISTS breached_accounts ON COMMIT DROP AS SELECT NULL::integer AS id, 0::numeric AS total, 0::numeric AS period, 0::numeric AS this_order WITH NO DATA;
+    DELETE FROM breached_accounts;
+    INSERT INTO breached_accounts
+        SELECT a."Id", coalesce(sum(spent.amount), 0) + this.amount,
+            coalesce(sum(spent.amount) FILTER (WHERE date_trunc('month', spent.day + make_interval(hours => "Offset")) = date_trunc('month', "Now" + make_interval(hours => "Offset"))), 0) + this.amount,
+            this.amount
+        FROM "PurchaseRequestOrderAccount" pa
+        JOIN "Account" a ON a."Id" = pa."AccountId"
+        CROSS JOIN LATERAL (SELECT CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Order_total" / o."Currency_Conv_Rate" ELSE o."Order_total" END AS amount
+            FROM "Purchase_Request_Order" o WHERE o."Purchase_Request_Order_ID" = "PurchaseRequestOrderId") this
+        LEFT JOIN LATERAL (SELECT CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Order_total" / o."Currency_Conv_Rate" ELSE o."Order_total" END AS amount,
+                coalesce(o."BudgetingDate", o."Authorized_Date") AS day
+            FROM "PurchaseRequestOrderAccount" other JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = other."PurchaseRequestOrderId"
+            WHERE other."AccountId" = a."Id" AND o."Purchase_Request_Order_ID" <> "PurchaseRequestOrderId" AND o."Status" BETWEEN 4 AND 8 AND NOT o."IsDeleted") spent ON true
+        WHERE pa."PurchaseRequestOrderId" = "PurchaseRequestOrderId"
+        GROUP BY a."Id", this.amount;
+    SELECT count(*) INTO "RowCount" FROM breached_accounts b JOIN "Account" a ON a."Id" = b.id
+        WHERE b.this_order > a."TransactionLimit" OR b.total > a."Limit" OR b.period > a."PeriodicLimit";
+    OPEN "Rows" FOR SELECT a.*, b.total AS "TotalSpend", b.period AS "SpendThisPeriod", b.this_order AS "SpendOnPr", a."PeriodicLimit" AS "PeriodicBudget"
+        FROM breached_accounts b JOIN "Account" a ON a."Id" = b.id
+        WHERE b.this_order > a."TransactionLimit" OR b.total > a."Limit" OR b.period > a."PeriodicLimit"
+        ORDER BY a."Id";
+END
+$$;

@@ -182,6 +182,45 @@ namespace VelneNix.Tests.Orders
             }
         }
 
+        [Fact]
+        public void FinancialStepRefusesAnOrderOverTheDepartmentsBudget()
+        {
+            var world = new Purchasing();
+            int budgeted;
+            using (Purchasing.As(world.Admin))
+            {
+                budgeted = ApprovalRuleJobTests.NewDepartment();
+                var account = new Account { Name = "Budget " + world.Code, TransactionLimit = 500m, IsActive = true };
+                Assert.True(account.Save());
+                Assert.True(new DepartmentAccount { AccountId = account.Id, DepartmentId = budgeted }.Save());
+                Assert.Equal(SlApprovalRule.ValidationResult.Success, ApprovalRuleJobTests.Rule(budgeted, 0m,
+                    ApprovalRuleJobTests.Step(1, SlApprovalRule.ApprovalRuleType.Financial, world.Ann), ApprovalRuleJobTests.Step(2, SlApprovalRule.ApprovalRuleType.Generic, world.Bob)).Create(out _));
+            }
+            SlPurchaseRequestOrder Forwarded(decimal price)
+            {
+                var order = world.Order((1m, price));
+                order.DepartmentId = budgeted;
+                using (Purchasing.As(world.Buyer))
+                {
+                    Assert.True(order.Save(out _));
+                    var step = order.GetNextApprovalRuleStep(null);
+                    order.CurrentApprovalRuleStep = step;
+                    order.AddForwardForApproval(new SlPurchaseOrderApproval { PurchaseOrderId = order.Id, ApprovalRuleStepId = step.Id, UserId = world.Ann.Id, UserEmail = world.Ann.Email, Status = SlPurchaseOrderApproval.ApprovalStatus.Forwarded });
+                    Assert.Equal(SlPurchaseRequestOrder.ForwardValidationResult.Success, order.Forward(out _, null, step.StepType));
+                }
+                return order;
+            }
+            var over = Forwarded(600m);
+            var within = Forwarded(400m);
+            using (Purchasing.As(world.Ann))
+            {
+                Assert.Equal(SlPurchaseRequestOrder.ApproveValidationResult.AccountsBreached, Reloaded(over).Approve(out var messages, Guid.NewGuid()));
+                Assert.Equal(new[] { "Approve_AccountsBreached_Message" }, messages);
+                Assert.Equal(SlPurchaseRequestOrder.ApproveValidationResult.Success, Reloaded(within).Approve(out messages, Guid.NewGuid()));
+                Assert.Equal((Status.Forwarded, SlApprovalRule.ApprovalRuleType.Generic), (Reloaded(within).Status, Reloaded(within).CurrentApprovalRuleStep.StepType));
+            }
+        }
+
         private static SlPurchaseRequestOrder Reloaded(SlPurchaseRequestOrder order)
         {
             var stored = new SlPurchaseRequestOrder(order.Id);
