@@ -140,3 +140,17 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."RuleID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
     FROM "ApprovalRule" r WHERE r."EditParentRuleID" = "QvApprovalRule_GetByParent"."parentRuleId"
 $$;
+
+-- The rules for all departments from zero (current, not deleted) of the application and object
+-- made after RuleId (Filter.AtLeastOne): none means RuleId is the latest such rule, the one shown
+-- under the default name.
+CREATE FUNCTION "ApprovalRule_GetAtLeastOne"("RuleId" integer, "ApplicationId" integer, "ApprovalRuleObjectId" integer, "IsLatest" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."RuleID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    FROM "ApprovalRule" r
+    WHERE r."RuleID" > "ApprovalRule_GetAtLeastOne"."RuleId" AND r."ApplicationId" = "ApprovalRule_GetAtLeastOne"."ApplicationId"
+        AND r."ObjectId" = "ApprovalRule_GetAtLeastOne"."ApprovalRuleObjectId" AND r."Threshold" = 0 AND r."DepartmentId" IS NULL
+        AND r."Status" = 2 AND NOT r."IsDelete"
+$$;

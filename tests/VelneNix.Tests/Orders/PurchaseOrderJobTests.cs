@@ -8,6 +8,7 @@ using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.Shared;
 using Xunit;
 using OrderEvent = VelneNix.Enterprise.ServiceLayer.Objects.SlOrderAuditTrail.SlOrderEvent;
+using ReceiveGoodsChangeValidationCondition = VelneNix.Enterprise.ServiceLayer.Objects.SlPurchaseRequestOrder.ReceiveGoodsChangeValidationCondition;
 using Status = VelneNix.Enterprise.ServiceLayer.Objects.SlPurchaseRequestOrder.PurchaseOrderStatus;
 
 namespace VelneNix.Tests.Orders
@@ -87,6 +88,16 @@ namespace VelneNix.Tests.Orders
                 Assert.Equal($"Purchase order PO-C{world.Code}001 from Company {world.Code}", Mail.To(world.Supplier.Email).Single().Subject);
                 Assert.Equal(Status.Sent, Reloaded(order).Status);
 
+                // One of the first line's two came; more than the three still due of the second can't.
+                var lines = order.GetOrderItems(true).Select(item => item.Id).ToList();
+                Dictionary<int, ReceiveGoodsChangeValidationCondition> Receive(int line, decimal quantity) => order.ReceiveItems(new Dictionary<int, decimal> { [line] = quantity },
+                    new Dictionary<int, IEnumerable<SlStockItemInstanceInfo>>(), new Dictionary<int, int>(), "Part came", new Dictionary<int, DateTime?>(), DateTime.UtcNow,
+                    new Dictionary<int, decimal>());
+                Assert.Equal(ReceiveGoodsChangeValidationCondition.QuantityTooLarge, Receive(lines[1], 4m)[lines[1]]);
+                Assert.Empty(Receive(lines[0], 1m));
+                Assert.Equal(Status.Partial, Reloaded(order).Status);
+                Assert.Equal(new[] { 1m, 0m }, Reloaded(order).GetOrderItems(true).Select(item => item.QuantityReceived));
+
                 Assert.True(order.ReceiveAllItems(new Dictionary<int, int>(), "All came", new Dictionary<int, DateTime?>(), DateTime.UtcNow));
                 var received = Reloaded(order);
                 Assert.Equal(Status.Closed, received.Status);
@@ -96,7 +107,7 @@ namespace VelneNix.Tests.Orders
                 var returned = Reloaded(order);
                 Assert.Equal(Status.Sent, returned.Status);
                 Assert.Equal(new[] { 0m, 0m }, returned.GetOrderItems(true).Select(item => item.QuantityReceived));
-                Assert.Equal(new[] { ("GR-001", (string)null, "All came"), (null, "RT-001", "Wrong colour") },
+                Assert.Equal(new[] { ("GR-001", (string)null, "Part came"), ("GR-002", null, "All came"), (null, "RT-001", "Wrong colour") },
                     SlPurchaseOrderReceivingCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 }, SlPurchaseOrderReceivingCollection.Filter.ByPurchaseOrder, order.Id)
                         .Select(r => (r.ReceivingNumber, r.ReturnNumber, r.Comment)));
 
@@ -105,7 +116,7 @@ namespace VelneNix.Tests.Orders
                 var closed = Reloaded(order);
                 Assert.True(closed.Reopen("Needed after all"));
                 Assert.Equal(Status.Sent, Reloaded(order).Status);
-                Assert.Equal(new[] { OrderEvent.Emailed, OrderEvent.GoodsReceived, OrderEvent.GoodsReturned, OrderEvent.ClosedIncomplete, OrderEvent.Reopened },
+                Assert.Equal(new[] { OrderEvent.Emailed, OrderEvent.GoodsReceived, OrderEvent.GoodsReceived, OrderEvent.GoodsReturned, OrderEvent.ClosedIncomplete, OrderEvent.Reopened },
                     Reloaded(order).GetAuditTrails(true).Select(entry => entry.Event).SkipWhile(e => e != OrderEvent.Emailed).ToArray());
             }
         }

@@ -60,7 +60,7 @@ namespace VelneNix.Tests.Orders
         /// </summary>
         private static readonly TemplateLocal Texts = new TemplateLocal(new Dictionary<string, string>
         {
-            ["AuditTrail_ReceivedAllItems_Message"] = "{0} received: ", ["AuditTrail_ReceivedAllReceivedItem_Message"] = "{0} x {1}, ",
+            ["AuditTrail_ReceivedAllItems_Message"] = "{0} received: ", ["AuditTrail_ReceivedPartiallyItems_Message"] = "{0} received: ", ["AuditTrail_ReceivedItems_Message"] = "{0} x {1}, ", ["AuditTrail_ReceivedAllReceivedItem_Message"] = "{0} x {1}, ",
             ["AuditTrail_ReturnedAllItems_Message"] = "{0} returned: ", ["AuditTrail_ReturnedAllReturnedItems_Message"] = "{0} x {1}, ",
             ["Supplier_Message_Subject"] = "Purchase order {1} from {0}",
         });
