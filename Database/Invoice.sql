@@ -47,11 +47,6 @@ CREATE TABLE "Invoice" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "Invoice_Get"("Id" integer) RETURNS SETOF "Invoice"
-LANGUAGE sql AS $$
-    SELECT * FROM "Invoice" t WHERE t."Id" = "Invoice_Get"."Id"
-$$;
-
 CREATE FUNCTION "Invoice_Insert"(INOUT "Id" integer, "ApprovalStatus" integer, "AuthorizedBy" integer, "AuthorizedDate" timestamp, "CompanyId" integer, "CurrencyId" integer, "Date" timestamp, "DiscountValue" numeric, "DueDate" timestamp, "Exported" boolean, "ExportedDate" timestamp, "ExportedToSage" boolean, "ExtensionData" varchar, "ForwardedDate" timestamp, "ForwardedTo" integer, "Guid" uuid, "IgnoreCanLoadPermissions" boolean, "IntegrationAction" integer, "IsDeleted" boolean, "JobCostCode" varchar, "NonPOInvoice" boolean, "Notes" varchar, "NumOfDaysFromInvoiceDate" integer, "Number" varchar, "PercentageOfEarlyPaymentDiscount" numeric, "PostedBy" integer, "PostedStatus" integer, "PostingDate" timestamp, "ReceiptDate" timestamp, "RejectedBy" integer, "RejectedDate" timestamp, "SageExportDate" timestamp, "SupplierId" integer, "Tax" numeric, "TaxOverride" numeric, "TermId" integer, "Terms" varchar, "Total" numeric, "TotalIncludingEarlyPaymentDiscount" numeric, "TwinfieldPeriod" timestamp, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO "Invoice" ("ApprovalStatus", "AuthorizedBy", "AuthorizedDate", "CompanyId", "CurrencyId", "Date", "DiscountValue", "DueDate", "Exported", "ExportedDate", "ExportedToSage", "ExtensionData", "ForwardedDate", "ForwardedTo", "Guid", "IgnoreCanLoadPermissions", "IntegrationAction", "IsDeleted", "JobCostCode", "NonPOInvoice", "Notes", "NumOfDaysFromInvoiceDate", "Number", "PercentageOfEarlyPaymentDiscount", "PostedBy", "PostedStatus", "PostingDate", "ReceiptDate", "RejectedBy", "RejectedDate", "SageExportDate", "SupplierId", "Tax", "TaxOverride", "TermId", "Terms", "Total", "TotalIncludingEarlyPaymentDiscount", "TwinfieldPeriod", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
@@ -207,5 +202,100 @@ BEGIN
             "DepartmentName", "ChargeToName", "GeneralLedgerCode", "TaxCode", "CompanyName", "PostedStatusID", "Notes",
             CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
             CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+-- Invoices with the names their entity reads beside the row: who keyed, authorised, rejected,
+-- posted it and whom it was forwarded to, its company, supplier and currency, and its gross total
+-- (total and tax). PL/pgSQL: those tables load after this file.
+CREATE FUNCTION "Invoice_Rows"(ids integer[], "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1) RETURNS refcursor
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+DECLARE rows refcursor;
+BEGIN
+    OPEN rows FOR SELECT * FROM (SELECT t.*,
+            cr."User_EmailId" AS "CreatedByEmail", concat_ws(' ', cr."User_FirstName", cr."User_LastName") AS "CreatedByFullName",
+            au."User_EmailId" AS "AuthorizedByEmail", concat_ws(' ', au."User_FirstName", au."User_LastName") AS "AuthorizedByFullName",
+            re."User_EmailId" AS "RejectedByEmail", concat_ws(' ', re."User_FirstName", re."User_LastName") AS "RejectedByFullName",
+            po."User_EmailId" AS "PostedByEmail", concat_ws(' ', po."User_FirstName", po."User_LastName") AS "PostedByFullName",
+            fw."User_EmailId" AS "ForwardedToEmail", concat_ws(' ', fw."User_FirstName", fw."User_LastName") AS "ForwardedToFullName",
+            co."Code" AS "CompanyCode", co."Name" AS "CompanyName", s."Name" AS "SupplierName", cu."Symbol" AS "CurrencySymbol",
+            t."Total" + coalesce(t."TaxOverride", t."Tax") AS "GrossTotal"
+        FROM "Invoice" t LEFT JOIN "User_Master" cr ON cr."User_Id" = t."CreatedBy" LEFT JOIN "User_Master" au ON au."User_Id" = t."AuthorizedBy"
+            LEFT JOIN "User_Master" re ON re."User_Id" = t."RejectedBy" LEFT JOIN "User_Master" po ON po."User_Id" = t."PostedBy"
+            LEFT JOIN "User_Master" fw ON fw."User_Id" = t."ForwardedTo" LEFT JOIN "Company" co ON co."Id" = t."CompanyId"
+            LEFT JOIN "Supplier" s ON s."Id" = t."SupplierId" LEFT JOIN "Currency" cu ON cu."Id" = t."CurrencyId"
+        WHERE t."Id" = ANY(ids)) r
+        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'Id') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'Id')
+        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    RETURN rows;
+END
+$$;
+
+CREATE FUNCTION "Invoice_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT "Invoice_Rows"(ARRAY["Id"]) $$;
+
+-- qvNotPostedInvoice (QvNotPostedInvoiceCollection.ByCompanyCode): the approved invoices of a company
+-- not posted to the accounts and not deleted, for an active user (UserId), with their supplier and
+-- terms; the guids are never null (an empty guid for no terms).
+CREATE FUNCTION "qvNotPostedInvoice_GetByCompanyCode"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "CompanyCode" varchar DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    CREATE TEMP TABLE IF NOT EXISTS not_posted_invoices ON COMMIT DROP AS
+        SELECT 0 AS "InvoiceId", ''::varchar AS "InvoiceNumber", ''::varchar AS "SupplierName", ''::varchar AS "SupplierCode",
+            now()::timestamp AS "DueDate", now()::timestamp AS "InvoiceDate", 0::numeric AS "Total", 0::numeric AS "Tax",
+            0::numeric AS "TaxOverride", 0 AS "CompanyId", ''::varchar AS "Terms", 0 AS "TermsId", gen_random_uuid() AS "InvoiceGuid",
+            gen_random_uuid() AS "CompanyGuid", gen_random_uuid() AS "TermsGuid", gen_random_uuid() AS "SupplierGuid" WITH NO DATA;
+    DELETE FROM not_posted_invoices;
+    INSERT INTO not_posted_invoices
+    SELECT i."Id", i."Number", s."Name", s."Code", i."DueDate", i."Date", i."Total", i."Tax", i."TaxOverride", i."CompanyId",
+        coalesce(i."Terms", t."Name"), i."TermId", i."Guid", c."Guid", coalesce(t."Guid", '00000000-0000-0000-0000-000000000000'),
+        coalesce(s."Guid", '00000000-0000-0000-0000-000000000000')
+    FROM "Invoice" i JOIN "Company" c ON c."Id" = i."CompanyId" LEFT JOIN "Supplier" s ON s."Id" = i."SupplierId"
+        LEFT JOIN "Term" t ON t."Id" = i."TermId"
+    WHERE c."Code" = "CompanyCode" AND i."ApprovalStatus" = 2 AND i."PostedStatus" = 1 AND NOT i."IsDeleted"
+        AND EXISTS (SELECT FROM "User_Master" u WHERE u."User_Id" = "UserId" AND u."User_IsActive" AND NOT u."IsDeleted");
+    SELECT count(*) INTO "RowCount" FROM not_posted_invoices;
+    OPEN "Rows" FOR SELECT * FROM not_posted_invoices r
+        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'InvoiceId') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'InvoiceId')
+        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+-- QvNotPostedInvoiceCollection.Post: posts (Action 0) the approved, not posted invoices of the company
+-- among the guids (comma separated), or unposts (1) the posted ones; the count of invoices changed.
+CREATE FUNCTION "qvNotPostedInvoice_ExPost"("UserId" integer, "Action" integer, "Guids" varchar, "CompanyGuid" uuid,
+    OUT "RowsAffected" integer)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    WITH changed AS (UPDATE "Invoice" i SET "PostedStatus" = CASE WHEN "Action" = 0 THEN 2 ELSE 1 END,
+            "PostedBy" = CASE WHEN "Action" = 0 THEN "UserId" END, "PostingDate" = CASE WHEN "Action" = 0 THEN now() AT TIME ZONE 'UTC' END,
+            "ModifiedBy" = "UserId", "ModifiedOn" = now() AT TIME ZONE 'UTC'
+        FROM "Company" c
+        WHERE c."Id" = i."CompanyId" AND c."Guid" = "CompanyGuid" AND i."Guid"::text = ANY(string_to_array(replace("Guids", ' ', ''), ','))
+            AND i."ApprovalStatus" = 2 AND NOT i."IsDeleted" AND i."PostedStatus" = CASE WHEN "Action" = 0 THEN 1 ELSE 2 END
+        RETURNING 1)
+    SELECT count(*)::integer INTO "RowsAffected" FROM changed;
+END
+$$;
+
+-- The status comment each invoice that Post changes gets, with the posting status it is given.
+CREATE FUNCTION "qvNotPostedInvoice_ExPostComments"("UserId" integer, "Comment" varchar, "Action" integer, "Guids" varchar,
+    "CompanyGuid" uuid, OUT "RowsAffected" integer)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    WITH added AS (INSERT INTO "InvoiceStatusComment" ("ApprovalStatus", "Comment", "DTS", "InvoiceId", "PostingStatus", "UserId")
+        SELECT i."ApprovalStatus", "Comment", now() AT TIME ZONE 'UTC', i."Id", CASE WHEN "Action" = 0 THEN 2 ELSE 1 END, "UserId"
+        FROM "Invoice" i JOIN "Company" c ON c."Id" = i."CompanyId"
+        WHERE c."Guid" = "CompanyGuid" AND i."Guid"::text = ANY(string_to_array(replace("Guids", ' ', ''), ','))
+            AND i."ApprovalStatus" = 2 AND NOT i."IsDeleted" AND i."PostedStatus" = CASE WHEN "Action" = 0 THEN 1 ELSE 2 END
+        RETURNING 1)
+    SELECT count(*)::integer INTO "RowsAffected" FROM added;
 END
 $$;

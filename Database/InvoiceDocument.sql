@@ -48,3 +48,9 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "InvoiceDocument" t WHERE t."Id" = "InvoiceDocument_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The incoming document an invoice was keyed from.
+CREATE FUNCTION "InvoiceDocument_GetByInvoice"("InvoiceId" integer) RETURNS SETOF "InvoiceDocument"
+LANGUAGE sql AS $$
+    SELECT * FROM "InvoiceDocument" t WHERE t."InvoiceId" = "InvoiceDocument_GetByInvoice"."InvoiceId" ORDER BY t."Id" LIMIT 1
+$$;

@@ -27,13 +27,6 @@ LANGUAGE sql AS $$
     SELECT * FROM "InvoiceItem" t WHERE t."Position" = "InvoiceItem_Get"."Position" AND t."InvoiceId" = "InvoiceItem_Get"."InvoiceId"
 $$;
 
-CREATE FUNCTION "InvoiceItem_Insert"(INOUT "Position" integer, "Code" varchar, "Description" varchar, "Discount" numeric, "GeneralLedgerId" integer, INOUT "InvoiceId" integer, "Price" numeric, "PurchaseOrderNumber" varchar, "PurchaseRequestOrderId" integer, "PurchaseRequestOrderItemId" integer, "Quantity" numeric, "TaxId" integer, "TaxRate" numeric, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
-LANGUAGE sql AS $$
-    INSERT INTO "InvoiceItem" ("Position", "Code", "Description", "Discount", "GeneralLedgerId", "InvoiceId", "Price", "PurchaseOrderNumber", "PurchaseRequestOrderId", "PurchaseRequestOrderItemId", "Quantity", "TaxId", "TaxRate", "UnitOfMeasure", "UnitOfMeasureId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
-        VALUES ("InvoiceItem_Insert"."Position", "InvoiceItem_Insert"."Code", "InvoiceItem_Insert"."Description", "InvoiceItem_Insert"."Discount", "InvoiceItem_Insert"."GeneralLedgerId", "InvoiceItem_Insert"."InvoiceId", "InvoiceItem_Insert"."Price", "InvoiceItem_Insert"."PurchaseOrderNumber", "InvoiceItem_Insert"."PurchaseRequestOrderId", "InvoiceItem_Insert"."PurchaseRequestOrderItemId", "InvoiceItem_Insert"."Quantity", "InvoiceItem_Insert"."TaxId", "InvoiceItem_Insert"."TaxRate", "InvoiceItem_Insert"."UnitOfMeasure", "InvoiceItem_Insert"."UnitOfMeasureId", "InvoiceItem_Insert"."CreatedBy", "InvoiceItem_Insert"."CreatedOn", "InvoiceItem_Insert"."ModifiedBy", "InvoiceItem_Insert"."ModifiedOn")
-        RETURNING "Position", "InvoiceId", 1
-$$;
-
 CREATE FUNCTION "InvoiceItem_Update"("Position" integer, "Code" varchar, "Description" varchar, "Discount" numeric, "GeneralLedgerId" integer, "InvoiceId" integer, "Price" numeric, "PurchaseOrderNumber" varchar, "PurchaseRequestOrderId" integer, "PurchaseRequestOrderItemId" integer, "Quantity" numeric, "TaxId" integer, "TaxRate" numeric, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     WITH changed AS (UPDATE "InvoiceItem" t SET "Code" = "InvoiceItem_Update"."Code", "Description" = "InvoiceItem_Update"."Description", "Discount" = "InvoiceItem_Update"."Discount", "GeneralLedgerId" = "InvoiceItem_Update"."GeneralLedgerId", "Price" = "InvoiceItem_Update"."Price", "PurchaseOrderNumber" = "InvoiceItem_Update"."PurchaseOrderNumber", "PurchaseRequestOrderId" = "InvoiceItem_Update"."PurchaseRequestOrderId", "PurchaseRequestOrderItemId" = "InvoiceItem_Update"."PurchaseRequestOrderItemId", "Quantity" = "InvoiceItem_Update"."Quantity", "TaxId" = "InvoiceItem_Update"."TaxId", "TaxRate" = "InvoiceItem_Update"."TaxRate", "UnitOfMeasure" = "InvoiceItem_Update"."UnitOfMeasure", "UnitOfMeasureId" = "InvoiceItem_Update"."UnitOfMeasureId", "CreatedBy" = "InvoiceItem_Update"."CreatedBy", "CreatedOn" = "InvoiceItem_Update"."CreatedOn", "ModifiedBy" = "InvoiceItem_Update"."ModifiedBy", "ModifiedOn" = "InvoiceItem_Update"."ModifiedOn"
@@ -99,3 +92,60 @@ BEGIN
             CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
 END
 $$;
+
+-- A new line takes the invoice's next position (a line keeps the position it is given, if any).
+CREATE FUNCTION "InvoiceItem_Insert"(INOUT "Position" integer, "Code" varchar, "Description" varchar, "Discount" numeric,
+    "GeneralLedgerId" integer, INOUT "InvoiceId" integer, "Price" numeric, "PurchaseOrderNumber" varchar, "PurchaseRequestOrderId" integer,
+    "PurchaseRequestOrderItemId" integer, "Quantity" numeric, "TaxId" integer, "TaxRate" numeric, "UnitOfMeasure" varchar,
+    "UnitOfMeasureId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "InvoiceItem" ("Position", "Code", "Description", "Discount", "GeneralLedgerId", "InvoiceId", "Price", "PurchaseOrderNumber",
+            "PurchaseRequestOrderId", "PurchaseRequestOrderItemId", "Quantity", "TaxId", "TaxRate", "UnitOfMeasure", "UnitOfMeasureId",
+            "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        SELECT coalesce(nullif($1, 0), (SELECT coalesce(max(i."Position"), 0) + 1 FROM "InvoiceItem" i WHERE i."InvoiceId" = $6)),
+            $2, $3, $4, $5, $6, $7, $8, $9, $10, $11, $12, $13, $14, $15, $16, $17, $18, $19
+        RETURNING "Position", "InvoiceId", 1
+$$;
+
+-- Invoice lines with what their entity reads beside the row: the position, the net total after the
+-- discount (a percentage) and its tax, the tax code, the general ledger code, the order line's
+-- charge-to, received quantity and the order's authoriser; the lines of one invoice, or those
+-- of one order's or order line's invoices not deleted.
+CREATE FUNCTION "InvoiceItem_Page"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
+    "InvoiceId" integer, "PurchaseOrderId" integer, "PurchaseOrderItemId" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    SELECT count(*) INTO "RowCount" FROM "InvoiceItem" t JOIN "Invoice" inv ON inv."Id" = t."InvoiceId"
+        WHERE t."InvoiceId" = coalesce("InvoiceId", t."InvoiceId")
+          AND ("PurchaseOrderId" IS NULL OR t."PurchaseRequestOrderId" = "PurchaseOrderId" AND NOT inv."IsDeleted")
+          AND ("PurchaseOrderItemId" IS NULL OR t."PurchaseRequestOrderItemId" = "PurchaseOrderItemId" AND NOT inv."IsDeleted");
+    OPEN "Rows" FOR SELECT * FROM (SELECT t.*, t."Position" AS "Position",
+            round(t."Quantity" * t."Price" * (100 - t."Discount") / 100, 2) AS "Total",
+            round(t."Quantity" * t."Price" * (100 - t."Discount") / 100 * t."TaxRate" / 100, 2) AS "TaxAmount",
+            x."Code" AS "TaxCode", coalesce(x."IsArchived", false) AS "TaxArchived", gl."Code" AS "GeneralLedgerCode",
+            ct."Name" AS "ChargeToName", coalesce(oi."QuantityReceived", 0) AS "QuantityReceived",
+            coalesce(o."Authorized_By", 0) AS "OrderAuthorizedBy", coalesce(o."Department_ID", 0) AS "DepartmentId"
+        FROM "InvoiceItem" t JOIN "Invoice" inv ON inv."Id" = t."InvoiceId" LEFT JOIN "Tax" x ON x."Id" = t."TaxId"
+            LEFT JOIN "GeneralLedger" gl ON gl."Id" = t."GeneralLedgerId"
+            LEFT JOIN "PurchaseRequestOrderItem" oi ON oi."Id" = t."PurchaseRequestOrderItemId" LEFT JOIN "ChargeTo" ct ON ct."Id" = oi."ChargeToId"
+            LEFT JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = t."PurchaseRequestOrderId"
+        WHERE t."InvoiceId" = coalesce("InvoiceId", t."InvoiceId")
+          AND ("PurchaseOrderId" IS NULL OR t."PurchaseRequestOrderId" = "PurchaseOrderId" AND NOT inv."IsDeleted")
+          AND ("PurchaseOrderItemId" IS NULL OR t."PurchaseRequestOrderItemId" = "PurchaseOrderItemId" AND NOT inv."IsDeleted")) r
+        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'Position') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'Position'), r."InvoiceId"
+        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;
+
+CREATE FUNCTION "InvoiceItem_GetByInvoice"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "InvoiceId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "InvoiceItem_Page"($1, $2, $3, $4, $5, NULL, NULL) $$;
+
+CREATE FUNCTION "InvoiceItem_GetByPurchaseOrder"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "PurchaseOrderId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "InvoiceItem_Page"($1, $2, $3, $4, NULL, $5, NULL) $$;
+
+CREATE FUNCTION "InvoiceItem_GetByPurchaseOrderItem"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "PurchaseOrderItemId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "InvoiceItem_Page"($1, $2, $3, $4, NULL, NULL, $5) $$;

@@ -206,3 +206,23 @@ BEGIN
     "RowsAffected" := n + 1;
 END
 $$;
+
+-- The order of an order number (an invoice line names its order by number).
+CREATE FUNCTION "Purchase_Request_Order_GetByOrderNumber"("OrderNumber" varchar, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "Purchase_Request_Order_Rows"(array_agg(o."Purchase_Request_Order_ID")) FROM "Purchase_Request_Order" o
+    WHERE o."PO_No" = "Purchase_Request_Order_GetByOrderNumber"."OrderNumber" AND NOT o."IsDeleted"
+$$;
+
+-- The orders an invoice bills (its lines name them).
+CREATE FUNCTION "Purchase_Request_Order_GetByInvoice"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "InvoiceId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE ids integer[];
+BEGIN
+    SELECT array_agg(DISTINCT ii."PurchaseRequestOrderId") INTO ids FROM "InvoiceItem" ii
+        WHERE ii."InvoiceId" = "Purchase_Request_Order_GetByInvoice"."InvoiceId" AND ii."PurchaseRequestOrderId" IS NOT NULL;
+    "RowCount" := coalesce(array_length(ids, 1), 0);
+    "Rows" := "Purchase_Request_Order_Rows"(ids, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
+END
+$$;

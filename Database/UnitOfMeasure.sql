@@ -59,3 +59,13 @@ BEGIN
             CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
 END
 $$;
+
+-- The unit a line takes when none is chosen: each, the base unit of counted pieces.
+INSERT INTO "UnitOfMeasure" ("Guid", "IsActive", "IsBaseUnitOfMeasure", "IsDefault", "IsDeleted", "Name", "RateOfConversion", "Symbol", "Type",
+        "CreatedBy", "CreatedOn")
+    VALUES (gen_random_uuid(), true, true, true, false, 'Each', 1, 'ea', 1, 1, now());
+
+CREATE FUNCTION "UnitOfMeasure_GetByDefault"() RETURNS SETOF "UnitOfMeasure"
+LANGUAGE sql AS $$
+    SELECT * FROM "UnitOfMeasure" t WHERE t."IsDefault" AND NOT t."IsDeleted" ORDER BY t."Id" LIMIT 1
+$$;

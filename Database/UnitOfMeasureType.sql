@@ -34,3 +34,6 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "UnitOfMeasureType" t WHERE t."Id" = "UnitOfMeasureType_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The kind of unit that counts pieces.
+INSERT INTO "UnitOfMeasureType" ("Name", "IsDeleted", "CreatedBy", "CreatedOn") VALUES ('Quantity', false, 1, now());

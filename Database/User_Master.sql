@@ -397,3 +397,20 @@ BEGIN
         LIMIT 1;
 END
 $$;
+
+-- Who may be told of an invoice's approval (UserCollection.InvoiceApprovers): the active users,
+-- other than the one asking (UserId), it was forwarded to or who hold the approve right on invoices.
+CREATE FUNCTION "User_Master_GetInvoiceApprovers"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "InvoiceId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE query text := "User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND u."User_Id" <> $1
+    AND (u."User_Id" = (SELECT i."ForwardedTo" FROM "Invoice" i WHERE i."Id" = $2)
+        OR EXISTS (SELECT FROM "UserPermission" p WHERE p."UserId" = u."User_Id" AND p."Operation" = 5 AND p."ObjectType" = 102 AND NOT p."IsDeleted"))';
+BEGIN
+    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "UserId", "InvoiceId";
+    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $3 OFFSET $4', coalesce("OrderBy", 'User_Id'),
+            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
+        USING "UserId", "InvoiceId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
+            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+END
+$$;

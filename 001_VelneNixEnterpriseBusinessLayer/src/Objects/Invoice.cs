@@ -35,7 +35,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         [Key, Column("Id")]
         protected int id;
         [Column("ApprovalStatus")]
-        protected Invoice.StatusApproval approvalStatus;
+        protected Invoice.StatusApproval approvalStatus = StatusApproval.WaitingForApproval;
         private ShAttributeCollection attributes;
         [Column("AuthorizedBy")]
         protected int? authorizedBy;
@@ -86,7 +86,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         [VirtualColumn("GrossTotal")]
         protected decimal grossTotal;
         [Column("Guid")]
-        protected Guid guid;
+        protected Guid guid = Guid.NewGuid();
         [Column("IgnoreCanLoadPermissions")]
         protected bool ignoreCanLoadPermissions;
         [Column("IntegrationAction")]
@@ -113,7 +113,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         [VirtualColumn("PostedByFullName")]
         protected string postedByFullName;
         [Column("PostedStatus")]
-        protected Invoice.StatusPosted postedStatus;
+        protected Invoice.StatusPosted postedStatus = StatusPosted.NotPosted;
         [Column("PostingDate")]
         protected DateTime? postingDate;
         [Column("ReceiptDate")]
@@ -693,7 +693,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
             var user = (User)User.CurrentUser;
             return user.IsSystem || ForwardedTo == user.Id ||
-                user.GetUserPermissionDepartmentByPermissionAndDepartment(Permission.PermissionOperation.Approve, Permission.PermissionObjectType.InvoiceInstance, 0) != null;
+                user.HasApprovePermission(Permission.PermissionObjectType.InvoiceInstance);
         }
 
         public bool CanView()
@@ -760,6 +760,13 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         public bool MarkAsPosted(out List<string> validationMessages)
         {
             validationMessages = new List<string>();
+
+            // Only an approved invoice goes to the accounts.
+            if (ApprovalStatus != StatusApproval.Approved)
+            {
+                validationMessages.Add(string.Format(StaticProxy.Local.GetString("Invoice", "Invoice_MarkAsPostedError_Message"), Number));
+                return false;
+            }
 
             PostedStatus = StatusPosted.Posted;
             PostedBy = User.CurrentUser.Id;
@@ -834,7 +841,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!(Id == 0 ? Save() : Update()) || !SaveItems())
+                    if (!(Id == 0 ? Save() : Update()) || !SaveItems(validationMessages))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Invoice", "Invoice_SaveError_Message"));
@@ -900,9 +907,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         /// <summary>
-        /// Saves the lines held in Items against this invoice.
+        /// Saves the lines held in Items against this invoice; what refuses a line goes into
+        /// validationMessages.
         /// </summary>
-        protected virtual bool SaveItems()
+        protected virtual bool SaveItems(List<string> validationMessages)
         {
             foreach (InvoiceItem item in Items)
             {

@@ -84,15 +84,52 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             return Items.Where(item => item.PurchaseOrderNumber == poNumber).Sum(item => item.Total + item.TaxAmount);
         }
 
-        protected override bool SaveItems()
+        protected override bool SaveItems(List<string> validationMessages)
         {
             foreach (InvoiceItemWithPO item in Items)
             {
                 item.InvoiceId = Id;
                 if (!item.Save(out List<string> itemMessages))
                 {
+                    validationMessages.AddRange(itemMessages);
                     return false;
                 }
+            }
+
+            return Items.Select(item => item.PurchaseRequestOrderId).Where(orderId => orderId.HasValue).Distinct()
+                .All(orderId => IsWithinInvoiceTolerance(orderId.Value, validationMessages));
+        }
+
+        /// <summary>
+        /// What the order's invoices (this one's lines included) bill beyond the order's total
+        /// stays within the company's invoice tolerance: an amount, a fraction of the order's
+        /// total, or, with both set, each of them; with neither set nothing beyond it.
+        /// </summary>
+        private bool IsWithinInvoiceTolerance(int orderId, List<string> validationMessages)
+        {
+            var order = new PurchaseRequestOrder(orderId);
+            var invoiced = new InvoiceItemWithPOCollection(InvoiceItemWithPOCollection.Filter.ByPurchaseOrder, orderId);
+            if (!order.Load() || !invoiced.Load())
+            {
+                return true;
+            }
+
+            decimal invoicedTotal = invoiced.Sum(item => item.Total);
+            decimal over = invoicedTotal - order.OrderTotal;
+            if (over <= 0)
+            {
+                return true;
+            }
+
+            var company = CompanyId.HasValue ? new Company(CompanyId.Value) : Company.MainCompany;
+            if (CompanyId.HasValue) company.Load();
+            decimal overFraction = order.OrderTotal == 0 ? decimal.MaxValue : over / order.OrderTotal;
+            bool amountApplies = company.InvoiceTolerancePercent == 0 || company.InvoiceTolerance > 0;
+            bool fractionApplies = company.InvoiceTolerance == 0 || company.InvoiceTolerancePercent > 0;
+            if ((amountApplies && over > company.InvoiceTolerance) || (fractionApplies && overFraction > company.InvoiceTolerancePercent))
+            {
+                validationMessages.Add(string.Format(Local.GetString("PurchaseOrder", "OrderSave_OverinvoicedItem_Message"), order.OrderNumber, order.OrderCurrencySymbol, invoicedTotal));
+                return false;
             }
 
             return true;

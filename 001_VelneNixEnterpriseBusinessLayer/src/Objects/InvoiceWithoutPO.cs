@@ -60,13 +60,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         #region Methods
 
-        protected override bool SaveItems()
+        protected override bool SaveItems(List<string> validationMessages)
         {
             foreach (InvoiceItemWithoutPO item in Items)
             {
                 item.InvoiceId = Id;
                 if (!item.Save(out List<string> itemMessages))
                 {
+                    validationMessages.AddRange(itemMessages);
                     return false;
                 }
             }

@@ -109,7 +109,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         [Column("GeneralLedgerId")]
         private int? generalLedgerId;
         [Column("Guid")]
-        private Guid guid;
+        private Guid guid = Guid.NewGuid();
         [Column("IntegrationType")]
         private string integrationType;
         [Column("IsActive")]

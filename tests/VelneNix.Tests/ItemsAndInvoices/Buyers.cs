@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
@@ -7,6 +8,7 @@ using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Attributes.Managers;
 using VelneNix.Shared.BusinessLayer.Cache.Providers;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
 using VelneNix.Shared.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.User.Managers;
 using VelneNix.Tests.Shared;
@@ -33,8 +35,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
 
         /// <summary>
         /// Puts back what these tests run behind, which other test classes of the process set
-        /// their own way: StaticProxy's services, and items as a container of user-defined fields
-        /// (Item.Create stores an item's field values).
+        /// their own way: StaticProxy's services and the containers of user-defined fields.
         /// </summary>
         public static void Use()
         {
@@ -43,14 +44,13 @@ namespace VelneNix.Tests.ItemsAndInvoices
             StaticProxy.Logger = Log;
             StaticProxy.EmailManager = StaticProxy.EmailManager ?? new VelneNix.Shared.ServiceLayer.Email.EnterpriseEmailManager();
             StaticProxy.AttributeManager = new DefaultAttributeManager(new DefaultMemoryCacheProvider(), null, new DefaultAttributeContainerManager());
-            var containers = ShConfigurationManager.Instance.Attributes.Containers.Definitions;
-            if (containers == null || !containers.Any(c => c.IsActive && c.FullTypeName == typeof(Item).FullName))
-            {
-                File.WriteAllText(Path.Combine(SharedSettings.ApplicationFolder, "Attribute.config"), "<Attributes><AttributeContainers><Definitions>"
-                    + "<Definition Name=\"Item\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Item</Type></Definition>"
-                    + "</Definitions></AttributeContainers></Attributes>");
-                ShConfigurationManager.Instance.Attributes.LastCheck = DateTime.UtcNow.AddMinutes(-10);
-            }
+            // Items and invoices carry user-defined fields (Item.Create stores an item's, an
+            // invoice's mail prints them).
+            var containers = ShConfigurationManager.Instance.Attributes.Containers;
+            containers.Definitions = containers.Definitions ?? new List<ShAttributeContainerDefinition>();
+            foreach (var type in new[] { typeof(Item), typeof(Invoice) })
+                if (!containers.Definitions.Any(c => c.IsActive && c.FullTypeName == type.FullName))
+                    containers.Definitions.Add(new ShAttributeContainerDefinition { Name = type.Name, FullTypeName = type.FullName, IsActive = true });
         }
 
         /// <summary>The errors the code logged, newest last.</summary>
