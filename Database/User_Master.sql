@@ -398,12 +398,13 @@ BEGIN
 END
 $$;
 
--- Who may be told of an invoice's approval (UserCollection.InvoiceApprovers): the active users,
--- other than the one asking (UserId), it was forwarded to or who hold the approve right on invoices.
+-- The approvers of an invoice (UserCollection.InvoiceApprovers), whom its approval may be told to:
+-- the active users it was forwarded to or who hold the approve right on invoices. UserId, the one
+-- asking, narrows nothing.
 CREATE FUNCTION "User_Master_GetInvoiceApprovers"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "InvoiceId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND u."User_Id" <> $1
+DECLARE query text := "User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND $1 IS NOT NULL
     AND (u."User_Id" = (SELECT i."ForwardedTo" FROM "Invoice" i WHERE i."Id" = $2)
         OR EXISTS (SELECT FROM "UserPermission" p WHERE p."UserId" = u."User_Id" AND p."Operation" = 5 AND p."ObjectType" = 102 AND NOT p."IsDeleted"))';
 BEGIN

@@ -110,5 +110,26 @@ namespace VelneNix.Tests.ItemsAndInvoices
             SignIn(user);
             return user;
         }
+
+        /// <summary>
+        /// Whether a mail of the subject reached the address (as To, Cc or Bcc): the pickup folder
+        /// holds the message, the e-mail audit trail its recipients. Waits a while, as mail is sent
+        /// on a thread of its own.
+        /// </summary>
+        public static bool Mailed(string address, string subject)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                foreach (var text in Directory.GetFiles(VelneNix.Tests.NotificationsAndReports.NotifyHost.PickupFolder, "*.eml").Select(File.ReadAllText).Where(t => t.Contains("Subject: " + subject)))
+                {
+                    var sent = new EmailAuditTrail { Filter = EmailAuditTrail.FilterEnum.ByUniqueIdentifier };
+                    sent.Args = new object[] { Guid.Parse(System.Text.RegularExpressions.Regex.Match(text, "POUniqueIdentifier: (\\S+)").Groups[1].Value) };
+                    if (sent.Load() && sent.To.Contains(address))
+                        return true;
+                }
+                System.Threading.Thread.Sleep(100);
+            }
+            return false;
+        }
     }
 }

@@ -101,5 +101,58 @@ namespace VelneNix.Tests.ItemsAndInvoices
             Assert.True(posted.Delete(out messages));
             Assert.True(Stored(invoice.Id).IsDeleted);
         }
+
+        [Fact]
+        public void IncompleteLinesUnapprovedPostingAndApprovalsOutOfTurnAreRefusedAndARejectedInvoiceStaysUnposted()
+        {
+            var approver = Buyers.NewUser((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
+            var outsider = Buyers.NewUser((Operation.View, ObjectType.InvoiceInstance));
+            var clerk = Buyers.SignIn(ClerkRights);
+            var company = NewCompany();
+            var supplier = ItemTests.NewSupplier();
+            Assert.False(Invoice(company, supplier, ("", 1m, 10m)).Save(out var messages));
+            Assert.Equal(new[] { "InvoiceSave_ItemDescriptionRequired_Message", "Invoice_SaveError_Message" }, messages);
+
+            var invoice = Invoice(company, supplier, ("Toner", 3m, 30m));
+            Assert.True(invoice.Save(out messages));
+            Assert.False(Stored(invoice.Id).MarkAsPosted(out messages));
+            Assert.Equal(new[] { "Invoice_MarkAsPostedError_Message" }, messages);
+
+            Buyers.SignIn(outsider);
+            Assert.False(Stored(invoice.Id).Approve(null, "Fine", out messages));
+            Assert.Equal(new[] { "Invoice_NoPermissions_Message" }, messages);
+
+            Buyers.SignIn(approver);
+            Assert.True(Stored(invoice.Id).Reject(null, "Wrong price", out messages));
+            Assert.True(Buyers.Mailed(clerk.Email, "InvoiceRejection_Message_Subject"));
+            var rejected = Stored(invoice.Id);
+            Assert.Equal((SlInvoiceWithoutPO.StatusApproval.Rejected, approver.FullName), (rejected.ApprovalStatus, rejected.RejectedByFullName));
+            Assert.False(rejected.Approve(null, "Fine after all", out messages));
+            Assert.Equal(new[] { "Wrong price" }, Stored(invoice.Id).GetStatusComments(reload: true).Select(c => c.Comment));
+            Assert.Empty(NotPostedOf(company));
+        }
+
+        [Fact]
+        public void ApprovedInvoicesOfACompanyArePostedTogetherAndOneIsUnpostedAgain()
+        {
+            var approver = Buyers.NewUser((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
+            Buyers.SignIn(ClerkRights);
+            var company = NewCompany();
+            var supplier = ItemTests.NewSupplier();
+            var invoices = new[] { Invoice(company, supplier, ("Paper", 10m, 4m)), Invoice(company, supplier, ("Ink", 2m, 15m)) };
+            Assert.All(invoices, invoice => Assert.True(invoice.Save(out _)));
+            Buyers.SignIn(approver);
+            Assert.All(invoices, invoice => Assert.True(Stored(invoice.Id).Approve(null, "OK", out _)));
+            Assert.Equal(invoices.Select(i => i.Id), NotPostedOf(company));
+
+            Assert.True(SlQvNotPostedInvoiceCollection.Post(invoices.Select(i => i.Guid).ToList(), company.Guid, NotPosted.PostAction.Post, isAPI: false));
+            Assert.Empty(NotPostedOf(company));
+            Assert.Equal(new[] { ("Comment_Posted_Message", SlInvoice.StatusPosted.Posted) },
+                Stored(invoices[1].Id).GetStatusComments(reload: true).Skip(1).Select(c => (c.Comment, c.PostingStatus)));
+            Assert.True(SlQvNotPostedInvoiceCollection.Post(new[] { invoices[1].Guid }.ToList(), company.Guid, NotPosted.PostAction.Unpost, isAPI: false));
+            Assert.Equal(new[] { invoices[1].Id }, NotPostedOf(company));
+            // Posting again what is posted changes nothing.
+            Assert.False(SlQvNotPostedInvoiceCollection.Post(new[] { invoices[0].Guid }.ToList(), company.Guid, NotPosted.PostAction.Post, isAPI: false));
+        }
     }
 }
