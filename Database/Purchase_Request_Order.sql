@@ -796,3 +796,10 @@ BEGIN
     "RowsAffected" := "RowsAffected" + n;
 END
 $$;
+
+-- The order of an order number (an invoice line names its order by number).
+CREATE FUNCTION "Purchase_Request_Order_GetByOrderNumber"("OrderNumber" varchar, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "Purchase_Request_Order_Rows"(array_agg(o."Purchase_Request_Order_ID")) FROM "Purchase_Request_Order" o
+    WHERE o."PO_No" = "Purchase_Request_Order_GetByOrderNumber"."OrderNumber" AND NOT o."IsDeleted"
+$$;
