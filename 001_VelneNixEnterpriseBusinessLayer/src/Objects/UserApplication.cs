@@ -17,6 +17,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         [Key, Column("Id")]
         private int id;
 
+        [Column("UserId")]
+        private int userId;
+
+        [Column("IsActive")]
+        private bool isActive;
+
         #endregion
 
         #region Constructors
@@ -35,6 +41,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         #region Properties
 
         public int Id => id;
+
+        /// <summary>
+        /// The user who may use the application, and whether that is in force; ApplicationCollection
+        /// lists them all, the active ones or a user's.
+        /// </summary>
+        public int UserId { get => userId; set => userId = value; }
+
+        public bool IsActive { get => isActive; set => isActive = value; }
 
         #endregion
     }

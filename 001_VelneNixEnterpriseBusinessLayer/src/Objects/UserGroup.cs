@@ -17,6 +17,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         [Key, Column("Id")]
         private int id;
 
+        [Column("UserId")]
+        private int userId;
+
+        [Column("GroupId")]
+        private int groupId;
+
         #endregion
 
         #region Constructors
@@ -35,6 +41,13 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         #region Properties
 
         public int Id => id;
+
+        /// <summary>
+        /// The user and the group (role) linked; ShUserGroupCollection lists the links by either.
+        /// </summary>
+        public int UserId { get => userId; set => userId = value; }
+
+        public int GroupId { get => groupId; set => groupId = value; }
 
         #endregion
     }
