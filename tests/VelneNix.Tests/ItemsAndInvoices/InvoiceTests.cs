@@ -154,5 +154,76 @@ namespace VelneNix.Tests.ItemsAndInvoices
             // Posting again what is posted changes nothing.
             Assert.False(SlQvNotPostedInvoiceCollection.Post(new[] { invoices[0].Guid }.ToList(), company.Guid, NotPosted.PostAction.Post, isAPI: false));
         }
+
+        /// <summary>
+        /// An order of the orders' world (E3) for 2 × 100, approved by Ann: an order to invoice.
+        /// </summary>
+        private static SlPurchaseRequestOrder ApprovedOrder(Orders.Purchasing world)
+        {
+            SlPurchaseRequestOrder order;
+            using (Orders.Purchasing.As(world.Buyer))
+            {
+                order = world.Order((2m, 100m));
+                Assert.True(order.Save(out _));
+                var step = order.GetNextApprovalRuleStep(null);
+                order.CurrentApprovalRuleStep = step;
+                order.AddForwardForApproval(new SlPurchaseOrderApproval { PurchaseOrderId = order.Id, ApprovalRuleStepId = step.Id, UserId = world.Ann.Id,
+                    UserEmail = world.Ann.Email, UserFullName = world.Ann.FullName, Status = SlPurchaseOrderApproval.ApprovalStatus.Forwarded, ApprovalType = step.StepType });
+                Assert.Equal(SlPurchaseRequestOrder.ForwardValidationResult.Success, order.Forward(out _, "Please approve", step.StepType));
+            }
+            using (Orders.Purchasing.As(world.Ann))
+                Assert.Equal(SlPurchaseRequestOrder.ApproveValidationResult.Success, new SlPurchaseRequestOrder(order.Id) is var forwarded && forwarded.Load() ? forwarded.Approve(out _, Guid.NewGuid()) : default);
+            var approved = new SlPurchaseRequestOrder(order.Id);
+            Assert.True(approved.Load());
+            return approved;
+        }
+
+        private static SlInvoiceWithPO InvoiceOf(Orders.Purchasing world, SlPurchaseRequestOrder order, decimal quantity, decimal price, string orderNumber = null)
+        {
+            var invoice = new SlInvoiceWithPO { Number = Buyers.Unique("INV"), SupplierId = world.Supplier.Id, CompanyId = world.Company.Id, CurrencyId = world.Currency.Id,
+                Date = DateTime.UtcNow.Date, Total = quantity * price };
+            var line = order.GetOrderItems(true).Single();
+            invoice.AddItem(new SlInvoiceItemWithPO { Description = line.Description, Quantity = quantity, Price = price, PurchaseOrderNumber = orderNumber ?? order.OrderNumber,
+                PurchaseRequestOrderId = orderNumber == null ? order.Id : (int?)null, PurchaseRequestOrderItemId = orderNumber == null ? line.Id : (int?)null });
+            return invoice;
+        }
+
+        [Fact]
+        public void InvoiceAgainstAnOrderIsSavedWithinTheCompanysToleranceAndRefusedBeyondIt()
+        {
+            var world = new Orders.Purchasing();
+            world.Company.InvoiceTolerance = 10m;
+            using (Orders.Purchasing.As(world.Admin))
+                Assert.True(world.Company.Update());
+            var order = ApprovedOrder(world);
+            Buyers.Use();
+            Buyers.SignIn(ClerkRights);
+
+            // 208 against an order of 200: 8 over, within the tolerance of 10.
+            var invoice = InvoiceOf(world, order, 2m, 104m);
+            Assert.True(invoice.Save(out var messages), string.Join("\n", Buyers.Log.Errors.Concat(messages)));
+            var stored = new SlInvoiceWithPO(invoice.Id);
+            Assert.True(stored.Load());
+            Assert.Equal(new[] { (order.OrderNumber, 208m) }, stored.GetItems(reload: true).Select(l => (l.PurchaseOrderNumber, l.Total)));
+            Assert.Equal(208m, stored.GetGrossTotalByPONumber(order.OrderNumber));
+
+            // 5 more makes 13 over: refused, and nothing of it stays.
+            var beyond = InvoiceOf(world, order, 1m, 5m);
+            Assert.False(beyond.Save(out messages));
+            Assert.Equal(new[] { "OrderSave_OverinvoicedItem_Message", "Invoice_SaveError_Message" }, messages);
+            Assert.Equal(0, beyond.Id == 0 ? 0 : (new SlInvoiceWithPO(beyond.Id).Load() ? 1 : 0));
+
+            // A tolerance of 5 % alone: 210 passes, 211 more than 5 % over does not.
+            (world.Company.InvoiceTolerance, world.Company.InvoiceTolerancePercent) = (0m, 0.05m);
+            using (Orders.Purchasing.As(world.Admin))
+                Assert.True(world.Company.Update());
+            Buyers.Use();
+            Assert.False(InvoiceOf(world, order, 1m, 3m).Save(out messages));
+            Assert.True(InvoiceOf(world, order, 1m, 2m).Save(out messages));
+
+            // A line naming an order that does not exist.
+            Assert.False(InvoiceOf(world, order, 1m, 1m, orderNumber: "PO-NONE").Save(out messages));
+            Assert.Equal(new[] { "InvoiceSave_OrderDoesNotExistForItem_Message", "Invoice_SaveError_Message" }, messages);
+        }
     }
 }
