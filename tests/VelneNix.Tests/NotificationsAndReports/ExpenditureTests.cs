@@ -117,6 +117,10 @@ namespace VelneNix.Tests.NotificationsAndReports
                 Assert.Equal(new[] { ("Bea", 120m, 120m, 0m), ("Cal", 100m, 0m, 100m) },
                     users.Select(u => (u.FirstName, u.TotalExpenditure, u.MonthlyExpenditure01, u.MonthlyExpenditure02)));
 
+                var byUserAndSupplier = SlQvReportUserExpenditureBySupplierCollection.Load(new SlObjectCollectionDescriptor { OrderBy = SlQvReportUserExpenditureCollection.ORDER_BY_FIRSTNAME },
+                    SlQvReportUserExpenditureBySupplierCollection.Filter.BySearchParameters, null, null, code, null, null, null, null, null, null, null, null, false);
+                Assert.Equal(new[] { ("Bea", "Supplier " + code, 120m), ("Cal", "Bolt " + code, 100m) }, byUserAndSupplier.Select(u => (u.FirstName, u.SupplierName, u.TotalExpenditure)));
+
                 var suppliers = SlQvReportSupplierExpenditureCollection.Load(new SlObjectCollectionDescriptor(),
                     SlQvReportSupplierExpenditureCollection.Filter.BySearchParametersForExpenditureAndInvoiced, spend.World.Company.Id, null);
                 Assert.Equal(new[] { ("Bolt " + code, 0m, 0m, 100m), ("Supplier " + code, 120m, 30m, 0m) },
