@@ -45,6 +45,10 @@ namespace VelneNix.Tests.FleetAndShipments
                     + "<Definition Name=\"Item\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Item</Type></Definition>"
                     + "<Definition Name=\"Supplier\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Supplier</Type></Definition>"
                     + "</Definitions></AttributeContainers></Attributes>");
+            // The entities' files, where the service-layer tests keep theirs.
+            var paths = Path.Combine(SharedSettings.ClientFolder, "Path.config");
+            if (!File.Exists(paths))
+                File.WriteAllText(paths, "<Path><Folders><Folder Name=\"RootPath\" Path=\"" + Path.Combine(SharedSettings.Root, "files") + "\" /></Folders></Path>");
             StaticProxy.AttributeManager = StaticProxy.AttributeManager ?? new DefaultAttributeManager(new DefaultMemoryCacheProvider(), new DefaultFormattingManager(), new DefaultAttributeContainerManager());
         }
 
@@ -79,6 +83,30 @@ namespace VelneNix.Tests.FleetAndShipments
             Assert.True(department.Save());
             return department;
         }
+
+        /// <summary>
+        /// Gives the user the right, as the user administration does (a permission row of the user).
+        /// </summary>
+        public static User Grant(User user, Permission.PermissionOperation operation, Permission.PermissionObjectType objectType, Permission.PermissionAccessType accessType)
+        {
+            var acting = User.CurrentUser;
+            ActAs(Admin);
+            Assert.True(new UserPermission { UserId = user.Id, Operation = operation, ObjectType = objectType, AccessType = accessType, IsActive = true }.Save());
+            User.CurrentUser = acting;
+            return user;
+        }
+
+        /// <summary>
+        /// A requester who may raise fleet assignments of their own.
+        /// </summary>
+        public static User NewFleetRequester(string name) =>
+            Grant(NewUser(name), Permission.PermissionOperation.Add, Permission.PermissionObjectType.FleetAssignmentInstance, Permission.PermissionAccessType.Own);
+
+        /// <summary>
+        /// A fleet manager, who may change the fleet.
+        /// </summary>
+        public static User NewFleetManager(string name) =>
+            Grant(NewUser(name), Permission.PermissionOperation.Edit, Permission.PermissionObjectType.FM, Permission.PermissionAccessType.All);
 
         /// <summary>
         /// Makes the user the one the business and service layers act for.
