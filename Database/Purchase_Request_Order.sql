@@ -792,3 +792,56 @@ LANGUAGE sql AS $$
         WHERE ($1->>'Name' IS NULL OR strpos(lower(coalesce(t."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'Status' IS NULL OR t."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'CompanyId' IS NULL OR t."CompanyId" = ($1->>'CompanyId')::integer) AND ($1->>'Description' IS NULL OR strpos(lower(coalesce(t."Description", '')), lower($1->>'Description')) > 0) AND ($1->>'DepartmentId' IS NULL OR m."Key2" = ($1->>'DepartmentId')::integer) AND ($1->>'DeliveryLocationID' IS NULL OR t."DeliveryLocationId" = ($1->>'DeliveryLocationID')::integer) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT t."IsDeleted")$q$,
         jsonb_build_object('Name', "Name", 'Status', "Status", 'CompanyId', "CompanyId", 'Description', "Description", 'DepartmentId', "DepartmentId", 'DeliveryLocationID', "DeliveryLocationID", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Charge_Name'), "OrderDirection")
 $$;
+
+-- qvReportOrdersInvoiceStatus: each approved order (Unsent to ClosedIncomplete, not deleted) with
+-- each invoice against its lines (one row without invoice columns when there is none), what is invoiced
+-- against the order in all and what is not; text filters match a part in any case (RequestedBy and
+-- ApprovedBy a user's name), OrderDateFrom/To the authorisation day, ValueFrom/To the order total.
+CREATE FUNCTION "qvReportOrdersInvoiceStatus_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "UserID" integer DEFAULT NULL,
+    "InvoiceNumber" varchar DEFAULT NULL, "SupplierName" varchar DEFAULT NULL, "OrderNumber" varchar DEFAULT NULL, "OrderDateFrom" timestamp DEFAULT NULL,
+    "OrderDateTo" timestamp DEFAULT NULL, "DepartmentName" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "DeliveryLocationName" varchar DEFAULT NULL,
+    "RequestedBy" varchar DEFAULT NULL, "ValueFrom" numeric DEFAULT NULL, "ValueTo" numeric DEFAULT NULL, "ApprovedBy" varchar DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT o."Purchase_Request_Order_ID", o."PO_No", coalesce(s."Name", o."Supplier_Name") AS "Supplier_Name",
+            coalesce(s."Code", o."Supplier_Code") AS "Supplier_Code", coalesce(d."Name", o."Department_Name") AS "Department_Name", d."Code" AS "Department_Code",
+            c."Name" AS "Company_Name", coalesce(c."Code", o."Company_Code") AS "Company_Code", o."Delivery_Name",
+            coalesce(o."Authorized_Date", o."Requested_Date") AS "POAuthorizedDate", o."Comments", o."SupplierComments",
+            to_char(coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date"), 'YYYY-MM') AS "BudgetMonth", cu."Symbol" AS "Currency_Symbol",
+            cu."ThreeLetterCode", o."Order_total" AS "OrderTotal", coalesce(t.invoiced, 0) AS "Invoiced", o."Order_total" - coalesce(t.invoiced, 0) AS "Uninvoiced",
+            v."Number" AS "InvoiceNumber", v."Date" AS "InvoiceDate", v."Total" - v."Tax" AS "InvoiceNetTotal", v."Tax" AS "InvoiceTax", v."Total" AS "InvoiceTotal",
+            v."DueDate", v."ApprovalStatus", trim(concat(ua."User_FirstName", ' ', ua."User_LastName")) AS "AuthorizedBy", v."AuthorizedDate" AS "InvoiceAuthorizedDate",
+            trim(concat(ur."User_FirstName", ' ', ur."User_LastName")) AS "RejectedBy", v."RejectedDate",
+            trim(concat(uf."User_FirstName", ' ', uf."User_LastName")) AS "ForwardedTo", v."ForwardedDate", v."PostedStatus", v."PostingDate", v."Notes",
+            o."Purchase_Request_Order_ID" AS "Id"
+        FROM "Purchase_Request_Order" o
+        LEFT JOIN "Supplier" s ON s."Id" = o."Supplier_ID"
+        LEFT JOIN "Department" d ON d."Id" = o."Department_ID"
+        LEFT JOIN "Company" c ON c."Id" = o."Company_ID"
+        LEFT JOIN "Currency" cu ON cu."Id" = o."OrderCurrencyId"
+        LEFT JOIN LATERAL (SELECT sum(round(ii."Quantity" * ii."Price" * (1 - ii."Discount" / 100), 2)) AS invoiced
+            FROM "InvoiceItem" ii JOIN "Invoice" iv ON iv."Id" = ii."InvoiceId" AND NOT iv."IsDeleted"
+            JOIN "PurchaseRequestOrderItem" i ON i."Id" = ii."PurchaseRequestOrderItemId" WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") t ON true
+        LEFT JOIN "Invoice" v ON NOT v."IsDeleted" AND v."Id" IN (SELECT ii."InvoiceId" FROM "InvoiceItem" ii
+            JOIN "PurchaseRequestOrderItem" i ON i."Id" = ii."PurchaseRequestOrderItemId" WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID")
+        LEFT JOIN "User_Master" ua ON ua."User_Id" = v."AuthorizedBy"
+        LEFT JOIN "User_Master" ur ON ur."User_Id" = v."RejectedBy"
+        LEFT JOIN "User_Master" uf ON uf."User_Id" = v."ForwardedTo"
+        WHERE NOT o."IsDeleted" AND o."Status" IN (4, 5, 6, 7, 8)
+            AND ($1->>'InvoiceNumber' IS NULL OR strpos(lower(coalesce(v."Number", '')), lower($1->>'InvoiceNumber')) > 0)
+            AND ($1->>'SupplierName' IS NULL OR strpos(lower(coalesce(s."Name", o."Supplier_Name", '')), lower($1->>'SupplierName')) > 0)
+            AND ($1->>'OrderNumber' IS NULL OR strpos(lower(coalesce(o."PO_No", '')), lower($1->>'OrderNumber')) > 0)
+            AND ($1->>'OrderDateFrom' IS NULL OR coalesce(o."Authorized_Date", o."Requested_Date") >= ($1->>'OrderDateFrom')::date)
+            AND ($1->>'OrderDateTo' IS NULL OR coalesce(o."Authorized_Date", o."Requested_Date") < ($1->>'OrderDateTo')::date + 1)
+            AND ($1->>'DepartmentName' IS NULL OR strpos(lower(coalesce(d."Name", o."Department_Name", '')), lower($1->>'DepartmentName')) > 0)
+            AND ($1->>'CompanyId' IS NULL OR o."Company_ID" = ($1->>'CompanyId')::integer)
+            AND ($1->>'DeliveryLocationName' IS NULL OR strpos(lower(coalesce(o."Delivery_Name", '')), lower($1->>'DeliveryLocationName')) > 0)
+            AND ($1->>'RequestedBy' IS NULL OR strpos(lower(concat_ws(' ', o."Requested_First_Name", o."Requested_Last_Name")), lower($1->>'RequestedBy')) > 0)
+            AND ($1->>'ValueFrom' IS NULL OR o."Order_total" >= ($1->>'ValueFrom')::numeric)
+            AND ($1->>'ValueTo' IS NULL OR o."Order_total" <= ($1->>'ValueTo')::numeric)
+            AND ($1->>'ApprovedBy' IS NULL OR strpos(lower(concat_ws(' ', o."Authorized_First_Name", o."Authorized_Last_Name")), lower($1->>'ApprovedBy')) > 0)$q$,
+        jsonb_build_object('InvoiceNumber', "InvoiceNumber", 'SupplierName', "SupplierName", 'OrderNumber', "OrderNumber", 'OrderDateFrom', "OrderDateFrom",
+            'OrderDateTo', "OrderDateTo", 'DepartmentName', "DepartmentName", 'CompanyId', "CompanyId", 'DeliveryLocationName', "DeliveryLocationName",
+            'RequestedBy', "RequestedBy", 'ValueFrom', "ValueFrom", 'ValueTo', "ValueTo", 'ApprovedBy', "ApprovedBy"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Purchase_Request_Order_ID'), "OrderDirection")
+$$;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.BusinessLayer.QueryObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.QueryObjects;
@@ -125,6 +126,13 @@ namespace VelneNix.Tests.NotificationsAndReports
                     SlQvReportSupplierExpenditureCollection.Filter.BySearchParametersForExpenditureAndInvoiced, spend.World.Company.Id, null);
                 Assert.Equal(new[] { ("Bolt " + code, 0m, 0m, 100m), ("Supplier " + code, 120m, 30m, 0m) },
                     suppliers.Select(s => (s.SupplierName, s.MonthlyExpenditure01, s.MonthlyInvoiced01, s.MonthlyExpenditure02)));
+
+                // Each order with the invoices against it, what is invoiced and what is not.
+                var invoicing = new QvReportOrdersInvoiceStatusCollection(QvReportOrdersInvoiceStatusCollection.Filter.BySearchParameters,
+                    spend.World.Admin.Id, null, null, null, null, null, null, spend.World.Company.Id, null, null, null, null, null);
+                Assert.True(invoicing.Load());
+                Assert.Equal(new[] { ("INV-" + code, 120m, 30m, 90m), (null, 100m, 0m, 100m) },
+                    invoicing.Select(row => (SlQvReportOrdersInvoiceStatus)row).Select(row => (row.InvoiceNumber, row.OrderTotal, row.Invoiced, row.Uninvoiced)));
 
                 // The saved report on the user expenditure query: its query object, its graph's
                 // label and value, and its columns read off the rows the query gives for its filter.
