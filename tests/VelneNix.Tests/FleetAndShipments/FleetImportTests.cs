@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
+using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Shared.BusinessLayer.Enums;
 using VelneNix.Tests.Shared;
 using Xunit;
@@ -84,6 +86,9 @@ namespace VelneNix.Tests.FleetAndShipments
                 Assert.Equal(new[] { 60m }, new SlFleetItem(vehicles[0].Id).GetFuelCosts(true).Select(f => f.Cost));
                 Assert.Equal(new[] { 30m, 150m }, new SlFleetItem(vehicles[1].Id).GetFuelCosts(true).Select(f => f.Cost).OrderBy(c => c));
                 Assert.All(new SlFleetItem(vehicles[1].Id).GetFuelCosts(true), f => Assert.Equal(import.Id.ToString(), f.ImportNumber));
+                // The fuel-cost view lists the truck's purchases under its licence.
+                var costs = SlQvFleetFuelCostsCollection.Load(new SlObjectCollectionDescriptor(), Admin.Id, null, null, null, null, null, null, truck, null, null, null, null, null, 0, false);
+                Assert.Equal(new[] { (truck, 30m), (truck, 150m) }, costs.Select(c => (c.LicenseNumber, c.Cost)).OrderBy(c => c.Cost));
 
                 // Someone without the import permission cannot decide on it.
                 ActAs(NewUser("clerk"));

@@ -3,6 +3,7 @@ using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
 using VelneNix.Shared.BusinessLayer.DAL.Base;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.Shared;
@@ -71,6 +72,12 @@ namespace VelneNix.Tests.FleetAndShipments
             var search = SlWorksOrderCollection.Load(Page(-1), SlWorksOrderCollection.Filter.BySearchParameters,
                 requester.Id, null, null, department.Id, department.CompanyId, null, null, (int)WorksOrder.WorksOrderStatus.InCreation, null, null, null, null);
             Assert.Equal(new[] { numbers[0] }, search.Select(o => o.WorksOrderNumber));
+
+            // The list view shows them with their department and requester.
+            var descriptor = Page(-1);
+            var view = SlQvWorksOrderCollection.Load(descriptor, requester.Id, null, requester.Id, department.Id, null, null, null, null, DateTime.UtcNow.Date, null, null, null).ToList();
+            Assert.Equal(new[] { numbers[1], numbers[0] }, view.Select(o => o.WoNo));
+            Assert.All(view, o => Assert.Equal((department.Name, requester.FirstName + " Fleet"), (o.DepartmentName, o.RequestedByFullName)));
         }
     }
 }
