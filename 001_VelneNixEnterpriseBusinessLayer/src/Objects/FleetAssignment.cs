@@ -834,14 +834,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    var approval = new FleetAssignmentApproval
-                    {
-                        FleetAssignmentId = Id,
-                        UserId = User.CurrentUser.Id,
-                        Date = DateTime.UtcNow,
-                        ApprovalRuleStepId = CurrentApprovalRuleStep.Id,
-                        Status = FleetAssignmentApproval.ApprovalStatus.Approved
-                    };
+                    var approval = AnswerOfCurrentUser(FleetAssignmentApproval.ApprovalStatus.Approved);
 
                     var nextStep = GetNextApprovalRuleStep(CurrentApprovalRuleStep);
                     if (nextStep == null)
@@ -855,7 +848,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         CurrentApprovalRuleStepId = nextStep.Id;
                     }
 
-                    if (!approval.Save() || !Update() || !Record(nextStep == null ? FleetAssignmentAuditTrail.FleetAssignmentEvent.FleetAssignmentAuthorised : FleetAssignmentAuditTrail.FleetAssignmentEvent.Approved, null))
+                    if (!(approval.Exists ? approval.Update() : approval.Save()) || (nextStep != null && !AskApprovers(nextStep)) || !Update() || !Record(nextStep == null ? FleetAssignmentAuditTrail.FleetAssignmentEvent.FleetAssignmentAuthorised : FleetAssignmentAuditTrail.FleetAssignmentEvent.Approved, null))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("FleetAssignment", "FleetAssignment_ApproveError_Message"));
@@ -1008,7 +1001,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 }
 
                 AuditMessage = comment;
-                if (Update() && Record(firstStep == null ? FleetAssignmentAuditTrail.FleetAssignmentEvent.FleetAssignmentAuthorised : FleetAssignmentAuditTrail.FleetAssignmentEvent.Forwarded, comment))
+                if ((firstStep == null || AskApprovers(firstStep)) && Update() && Record(firstStep == null ? FleetAssignmentAuditTrail.FleetAssignmentEvent.FleetAssignmentAuthorised : FleetAssignmentAuditTrail.FleetAssignmentEvent.Forwarded, comment))
                 {
                     return ForwardValidationResult.Success;
                 }
@@ -1106,21 +1099,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    var rejection = new FleetAssignmentApproval
-                    {
-                        FleetAssignmentId = Id,
-                        UserId = User.CurrentUser.Id,
-                        Date = DateTime.UtcNow,
-                        ApprovalRuleStepId = CurrentApprovalRuleStep.Id,
-                        Status = FleetAssignmentApproval.ApprovalStatus.Rejected,
-                        Notes = comments
-                    };
+                    var rejection = AnswerOfCurrentUser(FleetAssignmentApproval.ApprovalStatus.Rejected);
+                    rejection.Notes = comments;
 
                     Status = FleetAssignmentStatus.RejectedFleetAssignment;
                     RejectedById = User.CurrentUser.Id;
                     RejectedDate = DateTime.UtcNow;
 
-                    if (!rejection.Save() || !Update() || !Record(FleetAssignmentAuditTrail.FleetAssignmentEvent.Rejected, comments))
+                    if (!(rejection.Exists ? rejection.Update() : rejection.Save()) || !Update() || !Record(FleetAssignmentAuditTrail.FleetAssignmentEvent.Rejected, comments))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("FleetAssignment", "FleetAssignment_RejectError_Message"));
@@ -1190,6 +1176,48 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return false;
                 }
             }
+        }
+
+        /// <summary>
+        /// Asks the step's approvers, or those the caller chose (ForwardForApprovals), for their
+        /// approval: a Forwarded approval each, saved and read back with the approver's name and
+        /// e-mail for the request mails.
+        /// </summary>
+        private bool AskApprovers(ApprovalRuleStep step)
+        {
+            if (forwardForApprovals == null || !forwardForApprovals.Any(approval => !approval.Exists))
+            {
+                step.ApprovalRuleStepUsers.Load();
+                forwardForApprovals = new FleetAssignmentApprovalCollection();
+                foreach (var stepUser in step.ApprovalRuleStepUsers.Where(stepUser => stepUser.UserId.HasValue))
+                {
+                    forwardForApprovals.Add(new FleetAssignmentApproval { UserId = stepUser.UserId.Value });
+                }
+            }
+
+            return forwardForApprovals.Where(approval => !approval.Exists).ToList().All(approval =>
+            {
+                approval.FleetAssignmentId = Id;
+                approval.ApprovalRuleStepId = step.Id;
+                approval.StepNumber = step.StepNumber;
+                approval.Status = FleetAssignmentApproval.ApprovalStatus.Forwarded;
+                approval.Date = DateTime.UtcNow;
+                return approval.Save() && approval.Load();
+            });
+        }
+
+        /// <summary>
+        /// The current user's answer at the current step: the approval asked of them, else a new one.
+        /// </summary>
+        private FleetAssignmentApproval AnswerOfCurrentUser(FleetAssignmentApproval.ApprovalStatus answer)
+        {
+            Approvals.Load();
+            var approval = Approvals.FirstOrDefault(asked => asked.Status == FleetAssignmentApproval.ApprovalStatus.Forwarded
+                               && asked.UserId == User.CurrentUser.Id && asked.ApprovalRuleStepId == CurrentApprovalRuleStep.Id)
+                           ?? new FleetAssignmentApproval { FleetAssignmentId = Id, UserId = User.CurrentUser.Id, ApprovalRuleStepId = CurrentApprovalRuleStep.Id };
+            approval.Status = answer;
+            approval.Date = DateTime.UtcNow;
+            return approval;
         }
 
         /// <summary>

@@ -557,14 +557,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    var approval = new WorksOrderApproval
-                    {
-                        WorksOrderId = Id,
-                        UserId = User.CurrentUser.Id,
-                        Date = DateTime.UtcNow,
-                        ApprovalRuleStepId = CurrentApprovalRuleStep.Id,
-                        Status = WorksOrderApproval.ApprovalStatus.Approved
-                    };
+                    var approval = AnswerOfCurrentUser(WorksOrderApproval.ApprovalStatus.Approved);
 
                     var nextStep = GetNextApprovalRuleStep(CurrentApprovalRuleStep);
                     if (nextStep == null)
@@ -578,7 +571,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         CurrentApprovalRuleStepId = nextStep.Id;
                     }
 
-                    if (!approval.Save() || !Update())
+                    if (!(approval.Exists ? approval.Update() : approval.Save()) || (nextStep != null && !AskApprovers(nextStep)) || !Update())
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("WorksOrder", "WorksOrder_ApproveError_Message"));
@@ -691,7 +684,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 }
 
                 AuditMessage = comment;
-                if (Update())
+                if ((firstStep == null || AskApprovers(firstStep)) && Update())
                 {
                     return ForwardValidationResult.Success;
                 }
@@ -729,6 +722,49 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 var tags = new ItemControlTagCollection(ItemControlTagCollection.Filter.ByItem, item.ItemId.Value);
                 return tags.Load() && tags.Any(tag => tag.Type == controlTag);
             });
+        }
+
+        /// <summary>
+        /// Asks the step's approvers, or those the caller chose (ForwardForApprovals), for their
+        /// approval: a Forwarded approval each, saved and read back with the approver's name and
+        /// e-mail for the request mails.
+        /// </summary>
+        private bool AskApprovers(ApprovalRuleStep step)
+        {
+            if (forwardForApprovals == null || !forwardForApprovals.Any(approval => !approval.Exists))
+            {
+                step.ApprovalRuleStepUsers.Load();
+                forwardForApprovals = new WorksOrderApprovalCollection();
+                foreach (var stepUser in step.ApprovalRuleStepUsers.Where(stepUser => stepUser.UserId.HasValue))
+                {
+                    forwardForApprovals.Add(new WorksOrderApproval { UserId = stepUser.UserId.Value });
+                }
+            }
+
+            return forwardForApprovals.Where(approval => !approval.Exists).ToList().All(approval =>
+            {
+                approval.WorksOrderId = Id;
+                approval.ApprovalRuleStepId = step.Id;
+                approval.StepNumber = step.StepNumber;
+                approval.ApprovalType = step.StepType;
+                approval.Status = WorksOrderApproval.ApprovalStatus.Forwarded;
+                approval.Date = DateTime.UtcNow;
+                return approval.Save() && approval.Load();
+            });
+        }
+
+        /// <summary>
+        /// The current user's answer at the current step: the approval asked of them, else a new one.
+        /// </summary>
+        private WorksOrderApproval AnswerOfCurrentUser(WorksOrderApproval.ApprovalStatus answer)
+        {
+            Approvals.Load();
+            var approval = Approvals.FirstOrDefault(asked => asked.Status == WorksOrderApproval.ApprovalStatus.Forwarded
+                               && asked.UserId == User.CurrentUser.Id && asked.ApprovalRuleStepId == CurrentApprovalRuleStep.Id)
+                           ?? new WorksOrderApproval { WorksOrderId = Id, UserId = User.CurrentUser.Id, ApprovalRuleStepId = CurrentApprovalRuleStep.Id };
+            approval.Status = answer;
+            approval.Date = DateTime.UtcNow;
+            return approval;
         }
 
         /// <summary>
@@ -775,21 +811,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    var rejection = new WorksOrderApproval
-                    {
-                        WorksOrderId = Id,
-                        UserId = User.CurrentUser.Id,
-                        Date = DateTime.UtcNow,
-                        ApprovalRuleStepId = CurrentApprovalRuleStep.Id,
-                        Status = WorksOrderApproval.ApprovalStatus.Rejected,
-                        Notes = comments
-                    };
+                    var rejection = AnswerOfCurrentUser(WorksOrderApproval.ApprovalStatus.Rejected);
+                    rejection.Notes = comments;
 
                     Status = WorksOrderStatus.Rejected;
                     RejectedById = User.CurrentUser.Id;
                     RejectedDate = DateTime.UtcNow;
 
-                    if (!rejection.Save() || !Update())
+                    if (!(rejection.Exists ? rejection.Update() : rejection.Save()) || !Update())
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("WorksOrder", "WorksOrder_RejectError_Message"));

@@ -49,6 +49,8 @@ namespace VelneNix.Tests.FleetAndShipments
             Assert.True(assignment.ImportItems(out var messages), string.Join("; ", messages));
 
             Assert.Equal(SlFleetAssignment.ForwardValidationResult.Success, assignment.Forward(out messages, "please", SlApprovalRule.ApprovalRuleType.Generic));
+            // The first step's approver is asked by mail.
+            Assert.Contains("To: " + first.Email, Mail.WaitFor(first.Email));
             var loaded = new SlFleetAssignment(assignment.Id);
             Assert.True(loaded.Load());
             Assert.Equal(SlFleetAssignment.FleetAssignmentStatus.Forwarded, loaded.Status);

@@ -48,6 +48,8 @@ namespace VelneNix.Tests.FleetAndShipments
 
             Assert.Equal(SlWorksOrder.ForwardValidationResult.Success, order.Forward(out var messages, "wheels", SlApprovalRule.ApprovalRuleType.Generic));
             Assert.Equal(SlWorksOrder.WorksOrderStatus.InApprovalProcess, Reload(order).Status);
+            // The first step's approver is asked by mail.
+            Assert.Contains("To: " + first.Email, Mail.WaitFor(first.Email));
 
             ActAs(first);
             var loaded = Reload(order);
