@@ -45,3 +45,49 @@ BEGIN
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- qvAssets: each asset (t) with its item, maker and supplier, owner and user, place and instance
+-- information (serial number, dates). Run as dynamic SQL.
+CREATE FUNCTION stockroom."qvAssets_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t."Id", t."Id" AS "AssetItemId", t."IsActive", t."IsDeleted", it."Item_Name" AS "ItemName", m."Name" AS "ItemMakerName",
+        s."Name" AS "Supplier_Name", it."HasIdentification" AS "HasIdentifier", it."HasExpirationDate", it."HasServiceDate",
+        od."Name" AS "OwnerDepartmentName", concat_ws(' ', ou."User_FirstName", ou."User_LastName") AS "OwnerUserFullName",
+        ud."Name" AS "UsageDepartmentName", uu."User_Id" AS "UsageUserId", concat_ws(' ', uu."User_FirstName", uu."User_LastName") AS "UsageUserFullName",
+        uud."Name" AS "UserUsageDepartmentName", l."Name" AS "LocationName", l."Address" AS "LocationAddress",
+        l."Name" AS "DeliveryLocation_Name", l."Address" AS "DeliveryLocation_Address", ls."Name" AS "LocationSectionName",
+        ii."Id" AS "InstanceId", ii."Identifier", ii."ExpirationDate", ii."ServiceDate", ii."Information", ii."Booked" AS "InstanceBooked"
+    FROM stockroom."AssetItem" t
+        LEFT JOIN "SupplierItem" si ON si."Id" = t."SupplierItemId"
+        LEFT JOIN "Item" it ON it."Item_ID" = si."ItemId"
+        LEFT JOIN "ItemMaker" m ON m."Id" = coalesce(si."MakerId", it."MakerId")
+        LEFT JOIN "Supplier" s ON s."Id" = si."SupplierId"
+        LEFT JOIN stockroom."AssetOwnership" o ON o."Id" = t."OwnershipId"
+        LEFT JOIN "Department" od ON od."Id" = o."DepartmentId"
+        LEFT JOIN "User_Master" ou ON ou."User_Id" = o."UserId"
+        LEFT JOIN stockroom."AssetUsage" u ON u."Id" = t."UsageId"
+        LEFT JOIN "Department" ud ON ud."Id" = u."DepartmentId"
+        LEFT JOIN "User_Master" uu ON uu."User_Id" = u."UserId"
+        LEFT JOIN "Department" uud ON uud."Id" = uu."User_Dept"
+        LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId"
+        LEFT JOIN stockroom."StockItemInstanceInfo" ii ON ii."Id" = t."AssetItemInstanceInfoId"
+        LEFT JOIN stockroom."LocationSection" ls ON ls."Id" = ii."LocationSectionId"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."qvAssets_GetBySearchParameters"("UserId" integer, "ProductName" text, "UserName" text, "DepartmentName" text, "LocationName" text, "Identifier" text, "ExpirationDateFrom" timestamp, "ExpirationDateTo" timestamp, "ServiceDateFrom" timestamp, "ServiceDateTo" timestamp, "Information" text, "CategoryId" integer, "Attributes" text, "IncludeArchived" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."qvAssets_Select"() || ' WHERE ($1->>''UserId'')::integer IS NOT NULL AND (($1->>''ProductName'')::text IS NULL OR it."Item_Name" ILIKE ''%'' || ($1->>''ProductName'')::text || ''%'') AND (($1->>''UserName'')::text IS NULL OR concat_ws('' '', ou."User_FirstName", ou."User_LastName") ILIKE ''%'' || ($1->>''UserName'')::text || ''%'' OR concat_ws('' '', uu."User_FirstName", uu."User_LastName") ILIKE ''%'' || ($1->>''UserName'')::text || ''%'') AND (($1->>''DepartmentName'')::text IS NULL OR od."Name" ILIKE ''%'' || ($1->>''DepartmentName'')::text || ''%'' OR ud."Name" ILIKE ''%'' || ($1->>''DepartmentName'')::text || ''%'' OR t."DepartmentName" ILIKE ''%'' || ($1->>''DepartmentName'')::text || ''%'') AND (($1->>''LocationName'')::text IS NULL OR l."Name" ILIKE ''%'' || ($1->>''LocationName'')::text || ''%'') AND (($1->>''Identifier'')::text IS NULL OR ii."Identifier" ILIKE ''%'' || ($1->>''Identifier'')::text || ''%'') AND (($1->>''ExpirationDateFrom'')::timestamp IS NULL OR ii."ExpirationDate" >= ($1->>''ExpirationDateFrom'')::timestamp) AND (($1->>''ExpirationDateTo'')::timestamp IS NULL OR ii."ExpirationDate" < ($1->>''ExpirationDateTo'')::timestamp + interval ''1 day'') AND (($1->>''ServiceDateFrom'')::timestamp IS NULL OR ii."ServiceDate" >= ($1->>''ServiceDateFrom'')::timestamp) AND (($1->>''ServiceDateTo'')::timestamp IS NULL OR ii."ServiceDate" < ($1->>''ServiceDateTo'')::timestamp + interval ''1 day'') AND (($1->>''Information'')::text IS NULL OR ii."Information" ILIKE ''%'' || ($1->>''Information'')::text || ''%'') AND (($1->>''CategoryId'')::integer IS NULL OR EXISTS (SELECT 1 FROM "ItemCategory" ic WHERE ic."ItemId" = it."Item_ID" AND ic."CategoryId" = ($1->>''CategoryId'')::integer)) AND TRUE AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")',
+        jsonb_build_object('UserId', "UserId", 'ProductName', "ProductName", 'UserName', "UserName", 'DepartmentName', "DepartmentName", 'LocationName', "LocationName", 'Identifier', "Identifier", 'ExpirationDateFrom', "ExpirationDateFrom", 'ExpirationDateTo', "ExpirationDateTo", 'ServiceDateFrom', "ServiceDateFrom", 'ServiceDateTo', "ServiceDateTo", 'Information', "Information", 'CategoryId', "CategoryId", 'Attributes', "Attributes", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- One asset's row of qvAssets (QvAssets.Load by asset).
+CREATE FUNCTION stockroom."qvAssets_GetByAssetItem"("AssetItemId" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."qvAssets_Select"() || ' WHERE t."Id" = ($1->>''AssetItemId'')::integer',
+        jsonb_build_object('AssetItemId', "AssetItemId")) p;
+END
+$$;

@@ -50,3 +50,50 @@ BEGIN
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- qvFleets: each vehicle (t) with its asset's item, maker and supplier, owner and user, place,
+-- serial number and latest licence. Run as dynamic SQL.
+CREATE FUNCTION stockroom."qvFleets_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t."Id", t."Id" AS "FleetItemId", t."AssetItemId", t."IsActive", t."IsDeleted", it."Item_Name" AS "ItemName",
+        it."Item_Description" AS "Description", it."HasIdentification" AS "HasIdentifier", m."Name" AS "MakerName", s."Name" AS "Supplier_Name",
+        od."Name" AS "OwnerDepartmentName", od."Name" AS "Department_Name", concat_ws(' ', ou."User_FirstName", ou."User_LastName") AS "OwnerUserFullName",
+        ud."Name" AS "UsageDepartmentName", concat_ws(' ', uu."User_FirstName", uu."User_LastName") AS "UsageUserFullName",
+        l."Name" AS "LocationName", l."Address" AS "LocationAddress", l."Code" AS "Index", ls."Name" AS "LocationSectionName",
+        ii."Id" AS "InstanceId", ii."Identifier", ii."Booked" AS "InstanceBooked",
+        (SELECT n."Number" FROM stockroom."FleetItemLicense" n WHERE n."FleetItemId" = t."Id"
+            ORDER BY n."RegistrationDate" DESC NULLS LAST, n."Id" DESC LIMIT 1) AS "LicenseNumber"
+    FROM stockroom."FleetItem" t
+        LEFT JOIN stockroom."AssetItem" a ON a."Id" = t."AssetItemId"
+        LEFT JOIN "SupplierItem" si ON si."Id" = a."SupplierItemId"
+        LEFT JOIN "Item" it ON it."Item_ID" = si."ItemId"
+        LEFT JOIN "ItemMaker" m ON m."Id" = coalesce(si."MakerId", it."MakerId")
+        LEFT JOIN "Supplier" s ON s."Id" = si."SupplierId"
+        LEFT JOIN stockroom."AssetOwnership" o ON o."Id" = a."OwnershipId"
+        LEFT JOIN "Department" od ON od."Id" = o."DepartmentId"
+        LEFT JOIN "User_Master" ou ON ou."User_Id" = o."UserId"
+        LEFT JOIN stockroom."AssetUsage" u ON u."Id" = a."UsageId"
+        LEFT JOIN "Department" ud ON ud."Id" = u."DepartmentId"
+        LEFT JOIN "User_Master" uu ON uu."User_Id" = u."UserId"
+        LEFT JOIN "DeliveryLocation" l ON l."Id" = a."LocationId"
+        LEFT JOIN stockroom."LocationSection" ls ON ls."Id" = t."LocationSectionId"
+        LEFT JOIN stockroom."StockItemInstanceInfo" ii ON ii."Id" = a."AssetItemInstanceInfoId"
+$q$ $f$;
+
+CREATE FUNCTION stockroom."qvFleets_GetBySearchParameters"("UserId" integer, "ProductName" text, "SupplierName" text, "MakerName" text, "DepartmentName" text, "UserName" text, "LocationName" text, "LocationIndex" text, "Identifier" text, "LicenseNumber" text, "IncludeArchived" boolean, "Attributes" text, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."qvFleets_Select"() || ' WHERE ($1->>''UserId'')::integer IS NOT NULL AND (($1->>''ProductName'')::text IS NULL OR it."Item_Name" ILIKE ''%'' || ($1->>''ProductName'')::text || ''%'') AND (($1->>''SupplierName'')::text IS NULL OR s."Name" ILIKE ''%'' || ($1->>''SupplierName'')::text || ''%'') AND (($1->>''MakerName'')::text IS NULL OR m."Name" ILIKE ''%'' || ($1->>''MakerName'')::text || ''%'') AND (($1->>''DepartmentName'')::text IS NULL OR od."Name" ILIKE ''%'' || ($1->>''DepartmentName'')::text || ''%'' OR ud."Name" ILIKE ''%'' || ($1->>''DepartmentName'')::text || ''%'') AND (($1->>''UserName'')::text IS NULL OR concat_ws('' '', ou."User_FirstName", ou."User_LastName") ILIKE ''%'' || ($1->>''UserName'')::text || ''%'' OR concat_ws('' '', uu."User_FirstName", uu."User_LastName") ILIKE ''%'' || ($1->>''UserName'')::text || ''%'') AND (($1->>''LocationName'')::text IS NULL OR l."Name" ILIKE ''%'' || ($1->>''LocationName'')::text || ''%'') AND (($1->>''LocationIndex'')::text IS NULL OR l."Code" ILIKE ''%'' || ($1->>''LocationIndex'')::text || ''%'') AND (($1->>''Identifier'')::text IS NULL OR ii."Identifier" ILIKE ''%'' || ($1->>''Identifier'')::text || ''%'') AND (($1->>''LicenseNumber'')::text IS NULL OR EXISTS (SELECT 1 FROM stockroom."FleetItemLicense" n WHERE n."FleetItemId" = t."Id" AND n."Number" ILIKE ''%'' || ($1->>''LicenseNumber'')::text || ''%'')) AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted") AND TRUE',
+        jsonb_build_object('UserId', "UserId", 'ProductName', "ProductName", 'SupplierName', "SupplierName", 'MakerName', "MakerName", 'DepartmentName', "DepartmentName", 'UserName', "UserName", 'LocationName', "LocationName", 'LocationIndex', "LocationIndex", 'Identifier', "Identifier", 'LicenseNumber', "LicenseNumber", 'IncludeArchived', "IncludeArchived", 'Attributes', "Attributes"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION stockroom."qvFleets_GetByFleetItemId"("UserId" integer, "FleetItemId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."qvFleets_Select"() || ' WHERE ($1->>''UserId'')::integer IS NOT NULL AND t."Id" = ($1->>''FleetItemId'')::integer',
+        jsonb_build_object('UserId', "UserId", 'FleetItemId', "FleetItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

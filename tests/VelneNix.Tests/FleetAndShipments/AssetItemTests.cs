@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
+using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Shared.StorageManagers.Base;
 using VelneNix.Tests.Shared;
 using Xunit;
@@ -38,6 +40,10 @@ namespace VelneNix.Tests.FleetAndShipments
             Assert.True(loaded.Ownership.Load() & loaded.Usage.Load() & loaded.AssetItemInstanceInfo.Load());
             Assert.Equal((department.Id, SlAssetOwnership.OwnershipType.Department), (loaded.Ownership.DepartmentId.Value, loaded.Ownership.Type));
             Assert.Equal((user.Id, serial), (loaded.Usage.UserId.Value, loaded.AssetItemInstanceInfo.Identifier));
+
+            // The assets view finds it by its serial number, with its owner and user.
+            var view = Assert.Single(SlQvAssetsCollection.Load(new SlObjectCollectionDescriptor(), Admin.Id, null, null, null, null, serial, null, null, null, null, null, null, null, false));
+            Assert.Equal((serial, department.Name, "driver Fleet"), (view.Identifier, view.OwnerDepartmentName, view.UsageUserFullName));
 
             // A new owner given to a saved asset is saved with it.
             loaded.Ownership = new SlAssetOwnership { UserId = owner.Id, IsActive = true };

@@ -4,6 +4,7 @@ using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.QueryObjects;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Shared.BusinessLayer.Enums;
 using VelneNix.Tests.Shared;
@@ -49,6 +50,11 @@ namespace VelneNix.Tests.FleetAndShipments
             loaded = new SlFleetItem(vehicle.Id);
             Assert.True(loaded.Load());
             Assert.Equal((false, true), (loaded.IsActive, loaded.IsDeleted));
+
+            // The vehicles view finds it by its licence only among the archived ones.
+            IEnumerable<SlQvFleets> Find(bool includeArchived) => SlQvFleetsCollection.Load(new SlObjectCollectionDescriptor(), Admin.Id, null, null, null, null, null, null, null, null, number, includeArchived, null);
+            Assert.Null(Find(false));
+            Assert.Equal(new[] { (vehicle.Id, number) }, Find(true).Select(v => (v.FleetItemId, v.LicenseNumber)));
         }
 
         [Fact]
