@@ -107,10 +107,6 @@ BEGIN
 END
 $$;
 
-CREATE FUNCTION "InvoiceItem_GetByPurchaseOrder"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
-    "OrderDirection" integer DEFAULT 1, "PurchaseOrderId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$ SELECT * FROM "InvoiceItem_Page"($1, $2, $3, $4, NULL, $5, NULL) $$;
-
 -- Invoice lines with what their entity reads beside the row: the position, the net total after the
 -- discount (a percentage) and its tax, the tax code, the general ledger code, the order line's
 -- charge-to, received quantity and the order's authoriser; the lines of one invoice, or those
@@ -141,6 +137,10 @@ BEGIN
         LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
 END
 $$;
+
+CREATE FUNCTION "InvoiceItem_GetByPurchaseOrder"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "PurchaseOrderId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "InvoiceItem_Page"($1, $2, $3, $4, NULL, $5, NULL) $$;
 
 CREATE FUNCTION "InvoiceItem_GetByInvoice"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "InvoiceId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
