@@ -172,6 +172,11 @@ namespace VelneNix.Tests.Orders
                 Assert.True(order.Save(out messages));
                 Assert.Equal(SlPurchaseRequestOrder.ForwardValidationResult.Error, order.Forward(out messages, null, SlApprovalRule.ApprovalRuleType.Generic));
                 Assert.Equal(new[] { "Forward_NoForwardToUserException_Message" }, messages);
+                // Forwarded on its own, a step must list as many approvers as it requires.
+                order.IsAutomaticForward = true;
+                order.CurrentApprovalRuleStep = order.GetNextApprovalRuleStep(null);
+                Assert.Equal(SlPurchaseRequestOrder.ForwardValidationResult.RequiredListedApproversError, order.Forward(out messages, null, SlApprovalRule.ApprovalRuleType.Generic));
+                Assert.Equal(new[] { "Forward_ApproversListedApproversError_Message" }, messages);
                 Assert.False(order.Close(null));
             }
             using (Purchasing.As(world.Bob))
