@@ -72,3 +72,15 @@ CREATE FUNCTION shared."Document_GetByObject"("Object" integer, "ObjectId" integ
 LANGUAGE sql AS $$
     SELECT * FROM shared."Document_Page"("Object", "ObjectId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
+
+-- The documents of a record (Object, the record's entity type, and ObjectId) with the file name Name,
+-- not archived, attached or not as IsAttached says (either when null): the e-mail audit trail's
+-- lookup of a mailed file (DocumentCollection.BySearchParameters).
+CREATE FUNCTION shared."Document_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "ObjectId" integer DEFAULT NULL, "Name" varchar DEFAULT NULL, "IsAttached" boolean DEFAULT NULL,
+    "Object" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT * FROM shared."Document" d WHERE NOT d."IsArchived" AND d."ObjectId" = ($1->>'ObjectId')::integer
+            AND d."Object" = ($1->>'Object')::integer AND d."Name" = $1->>'Name' AND ($1->>'IsAttached' IS NULL OR d."IsAttached" = ($1->>'IsAttached')::boolean)$q$,
+        jsonb_build_object('ObjectId', "ObjectId", 'Name', "Name", 'IsAttached', "IsAttached", 'Object', "Object"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

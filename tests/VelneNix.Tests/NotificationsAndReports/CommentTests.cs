@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using VelneNix.Enterprise.BusinessLayer.Base;
@@ -13,6 +14,8 @@ using VelneNix.Enterprise.ServiceLayer.QueryObjects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.ServiceLayer.Descriptors;
+using VelneNix.Shared.StorageManagers.Enums;
+using VelneNix.Shared.StorageManagers.Base;
 using EnterpriseEmailManager = VelneNix.Shared.ServiceLayer.Email.EnterpriseEmailManager;
 using VelneNix.Tests.Shared;
 using Xunit;
@@ -130,7 +133,12 @@ namespace VelneNix.Tests.NotificationsAndReports
                 var comment = new SlComment { EntityId = eve.Id, EntityType = (int)EntityType.User, UserId = dee.Id, CommentDate = new DateTime(2024, 3, 5, 14, 30, 0, DateTimeKind.Utc), Value = $"[b]Limits[/b] {mark}" };
                 Assert.Equal(SlComment.ValidationResult.Success, comment.Create(out _));
 
-                EmailProxy.SendCommentEmail(comment, comment.Link, comment.Value, new List<string> { eve.Email, $"ann.{mark}@example.com" });
+                // The record's file, and its document, go with the mail.
+                Assert.Equal(FileUploadValidationResult.Success, new SlUser(eve.Id).UploadFile(new FileMetadata { FileName = "terms.txt", Bytes = Encoding.ASCII.GetBytes("Terms " + mark) }, out _));
+                var document = new Document { Name = "terms.txt", Object = (int)EntityType.User, ObjectId = eve.Id, Guid = Guid.NewGuid() };
+                Assert.Equal(Document.ValidationResult.Success, document.Create(out _));
+
+                EmailProxy.SendCommentEmail(comment, comment.Link, comment.Value, new List<string> { eve.Email, $"ann.{mark}@example.com" }, new List<string> { "terms.txt" });
 
                 // The sender is the author (the main company sends notifications from the user's
                 // own address unless it names the default one).
@@ -150,6 +158,12 @@ namespace VelneNix.Tests.NotificationsAndReports
                 Assert.NotNull(trail);
                 Assert.Equal((eve.Id, (int)EntityType.User, dee.Email, $"{eve.Email}; ann.{mark}@example.com", "Dee Fox commented on user"),
                     (trail.EntityId, trail.EntityTypeId, trail.From, trail.To, trail.Subject));
+                Assert.Contains("filename=terms.txt", mail);
+                var attachments = SlEmailAuditTrailAttachmentAttachmentCollection.Load(new SlObjectCollectionDescriptor(), SlEmailAuditTrailAttachmentAttachmentCollection.Filter.BySearchParameters, null, id);
+                Assert.Equal(new[] { ("terms.txt", document.Id) }, attachments.Select(a => (a.FileName, a.DocumentId)));
+                // A document taken off the record leaves the mails that carried it.
+                Assert.True(new EmailAuditTrailAttachment().ArchiveByDocumentIdInternal(document.Id, out _));
+                Assert.Null(SlEmailAuditTrailAttachmentAttachmentCollection.Load(new SlObjectCollectionDescriptor(), SlEmailAuditTrailAttachmentAttachmentCollection.Filter.BySearchParameters, null, id));
                 var ofRecord = SlEmailAuditTrailCollection.Load(new SlObjectCollectionDescriptor(), SlEmailAuditTrailCollection.Filter.BySearchParameters, eve.Id, (int)EntityType.User, "commented", null);
                 Assert.Equal(new[] { id }, ofRecord.Select(t => t.UniqueIdentifier));
             }

@@ -42,6 +42,10 @@ namespace VelneNix.Tests.NotificationsAndReports
                 "<Email><SmtpHost>localhost</SmtpHost><SmtpPort>25</SmtpPort><DeliveryMethod>SpecifiedPickupDirectory</DeliveryMethod>"
                 + "<PickupDirectoryLocation>" + PickupFolder + "</PickupDirectoryLocation><Timeout>10000</Timeout></Email>");
             AddSettings(SharedSettings.ClientFolder, "ModuleSettings.config", "<ApplicationSettings><ReturnBouncedEmails>false</ReturnBouncedEmails></ApplicationSettings>");
+            // The records' files, where the other tests keep theirs.
+            var paths = Path.Combine(SharedSettings.ClientFolder, "Path.config");
+            if (!File.Exists(paths))
+                File.WriteAllText(paths, "<Path><Folders><Folder Name=\"RootPath\" Path=\"" + Path.Combine(SharedSettings.Root, "files") + "\" /></Folders></Path>");
             ShClientApplicationSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
             ShApplicationSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
             PcApplicationSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
