@@ -30,10 +30,12 @@ namespace VelneNix.Tests.NotificationsAndReports
         [Fact]
         public void NotificationsAreListedForTheirUserUntilArchivedAndCountedUntilRead()
         {
+            var local = StaticProxy.Local;
             using (var context = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
                 {
+                    StaticProxy.Local = new TemplateLocal(new Dictionary<string, string> { ["POMyPORejected_Notification_Message"] = "{0} turned down {2} ({1})" });
                     var dee = new User { Email = "dee@example.com", FirstName = "Dee", LastName = "Fox", IsActive = true };
                     var ann = new User { Email = "ann@example.com", FirstName = "Ann", LastName = "Lee", IsActive = true };
                     Assert.True(dee.Save() && ann.Save());
@@ -49,6 +51,10 @@ namespace VelneNix.Tests.NotificationsAndReports
 
                     var listed = SlNotificationCollection.Load(new SlObjectCollectionDescriptor(), SlNotificationCollection.Filter.ByUISearchParameters, ann.Id).ToList();
                     Assert.Equal(new[] { ("PO-7", "Dee Fox"), ("PO-8", "Dee Fox") }, listed.OrderBy(n => n.Id).Select(n => (n.LinkLabel, n.FromUserFullName)));
+                    // The list's text: the sender, the link and its label, from the type's template.
+                    Assert.Equal("Dee Fox turned down PO-8 (PurchaseOrder/View/7)", listed.Single(n => n.LinkLabel == "PO-8").LocalizedMessage);
+                    // A type with no text is refused.
+                    Assert.Throws<NotSupportedException>(() => new SlNotification { Type = SlNotification.NotificationTypes.None }.LocalizedMessage);
                     int Unread()
                     {
                         var count = new SlQvNotificationCount(SlQvNotificationCount.Filter.BySearchParameters, ann.Id);
@@ -68,6 +74,7 @@ namespace VelneNix.Tests.NotificationsAndReports
                 finally
                 {
                     context.Transaction.Rollback();
+                    StaticProxy.Local = local;
                 }
             }
         }
