@@ -79,3 +79,25 @@ BEGIN
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- qvStockRoomShipment: each shipment (t) with each of its packages and the package's latest
+-- activity. Run as dynamic SQL.
+CREATE FUNCTION stockroom."qvStockRoomShipment_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t."Id", t."Id" AS "ShipmentId", t."ShipmentTrackNumber" AS "ShipmentTrackingNumber", t."ShipmentDate", t."ShipmentProvider",
+        p."Id" AS "ShipmentPackageId", p."PackageWeight" AS "ShipmentPackageWeight", p."PackageWeightUOM" AS "ShipmentPackageWeightUOM",
+        a."Id" AS "ShipmentPackageActivityId", a."ActivityDate" AS "LastShipmentPackageActivityDate"
+    FROM stockroom."Shipment" t
+        LEFT JOIN stockroom."ShipmentPackage" p ON p."ShipmentId" = t."Id"
+        LEFT JOIN LATERAL (SELECT x."Id", x."ActivityDate" FROM stockroom."ShipmentPackageActivity" x WHERE x."ShipmentPackageId" = p."Id"
+            ORDER BY x."ActivityDate" DESC NULLS LAST, x."Id" DESC LIMIT 1) a ON true
+$q$ $f$;
+
+CREATE FUNCTION stockroom."qvStockRoomShipment_GetBySearchParameters"("ShippedWith" integer, "ShipmentDateFrom" timestamp, "ShipmentDateTo" timestamp, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."qvStockRoomShipment_Select"() || ' WHERE (coalesce(($1->>''ShippedWith'')::integer, 0) = 0 OR t."ShipmentProvider" = ($1->>''ShippedWith'')::integer) AND (($1->>''ShipmentDateFrom'')::timestamp IS NULL OR t."ShipmentDate" >= ($1->>''ShipmentDateFrom'')::timestamp) AND (($1->>''ShipmentDateTo'')::timestamp IS NULL OR t."ShipmentDate" < ($1->>''ShipmentDateTo'')::timestamp + interval ''1 day'')',
+        jsonb_build_object('ShippedWith', "ShippedWith", 'ShipmentDateFrom', "ShipmentDateFrom", 'ShipmentDateTo', "ShipmentDateTo"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -74,14 +74,19 @@ namespace VelneNix.Tests.FleetAndShipments
             // The authorisation goes to the requester through the pickup folder.
             Assert.Contains(requester.Email, Mail.WaitFor(requester.Email));
 
+            // The van comes back first: the assignment stays open until the trucks are back too.
             ActAs(requester);
+            Assert.Empty(loaded.ReturnItems(loaded.GetAssignmentItems(true).Where(i => i.Name == "Van"), "van back"));
+            loaded = new SlFleetAssignment(assignment.Id);
+            Assert.True(loaded.Load());
+            Assert.Equal((SlFleetAssignment.FleetAssignmentStatus.Unsent, 1m), (loaded.Status, loaded.GetAssignmentItems(true).Sum(i => i.QuantityReceived)));
             Assert.True(loaded.ReturnAllItems("back in the yard"));
             loaded = new SlFleetAssignment(assignment.Id);
             Assert.True(loaded.Load());
             Assert.Equal(SlFleetAssignment.FleetAssignmentStatus.Closed, loaded.Status);
             Assert.All(loaded.GetAssignmentItems(true), i => Assert.Equal(i.Quantity, i.QuantityReceived));
             // Each step is in the assignment's audit trail, in order, with who took it.
-            Assert.Equal(new[] { ("Created", requester.Id), ("Forwarded", requester.Id), ("Approved", first.Id), ("FleetAssignmentAuthorised", second.Id), ("Closed", requester.Id) },
+            Assert.Equal(new[] { ("Created", requester.Id), ("Forwarded", requester.Id), ("Approved", first.Id), ("FleetAssignmentAuthorised", second.Id), ("GoodsReturned", requester.Id), ("Closed", requester.Id) },
                 loaded.GetAuditTrails(true).OrderBy(e => e.EventOrder).Select(e => (e.Event.ToString(), e.UserId)));
         }
     

@@ -1,6 +1,9 @@
 using System;
 using System.Linq;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.QueryObjects;
+using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.Shared;
 using Xunit;
 using static VelneNix.Tests.FleetAndShipments.FleetData;
@@ -47,6 +50,12 @@ namespace VelneNix.Tests.FleetAndShipments
             Assert.Equal(new[] { ("tyres", 4m), ("wipers", 2m) }, lines.Select(d => (d.ItemName, d.QuantitySent)));
             var packageRead = Assert.Single(loaded.GetShipmentPackages(true));
             Assert.Equal(("12.5", "Picked up"), (packageRead.PackageWeight, Assert.Single(packageRead.GetShipmentPackageActivities(true)).ActivityStatusDescription));
+
+            // The shipments view shows it with its package's latest activity, for its carrier only.
+            var activityId = packageRead.GetShipmentPackageActivities(true).Single().Id;
+            var view = SlQvStockRoomShipmentCollection.Load(new SlObjectCollectionDescriptor(), SlShipment.ShipmentDeliveryProvider.UPS, DateTime.UtcNow.Date, DateTime.UtcNow.Date);
+            Assert.Equal(new[] { (packageRead.Id, (int?)activityId) }, view.Where(v => v.ShipmentId == shipment.Id).Select(v => (v.ShipmentPackageId.Value, v.ShipmentPackageActivityId)));
+            Assert.DoesNotContain(SlQvStockRoomShipmentCollection.Load(new SlObjectCollectionDescriptor(), SlShipment.ShipmentDeliveryProvider.FedEx, null, null) ?? Enumerable.Empty<SlQvStockRoomShipment>(), v => v.ShipmentId == shipment.Id);
 
             // Another shipment cannot go under the same track number.
             Assert.Equal(SlShipment.ValidationResult.ShipmentTrackNumberNotUnique, new SlShipment { ShipmentTrackNumber = track, ShipmentStatus = SlShipment.Status.InCreation }.Create(out messages));
