@@ -21,6 +21,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
     /// approval.
     /// </summary>
     [Table("stockroom.FleetAssignment")]
+    [FilePathAttibute("FleetAssignments", 5)]
+    [UrlPath("FleetAssignment/View")]
     public class FleetAssignment : ShAuditBase, ISinglePrimaryKeyEntity, IApprovable
     {
         #region Constants
@@ -832,14 +834,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    var approval = new FleetAssignmentApproval
-                    {
-                        FleetAssignmentId = Id,
-                        UserId = User.CurrentUser.Id,
-                        Date = DateTime.UtcNow,
-                        ApprovalRuleStepId = CurrentApprovalRuleStep.Id,
-                        Status = FleetAssignmentApproval.ApprovalStatus.Approved
-                    };
+                    var approval = AnswerOfCurrentUser(FleetAssignmentApproval.ApprovalStatus.Approved);
 
                     var nextStep = GetNextApprovalRuleStep(CurrentApprovalRuleStep);
                     if (nextStep == null)
@@ -853,7 +848,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         CurrentApprovalRuleStepId = nextStep.Id;
                     }
 
-                    if (!approval.Save() || !Update())
+                    if (!(approval.Exists ? approval.Update() : approval.Save()) || (nextStep != null && !AskApprovers(nextStep)) || !Update() || !Record(nextStep == null ? FleetAssignmentAuditTrail.FleetAssignmentEvent.FleetAssignmentAuthorised : FleetAssignmentAuditTrail.FleetAssignmentEvent.Approved, null))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("FleetAssignment", "FleetAssignment_ApproveError_Message"));
@@ -933,7 +928,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
             try
             {
-                if (Update())
+                if (Update() && Record(FleetAssignmentAuditTrail.FleetAssignmentEvent.Cancelled, reasonForCancelling))
                 {
                     return true;
                 }
@@ -968,7 +963,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
             try
             {
-                if (Update())
+                if (Update() && Record(FleetAssignmentAuditTrail.FleetAssignmentEvent.Edited, reasonForEditing))
                 {
                     return true;
                 }
@@ -1006,7 +1001,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 }
 
                 AuditMessage = comment;
-                if (Update())
+                if ((firstStep == null || AskApprovers(firstStep)) && Update() && Record(firstStep == null ? FleetAssignmentAuditTrail.FleetAssignmentEvent.FleetAssignmentAuthorised : FleetAssignmentAuditTrail.FleetAssignmentEvent.Forwarded, comment))
                 {
                     return ForwardValidationResult.Success;
                 }
@@ -1104,21 +1099,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    var rejection = new FleetAssignmentApproval
-                    {
-                        FleetAssignmentId = Id,
-                        UserId = User.CurrentUser.Id,
-                        Date = DateTime.UtcNow,
-                        ApprovalRuleStepId = CurrentApprovalRuleStep.Id,
-                        Status = FleetAssignmentApproval.ApprovalStatus.Rejected,
-                        Notes = comments
-                    };
+                    var rejection = AnswerOfCurrentUser(FleetAssignmentApproval.ApprovalStatus.Rejected);
+                    rejection.Notes = comments;
 
                     Status = FleetAssignmentStatus.RejectedFleetAssignment;
                     RejectedById = User.CurrentUser.Id;
                     RejectedDate = DateTime.UtcNow;
 
-                    if (!rejection.Save() || !Update())
+                    if (!(rejection.Exists ? rejection.Update() : rejection.Save()) || !Update() || !Record(FleetAssignmentAuditTrail.FleetAssignmentEvent.Rejected, comments))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("FleetAssignment", "FleetAssignment_RejectError_Message"));
@@ -1172,7 +1160,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     }
 
                     AuditMessage = comment;
-                    if (!Update())
+                    if (!Update() || !Record(IsClosed ? FleetAssignmentAuditTrail.FleetAssignmentEvent.Closed : FleetAssignmentAuditTrail.FleetAssignmentEvent.GoodsReturned, comment))
                     {
                         dbContext.Transaction.Rollback();
                         return false;
@@ -1188,6 +1176,56 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return false;
                 }
             }
+        }
+
+        /// <summary>
+        /// Asks the step's approvers, or those the caller chose (ForwardForApprovals), for their
+        /// approval: a Forwarded approval each, saved and read back with the approver's name and
+        /// e-mail for the request mails.
+        /// </summary>
+        private bool AskApprovers(ApprovalRuleStep step)
+        {
+            if (forwardForApprovals == null || !forwardForApprovals.Any(approval => !approval.Exists))
+            {
+                step.ApprovalRuleStepUsers.Load();
+                forwardForApprovals = new FleetAssignmentApprovalCollection();
+                foreach (var stepUser in step.ApprovalRuleStepUsers.Where(stepUser => stepUser.UserId.HasValue))
+                {
+                    forwardForApprovals.Add(new FleetAssignmentApproval { UserId = stepUser.UserId.Value });
+                }
+            }
+
+            return forwardForApprovals.Where(approval => !approval.Exists).ToList().All(approval =>
+            {
+                approval.FleetAssignmentId = Id;
+                approval.ApprovalRuleStepId = step.Id;
+                approval.StepNumber = step.StepNumber;
+                approval.Status = FleetAssignmentApproval.ApprovalStatus.Forwarded;
+                approval.Date = DateTime.UtcNow;
+                return approval.Save() && approval.Load();
+            });
+        }
+
+        /// <summary>
+        /// The current user's answer at the current step: the approval asked of them, else a new one.
+        /// </summary>
+        private FleetAssignmentApproval AnswerOfCurrentUser(FleetAssignmentApproval.ApprovalStatus answer)
+        {
+            Approvals.Load();
+            var approval = Approvals.FirstOrDefault(asked => asked.Status == FleetAssignmentApproval.ApprovalStatus.Forwarded
+                               && asked.UserId == User.CurrentUser.Id && asked.ApprovalRuleStepId == CurrentApprovalRuleStep.Id)
+                           ?? new FleetAssignmentApproval { FleetAssignmentId = Id, UserId = User.CurrentUser.Id, ApprovalRuleStepId = CurrentApprovalRuleStep.Id };
+            approval.Status = answer;
+            approval.Date = DateTime.UtcNow;
+            return approval;
+        }
+
+        /// <summary>
+        /// Records the event in the assignment's audit trail as the current user's.
+        /// </summary>
+        private bool Record(FleetAssignmentAuditTrail.FleetAssignmentEvent assignmentEvent, string comment)
+        {
+            return new FleetAssignmentAuditTrail(Id, User.CurrentUser.Id, User.CurrentUser.FullName, comment, assignmentEvent).Save();
         }
 
         /// <summary>
@@ -1208,7 +1246,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!(Id == 0 ? Save() : Update()))
+                    if (!(Id == 0 ? Save() && Record(FleetAssignmentAuditTrail.FleetAssignmentEvent.Created, Comments) : Update()))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "FleetAssignment_EditError_Message"));

@@ -36,9 +36,9 @@ namespace VelneNix.Tests.FleetAndShipments
         [Fact]
         public void AssignmentWalksItsStepsAndItsVehiclesComeBack()
         {
-            var requester = NewUser("req");
-            var first = NewUser("first");
-            var second = NewUser("second");
+            var requester = NewFleetRequester("req");
+            var first = NewFleetManager("first");
+            var second = NewFleetManager("second");
             var departmentId = new Random().Next(100000, int.MaxValue);
             NewRule(ApprovalRule.Application.FleetManager, ApprovalRule.ApprovalRuleObject.FleetAssignment, departmentId, first, second);
             ActAs(requester);
@@ -49,6 +49,8 @@ namespace VelneNix.Tests.FleetAndShipments
             Assert.True(assignment.ImportItems(out var messages), string.Join("; ", messages));
 
             Assert.Equal(SlFleetAssignment.ForwardValidationResult.Success, assignment.Forward(out messages, "please", SlApprovalRule.ApprovalRuleType.Generic));
+            // The first step's approver is asked by mail.
+            Assert.Contains("To: " + first.Email, Mail.WaitFor(first.Email));
             var loaded = new SlFleetAssignment(assignment.Id);
             Assert.True(loaded.Load());
             Assert.Equal(SlFleetAssignment.FleetAssignmentStatus.Forwarded, loaded.Status);
@@ -72,24 +74,38 @@ namespace VelneNix.Tests.FleetAndShipments
             // The authorisation goes to the requester through the pickup folder.
             Assert.Contains(requester.Email, Mail.WaitFor(requester.Email));
 
+            // The van comes back first: the assignment stays open until the trucks are back too.
             ActAs(requester);
+            Assert.Empty(loaded.ReturnItems(loaded.GetAssignmentItems(true).Where(i => i.Name == "Van"), "van back"));
+            loaded = new SlFleetAssignment(assignment.Id);
+            Assert.True(loaded.Load());
+            Assert.Equal((SlFleetAssignment.FleetAssignmentStatus.Unsent, 1m), (loaded.Status, loaded.GetAssignmentItems(true).Sum(i => i.QuantityReceived)));
             Assert.True(loaded.ReturnAllItems("back in the yard"));
             loaded = new SlFleetAssignment(assignment.Id);
             Assert.True(loaded.Load());
             Assert.Equal(SlFleetAssignment.FleetAssignmentStatus.Closed, loaded.Status);
             Assert.All(loaded.GetAssignmentItems(true), i => Assert.Equal(i.Quantity, i.QuantityReceived));
+            // Each step is in the assignment's audit trail, in order, with who took it.
+            Assert.Equal(new[] { ("Created", requester.Id), ("Forwarded", requester.Id), ("Approved", first.Id), ("FleetAssignmentAuthorised", second.Id), ("GoodsReturned", requester.Id), ("Closed", requester.Id) },
+                loaded.GetAuditTrails(true).OrderBy(e => e.EventOrder).Select(e => (e.Event.ToString(), e.UserId)));
         }
     
 
         [Fact]
         public void OnlyAForwardedAssignmentIsDecidedAndOnlyByPermittedUsers()
         {
-            var requester = NewUser("req");
-            var approver = NewUser("appr");
+            var requester = NewFleetRequester("req");
+            var approver = NewFleetManager("appr");
             var departmentId = new Random().Next(100000, int.MaxValue);
             NewRule(ApprovalRule.Application.FleetManager, ApprovalRule.ApprovalRuleObject.FleetAssignment, departmentId, approver);
             ActAs(requester);
             var assignment = NewAssignment(requester, departmentId);
+
+            // Someone with no fleet right cannot raise one: its creation is not recorded for them.
+            var clerk = NewUser("clerk");
+            ActAs(clerk);
+            Assert.False(new SlFleetAssignment { ReasonId = assignment.ReasonId, RequestedById = clerk.Id, DeliveryDate = DateTime.UtcNow }.Save(out var refused));
+            Assert.Equal(new[] { "FleetAssignment_EditError_Message" }, refused);
 
             // A step out of order: nothing to approve or reject before it is forwarded.
             ActAs(approver);
