@@ -299,3 +299,52 @@ BEGIN
     SELECT count(*)::integer INTO "RowsAffected" FROM added;
 END
 $$;
+
+-- qvInvoice (QvInvoiceCollection.BySearchParameters): the invoices not deleted, with their supplier,
+-- currency and gross total, for an active user (UserId). Each filter that is not null narrows them:
+-- the number, supplier, company and notes as parts of the text; the order number, department,
+-- charge-to, general ledger and tax code of a line; the invoice date and early-payment date
+-- (the date and its days) ranges; the approval (StatusId) and posted status; the supplier's
+-- federal sunshine classification (FSRC); IncludeArchivedPOs false leaves out lines of deleted
+-- orders. Attributes, DocumentName, DocumentAttached and TableDateFormat narrow nothing here.
+CREATE FUNCTION "qvInvoice_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "InvoiceNumber" varchar DEFAULT NULL, "Supplier" varchar DEFAULT NULL, "PONo" varchar DEFAULT NULL,
+    "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL, "UserId" integer DEFAULT NULL, "StatusId" integer DEFAULT NULL,
+    "Department" varchar DEFAULT NULL, "ChargeTo" varchar DEFAULT NULL, "GeneralLedgerCode" varchar DEFAULT NULL, "TaxCode" varchar DEFAULT NULL,
+    "CompanyName" varchar DEFAULT NULL, "PostedStatusId" integer DEFAULT NULL, "FSRC" integer DEFAULT NULL, "Notes" varchar DEFAULT NULL,
+    "Attributes" varchar DEFAULT NULL, "DocumentName" varchar DEFAULT NULL, "DocumentAttached" boolean DEFAULT NULL,
+    "IncludeArchivedPOs" boolean DEFAULT true, "EPDDateFrom" timestamp DEFAULT NULL, "EPDDateTo" timestamp DEFAULT NULL,
+    "TableDateFormat" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+DECLARE ids integer[];
+BEGIN
+    SELECT array_agg(i."Id") INTO ids FROM "Invoice" i
+        LEFT JOIN "Supplier" s ON s."Id" = i."SupplierId" LEFT JOIN "Company" c ON c."Id" = i."CompanyId"
+    WHERE NOT i."IsDeleted"
+        AND EXISTS (SELECT FROM "User_Master" u WHERE u."User_Id" = "UserId" AND u."User_IsActive" AND NOT u."IsDeleted")
+        AND ("InvoiceNumber" IS NULL OR i."Number" ILIKE '%' || "InvoiceNumber" || '%')
+        AND ("Supplier" IS NULL OR s."Name" ILIKE '%' || "Supplier" || '%')
+        AND ("CompanyName" IS NULL OR c."Name" ILIKE '%' || "CompanyName" || '%')
+        AND ("Notes" IS NULL OR i."Notes" ILIKE '%' || "Notes" || '%')
+        AND ("DateFrom" IS NULL OR i."Date" >= "DateFrom") AND ("DateTo" IS NULL OR i."Date" <= "DateTo")
+        AND ("EPDDateFrom" IS NULL OR i."Date" + i."NumOfDaysFromInvoiceDate" * interval '1 day' >= "EPDDateFrom")
+        AND ("EPDDateTo" IS NULL OR i."Date" + i."NumOfDaysFromInvoiceDate" * interval '1 day' <= "EPDDateTo")
+        AND ("StatusId" IS NULL OR i."ApprovalStatus" = "StatusId") AND ("PostedStatusId" IS NULL OR i."PostedStatus" = "PostedStatusId")
+        AND ("FSRC" IS NULL OR s."FederalSunshineReportingClasification" = "FSRC")
+        AND ("PONo" IS NULL AND "Department" IS NULL AND "ChargeTo" IS NULL AND "GeneralLedgerCode" IS NULL AND "TaxCode" IS NULL
+                AND coalesce("IncludeArchivedPOs", true)
+            OR EXISTS (SELECT FROM "InvoiceItem" ii LEFT JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = ii."PurchaseRequestOrderId"
+                    LEFT JOIN "PurchaseRequestOrderItem" oi ON oi."Id" = ii."PurchaseRequestOrderItemId" LEFT JOIN "ChargeTo" ct ON ct."Id" = oi."ChargeToId"
+                    LEFT JOIN "GeneralLedger" gl ON gl."Id" = ii."GeneralLedgerId" LEFT JOIN "Tax" x ON x."Id" = ii."TaxId"
+                WHERE ii."InvoiceId" = i."Id"
+                    AND ("PONo" IS NULL OR ii."PurchaseOrderNumber" ILIKE '%' || "PONo" || '%')
+                    AND ("Department" IS NULL OR o."Department_Name" ILIKE '%' || "Department" || '%')
+                    AND ("ChargeTo" IS NULL OR ct."Name" ILIKE '%' || "ChargeTo" || '%')
+                    AND ("GeneralLedgerCode" IS NULL OR gl."Code" ILIKE '%' || "GeneralLedgerCode" || '%')
+                    AND ("TaxCode" IS NULL OR x."Code" ILIKE '%' || "TaxCode" || '%')
+                    AND (coalesce("IncludeArchivedPOs", true) OR o."Purchase_Request_Order_ID" IS NULL OR NOT o."IsDeleted")));
+    "RowCount" := coalesce(array_length(ids, 1), 0);
+    "Rows" := "Invoice_Rows"(ids, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
+END
+$$;

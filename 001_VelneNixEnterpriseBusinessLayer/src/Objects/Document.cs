@@ -128,7 +128,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         public EntityType ObjectType
         {
             get { return objectType; }
-            set { objectType = value; }
+            // The lookups by object (ByObject, ByObjectAndName) read the Object column.
+            set { objectType = value; @object = (int)value; }
         }
 
         public int Size

@@ -509,9 +509,22 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             set { rejectedDate = value; }
         }
 
+        /// <summary>
+        /// The files of the incoming document the invoice was keyed from (its scan, the mail it
+        /// came with); none when it was keyed by hand.
+        /// </summary>
         public DocumentCollection RelatedDocuments
         {
-            get { return relatedDocuments; }
+            get
+            {
+                if (relatedDocuments == null && Id != 0)
+                {
+                    var keyedFrom = new InvoiceDocument(InvoiceDocument.Filter.ByInvoice, Id);
+                    relatedDocuments = new DocumentCollection(DocumentCollection.Filter.ByObject, EntityType.InvoiceDocument, keyedFrom.Load() ? keyedFrom.Id : 0);
+                }
+
+                return relatedDocuments;
+            }
             set { relatedDocuments = value; }
         }
 

@@ -9,6 +9,7 @@ using VelneNix.Shared.BusinessLayer.Attributes.Managers;
 using VelneNix.Shared.BusinessLayer.Cache.Providers;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.User.Managers;
 using VelneNix.Tests.Shared;
@@ -51,6 +52,12 @@ namespace VelneNix.Tests.ItemsAndInvoices
             foreach (var type in new[] { typeof(Item), typeof(Invoice) })
                 if (!containers.Definitions.Any(c => c.IsActive && c.FullTypeName == type.FullName))
                     containers.Definitions.Add(new ShAttributeContainerDefinition { Name = type.Name, FullTypeName = type.FullName, IsActive = true });
+            // Files go under a root folder.
+            if (ShPathSettings.Instance.Folders == null || !ShPathSettings.Instance.Folders.Any(f => f.Name == "RootPath"))
+            {
+                File.WriteAllText(Path.Combine(SharedSettings.ClientFolder, "Path.config"), "<Path><Folders><Folder Name=\"RootPath\" Path=\"" + Path.Combine(SharedSettings.Root, "files") + "\" /></Folders></Path>");
+                ShPathSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
+            }
         }
 
         /// <summary>The errors the code logged, newest last.</summary>

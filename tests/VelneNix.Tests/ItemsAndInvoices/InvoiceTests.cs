@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.QueryObjectsCollections;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.Shared;
@@ -66,6 +67,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
             var supplier = ItemTests.NewSupplier();
             var document = new InvoiceDocument { EmailSubject = "Your invoice", FromEmailAddress = "accounts@supplier.example.com", EmailDateTime = DateTime.UtcNow };
             Assert.True(document.Save());
+            Assert.Equal(VelneNix.Shared.StorageManagers.Enums.FileUploadValidationResult.Success, document.UploadFile("Invoice 77: 78.00", "scan.txt", out _, out var uploadMessages));
 
             var invoice = Invoice(company, supplier, ("Cable", 2m, 20m), ("Plug", 5m, 5m));
             Assert.True(invoice.Save(out var messages, Guid.Empty, document.Id), string.Join("\n", Buyers.Log.Errors.Concat(messages)));
@@ -78,6 +80,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
             var keyedFrom = new InvoiceDocument(InvoiceDocument.Filter.ByInvoice, invoice.Id);
             Assert.True(keyedFrom.Load());
             Assert.Equal(document.Id, keyedFrom.Id);
+            Assert.Equal(new[] { "scan.txt" }, stored.GetRelatedDocuments(reload: true).Select(d => d.Name));
 
             Assert.True(stored.ForwardForApproval(approver.Id, out messages));
             Assert.Contains("Subject: InvoiceApproval_Message_Subject", Mail.WaitFor(approver.Email));
@@ -90,6 +93,11 @@ namespace VelneNix.Tests.ItemsAndInvoices
             var approved = Stored(invoice.Id);
             Assert.Equal((SlInvoiceWithoutPO.StatusApproval.Approved, approver.FullName), (approved.ApprovalStatus, approved.AuthorizedByFullName));
             Assert.Equal(new[] { "Checked against the delivery" }, approved.GetStatusComments(reload: true).Select(c => c.Comment));
+            string[] Found(SlInvoiceWithoutPO.StatusApproval status) => SlQvInvoiceCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 },
+                SlQvInvoiceCollection.Filter.BySearchParameters, invoice.Number, supplier.Name, null, null, null, approver.Id, (int)status, null, null, null, null,
+                company.Name, null, null, null, null, null, null, true, null, null)?.Select(i => i.Number).ToArray();
+            Assert.Equal(new[] { invoice.Number }, Found(SlInvoiceWithoutPO.StatusApproval.Approved));
+            Assert.Null(Found(SlInvoiceWithoutPO.StatusApproval.Rejected));
 
             Buyers.SignIn(clerk);
             Assert.Equal(new[] { invoice.Id }, NotPostedOf(company));
