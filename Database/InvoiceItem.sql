@@ -27,6 +27,20 @@ LANGUAGE sql AS $$
     SELECT * FROM "InvoiceItem" t WHERE t."Position" = "InvoiceItem_Get"."Position" AND t."InvoiceId" = "InvoiceItem_Get"."InvoiceId"
 $$;
 
+-- A new line takes the invoice's next position (a line keeps the position it is given, if any).
+CREATE FUNCTION "InvoiceItem_Insert"(INOUT "Position" integer, "Code" varchar, "Description" varchar, "Discount" numeric,
+    "GeneralLedgerId" integer, INOUT "InvoiceId" integer, "Price" numeric, "PurchaseOrderNumber" varchar, "PurchaseRequestOrderId" integer,
+    "PurchaseRequestOrderItemId" integer, "Quantity" numeric, "TaxId" integer, "TaxRate" numeric, "UnitOfMeasure" varchar,
+    "UnitOfMeasureId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    INSERT INTO "InvoiceItem" ("Position", "Code", "Description", "Discount", "GeneralLedgerId", "InvoiceId", "Price", "PurchaseOrderNumber",
+            "PurchaseRequestOrderId", "PurchaseRequestOrderItemId", "Quantity", "TaxId", "TaxRate", "UnitOfMeasure", "UnitOfMeasureId",
+            "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
+        SELECT coalesce(nullif($1, 0), (SELECT coalesce(max(i."Position"), 0) + 1 FROM "InvoiceItem" i WHERE i."InvoiceId" = $6)),
+            $2, $3, $4, $5, $6, $7, $8, $9, $10, $11, $12, $13, $14, $15, $16, $17, $18, $19
+        RETURNING "Position", "InvoiceId", 1
+$$;
+
 CREATE FUNCTION "InvoiceItem_Update"("Position" integer, "Code" varchar, "Description" varchar, "Discount" numeric, "GeneralLedgerId" integer, "InvoiceId" integer, "Price" numeric, "PurchaseOrderNumber" varchar, "PurchaseRequestOrderId" integer, "PurchaseRequestOrderItemId" integer, "Quantity" numeric, "TaxId" integer, "TaxRate" numeric, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     WITH changed AS (UPDATE "InvoiceItem" t SET "Code" = "InvoiceItem_Update"."Code", "Description" = "InvoiceItem_Update"."Description", "Discount" = "InvoiceItem_Update"."Discount", "GeneralLedgerId" = "InvoiceItem_Update"."GeneralLedgerId", "Price" = "InvoiceItem_Update"."Price", "PurchaseOrderNumber" = "InvoiceItem_Update"."PurchaseOrderNumber", "PurchaseRequestOrderId" = "InvoiceItem_Update"."PurchaseRequestOrderId", "PurchaseRequestOrderItemId" = "InvoiceItem_Update"."PurchaseRequestOrderItemId", "Quantity" = "InvoiceItem_Update"."Quantity", "TaxId" = "InvoiceItem_Update"."TaxId", "TaxRate" = "InvoiceItem_Update"."TaxRate", "UnitOfMeasure" = "InvoiceItem_Update"."UnitOfMeasure", "UnitOfMeasureId" = "InvoiceItem_Update"."UnitOfMeasureId", "CreatedBy" = "InvoiceItem_Update"."CreatedBy", "CreatedOn" = "InvoiceItem_Update"."CreatedOn", "ModifiedBy" = "InvoiceItem_Update"."ModifiedBy", "ModifiedOn" = "InvoiceItem_Update"."ModifiedOn"
@@ -93,20 +107,6 @@ BEGIN
 END
 $$;
 
--- A new line takes the invoice's next position (a line keeps the position it is given, if any).
-CREATE FUNCTION "InvoiceItem_Insert"(INOUT "Position" integer, "Code" varchar, "Description" varchar, "Discount" numeric,
-    "GeneralLedgerId" integer, INOUT "InvoiceId" integer, "Price" numeric, "PurchaseOrderNumber" varchar, "PurchaseRequestOrderId" integer,
-    "PurchaseRequestOrderItemId" integer, "Quantity" numeric, "TaxId" integer, "TaxRate" numeric, "UnitOfMeasure" varchar,
-    "UnitOfMeasureId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
-LANGUAGE sql AS $$
-    INSERT INTO "InvoiceItem" ("Position", "Code", "Description", "Discount", "GeneralLedgerId", "InvoiceId", "Price", "PurchaseOrderNumber",
-            "PurchaseRequestOrderId", "PurchaseRequestOrderItemId", "Quantity", "TaxId", "TaxRate", "UnitOfMeasure", "UnitOfMeasureId",
-            "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
-        SELECT coalesce(nullif($1, 0), (SELECT coalesce(max(i."Position"), 0) + 1 FROM "InvoiceItem" i WHERE i."InvoiceId" = $6)),
-            $2, $3, $4, $5, $6, $7, $8, $9, $10, $11, $12, $13, $14, $15, $16, $17, $18, $19
-        RETURNING "Position", "InvoiceId", 1
-$$;
-
 -- Invoice lines with what their entity reads beside the row: the position, the net total after the
 -- discount (a percentage) and its tax, the tax code, the general ledger code, the order line's
 -- charge-to, received quantity and the order's authoriser; the lines of one invoice, or those
@@ -138,13 +138,13 @@ BEGIN
 END
 $$;
 
-CREATE FUNCTION "InvoiceItem_GetByInvoice"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
-    "OrderDirection" integer DEFAULT 1, "InvoiceId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$ SELECT * FROM "InvoiceItem_Page"($1, $2, $3, $4, $5, NULL, NULL) $$;
-
 CREATE FUNCTION "InvoiceItem_GetByPurchaseOrder"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "PurchaseOrderId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$ SELECT * FROM "InvoiceItem_Page"($1, $2, $3, $4, NULL, $5, NULL) $$;
+
+CREATE FUNCTION "InvoiceItem_GetByInvoice"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "InvoiceId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "InvoiceItem_Page"($1, $2, $3, $4, $5, NULL, NULL) $$;
 
 CREATE FUNCTION "InvoiceItem_GetByPurchaseOrderItem"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "PurchaseOrderItemId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)

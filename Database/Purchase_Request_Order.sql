@@ -207,6 +207,596 @@ BEGIN
 END
 $$;
 
+-- ===== The expenditure reports and charts (qvReport*): what approved orders spent, by user,
+-- department, company, supplier, delivery location, item, category and charge-to.
+-- The lines they read: "Expenditure", each line of an approved order (Unsent, Sent, Partial, Closed,
+-- ClosedIncomplete; not deleted), its net (quantity x price less its discount %, to the cent) on the order's
+-- budgeting date, else authorised, else requested, with what is invoiced against it; "Pending", each
+-- line of a requisition awaiting approval (PurchaseRequisition, Forwarded); "Invoiced", each invoice
+-- line (invoice not deleted) against an approved order's line, on the invoice's date. plpgsql, so the
+-- tables they read may load after this file.
+CREATE FUNCTION "qvExpenditure_Lines"() RETURNS TABLE ("Kind" text, "Date" timestamp, "Amount" numeric, "Invoiced" numeric,
+    "OrderId" integer, "CompanyId" integer, "DepartmentId" integer, "UserId" integer, "SupplierId" integer, "LocationId" integer,
+    "ItemId" integer, "ChargeToId" integer, "CategoryId" integer)
+LANGUAGE plpgsql AS $$
+BEGIN
+    RETURN QUERY
+    WITH lines AS (
+        SELECT o."Purchase_Request_Order_ID" AS order_id, o."Status" AS status,
+            coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date") AS date,
+            o."Company_ID" AS company, o."Department_ID" AS department, o."Requested_By" AS requester, o."Supplier_ID" AS supplier,
+            o."Delivery_ID" AS location, i."Id" AS line, i."ItemId" AS item, i."ChargeToId" AS charge_to,
+            (SELECT min(c."CategoryId") FROM "ItemCategory" c WHERE c."ItemId" = i."ItemId") AS category,
+            round(i."Quantity" * i."Price" * (1 - i."Discount" / 100), 2) AS net
+        FROM "Purchase_Request_Order" o
+        JOIN "PurchaseRequestOrderItem" i ON i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
+        WHERE NOT o."IsDeleted" AND o."Status" IN (1, 3, 4, 5, 6, 7, 8)),
+    invoiced AS (
+        SELECT ii."PurchaseRequestOrderItemId" AS line, v."Date" AS date, round(ii."Quantity" * ii."Price" * (1 - ii."Discount" / 100), 2) AS net
+        FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId" AND NOT v."IsDeleted")
+    SELECT CASE WHEN l.status IN (1, 3) THEN 'Pending' ELSE 'Expenditure' END, l.date, l.net,
+            coalesce((SELECT sum(v.net) FROM invoiced v WHERE v.line = l.line), 0),
+            l.order_id, l.company, l.department, l.requester, l.supplier, l.location, l.item, l.charge_to, l.category
+        FROM lines l
+    UNION ALL
+    SELECT 'Invoiced', v.date, v.net, v.net, l.order_id, l.company, l.department, l.requester, l.supplier, l.location, l.item, l.charge_to, l.category
+        FROM invoiced v JOIN lines l ON l.line = v.line WHERE l.status IN (4, 5, 6, 7, 8);
+END
+$$;
+
+-- The key of a line in a dimension: User, Department, Company, Supplier, Location, Item, ChargeTo or Category.
+CREATE FUNCTION "qvExpenditure_Key"("Dimension" text, "UserId" integer, "DepartmentId" integer, "CompanyId" integer, "SupplierId" integer,
+    "LocationId" integer, "ItemId" integer, "ChargeToId" integer, "CategoryId" integer) RETURNS integer
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT CASE "Dimension" WHEN 'User' THEN "UserId" WHEN 'Department' THEN "DepartmentId" WHEN 'Company' THEN "CompanyId"
+        WHEN 'Supplier' THEN "SupplierId" WHEN 'Location' THEN "LocationId" WHEN 'Item' THEN "ItemId" WHEN 'ChargeTo' THEN "ChargeToId"
+        WHEN 'Category' THEN "CategoryId" END
+$$;
+
+-- How many months before the month of Now (local: Now plus Offset hours) the local date falls: 1 for
+-- Now's own month (MonthlyExpenditure01), 2 the month before, up to 12.
+CREATE FUNCTION "qvExpenditure_Month"("Date" timestamp, "Now" timestamp, "Offset" integer) RETURNS integer
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT ((extract(year FROM "Now" + make_interval(hours => coalesce("Offset", 0))) * 12 + extract(month FROM "Now" + make_interval(hours => coalesce("Offset", 0))))
+        - (extract(year FROM "Date" + make_interval(hours => coalesce("Offset", 0))) * 12 + extract(month FROM "Date" + make_interval(hours => coalesce("Offset", 0)))) + 1)::integer
+$$;
+
+-- Each key of the dimension (Key2: a second one, or null) with its expenditure from From to To (both
+-- days included; without either, the twelve months up to Now's), its expenditure in each of the twelve
+-- months up to Now's (E01 Now's month, E12 eleven months before) and what was invoiced in each (I01..I12);
+-- only the lines of the company and of the supplier when they are given.
+CREATE FUNCTION "qvExpenditure_Months"("Dimension" text, "Dimension2" text, "Now" timestamp, "Offset" integer, "From" timestamp,
+    "To" timestamp, "OfCompanyId" integer, "OfSupplierId" integer)
+RETURNS TABLE ("Key" integer, "Key2" integer, "TotalExpenditure" numeric, "E01" numeric, "E02" numeric, "E03" numeric, "E04" numeric, "E05" numeric, "E06" numeric, "E07" numeric, "E08" numeric, "E09" numeric, "E10" numeric, "E11" numeric, "E12" numeric, "I01" numeric, "I02" numeric, "I03" numeric, "I04" numeric, "I05" numeric, "I06" numeric, "I07" numeric, "I08" numeric, "I09" numeric, "I10" numeric, "I11" numeric, "I12" numeric)
+LANGUAGE plpgsql AS $$
+BEGIN
+    RETURN QUERY
+    WITH l AS (SELECT "qvExpenditure_Key"("Dimension", x."UserId", x."DepartmentId", x."CompanyId", x."SupplierId", x."LocationId", x."ItemId", x."ChargeToId", x."CategoryId") AS k,
+            "qvExpenditure_Key"("Dimension2", x."UserId", x."DepartmentId", x."CompanyId", x."SupplierId", x."LocationId", x."ItemId", x."ChargeToId", x."CategoryId") AS k2,
+            x."Kind" AS kind, x."Amount" AS amount, x."Date" AS date, "qvExpenditure_Month"(x."Date", "Now", "Offset") AS n
+        FROM "qvExpenditure_Lines"() x WHERE ("OfCompanyId" IS NULL OR x."CompanyId" = "OfCompanyId") AND ("OfSupplierId" IS NULL OR x."SupplierId" = "OfSupplierId"))
+    SELECT l.k, l.k2, coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND CASE WHEN "From" IS NULL AND "To" IS NULL THEN l.n BETWEEN 1 AND 12
+            ELSE ("From" IS NULL OR l.date >= "From"::date) AND ("To" IS NULL OR l.date < "To"::date + 1) END), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 1), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 2), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 3), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 4), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 5), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 6), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 7), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 8), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 9), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 10), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 11), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Expenditure' AND l.n = 12), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 1), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 2), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 3), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 4), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 5), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 6), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 7), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 8), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 9), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 10), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 11), 0),
+        coalesce(sum(l.amount) FILTER (WHERE l.kind = 'Invoiced' AND l.n = 12), 0)
+    FROM l WHERE l.k IS NOT NULL AND l.kind <> 'Pending' GROUP BY l.k, l.k2;
+END
+$$;
+
+-- The top of the dimension for a chart: the Count keys (ranked 1 to Count) with the most Kind
+-- (Expenditure; NotInvoiced, what approved lines spent less what is invoiced against them; Pending) from
+-- DateFrom to DateTo (both days included; without either, in Now's month), then one row (IsOther, no key)
+-- with what the other keys hold when there is any; keys whose Name (of the Names given) lacks SearchString left out.
+CREATE FUNCTION "qvExpenditure_Top"("Dimension" text, "Kind" text, "Now" timestamp, "Offset" integer, "DateFrom" timestamp,
+    "DateTo" timestamp, "Count" integer, "SearchString" text, "Names" jsonb)
+RETURNS TABLE ("Key" integer, "Exp12" numeric, "IsOther" boolean, "Rank" integer)
+LANGUAGE plpgsql AS $$
+BEGIN
+    RETURN QUERY
+    WITH l AS (SELECT "qvExpenditure_Key"("Dimension", x."UserId", x."DepartmentId", x."CompanyId", x."SupplierId", x."LocationId", x."ItemId", x."ChargeToId", x."CategoryId") AS k,
+            CASE WHEN "qvExpenditure_Top"."Kind" = 'NotInvoiced' THEN greatest(x."Amount" - x."Invoiced", 0) ELSE x."Amount" END AS amount
+        FROM "qvExpenditure_Lines"() x
+        WHERE x."Kind" = CASE WHEN "qvExpenditure_Top"."Kind" = 'Pending' THEN 'Pending' ELSE 'Expenditure' END
+            AND CASE WHEN "DateFrom" IS NULL AND "DateTo" IS NULL THEN "qvExpenditure_Month"(x."Date", "Now", "Offset") = 1
+                ELSE ("DateFrom" IS NULL OR x."Date" >= "DateFrom"::date) AND ("DateTo" IS NULL OR x."Date" < "DateTo"::date + 1) END),
+    totals AS (SELECT l.k, sum(l.amount) AS amount FROM l WHERE l.k IS NOT NULL
+            AND ("SearchString" IS NULL OR strpos(lower(coalesce("Names"->>(l.k::text), '')), lower("SearchString")) > 0)
+        GROUP BY l.k HAVING sum(l.amount) > 0),
+    ranked AS (SELECT t.k, t.amount, (row_number() OVER (ORDER BY t.amount DESC, t.k))::integer AS r FROM totals t)
+    SELECT r.k, r.amount, false, r.r FROM ranked r WHERE r.r <= "Count"
+    UNION ALL
+    SELECT NULL::integer, sum(r.amount), true, "Count" + 1 FROM ranked r WHERE r.r > "Count" HAVING count(*) > 0;
+END
+$$;
+
+
+-- The charts of the top five (qvReportTop*): see qvExpenditure_Top.
+
+CREATE FUNCTION "qvReportTopCategoriesExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", c."Id" AS "CategoryId", c."Name", c."Code"
+        FROM "qvExpenditure_Top"('Category', 'Expenditure', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Category" c ON c."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopCategoriesNotInvoicedExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", c."Id" AS "CategoryId", c."Name", c."Code"
+        FROM "qvExpenditure_Top"('Category', 'NotInvoiced', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Category" c ON c."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopChargeToExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", c."Name" AS "Charge_Name"
+        FROM "qvExpenditure_Top"('ChargeTo', 'Expenditure', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "ChargeTo" c ON c."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopChargeToNotInvoicedExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", c."Name" AS "Charge_Name"
+        FROM "qvExpenditure_Top"('ChargeTo', 'NotInvoiced', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "ChargeTo" c ON c."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopDepartmentsExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", d."Name" AS "Department_Name", d."Code" AS "Department_Code", c."Name" AS "Company_Name", c."Code" AS "Company_Code"
+        FROM "qvExpenditure_Top"('Department', 'Expenditure', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Department" d ON d."Id" = t."Key" LEFT JOIN "Company" c ON c."Id" = d."CompanyId"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopDepartmentsNotInvoicedExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", d."Name" AS "Department_Name", d."Code" AS "Department_Code", c."Name" AS "Company_Name", c."Code" AS "Company_Code"
+        FROM "qvExpenditure_Top"('Department', 'NotInvoiced', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Department" d ON d."Id" = t."Key" LEFT JOIN "Company" c ON c."Id" = d."CompanyId"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopItemsExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", i."Item_Name" AS "ItemName"
+        FROM "qvExpenditure_Top"('Item', 'Expenditure', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Item" i ON i."Item_ID" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopItemsNotInvoicedExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", i."Item_Name" AS "ItemName"
+        FROM "qvExpenditure_Top"('Item', 'NotInvoiced', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Item" i ON i."Item_ID" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopLocationsExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", l."Name" AS "LocationName"
+        FROM "qvExpenditure_Top"('Location', 'Expenditure', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopLocationsNotInvoicedExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", l."Name" AS "LocationName"
+        FROM "qvExpenditure_Top"('Location', 'NotInvoiced', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopSuppliersExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", s."Id" AS "Supplier_ID", s."Name" AS "Supplier_Name", s."Code" AS "Supplier_Code"
+        FROM "qvExpenditure_Top"('Supplier', 'Expenditure', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Supplier" s ON s."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopSuppliersNotInvoicedExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", s."Id" AS "Supplier_ID", s."Name" AS "Supplier_Name", s."Code" AS "Supplier_Code"
+        FROM "qvExpenditure_Top"('Supplier', 'NotInvoiced', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "Supplier" s ON s."Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopUsersExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", u."User_FirstName", u."User_MiddleName", u."User_LastName"
+        FROM "qvExpenditure_Top"('User', 'Expenditure', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "User_Master" u ON u."User_Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+CREATE FUNCTION "qvReportTopUsersNotInvoicedExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", u."User_FirstName", u."User_MiddleName", u."User_LastName"
+        FROM "qvExpenditure_Top"('User', 'NotInvoiced', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, 5, NULL, NULL) t LEFT JOIN "User_Master" u ON u."User_Id" = t."Key"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+-- The departments with the most awaiting approval: NumberOfTopResultsToReturn of them (five when not
+-- given), those whose name or code holds SearchString.
+CREATE FUNCTION "qvReportTopDepartmentsPendingExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserId" integer DEFAULT NULL, "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL,
+    "SearchString" varchar DEFAULT NULL, "NumberOfTopResultsToReturn" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Exp12", t."IsOther", t."Rank", d."Name" AS "Department_Name", d."Code" AS "Department_Code", c."Name" AS "Company_Name", c."Code" AS "Company_Code"
+        FROM "qvExpenditure_Top"('Department', 'Pending', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'DateFrom')::timestamp,
+            ($1->>'DateTo')::timestamp, coalesce(($1->>'Count')::integer, 5), $1->>'SearchString',
+            (SELECT jsonb_object_agg(d."Id"::text, concat_ws(' ', d."Name", d."Code")) FROM "Department" d)) t LEFT JOIN "Department" d ON d."Id" = t."Key" LEFT JOIN "Company" c ON c."Id" = d."CompanyId"$q$,
+        jsonb_build_object('Now', "Now", 'Offset', "Offset", 'DateFrom', "DateFrom", 'DateTo', "DateTo", 'SearchString', "SearchString",
+            'Count', "NumberOfTopResultsToReturn"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Rank'), "OrderDirection")
+$$;
+
+-- qvReportUserExpenditure: each user the filters pick (a null filter picks any; text filters match a part, in any case; Status 1
+-- active, other inactive; archived ones only with IncludeArchived), with its expenditure (qvExpenditure_Months).
+CREATE FUNCTION "qvReportUserExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "UserName" varchar DEFAULT NULL, "FirstName" varchar DEFAULT NULL, "LastName" varchar DEFAULT NULL, "Phone" varchar DEFAULT NULL, "Comment" varchar DEFAULT NULL, "DepartmentId" integer DEFAULT NULL, "RoleId" integer DEFAULT NULL, "Status" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT u."User_Id" AS "User_ID", u."User_EmailId", u."User_FirstName", u."User_LastName", g."Name", d."Name" AS "Department_Name", d."Code" AS "Department_Code", d."Location" AS "Department_Location", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", NULL::numeric AS "Limit", NULL::numeric AS "PeriodicLimit", NULL::numeric AS "TransactionLimit", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "User_Master" u LEFT JOIN "Department" d ON d."Id" = u."User_Dept" LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Group" g ON g."Id" = u."GroupId"
+        LEFT JOIN "qvExpenditure_Months"('User', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, NULL) m ON m."Key" = u."User_Id"
+        WHERE NOT u."IsSystem" AND ($1->>'UserName' IS NULL OR strpos(lower(coalesce(u."User_EmailId", '')), lower($1->>'UserName')) > 0) AND ($1->>'FirstName' IS NULL OR strpos(lower(coalesce(u."User_FirstName", '')), lower($1->>'FirstName')) > 0) AND ($1->>'LastName' IS NULL OR strpos(lower(coalesce(u."User_LastName", '')), lower($1->>'LastName')) > 0) AND ($1->>'Phone' IS NULL OR strpos(lower(coalesce(u."User_OffPhone", '')), lower($1->>'Phone')) > 0) AND ($1->>'Comment' IS NULL OR strpos(lower(coalesce(u."User_Comment", '')), lower($1->>'Comment')) > 0) AND ($1->>'DepartmentId' IS NULL OR u."User_Dept" = ($1->>'DepartmentId')::integer) AND ($1->>'RoleId' IS NULL OR u."GroupId" = ($1->>'RoleId')::integer) AND ($1->>'Status' IS NULL OR u."User_IsActive" = (($1->>'Status')::integer = 1)) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT u."IsDeleted")$q$,
+        jsonb_build_object('UserName', "UserName", 'FirstName', "FirstName", 'LastName', "LastName", 'Phone', "Phone", 'Comment', "Comment", 'DepartmentId', "DepartmentId", 'RoleId', "RoleId", 'Status', "Status", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'User_LastName'), "OrderDirection")
+$$;
+
+-- qvReportUserExpenditure for the expenditure and invoiced chart: the user UserByID (every one that spent, when null) with what it
+-- spent and what was invoiced in each of the twelve months up to Now's, in the company CompanyId (in all, when null).
+CREATE FUNCTION "qvReportUserExpenditure_GetBySearchParametersForExpenditureAndInvoiced"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "UserByID" integer DEFAULT NULL,
+    "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT u."User_Id" AS "User_ID", u."User_EmailId", u."User_FirstName", u."User_LastName", g."Name", d."Name" AS "Department_Name", d."Code" AS "Department_Code", d."Location" AS "Department_Location", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", NULL::numeric AS "Limit", NULL::numeric AS "PeriodicLimit", NULL::numeric AS "TransactionLimit", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "User_Master" u LEFT JOIN "Department" d ON d."Id" = u."User_Dept" LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Group" g ON g."Id" = u."GroupId"
+        JOIN "qvExpenditure_Months"('User', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, NULL, NULL,
+            ($1->>'CompanyId')::integer, NULL) m ON m."Key" = u."User_Id"
+        WHERE ($1->>'UserByID' IS NULL OR u."User_Id" = ($1->>'UserByID')::integer)$q$,
+        jsonb_build_object('CompanyId', "CompanyId", 'UserByID', "UserByID", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'User_LastName'), "OrderDirection")
+$$;
+
+-- qvReportDepartmentExpenditure: each department the filters pick (a null filter picks any; text filters match a part, in any case; Status 1
+-- active, other inactive; archived ones only with IncludeArchived), with its expenditure (qvExpenditure_Months).
+CREATE FUNCTION "qvReportDepartmentExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "Location" varchar DEFAULT NULL, "AccountLimit" numeric DEFAULT NULL, "Status" integer DEFAULT NULL, "ParentDepartmentId" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT d."Id" AS "Department_ID", d."Name" AS "Department_Name", d."Location" AS "Department_Location", d."Code" AS "Department_Code", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", d."CompanyId" AS "CompanyID", d."FinancialPeriodType" AS "CurrentFinancialPeriodType", CASE WHEN d."ParentId" IS NULL THEN 0 ELSE 1 END AS "Level", p."Name" AS "MasterDepartmentName", p."Code" AS "MasterDepartmentCode", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "Department" d LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Department" p ON p."Id" = d."ParentId"
+        LEFT JOIN "qvExpenditure_Months"('Department', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, NULL) m ON m."Key" = d."Id"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(d."Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(d."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'CompanyId' IS NULL OR d."CompanyId" = ($1->>'CompanyId')::integer) AND ($1->>'Location' IS NULL OR strpos(lower(coalesce(d."Location", '')), lower($1->>'Location')) > 0) AND ($1->>'Status' IS NULL OR d."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'ParentDepartmentId' IS NULL OR d."ParentId" = ($1->>'ParentDepartmentId')::integer) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT d."IsDeleted")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'CompanyId', "CompanyId", 'Location', "Location", 'AccountLimit', "AccountLimit", 'Status', "Status", 'ParentDepartmentId', "ParentDepartmentId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Department_Name'), "OrderDirection")
+$$;
+
+-- qvReportDepartmentExpenditure: each department the filters pick (a null filter picks any; text filters match a part, in any case; Status 1
+-- active, other inactive; archived ones only with IncludeArchived), with its expenditure (qvExpenditure_Months).
+CREATE FUNCTION "qvReportDepartmentExpenditure_GetByDepartmentBudgetSearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "Location" varchar DEFAULT NULL, "AccountLimit" numeric DEFAULT NULL, "Status" integer DEFAULT NULL, "ParentDepartmentId" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT d."Id" AS "Department_ID", d."Name" AS "Department_Name", d."Location" AS "Department_Location", d."Code" AS "Department_Code", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", d."CompanyId" AS "CompanyID", d."FinancialPeriodType" AS "CurrentFinancialPeriodType", CASE WHEN d."ParentId" IS NULL THEN 0 ELSE 1 END AS "Level", p."Name" AS "MasterDepartmentName", p."Code" AS "MasterDepartmentCode", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "Department" d LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Department" p ON p."Id" = d."ParentId"
+        LEFT JOIN "qvExpenditure_Months"('Department', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, NULL) m ON m."Key" = d."Id"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(d."Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(d."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'CompanyId' IS NULL OR d."CompanyId" = ($1->>'CompanyId')::integer) AND ($1->>'Location' IS NULL OR strpos(lower(coalesce(d."Location", '')), lower($1->>'Location')) > 0) AND ($1->>'Status' IS NULL OR d."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'ParentDepartmentId' IS NULL OR d."ParentId" = ($1->>'ParentDepartmentId')::integer) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT d."IsDeleted")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'CompanyId', "CompanyId", 'Location', "Location", 'AccountLimit', "AccountLimit", 'Status', "Status", 'ParentDepartmentId', "ParentDepartmentId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Department_Name'), "OrderDirection")
+$$;
+
+-- qvReportDepartmentExpenditure for the expenditure and invoiced chart: the department DepartmentId (every one that spent, when null) with what it
+-- spent and what was invoiced in each of the twelve months up to Now's, in the company CompanyId (in all, when null).
+CREATE FUNCTION "qvReportDepartmentExpenditure_GetBySearchParametersForExpenditureAndInvoiced"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "DepartmentId" integer DEFAULT NULL,
+    "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT d."Id" AS "Department_ID", d."Name" AS "Department_Name", d."Location" AS "Department_Location", d."Code" AS "Department_Code", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", d."CompanyId" AS "CompanyID", d."FinancialPeriodType" AS "CurrentFinancialPeriodType", CASE WHEN d."ParentId" IS NULL THEN 0 ELSE 1 END AS "Level", p."Name" AS "MasterDepartmentName", p."Code" AS "MasterDepartmentCode", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "Department" d LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Department" p ON p."Id" = d."ParentId"
+        JOIN "qvExpenditure_Months"('Department', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, NULL, NULL,
+            ($1->>'CompanyId')::integer, NULL) m ON m."Key" = d."Id"
+        WHERE ($1->>'DepartmentId' IS NULL OR d."Id" = ($1->>'DepartmentId')::integer)$q$,
+        jsonb_build_object('CompanyId', "CompanyId", 'DepartmentId', "DepartmentId", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Department_Name'), "OrderDirection")
+$$;
+
+-- qvReportCompanyExpenditure: each company the filters pick (a null filter picks any; text filters match a part, in any case; Status 1
+-- active, other inactive; archived ones only with IncludeArchived), with its expenditure (qvExpenditure_Months).
+CREATE FUNCTION "qvReportCompanyExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "Address" varchar DEFAULT NULL, "Phone" varchar DEFAULT NULL, "Status" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT c."Id" AS "Company_ID", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MExp01", coalesce(m."E02", 0) AS "MExp02", coalesce(m."E03", 0) AS "MExp03", coalesce(m."E04", 0) AS "MExp04", coalesce(m."E05", 0) AS "MExp05", coalesce(m."E06", 0) AS "MExp06", coalesce(m."E07", 0) AS "MExp07", coalesce(m."E08", 0) AS "MExp08", coalesce(m."E09", 0) AS "MExp09", coalesce(m."E10", 0) AS "MExp10", coalesce(m."E11", 0) AS "MExp11", coalesce(m."E12", 0) AS "MExp12"
+        FROM "Company" c
+        LEFT JOIN "qvExpenditure_Months"('Company', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, NULL) m ON m."Key" = c."Id"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(c."Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(c."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'Address' IS NULL OR strpos(lower(coalesce(c."Address", '')), lower($1->>'Address')) > 0) AND ($1->>'Phone' IS NULL OR strpos(lower(coalesce(c."Phone", '')), lower($1->>'Phone')) > 0) AND ($1->>'Status' IS NULL OR c."IsActive" = (($1->>'Status')::integer = 1)) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT c."IsDeleted")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'Address', "Address", 'Phone', "Phone", 'Status', "Status", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Company_Name'), "OrderDirection")
+$$;
+
+-- qvReportSupplierExpenditure for the expenditure and invoiced chart: the supplier SupplierId (every one that spent, when null) with what it
+-- spent and what was invoiced in each of the twelve months up to Now's, in the company CompanyId (in all, when null).
+CREATE FUNCTION "qvReportSupplierExpenditure_GetBySearchParametersForExpenditureAndInvoiced"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "SupplierId" integer DEFAULT NULL,
+    "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT s."Id" AS "Supplier_ID", s."Name" AS "Supplier_Name", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "Supplier" s
+        JOIN "qvExpenditure_Months"('Supplier', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, NULL, NULL,
+            ($1->>'CompanyId')::integer, NULL) m ON m."Key" = s."Id"
+        WHERE ($1->>'SupplierId' IS NULL OR s."Id" = ($1->>'SupplierId')::integer)$q$,
+        jsonb_build_object('CompanyId', "CompanyId", 'SupplierId', "SupplierId", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Supplier_Name'), "OrderDirection")
+$$;
+
+-- qvReportLocationExpenditure for the expenditure and invoiced chart: the location LocationId (every one that spent, when null) with what it
+-- spent and what was invoiced in each of the twelve months up to Now's, in the company CompanyId (in all, when null).
+CREATE FUNCTION "qvReportLocationExpenditure_GetBySearchParametersForExpenditureAndInvoiced"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "LocationId" integer DEFAULT NULL,
+    "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT l."Id" AS "DeliveryLocation_ID", l."Name" AS "DeliveryLocation_Name", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "DeliveryLocation" l
+        JOIN "qvExpenditure_Months"('Location', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, NULL, NULL,
+            ($1->>'CompanyId')::integer, NULL) m ON m."Key" = l."Id"
+        WHERE ($1->>'LocationId' IS NULL OR l."Id" = ($1->>'LocationId')::integer)$q$,
+        jsonb_build_object('CompanyId', "CompanyId", 'LocationId', "LocationId", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'DeliveryLocation_Name'), "OrderDirection")
+$$;
+
+-- qvReportItemExpenditure: each item the filters pick (a null filter picks any; text filters match a part, in any case; Status 1
+-- active, other inactive; archived ones only with IncludeArchived), with its expenditure (qvExpenditure_Months).
+CREATE FUNCTION shared."qvReportItemExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "Status" integer DEFAULT NULL, "SupplierId" integer DEFAULT NULL, "Description" varchar DEFAULT NULL, "CategoryId" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT i."Item_ID", i."Item_Name", g."Name" AS "Category_Name", g."Code" AS "Category_Code", k."Name" AS "ItemMake", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "Item" i LEFT JOIN "Category" g ON g."Id" = (SELECT min(ic."CategoryId") FROM "ItemCategory" ic WHERE ic."ItemId" = i."Item_ID") LEFT JOIN "ItemMaker" k ON k."Id" = i."MakerId"
+        LEFT JOIN "qvExpenditure_Months"('Item', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, ($1->>'SupplierId')::integer) m ON m."Key" = i."Item_ID"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(i."Item_Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(i."Item_Name", '')), lower($1->>'Name')) > 0) AND ($1->>'Status' IS NULL OR i."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'Description' IS NULL OR strpos(lower(coalesce(i."Item_Description", '')), lower($1->>'Description')) > 0) AND ($1->>'CategoryId' IS NULL OR EXISTS (SELECT 1 FROM "ItemCategory" ic WHERE ic."ItemId" = i."Item_ID" AND ic."CategoryId" = ($1->>'CategoryId')::integer)) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT i."IsDelete")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'Status', "Status", 'SupplierId', "SupplierId", 'Description', "Description", 'CategoryId', "CategoryId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Item_Name'), "OrderDirection")
+$$;
+
+-- qvReportItemExpenditure for the expenditure and invoiced chart: the item ItemId (every one that spent, when null) with what it
+-- spent and what was invoiced in each of the twelve months up to Now's, in the company CompanyId (in all, when null).
+CREATE FUNCTION shared."qvReportItemExpenditure_GetBySearchParametersForExpenditureAndInvoiced"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "ItemId" integer DEFAULT NULL,
+    "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT i."Item_ID", i."Item_Name", g."Name" AS "Category_Name", g."Code" AS "Category_Code", k."Name" AS "ItemMake", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "Item" i LEFT JOIN "Category" g ON g."Id" = (SELECT min(ic."CategoryId") FROM "ItemCategory" ic WHERE ic."ItemId" = i."Item_ID") LEFT JOIN "ItemMaker" k ON k."Id" = i."MakerId"
+        JOIN "qvExpenditure_Months"('Item', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, NULL, NULL,
+            ($1->>'CompanyId')::integer, NULL) m ON m."Key" = i."Item_ID"
+        WHERE ($1->>'ItemId' IS NULL OR i."Item_ID" = ($1->>'ItemId')::integer)$q$,
+        jsonb_build_object('CompanyId', "CompanyId", 'ItemId', "ItemId", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Item_Name'), "OrderDirection")
+$$;
+
+-- qvReportCategoryExpenditure: each category the filters pick (a null filter picks any; text filters match a part, in any case; Status 1
+-- active, other inactive; archived ones only with IncludeArchived), with its expenditure (qvExpenditure_Months).
+CREATE FUNCTION "qvReportCategoryExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "Status" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT g."Id" AS "ID", g."Name", g."Code", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MExp01", coalesce(m."E02", 0) AS "MExp02", coalesce(m."E03", 0) AS "MExp03", coalesce(m."E04", 0) AS "MExp04", coalesce(m."E05", 0) AS "MExp05", coalesce(m."E06", 0) AS "MExp06", coalesce(m."E07", 0) AS "MExp07", coalesce(m."E08", 0) AS "MExp08", coalesce(m."E09", 0) AS "MExp09", coalesce(m."E10", 0) AS "MExp10", coalesce(m."E11", 0) AS "MExp11", coalesce(m."E12", 0) AS "MExp12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "Category" g
+        LEFT JOIN "qvExpenditure_Months"('Category', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, NULL) m ON m."Key" = g."Id"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(g."Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(g."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'Status' IS NULL OR g."IsActive" = (($1->>'Status')::integer = 1)) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT g."IsDeleted")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'Status', "Status", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Name'), "OrderDirection")
+$$;
+
+-- qvReportCategoryExpenditure for the expenditure and invoiced chart: the category CategoryId (every one that spent, when null) with what it
+-- spent and what was invoiced in each of the twelve months up to Now's, in the company CompanyId (in all, when null).
+CREATE FUNCTION "qvReportCategoryExpenditure_GetBySearchParametersForExpenditureAndInvoiced"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "CategoryId" integer DEFAULT NULL,
+    "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT g."Id" AS "ID", g."Name", g."Code", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MExp01", coalesce(m."E02", 0) AS "MExp02", coalesce(m."E03", 0) AS "MExp03", coalesce(m."E04", 0) AS "MExp04", coalesce(m."E05", 0) AS "MExp05", coalesce(m."E06", 0) AS "MExp06", coalesce(m."E07", 0) AS "MExp07", coalesce(m."E08", 0) AS "MExp08", coalesce(m."E09", 0) AS "MExp09", coalesce(m."E10", 0) AS "MExp10", coalesce(m."E11", 0) AS "MExp11", coalesce(m."E12", 0) AS "MExp12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12", c."Code" AS "CompanyCode"
+        FROM "Category" g
+        JOIN "qvExpenditure_Months"('Category', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, NULL, NULL,
+            ($1->>'CompanyId')::integer, NULL) m ON m."Key" = g."Id" LEFT JOIN "Company" c ON c."Id" = ($1->>'CompanyId')::integer
+        WHERE ($1->>'CategoryId' IS NULL OR g."Id" = ($1->>'CategoryId')::integer)$q$,
+        jsonb_build_object('CompanyId', "CompanyId", 'CategoryId', "CategoryId", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Name'), "OrderDirection")
+$$;
+
+-- qvReportChargeToExpenditure: each chargeto the filters pick (a null filter picks any; text filters match a part, in any case; Status 1
+-- active, other inactive; archived ones only with IncludeArchived), with its expenditure (qvExpenditure_Months).
+CREATE FUNCTION "qvReportChargeToExpenditure_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Name" varchar DEFAULT NULL, "Description" varchar DEFAULT NULL, "Status" integer DEFAULT NULL, "DeliveryLocationId" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Id" AS "Charge_ID", t."Name" AS "Charge_Name", t."Description", l."Name" AS "DeliveryLocation_Name", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12"
+        FROM "ChargeTo" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId"
+        LEFT JOIN "qvExpenditure_Months"('ChargeTo', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, NULL) m ON m."Key" = t."Id"
+        WHERE ($1->>'Name' IS NULL OR strpos(lower(coalesce(t."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'Description' IS NULL OR strpos(lower(coalesce(t."Description", '')), lower($1->>'Description')) > 0) AND ($1->>'Status' IS NULL OR t."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'DeliveryLocationId' IS NULL OR t."DeliveryLocationId" = ($1->>'DeliveryLocationId')::integer) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT t."IsDeleted")$q$,
+        jsonb_build_object('Name', "Name", 'Description', "Description", 'Status', "Status", 'DeliveryLocationId', "DeliveryLocationId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Charge_Name'), "OrderDirection")
+$$;
+
+-- qvReportChargeToExpenditure for the expenditure and invoiced chart: the chargeto ChargeToId (every one that spent, when null) with what it
+-- spent and what was invoiced in each of the twelve months up to Now's, in the company CompanyId (in all, when null).
+CREATE FUNCTION "qvReportChargeToExpenditure_GetBySearchParametersForExpenditureAndInvoiced"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "ChargeToId" integer DEFAULT NULL,
+    "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Id" AS "Charge_ID", t."Name" AS "Charge_Name", t."Description", l."Name" AS "DeliveryLocation_Name", coalesce(m."TotalExpenditure", 0) AS "TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12", coalesce(m."I01", 0) AS "MonthlyInvoiced01", coalesce(m."I02", 0) AS "MonthlyInvoiced02", coalesce(m."I03", 0) AS "MonthlyInvoiced03", coalesce(m."I04", 0) AS "MonthlyInvoiced04", coalesce(m."I05", 0) AS "MonthlyInvoiced05", coalesce(m."I06", 0) AS "MonthlyInvoiced06", coalesce(m."I07", 0) AS "MonthlyInvoiced07", coalesce(m."I08", 0) AS "MonthlyInvoiced08", coalesce(m."I09", 0) AS "MonthlyInvoiced09", coalesce(m."I10", 0) AS "MonthlyInvoiced10", coalesce(m."I11", 0) AS "MonthlyInvoiced11", coalesce(m."I12", 0) AS "MonthlyInvoiced12", c."Code" AS "CompanyCode"
+        FROM "ChargeTo" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId"
+        JOIN "qvExpenditure_Months"('ChargeTo', NULL, ($1->>'Now')::timestamp, ($1->>'Offset')::integer, NULL, NULL,
+            ($1->>'CompanyId')::integer, NULL) m ON m."Key" = t."Id" LEFT JOIN "Company" c ON c."Id" = ($1->>'CompanyId')::integer
+        WHERE ($1->>'ChargeToId' IS NULL OR t."Id" = ($1->>'ChargeToId')::integer)$q$,
+        jsonb_build_object('CompanyId', "CompanyId", 'ChargeToId', "ChargeToId", 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Charge_Name'), "OrderDirection")
+$$;
+
+-- The orders of a query (its first column the order's id), one page of them.
+CREATE FUNCTION "Purchase_Request_Order_Page"(query text, args jsonb, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text, "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+DECLARE
+    ids integer[];
+BEGIN
+    EXECUTE 'SELECT array_agg(id) FROM (' || query || ') q(id)' INTO ids USING args;
+    "RowCount" := coalesce(array_length(ids, 1), 0);
+    "Rows" := "Purchase_Request_Order_Rows"(ids, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
+END
+$$;
+
+-- Every revision of an order number, the first first (Filter.Revisions).
+CREATE FUNCTION "Purchase_Request_Order_GetByPurchaseOrder"("OrderNumber" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_Page"('SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o
+            WHERE o."PO_No" = $1->>''OrderNumber'' ORDER BY o."EditRevisionNumber", o."Purchase_Request_Order_ID"',
+        jsonb_build_object('OrderNumber', "OrderNumber"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- The orders an invoice bills (ByInvoice), and a supplier's orders (BySupplier).
+CREATE FUNCTION "Purchase_Request_Order_GetByInvoice"("InvoiceId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_Page"('SELECT DISTINCT ii."PurchaseRequestOrderId" FROM "InvoiceItem" ii
+            WHERE ii."InvoiceId" = ($1->>''InvoiceId'')::integer AND ii."PurchaseRequestOrderId" IS NOT NULL',
+        jsonb_build_object('InvoiceId', "InvoiceId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetBySupplier"("SupplierId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_Page"('SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o
+            WHERE o."Supplier_ID" = ($1->>''SupplierId'')::integer ORDER BY o."Purchase_Request_Order_ID"',
+        jsonb_build_object('SupplierId', "SupplierId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- The user's requisitions waiting for approval, approved and rejected (My...), and those the user
+-- was asked to approve, approved or rejected (Other...), newest first.
+CREATE FUNCTION "Purchase_Request_Order_ForUser"(kind text, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text, "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_Page"('SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o WHERE NOT o."IsDeleted" AND '
+        || CASE kind
+            WHEN 'MyWaitingForApproval' THEN 'o."Requested_By" = ($1->>''UserId'')::integer AND o."Status" IN (1, 3)'
+            WHEN 'MyApproved' THEN 'o."Requested_By" = ($1->>''UserId'')::integer AND o."Status" BETWEEN 4 AND 8'
+            WHEN 'MyRejected' THEN 'o."Requested_By" = ($1->>''UserId'')::integer AND o."Status" = 2'
+            WHEN 'OtherWaitingForApproval' THEN 'o."Status" = 3 AND EXISTS (SELECT FROM "PurchaseOrderApproval" a WHERE a."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
+                AND a."ApprovalRuleStepId" = o."CurrentApprovalRuleStepId" AND a."UserId" = ($1->>''UserId'')::integer AND a."Status" = 0)'
+            WHEN 'OtherApproved' THEN 'EXISTS (SELECT FROM "PurchaseOrderApproval" a WHERE a."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
+                AND a."UserId" = ($1->>''UserId'')::integer AND a."Status" = 1)'
+            ELSE 'o."RejectedBy_ID" = ($1->>''UserId'')::integer AND o."Status" = 2' END
+        || ' ORDER BY o."Purchase_Request_Order_ID" DESC', jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetMyWaitingForApproval"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_ForUser"('MyWaitingForApproval', "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetOtherWaitingForApproval"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_ForUser"('OtherWaitingForApproval', "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetMyApproved"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_ForUser"('MyApproved', "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetOtherApproved"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_ForUser"('OtherApproved', "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetMyRejected"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_ForUser"('MyRejected', "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetOtherRejected"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Purchase_Request_Order_ForUser"('OtherRejected', "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- A revision takes its parent's place: the invoice lines and the goods received or returned on
+-- the parent's lines move to the revision's lines made from them (PreviousRevisionId), with the
+-- receivings themselves.
+CREATE FUNCTION "Purchase_Request_Order_ExUpdateRevisions"("PurchaseRequestOrderId" integer, "ParentPurchaseRequestOrderId" integer,
+    OUT "RowsAffected" integer)
+LANGUAGE plpgsql AS $$
+DECLARE
+    n integer;
+BEGIN
+    UPDATE "InvoiceItem" ii SET "PurchaseRequestOrderId" = r."PurchaseRequestOrderId", "PurchaseRequestOrderItemId" = r."Id"
+        FROM "PurchaseRequestOrderItem" r
+        WHERE r."PurchaseRequestOrderId" = "Purchase_Request_Order_ExUpdateRevisions"."PurchaseRequestOrderId"
+            AND ii."PurchaseRequestOrderItemId" = r."PreviousRevisionId";
+    GET DIAGNOSTICS n = ROW_COUNT;
+    "RowsAffected" := n;
+    UPDATE "PurchaseOrderReceivingDetails" d SET "PurchaseRequestOrderItemId" = r."Id"
+        FROM "PurchaseRequestOrderItem" r
+        WHERE r."PurchaseRequestOrderId" = "Purchase_Request_Order_ExUpdateRevisions"."PurchaseRequestOrderId"
+            AND d."PurchaseRequestOrderItemId" = r."PreviousRevisionId";
+    GET DIAGNOSTICS n = ROW_COUNT;
+    "RowsAffected" := "RowsAffected" + n;
+    UPDATE "PurchaseOrderReceiving" g SET "PurchaseOrderId" = "Purchase_Request_Order_ExUpdateRevisions"."PurchaseRequestOrderId"
+        WHERE g."PurchaseOrderId" = "Purchase_Request_Order_ExUpdateRevisions"."ParentPurchaseRequestOrderId";
+    GET DIAGNOSTICS n = ROW_COUNT;
+    "RowsAffected" := "RowsAffected" + n;
+END
+$$;
+
 -- The order of an order number (an invoice line names its order by number).
 CREATE FUNCTION "Purchase_Request_Order_GetByOrderNumber"("OrderNumber" varchar, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
@@ -214,15 +804,172 @@ LANGUAGE sql AS $$
     WHERE o."PO_No" = "Purchase_Request_Order_GetByOrderNumber"."OrderNumber" AND NOT o."IsDeleted"
 $$;
 
--- The orders an invoice bills (its lines name them).
-CREATE FUNCTION "Purchase_Request_Order_GetByInvoice"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
-    "OrderDirection" integer DEFAULT 1, "InvoiceId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE ids integer[];
-BEGIN
-    SELECT array_agg(DISTINCT ii."PurchaseRequestOrderId") INTO ids FROM "InvoiceItem" ii
-        WHERE ii."InvoiceId" = "Purchase_Request_Order_GetByInvoice"."InvoiceId" AND ii."PurchaseRequestOrderId" IS NOT NULL;
-    "RowCount" := coalesce(array_length(ids, 1), 0);
-    "Rows" := "Purchase_Request_Order_Rows"(ids, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
-END
+-- qvReportUserExpenditureBySupplier: each user the filters pick by each supplier it spent with (filters as in the reports above).
+CREATE FUNCTION "qvReportUserExpenditureBySupplier_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "UserName" varchar DEFAULT NULL, "FirstName" varchar DEFAULT NULL, "LastName" varchar DEFAULT NULL, "Phone" varchar DEFAULT NULL, "Comment" varchar DEFAULT NULL, "DepartmentId" integer DEFAULT NULL, "SupplierId" integer DEFAULT NULL, "RoleId" integer DEFAULT NULL, "Status" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT u."User_Id" AS "User_ID", u."User_EmailId", u."User_FirstName", u."User_LastName", g."Name", NULL::numeric AS "Limit", NULL::numeric AS "PeriodicLimit", NULL::numeric AS "TransactionLimit", s2."Name" AS "Supplier_Name", s2."Code" AS "Supplier_Code", d."Name" AS "Department_Name", d."Code" AS "Department_Code", d."Location" AS "Department_Location", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", m."TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12"
+        FROM "User_Master" u LEFT JOIN "Department" d ON d."Id" = u."User_Dept" LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Group" g ON g."Id" = u."GroupId"
+        JOIN "qvExpenditure_Months"('User', 'Supplier', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, NULL) m ON m."Key" = u."User_Id"
+        LEFT JOIN "Supplier" s2 ON s2."Id" = m."Key2"
+        WHERE NOT u."IsSystem" AND ($1->>'UserName' IS NULL OR strpos(lower(coalesce(u."User_EmailId", '')), lower($1->>'UserName')) > 0) AND ($1->>'FirstName' IS NULL OR strpos(lower(coalesce(u."User_FirstName", '')), lower($1->>'FirstName')) > 0) AND ($1->>'LastName' IS NULL OR strpos(lower(coalesce(u."User_LastName", '')), lower($1->>'LastName')) > 0) AND ($1->>'Phone' IS NULL OR strpos(lower(coalesce(u."User_OffPhone", '')), lower($1->>'Phone')) > 0) AND ($1->>'Comment' IS NULL OR strpos(lower(coalesce(u."User_Comment", '')), lower($1->>'Comment')) > 0) AND ($1->>'DepartmentId' IS NULL OR u."User_Dept" = ($1->>'DepartmentId')::integer) AND ($1->>'SupplierId' IS NULL OR m."Key2" = ($1->>'SupplierId')::integer) AND ($1->>'RoleId' IS NULL OR u."GroupId" = ($1->>'RoleId')::integer) AND ($1->>'Status' IS NULL OR u."User_IsActive" = (($1->>'Status')::integer = 1)) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT u."IsDeleted")$q$,
+        jsonb_build_object('UserName', "UserName", 'FirstName', "FirstName", 'LastName', "LastName", 'Phone', "Phone", 'Comment', "Comment", 'DepartmentId', "DepartmentId", 'SupplierId', "SupplierId", 'RoleId', "RoleId", 'Status', "Status", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'User_LastName'), "OrderDirection")
+$$;
+
+-- qvReportUserExpenditureByDepartment: each user the filters pick by each department it spent with (filters as in the reports above).
+CREATE FUNCTION "qvReportUserExpenditureByDepartment_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "UserName" varchar DEFAULT NULL, "FirstName" varchar DEFAULT NULL, "LastName" varchar DEFAULT NULL, "Phone" varchar DEFAULT NULL, "Comment" varchar DEFAULT NULL, "DepartmentId" integer DEFAULT NULL, "RoleId" integer DEFAULT NULL, "Status" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT u."User_Id" AS "User_ID", u."User_EmailId", u."User_FirstName", u."User_LastName", g."Name", NULL::numeric AS "Limit", NULL::numeric AS "PeriodicLimit", NULL::numeric AS "TransactionLimit", d."Name" AS "UserDepartmentName", d."Code" AS "UserDepartmentCode", d."Location" AS "UserDepartmentLocation", d2."Name" AS "Department_Name", d2."Code" AS "Department_Code", d2."Location" AS "Department_Location", c2."Name" AS "Company_Name", c2."Code" AS "Company_Code", c2."Phone" AS "Company_Phone", c2."Email" AS "Company_EMail", c2."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", m."TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12"
+        FROM "User_Master" u LEFT JOIN "Department" d ON d."Id" = u."User_Dept" LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Group" g ON g."Id" = u."GroupId"
+        JOIN "qvExpenditure_Months"('User', 'Department', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, NULL) m ON m."Key" = u."User_Id"
+        LEFT JOIN "Department" d2 ON d2."Id" = m."Key2" LEFT JOIN "Company" c2 ON c2."Id" = d2."CompanyId"
+        WHERE NOT u."IsSystem" AND ($1->>'UserName' IS NULL OR strpos(lower(coalesce(u."User_EmailId", '')), lower($1->>'UserName')) > 0) AND ($1->>'FirstName' IS NULL OR strpos(lower(coalesce(u."User_FirstName", '')), lower($1->>'FirstName')) > 0) AND ($1->>'LastName' IS NULL OR strpos(lower(coalesce(u."User_LastName", '')), lower($1->>'LastName')) > 0) AND ($1->>'Phone' IS NULL OR strpos(lower(coalesce(u."User_OffPhone", '')), lower($1->>'Phone')) > 0) AND ($1->>'Comment' IS NULL OR strpos(lower(coalesce(u."User_Comment", '')), lower($1->>'Comment')) > 0) AND ($1->>'DepartmentId' IS NULL OR m."Key2" = ($1->>'DepartmentId')::integer) AND ($1->>'RoleId' IS NULL OR u."GroupId" = ($1->>'RoleId')::integer) AND ($1->>'Status' IS NULL OR u."User_IsActive" = (($1->>'Status')::integer = 1)) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT u."IsDeleted")$q$,
+        jsonb_build_object('UserName', "UserName", 'FirstName', "FirstName", 'LastName', "LastName", 'Phone', "Phone", 'Comment', "Comment", 'DepartmentId', "DepartmentId", 'RoleId', "RoleId", 'Status', "Status", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'User_LastName'), "OrderDirection")
+$$;
+
+-- qvReportUserExpenditureByCompany: each user the filters pick by each company it spent with (filters as in the reports above).
+CREATE FUNCTION "qvReportUserExpenditureByCompany_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "UserName" varchar DEFAULT NULL, "FirstName" varchar DEFAULT NULL, "LastName" varchar DEFAULT NULL, "Phone" varchar DEFAULT NULL, "Comment" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "RoleId" integer DEFAULT NULL, "Status" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT u."User_Id" AS "User_ID", u."User_EmailId", u."User_FirstName", u."User_LastName", g."Name", NULL::numeric AS "Limit", NULL::numeric AS "PeriodicLimit", NULL::numeric AS "TransactionLimit", d."Name" AS "Department_Name", d."Code" AS "Department_Code", d."Location" AS "Department_Location", c2."Name" AS "Company_Name", c2."Code" AS "Company_Code", c2."Phone" AS "Company_Phone", c2."Email" AS "Company_EMail", c2."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", m."TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12"
+        FROM "User_Master" u LEFT JOIN "Department" d ON d."Id" = u."User_Dept" LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Group" g ON g."Id" = u."GroupId"
+        JOIN "qvExpenditure_Months"('User', 'Company', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, NULL) m ON m."Key" = u."User_Id"
+        LEFT JOIN "Company" c2 ON c2."Id" = m."Key2"
+        WHERE NOT u."IsSystem" AND ($1->>'UserName' IS NULL OR strpos(lower(coalesce(u."User_EmailId", '')), lower($1->>'UserName')) > 0) AND ($1->>'FirstName' IS NULL OR strpos(lower(coalesce(u."User_FirstName", '')), lower($1->>'FirstName')) > 0) AND ($1->>'LastName' IS NULL OR strpos(lower(coalesce(u."User_LastName", '')), lower($1->>'LastName')) > 0) AND ($1->>'Phone' IS NULL OR strpos(lower(coalesce(u."User_OffPhone", '')), lower($1->>'Phone')) > 0) AND ($1->>'Comment' IS NULL OR strpos(lower(coalesce(u."User_Comment", '')), lower($1->>'Comment')) > 0) AND ($1->>'CompanyId' IS NULL OR m."Key2" = ($1->>'CompanyId')::integer) AND ($1->>'RoleId' IS NULL OR u."GroupId" = ($1->>'RoleId')::integer) AND ($1->>'Status' IS NULL OR u."User_IsActive" = (($1->>'Status')::integer = 1)) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT u."IsDeleted")$q$,
+        jsonb_build_object('UserName', "UserName", 'FirstName', "FirstName", 'LastName', "LastName", 'Phone', "Phone", 'Comment', "Comment", 'CompanyId', "CompanyId", 'RoleId', "RoleId", 'Status', "Status", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'User_LastName'), "OrderDirection")
+$$;
+
+-- qvReportDepartmentExpenditureBySupplier: each department the filters pick by each supplier it spent with (filters as in the reports above).
+CREATE FUNCTION "qvReportDepartmentExpenditureBySupplier_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "Location" varchar DEFAULT NULL, "AccountLimit" numeric DEFAULT NULL, "Status" integer DEFAULT NULL, "SupplierId" integer DEFAULT NULL, "ParentDepartmentId" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT d."Id" AS "Department_ID", d."Name" AS "Department_Name", d."Code" AS "Department_Code", d."Location" AS "Department_Location", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", s2."Name" AS "Supplier_Name", s2."Code" AS "Supplier_Code", NULL::numeric AS "TransactionLimit", NULL::numeric AS "LowerLimit", NULL::numeric AS "Limit", d."FinancialPeriodType" AS "CurrentFinancialPeriodType", NULL::numeric AS "MonthlyLimit01", NULL::numeric AS "MonthlyLimit02", NULL::numeric AS "MonthlyLimit03", NULL::numeric AS "MonthlyLimit04", NULL::numeric AS "MonthlyLimit05", NULL::numeric AS "MonthlyLimit06", NULL::numeric AS "MonthlyLimit07", NULL::numeric AS "MonthlyLimit08", NULL::numeric AS "MonthlyLimit09", NULL::numeric AS "MonthlyLimit10", NULL::numeric AS "MonthlyLimit11", NULL::numeric AS "MonthlyLimit12", m."TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12"
+        FROM "Department" d LEFT JOIN "Company" c ON c."Id" = d."CompanyId"
+        JOIN "qvExpenditure_Months"('Department', 'Supplier', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, NULL) m ON m."Key" = d."Id"
+        LEFT JOIN "Supplier" s2 ON s2."Id" = m."Key2"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(d."Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(d."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'CompanyId' IS NULL OR d."CompanyId" = ($1->>'CompanyId')::integer) AND ($1->>'Location' IS NULL OR strpos(lower(coalesce(d."Location", '')), lower($1->>'Location')) > 0) AND ($1->>'Status' IS NULL OR d."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'SupplierId' IS NULL OR m."Key2" = ($1->>'SupplierId')::integer) AND ($1->>'ParentDepartmentId' IS NULL OR d."ParentId" = ($1->>'ParentDepartmentId')::integer) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT d."IsDeleted")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'CompanyId', "CompanyId", 'Location', "Location", 'AccountLimit', "AccountLimit", 'Status', "Status", 'SupplierId', "SupplierId", 'ParentDepartmentId', "ParentDepartmentId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Department_Name'), "OrderDirection")
+$$;
+
+-- qvReportCompanyExpenditureBySupplier: each company the filters pick by each supplier it spent with (filters as in the reports above).
+CREATE FUNCTION "qvReportCompanyExpenditureBySupplier_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "Address" varchar DEFAULT NULL, "Phone" varchar DEFAULT NULL, "Status" integer DEFAULT NULL, "SupplierId" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT c."Id" AS "Company_ID", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", c."StartOfFinancialYear" AS "StartOfCurrentFinancialYear", s2."Name" AS "Supplier_Name", s2."Code" AS "Supplier_Code", m."TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12"
+        FROM "Company" c
+        JOIN "qvExpenditure_Months"('Company', 'Supplier', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, NULL) m ON m."Key" = c."Id"
+        LEFT JOIN "Supplier" s2 ON s2."Id" = m."Key2"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(c."Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(c."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'Address' IS NULL OR strpos(lower(coalesce(c."Address", '')), lower($1->>'Address')) > 0) AND ($1->>'Phone' IS NULL OR strpos(lower(coalesce(c."Phone", '')), lower($1->>'Phone')) > 0) AND ($1->>'Status' IS NULL OR c."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'SupplierId' IS NULL OR m."Key2" = ($1->>'SupplierId')::integer) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT c."IsDeleted")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'Address', "Address", 'Phone', "Phone", 'Status', "Status", 'SupplierId', "SupplierId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Company_Name'), "OrderDirection")
+$$;
+
+-- qvReportItemExpenditureByDepartment: each item the filters pick by each department it spent with (filters as in the reports above).
+CREATE FUNCTION shared."qvReportItemExpenditureByDepartment_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "Status" integer DEFAULT NULL, "SupplierId" integer DEFAULT NULL, "Description" varchar DEFAULT NULL, "CategoryId" integer DEFAULT NULL, "DepartmentId" integer DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT i."Item_ID", i."Item_Name", d2."Name" AS "Department_Name", d2."Code" AS "Department_Code", c2."Name" AS "Company_Name", g."Name" AS "Category_Name", g."Code" AS "Category_Code", m."TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12"
+        FROM "Item" i LEFT JOIN "Category" g ON g."Id" = (SELECT min(ic."CategoryId") FROM "ItemCategory" ic WHERE ic."ItemId" = i."Item_ID")
+        JOIN "qvExpenditure_Months"('Item', 'Department', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, ($1->>'SupplierId')::integer) m ON m."Key" = i."Item_ID"
+        LEFT JOIN "Department" d2 ON d2."Id" = m."Key2" LEFT JOIN "Company" c2 ON c2."Id" = d2."CompanyId"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(i."Item_Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(i."Item_Name", '')), lower($1->>'Name')) > 0) AND ($1->>'Status' IS NULL OR i."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'Description' IS NULL OR strpos(lower(coalesce(i."Item_Description", '')), lower($1->>'Description')) > 0) AND ($1->>'CategoryId' IS NULL OR EXISTS (SELECT 1 FROM "ItemCategory" ic WHERE ic."ItemId" = i."Item_ID" AND ic."CategoryId" = ($1->>'CategoryId')::integer)) AND ($1->>'DepartmentId' IS NULL OR m."Key2" = ($1->>'DepartmentId')::integer) AND ($1->>'CompanyId' IS NULL OR d2."CompanyId" = ($1->>'CompanyId')::integer) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT i."IsDelete")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'Status', "Status", 'SupplierId', "SupplierId", 'Description', "Description", 'CategoryId', "CategoryId", 'DepartmentId', "DepartmentId", 'CompanyId', "CompanyId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Item_Name'), "OrderDirection")
+$$;
+
+-- qvReportItemExpenditureByCompany: each item the filters pick by each company it spent with (filters as in the reports above).
+CREATE FUNCTION shared."qvReportItemExpenditureByCompany_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "Status" integer DEFAULT NULL, "SupplierId" integer DEFAULT NULL, "Description" varchar DEFAULT NULL, "CategoryId" integer DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT i."Item_ID", i."Item_Name", c2."Code" AS "Company_Code", c2."Name" AS "Company_Name", g."Name" AS "Category_Name", g."Code" AS "Category_Code", m."TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12"
+        FROM "Item" i LEFT JOIN "Category" g ON g."Id" = (SELECT min(ic."CategoryId") FROM "ItemCategory" ic WHERE ic."ItemId" = i."Item_ID")
+        JOIN "qvExpenditure_Months"('Item', 'Company', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, ($1->>'SupplierId')::integer) m ON m."Key" = i."Item_ID"
+        LEFT JOIN "Company" c2 ON c2."Id" = m."Key2"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(i."Item_Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(i."Item_Name", '')), lower($1->>'Name')) > 0) AND ($1->>'Status' IS NULL OR i."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'Description' IS NULL OR strpos(lower(coalesce(i."Item_Description", '')), lower($1->>'Description')) > 0) AND ($1->>'CategoryId' IS NULL OR EXISTS (SELECT 1 FROM "ItemCategory" ic WHERE ic."ItemId" = i."Item_ID" AND ic."CategoryId" = ($1->>'CategoryId')::integer)) AND ($1->>'CompanyId' IS NULL OR m."Key2" = ($1->>'CompanyId')::integer) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT i."IsDelete")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'Status', "Status", 'SupplierId', "SupplierId", 'Description', "Description", 'CategoryId', "CategoryId", 'CompanyId', "CompanyId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Item_Name'), "OrderDirection")
+$$;
+
+-- qvReportCategoryExpenditureByDepartment: each category the filters pick by each department it spent with (filters as in the reports above).
+CREATE FUNCTION "qvReportCategoryExpenditureByDepartment_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "DepartmentId" integer DEFAULT NULL, "Status" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT g."Id" AS "ID", g."Name", g."Code", d2."Name" AS "Department_Name", d2."Code" AS "Department_Code", d2."Location" AS "Department_Location", c2."Name" AS "Company_Name", c2."Code" AS "Company_Code", m."TotalExpenditure", coalesce(m."E01", 0) AS "MExp01", coalesce(m."E02", 0) AS "MExp02", coalesce(m."E03", 0) AS "MExp03", coalesce(m."E04", 0) AS "MExp04", coalesce(m."E05", 0) AS "MExp05", coalesce(m."E06", 0) AS "MExp06", coalesce(m."E07", 0) AS "MExp07", coalesce(m."E08", 0) AS "MExp08", coalesce(m."E09", 0) AS "MExp09", coalesce(m."E10", 0) AS "MExp10", coalesce(m."E11", 0) AS "MExp11", coalesce(m."E12", 0) AS "MExp12"
+        FROM "Category" g
+        JOIN "qvExpenditure_Months"('Category', 'Department', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, NULL) m ON m."Key" = g."Id"
+        LEFT JOIN "Department" d2 ON d2."Id" = m."Key2" LEFT JOIN "Company" c2 ON c2."Id" = d2."CompanyId"
+        WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(g."Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(g."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'DepartmentId' IS NULL OR m."Key2" = ($1->>'DepartmentId')::integer) AND ($1->>'Status' IS NULL OR g."IsActive" = (($1->>'Status')::integer = 1)) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT g."IsDeleted")$q$,
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'DepartmentId', "DepartmentId", 'Status', "Status", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Name'), "OrderDirection")
+$$;
+
+-- qvReportChargeToExpenditureByDepartment: each chargeto the filters pick by each department it spent with (filters as in the reports above).
+CREATE FUNCTION shared."qvReportChargeToExpenditureByDepartment_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "Name" varchar DEFAULT NULL, "Status" integer DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "Description" varchar DEFAULT NULL, "DepartmentId" integer DEFAULT NULL, "DeliveryLocationID" integer DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "From" timestamp DEFAULT NULL, "To" timestamp DEFAULT NULL, "UserID" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT t."Name" AS "Charge_Name", t."Description", t."Id" AS "Charge_ID", d2."Id" AS "Department_ID", d2."Name" AS "Department_Name", d2."Code" AS "Department_Code", d2."Location" AS "Department_Location", c."Id" AS "Company_ID", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c2."Name" AS "DepartmentCompany_Name", c2."Code" AS "DepartmentCompany_Code", m."TotalExpenditure", coalesce(m."E01", 0) AS "MonthlyExpenditure01", coalesce(m."E02", 0) AS "MonthlyExpenditure02", coalesce(m."E03", 0) AS "MonthlyExpenditure03", coalesce(m."E04", 0) AS "MonthlyExpenditure04", coalesce(m."E05", 0) AS "MonthlyExpenditure05", coalesce(m."E06", 0) AS "MonthlyExpenditure06", coalesce(m."E07", 0) AS "MonthlyExpenditure07", coalesce(m."E08", 0) AS "MonthlyExpenditure08", coalesce(m."E09", 0) AS "MonthlyExpenditure09", coalesce(m."E10", 0) AS "MonthlyExpenditure10", coalesce(m."E11", 0) AS "MonthlyExpenditure11", coalesce(m."E12", 0) AS "MonthlyExpenditure12"
+        FROM "ChargeTo" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"
+        JOIN "qvExpenditure_Months"('ChargeTo', 'Department', ($1->>'Now')::timestamp, ($1->>'Offset')::integer, ($1->>'From')::timestamp,
+            ($1->>'To')::timestamp, NULL, NULL) m ON m."Key" = t."Id"
+        LEFT JOIN "Department" d2 ON d2."Id" = m."Key2" LEFT JOIN "Company" c2 ON c2."Id" = d2."CompanyId"
+        WHERE ($1->>'Name' IS NULL OR strpos(lower(coalesce(t."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'Status' IS NULL OR t."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'CompanyId' IS NULL OR t."CompanyId" = ($1->>'CompanyId')::integer) AND ($1->>'Description' IS NULL OR strpos(lower(coalesce(t."Description", '')), lower($1->>'Description')) > 0) AND ($1->>'DepartmentId' IS NULL OR m."Key2" = ($1->>'DepartmentId')::integer) AND ($1->>'DeliveryLocationID' IS NULL OR t."DeliveryLocationId" = ($1->>'DeliveryLocationID')::integer) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT t."IsDeleted")$q$,
+        jsonb_build_object('Name', "Name", 'Status', "Status", 'CompanyId', "CompanyId", 'Description', "Description", 'DepartmentId', "DepartmentId", 'DeliveryLocationID', "DeliveryLocationID", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Charge_Name'), "OrderDirection")
+$$;
+
+-- qvReportOrdersInvoiceStatus: each approved order (Unsent to ClosedIncomplete, not deleted) with
+-- each invoice against its lines (one row without invoice columns when there is none), what is invoiced
+-- against the order in all and what is not; text filters match a part in any case (RequestedBy and
+-- ApprovedBy a user's name), OrderDateFrom/To the authorisation day, ValueFrom/To the order total.
+CREATE FUNCTION "qvReportOrdersInvoiceStatus_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "UserID" integer DEFAULT NULL,
+    "InvoiceNumber" varchar DEFAULT NULL, "SupplierName" varchar DEFAULT NULL, "OrderNumber" varchar DEFAULT NULL, "OrderDateFrom" timestamp DEFAULT NULL,
+    "OrderDateTo" timestamp DEFAULT NULL, "DepartmentName" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "DeliveryLocationName" varchar DEFAULT NULL,
+    "RequestedBy" varchar DEFAULT NULL, "ValueFrom" numeric DEFAULT NULL, "ValueTo" numeric DEFAULT NULL, "ApprovedBy" varchar DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"($q$SELECT o."Purchase_Request_Order_ID", o."PO_No", coalesce(s."Name", o."Supplier_Name") AS "Supplier_Name",
+            coalesce(s."Code", o."Supplier_Code") AS "Supplier_Code", coalesce(d."Name", o."Department_Name") AS "Department_Name", d."Code" AS "Department_Code",
+            c."Name" AS "Company_Name", coalesce(c."Code", o."Company_Code") AS "Company_Code", o."Delivery_Name",
+            coalesce(o."Authorized_Date", o."Requested_Date") AS "POAuthorizedDate", o."Comments", o."SupplierComments",
+            to_char(coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date"), 'YYYY-MM') AS "BudgetMonth", cu."Symbol" AS "Currency_Symbol",
+            cu."ThreeLetterCode", o."Order_total" AS "OrderTotal", coalesce(t.invoiced, 0) AS "Invoiced", o."Order_total" - coalesce(t.invoiced, 0) AS "Uninvoiced",
+            v."Number" AS "InvoiceNumber", v."Date" AS "InvoiceDate", v."Total" - v."Tax" AS "InvoiceNetTotal", v."Tax" AS "InvoiceTax", v."Total" AS "InvoiceTotal",
+            v."DueDate", v."ApprovalStatus", trim(concat(ua."User_FirstName", ' ', ua."User_LastName")) AS "AuthorizedBy", v."AuthorizedDate" AS "InvoiceAuthorizedDate",
+            trim(concat(ur."User_FirstName", ' ', ur."User_LastName")) AS "RejectedBy", v."RejectedDate",
+            trim(concat(uf."User_FirstName", ' ', uf."User_LastName")) AS "ForwardedTo", v."ForwardedDate", v."PostedStatus", v."PostingDate", v."Notes",
+            o."Purchase_Request_Order_ID" AS "Id"
+        FROM "Purchase_Request_Order" o
+        LEFT JOIN "Supplier" s ON s."Id" = o."Supplier_ID"
+        LEFT JOIN "Department" d ON d."Id" = o."Department_ID"
+        LEFT JOIN "Company" c ON c."Id" = o."Company_ID"
+        LEFT JOIN "Currency" cu ON cu."Id" = o."OrderCurrencyId"
+        LEFT JOIN LATERAL (SELECT sum(round(ii."Quantity" * ii."Price" * (1 - ii."Discount" / 100), 2)) AS invoiced
+            FROM "InvoiceItem" ii JOIN "Invoice" iv ON iv."Id" = ii."InvoiceId" AND NOT iv."IsDeleted"
+            JOIN "PurchaseRequestOrderItem" i ON i."Id" = ii."PurchaseRequestOrderItemId" WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") t ON true
+        LEFT JOIN "Invoice" v ON NOT v."IsDeleted" AND v."Id" IN (SELECT ii."InvoiceId" FROM "InvoiceItem" ii
+            JOIN "PurchaseRequestOrderItem" i ON i."Id" = ii."PurchaseRequestOrderItemId" WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID")
+        LEFT JOIN "User_Master" ua ON ua."User_Id" = v."AuthorizedBy"
+        LEFT JOIN "User_Master" ur ON ur."User_Id" = v."RejectedBy"
+        LEFT JOIN "User_Master" uf ON uf."User_Id" = v."ForwardedTo"
+        WHERE NOT o."IsDeleted" AND o."Status" IN (4, 5, 6, 7, 8)
+            AND ($1->>'InvoiceNumber' IS NULL OR strpos(lower(coalesce(v."Number", '')), lower($1->>'InvoiceNumber')) > 0)
+            AND ($1->>'SupplierName' IS NULL OR strpos(lower(coalesce(s."Name", o."Supplier_Name", '')), lower($1->>'SupplierName')) > 0)
+            AND ($1->>'OrderNumber' IS NULL OR strpos(lower(coalesce(o."PO_No", '')), lower($1->>'OrderNumber')) > 0)
+            AND ($1->>'OrderDateFrom' IS NULL OR coalesce(o."Authorized_Date", o."Requested_Date") >= ($1->>'OrderDateFrom')::date)
+            AND ($1->>'OrderDateTo' IS NULL OR coalesce(o."Authorized_Date", o."Requested_Date") < ($1->>'OrderDateTo')::date + 1)
+            AND ($1->>'DepartmentName' IS NULL OR strpos(lower(coalesce(d."Name", o."Department_Name", '')), lower($1->>'DepartmentName')) > 0)
+            AND ($1->>'CompanyId' IS NULL OR o."Company_ID" = ($1->>'CompanyId')::integer)
+            AND ($1->>'DeliveryLocationName' IS NULL OR strpos(lower(coalesce(o."Delivery_Name", '')), lower($1->>'DeliveryLocationName')) > 0)
+            AND ($1->>'RequestedBy' IS NULL OR strpos(lower(concat_ws(' ', o."Requested_First_Name", o."Requested_Last_Name")), lower($1->>'RequestedBy')) > 0)
+            AND ($1->>'ValueFrom' IS NULL OR o."Order_total" >= ($1->>'ValueFrom')::numeric)
+            AND ($1->>'ValueTo' IS NULL OR o."Order_total" <= ($1->>'ValueTo')::numeric)
+            AND ($1->>'ApprovedBy' IS NULL OR strpos(lower(concat_ws(' ', o."Authorized_First_Name", o."Authorized_Last_Name")), lower($1->>'ApprovedBy')) > 0)$q$,
+        jsonb_build_object('InvoiceNumber', "InvoiceNumber", 'SupplierName', "SupplierName", 'OrderNumber', "OrderNumber", 'OrderDateFrom', "OrderDateFrom",
+            'OrderDateTo', "OrderDateTo", 'DepartmentName', "DepartmentName", 'CompanyId', "CompanyId", 'DeliveryLocationName', "DeliveryLocationName",
+            'RequestedBy', "RequestedBy", 'ValueFrom', "ValueFrom", 'ValueTo', "ValueTo", 'ApprovedBy', "ApprovedBy"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'Purchase_Request_Order_ID'), "OrderDirection")
 $$;

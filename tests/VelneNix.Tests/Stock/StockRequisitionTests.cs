@@ -5,6 +5,8 @@ using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Tests.FleetAndShipments;
 using VelneNix.Tests.Shared;
 using Xunit;
+using Owner = VelneNix.Enterprise.BusinessLayer.Objects.Stock.Filter;
+using Queue = VelneNix.Enterprise.BusinessLayer.Objects.StockRequisition.QueueStatus;
 using Result = VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition.ApproveValidationResult;
 using Status = VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition.StockRequisitionStatus;
 using Type = VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition.StockRequisitionType;
@@ -32,33 +34,215 @@ namespace VelneNix.Tests.Stock
         }
 
         [Fact]
-        public void PersonalOrderIsSavedAndApproved()
+        public void PersonalOrderAsksTheStoreForTheRequestersStock()
         {
             var requisition = SavedAndAuthorised(Type.Personal);
-            Assert.Equal(Status.Unsent, requisition.Status);
+
+            Assert.Equal((Status.Unsent, Queue.Completed), (requisition.Status, requisition.StockQueueStatus));
+            var mine = world.Holding(Owner.ByUser, world.Requester.Id);
+            var store = world.Holding(Owner.ByLocation, world.Location.Id);
+            Assert.Equal((0m, 4m, 0m), mine[world.Bolts.Id]);
+            Assert.Equal((0m, 0m, 6m), store[world.Nuts.Id]);
         }
 
         [Fact]
-        public void DepartmentOrderIsSavedAndApproved()
+        public void DepartmentOrderAsksTheStoreForTheDepartmentsStock()
         {
             var requisition = SavedAndAuthorised(Type.Department);
+
             Assert.Equal(Status.Unsent, requisition.Status);
+            Assert.Equal((0m, 6m, 0m), world.Holding(Owner.ByDepartment, world.Department.Id)[world.Nuts.Id]);
+            Assert.Equal((0m, 0m, 4m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id]);
         }
 
         [Fact]
-        public void MoveStockOrderIsSavedAndApproved()
+        public void MoveStockOrderAsksTheStoreForTheYardsStock()
         {
             var requisition = SavedAndAuthorised(Type.Location2Location);
+
             Assert.Equal(Status.Unsent, requisition.Status);
+            Assert.Equal((0m, 4m, 0m), world.Holding(Owner.ByLocation, world.Yard.Id)[world.Bolts.Id]);
+            Assert.Equal((0m, 0m, 4m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id]);
         }
 
         [Fact]
-        public void GoodsIntakeIsSavedAndApproved()
+        public void GoodsIntakePutsTheItemsInTheStore()
         {
-            var intake = world.New(Type.GoodsIntake, (world.Bolts, 40), (world.Nuts, 60));
-            intake.DeliveryLocationId = world.Location.Id;
-            var requisition = Authorised(intake);
-            Assert.Equal(Status.Closed, requisition.Status);
+            world.Intake();
+
+            var store = world.Holding(Owner.ByLocation, world.Location.Id);
+            Assert.Equal((40m, 0m, 0m), store[world.Bolts.Id]);
+            Assert.Equal((60m, 0m, 0m), store[world.Nuts.Id]);
+        }
+
+        [Fact]
+        public void WriteOffTakesTheItemsOutOfTheirBatch()
+        {
+            world.Intake();
+            var bolts = world.Batch(world.Bolts);
+            var writeOff = world.New(Type.WriteOff, (world.Bolts, 15));
+            StockWorld.TakenFrom(writeOff, bolts);
+            var requisition = Authorised(writeOff);
+
+            Assert.Equal((Status.Closed, Queue.Completed), (requisition.Status, requisition.StockQueueStatus));
+            Assert.Equal((25m, 0m, 0m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id]);
+            Assert.Equal(25m, world.Batch(world.Bolts).Quantity);
+        }
+
+        [Fact]
+        public void RequisitionForwardedToTheStepsApproverIsApprovedByThem()
+        {
+            var saved = world.Saved(world.Requester, world.New(Type.Personal, (world.Bolts, 2)));
+            var requisition = world.Load(world.Requester, saved.Id);
+            var step = requisition.GetNextApprovalRuleStep(null);
+            requisition.CurrentApprovalRuleStepId = step.Id;
+            var approver = Assert.Single(requisition.GetApprovers());
+            Assert.Equal(world.Approver.Id, approver.Id);
+            requisition.AddForwardForApproval(new SlStockRequisitionApproval
+            {
+                StockRequisitionId = saved.Id, UserId = approver.Id, UserEmail = approver.Email, UserFullName = approver.FullName, ApprovalRuleStepId = step.Id, StepNumber = step.StepNumber,
+                Status = SlStockRequisitionApproval.ApprovalStatus.Forwarded, ApprovalType = SlApprovalRule.ApprovalRuleType.Generic, Date = System.DateTime.UtcNow,
+            });
+
+            Assert.Equal(SlStockRequisition.ForwardValidationResult.Success, requisition.Forward(out var messages, "Needed this week", SlApprovalRule.ApprovalRuleType.Generic));
+
+            Assert.Equal(Status.Forwarded, world.Load(world.Approver, saved.Id).Status);
+            Assert.Contains("Subject: StockRequisitionRequest_Message_Subject", Mail.WaitFor(world.Approver.Email));
+            var result = world.Load(world.Approver, saved.Id).Approve(out messages);
+            Assert.True(result == Result.Authorize, result + ": " + world.Report(messages));
+            var approvals = world.Load(world.Approver, saved.Id).GetApprovals(true);
+            Assert.Equal(new[] { (world.Approver.Id, SlStockRequisitionApproval.ApprovalStatus.Approved) }, approvals.Select(a => (a.UserId, a.Status)));
+            Assert.Contains("Subject: StockRequisitionAuthorisation_Message_Subject", Mail.WaitFor(world.Requester.Email));
+        }
+
+        [Fact]
+        public void RejectedRequisitionTellsTheRequesterWhy()
+        {
+            var saved = world.Saved(world.Requester, world.New(Type.Department, (world.Nuts, 3)));
+
+            var rejected = world.Load(world.Approver, saved.Id).Reject(out var messages, "Use the old stock");
+            Assert.True(rejected == Result.Success, rejected + ": " + world.Report(messages));
+
+            var requisition = world.Load(world.Approver, saved.Id);
+            Assert.Equal((Status.RejectedStockRequisition, world.Approver.Id), (requisition.Status, requisition.RejectedById));
+            Assert.Contains("Subject: StockRequisitionRejection_Message_Subject", Mail.WaitFor(world.Requester.Email));
+            // A rejected requisition is approved no more.
+            Assert.Equal(Result.StatusNotCorrect, world.Load(world.Approver, saved.Id).Approve(out messages));
+        }
+
+        [Fact]
+        public void AuthorisedOrderIsClosedIncompleteAndReopened()
+        {
+            var id = SavedAndAuthorised(Type.Personal).Id;
+            var requisition = world.Load(world.Approver, id);
+            requisition.LoadLinkedData();
+
+            Assert.True(requisition.Close("Not needed any more"));
+            Assert.Equal(Status.ClosedIncomplete, world.Load(world.Approver, id).Status);
+            requisition = world.Load(world.Approver, id);
+            requisition.LoadLinkedData();
+            Assert.True(requisition.Reopen("Needed after all"));
+            Assert.Equal(Status.Unsent, world.Load(world.Approver, id).Status);
+            Assert.False(world.Load(world.Approver, id).Reopen("Twice"));
+        }
+
+        [Fact]
+        public void CancelledOrderGivesBackWhatItAskedFor()
+        {
+            var id = SavedAndAuthorised(Type.Personal).Id;
+
+            Assert.True(world.Load(world.Requester, id).Cancel("Found some", out var messages), world.Report(messages));
+
+            var requisition = world.Load(world.Requester, id);
+            Assert.Equal((Status.Cancelled, Queue.Completed), (requisition.Status, requisition.StockQueueStatus));
+            Assert.Equal((0m, 0m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Bolts.Id]);
+            Assert.Equal((0m, 0m, 0m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Nuts.Id]);
+            Assert.False(world.Load(world.Requester, id).Cancel("Again", out messages));
+        }
+
+        [Fact]
+        public void PersonalReturnPutsTheUsersItemsBackInTheStore()
+        {
+            var held = world.Holds(Owner.ByUser, world.Requester.Id, world.Bolts, 5);
+            var giveBack = world.New(Type.PersonalReturn, (world.Bolts, 2));
+            giveBack.DeliveryLocationId = world.Location.Id;
+            StockWorld.TakenFrom(giveBack, held);
+
+            var requisition = Authorised(giveBack);
+
+            Assert.Equal(Queue.Completed, requisition.StockQueueStatus);
+            Assert.Equal(3m, world.Holding(Owner.ByUser, world.Requester.Id)[world.Bolts.Id].Actual);
+            Assert.Equal(2m, world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id].Actual);
+        }
+
+        [Fact]
+        public void DepartmentReturnPutsTheDepartmentsItemsBackInTheStore()
+        {
+            var held = world.Holds(Owner.ByDepartment, world.Department.Id, world.Nuts, 10);
+            var giveBack = world.New(Type.DepartmentReturn, (world.Nuts, 10));
+            giveBack.DeliveryLocationId = world.Location.Id;
+            StockWorld.TakenFrom(giveBack, held);
+
+            Authorised(giveBack);
+
+            Assert.Equal(0m, world.Holding(Owner.ByDepartment, world.Department.Id)[world.Nuts.Id].Actual);
+            Assert.Equal(10m, world.Holding(Owner.ByLocation, world.Location.Id)[world.Nuts.Id].Actual);
+        }
+
+        [Fact]
+        public void RequisitionIsRefusedToWhoeverMayNotAddOrApproveIt()
+        {
+            var outsider = FleetData.NewUser("Olga", departmentId: world.Department.Id);
+            FleetData.ActAs(outsider);
+            var refused = world.New(Type.Personal, (world.Bolts, 1));
+            Assert.False(refused.Save(out var messages));
+            Assert.Contains("Save_Error_Message", messages);
+
+            var saved = world.Saved(world.Requester, world.New(Type.Personal, (world.Bolts, 1)));
+            Assert.Equal(Result.HasNoApprovalRights, world.Load(outsider, saved.Id).Approve(out messages));
+            Assert.Equal(Result.HasNoApprovalRights, world.Load(world.Requester, saved.Id).Approve(out messages));
+            Assert.Equal(Result.Authorize, world.Load(world.Approver, saved.Id).Approve(out messages));
+            Assert.Equal(Result.StatusNotCorrect, world.Load(world.Approver, saved.Id).Approve(out messages));
+            Assert.Contains("Approve_StatusNotCorrect_Message", messages);
+        }
+
+        [Fact]
+        public void WriteOffOfMoreThanTheBatchHoldsMovesNothing()
+        {
+            world.Intake();
+            var writeOff = world.New(Type.WriteOff, (world.Bolts, 41));
+            StockWorld.TakenFrom(writeOff, world.Batch(world.Bolts));
+
+            var requisition = Authorised(writeOff);
+
+            Assert.Equal(Queue.Error, requisition.StockQueueStatus);
+            Assert.Equal(40m, world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id].Actual);
+            var log = new StockQueueDocumentTransactionLogCollection();
+            log.Load();
+            Assert.Contains(log, entry => entry.ObjectId == requisition.Id && !entry.IsValid && entry.ErrorMessage == "StockQueue_QuantityNotInStock");
+        }
+
+        [Fact]
+        public void EditedOrderIsApprovedInPlaceOfTheOneItRevises()
+        {
+            var original = SavedAndAuthorised(Type.Personal).Id;
+
+            Assert.True(world.Load(world.Requester, original).Edit("Two more nuts", out var messages), world.Report(messages));
+            var revisionId = world.Load(world.Requester, original).EditPendingChangeId.Value;
+            var revision = world.Load(world.Requester, revisionId);
+            Assert.Equal((SlStockRequisition.StockRequisitionEditStatus.Pending, original), (revision.EditStatus, revision.EditParentId));
+            revision.GetRequisitionItems(true).Single(i => i.ItemId == world.Nuts.Id).Quantity = 8;
+            Assert.True(revision.Update(out messages), world.Report(messages));
+            // Only one change is pending at a time.
+            Assert.False(world.Load(world.Requester, original).Edit("Again", out messages));
+
+            var approved = world.Load(world.Approver, revisionId).Approve(out messages);
+            Assert.True(approved == Result.Authorize, approved + ": " + world.Report(messages));
+
+            Assert.Equal(Status.Historic, world.Load(world.Approver, original).Status);
+            Assert.Equal((Status.Unsent, Queue.Completed), (world.Load(world.Approver, revisionId).Status, world.Load(world.Approver, revisionId).StockQueueStatus));
+            Assert.Equal((0m, 8m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Nuts.Id]);
+            Assert.Equal((0m, 4m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Bolts.Id]);
         }
     }
 }
