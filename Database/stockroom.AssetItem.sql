@@ -54,7 +54,7 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
         s."Name" AS "Supplier_Name", it."HasIdentification" AS "HasIdentifier", it."HasExpirationDate", it."HasServiceDate",
         od."Name" AS "OwnerDepartmentName", concat_ws(' ', ou."User_FirstName", ou."User_LastName") AS "OwnerUserFullName",
         ud."Name" AS "UsageDepartmentName", uu."User_Id" AS "UsageUserId", concat_ws(' ', uu."User_FirstName", uu."User_LastName") AS "UsageUserFullName",
-        uud."Name" AS "UserUsageDepartmentName", l."Name" AS "LocationName", l."Address" AS "LocationAddress",
+        concat_ws(' ', uu."User_FirstName", uu."User_LastName") AS "UserFullName", uud."Name" AS "UserUsageDepartmentName", l."Name" AS "LocationName", l."Address" AS "LocationAddress",
         l."Name" AS "DeliveryLocation_Name", l."Address" AS "DeliveryLocation_Address", ls."Name" AS "LocationSectionName",
         ii."Id" AS "InstanceId", ii."Identifier", ii."ExpirationDate", ii."ServiceDate", ii."Information", ii."Booked" AS "InstanceBooked"
     FROM stockroom."AssetItem" t
@@ -89,5 +89,14 @@ LANGUAGE plpgsql AS $$
 BEGIN
     SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."qvAssets_Select"() || ' WHERE t."Id" = ($1->>''AssetItemId'')::integer',
         jsonb_build_object('AssetItemId', "AssetItemId")) p;
+END
+$$;
+
+CREATE FUNCTION stockroom."qvAssets_GetByMySearchParameters"("UserId" integer, "ProductName" text, "CategoryId" integer, "Attributes" text, "Identifier" text, "IncludeArchived" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."qvAssets_Select"() || ' WHERE uu."User_Id" = ($1->>''UserId'')::integer AND (($1->>''ProductName'')::text IS NULL OR it."Item_Name" ILIKE ''%'' || ($1->>''ProductName'')::text || ''%'') AND (($1->>''CategoryId'')::integer IS NULL OR EXISTS (SELECT 1 FROM "ItemCategory" ic WHERE ic."ItemId" = it."Item_ID" AND ic."CategoryId" = ($1->>''CategoryId'')::integer)) AND TRUE AND (($1->>''Identifier'')::text IS NULL OR ii."Identifier" ILIKE ''%'' || ($1->>''Identifier'')::text || ''%'') AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")',
+        jsonb_build_object('UserId', "UserId", 'ProductName', "ProductName", 'CategoryId', "CategoryId", 'Attributes', "Attributes", 'Identifier', "Identifier", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

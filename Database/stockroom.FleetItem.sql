@@ -60,7 +60,8 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
         od."Name" AS "OwnerDepartmentName", od."Name" AS "Department_Name", concat_ws(' ', ou."User_FirstName", ou."User_LastName") AS "OwnerUserFullName",
         ud."Name" AS "UsageDepartmentName", concat_ws(' ', uu."User_FirstName", uu."User_LastName") AS "UsageUserFullName",
         l."Name" AS "LocationName", l."Address" AS "LocationAddress", l."Code" AS "Index", ls."Name" AS "LocationSectionName",
-        ii."Id" AS "InstanceId", ii."Identifier", ii."Booked" AS "InstanceBooked",
+        ii."Id" AS "InstanceId", ii."Identifier", ii."Booked" AS "InstanceBooked", ii."ExpirationDate", ii."ServiceDate",
+        concat_ws(' ', uu."User_FirstName", uu."User_LastName") AS "UserFullName", uu."User_Id" AS "UsageUserId",
         (SELECT n."Number" FROM stockroom."FleetItemLicense" n WHERE n."FleetItemId" = t."Id"
             ORDER BY n."RegistrationDate" DESC NULLS LAST, n."Id" DESC LIMIT 1) AS "LicenseNumber"
     FROM stockroom."FleetItem" t
@@ -95,5 +96,14 @@ LANGUAGE plpgsql AS $$
 BEGIN
     SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."qvFleets_Select"() || ' WHERE ($1->>''UserId'')::integer IS NOT NULL AND t."Id" = ($1->>''FleetItemId'')::integer',
         jsonb_build_object('UserId', "UserId", 'FleetItemId', "FleetItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION stockroom."qvFleets_GetByMySearchParameters"("UserId" integer, "ProductName" text, "MakerName" text, "Identifier" text, "IncludeArchived" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."qvFleets_Select"() || ' WHERE uu."User_Id" = ($1->>''UserId'')::integer AND (($1->>''ProductName'')::text IS NULL OR it."Item_Name" ILIKE ''%'' || ($1->>''ProductName'')::text || ''%'') AND (($1->>''MakerName'')::text IS NULL OR m."Name" ILIKE ''%'' || ($1->>''MakerName'')::text || ''%'') AND (($1->>''Identifier'')::text IS NULL OR ii."Identifier" ILIKE ''%'' || ($1->>''Identifier'')::text || ''%'') AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")',
+        jsonb_build_object('UserId', "UserId", 'ProductName', "ProductName", 'MakerName', "MakerName", 'Identifier', "Identifier", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

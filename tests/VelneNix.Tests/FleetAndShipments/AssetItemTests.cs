@@ -45,6 +45,10 @@ namespace VelneNix.Tests.FleetAndShipments
             var view = Assert.Single(SlQvAssetsCollection.Load(new SlObjectCollectionDescriptor(), Admin.Id, null, null, null, null, serial, null, null, null, null, null, null, null, false));
             Assert.Equal((serial, department.Name, "driver Fleet"), (view.Identifier, view.OwnerDepartmentName, view.UsageUserFullName));
 
+            // It is among the assets of the user who uses it.
+            var mine = Assert.Single(SlQvAssetsMyCollection.Load(new SlObjectCollectionDescriptor(), user.Id, null, null, null, null, false));
+            Assert.Equal((serial, "driver Fleet"), (mine.Identifier, mine.UserFullName));
+
             // A new owner given to a saved asset is saved with it.
             loaded.Ownership = new SlAssetOwnership { UserId = owner.Id, IsActive = true };
             Assert.Equal(SlAssetItem.ValidationResult.Success, loaded.Save(out messages));
