@@ -269,5 +269,28 @@ namespace VelneNix.Tests.Stock
             Assert.Equal(new[] { 1, 2, 3 }, events.Select(e => e.EventOrder));
             Assert.Equal(SlStockRequisitionAuditTrail.StockRequisitionEvent.Created, events[0].Event);
         }
+
+        [Fact]
+        public void TwoStepRuleIsApprovedStepByStep()
+        {
+            var manager = FleetData.NewUser("Max", departmentId: world.Department.Id);
+            manager.UserPermissions = world.Approver.UserPermissions;
+            var workshop = new VelneNix.Enterprise.BusinessLayer.Objects.Department { Name = "Workshop " + world.Tag, Code = "W" + world.Tag, LocationId = world.Location.Id, IsActive = true };
+            Assert.True(workshop.Save());
+            FleetData.NewRule(VelneNix.Enterprise.BusinessLayer.Objects.ApprovalRule.Application.StockRoom,
+                VelneNix.Enterprise.BusinessLayer.Objects.ApprovalRule.ApprovalRuleObject.StockRequisition, workshop.Id, world.Approver, manager);
+            var form = world.New(Type.Personal, (world.Bolts, 2));
+            form.DepartmentId = workshop.Id;
+            var saved = world.Saved(world.Requester, form);
+
+            // The second step's approver cannot approve at the first.
+            Assert.Equal(Result.HasNoApprovalRights, world.Load(manager, saved.Id).Approve(out var messages));
+            Assert.Equal(Result.Success, world.Load(world.Approver, saved.Id).Approve(out messages));
+            var halfway = world.Load(world.Approver, saved.Id);
+            Assert.Equal((Status.Forwarded, 2), (halfway.Status, halfway.CurrentApprovalRuleStep.StepNumber));
+            Assert.Equal(Result.HasNoApprovalRights, world.Load(world.Approver, saved.Id).Approve(out messages));
+            Assert.Equal(Result.Authorize, world.Load(manager, saved.Id).Approve(out messages));
+            Assert.Equal(Status.Unsent, world.Load(manager, saved.Id).Status);
+        }
     }
 }
