@@ -214,6 +214,12 @@ namespace VelneNix.Tests.ItemsAndInvoices
             Assert.True(stored.Load());
             Assert.Equal(new[] { (order.OrderNumber, 208m) }, stored.GetItems(reload: true).Select(l => (l.PurchaseOrderNumber, l.Total)));
             Assert.Equal(208m, stored.GetGrossTotalByPONumber(order.OrderNumber));
+            var clerk = (User)User.CurrentUser;
+            Buyers.SignIn((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
+            Assert.True(stored.Approve(null, "Matches the order", out messages));
+            Assert.True(Buyers.Mailed(clerk.Email, "InvoiceAuthorisation_Message_Subject"));
+            Assert.True(stored.MarkAsPosted(out messages));
+            Buyers.SignIn(clerk);
 
             // 5 more makes 13 over: refused, and nothing of it stays.
             var beyond = InvoiceOf(world, order, 1m, 5m);
