@@ -131,3 +131,21 @@ BEGIN
         jsonb_build_object('UserId', "UserId", 'WONO', "WONO", 'RequestedById', "RequestedById", 'DepartmentId', "DepartmentId", 'CompanyId', "CompanyId", 'StatusId', "StatusId", 'ItemName', "ItemName", 'ItemComment', "ItemComment", 'RequestedDateFrom', "RequestedDateFrom", 'RequestedDateTo', "RequestedDateTo", 'RequestedDeliveryDateFrom', "RequestedDeliveryDateFrom", 'RequestedDeliveryDateTo', "RequestedDeliveryDateTo"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+CREATE FUNCTION "WorksOrder_GetMyApproved"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE EXISTS (SELECT 1 FROM "WorksOrderApproval" a WHERE a."WorksOrderId" = t."Id" AND a."UserId" = ($1->>''UserId'')::integer AND a."Status" = 1)',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION "WorksOrder_GetMyRejected"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE EXISTS (SELECT 1 FROM "WorksOrderApproval" a WHERE a."WorksOrderId" = t."Id" AND a."UserId" = ($1->>''UserId'')::integer AND a."Status" = 2)',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

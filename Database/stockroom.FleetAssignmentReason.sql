@@ -31,3 +31,12 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."FleetAssignmentReason" t WHERE t."Id" = "FleetAssignmentReason_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+CREATE FUNCTION stockroom."FleetAssignmentReason_GetByType"("Type" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetAssignmentReason" t' || ' WHERE t."Type" = ($1->>''Type'')::integer AND NOT t."IsDeleted"',
+        jsonb_build_object('Type', "Type"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Name'), "OrderDirection") p;
+END
+$$;

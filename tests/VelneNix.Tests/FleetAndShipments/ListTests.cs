@@ -26,9 +26,12 @@ namespace VelneNix.Tests.FleetAndShipments
         public void AssignmentSearchPagesByPersonStatusAndWhatTheUserMaySee()
         {
             var requester = NewFleetRequester(Unique("lister"));
-            var reason = new FleetAssignmentReason { Name = Unique("reason") };
+            var reason = new FleetAssignmentReason { Name = Unique("reason"), Type = FleetAssignment.FleetAssignmentType.Return };
             ActAs(requester);
             Assert.True(reason.Save());
+            // The reason is offered for returns, not for assignments.
+            Assert.Contains(reason.Id, SlFleetAssignmentReasonCollection.Load(Page(-1), SlFleetAssignmentReasonCollection.Filter.ByType, (int)FleetAssignment.FleetAssignmentType.Return).Select(r => r.Id));
+            Assert.DoesNotContain(reason.Id, SlFleetAssignmentReasonCollection.Load(Page(-1), SlFleetAssignmentReasonCollection.Filter.ByType, (int)FleetAssignment.FleetAssignmentType.Assignment)?.Select(r => r.Id) ?? new int[0]);
             var saved = Enumerable.Range(0, 3).Select(i =>
             {
                 var assignment = new SlFleetAssignment { ReasonId = reason.Id, RequestedById = requester.Id, DeliveryDate = DateTime.UtcNow,
