@@ -100,6 +100,11 @@ namespace VelneNix.Tests.FleetAndShipments
                 ActAs(NewUser("clerk"));
                 Assert.True(import.Forward(out messages, null, SlApprovalRule.ApprovalRuleType.Financial));
                 Assert.Equal(SlFleetImport.ApproveValidationResult.HasNoApprovalRights, import.Reject(out messages, "no"));
+                ActAs(Admin);
+                Assert.Equal(SlFleetImport.ApproveValidationResult.Success, import.Reject(out messages, "imported twice"));
+                var rejected = new SlFleetImport(import.Id);
+                Assert.True(rejected.Load());
+                Assert.Equal((SlFleetImport.FleetImportStatus.RejectedFleetImport, (int?)Admin.Id), (rejected.Status, rejected.RejectedById));
             }
             finally
             {
