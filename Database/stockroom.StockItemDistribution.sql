@@ -111,3 +111,66 @@ BEGIN
         jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- qvStockItemDistribution: the batches held at a stock's sections, what is free of each, their
+-- batch, item and the stock's owner, and the requisition they came in on. Run as dynamic SQL, so it may name the tables of files loaded later.
+CREATE FUNCTION stockroom."qvStockItemDistribution_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t."Id", t."Quantity" - t."BookedQuantity" AS "AvailableQuantity", t."BaseUOMBookedQuantity", t."BaseUOMId", t."BaseUOMQuantity",
+        b."BatchComment", b."BatchExpirationDate", b."BatchIdentifier", b."Quantity" AS "BatchQuantity", NULL::timestamp AS "BatchServiceDate",
+        t."BookedQuantity", (SELECT string_agg(c."Name", ', ') FROM "ItemCategory" ic JOIN "Category" c ON c."Id" = ic."CategoryId" WHERE ic."ItemId" = si."ItemId") AS "CategoryName",
+        coalesce(st."DepartmentId", u."User_Dept") AS "DepartmentId", d."Name" AS "DepartmentName", b."ExternalStockRequisitionItemId",
+        b."InitialDiscount" AS "InitalDiscount", b."InitialUnitPrice" AS "InitalUnitPrice", coalesce(a."IsIdentifierRequired", false) AS "IsIdentifierRequired",
+        coalesce(i."IsStockable", false) AS "IsStockable", t."ItemAccountId", a."Name" AS "ItemAccountName", i."Item_Description" AS "ItemDescription",
+        si."ItemId", i."Item_Name" AS "ItemName", st."LocationId", l."Name" AS "LocationName", t."LocationSectionId", i."MakerId", m."Name" AS "MakerName",
+        t."Quantity", b."ReceivedDate", r."RequisitionNumber", si."StockId", t."StockItemBatchId", b."StockItemBatchParentId", t."StockItemDistributionParentId",
+        t."StockItemId", ri."StockRequisitionId", b."ExternalStockRequisitionItemId" AS "StockRequisitionItemId", um."Symbol" AS "UnitOfMeasure",
+        b."UnitOfMeasureId", nullif(concat_ws(' ', u."User_FirstName", u."User_LastName"), '') AS "UserFullName", st."UserId"
+    FROM stockroom."StockItemDistribution" t JOIN stockroom."StockItem" si ON si."Id" = t."StockItemId" JOIN stockroom."Stock" st ON st."Id" = si."StockId"
+        LEFT JOIN stockroom."StockItemBatch" b ON b."Id" = t."StockItemBatchId" LEFT JOIN "Item" i ON i."Item_ID" = si."ItemId"
+        LEFT JOIN "ItemAccount" a ON a."Id" = t."ItemAccountId" LEFT JOIN "ItemMaker" m ON m."Id" = i."MakerId"
+        LEFT JOIN "DeliveryLocation" l ON l."Id" = st."LocationId" LEFT JOIN "User_Master" u ON u."User_Id" = st."UserId"
+        LEFT JOIN "Department" d ON d."Id" = coalesce(st."DepartmentId", u."User_Dept") LEFT JOIN "UnitOfMeasure" um ON um."Id" = b."UnitOfMeasureId"
+        LEFT JOIN stockroom."StockRequisitionItem" ri ON ri."Id" = b."ExternalStockRequisitionItemId"
+        LEFT JOIN stockroom."StockRequisition" r ON r."Id" = ri."StockRequisitionId"
+$q$ $f$;
+
+-- The batches held at a location, of a category and matching a search string when given.
+CREATE FUNCTION stockroom."qvStockItemDistribution_GetByLocation"("LocationId" integer, "UserId" integer, "Categoryid" integer, "SearchString" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || stockroom."qvStockItemDistribution_Select"() || ') t WHERE t."LocationId" = ($1->>''LocationId'')::integer AND t."Quantity" > 0 AND (($1->>''Categoryid'')::integer IS NULL OR EXISTS (SELECT 1 FROM "ItemCategory" ic WHERE ic."ItemId" = t."ItemId" AND ic."CategoryId" = ($1->>''Categoryid'')::integer)) AND (($1->>''SearchString'')::text IS NULL OR t."ItemName" ILIKE ''%'' || ($1->>''SearchString'')::text || ''%'' OR t."BatchIdentifier" ILIKE ''%'' || ($1->>''SearchString'')::text || ''%'')',
+        jsonb_build_object('LocationId', "LocationId", 'UserId', "UserId", 'Categoryid', "Categoryid", 'SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The batches of an item held at a location (on an item account, when given), to take a quantity from.
+CREATE FUNCTION stockroom."qvStockItemDistribution_GetByItemLocationAndAccount"("UserId" integer, "ItemId" integer, "LocationId" integer, "ItemAccountId" integer, "SearchString" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || stockroom."qvStockItemDistribution_Select"() || ') t WHERE t."ItemId" = ($1->>''ItemId'')::integer AND t."LocationId" = ($1->>''LocationId'')::integer AND t."Quantity" > 0 AND (($1->>''ItemAccountId'')::integer IS NULL OR t."ItemAccountId" = ($1->>''ItemAccountId'')::integer) AND (($1->>''SearchString'')::text IS NULL OR t."ItemName" ILIKE ''%'' || ($1->>''SearchString'')::text || ''%'' OR t."BatchIdentifier" ILIKE ''%'' || ($1->>''SearchString'')::text || ''%'')',
+        jsonb_build_object('UserId', "UserId", 'ItemId', "ItemId", 'LocationId', "LocationId", 'ItemAccountId', "ItemAccountId", 'SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The batches whose ids are in a comma-separated list.
+CREATE FUNCTION stockroom."qvStockItemDistribution_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || stockroom."qvStockItemDistribution_Select"() || ') t WHERE t."Id" = ANY (string_to_array(nullif(($1->>''IdCollection'')::text, ''''), '','')::integer[])',
+        jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The batches held at a location of the items a requisition asks for.
+CREATE FUNCTION stockroom."qvStockItemDistribution_GetByStockRequisitionAndLocation"("UserId" integer, "StockRequisitionId" integer, "LocationId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || stockroom."qvStockItemDistribution_Select"() || ') t WHERE t."LocationId" = ($1->>''LocationId'')::integer AND t."Quantity" > 0 AND t."ItemId" IN (SELECT i."ItemId" FROM stockroom."StockRequisitionItem" i WHERE i."StockRequisitionId" = ($1->>''StockRequisitionId'')::integer)',
+        jsonb_build_object('UserId', "UserId", 'StockRequisitionId', "StockRequisitionId", 'LocationId', "LocationId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -2,6 +2,7 @@ using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.FleetAndShipments;
@@ -75,6 +76,9 @@ namespace VelneNix.Tests.Stock
             var store = world.Holding(Owner.ByLocation, world.Location.Id);
             Assert.Equal((40m, 0m, 0m), store[world.Bolts.Id]);
             Assert.Equal((60m, 0m, 0m), store[world.Nuts.Id]);
+            var summary = SlQvStockItemSummaryCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 10 },
+                SlQvStockItemSummaryCollection.Filter.ByQuantitySearchParameters, world.Requester.Id, world.Tag, null, world.Location.Name, null, null, null, null, null);
+            Assert.Equal(new[] { (world.Bolts.Id, 40m), (world.Nuts.Id, 60m) }, summary.Select(s => (s.ItemId, s.ActualQuantity)).OrderBy(s => s.Item2));
         }
 
         [Fact]
@@ -83,7 +87,7 @@ namespace VelneNix.Tests.Stock
             world.Intake();
             var bolts = world.Batch(world.Bolts);
             var writeOff = world.New(Type.WriteOff, (world.Bolts, 15));
-            StockWorld.TakenFrom(writeOff, bolts);
+            StockWorld.TakenFrom(writeOff, bolts.Id, bolts.LocationSectionId);
             var requisition = Authorised(writeOff);
 
             Assert.Equal((Status.Closed, Queue.Completed), (requisition.Status, requisition.StockQueueStatus));
@@ -168,7 +172,7 @@ namespace VelneNix.Tests.Stock
             var held = world.Holds(Owner.ByUser, world.Requester.Id, world.Bolts, 5);
             var giveBack = world.New(Type.PersonalReturn, (world.Bolts, 2));
             giveBack.DeliveryLocationId = world.Location.Id;
-            StockWorld.TakenFrom(giveBack, held);
+            StockWorld.TakenFrom(giveBack, held.Id, held.LocationSectionId);
 
             var requisition = Authorised(giveBack);
 
@@ -183,7 +187,7 @@ namespace VelneNix.Tests.Stock
             var held = world.Holds(Owner.ByDepartment, world.Department.Id, world.Nuts, 10);
             var giveBack = world.New(Type.DepartmentReturn, (world.Nuts, 10));
             giveBack.DeliveryLocationId = world.Location.Id;
-            StockWorld.TakenFrom(giveBack, held);
+            StockWorld.TakenFrom(giveBack, held.Id, held.LocationSectionId);
 
             Authorised(giveBack);
 
@@ -213,7 +217,8 @@ namespace VelneNix.Tests.Stock
         {
             world.Intake();
             var writeOff = world.New(Type.WriteOff, (world.Bolts, 41));
-            StockWorld.TakenFrom(writeOff, world.Batch(world.Bolts));
+            var bolts = world.Batch(world.Bolts);
+            StockWorld.TakenFrom(writeOff, bolts.Id, bolts.LocationSectionId);
 
             var requisition = Authorised(writeOff);
 

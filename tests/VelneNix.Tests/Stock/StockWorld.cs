@@ -6,6 +6,9 @@ using System.Xml.Linq;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
+using VelneNix.Enterprise.ServiceLayer.QueryObjects;
+using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Attributes.Managers;
 using VelneNix.Shared.BusinessLayer.Cache.Providers;
@@ -149,18 +152,11 @@ namespace VelneNix.Tests.Stock
         }
 
         /// <summary>
-        /// The batch of the item in the store (a stock item distribution), as the stock lists it.
+        /// The batch of the item in the store, as the form picks it (qvStockItemDistribution).
         /// </summary>
-        public StockItemDistribution Batch(Item item)
-        {
-            var stock = new StockEntity(StockEntity.Filter.ByLocation, Location.Id);
-            Assert.True(stock.Load());
-            var batches = new StockItemDistributionCollection(StockItemDistributionCollection.Filter.ByStock, stock.Id);
-            batches.Load();
-            var stockItems = new StockItemCollection(StockItemCollection.Filter.ByStock, stock.Id);
-            stockItems.Load();
-            return batches.Single(b => b.StockItemId == stockItems.Single(i => i.ItemId == item.Id).Id);
-        }
+        public SlQvStockItemDistribution Batch(Item item) =>
+            SlQvStockItemDistributionCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 10 },
+                SlQvStockItemDistributionCollection.Filter.ByItemLocationAndAccount, Requester.Id, item.Id, Location.Id, null, null).Single();
 
         /// <summary>
         /// Items a user or a department holds in its own stock, in a batch of their own (as a
@@ -179,12 +175,12 @@ namespace VelneNix.Tests.Stock
         /// <summary>
         /// A line taking its quantity out of the stock item distribution given.
         /// </summary>
-        public static void TakenFrom(SlStockRequisition requisition, StockItemDistribution batch)
+        public static void TakenFrom(SlStockRequisition requisition, int batchId, int? sectionId)
         {
             requisition.GetRequisitionItems().Single().AddStockRequisitionItemDistribution(new SlStockRequisitionItemDistribution
             {
-                LocationSectionId = batch.LocationSectionId,
-                StockItemDistribution = new SlStockItemStockRequisitionItemDistribution { StockItemDistributionId = batch.Id },
+                LocationSectionId = sectionId,
+                StockItemDistribution = new SlStockItemStockRequisitionItemDistribution { StockItemDistributionId = batchId },
             });
         }
 
