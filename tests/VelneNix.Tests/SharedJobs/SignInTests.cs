@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Threading;
+using System.Web;
 using Newtonsoft.Json.Linq;
+using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.Wrappers;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.BusinessLayer.DAL;
@@ -134,6 +137,28 @@ namespace VelneNix.Tests.SharedJobs
                 Assert.Equal((true, 3), (Stored(name).IsLocked, Stored(name).CountLoginFailed));
 
                 Assert.Throws<UserLockedOutException>(() => SitePrincipal.CreateAndValidateAccount(Stored(name), "s3cret!", true));
+                context.Transaction.Rollback();
+            }
+        }
+
+        /// <summary>
+        /// The web application's sign-in by token: "time@@user id@@password" encrypted with the
+        /// public key, good for an hour and for the user it names only.
+        /// </summary>
+        [Fact]
+        public void EncryptedTokenSignsInItsOwnUserWithinTheHour()
+        {
+            using (var context = DatabaseAccessContext.CreateTransactionContext())
+            {
+                var name = "token" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.org";
+                var user = new User { Email = name, Password = ProxyProvider.EncryptPassword(name, "s3cret!"), IsActive = true, PasswordDate = DateTime.UtcNow };
+                Assert.True(user.Save());
+                string Token(DateTime time, int id, string password) => HttpUtility.UrlEncode(ProxyProvider.EncryptText(time.ToString("o") + "@@" + id + "@@" + password, 1024, SharedSettings.PublicKeyXml));
+
+                Assert.Equal(name, PcSitePrincipalProxy.DecryptAndValidateAccount(user.Id, Token(DateTime.UtcNow, user.Id, "s3cret!"), false, false).Identity.Name);
+                Assert.IsType<InvalidCredentialsException>(Assert.ThrowsAny<Exception>(() => PcSitePrincipalProxy.DecryptAndValidateAccount(user.Id, Token(DateTime.UtcNow, user.Id, "guess"), false, false)).InnerException);
+                Assert.Contains("Token does not match the user!", Assert.ThrowsAny<Exception>(() => PcSitePrincipalProxy.DecryptAndValidateAccount(user.Id, Token(DateTime.UtcNow, user.Id + 1, "s3cret!"), false, false)).InnerException.Message);
+                Assert.Contains("Token expired!", Assert.ThrowsAny<Exception>(() => PcSitePrincipalProxy.DecryptAndValidateAccount(user.Id, Token(DateTime.UtcNow.AddHours(-2), user.Id, "s3cret!"), false, false)).InnerException.Message);
                 context.Transaction.Rollback();
             }
         }
