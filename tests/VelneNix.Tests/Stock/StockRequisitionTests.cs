@@ -297,5 +297,13 @@ namespace VelneNix.Tests.Stock
             Assert.Equal(Result.Authorize, world.Load(manager, saved.Id).Approve(out messages));
             Assert.Equal(Status.Unsent, world.Load(manager, saved.Id).Status);
         }
+
+        [Fact]
+        public void ExternalRequisitionIsSavedAndApproved()
+        {
+            var requisition = SavedAndAuthorised(Type.Location2External);
+            // A plain requisition moves no stock.
+            Assert.Equal((Type.Location2External, Status.Unsent, Queue.None), (requisition.Type, requisition.Status, requisition.StockQueueStatus));
+        }
     }
 }
