@@ -122,3 +122,25 @@ BEGIN
         jsonb_build_object('UserId', "UserId", 'AssignmentNumber', "AssignmentNumber", 'PersonName', "PersonName", 'ProductName', "ProductName", 'DepartmentName', "DepartmentName", 'Location', "Location", 'AssignmentDateFrom', "AssignmentDateFrom", 'AssignmentDateTo', "AssignmentDateTo", 'Status', "Status", 'Type', "Type"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+
+-- The assignment under its number: for FleetAssignment.Load (FleetAssignmentNumber) and for the
+-- collection's filter (AssignmentNumber, with the paging arguments).
+CREATE FUNCTION stockroom."FleetAssignment_GetByFleetAssignmentNumber"("FleetAssignmentNumber" varchar DEFAULT NULL,
+    "AssignmentNumber" text DEFAULT NULL, "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetAssignment_Select"() || ' WHERE t."Id"::text = ($1->>''Number'')',
+        jsonb_build_object('Number', coalesce("FleetAssignmentNumber", "AssignmentNumber")), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION stockroom."FleetAssignment_GetByFleetAssignment"("GroupNumber" text, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetAssignment_Select"() || ' WHERE coalesce(t."EditParentId", t."Id")::text = ($1->>''GroupNumber'')::text',
+        jsonb_build_object('GroupNumber', "GroupNumber"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

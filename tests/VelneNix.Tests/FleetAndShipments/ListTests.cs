@@ -48,6 +48,11 @@ namespace VelneNix.Tests.FleetAndShipments
             Assert.Equal(new[] { saved[2], saved[1] }, page.Select(a => a.Id));
             Assert.Equal(requester.Email, page[0].RequestedEmail);
 
+            // Found again under its number.
+            var byNumber = new SlFleetAssignment(SlFleetAssignment.Filter.ByFleetAssignmentNumber, page[0].AssignmentNumber);
+            Assert.True(byNumber.Load());
+            Assert.Equal(saved[2], byNumber.Id);
+
             var open = SlFleetAssignmentCollection.Load(Page(-1), SlFleetAssignmentCollection.Filter.BySearchParameters, Search(requester.Id, (int)FleetAssignment.FleetAssignmentStatus.Cancelled));
             Assert.Equal(new[] { saved[0] }, open.Select(a => a.Id));
             // Someone else's assignments of another department are not listed for a plain user.
