@@ -342,3 +342,29 @@ BEGIN
     RETURN NULL;
 END
 $$;
+
+-- What the lists of queued movements select (t).
+CREATE FUNCTION stockroom."StockQueue_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.* FROM stockroom."StockQueue" t
+$q$ $f$;
+
+-- Every queued movement.
+CREATE FUNCTION stockroom."StockQueue_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockQueue_Select"() || ' WHERE true',
+        '{}'::jsonb, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The movements a document queued.
+CREATE FUNCTION stockroom."StockQueue_GetByStockQueueDocument"("StockQueueDocumentId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockQueue_Select"() || ' WHERE t."StockQueueDocumentId" = ($1->>''StockQueueDocumentId'')::integer',
+        jsonb_build_object('StockQueueDocumentId', "StockQueueDocumentId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

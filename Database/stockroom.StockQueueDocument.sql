@@ -43,3 +43,19 @@ $$;
 -- stockroom.StockQueue).
 CREATE CONSTRAINT TRIGGER "StockQueueDocument_Queued" AFTER INSERT ON stockroom."StockQueueDocument"
     DEFERRABLE INITIALLY DEFERRED FOR EACH ROW EXECUTE FUNCTION stockroom."StockQueueDocument_Queued"();
+
+-- What the lists of queued documents select (t).
+CREATE FUNCTION stockroom."StockQueueDocument_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.* FROM stockroom."StockQueueDocument" t
+$q$ $f$;
+
+-- Every queued document.
+CREATE FUNCTION stockroom."StockQueueDocument_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockQueueDocument_Select"() || ' WHERE true',
+        '{}'::jsonb, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

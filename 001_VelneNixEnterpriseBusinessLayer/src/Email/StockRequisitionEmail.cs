@@ -508,15 +508,16 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
 
                 case EmailType.StockRequisitionNotification:
                     // Return notifications reply to the sender. All other notifications reply to
-                    // the first To recipient.
+                    // the first To recipient, when there is one (a requisition mailed to addresses
+                    // has them as blind copies only).
                     if (stockRequisition.Type == StockRequisition.StockRequisitionType.DepartmentReturn ||
                         stockRequisition.Type == StockRequisition.StockRequisitionType.PersonalReturn)
                     {
                         replyTo.Add(new MailAddress(User.CurrentUser.Email));
                     }
-                    else
+                    else if (to?.FirstOrDefault() != null)
                     {
-                        replyTo.Add(new MailAddress(to.FirstOrDefault() != null ? to.First().Address : string.Empty));
+                        replyTo.Add(new MailAddress(to.First().Address));
                     }
                     
                     break;

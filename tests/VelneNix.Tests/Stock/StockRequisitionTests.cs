@@ -93,6 +93,10 @@ namespace VelneNix.Tests.Stock
             Assert.Equal((Status.Closed, Queue.Completed), (requisition.Status, requisition.StockQueueStatus));
             Assert.Equal((25m, 0m, 0m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id]);
             Assert.Equal(25m, world.Batch(world.Bolts).Quantity);
+            var history = SlStockAuditTrailCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 10, OrderBy = "Id" },
+                SlStockAuditTrailCollection.Filter.ByItemLocationAndAccount, null, null, null, null, null, world.Bolts.Id, world.Location.Id, null);
+            Assert.Equal(new[] { (SlStockAuditTrail.StockRequisitionEvent.ReceiveIntoWarehouse, 40m), (SlStockAuditTrail.StockRequisitionEvent.WriteOff, 15m) },
+                history.Select(e => (e.Event, e.Quantity)));
         }
 
         [Fact]
@@ -304,6 +308,19 @@ namespace VelneNix.Tests.Stock
             var requisition = SavedAndAuthorised(Type.Location2External);
             // A plain requisition moves no stock.
             Assert.Equal((Type.Location2External, Status.Unsent, Queue.None), (requisition.Type, requisition.Status, requisition.StockQueueStatus));
+        }
+
+        [Fact]
+        public void RequisitionEmailedToAnAddressIsRecordedInItsTrail()
+        {
+            var saved = world.Saved(world.Requester, world.New(Type.Personal, (world.Nuts, 1)));
+            var address = "stores." + world.Tag + "@example.com";
+
+            Assert.True(world.Load(world.Requester, saved.Id).Email(new System.Collections.Generic.List<string> { address }, out var messages), world.Report(messages));
+
+            // The addresses are the message's blind copies, which a pickup file does not show: it is the requester's.
+            Assert.Contains("Subject: StockRequisitionNotification_Message_Subject", StockWorld.MailWith("<" + world.Requester.Email + ">"));
+            Assert.Equal(SlStockRequisitionAuditTrail.StockRequisitionEvent.Emailed, world.Load(world.Requester, saved.Id).GetAuditTrails(true).Last().Event);
         }
     }
 }

@@ -15,6 +15,7 @@ using VelneNix.Shared.BusinessLayer.Cache.Providers;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Tests.FleetAndShipments;
+using VelneNix.Tests.NotificationsAndReports;
 using VelneNix.Tests.Shared;
 using Xunit;
 using StockEntity = VelneNix.Enterprise.BusinessLayer.Objects.Stock;
@@ -182,6 +183,22 @@ namespace VelneNix.Tests.Stock
                 LocationSectionId = sectionId,
                 StockItemDistribution = new SlStockItemStockRequisitionItemDistribution { StockItemDistributionId = batchId },
             });
+        }
+
+        /// <summary>
+        /// The first message in the pickup folder naming the address, waiting a while for it: mail
+        /// is sent on a thread of its own.
+        /// </summary>
+        public static string MailWith(string address)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                var message = Directory.GetFiles(NotifyHost.PickupFolder, "*.eml").Select(File.ReadAllText).FirstOrDefault(text => text.Contains(address));
+                if (message != null)
+                    return message;
+                System.Threading.Thread.Sleep(100);
+            }
+            return "";
         }
 
         public string Report(System.Collections.Generic.List<string> messages) =>
