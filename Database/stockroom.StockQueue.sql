@@ -334,15 +334,6 @@ BEGIN
 END
 $$;
 
-CREATE FUNCTION stockroom."StockQueueDocument_Queued"() RETURNS trigger
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-BEGIN
-    PERFORM stockroom."StockQueueDocument_Process"(NEW."Id");
-    RETURN NULL;
-END
-$$;
-
 -- What the lists of queued movements select (t).
 CREATE FUNCTION stockroom."StockQueue_Select"() RETURNS text
 LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$

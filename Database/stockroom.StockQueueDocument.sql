@@ -41,6 +41,14 @@ $$;
 
 -- The stock queue job runs on each document when the transaction that queued it commits (see
 -- stockroom.StockQueue).
+CREATE FUNCTION stockroom."StockQueueDocument_Queued"() RETURNS trigger
+LANGUAGE plpgsql AS $$
+BEGIN
+    PERFORM stockroom."StockQueueDocument_Process"(NEW."Id");
+    RETURN NULL;
+END
+$$;
+
 CREATE CONSTRAINT TRIGGER "StockQueueDocument_Queued" AFTER INSERT ON stockroom."StockQueueDocument"
     DEFERRABLE INITIALLY DEFERRED FOR EACH ROW EXECUTE FUNCTION stockroom."StockQueueDocument_Queued"();
 
