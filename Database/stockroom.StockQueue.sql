@@ -66,8 +66,9 @@ $$;
 -- section's oldest batches); returns move it from the user's or department's stock into the
 -- location's section, batch kept; shipments book and unbook the quantity they will send, sending
 -- takes it out (it is on its way, SentTo) and receiving puts it in the stock it was asked for.
--- Each part leaves a StockAuditTrail event, each line a StockQueueTransactionLog per stock it
--- changed, the document a StockQueueDocumentTransactionLog; the document's object gets
+-- Item instances go with their part's batch. Each part leaves a StockAuditTrail event, each line a
+-- StockQueueTransactionLog per stock it changed (its instances one each), the document a
+-- StockQueueDocumentTransactionLog; the document's object gets
 -- StockQueueStatus Completed, or Error (with nothing moved) when a quantity is not there.
 
 -- The stock item of the item in the stock, and its detail for the item account, made when missing.
@@ -182,8 +183,8 @@ $$;
 -- The quantities of a stock item after a line changed them, for the line's transaction log.
 CREATE FUNCTION stockroom."StockQueue_Log"(q stockroom."StockQueue", "DocumentLogId" integer, "DocumentType" integer, "ObjectType" integer,
     "StockId" integer, "StockItemId" integer, "DistributionId" integer, "Quantity" numeric, "RequestedBy" numeric, "RequestedFrom" numeric,
-    "Booked" numeric, "SentTo" numeric)
-RETURNS void LANGUAGE plpgsql AS $$
+    "Booked" numeric, "SentTo" numeric, OUT "LogId" integer)
+LANGUAGE plpgsql AS $$
 #variable_conflict use_variable
 BEGIN
     INSERT INTO stockroom."StockQueueTransactionLog" ("BaseUOMId", "BookedDistributionTotal", "BookedQuantity", "BookedTotal", "CreatedBy", "DistributionTotal",
@@ -199,7 +200,8 @@ BEGIN
             LEFT JOIN stockroom."StockItemDistribution" dist ON dist."Id" = "DistributionId"
             LEFT JOIN LATERAL (SELECT sum(coalesce(a."BaseUOMBookedQuantity", 0)) AS booked, sum(coalesce(a."BaseUOMSentTo", 0)) AS sent
                 FROM stockroom."StockItemDetailByAccount" a WHERE a."StockItemId" = s."Id") detail ON true
-        WHERE s."Id" = "StockItemId";
+        WHERE s."Id" = "StockItemId"
+        RETURNING "Id" INTO "LogId";
 END
 $$;
 
@@ -219,6 +221,7 @@ DECLARE
     fromItem record;
     taken_id integer;
     taken_batch integer;
+    log_id integer;
     placed integer;
     qty numeric;
     number varchar;
@@ -284,18 +287,32 @@ BEGIN
             VALUES (coalesce(p."EventDate", now() AT TIME ZONE 'UTC'), CASE WHEN placed IS NOT NULL THEN qty ELSE 0 END, NULL,
                 CASE WHEN taken_id IS NOT NULL THEN qty ELSE 0 END, qty, number, placed, taken_id, coalesce(p."EventId", q."Action"),
                 coalesce(nullif(q."StockRequisitionId", 0), q."CustomerDocumentId"), p."EventSystemComment", total, p."EventUserComment", coalesce(p."UserId", q."CreatedBy"));
+        -- The item instances of the part go with it: out of the batch taken from, into the one put into.
+        UPDATE stockroom."StockItemDistributionDetail" x SET "IsActive" = false, "IsDeleted" = true
+            WHERE x."StockItemDistributionId" = taken_id AND NOT x."IsDeleted"
+                AND x."StockItemInstanceInfoId" IN (SELECT y."StockItemInstanceInfoId" FROM stockroom."StockQueueDistributionDetails" y WHERE y."StockQueueDistributionId" = p."Id");
+        IF placed IS NOT NULL THEN
+            INSERT INTO stockroom."StockItemDistributionDetail" ("IsActive", "IsDeleted", "IsShipped", "StockItemDistributionId", "StockItemInstanceInfoId")
+                SELECT true, false, false, placed, y."StockItemInstanceInfoId" FROM stockroom."StockQueueDistributionDetails" y WHERE y."StockQueueDistributionId" = p."Id";
+            UPDATE stockroom."StockItemInstanceInfo" i SET "LocationSectionId" = p."LocationSectionId"
+                WHERE i."Id" IN (SELECT y."StockItemInstanceInfoId" FROM stockroom."StockQueueDistributionDetails" y WHERE y."StockQueueDistributionId" = p."Id");
+        END IF;
+        log_id := NULL;
         IF q."ToStockId" <> q."FromStockId" OR kind IN ('in', 'request', 'receive', 'deliver', 'return') THEN
-            PERFORM stockroom."StockQueue_Log"(q, "DocumentLogId", "DocumentType", "ObjectType", q."ToStockId", toItem."StockItemId", placed,
+            log_id := stockroom."StockQueue_Log"(q, "DocumentLogId", "DocumentType", "ObjectType", q."ToStockId", toItem."StockItemId", placed,
                 CASE WHEN placed IS NOT NULL THEN qty ELSE 0 END, CASE kind WHEN 'request' THEN qty WHEN 'cancel' THEN -qty WHEN 'receive' THEN -qty WHEN 'deliver' THEN -qty ELSE 0 END,
                 0, 0, 0);
         END IF;
         IF q."ToStockId" <> q."FromStockId" OR kind IN ('out', 'book', 'unbook', 'send') THEN
-            PERFORM stockroom."StockQueue_Log"(q, "DocumentLogId", "DocumentType", "ObjectType", q."FromStockId", fromItem."StockItemId", taken_id,
+            log_id := stockroom."StockQueue_Log"(q, "DocumentLogId", "DocumentType", "ObjectType", q."FromStockId", fromItem."StockItemId", taken_id,
                 CASE WHEN taken_id IS NOT NULL THEN -qty ELSE 0 END, 0,
                 CASE kind WHEN 'request' THEN qty WHEN 'cancel' THEN -qty WHEN 'send' THEN -qty WHEN 'deliver' THEN -qty ELSE 0 END,
                 CASE kind WHEN 'book' THEN qty WHEN 'unbook' THEN -qty WHEN 'send' THEN -qty WHEN 'deliver' THEN -qty ELSE 0 END,
                 CASE kind WHEN 'send' THEN qty WHEN 'receive' THEN -qty ELSE 0 END);
         END IF;
+        INSERT INTO stockroom."StockQueueInstanceTransactionLog" ("CreatedBy", "ErrorCode", "IsValid", "StockItemInstanceInfoId", "StockQueueTransactionLogId", "CreatedOn")
+            SELECT q."CreatedBy", 0, true, y."StockItemInstanceInfoId", log_id, now() AT TIME ZONE 'UTC'
+            FROM stockroom."StockQueueDistributionDetails" y WHERE y."StockQueueDistributionId" = p."Id" AND log_id IS NOT NULL;
     END LOOP;
 END
 $$;

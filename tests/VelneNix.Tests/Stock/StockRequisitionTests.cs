@@ -322,5 +322,30 @@ namespace VelneNix.Tests.Stock
             Assert.Contains("Subject: StockRequisitionNotification_Message_Subject", StockWorld.MailWith("<" + world.Requester.Email + ">"));
             Assert.Equal(SlStockRequisitionAuditTrail.StockRequisitionEvent.Emailed, world.Load(world.Requester, saved.Id).GetAuditTrails(true).Last().Event);
         }
+
+        [Fact]
+        public void IdentifiedItemsTakenInAreKeptInTheirBatchAndSection()
+        {
+            var intake = world.New(Type.GoodsIntake, (world.Bolts, 2));
+            intake.DeliveryLocationId = world.Location.Id;
+            var distribution = new SlStockRequisitionItemDistribution();
+            foreach (var serial in new[] { "SN-1", "SN-2" })
+                distribution.AddStockRequisitionItemDistributionDetail(new SlStockRequisitionItemDistributionDetail { StockItemInstanceInfo = new SlStockItemInstanceInfo { Identifier = serial + world.Tag } });
+            intake.GetRequisitionItems().Single().AddStockRequisitionItemDistribution(distribution);
+
+            var requisition = Authorised(intake);
+
+            var batch = world.Batch(world.Bolts);
+            Assert.Equal(2m, batch.Quantity);
+            var details = world.Load(world.Approver, requisition.Id).GetRequisitionItems(true).Single().GetStockRequisitionItemDistributions(true).Single()
+                .GetStockRequisitionItemDistributionDetails(true).ToArray();
+            Assert.Equal(new[] { "SN-1" + world.Tag, "SN-2" + world.Tag }, details.Select(d => d.Identifier).OrderBy(i => i));
+            foreach (var detail in details)
+            {
+                var instance = new SlStockItemInstanceInfo(detail.StockItemInstanceInfoId);
+                Assert.True(instance.Load());
+                Assert.Equal(batch.LocationSectionId, instance.LocationSectionId);
+            }
+        }
     }
 }
