@@ -254,6 +254,7 @@ namespace VelneNix.Tests.Stock
             Assert.Equal((Status.Unsent, Queue.Completed), (world.Load(world.Approver, revisionId).Status, world.Load(world.Approver, revisionId).StockQueueStatus));
             Assert.Equal((0m, 8m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Nuts.Id]);
             Assert.Equal((0m, 4m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Bolts.Id]);
+            Assert.Equal(new[] { original, revisionId }, world.Load(world.Approver, revisionId).GetRevisions(true).Select(r => r.Id));
         }
 
         [Fact]
