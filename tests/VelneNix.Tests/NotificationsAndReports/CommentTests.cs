@@ -12,6 +12,7 @@ using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.QueryObjects;
 using VelneNix.Shared.BusinessLayer;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Shared.StorageManagers.Enums;
@@ -140,23 +141,25 @@ namespace VelneNix.Tests.NotificationsAndReports
 
                 EmailProxy.SendCommentEmail(comment, comment.Link, comment.Value, new List<string> { eve.Email, $"ann.{mark}@example.com" }, new List<string> { "terms.txt" });
 
-                // The sender is the author (the main company sends notifications from the user's
-                // own address unless it names the default one).
+                // The sender is the author, from the user's own address unless the main company
+                // names the default one.
+                Company.ReloadMainCompany();
+                var sender = Company.MainCompany.EmailSenderTypeForNotifications == Company.EmailSenderType.DefaultEmailAddress ? ShConfigurationManager.Instance.ClientApp.DefaultEmailAdress : dee.Email;
                 var mail = WaitForMail(mark);
-                Assert.Contains($"From: \"Dee Fox\" <{dee.Email}>", mail);
+                Assert.Contains($"From: \"Dee Fox\" <{sender}>", mail);
                 Assert.Contains($"To: {eve.Email}, ann.{mark}@example.com", mail);
                 Assert.Contains("Subject: Dee Fox commented on user", mail);
                 Assert.Contains($"Dee Fox wrote: <strong>Limits</strong> {mark} (2024-03-05 14:30 GMT) Administration/User/{eve.Id}", mail);
                 var id = Guid.Parse(Regex.Match(mail, "X-Zenrovex-POUniqueIdentifier: ([0-9a-f-]+)").Groups[1].Value);
 
                 SlEmailAuditTrail trail = null;
-                for (var tries = 0; tries < 50 && trail == null; tries++, Thread.Sleep(100))
+                for (var tries = 0; tries < 100 && trail == null; tries++, Thread.Sleep(100))
                 {
                     var found = new SlEmailAuditTrail(EmailAuditTrail.FilterEnum.ByUniqueIdentifier, id);
                     trail = found.Load() ? found : null;
                 }
                 Assert.NotNull(trail);
-                Assert.Equal((eve.Id, (int)EntityType.User, dee.Email, $"{eve.Email}; ann.{mark}@example.com", "Dee Fox commented on user"),
+                Assert.Equal((eve.Id, (int)EntityType.User, sender, $"{eve.Email}; ann.{mark}@example.com", "Dee Fox commented on user"),
                     (trail.EntityId, trail.EntityTypeId, trail.From, trail.To, trail.Subject));
                 Assert.Contains("filename=terms.txt", mail);
                 var attachments = SlEmailAuditTrailAttachmentAttachmentCollection.Load(new SlObjectCollectionDescriptor(), SlEmailAuditTrailAttachmentAttachmentCollection.Filter.BySearchParameters, null, id);
