@@ -168,6 +168,12 @@ namespace VelneNix.Tests.Stock
             Assert.Equal((0m, 0m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Bolts.Id]);
             Assert.Equal((0m, 0m, 0m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Nuts.Id]);
             Assert.False(world.Load(world.Requester, id).Cancel("Again", out messages));
+
+            // One not yet approved is cancelled without moving stock.
+            var pending = world.Saved(world.Requester, world.New(Type.Personal, (world.Bolts, 1)));
+            var result = world.Load(world.Requester, pending.Id).Cancel(out messages, "Ordered twice");
+            Assert.True(result == Result.Success, result + ": " + world.Report(messages));
+            Assert.Equal(Status.Cancelled, world.Load(world.Requester, pending.Id).Status);
         }
 
         [Fact]
