@@ -87,3 +87,13 @@ LANGUAGE sql AS $$ SELECT * FROM "ItemAccount_Page"($1, $2, $3, $4, false, NULL)
 CREATE FUNCTION "ItemAccount_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$ SELECT * FROM "ItemAccount_Page"($1, $2, $3, $4, true, NULL) $$;
+
+-- The accounts whose ids are in a comma-separated list (ByIdCollection).
+CREATE FUNCTION "ItemAccount_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*)::integer INTO "RowCount" FROM "ItemAccount" t WHERE t."Id" = ANY (string_to_array("IdCollection", ',')::integer[]);
+    OPEN "Rows" FOR SELECT t.* FROM "ItemAccount" t WHERE t."Id" = ANY (string_to_array("IdCollection", ',')::integer[]) ORDER BY t."Id";
+END
+$$;

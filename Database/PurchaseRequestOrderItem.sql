@@ -127,3 +127,16 @@ BEGIN
     FROM "PurchaseRequestOrderItem" i WHERE i."PurchaseRequestOrderId" IN (SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o WHERE o."PO_No" = "PurchaseRequestOrderItem_GetByPurchaseOrderNumber"."OrderNumber");
 END
 $$;
+
+-- The order's lines among those of a comma-separated id list (ItemIdList) that are of a stockable
+-- item (Stockable), in their positions.
+CREATE FUNCTION "PurchaseRequestOrderItem_GetStockable"("PurchaseOrderId" integer, "ItemIdList" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT count(*)::integer, "PurchaseRequestOrderItem_Rows"(array_agg(i."Id" ORDER BY i."Position", i."Id")) INTO "RowCount", "Rows"
+    FROM "PurchaseRequestOrderItem" i JOIN "Item" it ON it."Item_ID" = i."ItemId"
+    WHERE i."PurchaseRequestOrderId" = "PurchaseRequestOrderItem_GetStockable"."PurchaseOrderId" AND it."IsStockable"
+        AND i."Id" = ANY (string_to_array("ItemIdList", ',')::integer[]);
+END
+$$;

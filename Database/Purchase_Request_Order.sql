@@ -164,6 +164,13 @@ BEGIN
 END
 $$;
 
+-- How many of the order's lines are of a stockable item (Count).
+CREATE FUNCTION "Purchase_Request_Order_ExHasOrderAnyStockableItems"("PurchaseRequestOrderId" integer, OUT "Count" integer, OUT "RowsAffected" integer)
+LANGUAGE sql AS $$
+    SELECT count(*)::integer, 0 FROM "PurchaseRequestOrderItem" i JOIN "Item" it ON it."Item_ID" = i."ItemId"
+        WHERE i."PurchaseRequestOrderId" = "Purchase_Request_Order_ExHasOrderAnyStockableItems"."PurchaseRequestOrderId" AND it."IsStockable"
+$$;
+
 -- The order's received and invoiced quantities and amounts, for each line and for the order,
 -- worked out again (amounts rounded to NumberOfDecimals; an invoice counts unless deleted, its
 -- approved part apart).

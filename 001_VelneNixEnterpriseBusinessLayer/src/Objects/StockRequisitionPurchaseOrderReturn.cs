@@ -1379,9 +1379,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 var uom = uomCollection.Where(x => x.Id == item.UnitOfMeasureId).FirstOrDefault();
 
-                // The queue action is the document type's numeric value cast across enums, so the
-                // two enums must keep matching values for PurchaseOrderReturn.
-                StockQueue sq = new StockQueue((StockQueue.StockQueueAction)(int)StockQueueDocument.InventoryDocumentType.PurchaseOrderReturn,
+                StockQueue sq = new StockQueue(StockQueue.StockQueueAction.PurchaseOrderReturn,
                     RequisitionForStockId, RequisitionForStockId,
                     item.ItemId.Value, item.Quantity,
                     uom.Id, (item.Quantity * uom.RateOfConversion), uom.Id, null, null, null, null, null, null, Id);
@@ -1528,7 +1526,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 var uom = uomCollection.Where(x => x.Id == item.UnitOfMeasureId).FirstOrDefault();
 
-                StockQueue sq = new StockQueue((StockQueue.StockQueueAction)(int)StockQueueDocument.InventoryDocumentType.PurchaseOrderReturn,
+                StockQueue sq = new StockQueue(StockQueue.StockQueueAction.PurchaseOrderReturn,
                     RequisitionForStockId, RequisitionForStockId,
                     item.ItemId.Value, item.Quantity,
                     uom.Id, (item.Quantity * uom.RateOfConversion), uom.Id, null, null, null, null, null, null, Id)

@@ -62,6 +62,7 @@ namespace VelneNix.Tests.Orders
         {
             ["AuditTrail_ReceivedAllItems_Message"] = "{0} received: ", ["AuditTrail_ReceivedPartiallyItems_Message"] = "{0} received: ", ["AuditTrail_ReceivedItems_Message"] = "{0} x {1}, ", ["AuditTrail_ReceivedAllReceivedItem_Message"] = "{0} x {1}, ",
             ["AuditTrail_ReturnedAllItems_Message"] = "{0} returned: ", ["AuditTrail_ReturnedAllReturnedItems_Message"] = "{0} x {1}, ",
+            ["AuditTrail_ReturnedPartiallyItems_Message"] = "{0} returned: ", ["AuditTrail_ReturnedItems_Message"] = "{0} x {1}, ",
             ["Supplier_Message_Subject"] = "Purchase order {1} from {0}",
         });
 
@@ -120,9 +121,10 @@ namespace VelneNix.Tests.Orders
         /// <summary>
         /// An order below 1000 saved by the buyer and approved by Ann, the one step it needs.
         /// </summary>
-        public SlPurchaseRequestOrder Approved(params (decimal Quantity, decimal Price)[] lines)
+        public SlPurchaseRequestOrder Approved(params (decimal Quantity, decimal Price)[] lines) => Approved(Order(lines));
+
+        public SlPurchaseRequestOrder Approved(SlPurchaseRequestOrder order)
         {
-            var order = Order(lines);
             using (As(Buyer))
             {
                 Assert.True(order.Save(out _));
