@@ -767,80 +767,77 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     {
                         distribution.StockItemDistribution.Load();
                         StockItemDistribution itemDistribution = itemDistributions.FirstOrDefault(x => x.Id == distribution.StockItemDistribution.StockItemDistributionId);
-                        // Only distributions that have instance details produce queue distribution
-                        // rows; others are covered by the item-level queue entry alone.
-                        if(distribution.DistributionDetails.Count > 0)
+                        // Each distribution is queued, with its batch, the section it goes into and the
+                        // department return event; its instance details, when it has any, go with it.
+                        // The queued quantity is the whole item quantity, matching how
+                        // distributions were saved with the item quantity.
+                        decimal qty = item.Quantity;
+
+                        this.DeliveryLocation.Load();
+                        this.DeliveryLocation.LocationSections.Load();
+
+                        // Returned stock is placed in the root section of the requisition's
+                        // delivery location; if that location has no root section, a default
+                        // active one is created at coordinates 0, 0, 0.
+                        LocationSection section = this.DeliveryLocation.LocationSections.FirstOrDefault(x => x.IsRoot);
+                        if (section == null)
                         {
-                            // The queued quantity is the whole item quantity, matching how
-                            // distributions were saved with the item quantity.
-                            decimal qty = item.Quantity;
+                            section = new LocationSection();
+                            section.LocationId = this.DeliveryLocation.Id;
+                            section.Name = Local.GetString("Admin", "Location_LocationSection_DefaultName");
+                            section.Description = Local.GetString("Admin", "Location_LocationSection_DefaultDescription");
+                            section.Coordinate1 = 0;
+                            section.Coordinate2 = 0;
+                            section.Coordinate3 = 0;
+                            section.IsActive = true;
+                            section.IsRoot = true;
+                            section.Save();
 
-                            this.DeliveryLocation.Load();
-                            this.DeliveryLocation.LocationSections.Load();
+                            this.DeliveryLocation.LocationSections.Add(section);
+                        }
 
-                            // Returned stock is placed in the root section of the requisition's
-                            // delivery location; if that location has no root section, a default
-                            // active one is created at coordinates 0, 0, 0.
-                            LocationSection section = this.DeliveryLocation.LocationSections.FirstOrDefault(x => x.IsRoot);
-                            if (section == null)
+                        var distributionQueue = new StockQueueDistribution
+                        {
+                            StockQueueId = queue.Id,
+                            DepartmentId = DepartmentId,
+                            UserId = ((User)User.CurrentUser).Id,
+                            UserName = ((User)User.CurrentUser).FullName,
+                            LocationSectionId = section.Id,
+                            StockItemDistributionId = itemDistribution.Id,
+                            FromItemAccountId = distribution.ItemAccountId,
+                            BaseUOMQuantity = qty * unit.RateOfConversion,
+                            Quantity = qty,
+                            BaseUnitOfMeasureId = unit.BaseUnitOfMeasureId,
+                            UnitOfMeasureId = unit.Id,
+                            EventId = (Int32)StockAuditTrail.StockEvent.ReturnFromDepartment,
+                            EventDate = DateTime.UtcNow,
+                            EventSystemComment = String.Format(Local.GetString("Model", "StockAuditTrail_StockRequisitionEvent_ReturnFromDepartment"), department.Name, qty, deliveryLocation.Name, RequisitionNumber),
+                            StockItemBatchId = itemDistribution.StockItemBatchId.Value
+                        };
+
+                        
+                        
+                        if (!distributionQueue.Save())
+                        {
+                            validationMessages.Add(Local.GetString("StockRequisition", "StockRequisition_StockQueueDetailAdd_Message"));
+                            return false;
+                        }
+
+                        
+                        
+                        foreach (StockRequisitionItemDistributionDetail distributionDetail in distribution.DistributionDetails)
+                        {
+                            var detailsQueue = new StockQueueDistributionDetails
                             {
-                                section = new LocationSection();
-                                section.LocationId = this.DeliveryLocation.Id;
-                                section.Name = Local.GetString("Admin", "Location_LocationSection_DefaultName");
-                                section.Description = Local.GetString("Admin", "Location_LocationSection_DefaultDescription");
-                                section.Coordinate1 = 0;
-                                section.Coordinate2 = 0;
-                                section.Coordinate3 = 0;
-                                section.IsActive = true;
-                                section.IsRoot = true;
-                                section.Save();
-
-                                this.DeliveryLocation.LocationSections.Add(section);
-                            }
-
-                            var distributionQueue = new StockQueueDistribution
-                            {
-                                StockQueueId = queue.Id,
-                                DepartmentId = DepartmentId,
-                                UserId = ((User)User.CurrentUser).Id,
-                                UserName = ((User)User.CurrentUser).FullName,
-                                LocationSectionId = section.Id,
-                                StockItemDistributionId = itemDistribution.Id,
-                                FromItemAccountId = distribution.ItemAccountId,
-                                BaseUOMQuantity = qty * unit.RateOfConversion,
-                                Quantity = qty,
-                                BaseUnitOfMeasureId = unit.BaseUnitOfMeasureId,
-                                UnitOfMeasureId = unit.Id,
-                                EventId = (Int32)StockAuditTrail.StockEvent.ReturnFromDepartment,
-                                EventDate = DateTime.UtcNow,
-                                EventSystemComment = String.Format(Local.GetString("Model", "StockAuditTrail_StockRequisitionEvent_ReturnFromDepartment"), department.Name, qty, deliveryLocation.Name, RequisitionNumber),
-                                StockItemBatchId = itemDistribution.StockItemBatchId.Value
+                                StockItemInstanceInfoId = distributionDetail.StockItemInstanceInfoId,
+                                StockQueueDistributionId = distributionQueue.Id,
+                                EventSystemComment = String.Format(Local.GetString("Model", "StockAuditTrail_StockRequisitionEvent_ReturnFromDepartmentInstance"), department.Name, deliveryLocation.Name, RequisitionNumber)
                             };
 
-                            
-                            
-                            if (!distributionQueue.Save())
+                            if (!detailsQueue.Save())
                             {
                                 validationMessages.Add(Local.GetString("StockRequisition", "StockRequisition_StockQueueDetailAdd_Message"));
                                 return false;
-                            }
-
-                            
-                            
-                            foreach (StockRequisitionItemDistributionDetail distributionDetail in distribution.DistributionDetails)
-                            {
-                                var detailsQueue = new StockQueueDistributionDetails
-                                {
-                                    StockItemInstanceInfoId = distributionDetail.StockItemInstanceInfoId,
-                                    StockQueueDistributionId = distributionQueue.Id,
-                                    EventSystemComment = String.Format(Local.GetString("Model", "StockAuditTrail_StockRequisitionEvent_ReturnFromDepartmentInstance"), department.Name, deliveryLocation.Name, RequisitionNumber)
-                                };
-
-                                if (!detailsQueue.Save())
-                                {
-                                    validationMessages.Add(Local.GetString("StockRequisition", "StockRequisition_StockQueueDetailAdd_Message"));
-                                    return false;
-                                }
                             }
                         }
                     }

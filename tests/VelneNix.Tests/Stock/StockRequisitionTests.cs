@@ -199,10 +199,15 @@ namespace VelneNix.Tests.Stock
             giveBack.DeliveryLocationId = world.Location.Id;
             StockWorld.TakenFrom(giveBack, held.Id, held.LocationSectionId);
 
-            Authorised(giveBack);
+            var requisition = Authorised(giveBack);
 
             Assert.Equal(0m, world.Holding(Owner.ByDepartment, world.Department.Id)[world.Nuts.Id].Actual);
             Assert.Equal(10m, world.Holding(Owner.ByLocation, world.Location.Id)[world.Nuts.Id].Actual);
+            // Into a section of the store, batch kept, under the department return's event.
+            Assert.Equal(held.StockItemBatchId, world.Batch(world.Nuts).StockItemBatchId);
+            var history = SlStockAuditTrailCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 10 },
+                SlStockAuditTrailCollection.Filter.ByItemLocationAndAccount, null, null, null, null, null, world.Nuts.Id, world.Location.Id, null);
+            Assert.Equal(new[] { (requisition.Id, SlStockAuditTrail.StockRequisitionEvent.ReturnFromDepartment, 10m) }, history.Select(e => (e.StockRequisitionId.Value, e.Event, e.Quantity)));
         }
 
         [Fact]
