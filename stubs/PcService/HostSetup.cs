@@ -9,6 +9,7 @@ using VelneNix.Shared.BusinessLayer.Audit.Managers;
 using VelneNix.Shared.BusinessLayer.Cache.Providers;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Helpers;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.BusinessLayer.EntityManagers;
 using VelneNix.Shared.BusinessLayer.Formatting.Managers;
 using VelneNix.Shared.BusinessLayer.Localization;
@@ -21,7 +22,8 @@ namespace VelneNix.PcService
     /// <summary>
     /// Points the shared layer at the settings folders beside this assembly (Settings/Client, with the
     /// connection of Database/ConnectionStrings.config, and Settings/Application) and sets StaticProxy's
-    /// services to the project's own classes. Mail goes to the pickup folder of the e-mail settings.
+    /// services to the project's own classes. Mail goes to the pickup folder of the e-mail settings,
+    /// files to the folders of Path.config; both are made here.
     /// </summary>
     public static class HostSetup
     {
@@ -29,11 +31,12 @@ namespace VelneNix.PcService
         private static bool started;
 
         /// <summary>
-        /// The folder that holds Client and Application, the two settings folders.
+        /// The folder that holds Client and Application, the two settings folders: beside the
+        /// assembly where it was loaded from (CodeBase, also when a test runner runs a shadow copy).
         /// </summary>
         public static string SettingsFolder
         {
-            get { return Path.Combine(Path.GetDirectoryName(typeof(HostSetup).Assembly.Location), "Settings"); }
+            get { return Path.Combine(Path.GetDirectoryName(new System.Uri(typeof(HostSetup).Assembly.CodeBase).LocalPath), "Settings"); }
         }
 
         public static void Start()
@@ -62,6 +65,10 @@ namespace VelneNix.PcService
                 StaticProxy.AttributeManager = new DefaultAttributeManager(StaticProxy.CacheProvider, new DefaultFormattingManager(), new DefaultAttributeContainerManager());
 
                 Directory.CreateDirectory(ShConfigurationManager.Instance.Email.PickupDirectoryLocation);
+                foreach (var folder in ShPathSettings.Instance.Folders)
+                {
+                    Directory.CreateDirectory(folder.Path);
+                }
                 started = true;
             }
         }

@@ -26,7 +26,6 @@ namespace VelneNix.Tests.Data
         {
             VelneNix.Tests.Shared.SharedSettings.Use();
             ShUser.CurrentUser = new ShUser(1);
-            StaticProxy.UserManager = new DefaultUserManager();
         }
 
         internal static string RepositoryRoot()

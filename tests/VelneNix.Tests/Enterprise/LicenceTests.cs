@@ -21,7 +21,6 @@ namespace VelneNix.Tests.Enterprise
         {
             VelneNix.Tests.Shared.SharedSettings.Use();
             ShUser.CurrentUser = new ShUser(1);
-            StaticProxy.UserManager = new DefaultUserManager();
         }
 
         private static User.ValidationResult CreateAdmin(bool bySystemUser, out List<string> messages)

@@ -36,7 +36,6 @@ namespace VelneNix.Tests.EnterpriseServiceLayer
         {
             SharedSettings.Use();
             ShUser.CurrentUser = new ShUser(1);
-            StaticProxy.UserManager = new DefaultUserManager();
         }
 
         [Fact]
@@ -161,56 +160,6 @@ namespace VelneNix.Tests.EnterpriseServiceLayer
             public bool SendEmailAsyncThread(IHaveMailMessage email) { Messages.Add(email.GetMailMessage()); return true; }
             public bool SendEmailSync(IHaveMailMessage email, int? userId = null, object additionalData = null) => SendEmailAsyncThread(email);
             public Task<bool> SendEmailAsync(IHaveMailMessage email) => Task.FromResult(SendEmailAsyncThread(email));
-        }
-
-        /// <summary>
-        /// A channel's incoming webhook on this machine: keeps each posted JSON body and answers "1".
-        /// </summary>
-        private sealed class Webhook : IDisposable
-        {
-            private readonly HttpListener listener = new HttpListener();
-            private readonly BlockingCollection<JObject> bodies = new BlockingCollection<JObject>();
-            public readonly string Url;
-
-            public Webhook()
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-                Url = $"http://localhost:{port}/hook/";
-                listener.Prefixes.Add(Url);
-                listener.Start();
-                new Thread(Serve) { IsBackground = true }.Start();
-            }
-
-            private void Serve()
-            {
-                try
-                {
-                    while (listener.IsListening)
-                    {
-                        var context = listener.GetContext();
-                        using (var reader = new StreamReader(context.Request.InputStream))
-                            bodies.Add(JObject.Parse(reader.ReadToEnd()));
-                        using (var writer = new StreamWriter(context.Response.OutputStream))
-                            writer.Write("1");
-                    }
-                }
-                catch (HttpListenerException) { }
-                catch (ObjectDisposedException) { }
-            }
-
-            public JObject Next()
-            {
-                Assert.True(bodies.TryTake(out var body, TimeSpan.FromSeconds(10)));
-                return body;
-            }
-
-            /// <summary>Whether anything more was posted (the sends are made before the call returns).</summary>
-            public bool Any() => bodies.Count > 0;
-
-            public void Dispose() => listener.Close();
         }
     }
 }

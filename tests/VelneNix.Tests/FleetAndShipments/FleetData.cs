@@ -12,7 +12,6 @@ using VelneNix.Shared.BusinessLayer.Formatting.Managers;
 using VelneNix.Shared.BusinessLayer.Logging;
 using VelneNix.Shared.BusinessLayer.User.Managers;
 using VelneNix.Shared.ServiceLayer.Email;
-using VelneNix.Tests.NotificationsAndReports;
 using Xunit;
 
 namespace VelneNix.Tests.FleetAndShipments
@@ -26,7 +25,7 @@ namespace VelneNix.Tests.FleetAndShipments
     {
         static FleetData()
         {
-            NotifyHost.Use();
+            SharedSettings.Use();
             // The module settings the fleet and works-order mails read, as the host ships them.
             var moduleSettings = Path.Combine(SharedSettings.ClientFolder, PcApplicationSettings.SETTINGS_FILE_NAME);
             if (!File.Exists(moduleSettings))
@@ -133,27 +132,6 @@ namespace VelneNix.Tests.FleetAndShipments
                 Assert.True(new ApprovalRuleStepUser { ApprovalRuleStepId = step.Id, UserId = approvers[i].Id }.Save());
             }
             return rule;
-        }
-    }
-
-    /// <summary>
-    /// The mail written to the pickup folder of the e-mail settings (sent on a thread of its own).
-    /// </summary>
-    internal static class Mail
-    {
-        /// <summary>
-        /// The first message to the address, waiting a while for it.
-        /// </summary>
-        public static string WaitFor(string address)
-        {
-            for (int i = 0; i < 100; i++)
-            {
-                var message = Directory.GetFiles(NotifyHost.PickupFolder, "*.eml").Select(File.ReadAllText).FirstOrDefault(text => text.Contains("To: " + address));
-                if (message != null)
-                    return message;
-                Thread.Sleep(100);
-            }
-            return "";
         }
     }
 }

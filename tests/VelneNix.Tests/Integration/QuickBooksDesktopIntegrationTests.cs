@@ -90,6 +90,7 @@ namespace VelneNix.Tests.Integration
         {
             var path = SettingsHelper.CreateFullPath(new QuickBooksDesktopSettings().FileName, false);
             var integration = new QuickBooksDesktopIntegration(null, null);
+            var shipped = File.ReadAllBytes(path);
             try
             {
                 File.Delete(path);
@@ -103,7 +104,7 @@ namespace VelneNix.Tests.Integration
             }
             finally
             {
-                File.Delete(path);
+                File.WriteAllBytes(path, shipped);
                 QuickBooksDesktopSettings.Reset();
             }
         }

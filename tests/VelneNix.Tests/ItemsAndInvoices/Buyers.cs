@@ -1,17 +1,9 @@
 using System;
-using System.IO;
-using System.Collections.Generic;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
-using VelneNix.Shared.BusinessLayer.Attributes.Managers;
-using VelneNix.Shared.BusinessLayer.Cache.Providers;
-using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
-using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
-using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.BusinessLayer.Objects;
-using VelneNix.Shared.BusinessLayer.User.Managers;
 using VelneNix.Tests.Shared;
 using Xunit;
 using Operation = VelneNix.Enterprise.BusinessLayer.Objects.Permission.PermissionOperation;
@@ -20,60 +12,19 @@ using ObjectType = VelneNix.Enterprise.BusinessLayer.Objects.Permission.Permissi
 namespace VelneNix.Tests.ItemsAndInvoices
 {
     /// <summary>
-    /// The host setup these tests run behind (the settings folders of SharedSettings, StaticProxy's
-    /// services) and the users they act as: a user saved in the database with the rights given.
+    /// The users these tests act as (a user saved in the database with the rights given), behind
+    /// the host setup.
     /// </summary>
     internal static class Buyers
     {
-        static Buyers()
-        {
-            // Mail goes to the pickup folder of NotifyHost's e-mail settings.
-            VelneNix.Tests.NotificationsAndReports.NotifyHost.Use();
-            // The enterprise module's settings, as a host ships them (its defaults).
-            var moduleSettings = Path.Combine(SharedSettings.ClientFolder, "ModuleSettings.config");
-            if (!File.Exists(moduleSettings)) File.WriteAllText(moduleSettings, "<ModuleSettings><ApplicationSettings /></ModuleSettings>");
-        }
-
         /// <summary>
-        /// Puts back what these tests run behind, which other test classes of the process set
-        /// their own way: StaticProxy's services and the containers of user-defined fields.
+        /// Behind the host setup, with what the code logs kept in Host.Log for the failure messages.
         /// </summary>
         public static void Use()
         {
+            SharedSettings.Use();
             ShUser.CurrentUser = new ShUser(1);
-            StaticProxy.UserManager = new DefaultUserManager();
-            StaticProxy.Logger = Log;
-            StaticProxy.EmailManager = StaticProxy.EmailManager ?? new VelneNix.Shared.ServiceLayer.Email.EnterpriseEmailManager();
-            StaticProxy.AttributeManager = new DefaultAttributeManager(new DefaultMemoryCacheProvider(), null, new DefaultAttributeContainerManager());
-            // Items and invoices carry user-defined fields (Item.Create stores an item's, an
-            // invoice's mail prints them).
-            var containers = ShConfigurationManager.Instance.Attributes.Containers;
-            containers.Definitions = containers.Definitions ?? new List<ShAttributeContainerDefinition>();
-            foreach (var type in new[] { typeof(Item), typeof(Invoice) })
-                if (!containers.Definitions.Any(c => c.IsActive && c.FullTypeName == type.FullName))
-                    containers.Definitions.Add(new ShAttributeContainerDefinition { Name = type.Name, FullTypeName = type.FullName, IsActive = true });
-            // Files go under a root folder.
-            if (ShPathSettings.Instance.Folders == null || !ShPathSettings.Instance.Folders.Any(f => f.Name == "RootPath"))
-            {
-                File.WriteAllText(Path.Combine(SharedSettings.ClientFolder, "Path.config"), "<Path><Folders><Folder Name=\"RootPath\" Path=\"" + Path.Combine(SharedSettings.Root, "files") + "\" /></Folders></Path>");
-                ShPathSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
-            }
-        }
-
-        /// <summary>The errors the code logged, newest last.</summary>
-        public static readonly Logger Log = new Logger();
-
-        public sealed class Logger : VelneNix.Shared.BusinessLayer.Interfaces.ILogger
-        {
-            public readonly System.Collections.Generic.List<string> Errors = new System.Collections.Generic.List<string>();
-            public void Log(Exception x) => Errors.Add(x.GetType().Name + ": " + x.Message + " " + string.Join(" < ", (x.StackTrace ?? "").Split('\n').Where(l => l.Contains("VelneNix.Enterprise")).Select(l => l.Trim().Split(' ')[1]).Take(4)));
-            public void LogError(Exception x) => Log(x);
-            public void LogFatal(Exception x) => Log(x);
-            public void LogError(string message) => Errors.Add(message);
-            public void LogFatal(string message) => Errors.Add(message);
-            public void LogDebug(string message) { }
-            public void LogInfo(string message) { }
-            public void LogWarning(string message) { }
+            StaticProxy.Logger = Host.Log;
         }
 
         /// <summary>
@@ -84,11 +35,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
         /// <summary>
         /// Makes the user the one the layers act for, as a host's sign-in does.
         /// </summary>
-        public static void SignIn(User user)
-        {
-            User.currentUser = user;
-            ShUser.CurrentUser = user;
-        }
+        public static void SignIn(User user) => Host.SignIn(user);
 
         /// <summary>
         /// Saves a user with a permission row for each right (all departments).
@@ -125,18 +72,14 @@ namespace VelneNix.Tests.ItemsAndInvoices
         /// </summary>
         public static bool Mailed(string address, string subject)
         {
-            for (int i = 0; i < 100; i++)
+            return Mail.Where(message =>
             {
-                foreach (var text in Directory.GetFiles(VelneNix.Tests.NotificationsAndReports.NotifyHost.PickupFolder, "*.eml").Select(File.ReadAllText).Where(t => t.Contains("Subject: " + subject)))
-                {
-                    var sent = new EmailAuditTrail { Filter = EmailAuditTrail.FilterEnum.ByUniqueIdentifier };
-                    sent.Args = new object[] { Guid.Parse(System.Text.RegularExpressions.Regex.Match(text, "POUniqueIdentifier: (\\S+)").Groups[1].Value) };
-                    if (sent.Load() && sent.To.Contains(address))
-                        return true;
-                }
-                System.Threading.Thread.Sleep(100);
-            }
-            return false;
+                if (message.Subject != subject)
+                    return false;
+                var sent = new EmailAuditTrail { Filter = EmailAuditTrail.FilterEnum.ByUniqueIdentifier };
+                sent.Args = new object[] { Guid.Parse(System.Text.RegularExpressions.Regex.Match(message.Text, "POUniqueIdentifier: (\\S+)").Groups[1].Value) };
+                return sent.Load() && sent.To.Contains(address);
+            }).Any();
         }
     }
 }

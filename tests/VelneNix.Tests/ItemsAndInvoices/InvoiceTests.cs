@@ -7,7 +7,6 @@ using VelneNix.Enterprise.ServiceLayer.QueryObjectsCollections;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.Shared;
 using Xunit;
-using Mail = VelneNix.Tests.FleetAndShipments.Mail;
 using Operation = VelneNix.Enterprise.BusinessLayer.Objects.Permission.PermissionOperation;
 using ObjectType = VelneNix.Enterprise.BusinessLayer.Objects.Permission.PermissionObjectType;
 using NotPosted = VelneNix.Enterprise.BusinessLayer.QueryObjectsCollections.QvNotPostedInvoiceCollection;
@@ -67,10 +66,12 @@ namespace VelneNix.Tests.ItemsAndInvoices
             var supplier = ItemTests.NewSupplier();
             var document = new InvoiceDocument { EmailSubject = "Your invoice", FromEmailAddress = "accounts@supplier.example.com", EmailDateTime = DateTime.UtcNow };
             Assert.True(document.Save());
-            Assert.Equal(VelneNix.Shared.StorageManagers.Enums.FileUploadValidationResult.Success, document.UploadFile("Invoice 77: 78.00", "scan.txt", out _, out var uploadMessages));
+            // The host's files folder outlives a reloaded database: the scan is named for this run.
+            var scan = Buyers.Unique("scan") + ".txt";
+            Assert.Equal(VelneNix.Shared.StorageManagers.Enums.FileUploadValidationResult.Success, document.UploadFile("Invoice 77: 78.00", scan, out _, out var uploadMessages));
 
             var invoice = Invoice(company, supplier, ("Cable", 2m, 20m), ("Plug", 5m, 5m));
-            Assert.True(invoice.Save(out var messages, Guid.Empty, document.Id), string.Join("\n", Buyers.Log.Errors.Concat(messages)));
+            Assert.True(invoice.Save(out var messages, Guid.Empty, document.Id), string.Join("\n", messages) + "\n" + Host.Log.Take());
 
             var stored = Stored(invoice.Id);
             Assert.Equal((SlInvoiceWithoutPO.StatusApproval.WaitingForApproval, SlInvoiceWithoutPO.StatusPosted.NotPosted, 78m, supplier.Name),
@@ -80,7 +81,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
             var keyedFrom = new InvoiceDocument(InvoiceDocument.Filter.ByInvoice, invoice.Id);
             Assert.True(keyedFrom.Load());
             Assert.Equal(document.Id, keyedFrom.Id);
-            Assert.Equal(new[] { "scan.txt" }, stored.GetRelatedDocuments(reload: true).Select(d => d.Name));
+            Assert.Equal(new[] { scan }, stored.GetRelatedDocuments(reload: true).Select(d => d.Name));
 
             Assert.True(stored.ForwardForApproval(approver.Id, out messages));
             Assert.Contains("Subject: InvoiceApproval_Message_Subject", Mail.WaitFor(approver.Email));
@@ -209,7 +210,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
 
             // 208 against an order of 200: 8 over, within the tolerance of 10.
             var invoice = InvoiceOf(world, order, 2m, 104m);
-            Assert.True(invoice.Save(out var messages), string.Join("\n", Buyers.Log.Errors.Concat(messages)));
+            Assert.True(invoice.Save(out var messages), string.Join("\n", messages) + "\n" + Host.Log.Take());
             var stored = new SlInvoiceWithPO(invoice.Id);
             Assert.True(stored.Load());
             Assert.Equal(new[] { (order.OrderNumber, 208m) }, stored.GetItems(reload: true).Select(l => (l.PurchaseOrderNumber, l.Total)));

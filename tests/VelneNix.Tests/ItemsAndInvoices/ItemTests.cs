@@ -34,7 +34,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
             var item = new SlItem { Name = Buyers.Unique("Bolt"), Code = Buyers.Unique("B"), IsActive = true };
             item.AddSupplierItems(supplierItems.Select(s => (SlSupplierItem)s));
             var result = item.Create(out var messages);
-            Assert.True(result == SlItem.ValidationResult.Success, string.Join("\n", Buyers.Log.Errors.Concat(messages)));
+            Assert.True(result == SlItem.ValidationResult.Success, string.Join("\n", messages) + "\n" + Host.Log.Take());
             return item;
         }
 

@@ -4,7 +4,6 @@ using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Descriptors;
-using Mail = VelneNix.Tests.FleetAndShipments.Mail;
 using VelneNix.Tests.Orders;
 using VelneNix.Tests.Shared;
 using Xunit;
@@ -88,7 +87,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
                 (asked.ApprovalStatus, asked.OnlineCatalogURL, asked.RequestByEmail));
 
             Assert.Equal(SlSupplier.ForwardValidationResult.Success, ForwardTo(supplier, ann));
-            Assert.Contains("Subject: SupplierForwardForApproval_Message_Subject", FleetAndShipments.Mail.WaitFor(ann.Email));
+            Assert.Contains("Subject: SupplierForwardForApproval_Message_Subject", Mail.WaitFor(ann.Email));
             Assert.Equal(new[] { (ann.Email, SlSupplierApproval.ApprovalStatus.Forwarded) }, Stored(supplier.Id).GetApprovals(reload: true).Select(a => (a.UserEmail, a.Status)));
 
             Assert.Equal(SlSupplier.ApproveValidationResult.HasNoApprovalRights, ApproveAs(bob, supplier.Id));
@@ -122,7 +121,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
             Assert.Equal(SlSupplier.ApproveValidationResult.HasNoApprovalRights, Stored(supplier.Id).Reject(out _, "Unknown to us"));
             Buyers.SignIn(ann);
             Assert.Equal(SlSupplier.ApproveValidationResult.Success, Stored(supplier.Id).Reject(out _, "Unknown to us"));
-            Assert.Contains("Subject: SupplierRejected_Message_Subject", FleetAndShipments.Mail.WaitFor(requester.Email));
+            Assert.Contains("Subject: SupplierRejected_Message_Subject", Mail.WaitFor(requester.Email));
             Supplier rejected = Stored(supplier.Id);
             Assert.Equal((Supplier.StatusOfApproval.Rejected, ann.FullName), (rejected.ApprovalStatus, rejected.RejectedByName));
             Assert.Equal(SlSupplier.ApproveValidationResult.StatusNotCorrect, ApproveAs(ann, supplier.Id));

@@ -31,7 +31,7 @@ namespace VelneNix.Tests.NotificationsAndReports
     {
         static CommentTests()
         {
-            NotifyHost.Use();
+            SharedSettings.Use();
         }
 
         [Fact]
@@ -146,7 +146,7 @@ namespace VelneNix.Tests.NotificationsAndReports
                 Assert.Contains($"From: \"Dee Fox\" <{dee.Email}>", mail);
                 Assert.Contains($"To: {eve.Email}, ann.{mark}@example.com", mail);
                 Assert.Contains("Subject: Dee Fox commented on user", mail);
-                Assert.Contains($"Dee Fox wrote: <strong>Limits</strong> {mark} (2024-03-05 14:30 GMT) Administration/User/{eve.Id}", mail);
+                Assert.Contains($"Dee Fox wrote: <strong>Limits</strong> {mark} (05/03/2024 14:30 GMT) Administration/User/{eve.Id}", mail);
                 var id = Guid.Parse(Regex.Match(mail, "X-Zenrovex-POUniqueIdentifier: ([0-9a-f-]+)").Groups[1].Value);
 
                 SlEmailAuditTrail trail = null;
@@ -181,7 +181,7 @@ namespace VelneNix.Tests.NotificationsAndReports
         {
             for (var tries = 0; tries < 100; tries++, Thread.Sleep(100))
             {
-                foreach (var file in Directory.GetFiles(NotifyHost.PickupFolder, "*.eml"))
+                foreach (var file in Directory.GetFiles(SharedSettings.PickupFolder, "*.eml"))
                 {
                     var text = File.ReadAllText(file);
                     if (text.Contains(mark))

@@ -28,7 +28,7 @@ namespace VelneNix.Tests.NotificationsAndReports
     {
         static ExpenditureTests()
         {
-            NotifyHost.Use();
+            SharedSettings.Use();
         }
 
         /// <summary>

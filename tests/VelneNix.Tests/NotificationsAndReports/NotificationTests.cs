@@ -24,7 +24,7 @@ namespace VelneNix.Tests.NotificationsAndReports
     {
         static NotificationTests()
         {
-            NotifyHost.Use();
+            SharedSettings.Use();
         }
 
         [Fact]

@@ -21,7 +21,7 @@ namespace VelneNix.Tests.NotificationsAndReports
     {
         static ReportTests()
         {
-            NotifyHost.Use();
+            SharedSettings.Use();
         }
 
         private static readonly string Mark = System.Guid.NewGuid().ToString("N").Substring(0, 8);

@@ -29,7 +29,7 @@ namespace VelneNix.Tests.Orders
         /// </summary>
         internal static IDisposable Advanced()
         {
-            var settings = People.ModuleSettings();
+            var settings = PcApplicationSettings.Instance.ApplicationSettings;
             var before = settings.SelectedApprovalType;
             settings.SelectedApprovalType = ApplicationSettings.ApprovalType.Advanced;
             return new Undo(() => settings.SelectedApprovalType = before);
@@ -69,7 +69,7 @@ namespace VelneNix.Tests.Orders
             var admin = People.Save("Ada", RuleAdministration);
             var ann = People.Save("Ann");
             var bob = People.Save("Bob");
-            using (People.SignIn(admin))
+            using (Host.SignIn(admin))
             using (Advanced())
             {
                 int department = NewDepartment();
@@ -120,16 +120,16 @@ namespace VelneNix.Tests.Orders
             var clerk = People.Save("Cal");
             var ann = People.Save("Ann");
             int department;
-            using (People.SignIn(admin))
+            using (Host.SignIn(admin))
                 department = NewDepartment();
 
-            using (People.SignIn(clerk))
+            using (Host.SignIn(clerk))
             {
                 Assert.Equal(SlApprovalRule.ValidationResult.NoPermissions, Rule(department, 0m, Step(1, RuleType.Generic, ann)).Create(out var messages));
                 Assert.Equal(new[] { "ApprovalRule_NoPermissions_Message" }, messages);
             }
 
-            using (People.SignIn(admin))
+            using (Host.SignIn(admin))
             using (Advanced())
             {
                 (SlApprovalRule.ValidationResult, string) Create(SlApprovalRule rule) => (rule.Create(out var messages), messages.FirstOrDefault());

@@ -4,14 +4,6 @@ using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
-using VelneNix.Shared.BusinessLayer.Attributes.Managers;
-using VelneNix.Shared.BusinessLayer.Cache.Providers;
-using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
-using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
-using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
-using VelneNix.Shared.BusinessLayer.Formatting.Managers;
-using VelneNix.Shared.ServiceLayer.Email;
-using VelneNix.Tests.NotificationsAndReports;
 using VelneNix.Tests.Shared;
 using Xunit;
 using ObjectType = VelneNix.Enterprise.BusinessLayer.Objects.Permission.PermissionObjectType;
@@ -24,10 +16,8 @@ namespace VelneNix.Tests.Orders
     /// What an order needs around it, made through the project's own calls with codes of its own:
     /// a company with its currency, a department, a supplier, a payment term, the numbering schemes of
     /// requisitions, orders, receivings and returns, the buyer and two approvers, and the department's approval rules
-    /// (one step for Ann from 0, one for Bob from 1000). The host's settings for orders: the
-    /// advanced approval type, the custom-field containers of orders and their lines, the modules
-    /// (none of stock room and works orders shown unless listed), the files' root folder, and
-    /// NotifyHost's (formats, mail to a pickup folder).
+    /// (one step for Ann from 0, one for Bob from 1000), behind the host's settings with the
+    /// advanced approval type.
     /// </summary>
     internal sealed class Purchasing
     {
@@ -49,11 +39,6 @@ namespace VelneNix.Tests.Orders
         public Supplier Supplier;
         public Term Term;
 
-        static Purchasing()
-        {
-            NotifyHost.Use();
-        }
-
         /// <summary>
         /// The texts of the goods received and returned entries and of the order's mail to its
         /// supplier (a host's resources); other texts are their keys.
@@ -66,30 +51,18 @@ namespace VelneNix.Tests.Orders
         });
 
         /// <summary>
-        /// Signs the user in behind the host's settings for orders until the result is disposed.
+        /// Signs the user in, with the advanced approval type and the texts above, until the result
+        /// is disposed.
         /// </summary>
         public static IDisposable As(User user)
         {
-            var signIn = People.SignIn(user);
+            var signIn = Host.SignIn(user);
             var advanced = ApprovalRuleJobTests.Advanced();
-            var (attributeManager, emailManager, local) = (StaticProxy.AttributeManager, StaticProxy.EmailManager, StaticProxy.Local);
-            StaticProxy.EmailManager = new EnterpriseEmailManager();
+            var local = StaticProxy.Local;
             StaticProxy.Local = Texts;
-            StaticProxy.AttributeManager = new DefaultAttributeManager(new DefaultMemoryCacheProvider(), new DefaultFormattingManager(), new DefaultAttributeContainerManager());
-            var paths = ShPathSettings.Instance;
-            if (paths.Folders == null)
-                paths.Folders = new List<ShBasePath> { new ShBasePath { Name = "RootPath", Path = System.IO.Path.Combine(SharedSettings.Root, "files") } };
-            var client = ShClientApplicationSettings.Instance;
-            if (client.Modules?.ModuleVisibility == null)
-                client.Modules = new ShModulesSettings { ModuleVisibility = new List<ShModule>() };
-            var containers = ShConfigurationManager.Instance.Attributes.Containers;
-            containers.Definitions = containers.Definitions ?? new List<ShAttributeContainerDefinition>();
-            foreach (var type in new[] { typeof(PurchaseRequestOrder), typeof(PurchaseRequestOrderItem) })
-                if (!containers.Definitions.Any(definition => definition.FullTypeName == type.FullName))
-                    containers.Definitions.Add(new ShAttributeContainerDefinition { Name = type.Name, FullTypeName = type.FullName, IsActive = true });
             return new Undo(() =>
             {
-                (StaticProxy.AttributeManager, StaticProxy.EmailManager, StaticProxy.Local) = (attributeManager, emailManager, local);
+                StaticProxy.Local = local;
                 advanced.Dispose();
                 signIn.Dispose();
             });

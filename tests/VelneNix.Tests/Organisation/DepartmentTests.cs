@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.ServiceLayer.Descriptors;
@@ -59,8 +60,8 @@ namespace VelneNix.Tests.Organisation
         [Fact]
         public void ChildrenShareOutTheirParentsBudget()
         {
-            var hierarchy = Modules.IsDepartmentHierarchyEnabled;
-            Modules.IsDepartmentHierarchyEnabled = true;
+            var hierarchy = PcApplicationSettings.Instance.ApplicationSettings.IsDepartmentHierarchyEnabled;
+            PcApplicationSettings.Instance.ApplicationSettings.IsDepartmentHierarchyEnabled = true;
             try
             {
                 var ops = org.NewDepartment("Ops", 10000);
@@ -79,7 +80,7 @@ namespace VelneNix.Tests.Organisation
             }
             finally
             {
-                Modules.IsDepartmentHierarchyEnabled = hierarchy;
+                PcApplicationSettings.Instance.ApplicationSettings.IsDepartmentHierarchyEnabled = hierarchy;
             }
         }
 

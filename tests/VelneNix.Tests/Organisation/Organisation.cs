@@ -1,19 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
-using VelneNix.Shared.BusinessLayer.Attributes.Managers;
-using VelneNix.Shared.BusinessLayer.Interfaces;
-using VelneNix.Shared.BusinessLayer.Cache.Providers;
-using VelneNix.Shared.BusinessLayer.Objects;
-using VelneNix.Shared.BusinessLayer.User.Managers;
-using VelneNix.Shared.ServiceLayer.Email;
-using VelneNix.Enterprise.BusinessLayer.ConfigurationManagement;
-using VelneNix.Tests.NotificationsAndReports;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.Shared;
 using Xunit;
@@ -37,24 +28,7 @@ namespace VelneNix.Tests.Organisation
         static Organisation()
         {
             SharedSettings.Use();
-            // Mail to the pickup folder of the e-mail settings, and the audit trail switches.
-            NotifyHost.Use();
-            // The entities that carry user-defined fields, and the enterprise modules' settings (defaults).
-            Write(SharedSettings.ApplicationFolder, "Attribute.config", "<Attributes><AttributeContainers><Definitions>"
-                + "<Definition Name=\"Item\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Item</Type></Definition>"
-                + "<Definition Name=\"Supplier\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Supplier</Type></Definition>"
-                + "</Definitions></AttributeContainers></Attributes>");
-            Write(SharedSettings.ClientFolder, "ModuleSettings.config", "<ModuleSettings><ApplicationSettings /></ModuleSettings>");
         }
-
-        private static void Write(string path, string fileName, string content)
-        {
-            path = Path.Combine(path, fileName);
-            if (!File.Exists(path))
-                File.WriteAllText(path, "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + content);
-        }
-
-        public static readonly RecordingLogger Log = new RecordingLogger();
 
         public Organisation()
         {
@@ -115,7 +89,7 @@ namespace VelneNix.Tests.Organisation
         /// </summary>
         public static string MailFrom(Func<bool> call, string address)
         {
-            var before = new HashSet<string>(Directory.GetFiles(NotifyHost.PickupFolder));
+            var before = new HashSet<string>(Mail.To(address, 0).Select(message => message.File));
             var local = StaticProxy.Local;
             StaticProxy.Local = new TemplateLocal(new Dictionary<string, string>
             {
@@ -125,16 +99,9 @@ namespace VelneNix.Tests.Organisation
             });
             try
             {
-                Assert.True(call(), Log.Take());
-                for (var waited = 0; waited < 100; waited++)
-                {
-                    var mail = Directory.GetFiles(NotifyHost.PickupFolder).Where(file => !before.Contains(file))
-                        .Select(File.ReadAllText).FirstOrDefault(text => text.Contains("To: " + address));
-                    if (mail != null)
-                        return mail;
-                    global::System.Threading.Thread.Sleep(100);
-                }
-                throw new Xunit.Sdk.XunitException("No mail to " + address);
+                Assert.True(call(), Host.Log.Take());
+                var mail = Mail.To(address, before.Count + 1).FirstOrDefault(message => !before.Contains(message.File));
+                return mail?.Text ?? throw new Xunit.Sdk.XunitException("No mail to " + address);
             }
             finally
             {
@@ -145,29 +112,14 @@ namespace VelneNix.Tests.Organisation
         /// <summary>
         /// Makes the user the signed-in one.
         /// </summary>
-        public static void As(User user)
-        {
-            User.CurrentUser = user;
-            ShUser.CurrentUser = user;
-            StaticProxy.UserManager = new DefaultUserManager();
-            StaticProxy.Logger = Log;
-            StaticProxy.EmailManager = new EnterpriseEmailManager();
-            if (StaticProxy.AttributeManager?.CacheProvider == null)
-                StaticProxy.AttributeManager = new DefaultAttributeManager(new DefaultMemoryCacheProvider(), null, new DefaultAttributeContainerManager());
-        }
-
-        /// <summary>
-        /// The enterprise modules' settings as the host reads them.
-        /// </summary>
-        public static ApplicationSettings Modules
-            => PcApplicationSettings.Instance.ApplicationSettings ?? (PcApplicationSettings.Instance.ApplicationSettings = new ApplicationSettings());
+        public static void As(User user) => Host.SignIn(user);
 
         /// <summary>
         /// Asserts a call's success, showing its messages and what was logged when it failed.
         /// </summary>
         public static void Ok<T>(T result, IEnumerable<string> messages) where T : struct
         {
-            Assert.True(result.ToString() == "Success", $"{result}: {string.Join("; ", messages ?? new string[0])} {Log.Take()}");
+            Assert.True(result.ToString() == "Success", $"{result}: {string.Join("; ", messages ?? new string[0])} {Host.Log.Take()}");
         }
 
         public void Dispose()
@@ -179,24 +131,6 @@ namespace VelneNix.Tests.Organisation
                 MainCompany.MaxUsers = previousMaxUsers;
             MainCompany.Update(out _);
             User.CurrentUser = null;
-        }
-
-        /// <summary>
-        /// Keeps what the code logs, for the failure messages.
-        /// </summary>
-        public sealed class RecordingLogger : ILogger
-        {
-            private readonly List<string> entries = new List<string>();
-            public string Take() { lock (entries) { var text = string.Join("\n", entries); entries.Clear(); return text; } }
-            private void Add(object entry) { lock (entries) entries.Add(entry.ToString()); }
-            public void LogDebug(string message) { }
-            public void Log(Exception x) => Add(x);
-            public void LogError(string message) => Add(message);
-            public void LogError(Exception x) => Add(x);
-            public void LogFatal(Exception x) => Add(x);
-            public void LogFatal(string message) => Add(message);
-            public void LogInfo(string message) { }
-            public void LogWarning(string message) => Add(message);
         }
     }
 }

@@ -46,7 +46,6 @@ namespace VelneNix.Tests.PcService
         public PcServiceTests()
         {
             SharedSettings.Use();
-            StaticProxy.UserManager = new DefaultUserManager();
             ShUser.CurrentUser = new ShUser(1);
 
             var company = new Company { Name = "Company " + code, Code = code, IsActive = true };

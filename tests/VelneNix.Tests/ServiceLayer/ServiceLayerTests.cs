@@ -34,13 +34,14 @@ namespace VelneNix.Tests.ServiceLayer
     [Collection(SharedSettingsCollection.Name)]
     public class ServiceLayerTests
     {
-        private static readonly string ThingsRoot = Path.Combine(SharedSettings.Root, "files");
+        /// <summary>
+        /// The host's files folder.
+        /// </summary>
+        private static string ThingsRoot => ShPathSettings.GetRootPath();
 
         static ServiceLayerTests()
         {
             SharedSettings.Use();
-            File.WriteAllText(Path.Combine(SharedSettings.ClientFolder, "Path.config"),
-                "<Path><Folders><Folder Name=\"RootPath\" Path=\"" + ThingsRoot + "\" /></Folders></Path>");
         }
 
         [AuditableEntity(EntityType = 3, Operation = AuditableAction.Update, IsNotifyEnabled = true)]
@@ -73,8 +74,8 @@ namespace VelneNix.Tests.ServiceLayer
         public void ProxyProviderForwardsEachCallToItsCounterpart()
         {
             var text = "05032021 9:07:30@@" + Guid.NewGuid();
-            var encrypted = SlProxyProvider.EncryptText(text, 1024, SharedSettings.PublicKeyXml);
-            Assert.Equal(text, SlProxyProvider.DecriptText(encrypted, 1024, SharedSettings.PrivateAndPublicKeyXml));
+            var encrypted = SlProxyProvider.EncryptText(text, 1024, ShKeysSettings.Instance.PublicKeyXml);
+            Assert.Equal(text, SlProxyProvider.DecriptText(encrypted, 1024, ShKeysSettings.Instance.PrivateAndPublicKeyXml));
 
             Assert.Equal("Server=db", SlProxyProvider.DecryptDES(SlProxyProvider.EncryptDES("Server=db")));
             Assert.Equal("Server=db", ProxyProvider.DecryptDES(SlProxyProvider.EncryptDES("Server=db")));
@@ -108,12 +109,11 @@ namespace VelneNix.Tests.ServiceLayer
         public void AuditedUpdateMailsTheDistributionListNamingTheEntity()
         {
             var settings = ShClientApplicationSettings.Instance;
-            var before = (settings.AuditTrailSettings, settings.DefaultEmailAdress, StaticProxy.Local, StaticProxy.EmailManager, StaticProxy.UserManager);
+            var before = (settings.AuditTrailSettings, StaticProxy.Local, StaticProxy.EmailManager, StaticProxy.UserManager);
             var sent = new SentEmails();
             try
             {
                 settings.AuditTrailSettings = new ShAuditTrailSettings { SendEmailNotification = true, CSVEmailDistributionList = "audit@example.com;boss@example.com" };
-                settings.DefaultEmailAdress = "noreply@example.com";
                 StaticProxy.Local = new FormatLocal();
                 StaticProxy.EmailManager = sent;
                 StaticProxy.UserManager = new Editor();
@@ -127,7 +127,7 @@ namespace VelneNix.Tests.ServiceLayer
                 var message = Assert.Single(sent.Messages);
                 Assert.Equal(new[] { "audit@example.com", "boss@example.com" }, message.To.Select(a => a.Address));
                 Assert.Equal("editor@example.com", message.ReplyToList.Single().Address);
-                Assert.Equal("noreply@example.com", message.From.Address);
+                Assert.Equal(settings.DefaultEmailAdress, message.From.Address);
                 Assert.Equal("Blue pump|Update", message.Subject);
                 Assert.Equal("Blue pump|Update|Name: Red pump -> Blue pump", message.Body);
 
@@ -137,7 +137,7 @@ namespace VelneNix.Tests.ServiceLayer
             }
             finally
             {
-                (settings.AuditTrailSettings, settings.DefaultEmailAdress, StaticProxy.Local, StaticProxy.EmailManager, StaticProxy.UserManager) = before;
+                (settings.AuditTrailSettings, StaticProxy.Local, StaticProxy.EmailManager, StaticProxy.UserManager) = before;
             }
         }
 

@@ -23,8 +23,8 @@ namespace VelneNix.Tests.Shared
             Assert.Contains("Initial Catalog=VelneNix;", settings.ConnectionStrings.GetByName("default"));
             Assert.Null(settings.ConnectionStrings.GetByName("other"));
             Assert.Equal("UTC", settings.General.TimeZone.Id);
-            Assert.Equal(new[] { ".pdf", ".txt" }, settings.General.AllowedFileTypes);
-            Assert.Equal(SharedSettings.PublicKeyXml, settings.Keys.PublicKeyXml);
+            Assert.Equal(new[] { ".pdf", ".txt", ".csv", ".xls", ".xlsx" }, settings.General.AllowedFileTypes);
+            Assert.Equal(System.Xml.Linq.XDocument.Load(System.IO.Path.Combine(SharedSettings.ApplicationFolder, "Keys.config")).Root.Element("PublicKeyXml").Value, settings.Keys.PublicKeyXml);
             // No Mapping.config: the defaults stand in.
             Assert.NotNull(settings.Mapping);
         }
@@ -44,9 +44,9 @@ namespace VelneNix.Tests.Shared
         [InlineData("<IsLicenceCheckOn>true</IsLicenceCheckOn><LicenceStartDate>2020-01-01T00:00:00</LicenceStartDate><LicenceDaysPeriod>99999</LicenceDaysPeriod>", typeof(InactiveUserException))]
         public void LoginIsRefusedWhileTheLicenceIsSuspendedOrTheTrialExpired(string licenceStatus, Type refusal)
         {
-            SharedSettings.SetLicenceStatus(licenceStatus);
-
-            var exception = Record.Exception(() => SitePrincipal.CreateAndValidateAccount(new UnsavedUser(), "secret", true));
+            Exception exception;
+            using (SharedSettings.SetLicenceStatus(licenceStatus))
+                exception = Record.Exception(() => SitePrincipal.CreateAndValidateAccount(new UnsavedUser(), "secret", true));
 
             Assert.IsType(refusal, exception);
         }

@@ -1,82 +1,119 @@
 using System;
 using System.IO;
-using System.Security.Cryptography;
-using VelneNix.Shared.BusinessLayer;
+using System.Linq;
+using System.Xml.Linq;
+using System.Xml.Serialization;
+using VelneNix.PcService;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Base;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Helpers;
-using VelneNix.Shared.BusinessLayer.EntityManagers;
-using VelneNix.Shared.BusinessLayer.Localization;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using Xunit;
 
 namespace VelneNix.Tests.Shared
 {
     /// <summary>
     /// The settings folders and StaticProxy services are process-wide, so every test that reads
-    /// them runs in this one collection, on the folders SharedSettings sets up once.
+    /// them runs in this one collection, behind the host setup SharedSettings starts once.
     /// </summary>
     [CollectionDefinition(Name)]
-    public class SharedSettingsCollection
+    public class SharedSettingsCollection : ICollectionFixture<SharedSettingsCollection.Started>
     {
         public const string Name = "SharedSettings";
+
+        /// <summary>
+        /// Runs the host setup before the collection's first test.
+        /// </summary>
+        public sealed class Started
+        {
+            public Started() => SharedSettings.Use();
+        }
     }
 
     /// <summary>
-    /// A client folder (ConfigFolderLocation) and an application folder
-    /// (ApplicationConfigFolderLocation) holding the settings files the shared layer reads, with
-    /// StaticProxy wired as a host wires it.
+    /// Every test runs behind the host setup of the PC web service stand-in, HostSetup.Start(): the
+    /// settings it ships (stubs/PcService/Settings, beside PcService.exe), StaticProxy's services and
+    /// the connection. What a test changes for its own case it puts back.
     /// </summary>
     public static class SharedSettings
     {
-        public static readonly string Root = Path.Combine(Path.GetTempPath(), "velnenix-shared-" + Guid.NewGuid().ToString("N"));
-        public static readonly string ClientFolder = Path.Combine(Root, "client");
-        public static readonly string ApplicationFolder = Path.Combine(Root, "application");
-        public static readonly string PublicKeyXml;
-        public static readonly string PrivateAndPublicKeyXml;
+        /// <summary>
+        /// A folder of this run for the files a test makes itself (inputs, templates).
+        /// </summary>
+        public static readonly string Root = Path.Combine(Path.GetTempPath(), "velnenix-tests-" + Guid.NewGuid().ToString("N"));
 
         static SharedSettings()
         {
-            Directory.CreateDirectory(ClientFolder);
-            Directory.CreateDirectory(ApplicationFolder);
-            using (var rsa = new RSACryptoServiceProvider(1024))
-            {
-                PublicKeyXml = rsa.ToXmlString(false);
-                PrivateAndPublicKeyXml = rsa.ToXmlString(true);
-            }
-
-            Write(ClientFolder, "Client.config", "<ClientApp><General><TimeZoneId>UTC</TimeZoneId><AllowedFileTypes>.pdf,.txt</AllowedFileTypes></General><Formatting><DecimalFormat>#,##0.00</DecimalFormat><QuantityDecimalFormat>0.00</QuantityDecimalFormat></Formatting><AuditTrailSettings><IsEnabled>true</IsEnabled></AuditTrailSettings></ClientApp>");
-            // The data layer's connection, as shipped: the SQL Server stand-in on this machine.
-            File.Copy(Path.Combine(VelneNix.Tests.Data.PersistentEntityTests.RepositoryRoot(), "Database", "ConnectionStrings.config"), Path.Combine(ClientFolder, "ConnectionStrings.config"));
-            Write(ClientFolder, "LicenceStatus.config", "<LicenceStatus><IsSuspended>false</IsSuspended></LicenceStatus>");
-            Write(ApplicationFolder, "Application.config", "<Application><FileMagicNumbers>.pdf(25-50-44-46),.txt(*)</FileMagicNumbers></Application>");
-            Write(ApplicationFolder, "Keys.config", "<Keys><PublicKeyXml>" + System.Security.SecurityElement.Escape(PublicKeyXml) + "</PublicKeyXml><PrivateAndPublicKeyXml>" + System.Security.SecurityElement.Escape(PrivateAndPublicKeyXml) + "</PrivateAndPublicKeyXml></Keys>");
-            File.WriteAllText(Path.Combine(ApplicationFolder, "DESKey.config"), Convert.ToBase64String(new byte[] { 11, 22, 33, 44, 55, 66, 77, 88 }));
-
-            SettingsHelper.ConfigFolderLocation = ClientFolder;
-            SettingsHelper.ApplicationConfigFolderLocation = ApplicationFolder;
-            StaticProxy.Local = DefaultLocal.Instance;
-            StaticProxy.FileManager = new ExtendedStandardFileManager();
+            HostSetup.Start();
+            Directory.CreateDirectory(Root);
         }
 
         /// <summary>
-        /// Makes sure the folders above are in place.
+        /// Makes sure the host setup has run.
         /// </summary>
         public static void Use()
         {
         }
 
+        public static string ClientFolder => SettingsHelper.ConfigFolderLocation;
+
+        public static string ApplicationFolder => SettingsHelper.ApplicationConfigFolderLocation;
+
         /// <summary>
-        /// Replaces LicenceStatus.config; the settings loaded before are re-read, as they are once
-        /// their five-minute check interval has passed and the file is newer.
+        /// Where SmtpClient writes the mail (the e-mail settings' pickup folder).
         /// </summary>
-        public static void SetLicenceStatus(string innerXml)
+        public static string PickupFolder => ShConfigurationManager.Instance.Email.PickupDirectoryLocation;
+
+        /// <summary>
+        /// Sets the licence status SitePrincipal reads (the elements of a LicenceStatus.config) until
+        /// the result is disposed; the host ships none, so its default status stands otherwise.
+        /// </summary>
+        public static IDisposable SetLicenceStatus(string innerXml)
         {
-            Write(ClientFolder, "LicenceStatus.config", "<LicenceStatus>" + innerXml + "</LicenceStatus>");
-            ShConfigurationManager.Instance.LicenceStatus.LastCheck = DateTime.UtcNow.AddMinutes(-10);
+            var status = ShConfigurationManager.Instance.LicenceStatus;
+            var before = (ShSettingsBase)Activator.CreateInstance(typeof(ShLicenceStatusSettings), true);
+            CopySettings(status, before);
+            CopySettings((ShSettingsBase)new XmlSerializer(typeof(ShLicenceStatusSettings)).Deserialize(new StringReader("<LicenceStatus>" + innerXml + "</LicenceStatus>")), status);
+            return new Undo(() => CopySettings(before, status));
         }
 
-        private static void Write(string folder, string fileName, string content)
+        /// <summary>
+        /// Changes a settings file of the host for a test's own case (edit gets its XML, a new one
+        /// with the root given when the host ships none) until the result is disposed, when the file
+        /// is put back as it was (and settings the host ships no file for back to their defaults).
+        /// The settings are read again on their next use.
+        /// </summary>
+        public static IDisposable ChangeFile(Func<ShSettingsBase> settings, string root, Action<XDocument> edit)
         {
-            File.WriteAllText(Path.Combine(folder, fileName), "<?xml version=\"1.0\" encoding=\"utf-8\"?>" + content);
+            var current = settings();
+            var path = SettingsHelper.CreateFullPath(current.FileName, current.IsApplicationSetting);
+            var before = File.Exists(path) ? File.ReadAllBytes(path) : null;
+            var document = before != null ? XDocument.Load(path) : new XDocument(new XElement(root));
+            edit(document);
+            document.Save(path);
+            current.LastCheck = DateTime.UtcNow.AddMinutes(-10);
+            return new Undo(() =>
+            {
+                if (before == null)
+                {
+                    File.Delete(path);
+                    CopySettings((ShSettingsBase)Activator.CreateInstance(current.GetType(), true), settings());
+                }
+                else
+                {
+                    File.WriteAllBytes(path, before);
+                    settings().LastCheck = DateTime.UtcNow.AddMinutes(-10);
+                }
+            });
+        }
+
+        /// <summary>
+        /// Copies the values of a settings type's own properties.
+        /// </summary>
+        private static void CopySettings(ShSettingsBase from, ShSettingsBase to)
+        {
+            foreach (var property in to.GetType().GetProperties().Where(p => p.DeclaringType == to.GetType() && p.CanWrite))
+                property.SetValue(to, property.GetValue(from));
         }
     }
 }

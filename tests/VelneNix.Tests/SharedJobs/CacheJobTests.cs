@@ -44,8 +44,6 @@ namespace VelneNix.Tests.SharedJobs
         public CacheJobTests()
         {
             SharedSettings.Use();
-            StaticProxy.UserManager = new DefaultUserManager();
-            StaticProxy.Logger = StaticProxy.Logger ?? new NLogger();
         }
 
         private static async Task<HttpActionContext> Authorize(string accessToken)
@@ -78,7 +76,7 @@ namespace VelneNix.Tests.SharedJobs
                 return (200, "application/json", new JObject { ["Success"] = true, ["CompanyGuid"] = company, ["UserGuid"] = client.Guid, ["AccessTokenExpirationDate"] = expiry }.ToString());
             }))
             {
-                HostUrls.Set("OAuth2Api", service.BaseUrl + "/oauth2");
+                using var hostUrl = HostUrls.Set("OAuth2Api", service.BaseUrl + "/oauth2");
                 var caller = ShUser.CurrentUser;
                 ShUser.CurrentUser = new User();
                 // The request's HttpContext follows its asynchronous code, as ASP.NET makes it do:

@@ -24,7 +24,6 @@ namespace VelneNix.Tests.SharedJobs
         public FeedAndPdfTests()
         {
             SharedSettings.Use();
-            StaticProxy.Logger = StaticProxy.Logger ?? new NLogger();
         }
 
         [Fact]
@@ -37,7 +36,7 @@ namespace VelneNix.Tests.SharedJobs
                     + "<item><title>Release 2.1</title><description>Approval steps by value</description><link>http://localhost/news/21</link><pubDate>Tue, 04 Mar 2025 10:30:00 GMT</pubDate></item>"
                     + "<item><title>Maintenance</title><description>Sunday night</description><link>http://localhost/news/maintenance</link></item></channel></rss>")))
             {
-                HostUrls.Set(EnterpriseCache.RSS_LIST, service.BaseUrl + "/news/rss");
+                using var hostUrl = HostUrls.Set(EnterpriseCache.RSS_LIST, service.BaseUrl + "/news/rss");
                 Assert.Null(await EnterpriseCache.GetRSSFeedAll());
 
                 published = true;
@@ -58,7 +57,7 @@ namespace VelneNix.Tests.SharedJobs
         public void HtmlIsPrintedToPdfInThePageSizeAndOrientationAsked()
         {
             string tool = Environment.GetEnvironmentVariable("PATH").Split(Path.PathSeparator).First(dir => File.Exists(Path.Combine(dir, "wkhtmltopdf")));
-            HostUrls.Set("NrecoPDFGenratorPath", tool);
+            using var hostUrl = HostUrls.Set("NrecoPDFGenratorPath", tool);
             string folder = Path.Combine(Path.GetTempPath(), "velnenix-pdf-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             try

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading;
+using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
@@ -29,20 +30,19 @@ namespace VelneNix.Tests.SharedJobs
         private readonly LocalService sso;
         private readonly ShClientApplicationSettings client;
         private readonly ShAccountPolicySettings policy;
+        private readonly IDisposable providers;
 
         public SignInTests()
         {
-            SharedSettings.SetLicenceStatus("<IsSuspended>false</IsSuspended>");
-            StaticProxy.UserManager = new DefaultUserManager();
-            StaticProxy.Logger = StaticProxy.Logger ?? new NLogger();
+            SharedSettings.Use();
             sso = new LocalService(Answer);
-            File.WriteAllText(Path.Combine(SharedSettings.ClientFolder, "SSO.config"), "<SSOConfiguration><SSOProviders>"
+            // The SSO providers of this machine's service (the host ships none).
+            providers = SharedSettings.ChangeFile(() => ShSSOSettings.Instance, "SSOConfiguration", document => document.Root.Add(XElement.Parse("<SSOProviders>"
                 + "<SSOProvider Name=\"Acme OneLogin\" Provider=\"OneLogin\" IsAvailable=\"true\"><UseAPIForLogin>true</UseAPIForLogin><ApplicationId>app-1</ApplicationId>"
                 + "<ApplicationKey>key-1</ApplicationKey><SubDomain>acme</SubDomain><APIPath>" + sso.BaseUrl + "/onelogin</APIPath></SSOProvider>"
                 + "<SSOProvider Name=\"Acme Okta\" Provider=\"OKTA\" IsAvailable=\"true\"><UseAPIForLogin>true</UseAPIForLogin>"
                 + "<ApplicationKey>okta-key</ApplicationKey><APIPath>" + sso.BaseUrl + "/okta</APIPath></SSOProvider>"
-                + "</SSOProviders></SSOConfiguration>");
-            ShSSOSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
+                + "</SSOProviders>")));
             client = ShClientApplicationSettings.Instance;
             policy = client.AccountPolicySettings;
             client.AccountPolicySettings = new ShAccountPolicySettings();
@@ -51,6 +51,7 @@ namespace VelneNix.Tests.SharedJobs
         public void Dispose()
         {
             client.AccountPolicySettings = policy;
+            providers.Dispose();
             sso.Dispose();
         }
 

@@ -25,13 +25,10 @@ namespace VelneNix.Tests.SharedLayers
         static AuditTrailTests()
         {
             SharedSettings.Use();
-            StaticProxy.UserManager = new DefaultUserManager();
         }
 
         private static void AsAuditor()
         {
-            StaticProxy.AuditTrailManager = new AuditTrailManager();
-            StaticProxy.SettingsAuditTrailManager = new SettingsAuditTrailManager();
             var auditor = new ShUser { Username = "auditor@example.org", FirstName = "Ada", LastName = "Audit" };
             Assert.True(auditor.Save());
             ShUser.CurrentUser = auditor;
@@ -70,7 +67,6 @@ namespace VelneNix.Tests.SharedLayers
             using (var context = DatabaseAccessContext.CreateTransactionContext())
             {
                 AsAuditor();
-                StaticProxy.Logger = new NLogger();
                 var item = new Item { Name = "Hose", Code = "H-1" };
                 Assert.True(item.Save());
                 var loaded = new Item(item.Id);
@@ -91,6 +87,8 @@ namespace VelneNix.Tests.SharedLayers
         [Fact]
         public void SettingsSaveRecordsTheNewAndPreviousXml()
         {
+            // The save rewrites the host's Application.config, which is put back afterwards.
+            using (SharedSettings.ChangeFile(() => ShApplicationSettings.Instance, "Application", document => { }))
             using (var context = DatabaseAccessContext.CreateTransactionContext())
             {
                 AsAuditor();

@@ -34,13 +34,6 @@ namespace VelneNix.Tests.SharedLayers
         static CustomAttributeTests()
         {
             SharedSettings.Use();
-            File.WriteAllText(Path.Combine(SharedSettings.ApplicationFolder, "Attribute.config"),
-                "<?xml version=\"1.0\" encoding=\"utf-8\"?><Attributes><AttributeContainers><Definitions>" +
-                "<Definition Name=\"Item\" Active=\"true\"><Type>VelneNix.Enterprise.BusinessLayer.Objects.Item</Type></Definition>" +
-                "</Definitions></AttributeContainers></Attributes>");
-            StaticProxy.AttributeManager = new DefaultAttributeManager(new DefaultMemoryCacheProvider(), new DefaultFormattingManager(), new DefaultAttributeContainerManager());
-            StaticProxy.UserManager = new DefaultUserManager();
-            StaticProxy.Logger = new NLogger();
             ShUser.CurrentUser = new ShUser(1);
             User.currentUser = new User { IsSystem = true };
         }

@@ -37,9 +37,6 @@ namespace VelneNix.Tests.SharedLayers
             File.WriteAllText(Path.Combine(resources, "Model.resx"), "<root>" + string.Concat(new[] { ("Code", "Code"), ("Description", "Description"), ("CompanyCode", "Company Code"), ("IsActive", "Active"), ("IsArchive", "Archived"), ("ImpAction", "Action") }
                 .Select(c => "<data name=\"SlImpGeneralLedger_" + c.Item1 + "_DisplayName\"><value>" + c.Item2 + "</value></data>")) + "</root>");
             DefaultLocal.Instance.RootPath = folder;
-            StaticProxy.Local = DefaultLocal.Instance;
-            StaticProxy.Logger = new NLogger();
-            StaticProxy.UserManager = new DefaultUserManager();
             ShUser.CurrentUser = new ShUser(1);
             Assert.True(new Company { Name = "Ledger company", Code = company, IsActive = true }.Save());
             Assert.Equal(ImportManager<ImpGeneralLedger>.ValidationResult.Success, manager.Remove(out _));

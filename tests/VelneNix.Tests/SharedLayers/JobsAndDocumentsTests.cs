@@ -31,8 +31,6 @@ namespace VelneNix.Tests.SharedLayers
         static JobsAndDocumentsTests()
         {
             SharedSettings.Use();
-            StaticProxy.UserManager = new DefaultUserManager();
-            StaticProxy.Logger = new NLogger();
             ShUser.CurrentUser = new ShUser(1);
         }
 

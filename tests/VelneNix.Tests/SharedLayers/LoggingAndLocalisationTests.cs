@@ -24,6 +24,7 @@ namespace VelneNix.Tests.SharedLayers
     public class LoggingAndLocalisationTests : IDisposable
     {
         private readonly string folder = Path.Combine(SharedSettings.Root, "s10-" + Guid.NewGuid().ToString("N"));
+        private readonly LoggingConfiguration hostLogging = LogManager.Configuration;
 
         public LoggingAndLocalisationTests()
         {
@@ -32,7 +33,7 @@ namespace VelneNix.Tests.SharedLayers
 
         public void Dispose()
         {
-            LogManager.Configuration = null;
+            LogManager.Configuration = hostLogging;
             HttpContext.Current = null;
         }
 
@@ -109,19 +110,25 @@ namespace VelneNix.Tests.SharedLayers
                 DefaultLocal.Instance.RootPath = before;
             }
 
-            var resx = Directory.CreateDirectory(Path.Combine(folder, "resx")).FullName + Path.DirectorySeparatorChar;
-            WriteResx(Path.Combine(resx, "Orders.resx"), ("Order_Title", "Purchase order"), ("Order_Close", "Close"));
-            WriteResx(Path.Combine(resx, "Orders.de-DE.resx"), ("Order_Title", "Bestellung"));
-            File.WriteAllText(Path.Combine(SharedSettings.ClientFolder, "Path.config"), "<Path><Folders><Folder Name=\"RootPath\" Path=\"" + Path.Combine(SharedSettings.Root, "files") +
-                "\" /><Folder Name=\"ResourceFiles\" Path=\"" + resx + "\" /></Folders></Path>");
-            ShPathSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
+            // The resource files of the host's ResourceFiles folder, under names of this run.
+            var resx = ShPathSettings.Instance.GetPath(ShPathSettings.PathType.Folder, ShPathSettings.ResXKey);
+            var orders = "Orders" + Guid.NewGuid().ToString("N");
+            var written = new[] { Path.Combine(resx, orders + ".resx"), Path.Combine(resx, orders + ".de-DE.resx") };
+            WriteResx(written[0], ("Order_Title", "Purchase order"), ("Order_Close", "Close"));
+            WriteResx(written[1], ("Order_Title", "Bestellung"));
+            try
+            {
+                Assert.Equal("Bestellung", WinLocal.Instance.GetString(orders, "Order_Title", new CultureInfo("de-DE")));
+                Assert.Equal("Purchase order", WinLocal.Instance.GetString(orders, "Order_Title", new CultureInfo("it-IT")));
+                Assert.Equal("Order_Missing", WinLocal.Instance.GetString(orders, "Order_Missing", new CultureInfo("de-DE")));
+                Assert.Equal("Order_Title", WinLocal.Instance.GetString("Invoices", "Order_Title", new CultureInfo("de-DE")));
 
-            Assert.Equal("Bestellung", WinLocal.Instance.GetString("Orders", "Order_Title", new CultureInfo("de-DE")));
-            Assert.Equal("Purchase order", WinLocal.Instance.GetString("Orders", "Order_Title", new CultureInfo("it-IT")));
-            Assert.Equal("Order_Missing", WinLocal.Instance.GetString("Orders", "Order_Missing", new CultureInfo("de-DE")));
-            Assert.Equal("Order_Title", WinLocal.Instance.GetString("Invoices", "Order_Title", new CultureInfo("de-DE")));
-
-            Assert.Equal("Order_Title", WebLocal.Instance.GetString("Orders", "Order_Title", new CultureInfo("de-DE")));
+                Assert.Equal("Order_Title", WebLocal.Instance.GetString(orders, "Order_Title", new CultureInfo("de-DE")));
+            }
+            finally
+            {
+                Array.ForEach(written, File.Delete);
+            }
         }
 
         private static void WriteResx(string path, params (string Name, string Value)[] entries)

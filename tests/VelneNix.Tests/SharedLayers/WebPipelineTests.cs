@@ -63,8 +63,6 @@ namespace VelneNix.Tests.SharedLayers
             AppDomain.CurrentDomain.SetData(".appVPath", "/");
             AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
             SharedSettings.Use();
-            StaticProxy.Logger = new NLogger();
-            StaticProxy.UserManager = new DefaultUserManager();
         }
 
         public WebPipelineTests()
@@ -163,7 +161,7 @@ namespace VelneNix.Tests.SharedLayers
         public void ApiCallsPassWithAValidTokenOrBasicLoginAndAreRefusedOtherwise()
         {
             ShUser.CurrentUser = new ShUser(1);
-            var token = HttpUtility.UrlEncode(ProxyProvider.EncryptText(DateTime.UtcNow.ToString("ddMMyyyy H:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "@@" + Guid.NewGuid(), 1024, SharedSettings.PublicKeyXml));
+            var token = HttpUtility.UrlEncode(ProxyProvider.EncryptText(DateTime.UtcNow.ToString("ddMMyyyy H:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "@@" + Guid.NewGuid(), 1024, ShKeysSettings.Instance.PublicKeyXml));
             var call = ApiCall(new AuthenticationHeaderValue("Authorization", token));
             new TokenAuthorizationAttribute().OnAuthorization(call);
             Assert.Null(call.Response);
@@ -179,7 +177,6 @@ namespace VelneNix.Tests.SharedLayers
             var settings = ShClientApplicationSettings.Instance;
             var policy = settings.AccountPolicySettings;
             settings.AccountPolicySettings = new ShAccountPolicySettings();
-            SharedSettings.SetLicenceStatus("<IsSuspended>false</IsSuspended>");
             using (var context = DatabaseAccessContext.CreateTransactionContext())
             {
                 var name = "clerk" + Guid.NewGuid().ToString("N").Substring(0, 6) + "@example.org";
@@ -196,11 +193,12 @@ namespace VelneNix.Tests.SharedLayers
                 var bearer = ApiCall(new AuthenticationHeaderValue("Bearer", "abc"));
                 new UserSimpleAuthorisationAttribute().OnAuthorization(bearer);
                 Assert.Equal("The authorization header is either empty or isn't Basic.", bearer.Response.ReasonPhrase);
-                SharedSettings.SetLicenceStatus("<IsSuspended>true</IsSuspended>");
-                var suspended = ApiCall(Basic("s3cret!"));
-                new UserSimpleAuthorisationAttribute().OnAuthorization(suspended);
-                Assert.Equal(HttpStatusCode.Unauthorized, suspended.Response.StatusCode);
-                SharedSettings.SetLicenceStatus("<IsSuspended>false</IsSuspended>");
+                using (SharedSettings.SetLicenceStatus("<IsSuspended>true</IsSuspended>"))
+                {
+                    var suspended = ApiCall(Basic("s3cret!"));
+                    new UserSimpleAuthorisationAttribute().OnAuthorization(suspended);
+                    Assert.Equal(HttpStatusCode.Unauthorized, suspended.Response.StatusCode);
+                }
                 context.Transaction.Rollback();
             }
             settings.AccountPolicySettings = policy;
