@@ -41,5 +41,29 @@ $$;
 
 -- The stock queue job runs on each document when the transaction that queued it commits (see
 -- stockroom.StockQueue).
+CREATE FUNCTION stockroom."StockQueueDocument_Queued"() RETURNS trigger
+LANGUAGE plpgsql AS $$
+BEGIN
+    PERFORM stockroom."StockQueueDocument_Process"(NEW."Id");
+    RETURN NULL;
+END
+$$;
+
 CREATE CONSTRAINT TRIGGER "StockQueueDocument_Queued" AFTER INSERT ON stockroom."StockQueueDocument"
     DEFERRABLE INITIALLY DEFERRED FOR EACH ROW EXECUTE FUNCTION stockroom."StockQueueDocument_Queued"();
+
+-- What the lists of queued documents select (t).
+CREATE FUNCTION stockroom."StockQueueDocument_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.* FROM stockroom."StockQueueDocument" t
+$q$ $f$;
+
+-- Every queued document.
+CREATE FUNCTION stockroom."StockQueueDocument_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockQueueDocument_Select"() || ' WHERE true',
+        '{}'::jsonb, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
