@@ -68,4 +68,4 @@ INSERT INTO shared."User" ("Id", "Guid", "Username", "FirstName", "LastName", "I
         "PasswordResetGuid", "CountLoginFailed", "ClientGuid", "IsActive", "IsArchived", "UseSSO", "LastLoginProxy", "CreatedBy", "CreatedOn")
     VALUES (1, gen_random_uuid(), 'system', 'System', '', false, true, false, gen_random_uuid(), 0, gen_random_uuid(), true, false, false, 0, 1, now())
     ON CONFLICT DO NOTHING;
-SELECT setval(pg_get_serial_sequence('shared."User"', 'Id'), (SELECT max("Id") FROM shared."User"));
+DO $$ BEGIN PERFORM setval(pg_get_serial_sequence('shared."User"', 'Id'), (SELECT max("Id") FROM shared."User")); END $$;
