@@ -193,7 +193,7 @@ namespace VelneNix.Tests.Stock
         {
             for (int i = 0; i < 100; i++)
             {
-                var message = Directory.GetFiles(NotifyHost.PickupFolder, "*.eml").Select(File.ReadAllText).FirstOrDefault(text => text.Contains(address));
+                var message = Directory.GetFiles(SharedSettings.PickupFolder, "*.eml").Select(File.ReadAllText).FirstOrDefault(text => text.Contains(address));
                 if (message != null)
                     return message;
                 System.Threading.Thread.Sleep(100);
