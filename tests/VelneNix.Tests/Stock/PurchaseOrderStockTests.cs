@@ -54,9 +54,9 @@ namespace VelneNix.Tests.Stock
         }
 
         /// <summary>
-        /// What the code logged last, to tell why a call failed.
+        /// What the code logged, to tell why a call failed.
         /// </summary>
-        private static string Why => string.Join(Environment.NewLine, People.Logged.Skip(People.Logged.Count - 3));
+        private static string Why => Environment.NewLine + Host.Log.Take();
 
         private Dictionary<int, Condition> Receive(SlPurchaseRequestOrder order, Dictionary<int, decimal> quantities) =>
             order.ReceiveItems(quantities, new Dictionary<int, IEnumerable<SlStockItemInstanceInfo>>(), quantities.ToDictionary(q => q.Key, q => account.Id),
