@@ -238,3 +238,149 @@ BEGIN
         '{}'::jsonb, "PageNumber", "RowsPerPage", coalesce("OrderBy", 'AuthorizedDate'), "OrderDirection") p;
 END
 $$;
+
+-- Whether the user manages the stock of a location: a system user, or the right to manage stock
+-- over all locations, over the user's own (their department's location) or over a subset naming it.
+CREATE FUNCTION stockroom."StockRequisition_ManagesLocation"("UserId" integer, "LocationId" integer) RETURNS boolean
+LANGUAGE sql STABLE AS $$
+    SELECT EXISTS (SELECT 1 FROM "User_Master" u WHERE u."User_Id" = "UserId" AND u."IsSystem")
+        OR EXISTS (SELECT 1 FROM "UserPermission" p WHERE p."UserId" = "UserId" AND p."ObjectType" = 202 AND p."Operation" = 9 AND NOT p."IsDeleted"
+            AND (p."AccessType" IN (1, 3)
+                OR p."AccessType" = 2 AND EXISTS (SELECT 1 FROM "User_Master" u JOIN "Department" d ON d."Id" = u."User_Dept" WHERE u."User_Id" = "UserId" AND d."LocationId" = "LocationId")
+                OR EXISTS (SELECT 1 FROM "UserPermissionLocation" l WHERE l."UserPermissionId" = p."Id" AND l."LocationId" = "LocationId")))
+$$;
+
+-- The shipment lists built on stock requisitions (qvShipment, qvStockRoomShipmentReceiving,
+-- qvStockRoomShipmentSending): each shipment of a current requisition, with the requisition's
+-- numbers, names and dates (Id is the requisition's), what the shipment's lines sent and received
+-- (ItemQuantity, ItemQuantityReceived) and their last transfer. Kind picks whose rows: all the
+-- requisitions the user may see (their own, those they decide on, or all with the right to view
+-- them all); sending: those whose shipment is in creation or sent from a location the user
+-- manages; receiving: the shipments sent, received in part or in full, of department orders for
+-- the user's department (or one the user may add requisitions for), of personal orders for the user, or of
+-- move-stock orders into a location the user manages. Each search value given narrows them: names
+-- and numbers contain it, dates from and to, the requisition, shipment and queue status among a
+-- comma-separated list, a serial number among the shipped instances', an expiry date among the
+-- shipped batches'. Historic shipments only when asked for.
+CREATE FUNCTION stockroom."StockRequisitionShipment_Page"("Kind" text, "Args" jsonb, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text, "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"($q$SELECT * FROM (SELECT t."Id", t."RequisitionNumber", t."Status", sl."Name" AS "SupplyLocationName",
+            dl."Name" AS "DeliveryLocationName", d."Name" AS "DepartmentName", t."CompanyCode" AS "Company_Code", t."RequestedFirstName", t."RequestedLastName",
+            concat_ws(' ', t."RequestedFirstName", t."RequestedLastName") AS "RequestedFirstName + ' ' + RequestedLastName", t."DeliveryDate",
+            coalesce(q.sent, 0) AS "ItemQuantity", coalesce(q.received, 0) AS "ItemQuantityReceived", t."Comments", t."Type", t."EditRevisionNumber",
+            s."ShipmentNumber", s."ShipmentTrackNumber", s."ShipmentProvider", s."ShipmentStatus", s."Id" AS "ShipmentId", s."ShipmentReceivingId",
+            s."StockQueueStatus", q.transferred AS "TransferDate", t."RequestedById", t."RequisitionedForId", t."CreatedBy", t."RequestedDate",
+            t."DepartmentId", t."SupplyLocationId", t."DeliveryLocationId"
+        FROM stockroom."StockRequisition" t JOIN stockroom."Shipment" s ON s."StockRequisitionId" = t."Id"
+            LEFT JOIN "Department" d ON d."Id" = t."DepartmentId"
+            LEFT JOIN "DeliveryLocation" dl ON dl."Id" = t."DeliveryLocationId" LEFT JOIN "DeliveryLocation" sl ON sl."Id" = t."SupplyLocationId"
+            LEFT JOIN LATERAL (SELECT sum(x."QuantitySent") AS sent, sum(x."QuantityReceived") AS received, max(x."TransferDate") AS transferred
+                FROM stockroom."ShipmentItemDistribution" x WHERE x."ShipmentId" = s."Id") q ON true
+        WHERE NOT t."IsDeleted" AND t."EditStatus" NOT IN (2, 3, 4)) t
+    WHERE CASE $1->>'Kind'
+            WHEN 'all' THEN t."RequestedById" = ($1->>'UserId')::integer OR t."CreatedBy" = ($1->>'UserId')::integer
+                OR EXISTS (SELECT 1 FROM stockroom."StockRequisitionApproval" a WHERE a."StockRequisitionId" = t."Id" AND a."UserId" = ($1->>'UserId')::integer)
+                OR EXISTS (SELECT 1 FROM "User_Master" u WHERE u."User_Id" = ($1->>'UserId')::integer AND u."IsSystem")
+                OR EXISTS (SELECT 1 FROM "UserPermission" up WHERE up."UserId" = ($1->>'UserId')::integer AND up."ObjectType" = 200 AND up."Operation" = 3 AND up."AccessType" IN (1, 3) AND NOT up."IsDeleted")
+            WHEN 'sending' THEN t."ShipmentStatus" IN (1, 2) AND stockroom."StockRequisition_ManagesLocation"(($1->>'UserId')::integer, t."SupplyLocationId")
+            WHEN 'department' THEN t."ShipmentStatus" IN (2, 3, 4) AND t."Type" = 9
+                AND (EXISTS (SELECT 1 FROM "User_Master" u WHERE u."User_Id" = ($1->>'UserId')::integer AND (u."IsSystem" OR u."User_Dept" = t."DepartmentId"))
+                    OR EXISTS (SELECT 1 FROM "UserPermission" up WHERE up."UserId" = ($1->>'UserId')::integer AND up."ObjectType" = 200 AND up."Operation" = 1 AND NOT up."IsDeleted"
+                        AND (up."AccessType" IN (1, 3) OR EXISTS (SELECT 1 FROM "UserPermissionDepartment" ud WHERE ud."UserPermissionId" = up."Id" AND ud."DepartmentId" = t."DepartmentId"))))
+            WHEN 'personal' THEN t."ShipmentStatus" IN (2, 3, 4) AND t."Type" = 1 AND ($1->>'UserId')::integer IN (t."RequestedById", t."RequisitionedForId")
+            WHEN 'relocation' THEN t."ShipmentStatus" IN (2, 3, 4) AND t."Type" = 2 AND stockroom."StockRequisition_ManagesLocation"(($1->>'UserId')::integer, t."DeliveryLocationId")
+        END
+        AND (coalesce(($1->>'IncludeHistoric')::boolean, false) OR t."ShipmentStatus" <> 5)
+        AND (nullif($1->>'RequisitionNumber', '') IS NULL OR t."RequisitionNumber" ILIKE '%' || ($1->>'RequisitionNumber') || '%')
+        AND (nullif($1->>'SupplyLocationName', '') IS NULL OR t."SupplyLocationName" ILIKE '%' || ($1->>'SupplyLocationName') || '%')
+        AND (nullif($1->>'DeliveryLocationName', '') IS NULL OR t."DeliveryLocationName" ILIKE '%' || ($1->>'DeliveryLocationName') || '%')
+        AND (nullif($1->>'DepartmentName', '') IS NULL OR t."DepartmentName" ILIKE '%' || ($1->>'DepartmentName') || '%')
+        AND (nullif($1->>'CompanyCode', '') IS NULL OR t."Company_Code" ILIKE '%' || ($1->>'CompanyCode') || '%')
+        AND (nullif($1->>'RequestedByName', '') IS NULL OR t."RequestedFirstName + ' ' + RequestedLastName" ILIKE '%' || ($1->>'RequestedByName') || '%')
+        AND (nullif($1->>'ShipmentNumber', '') IS NULL OR t."ShipmentNumber" ILIKE '%' || ($1->>'ShipmentNumber') || '%')
+        AND (nullif($1->>'ProductName', '') IS NULL OR EXISTS (SELECT 1 FROM stockroom."StockRequisitionItem" i WHERE i."StockRequisitionId" = t."Id" AND i."Name" ILIKE '%' || ($1->>'ProductName') || '%'))
+        AND (($1->>'RequisitionDateFrom')::timestamp IS NULL OR t."RequestedDate" >= ($1->>'RequisitionDateFrom')::timestamp)
+        AND (($1->>'RequisitionDateTo')::timestamp IS NULL OR t."RequestedDate" <= ($1->>'RequisitionDateTo')::timestamp)
+        AND (($1->>'DueDateFrom')::timestamp IS NULL OR t."DeliveryDate" >= ($1->>'DueDateFrom')::timestamp)
+        AND (($1->>'DueDateTo')::timestamp IS NULL OR t."DeliveryDate" <= ($1->>'DueDateTo')::timestamp)
+        AND (nullif($1->>'Status', '') IS NULL OR t."Status" = ANY (string_to_array($1->>'Status', ',')::integer[]))
+        AND (coalesce(($1->>'ShipmentStatus')::integer, 0) = 0 OR t."ShipmentStatus" = ($1->>'ShipmentStatus')::integer)
+        AND (nullif($1->>'ShipmentStatusGrouped', '') IS NULL OR t."ShipmentStatus" = ANY (string_to_array($1->>'ShipmentStatusGrouped', ',')::integer[]))
+        AND (nullif($1->>'StockQueueStatus', '') IS NULL OR t."StockQueueStatus" = ANY (string_to_array($1->>'StockQueueStatus', ',')::integer[]))
+        AND (($1->>'RequestedById')::integer IS NULL OR t."RequestedById" = ($1->>'RequestedById')::integer)
+        AND (($1->>'RequisitionType')::integer IS NULL OR t."Type" = ($1->>'RequisitionType')::integer)
+        AND (nullif($1->>'SerialNumber', '') IS NULL OR EXISTS (SELECT 1 FROM stockroom."ShipmentItemDistribution" x
+            JOIN stockroom."ShipmentItemDistributionDetail" y ON y."ShipmentItemDistributionId" = x."Id" JOIN stockroom."StockItemInstanceInfo" i ON i."Id" = y."StockItemInstanceInfoId"
+            WHERE x."ShipmentId" = t."ShipmentId" AND i."Identifier" ILIKE '%' || ($1->>'SerialNumber') || '%'))
+        AND (($1->>'ExpiryDate')::timestamp IS NULL OR EXISTS (SELECT 1 FROM stockroom."ShipmentItemDistribution" x JOIN stockroom."StockItemBatch" b ON b."Id" = x."StockItemBatchId"
+            WHERE x."ShipmentId" = t."ShipmentId" AND b."BatchExpirationDate"::date = ($1->>'ExpiryDate')::date))$q$,
+        "Args" || jsonb_build_object('Kind', "Kind"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'RequisitionNumber'), "OrderDirection") p;
+END
+$$;
+
+-- Every shipment of the requisitions the user may see (QvShipmentCollection).
+CREATE FUNCTION shared."qvShipment_GetBySearchParameters"("UserId" integer, "RequisitionNumber" varchar, "SupplyLocationName" varchar, "ProductName" varchar,
+    "DepartmentName" varchar, "CompanyCode" varchar, "RequisitionDateFrom" timestamp, "RequisitionDateTo" timestamp, "DueDateFrom" timestamp, "DueDateTo" timestamp,
+    "Status" varchar, "ShipmentStatus" integer, "RequestedById" integer, "RequisitionType" integer, "ShipmentNumber" varchar, "DeliveryLocationName" varchar,
+    "RequestedByName" varchar, "SerialNumber" varchar, "ExpiryDate" timestamp, "IncludeHistoric" boolean, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."StockRequisitionShipment_Page"('all', jsonb_build_object('UserId', "UserId", 'RequisitionNumber', "RequisitionNumber",
+        'SupplyLocationName', "SupplyLocationName", 'ProductName', "ProductName", 'DepartmentName', "DepartmentName", 'CompanyCode', "CompanyCode",
+        'RequisitionDateFrom', "RequisitionDateFrom", 'RequisitionDateTo', "RequisitionDateTo", 'DueDateFrom', "DueDateFrom", 'DueDateTo', "DueDateTo",
+        'Status', "Status", 'ShipmentStatus', "ShipmentStatus", 'RequestedById', "RequestedById", 'RequisitionType', "RequisitionType",
+        'ShipmentNumber', "ShipmentNumber", 'DeliveryLocationName', "DeliveryLocationName", 'RequestedByName', "RequestedByName",
+        'SerialNumber', "SerialNumber", 'ExpiryDate', "ExpiryDate", 'IncludeHistoric', "IncludeHistoric"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- The shipments the user sends (QvStockRoomShipmentSendingCollection).
+CREATE FUNCTION stockroom."qvStockRoomShipmentSending_GetBySearchParameters"("UserId" integer, "RequisitionNumber" varchar, "SupplyLocationName" varchar,
+    "ProductName" varchar, "DepartmentName" varchar, "CompanyCode" varchar, "RequisitionDateFrom" timestamp, "RequisitionDateTo" timestamp, "DueDateFrom" timestamp,
+    "DueDateTo" timestamp, "Status" varchar, "ShipmentNumber" varchar, "DeliveryLocationName" varchar, "UserName" varchar, "StockQueueStatus" varchar,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."StockRequisitionShipment_Page"('sending', jsonb_build_object('UserId', "UserId", 'RequisitionNumber', "RequisitionNumber",
+        'SupplyLocationName', "SupplyLocationName", 'ProductName', "ProductName", 'DepartmentName', "DepartmentName", 'CompanyCode', "CompanyCode",
+        'RequisitionDateFrom', "RequisitionDateFrom", 'RequisitionDateTo', "RequisitionDateTo", 'DueDateFrom', "DueDateFrom", 'DueDateTo', "DueDateTo",
+        'Status', "Status", 'ShipmentNumber', "ShipmentNumber", 'DeliveryLocationName', "DeliveryLocationName", 'RequestedByName', "UserName",
+        'StockQueueStatus', "StockQueueStatus"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- The shipments the user receives (QvStockRoomShipmentReceivingCollection): of department orders,
+-- personal orders or move-stock orders, by kind.
+CREATE FUNCTION stockroom."StockRequisitionShipment_Receiving"("Kind" text, "UserId" integer, "RequisitionNumber" varchar, "SupplyLocationName" varchar,
+    "ProductName" varchar, "DepartmentName" varchar, "CompanyCode" varchar, "RequisitionDateFrom" timestamp, "RequisitionDateTo" timestamp, "DueDateFrom" timestamp,
+    "DueDateTo" timestamp, "Status" varchar, "ShipmentStatusGrouped" varchar, "RequestedById" integer, "RequisitionType" integer, "ShipmentNumber" varchar,
+    "DeliveryLocationName" varchar, "StockQueueStatus" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM stockroom."StockRequisitionShipment_Page"("Kind", jsonb_build_object('UserId', "UserId", 'RequisitionNumber', "RequisitionNumber",
+        'SupplyLocationName', "SupplyLocationName", 'ProductName', "ProductName", 'DepartmentName', "DepartmentName", 'CompanyCode', "CompanyCode",
+        'RequisitionDateFrom', "RequisitionDateFrom", 'RequisitionDateTo', "RequisitionDateTo", 'DueDateFrom', "DueDateFrom", 'DueDateTo', "DueDateTo",
+        'Status', "Status", 'ShipmentStatusGrouped', "ShipmentStatusGrouped", 'RequestedById', "RequestedById", 'RequisitionType', "RequisitionType",
+        'ShipmentNumber', "ShipmentNumber", 'DeliveryLocationName', "DeliveryLocationName", 'StockQueueStatus', "StockQueueStatus"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION stockroom."qvStockRoomShipmentReceiving_GetDepartmentBySearchParameters"("UserId" integer, "RequisitionNumber" varchar, "SupplyLocationName" varchar,
+    "ProductName" varchar, "DepartmentName" varchar, "CompanyCode" varchar, "RequisitionDateFrom" timestamp, "RequisitionDateTo" timestamp, "DueDateFrom" timestamp,
+    "DueDateTo" timestamp, "Status" varchar, "ShipmentStatusGrouped" varchar, "RequestedById" integer, "RequisitionType" integer, "ShipmentNumber" varchar,
+    "DeliveryLocationName" varchar, "StockQueueStatus" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM stockroom."StockRequisitionShipment_Receiving"('department', $1, $2, $3, $4, $5, $6, $7, $8, $9, $10, $11, $12, $13, $14, $15, $16, $17, $18, $19, $20, $21) $$;
+
+CREATE FUNCTION stockroom."qvStockRoomShipmentReceiving_GetPersonalBySearchParameters"("UserId" integer, "RequisitionNumber" varchar, "SupplyLocationName" varchar,
+    "ProductName" varchar, "DepartmentName" varchar, "CompanyCode" varchar, "RequisitionDateFrom" timestamp, "RequisitionDateTo" timestamp, "DueDateFrom" timestamp,
+    "DueDateTo" timestamp, "Status" varchar, "ShipmentStatusGrouped" varchar, "RequestedById" integer, "RequisitionType" integer, "ShipmentNumber" varchar,
+    "DeliveryLocationName" varchar, "StockQueueStatus" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM stockroom."StockRequisitionShipment_Receiving"('personal', $1, $2, $3, $4, $5, $6, $7, $8, $9, $10, $11, $12, $13, $14, $15, $16, $17, $18, $19, $20, $21) $$;
+
+CREATE FUNCTION stockroom."qvStockRoomShipmentReceiving_GetStockRelocationBySearchParameters"("UserId" integer, "RequisitionNumber" varchar, "SupplyLocationName" varchar,
+    "ProductName" varchar, "DepartmentName" varchar, "CompanyCode" varchar, "RequisitionDateFrom" timestamp, "RequisitionDateTo" timestamp, "DueDateFrom" timestamp,
+    "DueDateTo" timestamp, "Status" varchar, "ShipmentStatusGrouped" varchar, "RequestedById" integer, "RequisitionType" integer, "ShipmentNumber" varchar,
+    "DeliveryLocationName" varchar, "StockQueueStatus" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM stockroom."StockRequisitionShipment_Receiving"('relocation', $1, $2, $3, $4, $5, $6, $7, $8, $9, $10, $11, $12, $13, $14, $15, $16, $17, $18, $19, $20, $21) $$;
