@@ -355,7 +355,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!Save() || !SaveNewLines())
+                    if (!Save() || !SaveNewLines(ShipmentStatus == Status.Sent))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "Shipment_AddError_Message"));
@@ -377,7 +377,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         /// <summary>
         /// Queues the release of everything this shipment booked for the order: one unbook
-        /// movement per order line, under a queue document that shares the order's group id.
+        /// movement per order line the shipment has lines of, under a queue document that shares
+        /// the order's group id, with a part for each of those lines, in the batch it booked.
         /// </summary>
         public bool PostOrderCancelUnbookEnqueue(ref List<string> validationMessages, UnitOfMeasureCollection unitOfMeasures, StockRequisition order, Guid? groupGid)
         {
@@ -397,8 +398,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return false;
             }
 
+            var lines = new ShipmentItemDistributionCollection(ShipmentItemDistributionCollection.Filter.ByShipment, Id, null);
+            lines.Load();
             foreach (StockRequisitionItem item in order.RequisitionItems)
             {
+                // Only what the shipment's lines of the item booked is unbooked, in their batches.
+                var booked = lines.Where(line => line.StockRequisitionItemId == item.Id).ToList();
+                if (booked.Count == 0)
+                {
+                    continue;
+                }
+
                 UnitOfMeasure unitOfMeasure = unitOfMeasures.FirstOrDefault(unit => unit.Id == item.UnitOfMeasureId);
                 using (var queue = new StockQueue(StockQueue.StockQueueAction.ShipmentUnBook, order.RequisitionForStockId, order.RequisitionFromStockId, item.ItemId.Value, item.Quantity,
                     unitOfMeasure?.Id, unitOfMeasure == null ? item.Quantity : item.Quantity * unitOfMeasure.RateOfConversion, unitOfMeasure?.Id, item.Id)
@@ -409,7 +419,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     StockRequisitionId = order.Id
                 })
                 {
-                    if (!queue.Save())
+                    if (!queue.Save() || booked.Any(line => !new StockQueueDistribution
+                        {
+                            StockQueueId = queue.Id, StockItemDistributionId = line.StockItemDistributionId, LocationSectionId = line.LocationSectionId, FromItemAccountId = line.ItemAccountId,
+                            Quantity = line.QuantitySent, BaseUOMQuantity = line.QuantitySent, EventId = (int)StockAuditTrail.StockRequisitionEvent.Unbooked, EventDate = DateTime.UtcNow,
+                        }.Save()))
                     {
                         validationMessages.Add(StaticProxy.Local.GetString("StockRequisition", "StockRequisition_StockQueueDelete_Message"));
                         return false;
@@ -431,14 +445,117 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         /// <summary>
         /// Saves what was added to the shipment and has no row yet: its distributions with their
-        /// details, its packages with their activities.
+        /// details, its packages with their activities. The distributions added are booked in the
+        /// batches they are picked from, and when the shipment is sent all of them are taken out.
         /// </summary>
-        private bool SaveNewLines()
+        private bool SaveNewLines(bool send = false)
         {
-            return SaveNew(distributions, distribution => distribution.ShipmentId = Id,
+            var added = distributions?.Where(distribution => !distribution.Exists).ToList() ?? new List<ShipmentItemDistribution>();
+            if (!SaveNew(distributions, distribution => distribution.ShipmentId = Id,
                        distribution => SaveNew(distribution.ShipmentDistributionDetails, detail => detail.ShipmentItemDistributionId = distribution.Id))
-                   && SaveNew(shipmentPackages, package => package.ShipmentId = Id,
-                       package => SaveNew(package.ShipmentPackageActivities, activity => activity.ShipmentPackageId = package.Id));
+                   || !SaveNew(shipmentPackages, package => package.ShipmentId = Id,
+                       package => SaveNew(package.ShipmentPackageActivities, activity => activity.ShipmentPackageId = package.Id)))
+            {
+                return false;
+            }
+
+            var sent = new ShipmentItemDistributionCollection(ShipmentItemDistributionCollection.Filter.ByShipment, Id, null);
+            return Enqueue(StockQueueDocument.InventoryDocumentType.ShipmentBookUnbook, added.Select(line => Tuple.Create(line, line.QuantitySent)))
+                   && (!send || !sent.Load() || Enqueue(StockQueueDocument.InventoryDocumentType.ShipmentSending, sent.Select(line => Tuple.Create(line, line.QuantitySent))))
+                   && (StockQueueStatus != StockRequisition.QueueStatus.Pending || Update());
+        }
+
+        /// <summary>
+        /// Whether the shipment stored as in creation is now sent.
+        /// </summary>
+        private bool IsBeingSent()
+        {
+            var stored = new Shipment(Id);
+            return ShipmentStatus == Status.Sent && stored.Load() && stored.ShipmentStatus == Status.InCreation;
+        }
+
+        /// <summary>
+        /// Queues the stock that shipment lines of a stock order move, a quantity each, under a
+        /// document of this shipment (the stock queue job moves it when the transaction commits):
+        /// booked in the batch of the order's supply stock it is picked from, taken out of it when
+        /// sent (on its way), or put into the stock the order is for when received, batch kept, in
+        /// the root section of the order's delivery location; each with the event of its step and
+        /// the order's kind. The shipment's queue status becomes Pending. A shipment of no stock
+        /// order moves none.
+        /// </summary>
+        internal bool Enqueue(StockQueueDocument.InventoryDocumentType step, IEnumerable<Tuple<ShipmentItemDistribution, decimal>> lines)
+        {
+            var moved = lines.Where(line => line.Item2 != 0).ToList();
+            if (StockRequisitionId == 0 || moved.Count == 0)
+            {
+                return true;
+            }
+
+            var order = new StockRequisition(StockRequisitionId);
+            if (!order.Load())
+            {
+                return false;
+            }
+
+            int kind = order.Type == StockRequisition.StockRequisitionType.Personal ? 1 : order.Type == StockRequisition.StockRequisitionType.Department ? 2 : 0;
+            var action = step == StockQueueDocument.InventoryDocumentType.ShipmentBookUnbook ? StockQueue.StockQueueAction.ShipmentBook
+                : step == StockQueueDocument.InventoryDocumentType.ShipmentSending ? StockQueue.StockQueueAction.ShipmentSending
+                : new[] { StockQueue.StockQueueAction.MoveShipmentReceive, StockQueue.StockQueueAction.PersonalShipmentReceive, StockQueue.StockQueueAction.DepartmentShipmentReceive }[kind];
+            var stockEvent = step == StockQueueDocument.InventoryDocumentType.ShipmentBookUnbook ? StockAuditTrail.StockRequisitionEvent.Booked
+                : step == StockQueueDocument.InventoryDocumentType.ShipmentSending
+                    ? new[] { StockAuditTrail.StockRequisitionEvent.ShipmentSendingToAnotherWarehouse, StockAuditTrail.StockRequisitionEvent.ShipmentSendingToUser, StockAuditTrail.StockRequisitionEvent.ShipmentSendingToDepartment }[kind]
+                    : new[] { StockAuditTrail.StockRequisitionEvent.ShipmentReceivingByWarehouse, StockAuditTrail.StockRequisitionEvent.ShipmentReceivingByUser, StockAuditTrail.StockRequisitionEvent.ShipmentReceivingByDepartment }[kind];
+            LocationSection section = null;
+            if (action >= StockQueue.StockQueueAction.MoveShipmentReceive)
+            {
+                order.DeliveryLocation.LocationSections.Load();
+                section = order.DeliveryLocation.LocationSections.FirstOrDefault(x => x.IsRoot)
+                          ?? new LocationSection { LocationId = order.DeliveryLocation.Id, Name = StaticProxy.Local.GetString("Admin", "Location_LocationSection_DefaultName"),
+                              Description = StaticProxy.Local.GetString("Admin", "Location_LocationSection_DefaultDescription"), IsActive = true, IsRoot = true };
+                if (section.Id == 0 && !section.Save())
+                {
+                    return false;
+                }
+            }
+
+            var document = new StockQueueDocument { CreatedOn = DateTime.UtcNow, DocumentType = step, StockQueueAction = action, ObjectId = Id, ObjectType = EntityType.Shipment, IsMainDocument = true };
+            if (!document.Save())
+            {
+                return false;
+            }
+
+            var user = (User)User.CurrentUser;
+            foreach (var line in moved)
+            {
+                var item = new StockRequisitionItem(line.Item1.StockRequisitionItemId);
+                if (!item.Load())
+                {
+                    return false;
+                }
+
+                using (var queue = new StockQueue(action, order.RequisitionForStockId, order.RequisitionFromStockId, item.ItemId.Value, line.Item2, movementDate: DateTime.UtcNow,
+                           stockItemBatchId: line.Item1.StockItemBatchId) { StockQueueDocumentId = document.Id, ObjectLineItemId = line.Item1.Id, StockRequisitionId = order.Id, StockRequisitionItemId = item.Id })
+                {
+                    if (!queue.Save())
+                    {
+                        return false;
+                    }
+
+                    var part = new StockQueueDistribution
+                    {
+                        StockQueueId = queue.Id, DepartmentId = order.DepartmentId, UserId = user.Id, UserName = user.FullName, LocationSectionId = section?.Id ?? line.Item1.LocationSectionId,
+                        StockItemDistributionId = line.Item1.StockItemDistributionId, StockItemBatchId = line.Item1.StockItemBatchId, FromItemAccountId = line.Item1.ItemAccountId,
+                        Quantity = line.Item2, BaseUOMQuantity = line.Item2, EventId = (int)stockEvent, EventDate = DateTime.UtcNow,
+                    };
+                    if (!part.Save())
+                    {
+                        return false;
+                    }
+                }
+            }
+
+            StockQueueStatus = StockRequisition.QueueStatus.Pending;
+            return true;
         }
 
         /// <summary>
@@ -468,7 +585,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!(Id == 0 ? Save() : Update()) || !SaveNewLines())
+                    var send = Id == 0 ? ShipmentStatus == Status.Sent : IsBeingSent();
+                    if (!(Id == 0 ? Save() : Update()) || !SaveNewLines(send))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "Shipment_EditError_Message"));
@@ -516,7 +634,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             {
                 try
                 {
-                    if (!Update() || !SaveNewLines())
+                    var send = IsBeingSent();
+                    if (!Update() || !SaveNewLines(send))
                     {
                         dbContext.Transaction.Rollback();
                         validationMessages.Add(StaticProxy.Local.GetString("Admin", "Shipment_EditError_Message"));

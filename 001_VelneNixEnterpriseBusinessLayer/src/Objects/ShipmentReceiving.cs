@@ -161,7 +161,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         /// <summary>
         /// Saves the received lines that have no row yet, with their details; books each line's
         /// quantity as received on the shipment's distribution, and marks the shipment partially
-        /// or fully received by this receiving.
+        /// or fully received by this receiving; what came is queued into the stock the order is for.
         /// </summary>
         private bool ReceiveNewLines()
         {
@@ -171,6 +171,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return false;
             }
 
+            var added = receivingDistributions?.Where(line => !line.Exists).ToList() ?? new List<ShipmentReceivingDistribution>();
             bool saved = Shipment.SaveNew(receivingDistributions, line => line.ShipmentReceivingId = Id, line =>
             {
                 var distribution = received.Distributions.FirstOrDefault(shipped => shipped.Id == line.ShipmentItemDistributionId);
@@ -185,7 +186,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
             received.ShipmentStatus = received.Distributions.All(shipped => shipped.QuantityReceived >= shipped.QuantitySent) ? Shipment.Status.FullyReceived : Shipment.Status.PartiallyReceived;
             received.ShipmentReceivingId = Id;
-            return saved && received.Update();
+            return saved && received.Enqueue(StockQueueDocument.InventoryDocumentType.ShipmentReceiving,
+                       added.Select(line => Tuple.Create(received.Distributions.First(shipped => shipped.Id == line.ShipmentItemDistributionId), line.Quantity)))
+                   && received.Update();
         }
 
         public ValidationResult Update(out List<string> validationMessages)

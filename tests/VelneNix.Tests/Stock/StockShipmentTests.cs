@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.QueryObjects;
@@ -9,6 +10,7 @@ using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.FleetAndShipments;
 using VelneNix.Tests.Shared;
 using Xunit;
+using Owner = VelneNix.Enterprise.BusinessLayer.Objects.Stock.Filter;
 using Receiving = VelneNix.Enterprise.ServiceLayer.QueryObjectCollections.SlQvStockRoomShipmentReceivingCollection.Filter;
 using ShipmentStatus = VelneNix.Enterprise.ServiceLayer.Objects.SlShipment.Status;
 using Type = VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition.StockRequisitionType;
@@ -111,6 +113,60 @@ namespace VelneNix.Tests.Stock
             var received = SlQvStockRoomShipmentReceivingCollection.Load(Page, Receiving.StockRelocationBySearchParameters, storeman.Id, move.RequisitionNumber, null, null, null, null, null, null, null, null,
                 null, ((int)ShipmentStatus.FullyReceived).ToString(), null, null, null, null, null).Single();
             Assert.Equal((toYard.Id, (int?)receiving.Id, 4m, 4m), (received.ShipmentId, received.ShipmentReceivingId, received.ItemQuantity, received.ItemQuantityReceived));
+        }
+        private static SlShipment Reloaded(SlShipment shipment)
+        {
+            var loaded = new SlShipment(shipment.Id);
+            Assert.True(loaded.Load());
+            return loaded;
+        }
+
+        [Fact]
+        public void ShipmentOfAMoveStockOrderTakesItsItemsOutOfTheStoreIntoTheYard()
+        {
+            world.Intake();
+            var (order, shipment) = Shipped(Type.Location2Location);
+
+            // In creation, the four bolts are booked in the batch they are picked from.
+            Assert.Equal((40m, 4m), (world.Batch(world.Bolts).Quantity, world.Batch(world.Bolts).BookedQuantity));
+            Assert.Equal(StockRequisition.QueueStatus.Completed, Reloaded(shipment).StockQueueStatus);
+
+            var sent = Reloaded(shipment);
+            sent.ShipmentStatus = ShipmentStatus.Sent;
+            Assert.Equal(SlShipment.ValidationResult.Success, sent.Update(out _));
+            // Sent, they leave the store; the yard still asks for them.
+            Assert.Equal((36m, 0m, 0m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id]);
+            Assert.Equal((0m, 4m, 0m), world.Holding(Owner.ByLocation, world.Yard.Id)[world.Bolts.Id]);
+
+            var receiving = new SlShipmentReceiving(Reloaded(shipment)) { ReceivingDate = DateTime.UtcNow };
+            receiving.AddShipmentReceivingDistribution(new SlShipmentReceivingDistribution { ShipmentItemDistributionId = Reloaded(shipment).GetShipmentItemDistributions(true).Single().Id, Quantity = 3m });
+            Assert.True(receiving.Save(out var messages), string.Join("; ", messages));
+
+            // Three came into the yard, in the batch they left.
+            Assert.Equal((3m, 1m, 0m), world.Holding(Owner.ByLocation, world.Yard.Id)[world.Bolts.Id]);
+            var history = SlStockAuditTrailCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 10, OrderBy = "Id" },
+                SlStockAuditTrailCollection.Filter.ByItemLocationAndAccount, null, null, null, null, null, world.Bolts.Id, world.Yard.Id, null);
+            Assert.Equal(new[] { (SlStockAuditTrail.StockRequisitionEvent.ShipmentReceivingByWarehouse, 3m) }, history.Select(e => (e.Event, e.Quantity)));
+            Assert.Equal(SlShipment.Status.PartiallyReceived, Reloaded(shipment).ShipmentStatus);
+        }
+        [Fact]
+        public void CancelledOrderUnbooksItsShipmentInCreationButOneSentIsKept()
+        {
+            world.Intake();
+            var (order, _) = Shipped(Type.Location2Location);
+
+            Assert.True(world.Load(world.Requester, order.Id).Cancel("Not needed", out var messages), world.Report(messages));
+
+            Assert.Equal((40m, 0m), (world.Batch(world.Bolts).Quantity, world.Batch(world.Bolts).BookedQuantity));
+            Assert.Equal((40m, 0m, 0m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id]);
+
+            var (sentOrder, shipment) = Shipped(Type.Location2Location);
+            var sent = Reloaded(shipment);
+            sent.ShipmentStatus = ShipmentStatus.Sent;
+            Assert.Equal(SlShipment.ValidationResult.Success, sent.Update(out _));
+            Assert.False(world.Load(world.Requester, sentOrder.Id).Cancel("Too late", out messages));
+            Assert.Contains("CancelStockRequisition_ShipmentStatus_Message", messages);
+            Assert.Equal(36m, world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id].Actual);
         }
     }
 }
