@@ -177,3 +177,42 @@ BEGIN
     GET DIAGNOSTICS "RowsAffected" = ROW_COUNT;
 END
 $$;
+
+-- The company's start of financial year set (ExCompany.UpdateDepartmentsStartAndEndFinancialYear):
+-- the accounts of its departments budgeted by financial year (not by project) take the years it
+-- gives. The financial year around now starts on its day and month this year, or the year before
+-- when that day is still to come (as Company.GetStartOfFinancialYear), and ends the day before the
+-- next starts. The account the department reads as current (DepartmentAccount_Find) takes it, those
+-- before and after it the years before and after; accounts never given a period count in the order
+-- a department makes them: current, previous, next.
+CREATE FUNCTION "Company_UpdateDepartmentsStartAndEndFinancialPeriod"("CompanyId" integer, "StartOfFinancialYear" timestamp,
+    OUT "RowsAffected" integer)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+DECLARE
+    at_now timestamp := (now() AT TIME ZONE 'UTC')::timestamp;
+    mon integer := extract(month FROM "StartOfFinancialYear");
+    yr integer := extract(year FROM at_now);
+    fy_start date;
+BEGIN
+    fy_start := make_date(yr, mon, least(extract(day FROM "StartOfFinancialYear")::integer,
+        extract(day FROM make_date(yr, mon, 1) + interval '1 month - 1 day')::integer));
+    IF fy_start > at_now::date THEN
+        fy_start := make_date(yr - 1, mon, least(extract(day FROM "StartOfFinancialYear")::integer,
+            extract(day FROM make_date(yr - 1, mon, 1) + interval '1 month - 1 day')::integer));
+    END IF;
+    WITH a AS (SELECT x."Id", da."DepartmentId",
+                row_number() OVER (PARTITION BY da."DepartmentId" ORDER BY x."StartOfFinancialPeriod" NULLS FIRST, x."Id") n,
+                row_number() OVER (PARTITION BY da."DepartmentId" ORDER BY x."Id") k,
+                bool_and(x."StartOfFinancialPeriod" IS NULL) OVER (PARTITION BY da."DepartmentId") unset,
+                x."Id" = "DepartmentAccount_Find"(da."DepartmentId", 0, at_now) AS cur
+            FROM "Department" d JOIN "DepartmentAccount" da ON da."DepartmentId" = d."Id" JOIN "Account" x ON x."Id" = da."AccountId"
+            WHERE d."CompanyId" = "CompanyId" AND d."FinancialPeriodType" <> 0 AND NOT d."IsDeleted"),
+        slot AS (SELECT a."Id", CASE WHEN a.unset THEN (ARRAY[0, -1, 1])[a.k]
+                ELSE a.n - (SELECT c.n FROM a c WHERE c."DepartmentId" = a."DepartmentId" AND c.cur) END::integer AS y FROM a),
+        changed AS (UPDATE "Account" x SET "StartOfFinancialPeriod" = fy_start + make_interval(years => slot.y),
+                "EndOfFinancialPeriod" = fy_start + make_interval(years => slot.y + 1) - interval '1 day'
+            FROM slot WHERE x."Id" = slot."Id" AND slot.y IS NOT NULL RETURNING 1)
+    SELECT count(*)::integer INTO "RowsAffected" FROM changed;
+END
+$$;

@@ -149,3 +149,40 @@ LANGUAGE sql AS $$ SELECT * FROM "InvoiceItem_Page"($1, $2, $3, $4, $5, NULL, NU
 CREATE FUNCTION "InvoiceItem_GetByPurchaseOrderItem"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "PurchaseOrderItemId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$ SELECT * FROM "InvoiceItem_Page"($1, $2, $3, $4, NULL, NULL, $5) $$;
+
+-- qvNotPostedInvoiceItem (QvNotPostedInvoiceItemCollection.ByCompanyCode): the lines of the invoices
+-- of qvNotPostedInvoice_GetByCompanyCode (Invoice.sql), approved, not posted and not deleted, of the
+-- company of the code, for an active user (UserId): the line's code and description (Name), the net
+-- total after the discount (a percentage) and its tax, the tax, general ledger and unit, the order
+-- line's charge-to as cost code, and the department of the line's order, else of the user who keyed
+-- the invoice. A reference that is missing reads 0 and an empty guid (the general ledger and cost
+-- code guids read null; general ledgers have none).
+CREATE FUNCTION "qvNotPostedInvoiceItem_GetByCompanyCode"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "CompanyCode" varchar DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"($q$SELECT ii."InvoiceId", ii."Position",
+            round(ii."Quantity" * ii."Price" * (100 - ii."Discount") / 100, 2) AS "Total",
+            round(ii."Quantity" * ii."Price" * (100 - ii."Discount") / 100 * ii."TaxRate" / 100, 2) AS "VatTotal",
+            gl."Code" AS "GeneralLedgerCode", ii."GeneralLedgerId", NULL::uuid AS "GeneralLedgerGuid", ii."Quantity", ii."Price",
+            x."Code" AS "TaxCode", ii."TaxRate", ii."TaxId", coalesce(x."Guid", '00000000-0000-0000-0000-000000000000') AS "TaxGuid",
+            ii."Discount", ii."Code", ii."Description" AS "Name", ii."PurchaseOrderNumber",
+            coalesce(o."Guid", '00000000-0000-0000-0000-000000000000') AS "PurchaseOrderGuid",
+            coalesce(ct."Id", 0) AS "CostCodeId", ct."Name" AS "CostCode", ct."Guid" AS "CostCodeGuid",
+            ii."UnitOfMeasure", ii."UnitOfMeasureId", coalesce(um."Guid", '00000000-0000-0000-0000-000000000000') AS "UnitOfMeasureGuid",
+            d."Name" AS "DepartmentName", coalesce(d."Id", 0) AS "DepartmentId",
+            coalesce(d."Guid", '00000000-0000-0000-0000-000000000000') AS "DepartmentGuid"
+        FROM "Invoice" i JOIN "Company" c ON c."Id" = i."CompanyId" JOIN "InvoiceItem" ii ON ii."InvoiceId" = i."Id"
+            LEFT JOIN "GeneralLedger" gl ON gl."Id" = ii."GeneralLedgerId" LEFT JOIN "Tax" x ON x."Id" = ii."TaxId"
+            LEFT JOIN "UnitOfMeasure" um ON um."Id" = ii."UnitOfMeasureId"
+            LEFT JOIN "PurchaseRequestOrderItem" oi ON oi."Id" = ii."PurchaseRequestOrderItemId" LEFT JOIN "ChargeTo" ct ON ct."Id" = oi."ChargeToId"
+            LEFT JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = ii."PurchaseRequestOrderId"
+            LEFT JOIN "User_Master" cu ON cu."User_Id" = i."CreatedBy"
+            LEFT JOIN "Department" d ON d."Id" = coalesce(o."Department_ID", cu."User_Dept")
+        WHERE c."Code" = $1->>'CompanyCode' AND i."ApprovalStatus" = 2 AND i."PostedStatus" = 1 AND NOT i."IsDeleted"
+            AND EXISTS (SELECT FROM "User_Master" u WHERE u."User_Id" = ($1->>'UserId')::integer AND u."User_IsActive" AND NOT u."IsDeleted")$q$,
+        jsonb_build_object('UserId', "UserId", 'CompanyCode', "CompanyCode"), "PageNumber", "RowsPerPage",
+        coalesce("OrderBy", 'InvoiceId'), "OrderDirection") p;
+END
+$$;

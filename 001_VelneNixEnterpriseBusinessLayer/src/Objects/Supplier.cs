@@ -1034,6 +1034,20 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 }
                 else
                 {
+                    // Forwarded automatically under the advanced approval type, the listed
+                    // approvers must be as many as the step still needs (as orders and
+                    // requisitions check); the caller tells the requester of the refusal.
+                    if (IsAutomaticForward && ConfigurationManagement.PcApplicationSettings.Instance.ApplicationSettings.SelectedApprovalType == ConfigurationManagement.ApplicationSettings.ApprovalType.Advanced)
+                    {
+                        var approvedInStep = new SupplierApprovalCollection(SupplierApprovalCollection.Filter.BySupplierStepApproved, Id, firstStep.Id);
+                        approvedInStep.Load();
+                        if (forwardForApprovals == null || firstStep.NumberOfRequiredApprovers - approvedInStep.Count != forwardForApprovals.Count)
+                        {
+                            validationMessages.Add(StaticProxy.Local.GetString("PurchaseOrder", "Forward_ApproversListedApproversError_Message"));
+                            return ForwardValidationResult.RequiredListedApproversError;
+                        }
+                    }
+
                     // The approvers the step's request goes to are those listed by the caller
                     // (AddForwardForApproval); they are kept as forwarded approvals of the step.
                     if (forwardForApprovals == null || forwardForApprovals.Count == 0)

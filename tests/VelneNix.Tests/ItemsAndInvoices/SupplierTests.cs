@@ -160,6 +160,17 @@ namespace VelneNix.Tests.ItemsAndInvoices
             Assert.Equal(SlSupplier.ApproveValidationResult.StatusNotCorrect, Stored(supplier.Id).EditApproved(out messages, null));
             Assert.Equal(SlSupplier.ForwardValidationResult.Error, Stored(supplier.Id).Forward(out messages, null));
             Assert.Equal(new[] { "Supplier_NoForwardToUser_Message" }, messages);
+            // Forwarded on its own by another under the advanced approval type, the step's approver
+            // must be listed: refused, and the requester is told.
+            Buyers.SignIn(ann);
+            using (ApprovalRuleJobTests.Advanced())
+            {
+                var automatic = Stored(supplier.Id);
+                automatic.IsAutomaticForward = true;
+                Assert.Equal(SlSupplier.ForwardValidationResult.RequiredListedApproversError, automatic.Forward(out messages, null));
+            }
+            Assert.Equal(new[] { "Forward_ApproversListedApproversError_Message" }, messages);
+            Assert.NotEmpty(Mail.Where(mail => mail.Subject == "SupplierAutomaticApprovalError_Message_Subject" && mail.To.Contains(requester.Email)));
             Assert.Equal(SlSupplier.StatusOfApproval.WaitingForApproval, Stored(supplier.Id).ApprovalStatus);
         }
     }

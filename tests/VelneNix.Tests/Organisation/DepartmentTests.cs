@@ -118,5 +118,34 @@ namespace VelneNix.Tests.Organisation
             Ok(Loaded(goods.Id).Archive(out messages), messages);
             Assert.DoesNotContain(SlDepartmentCollection.Load(new SlObjectCollectionDescriptor(), SlDepartmentCollection.Filter.AllValid), d => d.Id == goods.Id);
         }
+
+        [Fact]
+        public void DepartmentsBudgetedByYearTakeTheirCompanysFinancialYears()
+        {
+            var company = new SlCompany { Name = "Fiscal " + org.Tag, Code = "F" + org.Tag, IsActive = true };
+            Ok(company.Create(out var messages), messages);
+            var yearly = new SlDepartment { Name = "Yearly " + org.Tag, Code = "Yea" + org.Tag, CompanyId = company.Id, IsActive = true,
+                CurrentFinancialPeriodType = SlAccount.FinancialPeriodTypeEnum.Annual, PreviousFinancialYearAccount = new SlAccount { Limit = 100 },
+                CurrentFinancialYearAccount = new SlAccount { Limit = 200 }, NextFinancialYearAccount = new SlAccount { Limit = 300 } };
+            Ok(yearly.Create(out messages), messages);
+            var (projectStart, projectEnd) = (new DateTime(2020, 3, 1), new DateTime(2030, 2, 28));
+            var project = new SlDepartment { Name = "Project " + org.Tag, Code = "Pro" + org.Tag, CompanyId = company.Id, IsActive = true,
+                CurrentFinancialYearAccount = new SlAccount { Limit = 50, StartOfFinancialPeriod = projectStart, EndOfFinancialPeriod = projectEnd } };
+            Ok(project.Create(out messages), messages);
+
+            // Each year's account of the yearly department takes its year; the project keeps its own period.
+            foreach (var startOfYear in new[] { new DateTime(2000, 4, 1), new DateTime(2000, 10, 1) })
+            {
+                company.StartOfFinancialYear = startOfYear;
+                Ok(company.Update(out messages), messages);
+                var start = VelneNix.Enterprise.BusinessLayer.Objects.Company.GetStartOfFinancialYear(startOfYear, DateTime.UtcNow.Date).Value;
+                var stored = Loaded(yearly.Id);
+                Assert.Equal(new (decimal?, DateTime?, DateTime?)[] { (100, start.AddYears(-1), start.AddDays(-1)), (200, start, start.AddYears(1).AddDays(-1)), (300, start.AddYears(1), start.AddYears(2).AddDays(-1)) },
+                    new[] { stored.PreviousFinancialYearAccount, stored.CurrentFinancialYearAccount, stored.NextFinancialYearAccount }
+                        .Select(a => a.Load() ? (a.Limit, a.StartOfFinancialPeriod, a.EndOfFinancialPeriod) : default));
+                var own = Loaded(project.Id).CurrentFinancialYearAccount;
+                Assert.Equal((true, projectStart, projectEnd), (own.Load(), own.StartOfFinancialPeriod, own.EndOfFinancialPeriod));
+            }
+        }
     }
 }
