@@ -149,3 +149,32 @@ BEGIN
         jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- The Other* lists beside the approver's own (My*): the works orders not deleted waiting at a step
+-- the user is no approver of, and those approved or rejected by another approver than the user.
+CREATE FUNCTION "WorksOrder_GetOtherWaitingForApproval"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE NOT t."IsDeleted" AND t."Status" = 2 AND NOT EXISTS (SELECT 1 FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = t."CurrentApprovalRuleStepId" AND su."UserId" = ($1->>''UserId'')::integer)',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION "WorksOrder_GetOtherApproved"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE NOT t."IsDeleted" AND EXISTS (SELECT 1 FROM "WorksOrderApproval" a WHERE a."WorksOrderId" = t."Id" AND a."UserId" <> ($1->>''UserId'')::integer AND a."Status" = 1)',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION "WorksOrder_GetOtherRejected"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE NOT t."IsDeleted" AND EXISTS (SELECT 1 FROM "WorksOrderApproval" a WHERE a."WorksOrderId" = t."Id" AND a."UserId" <> ($1->>''UserId'')::integer AND a."Status" = 2)',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

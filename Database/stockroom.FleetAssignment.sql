@@ -144,3 +144,36 @@ BEGIN
         jsonb_build_object('GroupNumber', "GroupNumber"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- The assignments of a status (FleetAssignmentCollection.ByStatus), not historic or rejected revisions,
+-- that the user may see (the system user all; others their own, their department's, those
+-- assigned to them or that they were asked to approve), by who requested (AssignerUserId),
+-- authorised, was forwarded or rejected them, each when given.
+CREATE FUNCTION stockroom."FleetAssignment_GetByStatus"("UserId" integer, "AssignerUserId" integer, "ApproverUserId" integer, "ForwardedUserId" integer,
+    "RejecterUserId" integer, "Status" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetAssignment_Select"() || $q$ WHERE t."EditStatus" NOT IN (3, 4) AND t."Status" = ($1->>'Status')::integer
+            AND (($1->>'UserId')::integer IN (SELECT u."User_Id" FROM "User_Master" u WHERE u."IsSystem") OR t."RequestedById" = ($1->>'UserId')::integer
+                OR t."DepartmentId" = (SELECT u."User_Dept" FROM "User_Master" u WHERE u."User_Id" = ($1->>'UserId')::integer) OR t."AssignedForId" = ($1->>'UserId')::integer
+                OR EXISTS (SELECT 1 FROM stockroom."FleetAssignmentApproval" a WHERE a."FleetAssignmentId" = t."Id" AND a."UserId" = ($1->>'UserId')::integer))
+            AND (($1->>'AssignerUserId')::integer IS NULL OR t."RequestedById" = ($1->>'AssignerUserId')::integer)
+            AND (($1->>'ApproverUserId')::integer IS NULL OR t."AuthorizedById" = ($1->>'ApproverUserId')::integer)
+            AND (($1->>'ForwardedUserId')::integer IS NULL OR t."ForwardToId" = ($1->>'ForwardedUserId')::integer)
+            AND (($1->>'RejecterUserId')::integer IS NULL OR t."RejectedById" = ($1->>'RejecterUserId')::integer)$q$,
+        jsonb_build_object('UserId', "UserId", 'AssignerUserId', "AssignerUserId", 'ApproverUserId', "ApproverUserId", 'ForwardedUserId', "ForwardedUserId",
+            'RejecterUserId', "RejecterUserId", 'Status', "Status"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The authorised assignments (FleetAssignmentCollection.AllAuthorizedBySearchParameters, which
+-- takes no argument), current revisions, last authorised last.
+CREATE FUNCTION stockroom."FleetAssignment_GetAllAuthorizedBySearchParameters"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetAssignment_Select"() || ' WHERE t."EditStatus" NOT IN (2, 3, 4) AND t."AuthorizedDate" IS NOT NULL',
+        '{}'::jsonb, "PageNumber", "RowsPerPage", coalesce("OrderBy", 'AuthorizedDate'), "OrderDirection") p;
+END
+$$;

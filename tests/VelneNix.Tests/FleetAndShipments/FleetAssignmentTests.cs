@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.Shared;
 using Xunit;
 using static VelneNix.Tests.FleetAndShipments.FleetData;
@@ -73,6 +75,12 @@ namespace VelneNix.Tests.FleetAndShipments
             Assert.Equal(new[] { first.Id, second.Id }, loaded.GetApprovals(true).OrderBy(a => a.Id).Select(a => a.UserId));
             // The authorisation goes to the requester through the pickup folder.
             Assert.Contains(requester.Email, Mail.WaitFor(requester.Email));
+            // Listed as authorised, and by its status for its approver; not for one who may not see it.
+            var all = new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 };
+            Assert.Contains(assignment.Id, SlFleetAssignmentCollection.Load(all, SlFleetAssignmentCollection.Filter.AllAuthorizedBySearchParameters).Select(a => a.Id));
+            object[] ByStatus(User user) => new object[] { user.Id, requester.Id, second.Id, null, null, (int)FleetAssignment.FleetAssignmentStatus.Unsent };
+            Assert.Equal(new[] { assignment.Id }, SlFleetAssignmentCollection.Load(all, SlFleetAssignmentCollection.Filter.ByStatus, ByStatus(second)).Select(a => a.Id));
+            Assert.Null(SlFleetAssignmentCollection.Load(all, SlFleetAssignmentCollection.Filter.ByStatus, ByStatus(NewUser("other"))));
 
             // The van comes back first: the assignment stays open until the trucks are back too.
             ActAs(requester);

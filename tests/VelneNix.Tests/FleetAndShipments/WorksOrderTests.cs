@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.Shared;
 using Xunit;
 using static VelneNix.Tests.FleetAndShipments.FleetData;
@@ -36,6 +38,12 @@ namespace VelneNix.Tests.FleetAndShipments
             return loaded;
         }
 
+        /// <summary>
+        /// The works orders of one of the approval lists for the user.
+        /// </summary>
+        private static int[] Listed(SlWorksOrderCollection.Filter list, User user) =>
+            SlWorksOrderCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 }, list, user.Id)?.Select(o => o.Id).ToArray() ?? new int[0];
+
         [Fact]
         public void OrderWalksItsStepsAndItsPrintingIsRecorded()
         {
@@ -55,6 +63,9 @@ namespace VelneNix.Tests.FleetAndShipments
             var loaded = Reload(order);
             Assert.Equal(SlWorksOrder.ApproveValidationResult.Success, loaded.Approve(out messages, Guid.NewGuid(), "", ""));
             Assert.Equal(SlWorksOrder.WorksOrderStatus.InApprovalProcess, Reload(order).Status);
+            // Waiting at the second step: on the others' waiting list of the first approver, not of the second.
+            Assert.Contains(order.Id, Listed(SlWorksOrderCollection.Filter.OtherWaitingForApproval, first));
+            Assert.DoesNotContain(order.Id, Listed(SlWorksOrderCollection.Filter.OtherWaitingForApproval, second));
             ActAs(second);
             Assert.Equal(SlWorksOrder.ApproveValidationResult.Success, loaded.Approve(out messages, Guid.NewGuid(), "", ""));
 
@@ -62,6 +73,7 @@ namespace VelneNix.Tests.FleetAndShipments
             Assert.Equal((SlWorksOrder.WorksOrderStatus.Approved, (int?)second.Id), (loaded.Status, loaded.AuthorizedById));
             Assert.Equal(new[] { first.Id, second.Id }, loaded.GetApprovals(true).OrderBy(a => a.Id).Select(a => a.UserId));
             Assert.Contains("To: " + requester.Email, Mail.WaitFor(requester.Email));
+            Assert.Contains(order.Id, Listed(SlWorksOrderCollection.Filter.OtherApproved, second));
 
             ActAs(requester);
             Assert.True(loaded.InsertAuditTrailPrint());
@@ -96,6 +108,9 @@ namespace VelneNix.Tests.FleetAndShipments
             var loaded = Reload(order);
             Assert.Equal((SlWorksOrder.WorksOrderStatus.Rejected, (int?)approver.Id), (loaded.Status, loaded.RejectedById));
             Assert.Equal("use the spare set", Assert.Single(loaded.GetApprovals(true)).Notes);
+            // Rejected by another approver for the requester; not for the approver who rejected it.
+            Assert.Contains(order.Id, Listed(SlWorksOrderCollection.Filter.OtherRejected, requester));
+            Assert.DoesNotContain(order.Id, Listed(SlWorksOrderCollection.Filter.OtherRejected, approver));
         }
     }
 }
