@@ -48,25 +48,17 @@ $$;
 CREATE FUNCTION "Category_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'WITH RECURSIVE tree AS (SELECT x."Id", 0 AS "Level" FROM "Category" x WHERE x."ParentId" IS NULL OR x."ParentId" = 0 UNION ALL SELECT x."Id", tree."Level" + 1 FROM "Category" x JOIN tree ON x."ParentId" = tree."Id" WHERE tree."Level" < 100) SELECT t.*, tree."Level", p."Code" AS "ParentCategoryCode" FROM "Category" t LEFT JOIN tree ON tree."Id" = t."Id" LEFT JOIN "Category" p ON p."Id" = t."ParentId"';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Name'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('WITH RECURSIVE tree AS (SELECT x."Id", 0 AS "Level" FROM "Category" x WHERE x."ParentId" IS NULL OR x."ParentId" = 0 UNION ALL SELECT x."Id", tree."Level" + 1 FROM "Category" x JOIN tree ON x."ParentId" = tree."Id" WHERE tree."Level" < 100) SELECT t.*, tree."Level", p."Code" AS "ParentCategoryCode" FROM "Category" t LEFT JOIN tree ON tree."Id" = t."Id" LEFT JOIN "Category" p ON p."Id" = t."ParentId"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
 
 CREATE FUNCTION "Category_GetAllValid"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'WITH RECURSIVE tree AS (SELECT x."Id", 0 AS "Level" FROM "Category" x WHERE x."ParentId" IS NULL OR x."ParentId" = 0 UNION ALL SELECT x."Id", tree."Level" + 1 FROM "Category" x JOIN tree ON x."ParentId" = tree."Id" WHERE tree."Level" < 100) SELECT t.*, tree."Level", p."Code" AS "ParentCategoryCode" FROM "Category" t LEFT JOIN tree ON tree."Id" = t."Id" LEFT JOIN "Category" p ON p."Id" = t."ParentId" WHERE t."IsActive" AND NOT t."IsDeleted"';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Name'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('WITH RECURSIVE tree AS (SELECT x."Id", 0 AS "Level" FROM "Category" x WHERE x."ParentId" IS NULL OR x."ParentId" = 0 UNION ALL SELECT x."Id", tree."Level" + 1 FROM "Category" x JOIN tree ON x."ParentId" = tree."Id" WHERE tree."Level" < 100) SELECT t.*, tree."Level", p."Code" AS "ParentCategoryCode" FROM "Category" t LEFT JOIN tree ON tree."Id" = t."Id" LEFT JOIN "Category" p ON p."Id" = t."ParentId" WHERE t."IsActive" AND NOT t."IsDeleted"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;

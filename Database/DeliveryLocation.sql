@@ -53,25 +53,17 @@ $$;
 CREATE FUNCTION "DeliveryLocation_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, c."Name" AS "CompanyName", t."Address" AS "DeliveryLocationAddress", m."Name" AS "ManagingDepartmentName" FROM "DeliveryLocation" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "Department" m ON m."Id" = t."ManagingDepartmentId"';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Name'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName", t."Address" AS "DeliveryLocationAddress", m."Name" AS "ManagingDepartmentName" FROM "DeliveryLocation" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "Department" m ON m."Id" = t."ManagingDepartmentId"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
 
 CREATE FUNCTION "DeliveryLocation_GetAllValid"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, c."Name" AS "CompanyName", t."Address" AS "DeliveryLocationAddress", m."Name" AS "ManagingDepartmentName" FROM "DeliveryLocation" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "Department" m ON m."Id" = t."ManagingDepartmentId" WHERE t."IsActive" AND NOT t."IsDeleted"';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "UserId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Name'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "UserId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName", t."Address" AS "DeliveryLocationAddress", m."Name" AS "ManagingDepartmentName" FROM "DeliveryLocation" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "Department" m ON m."Id" = t."ManagingDepartmentId" WHERE t."IsActive" AND NOT t."IsDeleted"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;

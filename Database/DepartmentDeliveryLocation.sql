@@ -32,56 +32,49 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
+-- The rows of a department's locations table ("Table": DepartmentDeliveryLocation,
+-- DepartmentStoreLocation or DepartmentSupplyLocation), with their location's company (as
+-- "CompanyColumn"), address and name, for "OpenPage".
+CREATE FUNCTION "DepartmentLocation_Select"("Table" text, "CompanyColumn" text) RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT format('SELECT t.*, l."CompanyId" AS %I, l."Address" AS "DeliveryLocationAddress", l."Name" AS "DeliveryLocationName" '
+        || 'FROM %I t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId"', "CompanyColumn", "Table")
+$$;
+
 -- The locations of departments, with their names and addresses: all, of a location, of a
 -- department, and a department's default ones (CurrentUserId is who asks).
 CREATE FUNCTION "DepartmentDeliveryLocation_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "DeliveryLocationAddress", l."Name" AS "DeliveryLocationName" FROM "DepartmentDeliveryLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId"';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("DepartmentLocation_Select"('DepartmentDeliveryLocation', 'DeliveryCompanyId'),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
 
 CREATE FUNCTION "DepartmentDeliveryLocation_GetByDeliveryLocation"("DeliveryLocationId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "DeliveryLocationAddress", l."Name" AS "DeliveryLocationName" FROM "DepartmentDeliveryLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId" WHERE t."DeliveryLocationId" = $1';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "DeliveryLocationId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "DeliveryLocationId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("DepartmentLocation_Select"('DepartmentDeliveryLocation', 'DeliveryCompanyId') || ' WHERE t."DeliveryLocationId" = ($1->>''DeliveryLocationId'')::integer',
+        jsonb_build_object('DeliveryLocationId', "DeliveryLocationId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
 
 CREATE FUNCTION "DepartmentDeliveryLocation_GetByDepartment"("DepartmentId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "DeliveryLocationAddress", l."Name" AS "DeliveryLocationName" FROM "DepartmentDeliveryLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId" WHERE t."DepartmentId" = $1';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "DepartmentId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "DepartmentId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("DepartmentLocation_Select"('DepartmentDeliveryLocation', 'DeliveryCompanyId') || ' WHERE t."DepartmentId" = ($1->>''DepartmentId'')::integer',
+        jsonb_build_object('DepartmentId', "DepartmentId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
 
 CREATE FUNCTION "DepartmentDeliveryLocation_GetDefaultLocationByDepartment"("DepartmentId" integer, "CurrentUserId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "DeliveryLocationAddress", l."Name" AS "DeliveryLocationName" FROM "DepartmentDeliveryLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId" WHERE t."DepartmentId" = $1 AND t."DefaultLocation"';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "DepartmentId", "CurrentUserId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $3 OFFSET $4', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "DepartmentId", "CurrentUserId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("DepartmentLocation_Select"('DepartmentDeliveryLocation', 'DeliveryCompanyId') || ' WHERE t."DepartmentId" = ($1->>''DepartmentId'')::integer AND t."DefaultLocation"',
+        jsonb_build_object('DepartmentId', "DepartmentId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

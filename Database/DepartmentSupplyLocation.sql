@@ -37,51 +37,35 @@ $$;
 CREATE FUNCTION "DepartmentSupplyLocation_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "LocationAddress", l."Name" AS "LocationName" FROM "DepartmentSupplyLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId"';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "LocationAddress", l."Name" AS "LocationName" FROM "DepartmentSupplyLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
 
 CREATE FUNCTION "DepartmentSupplyLocation_GetBySupplyLocation"("LocationId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "LocationAddress", l."Name" AS "LocationName" FROM "DepartmentSupplyLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId" WHERE t."LocationId" = $1';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "LocationId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "LocationId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "LocationAddress", l."Name" AS "LocationName" FROM "DepartmentSupplyLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId" WHERE t."LocationId" = ($1->>''LocationId'')::integer',
+        jsonb_build_object('LocationId', "LocationId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
 
 CREATE FUNCTION "DepartmentSupplyLocation_GetByDepartment"("DepartmentId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "LocationAddress", l."Name" AS "LocationName" FROM "DepartmentSupplyLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId" WHERE t."DepartmentId" = $1';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "DepartmentId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "DepartmentId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "LocationAddress", l."Name" AS "LocationName" FROM "DepartmentSupplyLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId" WHERE t."DepartmentId" = ($1->>''DepartmentId'')::integer',
+        jsonb_build_object('DepartmentId', "DepartmentId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
 
 CREATE FUNCTION "DepartmentSupplyLocation_GetDefaultLocationByDepartment"("DepartmentId" integer, "CurrentUserId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "LocationAddress", l."Name" AS "LocationName" FROM "DepartmentSupplyLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId" WHERE t."DepartmentId" = $1 AND t."DefaultLocation"';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "DepartmentId", "CurrentUserId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $3 OFFSET $4', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "DepartmentId", "CurrentUserId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "LocationAddress", l."Name" AS "LocationName" FROM "DepartmentSupplyLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId" WHERE t."DepartmentId" = ($1->>''DepartmentId'')::integer AND t."DefaultLocation"',
+        jsonb_build_object('DepartmentId', "DepartmentId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

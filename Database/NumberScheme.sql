@@ -50,51 +50,35 @@ $$;
 CREATE FUNCTION "NumberScheme_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT * FROM "NumberScheme" t';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "NumberScheme" t',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
 
 CREATE FUNCTION "NumberScheme_GetByTableName"("TableName" varchar, "CompanyId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT * FROM "NumberScheme" t WHERE t."TableName" = $1 AND (t."CompanyId" IS NULL OR t."CompanyId" = $2)';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "TableName", "CompanyId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $3 OFFSET $4', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "TableName", "CompanyId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "NumberScheme" t WHERE t."TableName" = ($1->>''TableName'')::varchar AND (t."CompanyId" IS NULL OR t."CompanyId" = ($1->>''CompanyId'')::integer)',
+        jsonb_build_object('TableName', "TableName", 'CompanyId', "CompanyId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
 
 CREATE FUNCTION "NumberScheme_GetAllValid"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT * FROM "NumberScheme" t WHERE t."IsActive" AND NOT t."IsDeleted"';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "NumberScheme" t WHERE t."IsActive" AND NOT t."IsDeleted"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
 
 CREATE FUNCTION "NumberScheme_GetByPrefixAndSuffix"("Prefix" varchar, "Suffix" varchar, "NotEqualToId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT * FROM "NumberScheme" t WHERE t."Prefix" IS NOT DISTINCT FROM $1 AND t."Suffix" IS NOT DISTINCT FROM $2 AND t."Id" <> coalesce($3, 0)';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "Prefix", "Suffix", "NotEqualToId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $4 OFFSET $5', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "Prefix", "Suffix", "NotEqualToId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "NumberScheme" t WHERE t."Prefix" IS NOT DISTINCT FROM ($1->>''Prefix'')::varchar AND t."Suffix" IS NOT DISTINCT FROM ($1->>''Suffix'')::varchar AND t."Id" <> coalesce(($1->>''NotEqualToId'')::integer, 0)',
+        jsonb_build_object('Prefix', "Prefix", 'Suffix', "Suffix", 'NotEqualToId', "NotEqualToId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

@@ -48,38 +48,26 @@ $$;
 CREATE FUNCTION "Tax_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName", concat_ws('' - '', t."Code", c."Code") AS "CodeCompanyCode" FROM "Tax" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Code'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName", concat_ws('' - '', t."Code", c."Code") AS "CodeCompanyCode" FROM "Tax" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Code"') p;
 END
 $$;
 
 CREATE FUNCTION "Tax_GetAllValid"("CompanyId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName", concat_ws('' - '', t."Code", c."Code") AS "CodeCompanyCode" FROM "Tax" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."IsActive" AND NOT t."IsArchived" AND ($1 IS NULL OR t."CompanyId" IS NULL OR t."CompanyId" = $1)';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "CompanyId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Code'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "CompanyId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName", concat_ws('' - '', t."Code", c."Code") AS "CodeCompanyCode" FROM "Tax" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."IsActive" AND NOT t."IsArchived" AND (($1->>''CompanyId'')::integer IS NULL OR t."CompanyId" IS NULL OR t."CompanyId" = ($1->>''CompanyId'')::integer)',
+        jsonb_build_object('CompanyId', "CompanyId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Code"') p;
 END
 $$;
 
 CREATE FUNCTION "Tax_GetByCompany"("Name" varchar, "CompanyId" integer, "IncludeArchived" boolean, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName", concat_ws('' - '', t."Code", c."Code") AS "CodeCompanyCode" FROM "Tax" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE ($2 IS NULL OR t."CompanyId" = $2) AND ($1 IS NULL OR concat_ws('' '', t."Code", t."Description") ILIKE ''%'' || $1 || ''%'') AND (coalesce($3, false) OR NOT t."IsArchived")';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "Name", "CompanyId", "IncludeArchived";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $4 OFFSET $5', coalesce("OrderBy", 'Code'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "Name", "CompanyId", "IncludeArchived", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName", concat_ws('' - '', t."Code", c."Code") AS "CodeCompanyCode" FROM "Tax" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE (($1->>''CompanyId'')::integer IS NULL OR t."CompanyId" = ($1->>''CompanyId'')::integer) AND (($1->>''Name'')::varchar IS NULL OR concat_ws('' '', t."Code", t."Description") ILIKE ''%'' || ($1->>''Name'')::varchar || ''%'') AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsArchived")',
+        jsonb_build_object('CompanyId', "CompanyId", 'Name', "Name", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Code"') p;
 END
 $$;

@@ -35,38 +35,26 @@ $$;
 CREATE FUNCTION "UserPermissionCompany_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "UserPermissionCompany" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "UserPermissionCompany" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
 
 CREATE FUNCTION "UserPermissionCompany_GetByUser"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "UserPermissionCompany" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."UserPermissionId" IN (SELECT p."Id" FROM "UserPermission" p WHERE p."UserId" = $1)';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "UserId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "UserId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "UserPermissionCompany" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."UserPermissionId" IN (SELECT p."Id" FROM "UserPermission" p WHERE p."UserId" = ($1->>''UserId'')::integer)',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
 
 CREATE FUNCTION "UserPermissionCompany_GetByUserPermission"("UserPermissionId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "UserPermissionCompany" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."UserPermissionId" = $1';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "UserPermissionId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "UserPermissionId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "UserPermissionCompany" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."UserPermissionId" = ($1->>''UserPermissionId'')::integer',
+        jsonb_build_object('UserPermissionId', "UserPermissionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

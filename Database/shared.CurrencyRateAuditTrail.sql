@@ -40,25 +40,17 @@ $$;
 CREATE FUNCTION shared."CurrencyRateAuditTrail_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, c."Code" AS "CurrencyCode", c."Name" AS "CurrencyName", c."Symbol" AS "CurrencySymbol" FROM shared."CurrencyRateAuditTrail" t LEFT JOIN "Currency" c ON c."Id" = t."CurrencyId"';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Date'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CurrencyCode", c."Name" AS "CurrencyName", c."Symbol" AS "CurrencySymbol" FROM shared."CurrencyRateAuditTrail" t LEFT JOIN "Currency" c ON c."Id" = t."CurrencyId"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Date"') p;
 END
 $$;
 
 CREATE FUNCTION shared."CurrencyRateAuditTrail_GetBySearchParameters"("CurrencyId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, c."Code" AS "CurrencyCode", c."Name" AS "CurrencyName", c."Symbol" AS "CurrencySymbol" FROM shared."CurrencyRateAuditTrail" t LEFT JOIN "Currency" c ON c."Id" = t."CurrencyId" WHERE ($1 IS NULL OR t."CurrencyId" = $1)';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "CurrencyId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Date'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "CurrencyId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CurrencyCode", c."Name" AS "CurrencyName", c."Symbol" AS "CurrencySymbol" FROM shared."CurrencyRateAuditTrail" t LEFT JOIN "Currency" c ON c."Id" = t."CurrencyId" WHERE (($1->>''CurrencyId'')::integer IS NULL OR t."CurrencyId" = ($1->>''CurrencyId'')::integer)',
+        jsonb_build_object('CurrencyId', "CurrencyId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Date"') p;
 END
 $$;

@@ -55,25 +55,17 @@ $$;
 CREATE FUNCTION shared."DepartmentBudgetAuditTrail_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, d."Name" AS "DepartmentName" FROM shared."DepartmentBudgetAuditTrail" t LEFT JOIN "Department" d ON d."Id" = t."DepartmentId"';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, d."Name" AS "DepartmentName" FROM shared."DepartmentBudgetAuditTrail" t LEFT JOIN "Department" d ON d."Id" = t."DepartmentId"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
 
 CREATE FUNCTION shared."DepartmentBudgetAuditTrail_GetBySearchParameters"("DepartmentId" integer, "FinancialPeriodStartDate" timestamp, "BudgetType" integer, "TotalBudgetFrom" numeric, "TotalBudgetTo" numeric, "SearchString" varchar, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := 'SELECT t.*, d."Name" AS "DepartmentName" FROM shared."DepartmentBudgetAuditTrail" t LEFT JOIN "Department" d ON d."Id" = t."DepartmentId" WHERE ($1 IS NULL OR t."DepartmentId" = $1) AND ($2 IS NULL OR t."FinancialPeriodStartDate" = $2) AND ($3 IS NULL OR t."FinancialPeriodType" = $3) AND ($4 IS NULL OR t."TotalLimit" >= $4) AND ($5 IS NULL OR t."TotalLimit" <= $5) AND ($6 IS NULL OR concat_ws('' '', d."Name", d."Code") ILIKE ''%'' || $6 || ''%'')';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "DepartmentId", "FinancialPeriodStartDate", "BudgetType", "TotalBudgetFrom", "TotalBudgetTo", "SearchString";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $7 OFFSET $8', coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "DepartmentId", "FinancialPeriodStartDate", "BudgetType", "TotalBudgetFrom", "TotalBudgetTo", "SearchString", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, d."Name" AS "DepartmentName" FROM shared."DepartmentBudgetAuditTrail" t LEFT JOIN "Department" d ON d."Id" = t."DepartmentId" WHERE (($1->>''DepartmentId'')::integer IS NULL OR t."DepartmentId" = ($1->>''DepartmentId'')::integer) AND (($1->>''FinancialPeriodStartDate'')::timestamp IS NULL OR t."FinancialPeriodStartDate" = ($1->>''FinancialPeriodStartDate'')::timestamp) AND (($1->>''BudgetType'')::integer IS NULL OR t."FinancialPeriodType" = ($1->>''BudgetType'')::integer) AND (($1->>''TotalBudgetFrom'')::numeric IS NULL OR t."TotalLimit" >= ($1->>''TotalBudgetFrom'')::numeric) AND (($1->>''TotalBudgetTo'')::numeric IS NULL OR t."TotalLimit" <= ($1->>''TotalBudgetTo'')::numeric) AND (($1->>''SearchString'')::varchar IS NULL OR concat_ws('' '', d."Name", d."Code") ILIKE ''%'' || ($1->>''SearchString'')::varchar || ''%'')',
+        jsonb_build_object('DepartmentId', "DepartmentId", 'FinancialPeriodStartDate', "FinancialPeriodStartDate", 'BudgetType', "BudgetType", 'TotalBudgetFrom', "TotalBudgetFrom", 'TotalBudgetTo', "TotalBudgetTo", 'SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
