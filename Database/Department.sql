@@ -120,26 +120,18 @@ $$;
 CREATE FUNCTION "Department_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "Department_Query"();
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Name'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
 
 CREATE FUNCTION "Department_GetAllValid"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "Department_Query"() || ' WHERE d."IsActive" AND NOT d."IsDeleted"';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'Name'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE d."IsActive" AND NOT d."IsDeleted"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
 
@@ -147,52 +139,36 @@ $$;
 CREATE FUNCTION "Department_GetAllValidBySearchParameter"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "CompanyId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "Department_Query"() || ' WHERE (($1 IS NULL OR concat_ws('' '', d."Name", d."Code") ILIKE ''%'' || $1 || ''%'')) AND (NOT coalesce($2, false) OR (d."IsActive" AND NOT d."IsDeleted")) AND ($4 IS NULL OR d."CompanyId" = $4)';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "SearchString", "OnlyValid", "UserId", "CompanyId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $5 OFFSET $6', coalesce("OrderBy", 'Name'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "SearchString", "OnlyValid", "UserId", "CompanyId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE ((($1->>''SearchString'')::varchar IS NULL OR concat_ws('' '', d."Name", d."Code") ILIKE ''%'' || ($1->>''SearchString'')::varchar || ''%'')) AND (NOT coalesce(($1->>''OnlyValid'')::boolean, false) OR (d."IsActive" AND NOT d."IsDeleted")) AND (($1->>''CompanyId'')::integer IS NULL OR d."CompanyId" = ($1->>''CompanyId'')::integer)',
+        jsonb_build_object('SearchString', "SearchString", 'OnlyValid', "OnlyValid", 'CompanyId', "CompanyId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
 
 CREATE FUNCTION "Department_GetByCompany"("CompanyId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "Department_Query"() || ' WHERE d."CompanyId" = $1';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "CompanyId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Name'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "CompanyId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE d."CompanyId" = ($1->>''CompanyId'')::integer',
+        jsonb_build_object('CompanyId', "CompanyId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
 
 CREATE FUNCTION "Department_GetByParentDepartment"("ParentDepartmentId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "Department_Query"() || ' WHERE d."ParentId" = $1';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "ParentDepartmentId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Name'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "ParentDepartmentId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE d."ParentId" = ($1->>''ParentDepartmentId'')::integer',
+        jsonb_build_object('ParentDepartmentId', "ParentDepartmentId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
 
 CREATE FUNCTION "Department_GetByAccount"("AccountID" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "Department_Query"() || ' WHERE d."Id" IN (SELECT da."DepartmentId" FROM "DepartmentAccount" da WHERE da."AccountId" = $1)';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "AccountID";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Name'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "AccountID", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE d."Id" IN (SELECT da."DepartmentId" FROM "DepartmentAccount" da WHERE da."AccountId" = ($1->>''AccountID'')::integer)',
+        jsonb_build_object('AccountID', "AccountID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
 
@@ -201,26 +177,18 @@ $$;
 CREATE FUNCTION "Department_GetAllowedParentDepartments"("Id" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "Department_Query"() || ' WHERE d."IsActive" AND NOT d."IsDeleted" AND d."Id" <> $1 AND ($1 = 0 OR d."CompanyId" = (SELECT y."CompanyId" FROM "Department" y WHERE y."Id" = $1)) AND NOT EXISTS (WITH RECURSIVE below AS (SELECT $1 AS "Id" UNION SELECT x."Id" FROM "Department" x JOIN below ON x."ParentId" = below."Id") SELECT 1 FROM below WHERE below."Id" = d."Id")';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "Id";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Name'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "Id", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE d."IsActive" AND NOT d."IsDeleted" AND d."Id" <> ($1->>''Id'')::integer AND (($1->>''Id'')::integer = 0 OR d."CompanyId" = (SELECT y."CompanyId" FROM "Department" y WHERE y."Id" = ($1->>''Id'')::integer)) AND NOT EXISTS (WITH RECURSIVE below AS (SELECT ($1->>''Id'')::integer AS "Id" UNION SELECT x."Id" FROM "Department" x JOIN below ON x."ParentId" = below."Id") SELECT 1 FROM below WHERE below."Id" = d."Id")',
+        jsonb_build_object('Id', "Id"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
 
 CREATE FUNCTION "Department_GetByCodeCompany"("CompanyId" integer, "Code" varchar, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "Department_Query"() || ' WHERE d."CompanyId" = $1 AND lower(d."Code") = lower($2)';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "CompanyId", "Code";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $3 OFFSET $4', coalesce("OrderBy", 'Name'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "CompanyId", "Code", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE d."CompanyId" = ($1->>''CompanyId'')::integer AND lower(d."Code") = lower(($1->>''Code'')::varchar)',
+        jsonb_build_object('CompanyId', "CompanyId", 'Code', "Code"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
 
@@ -228,13 +196,9 @@ $$;
 CREATE FUNCTION "Department_GetByCodeNameCompany"("Code" varchar, "CompanyId" integer, "Name" varchar, "IncludeArchived" boolean, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "Department_Query"() || ' WHERE d."CompanyId" = $2 AND (lower(d."Code") = lower($1) OR lower(d."Name") = lower($3)) AND (coalesce($4, false) OR NOT d."IsDeleted")';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "Code", "CompanyId", "Name", "IncludeArchived";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $5 OFFSET $6', coalesce("OrderBy", 'Name'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "Code", "CompanyId", "Name", "IncludeArchived", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE d."CompanyId" = ($1->>''CompanyId'')::integer AND (lower(d."Code") = lower(($1->>''Code'')::varchar) OR lower(d."Name") = lower(($1->>''Name'')::varchar)) AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT d."IsDeleted")',
+        jsonb_build_object('CompanyId', "CompanyId", 'Code', "Code", 'Name', "Name", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
 
@@ -242,12 +206,8 @@ $$;
 CREATE FUNCTION "Department_GetForPermissions"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "Department_Query"() || ' WHERE (($1 IS NULL OR concat_ws('' '', d."Name", d."Code") ILIKE ''%'' || $1 || ''%'')) AND (NOT coalesce($2, false) OR (d."IsActive" AND NOT d."IsDeleted"))';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "SearchString", "OnlyValid", "UserId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $4 OFFSET $5', coalesce("OrderBy", 'Name'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "SearchString", "OnlyValid", "UserId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE ((($1->>''SearchString'')::varchar IS NULL OR concat_ws('' '', d."Name", d."Code") ILIKE ''%'' || ($1->>''SearchString'')::varchar || ''%'')) AND (NOT coalesce(($1->>''OnlyValid'')::boolean, false) OR (d."IsActive" AND NOT d."IsDeleted"))',
+        jsonb_build_object('SearchString', "SearchString", 'OnlyValid', "OnlyValid"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;

@@ -40,32 +40,19 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
--- The report lists below: each report with what it is to the user $1 (IsInFavorite: in the user's
--- favourites; SharedOnlyWithMe: shared with that user alone; Visible: a default report, or shared
--- with all users or with that user), meeting Condition, a fixed text of each list over $1 user,
--- $2 placeholder, $3 report entity type, $4 search string (name or description) and $5 a flag;
--- paged, by name unless asked otherwise.
-CREATE FUNCTION "Report_List"("Condition" text, "UserId" integer, "Placeholder" integer, "EntityType" integer, "SearchString" varchar,
-    "Flag" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
-    OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    "Query" text := 'SELECT * FROM (SELECT r.*,
-            EXISTS (SELECT 1 FROM "ReportFavorite" f WHERE f."ReportId" = r."Id" AND f."UserId" = $1) AS "IsInFavorite",
-            r."SharedWithSpecificUsers" IS TRUE AND EXISTS (SELECT 1 FROM "ReportSharedWithUser" s WHERE s."ReportId" = r."Id" AND s."UserId" = $1)
-                AND NOT EXISTS (SELECT 1 FROM "ReportSharedWithUser" s WHERE s."ReportId" = r."Id" AND s."UserId" <> $1) AS "SharedOnlyWithMe",
+-- The report lists below, for "OpenPage": each report with what it is to the user UserId
+-- (IsInFavorite: in the user's favourites; SharedOnlyWithMe: shared with that user alone; Visible: a
+-- default report, or shared with all users or with that user), with SearchString (name or
+-- description) if given, and then each list's condition; by name unless asked otherwise.
+CREATE FUNCTION "Report_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT * FROM (SELECT r.*,
+            EXISTS (SELECT 1 FROM "ReportFavorite" f WHERE f."ReportId" = r."Id" AND f."UserId" = ($1->>''UserId'')::integer) AS "IsInFavorite",
+            r."SharedWithSpecificUsers" IS TRUE AND EXISTS (SELECT 1 FROM "ReportSharedWithUser" s WHERE s."ReportId" = r."Id" AND s."UserId" = ($1->>''UserId'')::integer)
+                AND NOT EXISTS (SELECT 1 FROM "ReportSharedWithUser" s WHERE s."ReportId" = r."Id" AND s."UserId" <> ($1->>''UserId'')::integer) AS "SharedOnlyWithMe",
             r."IsDefault" OR r."SharedWithAllUsers" IS TRUE
-                OR EXISTS (SELECT 1 FROM "ReportSharedWithUser" s WHERE s."ReportId" = r."Id" AND s."UserId" = $1) AS "Visible"
+                OR EXISTS (SELECT 1 FROM "ReportSharedWithUser" s WHERE s."ReportId" = r."Id" AND s."UserId" = ($1->>''UserId'')::integer) AS "Visible"
         FROM "Report" r) q
-        WHERE ($4 IS NULL OR strpos(lower(concat_ws('' '', "Name", "Description")), lower($4)) > 0) AND ' || "Condition";
-BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || "Query" || ') n' INTO "RowCount" USING "UserId", "Placeholder", "EntityType", "SearchString", "Flag";
-    OPEN "Rows" FOR EXECUTE "Query" || format(' ORDER BY %I %s, "Id" LIMIT $6 OFFSET $7',
-            coalesce("OrderBy", 'Name'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "UserId", "Placeholder", "EntityType", "SearchString", "Flag", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
-$$;
+        WHERE (($1->>''SearchString'')::varchar IS NULL OR strpos(lower(concat_ws('' '', "Name", "Description")), lower(($1->>''SearchString'')::varchar)) > 0) AND ' $f$;
 
 CREATE FUNCTION "Report_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
@@ -77,36 +64,38 @@ $$;
 CREATE FUNCTION "Report_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Report_List"('true', NULL, NULL, NULL, NULL, NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"("Report_Select"() || 'true',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
 $$;
 
 CREATE FUNCTION "Report_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Report_List"('"IsActive" AND NOT "IsDeleted"', NULL, NULL, NULL, NULL, NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"("Report_Select"() || '"IsActive" AND NOT "IsDeleted"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
 $$;
 
 -- Valid reports with item lines (SlReport.IsWithItemReport's entity types) or without.
 CREATE FUNCTION "Report_GetWithLineItems"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "WithLineItems" boolean DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Report_List"('"IsActive" AND NOT "IsDeleted" AND ("ReportEntityTypeId" IN (2, 4, 6, 8, 18)) = $5',
-        NULL, NULL, NULL, NULL, "WithLineItems", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"("Report_Select"() || '"IsActive" AND NOT "IsDeleted" AND ("ReportEntityTypeId" IN (2, 4, 6, 8, 18)) = ($1->>''Flag'')::boolean',
+        jsonb_build_object('Flag', "WithLineItems"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
 $$;
 
 CREATE FUNCTION "Report_GetEntityType"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "EntityType" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Report_List"('NOT "IsDeleted" AND "ReportEntityTypeId" = $3',
-        NULL, NULL, "EntityType", NULL, NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"("Report_Select"() || 'NOT "IsDeleted" AND "ReportEntityTypeId" = ($1->>''EntityType'')::integer',
+        jsonb_build_object('EntityType', "EntityType"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
 $$;
 
 CREATE FUNCTION "Report_GetPlaceholderEntityType"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "Placeholder" integer DEFAULT NULL, "EntityType" integer DEFAULT NULL, "UserId" integer DEFAULT NULL,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Report_List"('"Visible" AND NOT "IsDeleted" AND "Placeholder" = $2 AND "ReportEntityTypeId" = $3',
-        "UserId", "Placeholder", "EntityType", NULL, NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"("Report_Select"() || '"Visible" AND NOT "IsDeleted" AND "Placeholder" = ($1->>''Placeholder'')::integer AND "ReportEntityTypeId" = ($1->>''EntityType'')::integer',
+        jsonb_build_object('UserId', "UserId", 'Placeholder', "Placeholder", 'EntityType', "EntityType"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
 $$;
 
 -- ReportType: ReportCollection.ReportType, 0 reports and 1 exports.
@@ -114,24 +103,24 @@ CREATE FUNCTION "Report_GetAllByType"("PageNumber" integer, "RowsPerPage" intege
     "OrderDirection" integer DEFAULT 1, "ReportType" integer DEFAULT NULL, "UserId" integer DEFAULT NULL,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Report_List"('"Visible" AND NOT "IsDeleted" AND "IsExport" = $5',
-        "UserId", NULL, NULL, NULL, "ReportType" = 1, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"("Report_Select"() || '"Visible" AND NOT "IsDeleted" AND "IsExport" = ($1->>''Flag'')::boolean',
+        jsonb_build_object('UserId', "UserId", 'Flag', "ReportType" = 1), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
 $$;
 
 CREATE FUNCTION "Report_GetPlaceholder"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "Placeholder" integer DEFAULT NULL, "SearchString" varchar DEFAULT NULL, "UserId" integer DEFAULT NULL,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Report_List"('"Visible" AND NOT "IsDeleted" AND "Placeholder" = $2',
-        "UserId", "Placeholder", NULL, "SearchString", NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"("Report_Select"() || '"Visible" AND NOT "IsDeleted" AND "Placeholder" = ($1->>''Placeholder'')::integer',
+        jsonb_build_object('UserId', "UserId", 'SearchString', "SearchString", 'Placeholder', "Placeholder"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
 $$;
 
 CREATE FUNCTION "Report_GetFavoriteByUser"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "SearchString" varchar DEFAULT NULL, "UserId" integer DEFAULT NULL,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Report_List"('"IsInFavorite" AND "Visible" AND NOT "IsDeleted"',
-        "UserId", NULL, NULL, "SearchString", NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"("Report_Select"() || '"IsInFavorite" AND "Visible" AND NOT "IsDeleted"',
+        jsonb_build_object('UserId', "UserId", 'SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
 $$;
 
 -- Another report (not Id) that is not deleted and has the name, in any case (Report's name check).

@@ -32,30 +32,16 @@ LANGUAGE sql AS $$
 $$;
 
 -- The favourite marks of a report (all reports when it is null), paged.
-CREATE FUNCTION "ReportFavorite_List"("ReportId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
-    OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    "Query" text := 'SELECT * FROM (SELECT * FROM "ReportFavorite") q WHERE $1 IS NULL OR "ReportId" = $1';
-BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || "Query" || ') n' INTO "RowCount" USING "ReportId";
-    OPEN "Rows" FOR EXECUTE "Query" || format(' ORDER BY %I %s, "Id" LIMIT $2 OFFSET $3',
-            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "ReportId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
-$$;
-
 CREATE FUNCTION "ReportFavorite_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ReportFavorite_List"(NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT * FROM "ReportFavorite"', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "ThenBy" => '"Id"')
 $$;
 
 CREATE FUNCTION "ReportFavorite_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ReportFavorite_List"(NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "ReportFavorite_GetAll"("PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 -- The user's favourite mark of the report, if the user has one.

@@ -37,28 +37,15 @@ LANGUAGE sql AS $$
 $$;
 
 -- The filters of a report (all reports when it is null), paged.
-CREATE FUNCTION "ReportFilter_List"("ReportId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
-    OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    "Query" text := 'SELECT * FROM (SELECT * FROM "ReportFilter") q WHERE $1 IS NULL OR "ReportId" = $1';
-BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || "Query" || ') n' INTO "RowCount" USING "ReportId";
-    OPEN "Rows" FOR EXECUTE "Query" || format(' ORDER BY %I %s, "Id" LIMIT $2 OFFSET $3',
-            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "ReportId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+CREATE FUNCTION "ReportFilter_GetByReport"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "ReportID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "ReportFilter" WHERE ($1->>''ReportId'')::integer IS NULL OR "ReportId" = ($1->>''ReportId'')::integer',
+        jsonb_build_object('ReportId', "ReportID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Id"', "ThenBy" => '"Id"')
 $$;
 
 CREATE FUNCTION "ReportFilter_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ReportFilter_List"(NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
-$$;
-
-CREATE FUNCTION "ReportFilter_GetByReport"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
-    "OrderDirection" integer DEFAULT 1, "ReportID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$
-    SELECT * FROM "ReportFilter_List"("ReportID", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "ReportFilter_GetByReport"("PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", NULL)
 $$;

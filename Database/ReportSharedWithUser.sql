@@ -36,28 +36,15 @@ LANGUAGE sql AS $$
 $$;
 
 -- The users a report is shared with (all reports when it is null), with their names, paged.
-CREATE FUNCTION "ReportSharedWithUser_List"("ReportId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
-    OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    "Query" text := 'SELECT * FROM (SELECT s.*, trim(concat(u."User_FirstName", '' '', u."User_LastName")) AS "UserFullName" FROM "ReportSharedWithUser" s LEFT JOIN "User_Master" u ON u."User_Id" = s."UserId") q WHERE $1 IS NULL OR "ReportId" = $1';
-BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || "Query" || ') n' INTO "RowCount" USING "ReportId";
-    OPEN "Rows" FOR EXECUTE "Query" || format(' ORDER BY %I %s, "Id" LIMIT $2 OFFSET $3',
-            coalesce("OrderBy", 'UserFullName'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "ReportId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+CREATE FUNCTION "ReportSharedWithUser_GetByReport"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "ReportID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM (SELECT s.*, trim(concat(u."User_FirstName", '' '', u."User_LastName")) AS "UserFullName" FROM "ReportSharedWithUser" s LEFT JOIN "User_Master" u ON u."User_Id" = s."UserId") q WHERE ($1->>''ReportId'')::integer IS NULL OR "ReportId" = ($1->>''ReportId'')::integer',
+        jsonb_build_object('ReportId', "ReportID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"UserFullName"', "ThenBy" => '"Id"')
 $$;
 
 CREATE FUNCTION "ReportSharedWithUser_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ReportSharedWithUser_List"(NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
-$$;
-
-CREATE FUNCTION "ReportSharedWithUser_GetByReport"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
-    "OrderDirection" integer DEFAULT 1, "ReportID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$
-    SELECT * FROM "ReportSharedWithUser_List"("ReportID", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "ReportSharedWithUser_GetByReport"("PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", NULL)
 $$;

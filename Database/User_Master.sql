@@ -232,13 +232,9 @@ $$;
 CREATE FUNCTION "User_Master_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "User_Master_Query"();
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $1 OFFSET $2', coalesce("OrderBy", 'User_Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
 END
 $$;
 
@@ -246,26 +242,18 @@ $$;
 CREATE FUNCTION "User_Master_GetAllValid"("SearchString" varchar, "IsActive" boolean, "IsDelete" boolean, "CompanyId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "User_Master_Query"() || ' WHERE ($1 IS NULL OR concat_ws('' '', u."User_FirstName", u."User_LastName", u."User_EmailId") ILIKE ''%'' || $1 || ''%'') AND u."User_IsActive" = coalesce($2, true) AND u."IsDeleted" = coalesce($3, false) AND ($4 IS NULL OR c."Id" = $4)';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "SearchString", "IsActive", "IsDelete", "CompanyId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $5 OFFSET $6', coalesce("OrderBy", 'User_Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "SearchString", "IsActive", "IsDelete", "CompanyId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE (($1->>''SearchString'')::varchar IS NULL OR concat_ws('' '', u."User_FirstName", u."User_LastName", u."User_EmailId") ILIKE ''%'' || ($1->>''SearchString'')::varchar || ''%'') AND u."User_IsActive" = coalesce(($1->>''IsActive'')::boolean, true) AND u."IsDeleted" = coalesce(($1->>''IsDelete'')::boolean, false) AND (($1->>''CompanyId'')::integer IS NULL OR c."Id" = ($1->>''CompanyId'')::integer)',
+        jsonb_build_object('SearchString', "SearchString", 'IsActive', "IsActive", 'IsDelete', "IsDelete", 'CompanyId', "CompanyId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
 END
 $$;
 
 CREATE FUNCTION "User_Master_GetByGroup"("GroupId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "User_Master_Query"() || ' WHERE u."GroupId" = $1';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "GroupId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'User_Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "GroupId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE u."GroupId" = ($1->>''GroupId'')::integer',
+        jsonb_build_object('GroupId', "GroupId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
 END
 $$;
 
@@ -273,13 +261,9 @@ $$;
 CREATE FUNCTION "User_Master_GetByDepartmentSearchParameters"("DepartmentId" integer, "SearchString" varchar, "OnlyValid" boolean, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "User_Master_Query"() || ' WHERE u."User_Dept" = $1 AND ($2 IS NULL OR concat_ws('' '', u."User_FirstName", u."User_LastName", u."User_EmailId") ILIKE ''%'' || $2 || ''%'') AND (NOT coalesce($3, false) OR (u."User_IsActive" AND NOT u."IsDeleted"))';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "DepartmentId", "SearchString", "OnlyValid";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $4 OFFSET $5', coalesce("OrderBy", 'User_Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "DepartmentId", "SearchString", "OnlyValid", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE u."User_Dept" = ($1->>''DepartmentId'')::integer AND (($1->>''SearchString'')::varchar IS NULL OR concat_ws('' '', u."User_FirstName", u."User_LastName", u."User_EmailId") ILIKE ''%'' || ($1->>''SearchString'')::varchar || ''%'') AND (NOT coalesce(($1->>''OnlyValid'')::boolean, false) OR (u."User_IsActive" AND NOT u."IsDeleted"))',
+        jsonb_build_object('DepartmentId', "DepartmentId", 'SearchString', "SearchString", 'OnlyValid', "OnlyValid"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
 END
 $$;
 
@@ -354,18 +338,15 @@ CREATE FUNCTION "User_Master_GetPurchaseOrderApprovers"("UserId" integer, "Purch
     "CurrentApprovalRuleStepId" integer, "Now" timestamp, "Offset" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND (u."User_Id" IN (
-        SELECT su."UserId" FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = $2)
-    OR NOT EXISTS (SELECT FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = $2 AND su."UserId" IS NOT NULL)
-        AND u."User_Id" IN (SELECT l."UserId" FROM "UserLimitByDepartment" l JOIN "Purchase_Request_Order" o ON o."Department_ID" = l."DepartmentId"
-            WHERE o."Purchase_Request_Order_ID" = $1 AND l."IsActive" AND NOT l."IsDeleted"
-                AND l."TransactionLimit" >= CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Order_total" / o."Currency_Conv_Rate" ELSE o."Order_total" END))';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "PurchaseRequestOrderId", "CurrentApprovalRuleStepId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY u."User_FirstName" %1$s, u."User_LastName" %1$s LIMIT $3 OFFSET $4',
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "PurchaseRequestOrderId", "CurrentApprovalRuleStepId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND (u."User_Id" IN (
+        SELECT su."UserId" FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = ($1->>''CurrentApprovalRuleStepId'')::integer)
+    OR NOT EXISTS (SELECT FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = ($1->>''CurrentApprovalRuleStepId'')::integer AND su."UserId" IS NOT NULL)
+        AND u."User_Id" IN (SELECT l."UserId" FROM "UserLimitByDepartment" l JOIN "Purchase_Request_Order" o ON o."Department_ID" = l."DepartmentId"
+            WHERE o."Purchase_Request_Order_ID" = ($1->>''PurchaseRequestOrderId'')::integer AND l."IsActive" AND NOT l."IsDeleted"
+                AND l."TransactionLimit" >= CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Order_total" / o."Currency_Conv_Rate" ELSE o."Order_total" END))',
+        jsonb_build_object('PurchaseRequestOrderId', "PurchaseRequestOrderId", 'CurrentApprovalRuleStepId', "CurrentApprovalRuleStepId"),
+        "PageNumber", "RowsPerPage", NULL, "OrderDirection", "DefaultOrder" => 'ROW("User_FirstName", "User_LastName")') p;
 END
 $$;
 
@@ -405,16 +386,13 @@ CREATE FUNCTION "User_Master_GetStockRequisitionApprovers"("UserId" integer, "St
     "Now" timestamp, "Offset" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND u."User_Id" IN (
-        SELECT su."UserId" FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = $1
-        UNION SELECT a."ProxyId" FROM "ApprovalRuleStepUser" su JOIN "User_Master" a ON a."User_Id" = su."UserId"
-            WHERE su."ApprovalRuleStepId" = $1 AND a."OutOfTheOffice" AND $2 BETWEEN coalesce(a."OutOfTheOfficeFrom", $2) AND coalesce(a."OutOfTheOfficeTo", $2))';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "CurrentApprovalRuleStepId", "Now";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY concat(u."User_FirstName", u."User_LastName") %s LIMIT $3 OFFSET $4',
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "CurrentApprovalRuleStepId", "Now", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND u."User_Id" IN (
+        SELECT su."UserId" FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = ($1->>''CurrentApprovalRuleStepId'')::integer
+        UNION SELECT a."ProxyId" FROM "ApprovalRuleStepUser" su JOIN "User_Master" a ON a."User_Id" = su."UserId"
+            WHERE su."ApprovalRuleStepId" = ($1->>''CurrentApprovalRuleStepId'')::integer AND a."OutOfTheOffice" AND ($1->>''Now'')::timestamp BETWEEN coalesce(a."OutOfTheOfficeFrom", ($1->>''Now'')::timestamp) AND coalesce(a."OutOfTheOfficeTo", ($1->>''Now'')::timestamp))',
+        jsonb_build_object('CurrentApprovalRuleStepId', "CurrentApprovalRuleStepId", 'Now', "Now"),
+        "PageNumber", "RowsPerPage", NULL, "OrderDirection", "DefaultOrder" => 'concat("User_FirstName", "User_LastName")') p;
 END
 $$;
 
@@ -424,14 +402,10 @@ $$;
 CREATE FUNCTION "User_Master_GetInvoiceApprovers"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "InvoiceId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
-DECLARE query text := "User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND $1 IS NOT NULL
-    AND (u."User_Id" = (SELECT i."ForwardedTo" FROM "Invoice" i WHERE i."Id" = $2)
-        OR EXISTS (SELECT FROM "UserPermission" p WHERE p."UserId" = u."User_Id" AND p."Operation" = 5 AND p."ObjectType" = 102 AND NOT p."IsDeleted"))';
 BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') s' INTO "RowCount" USING "UserId", "InvoiceId";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $3 OFFSET $4', coalesce("OrderBy", 'User_Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "UserId", "InvoiceId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND ($1->>''UserId'')::integer IS NOT NULL
+    AND (u."User_Id" = (SELECT i."ForwardedTo" FROM "Invoice" i WHERE i."Id" = ($1->>''InvoiceId'')::integer)
+        OR EXISTS (SELECT FROM "UserPermission" p WHERE p."UserId" = u."User_Id" AND p."Operation" = 5 AND p."ObjectType" = 102 AND NOT p."IsDeleted"))',
+        jsonb_build_object('UserId', "UserId", 'InvoiceId', "InvoiceId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
 END
 $$;

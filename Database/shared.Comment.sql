@@ -34,51 +34,44 @@ $$;
 
 -- The comment lists below: the comments (with UserFullName) that meet Condition, a fixed text of each
 -- list naming its arguments $1 and $2, paged and in the order asked (by default oldest first).
-CREATE FUNCTION shared."Comment_List"("Condition" text, "A" integer, "B" integer, "PageNumber" integer, "RowsPerPage" integer,
-    "OrderBy" text, "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    "Query" text := 'SELECT * FROM (SELECT c.*, trim(concat(u."User_FirstName", '' '', u."User_LastName")) AS "UserFullName"
-        FROM shared."Comment" c LEFT JOIN "User_Master" u ON u."User_Id" = c."UserId") q WHERE ' || "Condition";
-BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || "Query" || ') n' INTO "RowCount" USING "A", "B";
-    OPEN "Rows" FOR EXECUTE format("Query" || ' ORDER BY %I %s, "Id" LIMIT $3 OFFSET $4',
-            coalesce("OrderBy", 'CommentDate'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "A", "B", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
-$$;
+CREATE FUNCTION shared."Comment_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT * FROM (SELECT c.*, trim(concat(u."User_FirstName", '' '', u."User_LastName")) AS "UserFullName"
+        FROM shared."Comment" c LEFT JOIN "User_Master" u ON u."User_Id" = c."UserId") q' $f$;
 
 CREATE FUNCTION shared."Comment_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."Comment_List"('$1 IS NULL AND $2 IS NULL', NULL, NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"(shared."Comment_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"CommentDate"', "ThenBy" => '"Id"')
 $$;
 
 CREATE FUNCTION shared."Comment_GetByEntityType"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "EntityType" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."Comment_List"('"EntityType" = $1 AND $2 IS NULL', "EntityType", NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"(shared."Comment_Select"() || ' WHERE "EntityType" = ($1->>''EntityType'')::integer',
+        jsonb_build_object('EntityType', "EntityType"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"CommentDate"', "ThenBy" => '"Id"')
 $$;
 
 CREATE FUNCTION shared."Comment_GetByEntityTypeAndEntityId"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "EntityType" integer DEFAULT NULL, "EntityId" integer DEFAULT NULL,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."Comment_List"('"EntityType" = $1 AND "EntityId" = $2', "EntityType", "EntityId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"(shared."Comment_Select"() || ' WHERE "EntityType" = ($1->>''EntityType'')::integer AND "EntityId" = ($1->>''EntityId'')::integer',
+        jsonb_build_object('EntityType', "EntityType", 'EntityId', "EntityId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"CommentDate"', "ThenBy" => '"Id"')
 $$;
 
 CREATE FUNCTION shared."Comment_GetByUserId"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."Comment_List"('"UserId" = $1 AND $2 IS NULL', "UserId", NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"(shared."Comment_Select"() || ' WHERE "UserId" = ($1->>''UserId'')::integer',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"CommentDate"', "ThenBy" => '"Id"')
 $$;
 
 -- The comments on a purchase order (EntityType.PurchaseOrder = 23).
 CREATE FUNCTION shared."Comment_GetByPurchaseOrder"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "PurchaseOrderId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."Comment_List"('"EntityType" = $1 AND "EntityId" = $2', 23, "PurchaseOrderId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM shared."Comment_GetByEntityTypeAndEntityId"("PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", 23, "PurchaseOrderId")
 $$;
 
 CREATE FUNCTION shared."Comment_Insert"(INOUT "Id" integer, "EntityId" integer, "EntityType" integer, "UserId" integer, "CommentDate" timestamp, "Value" varchar, "SentTo" varchar, "Guid" uuid, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)

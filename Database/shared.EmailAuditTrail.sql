@@ -53,17 +53,10 @@ $$;
 CREATE FUNCTION shared."EmailAuditTrail_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "EntityId" integer DEFAULT NULL, "EntityTypeId" integer DEFAULT NULL,
     "SearchString" varchar DEFAULT NULL, "UniqueIdentifier" uuid DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    "Query" text := 'SELECT * FROM shared."EmailAuditTrail" WHERE ($1 IS NULL OR "EntityId" = $1) AND ($2 IS NULL OR "EntityTypeId" = $2)
-        AND ($3 IS NULL OR strpos(lower(concat_ws('' '', "From", "To", "Subject")), lower($3)) > 0) AND ($4 IS NULL OR "UniqueIdentifier" = $4)';
-BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || "Query" || ') n' INTO "RowCount" USING "EntityId", "EntityTypeId", "SearchString", "UniqueIdentifier";
-    OPEN "Rows" FOR EXECUTE format("Query" || ' ORDER BY %I %s, "Id" LIMIT $5 OFFSET $6',
-            coalesce("OrderBy", 'DateTime'), CASE WHEN "OrderBy" IS NULL OR "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "EntityId", "EntityTypeId", "SearchString", "UniqueIdentifier", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."EmailAuditTrail" WHERE (($1->>''EntityId'')::integer IS NULL OR "EntityId" = ($1->>''EntityId'')::integer) AND (($1->>''EntityTypeId'')::integer IS NULL OR "EntityTypeId" = ($1->>''EntityTypeId'')::integer)
+        AND (($1->>''SearchString'')::varchar IS NULL OR strpos(lower(concat_ws('' '', "From", "To", "Subject")), lower(($1->>''SearchString'')::varchar)) > 0) AND (($1->>''UniqueIdentifier'')::uuid IS NULL OR "UniqueIdentifier" = ($1->>''UniqueIdentifier'')::uuid)',
+        jsonb_build_object('EntityId', "EntityId", 'EntityTypeId', "EntityTypeId", 'SearchString', "SearchString", 'UniqueIdentifier', "UniqueIdentifier"), "PageNumber", "RowsPerPage", "OrderBy", CASE WHEN "OrderBy" IS NULL THEN 2 ELSE "OrderDirection" END, "DefaultOrder" => '"DateTime"', "ThenBy" => '"Id"')
 $$;
 
 CREATE FUNCTION shared."EmailAuditTrail_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,

@@ -49,20 +49,13 @@ $$;
 CREATE FUNCTION shared."EmailAuditTrailAttachment_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "EmailAuditTrailId" integer DEFAULT NULL, "EmailAuditTrailUniqueIdentifier" uuid DEFAULT NULL,
     OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    "Query" text := 'SELECT * FROM (SELECT a."Id", a."CurrentUserId", a."DocumentId", a."EmailAuditTrailId", coalesce(a."FileName", d."Name") AS "FileName",
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM (SELECT a."Id", a."CurrentUserId", a."DocumentId", a."EmailAuditTrailId", coalesce(a."FileName", d."Name") AS "FileName",
             a."IsArchived", a."CreatedBy", a."CreatedOn", a."ModifiedBy", a."ModifiedOn"
         FROM shared."EmailAuditTrailAttachment" a JOIN shared."EmailAuditTrail" m ON m."Id" = a."EmailAuditTrailId"
         LEFT JOIN shared."Document" d ON d."Id" = a."DocumentId"
-        WHERE NOT a."IsArchived" AND ($1 IS NULL OR m."Id" = $1) AND ($2 IS NULL OR m."UniqueIdentifier" = $2)) q';
-BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || "Query" || ') n' INTO "RowCount" USING "EmailAuditTrailId", "EmailAuditTrailUniqueIdentifier";
-    OPEN "Rows" FOR EXECUTE format("Query" || ' ORDER BY %I %s LIMIT $3 OFFSET $4',
-            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "EmailAuditTrailId", "EmailAuditTrailUniqueIdentifier", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+        WHERE NOT a."IsArchived" AND (($1->>''EmailAuditTrailId'')::integer IS NULL OR m."Id" = ($1->>''EmailAuditTrailId'')::integer) AND (($1->>''EmailAuditTrailUniqueIdentifier'')::uuid IS NULL OR m."UniqueIdentifier" = ($1->>''EmailAuditTrailUniqueIdentifier'')::uuid)) q',
+        jsonb_build_object('EmailAuditTrailId', "EmailAuditTrailId", 'EmailAuditTrailUniqueIdentifier', "EmailAuditTrailUniqueIdentifier"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 CREATE FUNCTION shared."EmailAuditTrailAttachment_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
