@@ -46,40 +46,30 @@ $$;
 -- An order's trail (ByPurchaseOrder), a user's entries, as the one acting (ByUser) or the one
 -- addressed (BySecondaryUser), and the entries of one event (ByEvent): in the order they were
 -- written unless another order is asked for.
-CREATE FUNCTION "Order_AuditTrail_Page"(filter text, value integer, "PageNumber" integer, "RowsPerPage" integer,
-    "OrderBy" text, "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    query text := format('SELECT * FROM "Order_AuditTrail" t WHERE t.%I = $1', filter);
-BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') q' INTO "RowCount" USING value;
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %s %s, t."Purchase_Request_Order_ID", t."Order_Event" LIMIT $2 OFFSET $3',
-            CASE WHEN "OrderBy" IS NULL THEN 't."Event_Date"' ELSE quote_ident("OrderBy") END, CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING value, CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
-$$;
-
 CREATE FUNCTION "Order_AuditTrail_GetByPurchaseOrder"("PurchaseOrderId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Order_AuditTrail_Page"('Purchase_Request_Order_ID', "PurchaseOrderId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT * FROM "Order_AuditTrail" t WHERE t."Purchase_Request_Order_ID" = ($1->>''PurchaseOrderId'')::integer',
+        jsonb_build_object('PurchaseOrderId', "PurchaseOrderId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Event_Date"', "ThenBy" => '"Purchase_Request_Order_ID", "Order_Event"')
 $$;
 
 CREATE FUNCTION "Order_AuditTrail_GetByUser"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Order_AuditTrail_Page"('User_ID', "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT * FROM "Order_AuditTrail" t WHERE t."User_ID" = ($1->>''UserId'')::integer',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Event_Date"', "ThenBy" => '"Purchase_Request_Order_ID", "Order_Event"')
 $$;
 
 CREATE FUNCTION "Order_AuditTrail_GetBySecondaryUser"("SecondaryUserId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Order_AuditTrail_Page"('Seccondary_User_ID', "SecondaryUserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT * FROM "Order_AuditTrail" t WHERE t."Seccondary_User_ID" = ($1->>''SecondaryUserId'')::integer',
+        jsonb_build_object('SecondaryUserId', "SecondaryUserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Event_Date"', "ThenBy" => '"Purchase_Request_Order_ID", "Order_Event"')
 $$;
 
 CREATE FUNCTION "Order_AuditTrail_GetByEvent"("EventId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Order_AuditTrail_Page"('Event_ID', "EventId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT * FROM "Order_AuditTrail" t WHERE t."Event_ID" = ($1->>''EventId'')::integer',
+        jsonb_build_object('EventId', "EventId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Event_Date"', "ThenBy" => '"Purchase_Request_Order_ID", "Order_Event"')
 $$;

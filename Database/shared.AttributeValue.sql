@@ -45,43 +45,32 @@ $$;
 -- definition on it (ByContainerTypeAndContainerAndDefinition) or of a definition anywhere
 -- (ByAttributeDefinition). A null argument narrows nothing. Each row carries its definition's DataType
 -- and ReferenceType; ordered by Index unless another order is given; paging as in shared.Schedule_GetAll.
-CREATE FUNCTION shared."AttributeValue_Page"("ContainerType" varchar, "ContainerId" integer, "AttributeDefinitionId" integer,
-    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
-    OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    filtered text := 'FROM shared."AttributeValue" v JOIN shared."AttributeDefinition" d ON d."Id" = v."AttributeDefinitionId"
-        WHERE ($1 IS NULL OR v."ContainerType" = $1) AND ($2 IS NULL OR v."ContainerId" = $2)
-            AND ($3 IS NULL OR v."AttributeDefinitionId" = $3)';
-BEGIN
-    EXECUTE 'SELECT count(*) ' || filtered INTO "RowCount" USING "AttributeValue_Page"."ContainerType", "AttributeValue_Page"."ContainerId",
-        "AttributeValue_Page"."AttributeDefinitionId";
-    OPEN "Rows" FOR EXECUTE format('SELECT v.*, d."DataType", d."ReferenceType" %s ORDER BY v.%I %s LIMIT $4 OFFSET $5',
-            filtered, coalesce("OrderBy", 'Index'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "AttributeValue_Page"."ContainerType", "AttributeValue_Page"."ContainerId",
-        "AttributeValue_Page"."AttributeDefinitionId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
-$$;
-
 CREATE FUNCTION shared."AttributeValue_GetByContainerTypeAndContainer"("ContainerType" varchar, "ContainerId" integer,
     "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."AttributeValue_Page"("ContainerType", "ContainerId", NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT v.*, d."DataType", d."ReferenceType" FROM shared."AttributeValue" v JOIN shared."AttributeDefinition" d ON d."Id" = v."AttributeDefinitionId"
+            WHERE (($1->>''ContainerType'')::varchar IS NULL OR v."ContainerType" = ($1->>''ContainerType'')::varchar) AND (($1->>''ContainerId'')::integer IS NULL OR v."ContainerId" = ($1->>''ContainerId'')::integer)
+            AND (($1->>''AttributeDefinitionId'')::integer IS NULL OR v."AttributeDefinitionId" = ($1->>''AttributeDefinitionId'')::integer)',
+        jsonb_build_object('ContainerType', "ContainerType", 'ContainerId', "ContainerId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Index"')
 $$;
 
 CREATE FUNCTION shared."AttributeValue_GetByContainerTypeAndContainerAndDefinition"("ContainerType" varchar, "ContainerId" integer,
     "AttributeDefinitionId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."AttributeValue_Page"("ContainerType", "ContainerId", "AttributeDefinitionId", "PageNumber", "RowsPerPage",
-        "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT v.*, d."DataType", d."ReferenceType" FROM shared."AttributeValue" v JOIN shared."AttributeDefinition" d ON d."Id" = v."AttributeDefinitionId"
+            WHERE (($1->>''ContainerType'')::varchar IS NULL OR v."ContainerType" = ($1->>''ContainerType'')::varchar) AND (($1->>''ContainerId'')::integer IS NULL OR v."ContainerId" = ($1->>''ContainerId'')::integer)
+            AND (($1->>''AttributeDefinitionId'')::integer IS NULL OR v."AttributeDefinitionId" = ($1->>''AttributeDefinitionId'')::integer)',
+        jsonb_build_object('ContainerType', "ContainerType", 'ContainerId', "ContainerId", 'AttributeDefinitionId', "AttributeDefinitionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Index"')
 $$;
 
 CREATE FUNCTION shared."AttributeValue_GetByAttributeDefinition"("AttributeDefinitionId" integer,
     "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."AttributeValue_Page"(NULL, NULL, "AttributeDefinitionId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT v.*, d."DataType", d."ReferenceType" FROM shared."AttributeValue" v JOIN shared."AttributeDefinition" d ON d."Id" = v."AttributeDefinitionId"
+            WHERE (($1->>''ContainerType'')::varchar IS NULL OR v."ContainerType" = ($1->>''ContainerType'')::varchar) AND (($1->>''ContainerId'')::integer IS NULL OR v."ContainerId" = ($1->>''ContainerId'')::integer)
+            AND (($1->>''AttributeDefinitionId'')::integer IS NULL OR v."AttributeDefinitionId" = ($1->>''AttributeDefinitionId'')::integer)',
+        jsonb_build_object('AttributeDefinitionId', "AttributeDefinitionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Index"')
 $$;

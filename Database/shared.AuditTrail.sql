@@ -46,41 +46,25 @@ $$;
 
 -- The collection's pages (arguments as in shared.Schedule_GetAll), newest first when no order is
 -- given. Each filter's arguments narrow the rows; a null argument narrows nothing.
-CREATE FUNCTION shared."AuditTrail_Page"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text,
-    "OrderDirection" integer, "Where" text, "EntityType" integer, "EntityId" integer, "UserId" integer,
-    "SearchString" text, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    EXECUTE 'SELECT count(*) FROM shared."AuditTrail_Rows"() a WHERE ' || "Where" INTO "RowCount"
-        USING "EntityType", "EntityId", "UserId", '%' || coalesce("SearchString", '') || '%';
-    OPEN "Rows" FOR EXECUTE format('SELECT * FROM shared."AuditTrail_Rows"() a WHERE %s ORDER BY %I %s LIMIT $5 OFFSET $6',
-            "Where", coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 OR "OrderBy" IS NULL THEN 'DESC' ELSE 'ASC' END)
-        USING "EntityType", "EntityId", "UserId", '%' || coalesce("SearchString", '') || '%',
-            CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
-$$;
-
 CREATE FUNCTION shared."AuditTrail_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."AuditTrail_Page"("PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", 'true',
-        NULL, NULL, NULL, NULL)
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AuditTrail_Rows"() a',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", CASE WHEN "OrderBy" IS NULL THEN 2 ELSE "OrderDirection" END)
 $$;
 
 CREATE FUNCTION shared."AuditTrail_GetByEntityType"("EntityType" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."AuditTrail_Page"("PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
-        'a."EntityType" = $1', "EntityType", NULL, NULL, NULL)
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AuditTrail_Rows"() a WHERE a."EntityType" = ($1->>''EntityType'')::integer',
+        jsonb_build_object('EntityType', "EntityType"), "PageNumber", "RowsPerPage", "OrderBy", CASE WHEN "OrderBy" IS NULL THEN 2 ELSE "OrderDirection" END)
 $$;
 
 CREATE FUNCTION shared."AuditTrail_GetByUserId"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."AuditTrail_Page"("PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
-        'a."UserId" = $3', NULL, NULL, "UserId", NULL)
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AuditTrail_Rows"() a WHERE a."UserId" = ($1->>''UserId'')::integer',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", CASE WHEN "OrderBy" IS NULL THEN 2 ELSE "OrderDirection" END)
 $$;
 
 -- One entity's trail; SearchString, when given, matches the new or old value or the user's name.
@@ -89,9 +73,9 @@ CREATE FUNCTION shared."AuditTrail_GetByEntityTypeAndEntityId"("EntityType" inte
     "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."AuditTrail_Page"("PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
-        'a."EntityType" = $1 AND a."EntityId" = $2 AND ($4 = ''%%'' OR a."Value" ILIKE $4 OR a."OldValue" ILIKE $4 OR a."userFullName" ILIKE $4)',
-        "EntityType", "EntityId", NULL, "SearchString")
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AuditTrail_Rows"() a WHERE a."EntityType" = ($1->>''EntityType'')::integer AND a."EntityId" = ($1->>''EntityId'')::integer
+            AND ($1->>''Pattern'' = ''%%'' OR a."Value" ILIKE $1->>''Pattern'' OR a."OldValue" ILIKE $1->>''Pattern'' OR a."userFullName" ILIKE $1->>''Pattern'')',
+        jsonb_build_object('EntityType', "EntityType", 'EntityId', "EntityId", 'Pattern', '%' || coalesce("SearchString", '') || '%'), "PageNumber", "RowsPerPage", "OrderBy", CASE WHEN "OrderBy" IS NULL THEN 2 ELSE "OrderDirection" END)
 $$;
 
 CREATE FUNCTION shared."AuditTrail_Get"("Id" integer)

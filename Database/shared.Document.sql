@@ -47,30 +47,18 @@ $$;
 
 -- The documents (ShDocumentCollection.All) and those of one record (ByObject: Object and ObjectId),
 -- paging as in shared.Schedule_GetAll; ordered by Id unless another order is given.
-CREATE FUNCTION shared."Document_Page"("Object" integer, "ObjectId" integer, "PageNumber" integer, "RowsPerPage" integer,
-    "OrderBy" text, "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    filtered text := 'FROM shared."Document" d WHERE ($1 IS NULL OR d."Object" = $1) AND ($2 IS NULL OR d."ObjectId" = $2)';
-BEGIN
-    EXECUTE 'SELECT count(*) ' || filtered INTO "RowCount" USING "Document_Page"."Object", "Document_Page"."ObjectId";
-    OPEN "Rows" FOR EXECUTE format('SELECT d.* %s ORDER BY %I %s LIMIT $3 OFFSET $4', filtered, coalesce("OrderBy", 'Id'),
-            CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "Document_Page"."Object", "Document_Page"."ObjectId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
-$$;
-
 CREATE FUNCTION shared."Document_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."Document_Page"(NULL, NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT d.* FROM shared."Document" d',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 CREATE FUNCTION shared."Document_GetByObject"("Object" integer, "ObjectId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."Document_Page"("Object", "ObjectId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT d.* FROM shared."Document" d WHERE (($1->>''Object'')::integer IS NULL OR d."Object" = ($1->>''Object'')::integer) AND (($1->>''ObjectId'')::integer IS NULL OR d."ObjectId" = ($1->>''ObjectId'')::integer)',
+        jsonb_build_object('Object', "Object", 'ObjectId', "ObjectId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 -- The documents of a record (Object, the record's entity type, and ObjectId) with the file name Name,

@@ -45,35 +45,21 @@ LANGUAGE sql AS $$
 $$;
 
 -- ShJobDefinitionCollection's pages (paging as in shared.Schedule_GetAll, by Id unless another
--- order is given): the rows where the condition holds, with the name ($1), include-active ($2) and
--- include-archived ($3) flags at hand.
-CREATE FUNCTION shared."JobDefinition_Page"("Where" text, "Name" varchar, "IncludeActive" boolean, "IncludeArchived" boolean,
-    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
-    OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    EXECUTE 'SELECT count(*) FROM shared."JobDefinition_Rows"() j WHERE ' || "Where" INTO "RowCount"
-        USING "JobDefinition_Page"."Name", "IncludeActive", "IncludeArchived";
-    OPEN "Rows" FOR EXECUTE format('SELECT * FROM shared."JobDefinition_Rows"() j WHERE %s ORDER BY %I %s LIMIT $4 OFFSET $5',
-            "Where", coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "JobDefinition_Page"."Name", "IncludeActive", "IncludeArchived", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
-$$;
-
+-- order is given): all, those the batch engine runs, and those of a name with the include-active
+-- and include-archived flags.
 CREATE FUNCTION shared."JobDefinition_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."JobDefinition_Page"('true', NULL, NULL, NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."JobDefinition_Rows"() j',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 -- What the batch engine runs: active, unarchived definitions whose schedule is active.
 CREATE FUNCTION shared."JobDefinition_GetAllByBatchEngine"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."JobDefinition_Page"(
-        'j."IsActive" AND NOT j."IsArchived" AND EXISTS (SELECT 1 FROM shared."Schedule" s WHERE s."Id" = j."ScheduleId" AND s."IsActive")',
-        NULL, NULL, NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."JobDefinition_Rows"() j WHERE j."IsActive" AND NOT j."IsArchived" AND EXISTS (SELECT 1 FROM shared."Schedule" s WHERE s."Id" = j."ScheduleId" AND s."IsActive")',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 -- A search: the name (part of it, any case; all when null), active definitions when IncludeActive,
@@ -82,10 +68,9 @@ CREATE FUNCTION shared."JobDefinition_GetBySearchParameters"("Name" varchar, "In
     "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."JobDefinition_Page"(
-        '($1 IS NULL OR j."Name" ILIKE ''%'' || $1 || ''%'') AND CASE WHEN j."IsArchived" THEN coalesce($3, false)
-            WHEN j."IsActive" THEN coalesce($2, true) ELSE true END',
-        "Name", "IncludeActive", "IncludeArchived", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."JobDefinition_Rows"() j WHERE (($1->>''Name'')::varchar IS NULL OR j."Name" ILIKE ''%'' || ($1->>''Name'')::varchar || ''%'') AND CASE WHEN j."IsArchived" THEN coalesce(($1->>''IncludeArchived'')::boolean, false)
+            WHEN j."IsActive" THEN coalesce(($1->>''IncludeActive'')::boolean, true) ELSE true END',
+        jsonb_build_object('Name', "Name", 'IncludeActive', "IncludeActive", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 CREATE FUNCTION shared."JobDefinition_Insert"(INOUT "Id" integer, "Name" varchar, "Assembly" varchar, "Namespace" varchar, "Class" varchar, "Method" varchar, "LogLevel" varchar, "ScheduleId" integer, "IsActive" boolean, "IsArchived" boolean, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
