@@ -98,27 +98,16 @@ $$;
 
 -- ImpGeneralLedgerCollection: all staged rows, or those with errors (ByError), with IsValid; paging
 -- as in shared.Schedule_GetAll, in file order unless another order is given.
-CREATE FUNCTION "ImpGeneralLedger_Page"("ErrorsOnly" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text,
-    "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM "ImpGeneralLedger" i WHERE NOT "ErrorsOnly" OR i."ErrorMessage" IS NOT NULL;
-    OPEN "Rows" FOR EXECUTE format('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpGeneralLedger" i
-            WHERE NOT $1 OR i."ErrorMessage" IS NOT NULL ORDER BY %I %s LIMIT $2 OFFSET $3',
-            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "ErrorsOnly", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
-$$;
-
 CREATE FUNCTION "ImpGeneralLedger_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ImpGeneralLedger_Page"(false, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpGeneralLedger" i',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 CREATE FUNCTION "ImpGeneralLedger_GetByError"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ImpGeneralLedger_Page"(true, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpGeneralLedger" i WHERE i."ErrorMessage" IS NOT NULL',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;

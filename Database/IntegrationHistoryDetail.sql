@@ -44,18 +44,9 @@ CREATE FUNCTION "IntegrationHistoryDetail_GetByHistoryMaster"("PageNumber" integ
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "IntegrationHistoryId" integer DEFAULT NULL,
     "SearchString" varchar DEFAULT NULL, "SuccessValidationMessage" varchar DEFAULT NULL,
     OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    query text := 'SELECT * FROM "IntegrationHistoryDetail" d WHERE d."IntegrationHistoryId" = $1
-        AND ($2 IS NULL OR concat_ws('' '', d."ObjectDetails", d."ExternalReference", d."ValidationMessages") ILIKE ''%'' || $2 || ''%'')
-        AND ($3 IS NULL OR d."ValicationResultMessage" = $3)';
-BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') q' INTO "RowCount"
-        USING "IntegrationHistoryId", "SearchString", "SuccessValidationMessage";
-    OPEN "Rows" FOR EXECUTE format('%s ORDER BY %I %s LIMIT $4 OFFSET $5', query,
-            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "IntegrationHistoryId", "SearchString", "SuccessValidationMessage",
-            CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "IntegrationHistoryDetail" d WHERE d."IntegrationHistoryId" = ($1->>''IntegrationHistoryId'')::integer
+        AND (($1->>''SearchString'')::varchar IS NULL OR concat_ws('' '', d."ObjectDetails", d."ExternalReference", d."ValidationMessages") ILIKE ''%'' || ($1->>''SearchString'')::varchar || ''%'')
+        AND (($1->>''SuccessValidationMessage'')::varchar IS NULL OR d."ValicationResultMessage" = ($1->>''SuccessValidationMessage'')::varchar)',
+        jsonb_build_object('IntegrationHistoryId', "IntegrationHistoryId", 'SearchString', "SearchString", 'SuccessValidationMessage', "SuccessValidationMessage"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;

@@ -34,11 +34,7 @@ $$;
 -- An item's categories (Item.Update compares them with the categories it is given).
 CREATE FUNCTION "ItemCategory_GetByItem"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "ItemId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM "ItemCategory" t WHERE t."ItemId" = "ItemId";
-    OPEN "Rows" FOR SELECT * FROM "ItemCategory" t WHERE t."ItemId" = "ItemId" ORDER BY t."Id"
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "ItemCategory" t WHERE t."ItemId" = ($1->>''ItemId'')::integer',
+        jsonb_build_object('ItemId', "ItemId"), "PageNumber", "RowsPerPage")
 $$;

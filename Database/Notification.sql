@@ -36,27 +36,17 @@ $$;
 -- Every notification, paged.
 CREATE FUNCTION "Notification_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM "Notification";
-    OPEN "Rows" FOR EXECUTE format('SELECT * FROM (SELECT n.*, f."User_FirstName" AS "FromUserFirstName", f."User_LastName" AS "FromUserLastName", t."User_FirstName" AS "ToUserFirstName", t."User_LastName" AS "ToUserLastName" FROM "Notification" n LEFT JOIN "User_Master" f ON f."User_Id" = n."FromUserId" LEFT JOIN "User_Master" t ON t."User_Id" = n."ToUserId") q ORDER BY %I %s LIMIT $1 OFFSET $2',
-            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM (SELECT n.*, f."User_FirstName" AS "FromUserFirstName", f."User_LastName" AS "FromUserLastName", t."User_FirstName" AS "ToUserFirstName", t."User_LastName" AS "ToUserLastName" FROM "Notification" n LEFT JOIN "User_Master" f ON f."User_Id" = n."FromUserId" LEFT JOIN "User_Master" t ON t."User_Id" = n."ToUserId") q',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 -- What the user's notification list shows: the user's notifications that are not deleted, newest first.
 CREATE FUNCTION "Notification_GetByUISearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM "Notification" n WHERE n."UserId" = "Notification_GetByUISearchParameters"."UserId" AND NOT n."IsDelete";
-    OPEN "Rows" FOR EXECUTE format('SELECT * FROM (SELECT n.*, f."User_FirstName" AS "FromUserFirstName", f."User_LastName" AS "FromUserLastName", t."User_FirstName" AS "ToUserFirstName", t."User_LastName" AS "ToUserLastName" FROM "Notification" n LEFT JOIN "User_Master" f ON f."User_Id" = n."FromUserId" LEFT JOIN "User_Master" t ON t."User_Id" = n."ToUserId") q WHERE "UserId" = $3 AND NOT "IsDelete" ORDER BY %I %s LIMIT $1 OFFSET $2',
-            coalesce("OrderBy", 'CreatedOn'), CASE WHEN "OrderBy" IS NULL OR "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END, "UserId";
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM (SELECT n.*, f."User_FirstName" AS "FromUserFirstName", f."User_LastName" AS "FromUserLastName", t."User_FirstName" AS "ToUserFirstName", t."User_LastName" AS "ToUserLastName" FROM "Notification" n LEFT JOIN "User_Master" f ON f."User_Id" = n."FromUserId" LEFT JOIN "User_Master" t ON t."User_Id" = n."ToUserId") q WHERE "UserId" = ($1->>''UserId'')::integer AND NOT "IsDelete"',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", CASE WHEN "OrderBy" IS NULL THEN 2 ELSE "OrderDirection" END, "DefaultOrder" => '"CreatedOn"')
 $$;
 
 -- qvNotificationCount: how many of the user's notifications are unread and not deleted.

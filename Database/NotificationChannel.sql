@@ -24,35 +24,22 @@ $$;
 -- Every channel row (NotificationChannel.AllNotificationChannels), paged.
 CREATE FUNCTION "NotificationChannel_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM "NotificationChannel";
-    OPEN "Rows" FOR EXECUTE format('SELECT * FROM (SELECT c.*, u."User_EmailId" AS "UserEmail" FROM "NotificationChannel" c
-            LEFT JOIN "User_Master" u ON u."User_Id" = c."UserId") q ORDER BY %I %s LIMIT $1 OFFSET $2',
-            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM (SELECT c.*, u."User_EmailId" AS "UserEmail" FROM "NotificationChannel" c
+            LEFT JOIN "User_Master" u ON u."User_Id" = c."UserId") q',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 -- The rows of a user, notification type, channel type and state; a null argument matches any.
 CREATE FUNCTION "NotificationChannel_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "NotificationType" integer DEFAULT NULL,
     "ChannelType" integer DEFAULT NULL, "IsActive" boolean DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    "Query" text := 'SELECT * FROM (SELECT c.*, u."User_EmailId" AS "UserEmail" FROM "NotificationChannel" c
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM (SELECT c.*, u."User_EmailId" AS "UserEmail" FROM "NotificationChannel" c
             LEFT JOIN "User_Master" u ON u."User_Id" = c."UserId") q
-        WHERE ($1 IS NULL OR "UserId" = $1) AND ($2 IS NULL OR "NotificationType" = $2)
-            AND ($3 IS NULL OR "ChannelType" = $3) AND ($4 IS NULL OR "IsActive" = $4)';
-BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || "Query" || ') n' INTO "RowCount"
-        USING "UserId", "NotificationType", "ChannelType", "IsActive";
-    OPEN "Rows" FOR EXECUTE format("Query" || ' ORDER BY %I %s LIMIT $5 OFFSET $6',
-            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "UserId", "NotificationType", "ChannelType", "IsActive", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+        WHERE (($1->>''UserId'')::integer IS NULL OR "UserId" = ($1->>''UserId'')::integer) AND (($1->>''NotificationType'')::integer IS NULL OR "NotificationType" = ($1->>''NotificationType'')::integer)
+            AND (($1->>''ChannelType'')::integer IS NULL OR "ChannelType" = ($1->>''ChannelType'')::integer) AND (($1->>''IsActive'')::boolean IS NULL OR "IsActive" = ($1->>''IsActive'')::boolean)',
+        jsonb_build_object('UserId', "UserId", 'NotificationType', "NotificationType", 'ChannelType', "ChannelType", 'IsActive', "IsActive"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 CREATE FUNCTION "NotificationChannel_Insert"(INOUT "Id" integer, "UserId" integer, "NotificationType" integer, "ChannelType" integer, "IsActive" boolean, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)

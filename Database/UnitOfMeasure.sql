@@ -46,18 +46,12 @@ $$;
 -- The units whose ids are in a comma-separated list, each with the base unit of its type.
 CREATE FUNCTION "UnitOfMeasure_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    query text := 'SELECT t.*, coalesce(b."Id", t."Id") AS "BaseUnitOfMeasureId", coalesce(b."Symbol", t."Symbol") AS "BaseUnitOfMeasureSymbol"
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT t.*, coalesce(b."Id", t."Id") AS "BaseUnitOfMeasureId", coalesce(b."Symbol", t."Symbol") AS "BaseUnitOfMeasureSymbol"
         FROM "UnitOfMeasure" t LEFT JOIN LATERAL (SELECT u."Id", u."Symbol" FROM "UnitOfMeasure" u
             WHERE u."Type" = t."Type" AND u."IsBaseUnitOfMeasure" AND NOT u."IsDeleted" ORDER BY u."Id" LIMIT 1) b ON true
-        WHERE t."Id" = ANY (string_to_array($1, '','')::integer[])';
-BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') q' INTO "RowCount" USING "IdCollection";
-    OPEN "Rows" FOR EXECUTE query || format(' ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "IdCollection", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+        WHERE t."Id" = ANY (string_to_array(($1->>''IdCollection'')::varchar, '','')::integer[])',
+        jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 -- The unit a line takes when none is chosen: each, the base unit of counted pieces.

@@ -65,17 +65,8 @@ $$;
 CREATE FUNCTION shared."AttributeDefinition_GetByContainerTypeAndSubType"("ContainerType" varchar, "ContainerSubType" integer,
     "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
     OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM shared."AttributeDefinition" d
-        WHERE d."ContainerType" = "AttributeDefinition_GetByContainerTypeAndSubType"."ContainerType"
-            AND ("AttributeDefinition_GetByContainerTypeAndSubType"."ContainerSubType" IS NULL
-                OR d."ContainerSubType" = "AttributeDefinition_GetByContainerTypeAndSubType"."ContainerSubType");
-    OPEN "Rows" FOR EXECUTE format('SELECT * FROM shared."AttributeDefinition" d WHERE d."ContainerType" = $1
-            AND ($2 IS NULL OR d."ContainerSubType" = $2) ORDER BY %I %s LIMIT $3 OFFSET $4',
-            coalesce("OrderBy", 'Index'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "AttributeDefinition_GetByContainerTypeAndSubType"."ContainerType",
-            "AttributeDefinition_GetByContainerTypeAndSubType"."ContainerSubType", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AttributeDefinition" d WHERE d."ContainerType" = ($1->>''ContainerType'')::varchar
+            AND (($1->>''ContainerSubType'')::integer IS NULL OR d."ContainerSubType" = ($1->>''ContainerSubType'')::integer)',
+        jsonb_build_object('ContainerType', "ContainerType", 'ContainerSubType', "ContainerSubType"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Index"')
 $$;

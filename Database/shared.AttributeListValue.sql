@@ -39,15 +39,9 @@ $$;
 CREATE FUNCTION shared."AttributeListValue_GetByAttributeDefinition"("AttributeDefinitionId" integer,
     "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
     OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM shared."AttributeListValue" l 
-        WHERE l."AttributeDefinitionId" = "AttributeListValue_GetByAttributeDefinition"."AttributeDefinitionId";
-    OPEN "Rows" FOR EXECUTE format('SELECT * FROM shared."AttributeListValue" l WHERE l."AttributeDefinitionId" = $1
-            ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Index'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "AttributeListValue_GetByAttributeDefinition"."AttributeDefinitionId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AttributeListValue" l WHERE l."AttributeDefinitionId" = ($1->>''AttributeDefinitionId'')::integer',
+        jsonb_build_object('AttributeDefinitionId', "AttributeDefinitionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Index"')
 $$;
 
 -- The list value of a definition that has this value (ShAttributeListValue.ByAttributeDefinitionAndValue).

@@ -40,13 +40,7 @@ $$;
 CREATE FUNCTION shared."JobDefinitionParameters_GetAllByJobDefinition"("JobDefinitionId" integer, "PageNumber" integer,
     "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
     OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM shared."JobDefinitionParameters" p
-        WHERE p."JobDefinitionId" = "JobDefinitionParameters_GetAllByJobDefinition"."JobDefinitionId";
-    OPEN "Rows" FOR EXECUTE format('SELECT * FROM shared."JobDefinitionParameters" p WHERE p."JobDefinitionId" = $1
-            ORDER BY %I %s LIMIT $2 OFFSET $3', coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "JobDefinitionParameters_GetAllByJobDefinition"."JobDefinitionId", CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."JobDefinitionParameters" p WHERE p."JobDefinitionId" = ($1->>''JobDefinitionId'')::integer',
+        jsonb_build_object('JobDefinitionId', "JobDefinitionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;

@@ -22,14 +22,9 @@ $$;
 -- when null), OrderDirection 1 ascending or 2 descending; RowCount is every row.
 CREATE FUNCTION shared."Schedule_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM shared."Schedule";
-    OPEN "Rows" FOR EXECUTE format('SELECT * FROM shared."Schedule" ORDER BY %I %s LIMIT $1 OFFSET $2',
-            coalesce("OrderBy", 'Id'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."Schedule"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 CREATE FUNCTION shared."Schedule_Insert"(INOUT "Id" integer, "StartDate" timestamp, "EndDate" timestamp,

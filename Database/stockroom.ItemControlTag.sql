@@ -33,11 +33,7 @@ $$;
 -- An item's control tags (Item.Update compares them with the tags it is given).
 CREATE FUNCTION stockroom."ItemControlTag_GetByItem"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "ItemId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM stockroom."ItemControlTag" t WHERE t."ItemId" = "ItemId";
-    OPEN "Rows" FOR SELECT * FROM stockroom."ItemControlTag" t WHERE t."ItemId" = "ItemId" ORDER BY t."Id"
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM stockroom."ItemControlTag" t WHERE t."ItemId" = ($1->>''ItemId'')::integer',
+        jsonb_build_object('ItemId', "ItemId"), "PageNumber", "RowsPerPage")
 $$;
