@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading;
 using System.Web;
+using System.Xml.Linq;
 using Newtonsoft.Json.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.Wrappers;
@@ -32,20 +33,19 @@ namespace VelneNix.Tests.SharedJobs
         private readonly LocalService sso;
         private readonly ShClientApplicationSettings client;
         private readonly ShAccountPolicySettings policy;
+        private readonly IDisposable providers;
 
         public SignInTests()
         {
-            SharedSettings.SetLicenceStatus("<IsSuspended>false</IsSuspended>");
-            StaticProxy.UserManager = new DefaultUserManager();
-            StaticProxy.Logger = StaticProxy.Logger ?? new NLogger();
+            SharedSettings.Use();
             sso = new LocalService(Answer);
-            File.WriteAllText(Path.Combine(SharedSettings.ClientFolder, "SSO.config"), "<SSOConfiguration><SSOProviders>"
+            // The SSO providers of this machine's service (the host ships none).
+            providers = SharedSettings.ChangeFile(() => ShSSOSettings.Instance, "SSOConfiguration", document => document.Root.Add(XElement.Parse("<SSOProviders>"
                 + "<SSOProvider Name=\"Acme OneLogin\" Provider=\"OneLogin\" IsAvailable=\"true\"><UseAPIForLogin>true</UseAPIForLogin><ApplicationId>app-1</ApplicationId>"
                 + "<ApplicationKey>key-1</ApplicationKey><SubDomain>acme</SubDomain><APIPath>" + sso.BaseUrl + "/onelogin</APIPath></SSOProvider>"
                 + "<SSOProvider Name=\"Acme Okta\" Provider=\"OKTA\" IsAvailable=\"true\"><UseAPIForLogin>true</UseAPIForLogin>"
                 + "<ApplicationKey>okta-key</ApplicationKey><APIPath>" + sso.BaseUrl + "/okta</APIPath></SSOProvider>"
-                + "</SSOProviders></SSOConfiguration>");
-            ShSSOSettings.Instance.LastCheck = DateTime.UtcNow.AddMinutes(-10);
+                + "</SSOProviders>")));
             client = ShClientApplicationSettings.Instance;
             policy = client.AccountPolicySettings;
             client.AccountPolicySettings = new ShAccountPolicySettings();
@@ -54,6 +54,7 @@ namespace VelneNix.Tests.SharedJobs
         public void Dispose()
         {
             client.AccountPolicySettings = policy;
+            providers.Dispose();
             sso.Dispose();
         }
 
@@ -153,7 +154,7 @@ namespace VelneNix.Tests.SharedJobs
                 var name = "token" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.org";
                 var user = new User { Email = name, Password = ProxyProvider.EncryptPassword(name, "s3cret!"), IsActive = true, PasswordDate = DateTime.UtcNow };
                 Assert.True(user.Save());
-                string Token(DateTime time, int id, string password) => HttpUtility.UrlEncode(ProxyProvider.EncryptText(time.ToString("o") + "@@" + id + "@@" + password, 1024, SharedSettings.PublicKeyXml));
+                string Token(DateTime time, int id, string password) => HttpUtility.UrlEncode(ProxyProvider.EncryptText(time.ToString("o") + "@@" + id + "@@" + password, 1024, ShKeysSettings.Instance.PublicKeyXml));
 
                 Assert.Equal(name, PcSitePrincipalProxy.DecryptAndValidateAccount(user.Id, Token(DateTime.UtcNow, user.Id, "s3cret!"), false, false).Identity.Name);
                 Assert.IsType<InvalidCredentialsException>(Assert.ThrowsAny<Exception>(() => PcSitePrincipalProxy.DecryptAndValidateAccount(user.Id, Token(DateTime.UtcNow, user.Id, "guess"), false, false)).InnerException);

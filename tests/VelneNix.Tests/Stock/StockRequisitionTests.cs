@@ -93,6 +93,10 @@ namespace VelneNix.Tests.Stock
             Assert.Equal((Status.Closed, Queue.Completed), (requisition.Status, requisition.StockQueueStatus));
             Assert.Equal((25m, 0m, 0m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id]);
             Assert.Equal(25m, world.Batch(world.Bolts).Quantity);
+            var history = SlStockAuditTrailCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 10, OrderBy = "Id" },
+                SlStockAuditTrailCollection.Filter.ByItemLocationAndAccount, null, null, null, null, null, world.Bolts.Id, world.Location.Id, null);
+            Assert.Equal(new[] { (SlStockAuditTrail.StockRequisitionEvent.ReceiveIntoWarehouse, 40m), (SlStockAuditTrail.StockRequisitionEvent.WriteOff, 15m) },
+                history.Select(e => (e.Event, e.Quantity)));
         }
 
         [Fact]
@@ -164,6 +168,12 @@ namespace VelneNix.Tests.Stock
             Assert.Equal((0m, 0m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Bolts.Id]);
             Assert.Equal((0m, 0m, 0m), world.Holding(Owner.ByLocation, world.Location.Id)[world.Nuts.Id]);
             Assert.False(world.Load(world.Requester, id).Cancel("Again", out messages));
+
+            // One not yet approved is cancelled without moving stock.
+            var pending = world.Saved(world.Requester, world.New(Type.Personal, (world.Bolts, 1)));
+            var result = world.Load(world.Requester, pending.Id).Cancel(out messages, "Ordered twice");
+            Assert.True(result == Result.Success, result + ": " + world.Report(messages));
+            Assert.Equal(Status.Cancelled, world.Load(world.Requester, pending.Id).Status);
         }
 
         [Fact]
@@ -250,6 +260,7 @@ namespace VelneNix.Tests.Stock
             Assert.Equal((Status.Unsent, Queue.Completed), (world.Load(world.Approver, revisionId).Status, world.Load(world.Approver, revisionId).StockQueueStatus));
             Assert.Equal((0m, 8m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Nuts.Id]);
             Assert.Equal((0m, 4m, 0m), world.Holding(Owner.ByUser, world.Requester.Id)[world.Bolts.Id]);
+            Assert.Equal(new[] { original, revisionId }, world.Load(world.Approver, revisionId).GetRevisions(true).Select(r => r.Id));
         }
 
         [Fact]
@@ -304,6 +315,44 @@ namespace VelneNix.Tests.Stock
             var requisition = SavedAndAuthorised(Type.Location2External);
             // A plain requisition moves no stock.
             Assert.Equal((Type.Location2External, Status.Unsent, Queue.None), (requisition.Type, requisition.Status, requisition.StockQueueStatus));
+        }
+
+        [Fact]
+        public void RequisitionEmailedToAnAddressIsRecordedInItsTrail()
+        {
+            var saved = world.Saved(world.Requester, world.New(Type.Personal, (world.Nuts, 1)));
+            var address = "stores." + world.Tag + "@example.com";
+
+            Assert.True(world.Load(world.Requester, saved.Id).Email(new System.Collections.Generic.List<string> { address }, out var messages), world.Report(messages));
+
+            // The addresses are the message's blind copies, which a pickup file does not show: it is the requester's.
+            Assert.Contains("Subject: StockRequisitionNotification_Message_Subject", StockWorld.MailWith("<" + world.Requester.Email + ">"));
+            Assert.Equal(SlStockRequisitionAuditTrail.StockRequisitionEvent.Emailed, world.Load(world.Requester, saved.Id).GetAuditTrails(true).Last().Event);
+        }
+
+        [Fact]
+        public void IdentifiedItemsTakenInAreKeptInTheirBatchAndSection()
+        {
+            var intake = world.New(Type.GoodsIntake, (world.Bolts, 2));
+            intake.DeliveryLocationId = world.Location.Id;
+            var distribution = new SlStockRequisitionItemDistribution();
+            foreach (var serial in new[] { "SN-1", "SN-2" })
+                distribution.AddStockRequisitionItemDistributionDetail(new SlStockRequisitionItemDistributionDetail { StockItemInstanceInfo = new SlStockItemInstanceInfo { Identifier = serial + world.Tag } });
+            intake.GetRequisitionItems().Single().AddStockRequisitionItemDistribution(distribution);
+
+            var requisition = Authorised(intake);
+
+            var batch = world.Batch(world.Bolts);
+            Assert.Equal(2m, batch.Quantity);
+            var details = world.Load(world.Approver, requisition.Id).GetRequisitionItems(true).Single().GetStockRequisitionItemDistributions(true).Single()
+                .GetStockRequisitionItemDistributionDetails(true).ToArray();
+            Assert.Equal(new[] { "SN-1" + world.Tag, "SN-2" + world.Tag }, details.Select(d => d.Identifier).OrderBy(i => i));
+            foreach (var detail in details)
+            {
+                var instance = new SlStockItemInstanceInfo(detail.StockItemInstanceInfoId);
+                Assert.True(instance.Load());
+                Assert.Equal(batch.LocationSectionId, instance.LocationSectionId);
+            }
         }
     }
 }
