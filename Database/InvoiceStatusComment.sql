@@ -38,12 +38,7 @@ $$;
 -- An invoice's status history, oldest first unless asked otherwise.
 CREATE FUNCTION "InvoiceStatusComment_GetByInvoice"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "InvoiceId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM "InvoiceStatusComment" t WHERE t."InvoiceId" = "InvoiceId";
-    OPEN "Rows" FOR SELECT * FROM "InvoiceStatusComment" t WHERE t."InvoiceId" = "InvoiceId"
-        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(t) -> coalesce("OrderBy", 'Id') END DESC, to_jsonb(t) -> coalesce("OrderBy", 'Id')
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "InvoiceStatusComment" t WHERE t."InvoiceId" = ($1->>''InvoiceId'')::integer',
+        jsonb_build_object('InvoiceId', "InvoiceId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Id''', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;

@@ -47,13 +47,8 @@ $$;
 -- The bundles not archived, with their supplier's name and code, by name unless asked otherwise.
 CREATE FUNCTION "ItemBundle_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM "ItemBundle" t WHERE NOT t."IsDelete";
-    OPEN "Rows" FOR SELECT * FROM (SELECT t.*, s."Name" AS "SupplierName", s."Code" AS "SupplierCode"
-            FROM "ItemBundle" t LEFT JOIN "Supplier" s ON s."Id" = t."SupplierId" WHERE NOT t."IsDelete") r
-        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'Name') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'Name'), r."Id"
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT t.*, s."Name" AS "SupplierName", s."Code" AS "SupplierCode"
+            FROM "ItemBundle" t LEFT JOIN "Supplier" s ON s."Id" = t."SupplierId" WHERE NOT t."IsDelete"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;

@@ -89,42 +89,33 @@ $$;
 -- Suppliers with the names their entity reads beside the row: who asked for them (RequestByEmail,
 -- the creator), authorised and rejected them, their currency and terms. PL/pgSQL: those tables
 -- may load after this file.
-CREATE FUNCTION "Supplier_Rows"(ids integer[], "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1,
-    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1) RETURNS refcursor
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-DECLARE rows refcursor;
-BEGIN
-    OPEN rows FOR SELECT * FROM (SELECT t.*, c."User_EmailId" AS "RequestByEmail",
-            concat_ws(' ', a."User_FirstName", a."User_LastName") AS "AuthorizedByName", a."User_EmailId" AS "AuthorizedByEmail",
-            concat_ws(' ', r."User_FirstName", r."User_LastName") AS "RejectedByName", r."User_EmailId" AS "RejectedByEmail",
+CREATE FUNCTION "Supplier_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*, c."User_EmailId" AS "RequestByEmail",
+            concat_ws('' '', a."User_FirstName", a."User_LastName") AS "AuthorizedByName", a."User_EmailId" AS "AuthorizedByEmail",
+            concat_ws('' '', r."User_FirstName", r."User_LastName") AS "RejectedByName", r."User_EmailId" AS "RejectedByEmail",
             cu."Name" AS "CurrencyName", te."Name" AS "TermName"
         FROM "Supplier" t LEFT JOIN "User_Master" c ON c."User_Id" = t."CreatedBy"
             LEFT JOIN "User_Master" a ON a."User_Id" = t."AuthorizedBy" LEFT JOIN "User_Master" r ON r."User_Id" = t."RejectedBy"
-            LEFT JOIN "Currency" cu ON cu."Id" = t."CurrencyId" LEFT JOIN "Term" te ON te."Id" = t."TermId"
-        WHERE t."Id" = ANY(ids)) x
-        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(x) -> coalesce("OrderBy", 'Name') END DESC, to_jsonb(x) -> coalesce("OrderBy", 'Name'), x."Id"
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-    RETURN rows;
-END
-$$;
+            LEFT JOIN "Currency" cu ON cu."Id" = t."CurrencyId" LEFT JOIN "Term" te ON te."Id" = t."TermId"' $f$;
 
 CREATE FUNCTION "Supplier_Get"("Id" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$ SELECT "Supplier_Rows"(ARRAY["Id"]) $$;
+LANGUAGE sql AS $$
+    SELECT "Rows" FROM "OpenPage"("Supplier_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
+$$;
 
 -- The suppliers that can be ordered from: active, not archived, not the placeholder, and approved
 -- when suppliers go through approval.
 CREATE FUNCTION "Supplier_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "IsSupplierApprovalEnabled" boolean DEFAULT false, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "Supplier_Rows"(array_agg(s."Id"), $1, $2, $3, $4) FROM "Supplier" s
-    WHERE s."IsActive" AND NOT s."IsDeleted" AND NOT s."IsDummy" AND (NOT $5 OR s."ApprovalStatus" = 3)
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE t."IsActive" AND NOT t."IsDeleted" AND NOT t."IsDummy" AND (NOT ($1->>''IsSupplierApprovalEnabled'')::boolean OR t."ApprovalStatus" = 3)',
+        jsonb_build_object('IsSupplierApprovalEnabled', "IsSupplierApprovalEnabled"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
 
 -- The suppliers a user asked for (created), archived ones aside.
 CREATE FUNCTION "Supplier_GetByUserCreated"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "CreatedByUserId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "Supplier_Rows"(array_agg(s."Id"), $1, $2, $3, $4) FROM "Supplier" s
-    WHERE s."CreatedBy" = $5 AND NOT s."IsDeleted"
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE t."CreatedBy" = ($1->>''CreatedByUserId'')::integer AND NOT t."IsDeleted"',
+        jsonb_build_object('CreatedByUserId', "CreatedByUserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;

@@ -40,29 +40,21 @@ $$;
 
 -- Supplier approvals with their approver's name and address and their step's type, in the order
 -- they were made unless asked otherwise.
-CREATE FUNCTION "SupplierApproval_Rows"(ids integer[], "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1,
-    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1) RETURNS refcursor
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-DECLARE rows refcursor;
-BEGIN
-    OPEN rows FOR SELECT * FROM (SELECT t.*, u."User_EmailId" AS "UserEmail", concat_ws(' ', u."User_FirstName", u."User_LastName") AS "UserFullName",
+CREATE FUNCTION "SupplierApproval_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*, u."User_EmailId" AS "UserEmail", concat_ws('' '', u."User_FirstName", u."User_LastName") AS "UserFullName",
             st."StepType"
-        FROM "SupplierApproval" t LEFT JOIN "User_Master" u ON u."User_Id" = t."UserId" LEFT JOIN "ApprovalRuleStep" st ON st."Id" = t."ApprovalRuleStepId"
-        WHERE t."Id" = ANY(ids)) x
-        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(x) -> coalesce("OrderBy", 'Id') END DESC, to_jsonb(x) -> coalesce("OrderBy", 'Id')
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-    RETURN rows;
-END
-$$;
+        FROM "SupplierApproval" t LEFT JOIN "User_Master" u ON u."User_Id" = t."UserId" LEFT JOIN "ApprovalRuleStep" st ON st."Id" = t."ApprovalRuleStepId"' $f$;
 
 CREATE FUNCTION "SupplierApproval_Get"("Id" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$ SELECT "SupplierApproval_Rows"(ARRAY["Id"]) $$;
+LANGUAGE sql AS $$
+    SELECT "Rows" FROM "OpenPage"("SupplierApproval_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
+$$;
 
 CREATE FUNCTION "SupplierApproval_GetBySupplier"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "SupplierId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "SupplierApproval_Rows"(array_agg(a."Id"), $1, $2, $3, $4) FROM "SupplierApproval" a WHERE a."SupplierId" = $5
+    SELECT * FROM "OpenPage"("SupplierApproval_Select"() || ' WHERE t."SupplierId" = ($1->>''SupplierId'')::integer',
+        jsonb_build_object('SupplierId', "SupplierId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Id''', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
 
 -- The approvals (status Approved) given to a supplier at a step.
@@ -70,6 +62,6 @@ CREATE FUNCTION "SupplierApproval_GetBySupplierStepApproved"("PageNumber" intege
     "OrderDirection" integer DEFAULT 1, "SupplierId" integer DEFAULT NULL, "ApprovalRuleStepId" integer DEFAULT NULL,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "SupplierApproval_Rows"(array_agg(a."Id"), $1, $2, $3, $4) FROM "SupplierApproval" a
-    WHERE a."SupplierId" = $5 AND a."ApprovalRuleStepId" = $6 AND a."Status" = 1
+    SELECT * FROM "OpenPage"("SupplierApproval_Select"() || ' WHERE t."SupplierId" = ($1->>''SupplierId'')::integer AND t."ApprovalRuleStepId" = ($1->>''ApprovalRuleStepId'')::integer AND t."Status" = 1',
+        jsonb_build_object('SupplierId', "SupplierId", 'ApprovalRuleStepId', "ApprovalRuleStepId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Id''', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;

@@ -52,35 +52,37 @@ $$;
 
 -- The supplier items of an item or of a supplier (null: any), all of them or only those not
 -- deleted, a page of them in the order asked for (by code by default).
-CREATE FUNCTION "SupplierItem_Page"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
-    "ItemId" integer, "SupplierId" integer, "OnlyValid" boolean, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM "SupplierItem" t
-        WHERE t."ItemId" = coalesce("ItemId", t."ItemId") AND t."SupplierId" = coalesce("SupplierId", t."SupplierId") AND NOT ("OnlyValid" AND t."IsDeleted");
-    OPEN "Rows" FOR SELECT * FROM (SELECT t.*, i."Item_Name" AS "ItemName", s."Name" AS "SupplierName",
-            s."Name" || coalesce(' (' || s."Code" || ')', '') AS "SupplierNameCode", x."Code" AS "TaxCode"
+CREATE FUNCTION "SupplierItem_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*, i."Item_Name" AS "ItemName", s."Name" AS "SupplierName",
+            s."Name" || coalesce('' ('' || s."Code" || '')'', '''') AS "SupplierNameCode", x."Code" AS "TaxCode"
         FROM "SupplierItem" t JOIN "Item" i ON i."Item_ID" = t."ItemId" JOIN "Supplier" s ON s."Id" = t."SupplierId"
             LEFT JOIN "Tax" x ON x."Id" = t."TaxId"
-        WHERE t."ItemId" = coalesce("ItemId", t."ItemId") AND t."SupplierId" = coalesce("SupplierId", t."SupplierId") AND NOT ("OnlyValid" AND t."IsDeleted")) r
-        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'Code') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'Code'), r."Id"
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
-$$;
+        WHERE t."ItemId" = coalesce(($1->>''ItemId'')::integer, t."ItemId") AND t."SupplierId" = coalesce(($1->>''SupplierId'')::integer, t."SupplierId") AND NOT (($1->>''OnlyValid'')::boolean AND t."IsDeleted")' $f$;
 
 CREATE FUNCTION "SupplierItem_GetByItem"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "ItemId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$ SELECT * FROM "SupplierItem_Page"($1, $2, $3, $4, $5, NULL, false) $$;
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("SupplierItem_Select"(),
+        jsonb_build_object('ItemId', "ItemId", 'OnlyValid', false), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Code''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
 
 CREATE FUNCTION "SupplierItem_GetByItemValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "ItemId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$ SELECT * FROM "SupplierItem_Page"($1, $2, $3, $4, $5, NULL, true) $$;
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("SupplierItem_Select"(),
+        jsonb_build_object('ItemId', "ItemId", 'OnlyValid', true), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Code''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
 
 CREATE FUNCTION "SupplierItem_GetAllBySupplier"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "SupplierId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$ SELECT * FROM "SupplierItem_Page"($1, $2, $3, $4, NULL, $5, false) $$;
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("SupplierItem_Select"(),
+        jsonb_build_object('SupplierId', "SupplierId", 'OnlyValid', false), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Code''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
 
 CREATE FUNCTION "SupplierItem_GetBySupplierValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "SupplierId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$ SELECT * FROM "SupplierItem_Page"($1, $2, $3, $4, NULL, $5, true) $$;
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("SupplierItem_Select"(),
+        jsonb_build_object('SupplierId', "SupplierId", 'OnlyValid', true), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Code''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;

@@ -41,15 +41,9 @@ $$;
 CREATE FUNCTION shared."SupplierItemPriceAuditTrail_GetByItemCodeAndSupplier"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "ItemId" integer DEFAULT NULL, "Code" varchar DEFAULT NULL,
     "SupplierId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM shared."SupplierItemPriceAuditTrail" t JOIN "SupplierItem" si ON si."Id" = t."SupplierItemId"
-        WHERE si."ItemId" = "ItemId" AND si."Code" IS NOT DISTINCT FROM "Code" AND si."SupplierId" = "SupplierId";
-    OPEN "Rows" FOR SELECT * FROM (SELECT t.*, si."Code", s."Name" AS "SupplierName"
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT t.*, si."Code", s."Name" AS "SupplierName"
         FROM shared."SupplierItemPriceAuditTrail" t JOIN "SupplierItem" si ON si."Id" = t."SupplierItemId" JOIN "Supplier" s ON s."Id" = si."SupplierId"
-        WHERE si."ItemId" = "ItemId" AND si."Code" IS NOT DISTINCT FROM "Code" AND si."SupplierId" = "SupplierId") r
-        ORDER BY CASE WHEN "OrderBy" IS NULL OR "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'Id') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'Id')
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+        WHERE si."ItemId" = ($1->>''ItemId'')::integer AND si."Code" IS NOT DISTINCT FROM ($1->>''Code'')::varchar AND si."SupplierId" = ($1->>''SupplierId'')::integer',
+        jsonb_build_object('ItemId', "ItemId", 'Code', "Code", 'SupplierId', "SupplierId"), "PageNumber", "RowsPerPage", "OrderBy", CASE WHEN "OrderBy" IS NULL THEN 2 ELSE "OrderDirection" END, "DefaultOrder" => 'to_jsonb(q) -> ''Id''', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
