@@ -111,16 +111,8 @@ $$;
 -- discount (a percentage) and its tax, the tax code, the general ledger code, the order line's
 -- charge-to, received quantity and the order's authoriser; the lines of one invoice, or those
 -- of one order's or order line's invoices not deleted.
-CREATE FUNCTION "InvoiceItem_Page"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
-    "InvoiceId" integer, "PurchaseOrderId" integer, "PurchaseOrderItemId" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM "InvoiceItem" t JOIN "Invoice" inv ON inv."Id" = t."InvoiceId"
-        WHERE t."InvoiceId" = coalesce("InvoiceId", t."InvoiceId")
-          AND ("PurchaseOrderId" IS NULL OR t."PurchaseRequestOrderId" = "PurchaseOrderId" AND NOT inv."IsDeleted")
-          AND ("PurchaseOrderItemId" IS NULL OR t."PurchaseRequestOrderItemId" = "PurchaseOrderItemId" AND NOT inv."IsDeleted");
-    OPEN "Rows" FOR SELECT * FROM (SELECT t.*, t."Position" AS "Position",
+CREATE FUNCTION "InvoiceItem_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*, t."Position" AS "Position",
             round(t."Quantity" * t."Price" * (100 - t."Discount") / 100, 2) AS "Total",
             round(t."Quantity" * t."Price" * (100 - t."Discount") / 100 * t."TaxRate" / 100, 2) AS "TaxAmount",
             x."Code" AS "TaxCode", coalesce(x."IsArchived", false) AS "TaxArchived", gl."Code" AS "GeneralLedgerCode",
@@ -130,22 +122,27 @@ BEGIN
             LEFT JOIN "GeneralLedger" gl ON gl."Id" = t."GeneralLedgerId"
             LEFT JOIN "PurchaseRequestOrderItem" oi ON oi."Id" = t."PurchaseRequestOrderItemId" LEFT JOIN "ChargeTo" ct ON ct."Id" = oi."ChargeToId"
             LEFT JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = t."PurchaseRequestOrderId"
-        WHERE t."InvoiceId" = coalesce("InvoiceId", t."InvoiceId")
-          AND ("PurchaseOrderId" IS NULL OR t."PurchaseRequestOrderId" = "PurchaseOrderId" AND NOT inv."IsDeleted")
-          AND ("PurchaseOrderItemId" IS NULL OR t."PurchaseRequestOrderItemId" = "PurchaseOrderItemId" AND NOT inv."IsDeleted")) r
-        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'Position') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'Position'), r."InvoiceId"
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
-$$;
+        WHERE t."InvoiceId" = coalesce(($1->>''InvoiceId'')::integer, t."InvoiceId")
+          AND (($1->>''PurchaseOrderId'')::integer IS NULL OR t."PurchaseRequestOrderId" = ($1->>''PurchaseOrderId'')::integer AND NOT inv."IsDeleted")
+          AND (($1->>''PurchaseOrderItemId'')::integer IS NULL OR t."PurchaseRequestOrderItemId" = ($1->>''PurchaseOrderItemId'')::integer AND NOT inv."IsDeleted")' $f$;
 
 CREATE FUNCTION "InvoiceItem_GetByPurchaseOrder"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "PurchaseOrderId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$ SELECT * FROM "InvoiceItem_Page"($1, $2, $3, $4, NULL, $5, NULL) $$;
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("InvoiceItem_Select"(),
+        jsonb_build_object('PurchaseOrderId', "PurchaseOrderId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Position''', "ThenBy" => '"InvoiceId"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
 
 CREATE FUNCTION "InvoiceItem_GetByInvoice"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "InvoiceId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$ SELECT * FROM "InvoiceItem_Page"($1, $2, $3, $4, $5, NULL, NULL) $$;
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("InvoiceItem_Select"(),
+        jsonb_build_object('InvoiceId', "InvoiceId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Position''', "ThenBy" => '"InvoiceId"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
 
 CREATE FUNCTION "InvoiceItem_GetByPurchaseOrderItem"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "PurchaseOrderItemId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$ SELECT * FROM "InvoiceItem_Page"($1, $2, $3, $4, NULL, NULL, $5) $$;
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("InvoiceItem_Select"(),
+        jsonb_build_object('PurchaseOrderItemId', "PurchaseOrderItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Position''', "ThenBy" => '"InvoiceId"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;

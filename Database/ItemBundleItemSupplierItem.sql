@@ -34,25 +34,21 @@ $$;
 
 -- Bundle lines with the name of their item: those of one bundle, or those of bundles not archived
 -- that hold an item (Item.Create/Update/Archive refuse to retire an item a bundle uses).
-CREATE FUNCTION "ItemBundleItemSupplierItem_Page"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text,
-    "OrderDirection" integer, "ItemBundleId" integer, "ItemId" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM "ItemBundleItemSupplierItem" t JOIN "ItemBundle" b ON b."Id" = t."ItemBundleId"
-        WHERE t."ItemBundleId" = coalesce("ItemBundleId", t."ItemBundleId") AND ("ItemId" IS NULL OR t."ItemId" = "ItemId" AND NOT b."IsDelete");
-    OPEN "Rows" FOR SELECT * FROM (SELECT t.*, i."Item_Name" AS "ItemName"
+CREATE FUNCTION "ItemBundleItemSupplierItem_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*, i."Item_Name" AS "ItemName"
             FROM "ItemBundleItemSupplierItem" t JOIN "ItemBundle" b ON b."Id" = t."ItemBundleId" LEFT JOIN "Item" i ON i."Item_ID" = t."ItemId"
-            WHERE t."ItemBundleId" = coalesce("ItemBundleId", t."ItemBundleId") AND ("ItemId" IS NULL OR t."ItemId" = "ItemId" AND NOT b."IsDelete")) r
-        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'Id') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'Id')
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
-$$;
+            WHERE t."ItemBundleId" = coalesce(($1->>''ItemBundleId'')::integer, t."ItemBundleId") AND (($1->>''ItemId'')::integer IS NULL OR t."ItemId" = ($1->>''ItemId'')::integer AND NOT b."IsDelete")' $f$;
 
 CREATE FUNCTION "ItemBundleItemSupplierItem_GetByItemBundle"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "ItemBundleId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$ SELECT * FROM "ItemBundleItemSupplierItem_Page"($1, $2, $3, $4, $5, NULL) $$;
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ItemBundleItemSupplierItem_Select"(),
+        jsonb_build_object('ItemBundleId', "ItemBundleId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Id''', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
 
 CREATE FUNCTION "ItemBundleItemSupplierItem_GetByItem"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "ItemId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$ SELECT * FROM "ItemBundleItemSupplierItem_Page"($1, $2, $3, $4, NULL, $5) $$;
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ItemBundleItemSupplierItem_Select"(),
+        jsonb_build_object('ItemId', "ItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Id''', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;

@@ -34,26 +34,19 @@ LANGUAGE sql AS $$
 $$;
 
 -- The works-order links of an order line (ByPurchaseOrderItem) and the order lines linked to a
--- works-order line (ByWorksOrderItem), with the order of the line.
-CREATE FUNCTION "PurchaseRequestOrderItemWorksOrderItem_Page"(filter text, value integer, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    query text := format('SELECT l.*, i."PurchaseRequestOrderId" FROM "PurchaseRequestOrderItemWorksOrderItem" l
-        LEFT JOIN "PurchaseRequestOrderItem" i ON i."Id" = l."PurchaseRequestOrderItemId" WHERE l.%I = $1', filter);
-BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') q' INTO "RowCount" USING value;
-    OPEN "Rows" FOR EXECUTE query || ' ORDER BY l."Id"' USING value;
-END
-$$;
-
+-- works-order line (ByWorksOrderItem), with the order of the line, all of them by Id.
 CREATE FUNCTION "PurchaseRequestOrderItemWorksOrderItem_GetByPurchaseOrderItem"("PurchaseOrderItemId" integer, "PageNumber" integer,
     "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "PurchaseRequestOrderItemWorksOrderItem_Page"('PurchaseRequestOrderItemId', "PurchaseOrderItemId")
+    SELECT * FROM "OpenPage"('SELECT l.*, i."PurchaseRequestOrderId" FROM "PurchaseRequestOrderItemWorksOrderItem" l
+            LEFT JOIN "PurchaseRequestOrderItem" i ON i."Id" = l."PurchaseRequestOrderItemId" WHERE l."PurchaseRequestOrderItemId" = ($1->>''PurchaseOrderItemId'')::integer',
+        jsonb_build_object('PurchaseOrderItemId', "PurchaseOrderItemId"))
 $$;
 
 CREATE FUNCTION "PurchaseRequestOrderItemWorksOrderItem_GetByWorksOrderItem"("WorksOrderItemId" integer, "PageNumber" integer,
     "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "PurchaseRequestOrderItemWorksOrderItem_Page"('WorksOrderItemId', "WorksOrderItemId")
+    SELECT * FROM "OpenPage"('SELECT l.*, i."PurchaseRequestOrderId" FROM "PurchaseRequestOrderItemWorksOrderItem" l
+            LEFT JOIN "PurchaseRequestOrderItem" i ON i."Id" = l."PurchaseRequestOrderItemId" WHERE l."WorksOrderItemId" = ($1->>''WorksOrderItemId'')::integer',
+        jsonb_build_object('WorksOrderItemId', "WorksOrderItemId"))
 $$;
