@@ -18,10 +18,8 @@ namespace VelneNix.Tests.NotificationsAndReports
     /// <summary>
     /// The expenditure reports and charts over orders of their own: requisitions saved by two buyers
     /// and approved through SlPurchaseRequestOrder (the orders' tests' Purchasing world: a company,
-    /// department, rules and approvers of its own). Invoices with a purchase order do not save through
-    /// SlInvoiceWithPO on main yet, so the invoice and its line are stored through the wrappers' own
-    /// persistence (SlObject.Save). The order calls commit their own transactions: the rows stay,
-    /// unique to the world.
+    /// department, rules and approvers of its own), and an invoice against one of them saved through
+    /// SlInvoiceWithPO. The calls commit their own transactions: the rows stay, unique to the world.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
     public class ExpenditureTests
@@ -51,15 +49,18 @@ namespace VelneNix.Tests.NotificationsAndReports
                     Bolt = new Supplier { Name = "Bolt " + World.Code, Code = "B" + World.Code, Email = $"orders.{World.Code}@bolt.example.com", IsActive = true };
                     Assert.True(Bolt.Save());
                 }
-                var paper = Approved(Bea, World.Supplier, null, (3m, 10m), (1m, 90m)).GetOrderItems(true).OrderBy(line => line.Id).First();
+                var ordered = Approved(Bea, World.Supplier, null, (3m, 10m), (1m, 90m));
+                var paper = ordered.GetOrderItems(true).OrderBy(line => line.Id).First();
                 Approved(Cal, Bolt, LastMonth, (2m, 50m));
                 using (Purchasing.As(Bea))
                     Assert.True(Order(Bolt, null, (5m, 20m)).Save(out _));
-                using (Purchasing.As(World.Admin))
+                using (Purchasing.As(People.Save("Ivy", (Operation.Add, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance))))
                 {
-                    var invoice = new SlInvoice { Number = "INV-" + World.Code, Date = DateTime.UtcNow, CompanyId = World.Company.Id, SupplierId = World.Supplier.Id };
-                    Assert.True(invoice.Save());
-                    Assert.True(new SlInvoiceItem { InvoiceId = invoice.Id, Position = 1, PurchaseRequestOrderItemId = paper.Id, Quantity = 3m, Price = 10m }.Save());
+                    var invoice = new SlInvoiceWithPO { Number = "INV-" + World.Code, Date = DateTime.UtcNow, CompanyId = World.Company.Id, SupplierId = World.Supplier.Id,
+                        CurrencyId = World.Currency.Id, Total = 30m };
+                    invoice.AddItem(new SlInvoiceItemWithPO { Description = paper.Description, Quantity = 3m, Price = 10m, PurchaseOrderNumber = ordered.OrderNumber,
+                        PurchaseRequestOrderId = ordered.Id, PurchaseRequestOrderItemId = paper.Id });
+                    Assert.True(invoice.Save(out var messages), string.Join("; ", messages));
                 }
             }
 
