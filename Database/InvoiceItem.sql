@@ -152,8 +152,8 @@ $$;
 -- company of the code, for an active user (UserId): the line's code and description (Name), the net
 -- total after the discount (a percentage) and its tax, the tax, general ledger and unit, the order
 -- line's charge-to as cost code, and the department of the line's order, else of the user who keyed
--- the invoice. A reference that is missing reads 0 and an empty guid (the general ledger and cost
--- code guids read null; general ledgers have none).
+-- the invoice; by invoice and line unless asked otherwise. A reference that is missing reads 0 and
+-- an empty guid (the general ledger and cost code guids read null; general ledgers have none).
 CREATE FUNCTION "qvNotPostedInvoiceItem_GetByCompanyCode"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "CompanyCode" varchar DEFAULT NULL,
     OUT "RowCount" integer, OUT "Rows" refcursor)
@@ -179,7 +179,7 @@ BEGIN
             LEFT JOIN "Department" d ON d."Id" = coalesce(o."Department_ID", cu."User_Dept")
         WHERE c."Code" = $1->>'CompanyCode' AND i."ApprovalStatus" = 2 AND i."PostedStatus" = 1 AND NOT i."IsDeleted"
             AND EXISTS (SELECT FROM "User_Master" u WHERE u."User_Id" = ($1->>'UserId')::integer AND u."User_IsActive" AND NOT u."IsDeleted")$q$,
-        jsonb_build_object('UserId', "UserId", 'CompanyCode', "CompanyCode"), "PageNumber", "RowsPerPage",
-        coalesce("OrderBy", 'InvoiceId'), "OrderDirection") p;
+        jsonb_build_object('UserId', "UserId", 'CompanyCode', "CompanyCode"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        '"InvoiceId"', '"InvoiceId", "Position"') p;
 END
 $$;

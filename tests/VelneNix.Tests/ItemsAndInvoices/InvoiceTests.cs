@@ -153,10 +153,10 @@ namespace VelneNix.Tests.ItemsAndInvoices
             Buyers.SignIn(approver);
             Assert.All(invoices, invoice => Assert.True(Stored(invoice.Id).Approve(null, "OK", out _)));
             Assert.Equal(invoices.Select(i => i.Id), NotPostedOf(company));
-            // Their lines, by net total: the amounts after tax, and the unit.
-            (int, string, decimal, decimal, string)[] LinesOf(Company c) => SlQvNotPostedInvoiceItemCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1, OrderBy = "Total" },
+            // Their lines, by invoice: the net total, its tax, and the unit.
+            (int, string, decimal, decimal, string)[] LinesOf(Company c) => SlQvNotPostedInvoiceItemCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 },
                 SlQvNotPostedInvoiceItemCollection.Filter.ByCompanyCode, c.Code)?.Select(l => (l.InvoiceId, l.Name, l.Total, l.VatTotal, l.UnitOfMeasure)).ToArray();
-            Assert.Equal(new[] { (invoices[1].Id, "Ink", 30m, 6m, "ea"), (invoices[0].Id, "Paper", 40m, 8m, "ea") }, LinesOf(company));
+            Assert.Equal(new[] { (invoices[0].Id, "Paper", 40m, 8m, "ea"), (invoices[1].Id, "Ink", 30m, 6m, "ea") }, LinesOf(company));
 
             Assert.True(SlQvNotPostedInvoiceCollection.Post(invoices.Select(i => i.Guid).ToList(), company.Guid, NotPosted.PostAction.Post, isAPI: false));
             Assert.Empty(NotPostedOf(company));
