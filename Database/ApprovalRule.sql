@@ -21,16 +21,11 @@ CREATE TABLE "ApprovalRule" (
     PRIMARY KEY ("RuleID")
 );
 
--- The rules of ids, with what a rule shows beside its own columns (its department, the count of
--- its live steps and their approvers, its latest version and revision, the first being 1), one page in the order asked for (by
--- column, else the order of ids). Every procedure below hands its rows over through it.
-CREATE FUNCTION "ApprovalRule_Rows"(ids integer[], "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1,
-    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1) RETURNS refcursor
-LANGUAGE plpgsql AS $$
-DECLARE
-    c refcursor;
-BEGIN
-    OPEN c FOR EXECUTE format('SELECT * FROM (SELECT r.*, d."Name" AS "Department_Name", d."Code" AS "Department_Code",
+-- The rules, with what a rule shows beside its own columns (its department, the count of its live
+-- steps and their approvers, its latest version and revision, the first being 1): the query every
+-- procedure below pages through OpenPage (by the column asked for, else its own order).
+CREATE FUNCTION "ApprovalRule_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT r.*, d."Name" AS "Department_Name", d."Code" AS "Department_Code",
             co."Code" AS "Company_Code", coalesce(st.n, 0)::integer AS "NumberOfSteps",
             coalesce(st.approvers, 0)::integer AS "NumberOfRequiredApprovers", v."EditChildRuleId",
             greatest(r."EditRevisionNumber", v.revision, 1) AS "LastEditRevisionNumber"
@@ -40,19 +35,12 @@ BEGIN
         LEFT JOIN LATERAL (SELECT count(*) AS n, sum(s."NumberOfRequiredApprovers") AS approvers FROM "ApprovalRuleStep" s
             WHERE s."RuleId" = r."RuleID" AND s."IsActive" IS NOT FALSE AND s."IsDeleted" IS NOT TRUE) st ON true
         LEFT JOIN LATERAL (SELECT max(x."RuleID") AS "EditChildRuleId", max(x."EditRevisionNumber") AS revision FROM "ApprovalRule" x
-            WHERE x."EditParentRuleID" = r."RuleID") v ON true
-        WHERE r."RuleID" = ANY($1)) q ORDER BY %s %s LIMIT $2 OFFSET $3',
-        CASE WHEN "OrderBy" IS NULL THEN 'array_position($1, q."RuleID")' ELSE quote_ident("OrderBy") END,
-        CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING ids, CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-    RETURN c;
-END
-$$;
+            WHERE x."EditParentRuleID" = r."RuleID") v ON true' $f$;
 
 CREATE FUNCTION "ApprovalRule_Get"("RuleID" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "ApprovalRule_Rows"(ARRAY["ApprovalRule_Get"."RuleID"])
+    SELECT "Rows" FROM "OpenPage"("ApprovalRule_Select"() || ' WHERE r."RuleID" = ($1->>''RuleID'')::integer',
+        jsonb_build_object('RuleID', "RuleID"), "DefaultOrder" => '"RuleID"')
 $$;
 
 CREATE FUNCTION "ApprovalRule_Insert"(INOUT "RuleID" integer, "ApplicationId" integer, "Name" varchar, "DepartmentId" integer, "Threshold" numeric, "IsActive" boolean, "IsDelete" boolean, "EditParentRuleID" integer, "EditByUserID" integer, "EditRevisionNumber" integer, "Status" integer, "ProcessType" integer, "ObjectId" integer, "Guid" uuid, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -79,29 +67,30 @@ $$;
 -- (Filter.ByName).
 CREATE FUNCTION "ApprovalRule_GetByGuid"("Guid" uuid, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "ApprovalRule_Rows"(ARRAY(SELECT r."RuleID" FROM "ApprovalRule" r WHERE r."Guid" = "ApprovalRule_GetByGuid"."Guid"))
+    SELECT "Rows" FROM "OpenPage"("ApprovalRule_Select"() || ' WHERE r."Guid" = ($1->>''Guid'')::uuid',
+        jsonb_build_object('Guid', "Guid"), "DefaultOrder" => '"RuleID"')
 $$;
 
 CREATE FUNCTION "ApprovalRule_GetByName"("Name" varchar, "NotId" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "ApprovalRule_Rows"(ARRAY(SELECT r."RuleID" FROM "ApprovalRule" r
-        WHERE lower(r."Name") = lower("ApprovalRule_GetByName"."Name") AND r."RuleID" <> coalesce("ApprovalRule_GetByName"."NotId", 0)
-            AND r."ApplicationId" = 7 AND NOT r."IsDelete"))
+    SELECT "Rows" FROM "OpenPage"("ApprovalRule_Select"() || ' WHERE lower(r."Name") = lower($1->>''Name'')
+            AND r."RuleID" <> coalesce(($1->>''NotId'')::integer, 0) AND r."ApplicationId" = 7 AND NOT r."IsDelete"',
+        jsonb_build_object('Name', "Name", 'NotId', "NotId"), "DefaultOrder" => '"RuleID"')
 $$;
 
 -- Every rule (All), and the live ones (AllValid: active, current, not deleted).
 CREATE FUNCTION "ApprovalRule_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."RuleID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
-    FROM "ApprovalRule" r
+    SELECT * FROM "OpenPage"("ApprovalRule_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"RuleID"')
 $$;
 
 CREATE FUNCTION "ApprovalRule_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."RuleID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
-    FROM "ApprovalRule" r WHERE r."IsActive" AND NOT r."IsDelete" AND r."Status" = 2
+    SELECT * FROM "OpenPage"("ApprovalRule_Select"() || ' WHERE r."IsActive" AND NOT r."IsDelete" AND r."Status" = 2',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"RuleID"')
 $$;
 
 -- The rules, other than RuleId, that hold the same place: the same threshold, department (or all
@@ -109,36 +98,38 @@ $$;
 CREATE FUNCTION "ApprovalRule_GetByThresholdAndDepartment"("RuleId" integer, "Threshold" numeric, "DepartmentId" integer, "ApplicationId" integer,   "ApprovalRuleObjectId" integer, "PageNumber" integer,
     "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."RuleID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
-    FROM "ApprovalRule" r
-    WHERE r."RuleID" <> coalesce("ApprovalRule_GetByThresholdAndDepartment"."RuleId", 0) AND r."Threshold" = "ApprovalRule_GetByThresholdAndDepartment"."Threshold" AND r."DepartmentId" IS NOT DISTINCT FROM "ApprovalRule_GetByThresholdAndDepartment"."DepartmentId"
-        AND r."ApplicationId" = "ApprovalRule_GetByThresholdAndDepartment"."ApplicationId" AND r."ObjectId" = "ApprovalRule_GetByThresholdAndDepartment"."ApprovalRuleObjectId" AND r."Status" <> 3 AND NOT r."IsDelete"
+    SELECT * FROM "OpenPage"("ApprovalRule_Select"() || ' WHERE r."RuleID" <> coalesce(($1->>''RuleId'')::integer, 0)
+        AND r."Threshold" = ($1->>''Threshold'')::numeric AND r."DepartmentId" IS NOT DISTINCT FROM ($1->>''DepartmentId'')::integer
+        AND r."ApplicationId" = ($1->>''ApplicationId'')::integer AND r."ObjectId" = ($1->>''ApprovalRuleObjectId'')::integer AND r."Status" <> 3 AND NOT r."IsDelete"',
+        jsonb_build_object('RuleId', "RuleId", 'Threshold', "Threshold", 'DepartmentId', "DepartmentId", 'ApplicationId', "ApplicationId",
+            'ApprovalRuleObjectId', "ApprovalRuleObjectId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"RuleID"')
 $$;
 
 -- The versions of the rule in that place, the latest revision first (Filter.LastRevision).
 CREATE FUNCTION "ApprovalRule_GetLastRevision"("RuleId" integer, "Threshold" numeric, "DepartmentId" integer, "ApplicationId" integer,   "ApprovalRuleObjectId" integer, "PageNumber" integer,
     "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."EditRevisionNumber" DESC, r."RuleID" DESC), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
-    FROM "ApprovalRule" r
-    WHERE r."RuleID" <> coalesce("ApprovalRule_GetLastRevision"."RuleId", 0) AND r."Threshold" = "ApprovalRule_GetLastRevision"."Threshold" AND r."DepartmentId" IS NOT DISTINCT FROM "ApprovalRule_GetLastRevision"."DepartmentId"
-        AND r."ApplicationId" = "ApprovalRule_GetLastRevision"."ApplicationId" AND r."ObjectId" = "ApprovalRule_GetLastRevision"."ApprovalRuleObjectId"
+    SELECT * FROM "OpenPage"("ApprovalRule_Select"() || ' WHERE r."RuleID" <> coalesce(($1->>''RuleId'')::integer, 0)
+        AND r."Threshold" = ($1->>''Threshold'')::numeric AND r."DepartmentId" IS NOT DISTINCT FROM ($1->>''DepartmentId'')::integer
+        AND r."ApplicationId" = ($1->>''ApplicationId'')::integer AND r."ObjectId" = ($1->>''ApprovalRuleObjectId'')::integer',
+        jsonb_build_object('RuleId', "RuleId", 'Threshold', "Threshold", 'DepartmentId', "DepartmentId", 'ApplicationId', "ApplicationId",
+            'ApprovalRuleObjectId', "ApprovalRuleObjectId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW(-"EditRevisionNumber", -"RuleID")')
 $$;
 
 -- The department's own rules, not deleted (Filter.ByDepartment).
 CREATE FUNCTION "ApprovalRule_GetByDepartment"("DepartmentId" integer, "PageNumber" integer,
     "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."Threshold", r."RuleID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
-    FROM "ApprovalRule" r WHERE r."DepartmentId" = "ApprovalRule_GetByDepartment"."DepartmentId" AND NOT r."IsDelete"
+    SELECT * FROM "OpenPage"("ApprovalRule_Select"() || ' WHERE r."DepartmentId" = ($1->>''DepartmentId'')::integer AND NOT r."IsDelete"',
+        jsonb_build_object('DepartmentId', "DepartmentId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW("Threshold", "RuleID")')
 $$;
 
 -- QvApprovalRule: the versions made from the rule parentRuleId.
 CREATE FUNCTION "QvApprovalRule_GetByParent"("parentRuleId" integer, "PageNumber" integer,
     "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."RuleID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
-    FROM "ApprovalRule" r WHERE r."EditParentRuleID" = "QvApprovalRule_GetByParent"."parentRuleId"
+    SELECT * FROM "OpenPage"("ApprovalRule_Select"() || ' WHERE r."EditParentRuleID" = ($1->>''parentRuleId'')::integer',
+        jsonb_build_object('parentRuleId', "parentRuleId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"RuleID"')
 $$;
 
 -- The rules for all departments from zero (current, not deleted) of the application and object
@@ -148,9 +139,9 @@ CREATE FUNCTION "ApprovalRule_GetAtLeastOne"("RuleId" integer, "ApplicationId" i
     "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "ApprovalRule_Rows"(array_agg(r."RuleID" ORDER BY r."RuleID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
-    FROM "ApprovalRule" r
-    WHERE r."RuleID" > "ApprovalRule_GetAtLeastOne"."RuleId" AND r."ApplicationId" = "ApprovalRule_GetAtLeastOne"."ApplicationId"
-        AND r."ObjectId" = "ApprovalRule_GetAtLeastOne"."ApprovalRuleObjectId" AND r."Threshold" = 0 AND r."DepartmentId" IS NULL
-        AND r."Status" = 2 AND NOT r."IsDelete"
+    SELECT * FROM "OpenPage"("ApprovalRule_Select"() || ' WHERE r."RuleID" > ($1->>''RuleId'')::integer AND r."ApplicationId" = ($1->>''ApplicationId'')::integer
+        AND r."ObjectId" = ($1->>''ApprovalRuleObjectId'')::integer AND r."Threshold" = 0 AND r."DepartmentId" IS NULL
+        AND r."Status" = 2 AND NOT r."IsDelete"',
+        jsonb_build_object('RuleId', "RuleId", 'ApplicationId', "ApplicationId", 'ApprovalRuleObjectId', "ApprovalRuleObjectId"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"RuleID"')
 $$;

@@ -16,26 +16,17 @@ CREATE TABLE "ApprovalRuleStep" (
     PRIMARY KEY ("Id")
 );
 
--- The steps of ids in that order, each with its rule's name, department, revision, process type
--- and threshold.
-CREATE FUNCTION "ApprovalRuleStep_Rows"(ids integer[]) RETURNS refcursor
-LANGUAGE plpgsql AS $$
-DECLARE
-    c refcursor;
-BEGIN
-    OPEN c FOR SELECT s.*, r."Name" AS "ApprovalRuleName", d."Name" AS "DepartmentName", r."EditRevisionNumber",
+-- The steps, each with its rule's name, department, revision, process type and threshold.
+CREATE FUNCTION "ApprovalRuleStep_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT s.*, r."Name" AS "ApprovalRuleName", d."Name" AS "DepartmentName", r."EditRevisionNumber",
             r."ProcessType", r."Threshold"
         FROM "ApprovalRuleStep" s
         LEFT JOIN "ApprovalRule" r ON r."RuleID" = s."RuleId"
-        LEFT JOIN "Department" d ON d."Id" = r."DepartmentId"
-        WHERE s."Id" = ANY(ids) ORDER BY array_position(ids, s."Id");
-    RETURN c;
-END
-$$;
+        LEFT JOIN "Department" d ON d."Id" = r."DepartmentId"' $f$;
 
 CREATE FUNCTION "ApprovalRuleStep_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "ApprovalRuleStep_Rows"(ARRAY["ApprovalRuleStep_Get"."Id"])
+    SELECT "Rows" FROM "OpenPage"("ApprovalRuleStep_Select"() || ' WHERE s."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "ApprovalRuleStep_Insert"(INOUT "Id" integer, "Description" varchar, "IgnoreAddPermissionForCompany" boolean, "IsActive" boolean, "IsDeleted" boolean, "NumberOfRequiredApprovers" integer, "RuleId" integer, "StepNumber" integer, "StepType" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -62,6 +53,6 @@ $$;
 CREATE FUNCTION "ApprovalRuleStep_GetByRule"("RuleID" integer, "PageNumber" integer,
     "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "ApprovalRuleStep_Rows"(array_agg(s."Id" ORDER BY s."StepNumber", s."Id"))
-    FROM "ApprovalRuleStep" s WHERE s."RuleId" = "ApprovalRuleStep_GetByRule"."RuleID"
+    SELECT * FROM "OpenPage"("ApprovalRuleStep_Select"() || ' WHERE s."RuleId" = ($1->>''RuleID'')::integer',
+        jsonb_build_object('RuleID', "RuleID"), "DefaultOrder" => 'ROW("StepNumber", "Id")')
 $$;

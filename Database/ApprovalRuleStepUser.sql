@@ -10,22 +10,14 @@ CREATE TABLE "ApprovalRuleStepUser" (
     PRIMARY KEY ("Id")
 );
 
--- The approvers of ids, each with the user's e-mail and full name.
-CREATE FUNCTION "ApprovalRuleStepUser_Rows"(ids integer[]) RETURNS refcursor
-LANGUAGE plpgsql AS $$
-DECLARE
-    c refcursor;
-BEGIN
-    OPEN c FOR SELECT su.*, u."User_EmailId", concat_ws(' ', u."User_FirstName", u."User_LastName") AS "FullName"
-        FROM "ApprovalRuleStepUser" su LEFT JOIN "User_Master" u ON u."User_Id" = su."UserId"
-        WHERE su."Id" = ANY(ids) ORDER BY array_position(ids, su."Id");
-    RETURN c;
-END
-$$;
+-- The approvers, each with the user's e-mail and full name.
+CREATE FUNCTION "ApprovalRuleStepUser_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT su.*, u."User_EmailId", concat_ws('' '', u."User_FirstName", u."User_LastName") AS "FullName"
+        FROM "ApprovalRuleStepUser" su LEFT JOIN "User_Master" u ON u."User_Id" = su."UserId"' $f$;
 
 CREATE FUNCTION "ApprovalRuleStepUser_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "ApprovalRuleStepUser_Rows"(ARRAY["ApprovalRuleStepUser_Get"."Id"])
+    SELECT "Rows" FROM "OpenPage"("ApprovalRuleStepUser_Select"() || ' WHERE su."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "ApprovalRuleStepUser_Insert"(INOUT "Id" integer, "ApprovalRuleStepId" integer, "UserId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -52,6 +44,6 @@ $$;
 CREATE FUNCTION "ApprovalRuleStepUser_GetByApprovalRuleStep"("ApprovalRuleStepId" integer, "PageNumber" integer,
     "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "ApprovalRuleStepUser_Rows"(array_agg(su."Id" ORDER BY su."Id"))
-    FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = "ApprovalRuleStepUser_GetByApprovalRuleStep"."ApprovalRuleStepId"
+    SELECT * FROM "OpenPage"("ApprovalRuleStepUser_Select"() || ' WHERE su."ApprovalRuleStepId" = ($1->>''ApprovalRuleStepId'')::integer',
+        jsonb_build_object('ApprovalRuleStepId', "ApprovalRuleStepId"))
 $$;
