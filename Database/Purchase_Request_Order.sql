@@ -91,17 +91,12 @@ CREATE TABLE "Purchase_Request_Order" (
     PRIMARY KEY ("Purchase_Request_Order_ID")
 );
 
--- The orders of ids, with what an order shows beside its own columns (currency symbol, total in
--- the base currency, the names with codes of its company, department, parent department and
--- supplier, its punch-out reference: the order-level PunchOut reference of object 23, the order), one page in the order asked for (by column, else the order
--- of ids). The procedures below hand their rows over through it.
-CREATE FUNCTION "Purchase_Request_Order_Rows"(ids integer[], "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1,
-    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1) RETURNS refcursor
-LANGUAGE plpgsql AS $$
-DECLARE
-    c refcursor;
-BEGIN
-    OPEN c FOR EXECUTE format('SELECT * FROM (SELECT o.*, cu."Symbol" AS "OrderCurrencySymbol",
+-- The orders, with what an order shows beside its own columns (currency symbol, total in the base
+-- currency, the names with codes of its company, department, parent department and supplier, its
+-- punch-out reference: the order-level PunchOut reference of object 23, the order): the query the
+-- procedures below page through OpenPage (by the column asked for, else their own order).
+CREATE FUNCTION "Purchase_Request_Order_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT o.*, cu."Symbol" AS "OrderCurrencySymbol",
             CASE WHEN o."Currency_Conv_Rate" <> 0 THEN round(o."Order_total" / o."Currency_Conv_Rate", 2) ELSE o."Order_total" END AS "Order_total_base_currency",
             concat_ws('' - '', co."Code", co."Name") AS "CompanyNameCode", d."Code" AS "Department_Code",
             concat_ws('' - '', d."Code", d."Name") AS "DepartmentNameCode", concat_ws('' - '', pd."Code", pd."Name") AS "MasterDepartmentNameCode",
@@ -114,19 +109,12 @@ BEGIN
         LEFT JOIN "Department" pd ON pd."Id" = d."ParentId"
         LEFT JOIN "Supplier" s ON s."Id" = o."Supplier_ID"
         LEFT JOIN LATERAL (SELECT e."ExternalReference" AS "ExternalRef" FROM shared."ExternalReference" e
-            WHERE e."Integration" = 8 AND e."Object" = 23 AND e."ObjectId" = o."Purchase_Request_Order_ID" LIMIT 1) x ON true
-        WHERE o."Purchase_Request_Order_ID" = ANY($1)) q ORDER BY %s %s LIMIT $2 OFFSET $3',
-        CASE WHEN "OrderBy" IS NULL THEN 'array_position($1, q."Purchase_Request_Order_ID")' ELSE quote_ident("OrderBy") END,
-        CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING ids, CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-    RETURN c;
-END
-$$;
+            WHERE e."Integration" = 8 AND e."Object" = 23 AND e."ObjectId" = o."Purchase_Request_Order_ID" LIMIT 1) x ON true' $f$;
 
 CREATE FUNCTION "Purchase_Request_Order_Get"("Purchase_Request_Order_ID" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "Purchase_Request_Order_Rows"(ARRAY["Purchase_Request_Order_Get"."Purchase_Request_Order_ID"])
+    SELECT "Rows" FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE o."Purchase_Request_Order_ID" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Purchase_Request_Order_ID"), "DefaultOrder" => '"Purchase_Request_Order_ID"')
 $$;
 
 CREATE FUNCTION "Purchase_Request_Order_Insert"(INOUT "Purchase_Request_Order_ID" integer, "PO_No" varchar, "PR_No" varchar, "Department_Name" varchar, "Department_ID" integer, "Company_ID" integer, "Company_Code" varchar, "Supplier_ID" integer, "Supplier_Code" varchar, "Supplier_Name" varchar, "Supplier_Address" varchar, "Supplier_Phone" varchar, "Supplier_Email" varchar, "Supplier_Fax" varchar, "Supplier_FAO" varchar, "Delivery_ID" integer, "Delivery_Name" varchar, "Delivery_Address" varchar, "Delivery_Phone" varchar, "Delivery_PaidBy" varchar, "Delivery_Date" timestamp, "TermId" integer, "Terms" varchar, "Base_Currency" varchar, "Base_Currency_Symbol" varchar, "Currency" varchar, "Currency_Symbol" varchar, "Vat_Status" varchar, "Currency_Conv_Rate" numeric, "Comments" varchar, "SupplierComments" varchar, "Order_total" numeric, "Status" integer, "Requested_By" integer, "Requested_First_Name" varchar, "Requested_Last_Name" varchar, "Requested_Email" varchar, "Requested_Date" timestamp, "Authorized_By" integer, "Authorized_First_Name" varchar, "Authorized_Last_Name" varchar, "Authorized_Email" varchar, "Authorized_Date" timestamp, "ForwardTo_Id" integer, "ForwardTo_First_Name" varchar, "ForwardTo_Last_Name" varchar, "ForwardTo_Email" varchar, "RejectedBy_ID" integer, "RejectedBy_Email" varchar, "RejectedBy_First_Name" varchar, "RejectedBy_Last_Name" varchar, "RejectedDate" timestamp, "AmendmentById" integer, "AmendmentByEmail" varchar, "AmendmentByFirstName" varchar, "AmendmentByLastName" varchar, "Cancelled_By" integer, "Cancelled_First_Name" varchar, "Cancelled_Last_Name" varchar, "Cancelled_Email" varchar, "Cancelled_Date" timestamp, "sageimported" integer, "Currency_Code" integer, "EditComment" varchar, "EditParentID" integer, "EditByUserID" integer, "EditRevisionNumber" integer, "EditStatus" integer, "EditPendingChangeID" integer, "DuplicateOfId" integer, "DuplicateOfNumber" varchar, "BaseCurrencyId" integer, "OrderCurrencyId" integer, "CurrentApprovalRuleStepId" integer, "BudgetingDate" timestamp, "IsInvoicingManuallyCompleted" boolean, "InvoicingManuallyCompletedBy" integer, "InvoicingManuallyCompletedComment" varchar, "OrderTax" numeric, "Seen" boolean, "SupplierAcceptStatus" integer, "ConfirmedDeliveryDate" timestamp, "Guid" uuid, "IsDeleted" boolean, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -683,43 +671,29 @@ LANGUAGE sql AS $$
         coalesce("OrderBy", 'Charge_Name'), "OrderDirection")
 $$;
 
--- The orders of a query (its first column the order's id), one page of them.
-CREATE FUNCTION "Purchase_Request_Order_Page"(query text, args jsonb, "PageNumber" integer, "RowsPerPage" integer,
-    "OrderBy" text, "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    ids integer[];
-BEGIN
-    EXECUTE 'SELECT array_agg(id) FROM (' || query || ') q(id)' INTO ids USING args;
-    "RowCount" := coalesce(array_length(ids, 1), 0);
-    "Rows" := "Purchase_Request_Order_Rows"(ids, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
-END
-$$;
-
 -- Every revision of an order number, the first first (Filter.Revisions).
 CREATE FUNCTION "Purchase_Request_Order_GetByPurchaseOrder"("OrderNumber" varchar, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Purchase_Request_Order_Page"('SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o
-            WHERE o."PO_No" = $1->>''OrderNumber'' ORDER BY o."EditRevisionNumber", o."Purchase_Request_Order_ID"',
-        jsonb_build_object('OrderNumber', "OrderNumber"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE o."PO_No" = $1->>''OrderNumber''',
+        jsonb_build_object('OrderNumber', "OrderNumber"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => 'ROW("EditRevisionNumber", "Purchase_Request_Order_ID")')
 $$;
 
 -- The orders an invoice bills (ByInvoice), and a supplier's orders (BySupplier).
 CREATE FUNCTION "Purchase_Request_Order_GetByInvoice"("InvoiceId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Purchase_Request_Order_Page"('SELECT DISTINCT ii."PurchaseRequestOrderId" FROM "InvoiceItem" ii
-            WHERE ii."InvoiceId" = ($1->>''InvoiceId'')::integer AND ii."PurchaseRequestOrderId" IS NOT NULL',
-        jsonb_build_object('InvoiceId', "InvoiceId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE o."Purchase_Request_Order_ID" IN (SELECT ii."PurchaseRequestOrderId"
+            FROM "InvoiceItem" ii WHERE ii."InvoiceId" = ($1->>''InvoiceId'')::integer)',
+        jsonb_build_object('InvoiceId', "InvoiceId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Purchase_Request_Order_ID"')
 $$;
 
 CREATE FUNCTION "Purchase_Request_Order_GetBySupplier"("SupplierId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Purchase_Request_Order_Page"('SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o
-            WHERE o."Supplier_ID" = ($1->>''SupplierId'')::integer ORDER BY o."Purchase_Request_Order_ID"',
-        jsonb_build_object('SupplierId', "SupplierId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE o."Supplier_ID" = ($1->>''SupplierId'')::integer',
+        jsonb_build_object('SupplierId', "SupplierId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Purchase_Request_Order_ID"')
 $$;
 
 -- The user's requisitions waiting for approval, approved and rejected (My...), and those the user
@@ -727,7 +701,7 @@ $$;
 CREATE FUNCTION "Purchase_Request_Order_ForUser"(kind text, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text, "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "Purchase_Request_Order_Page"('SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o WHERE NOT o."IsDeleted" AND '
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE NOT o."IsDeleted" AND '
         || CASE kind
             WHEN 'MyWaitingForApproval' THEN 'o."Requested_By" = ($1->>''UserId'')::integer AND o."Status" IN (1, 3)'
             WHEN 'MyApproved' THEN 'o."Requested_By" = ($1->>''UserId'')::integer AND o."Status" BETWEEN 4 AND 8'
@@ -736,8 +710,8 @@ LANGUAGE sql AS $$
                 AND a."ApprovalRuleStepId" = o."CurrentApprovalRuleStepId" AND a."UserId" = ($1->>''UserId'')::integer AND a."Status" = 0)'
             WHEN 'OtherApproved' THEN 'EXISTS (SELECT FROM "PurchaseOrderApproval" a WHERE a."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
                 AND a."UserId" = ($1->>''UserId'')::integer AND a."Status" = 1)'
-            ELSE 'o."RejectedBy_ID" = ($1->>''UserId'')::integer AND o."Status" = 2' END
-        || ' ORDER BY o."Purchase_Request_Order_ID" DESC', jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+            ELSE 'o."RejectedBy_ID" = ($1->>''UserId'')::integer AND o."Status" = 2' END,
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '-"Purchase_Request_Order_ID"')
 $$;
 
 CREATE FUNCTION "Purchase_Request_Order_GetMyWaitingForApproval"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
@@ -804,11 +778,14 @@ BEGIN
 END
 $$;
 
--- The order of an order number (an invoice line names its order by number).
+-- The order of an order number (an invoice line names its order by number and takes the first
+-- row): the orders of that number in the order the table stores them (ctid), where an order updated
+-- since (a revised one made historic) stands behind the others.
 CREATE FUNCTION "Purchase_Request_Order_GetByOrderNumber"("OrderNumber" varchar, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "Purchase_Request_Order_Rows"(array_agg(o."Purchase_Request_Order_ID")) FROM "Purchase_Request_Order" o
-    WHERE o."PO_No" = "Purchase_Request_Order_GetByOrderNumber"."OrderNumber" AND NOT o."IsDeleted"
+    SELECT "Rows" FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE o."PO_No" = $1->>''OrderNumber'' AND NOT o."IsDeleted"',
+        jsonb_build_object('OrderNumber', "OrderNumber"),
+        "DefaultOrder" => '(SELECT t.ctid FROM "Purchase_Request_Order" t WHERE t."Purchase_Request_Order_ID" = q."Purchase_Request_Order_ID")')
 $$;
 
 -- qvReportUserExpenditureBySupplier: each user the filters pick by each supplier it spent with (filters as in the reports above).
