@@ -17,8 +17,12 @@ namespace VelneNix.Tests.FleetAndShipments
     /// archived (SlAssetItem on the database and the entity's file folder).
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
-    public class AssetItemTests
+    public class AssetItemTests : IDisposable
     {
+        private readonly IDisposable signedIn = Host.SignIn(Admin);
+
+        public void Dispose() => signedIn.Dispose();
+
         [Fact]
         public void AssetIsSavedWithItsOwnerAndUserGetsADocumentAndIsArchived()
         {

@@ -16,8 +16,12 @@ namespace VelneNix.Tests.FleetAndShipments
     /// its vehicles imported and returned (SlFleetAssignment on the database).
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
-    public class FleetAssignmentTests
+    public class FleetAssignmentTests : IDisposable
     {
+        private readonly IDisposable signedIn = Host.SignIn(Admin);
+
+        public void Dispose() => signedIn.Dispose();
+
         private static SlFleetAssignment NewAssignment(User requester, int? departmentId)
         {
             var reason = new FleetAssignmentReason { Name = Unique("reason"), Type = FleetAssignment.FleetAssignmentType.Assignment };

@@ -51,24 +51,18 @@ namespace VelneNix.Tests.FleetAndShipments
             StaticProxy.AttributeManager = StaticProxy.AttributeManager ?? new DefaultAttributeManager(new DefaultMemoryCacheProvider(), new DefaultFormattingManager(), new DefaultAttributeContainerManager());
         }
 
-        private static readonly Lazy<User> admin = new Lazy<User>(() => NewUser("admin", isSystem: true));
-
         /// <summary>
         /// The system user, who may set up what the tests need.
         /// </summary>
-        public static User Admin => admin.Value;
+        public static User Admin => Host.Admin;
 
         public static string Unique(string name) => name + "-" + Guid.NewGuid().ToString("N").Substring(0, 8);
 
         /// <summary>
-        /// A saved, active user; the system user passes every permission and approval check.
+        /// A saved, active user of these tests (last name Fleet); the system user passes every
+        /// permission and approval check.
         /// </summary>
-        public static User NewUser(string name, bool isSystem = false, int? departmentId = null)
-        {
-            var user = new User { Email = Unique(name) + "@example.com", FirstName = name, LastName = "Fleet", IsActive = true, IsSystem = isSystem, DepartmentId = departmentId };
-            Assert.True(user.Save());
-            return user;
-        }
+        public static User NewUser(string name, bool isSystem = false, int? departmentId = null) => Host.NewUser(name, "Fleet", departmentId, isSystem: isSystem);
 
         /// <summary>
         /// A saved, active department of a new active company.
@@ -88,10 +82,8 @@ namespace VelneNix.Tests.FleetAndShipments
         /// </summary>
         public static User Grant(User user, Permission.PermissionOperation operation, Permission.PermissionObjectType objectType, Permission.PermissionAccessType accessType)
         {
-            var acting = User.CurrentUser;
-            ActAs(Admin);
-            Assert.True(new UserPermission { UserId = user.Id, Operation = operation, ObjectType = objectType, AccessType = accessType, IsActive = true }.Save());
-            User.CurrentUser = acting;
+            using (Host.SignIn(Admin))
+                Assert.True(new UserPermission { UserId = user.Id, Operation = operation, ObjectType = objectType, AccessType = accessType, IsActive = true }.Save());
             return user;
         }
 
@@ -108,9 +100,9 @@ namespace VelneNix.Tests.FleetAndShipments
             Grant(NewUser(name), Permission.PermissionOperation.Edit, Permission.PermissionObjectType.FM, Permission.PermissionAccessType.All);
 
         /// <summary>
-        /// Makes the user the one the business and service layers act for.
+        /// Makes the user the one the business and service layers act for (Host.SignIn).
         /// </summary>
-        public static void ActAs(User user) => User.CurrentUser = user;
+        public static void ActAs(User user) => Host.SignIn(user);
 
         /// <summary>
         /// A current rule of the application and kind for the department (all departments when

@@ -19,8 +19,12 @@ namespace VelneNix.Tests.FleetAndShipments
     /// onto the vehicles they name.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
-    public class FleetImportTests
+    public class FleetImportTests : IDisposable
     {
+        private readonly IDisposable signedIn = Host.SignIn(Admin);
+
+        public void Dispose() => signedIn.Dispose();
+
         private static SlFleetItem NewVehicle(string licenseNumber)
         {
             var vehicle = new SlFleetItem { IsActive = true };

@@ -17,8 +17,12 @@ namespace VelneNix.Tests.FleetAndShipments
     /// a time, in the order asked, filtered by what the user typed and by what the user may see.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
-    public class ListTests
+    public class ListTests : IDisposable
     {
+        private readonly IDisposable signedIn = Host.SignIn(Admin);
+
+        public void Dispose() => signedIn.Dispose();
+
         private static SlObjectCollectionDescriptor Page(int rows) =>
             new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = rows, OrderBy = "id", OrderDirection = DbObject.OrderByDirection.Descending };
 

@@ -15,8 +15,12 @@ namespace VelneNix.Tests.FleetAndShipments
     /// receivings and archived (SlShipment, SlShipmentReceiving on the database).
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
-    public class ShipmentTests
+    public class ShipmentTests : IDisposable
     {
+        private readonly IDisposable signedIn = Host.SignIn(Admin);
+
+        public void Dispose() => signedIn.Dispose();
+
         private static SlShipmentItemDistribution Line(string item, decimal sent) =>
             new SlShipmentItemDistribution { ItemName = item, ItemCode = item.ToUpperInvariant(), QuantitySent = sent, IsShipped = true, TransferNumber = Unique("T"), TransferDate = DateTime.UtcNow };
 

@@ -16,8 +16,12 @@ namespace VelneNix.Tests.FleetAndShipments
     /// (SlWorksOrder on the database).
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
-    public class WorksOrderTests
+    public class WorksOrderTests : IDisposable
     {
+        private readonly IDisposable signedIn = Host.SignIn(Admin);
+
+        public void Dispose() => signedIn.Dispose();
+
         private static SlWorksOrder NewOrder(User requester, int departmentId)
         {
             var order = new SlWorksOrder

@@ -28,8 +28,12 @@ namespace VelneNix.Tests.NotificationsAndReports
     /// pickup folder, and the mail's audit trail.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
-    public class CommentTests
+    public class CommentTests : IDisposable
     {
+        private readonly IDisposable signedIn = Host.SignIn(Host.Admin);
+
+        public void Dispose() => signedIn.Dispose();
+
         static CommentTests()
         {
             SharedSettings.Use();

@@ -22,8 +22,12 @@ namespace VelneNix.Tests.NotificationsAndReports
     /// SlInvoiceWithPO. The calls commit their own transactions: the rows stay, unique to the world.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
-    public class ExpenditureTests
+    public class ExpenditureTests : IDisposable
     {
+        private readonly IDisposable signedIn = Host.SignIn(Host.Admin);
+
+        public void Dispose() => signedIn.Dispose();
+
         static ExpenditureTests()
         {
             SharedSettings.Use();

@@ -20,8 +20,12 @@ namespace VelneNix.Tests.NotificationsAndReports
     /// SlNotification and its list and count on the database, in a transaction that is rolled back.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
-    public class NotificationTests
+    public class NotificationTests : IDisposable
     {
+        private readonly IDisposable signedIn = Host.SignIn(Host.Admin);
+
+        public void Dispose() => signedIn.Dispose();
+
         static NotificationTests()
         {
             SharedSettings.Use();

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
@@ -17,8 +18,12 @@ namespace VelneNix.Tests.NotificationsAndReports
     /// makes the names unique.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
-    public class ReportTests
+    public class ReportTests : IDisposable
     {
+        private readonly IDisposable signedIn = Host.SignIn(Host.Admin);
+
+        public void Dispose() => signedIn.Dispose();
+
         static ReportTests()
         {
             SharedSettings.Use();

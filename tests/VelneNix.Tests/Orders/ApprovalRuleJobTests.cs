@@ -17,8 +17,12 @@ namespace VelneNix.Tests.Orders
     /// database (rows with names of their own; the rules' own transactions commit).
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
-    public class ApprovalRuleJobTests
+    public class ApprovalRuleJobTests : IDisposable
     {
+        private readonly IDisposable signedIn = Host.SignIn(Host.Admin);
+
+        public void Dispose() => signedIn.Dispose();
+
         internal static readonly (Operation, ObjectType)[] RuleAdministration =
         {
             (Operation.Add, ObjectType.Company), (Operation.Edit, ObjectType.Company), (Operation.Add, ObjectType.Department),

@@ -18,8 +18,12 @@ namespace VelneNix.Tests.Orders
     /// the order's calls commit their own transactions).
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
-    public class PurchaseOrderJobTests
+    public class PurchaseOrderJobTests : IDisposable
     {
+        private readonly IDisposable signedIn = Host.SignIn(Host.Admin);
+
+        public void Dispose() => signedIn.Dispose();
+
         [Fact]
         public void RequisitionIsSavedForwardedAndApprovedStepByStepUntilItIsAnOrder()
         {

@@ -18,8 +18,8 @@ using Xunit;
 namespace VelneNix.Tests.Shared
 {
     /// <summary>
-    /// What the tests of every area do behind the host setup: sign a user in, keep what the code
-    /// logs for a failure's message.
+    /// What the tests of every area do behind the host setup: make users, sign one in, keep what
+    /// the code logs for a failure's message.
     /// </summary>
     public static class Host
     {
@@ -27,6 +27,35 @@ namespace VelneNix.Tests.Shared
         /// What the code logged while a user was signed in through SignIn.
         /// </summary>
         public static readonly KeptLog Log = new KeptLog();
+
+        private static readonly Lazy<User> admin = new Lazy<User>(() =>
+        {
+            SharedSettings.Use();
+            // A new installation's first user is saved before anyone is signed in.
+            using (SignIn(new User { IsSystem = true }))
+                return NewUser("admin", "System", isSystem: true);
+        });
+
+        /// <summary>
+        /// The system user, who passes every permission and approval check: the one a test class
+        /// signs in in its own setup to make the rows its tests stand on.
+        /// </summary>
+        public static User Admin => admin.Value;
+
+        /// <summary>
+        /// A saved, active user with an e-mail of its own and the fields given (the user saving it
+        /// is the one signed in).
+        /// </summary>
+        public static User NewUser(string firstName, string lastName, int? departmentId = null, int accountId = 0, bool isSystem = false)
+        {
+            var user = new User
+            {
+                Email = $"{firstName.ToLowerInvariant()}.{Guid.NewGuid():N}@example.com", FirstName = firstName, LastName = lastName,
+                IsActive = true, DepartmentId = departmentId, AccountId = accountId, IsSystem = isSystem,
+            };
+            Assert.True(user.Save(), "User not saved " + Log.Take());
+            return user;
+        }
 
         /// <summary>
         /// Makes the user the one the layers act for, as the web application's sign-in does, with

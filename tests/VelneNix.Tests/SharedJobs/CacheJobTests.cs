@@ -31,8 +31,12 @@ namespace VelneNix.Tests.SharedJobs
     /// session check it stands for.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
-    public class CacheJobTests
+    public class CacheJobTests : IDisposable
     {
+        private readonly IDisposable signedIn = Host.SignIn(Host.Admin);
+
+        public void Dispose() => signedIn.Dispose();
+
         static CacheJobTests()
         {
             // The application's virtual and physical root, which ASP.NET's host gives its domain and

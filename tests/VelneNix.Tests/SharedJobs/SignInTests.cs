@@ -34,6 +34,7 @@ namespace VelneNix.Tests.SharedJobs
         private readonly ShClientApplicationSettings client;
         private readonly ShAccountPolicySettings policy;
         private readonly IDisposable providers;
+        private readonly IDisposable signedIn = Host.SignIn(Host.Admin);
 
         public SignInTests()
         {
@@ -56,6 +57,7 @@ namespace VelneNix.Tests.SharedJobs
             client.AccountPolicySettings = policy;
             providers.Dispose();
             sso.Dispose();
+            signedIn.Dispose();
         }
 
         /// <summary>

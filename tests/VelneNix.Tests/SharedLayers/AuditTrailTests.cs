@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
@@ -20,8 +21,12 @@ namespace VelneNix.Tests.SharedLayers
     /// Each test runs in a transaction that is rolled back.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
-    public class AuditTrailTests
+    public class AuditTrailTests : IDisposable
     {
+        private readonly IDisposable signedIn = Host.SignIn(Host.Admin);
+
+        public void Dispose() => signedIn.Dispose();
+
         static AuditTrailTests()
         {
             SharedSettings.Use();
