@@ -42,8 +42,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
         /// </summary>
         public static User NewUser(params (Operation, ObjectType)[] rights)
         {
-            var user = new User { Email = Unique("buyer") + "@example.com", FirstName = "Bea", LastName = "Buyer", IsActive = true };
-            Assert.True(user.Save());
+            var user = Host.NewUser("Bea", "Buyer");
             var permissions = new UserPermissionCollection();
             foreach (var (operation, objectType) in rights)
             {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -149,7 +148,7 @@ namespace VelneNix.Tests.NotificationsAndReports
                 // names the default one.
                 Company.ReloadMainCompany();
                 var sender = Company.MainCompany.EmailSenderTypeForNotifications == Company.EmailSenderType.DefaultEmailAddress ? ShConfigurationManager.Instance.ClientApp.DefaultEmailAdress : dee.Email;
-                var mail = WaitForMail(mark);
+                var mail = Assert.Single(Mail.Where(message => message.Text.Contains(mark))).Text;
                 Assert.Contains($"From: \"Dee Fox\" <{sender}>", mail);
                 Assert.Contains($"To: {eve.Email}, ann.{mark}@example.com", mail);
                 Assert.Contains("Subject: Dee Fox commented on user", mail);
@@ -179,23 +178,6 @@ namespace VelneNix.Tests.NotificationsAndReports
                 User.currentUser = null;
                 (StaticProxy.Local, StaticProxy.EmailManager) = (local, emailManager);
             }
-        }
-
-        /// <summary>
-        /// The message in the pickup folder that holds the mark, once it is written.
-        /// </summary>
-        internal static string WaitForMail(string mark)
-        {
-            for (var tries = 0; tries < 100; tries++, Thread.Sleep(100))
-            {
-                foreach (var file in Directory.GetFiles(SharedSettings.PickupFolder, "*.eml"))
-                {
-                    var text = File.ReadAllText(file);
-                    if (text.Contains(mark))
-                        return text;
-                }
-            }
-            throw new TimeoutException("no mail with " + mark);
         }
     }
 }

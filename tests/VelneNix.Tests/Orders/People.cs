@@ -25,9 +25,7 @@ namespace VelneNix.Tests.Orders
             var account = new Account { Name = firstName + " " + Guid.NewGuid().ToString("N") };
             if (!account.Save())
                 throw new InvalidOperationException("Account not saved");
-            var user = new User { Email = $"{firstName.ToLowerInvariant()}.{Guid.NewGuid():N}@example.com", FirstName = firstName, LastName = "Tester", IsActive = true, AccountId = account.Id };
-            if (!user.Save())
-                throw new InvalidOperationException("User not saved");
+            var user = Host.NewUser(firstName, "Tester", accountId: account.Id);
             var permissions = new UserPermissionCollection();
             int id = 1;
             foreach (var (operation, objectType) in grants)
