@@ -23,15 +23,12 @@ CREATE TABLE "PurchaseRequestOrderItem" (
     PRIMARY KEY ("Id")
 );
 
--- The lines of ids in that order, with what a line shows beside its own columns: its order's
--- numbers and supplier, what is still to come, what has been invoiced (invoices not deleted) and
--- accrued (received but not invoiced), and its item's, charge-to's and tax's details.
-CREATE FUNCTION "PurchaseRequestOrderItem_Rows"(ids integer[]) RETURNS refcursor
-LANGUAGE plpgsql AS $$
-DECLARE
-    c refcursor;
-BEGIN
-    OPEN c FOR SELECT i.*, o."PO_No" AS "OrderNumber", o."PR_No" AS "RequisitionNumber", o."Supplier_ID" AS "SupplierId",
+-- The lines, with what a line shows beside its own columns: its order's numbers and supplier, what
+-- is still to come, what has been invoiced (invoices not deleted) and accrued (received but not
+-- invoiced), and its item's, charge-to's and tax's details. The lists below take them all, in their
+-- positions.
+CREATE FUNCTION "PurchaseRequestOrderItem_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT i.*, o."PO_No" AS "OrderNumber", o."PR_No" AS "RequisitionNumber", o."Supplier_ID" AS "SupplierId",
             s."IsDummy" AS "IsDummySupplier", greatest(i."Quantity" - i."QuantityReceived", 0) AS "QuantityRemaining",
             inv.quantity AS "InvoicedQuantity", inv.total AS "InvoicedTotal", inv.quantity IS NOT NULL AS "IsInvoiced",
             greatest(i."QuantityReceived" - coalesce(inv.quantity, 0), 0) * i."Price" * (100 - i."Discount") / 100 AS "TotalAccrued",
@@ -47,15 +44,11 @@ BEGIN
         LEFT JOIN "ChargeTo" ct ON ct."Id" = i."ChargeToId"
         LEFT JOIN "Tax" t ON t."Id" = i."TaxId"
         LEFT JOIN LATERAL (SELECT sum(ii."Quantity") AS quantity, sum(ii."Quantity" * ii."Price" * (100 - ii."Discount") / 100) AS total
-            FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId" WHERE ii."PurchaseRequestOrderItemId" = i."Id" AND NOT v."IsDeleted") inv ON true
-        WHERE i."Id" = ANY(ids) ORDER BY array_position(ids, i."Id");
-    RETURN c;
-END
-$$;
+            FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId" WHERE ii."PurchaseRequestOrderItemId" = i."Id" AND NOT v."IsDeleted") inv ON true' $f$;
 
 CREATE FUNCTION "PurchaseRequestOrderItem_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "PurchaseRequestOrderItem_Rows"(ARRAY["PurchaseRequestOrderItem_Get"."Id"])
+    SELECT "Rows" FROM "OpenPage"("PurchaseRequestOrderItem_Select"() || ' WHERE i."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "PurchaseRequestOrderItem_Insert"(INOUT "Id" integer, "ChargeToId" integer, "Code" varchar, "DateAuthorized" timestamp, "Description" varchar, "Discount" numeric, "FromDuplicateOrder" boolean, "ItemId" integer, "ParentItemId" integer, "Position" integer, "PreviousRevisionId" integer, "Price" numeric, "PunchOutExternalReference" varchar, "PurchaseRequestOrderId" integer, "Quantity" numeric, "QuantityReceived" numeric, "TaxId" integer, "TaxRate" numeric, "UnitOfMeasure" varchar, "UnitOfMeasureId" integer, OUT "RowsAffected" integer)
@@ -81,62 +74,49 @@ $$;
 -- An order's lines (ByPurchaseOrder), in their positions.
 CREATE FUNCTION "PurchaseRequestOrderItem_GetByPurchaseOrder"("PurchaseOrderId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*)::integer, "PurchaseRequestOrderItem_Rows"(array_agg(i."Id" ORDER BY i."Position", i."Id")) INTO "RowCount", "Rows"
-    FROM "PurchaseRequestOrderItem" i WHERE i."PurchaseRequestOrderId" = "PurchaseRequestOrderItem_GetByPurchaseOrder"."PurchaseOrderId";
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("PurchaseRequestOrderItem_Select"() || ' WHERE i."PurchaseRequestOrderId" = ($1->>''PurchaseOrderId'')::integer',
+        jsonb_build_object('PurchaseOrderId', "PurchaseOrderId"), "DefaultOrder" => 'ROW("Position", "Id")')
 $$;
 
 -- One line by its id (ByPurchaseOrderItem).
 CREATE FUNCTION "PurchaseRequestOrderItem_GetByPurchaseOrderItem"("PurchaseOrderItemId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*)::integer, "PurchaseRequestOrderItem_Rows"(array_agg(i."Id" ORDER BY i."Position", i."Id")) INTO "RowCount", "Rows"
-    FROM "PurchaseRequestOrderItem" i WHERE i."Id" = "PurchaseRequestOrderItem_GetByPurchaseOrderItem"."PurchaseOrderItemId";
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("PurchaseRequestOrderItem_Select"() || ' WHERE i."Id" = ($1->>''PurchaseOrderItemId'')::integer',
+        jsonb_build_object('PurchaseOrderItemId', "PurchaseOrderItemId"), "DefaultOrder" => 'ROW("Position", "Id")')
 $$;
 
 -- The lines of an item (ByItem).
 CREATE FUNCTION "PurchaseRequestOrderItem_GetByItem"("ItemId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*)::integer, "PurchaseRequestOrderItem_Rows"(array_agg(i."Id" ORDER BY i."Position", i."Id")) INTO "RowCount", "Rows"
-    FROM "PurchaseRequestOrderItem" i WHERE i."ItemId" = "PurchaseRequestOrderItem_GetByItem"."ItemId";
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("PurchaseRequestOrderItem_Select"() || ' WHERE i."ItemId" = ($1->>''ItemId'')::integer',
+        jsonb_build_object('ItemId', "ItemId"), "DefaultOrder" => 'ROW("Position", "Id")')
 $$;
 
 -- The lines an invoice bills (ByInvoice).
 CREATE FUNCTION "PurchaseRequestOrderItem_GetByInvoice"("InvoiceId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*)::integer, "PurchaseRequestOrderItem_Rows"(array_agg(i."Id" ORDER BY i."Position", i."Id")) INTO "RowCount", "Rows"
-    FROM "PurchaseRequestOrderItem" i WHERE i."Id" IN (SELECT ii."PurchaseRequestOrderItemId" FROM "InvoiceItem" ii WHERE ii."InvoiceId" = "PurchaseRequestOrderItem_GetByInvoice"."InvoiceId");
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("PurchaseRequestOrderItem_Select"() || ' WHERE i."Id" IN (SELECT ii."PurchaseRequestOrderItemId" FROM "InvoiceItem" ii WHERE ii."InvoiceId" = ($1->>''InvoiceId'')::integer)',
+        jsonb_build_object('InvoiceId', "InvoiceId"), "DefaultOrder" => 'ROW("Position", "Id")')
 $$;
 
 -- The lines of every revision of an order number (ByPurchaseOrderNumber).
 CREATE FUNCTION "PurchaseRequestOrderItem_GetByPurchaseOrderNumber"("OrderNumber" varchar, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*)::integer, "PurchaseRequestOrderItem_Rows"(array_agg(i."Id" ORDER BY i."Position", i."Id")) INTO "RowCount", "Rows"
-    FROM "PurchaseRequestOrderItem" i WHERE i."PurchaseRequestOrderId" IN (SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o WHERE o."PO_No" = "PurchaseRequestOrderItem_GetByPurchaseOrderNumber"."OrderNumber");
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("PurchaseRequestOrderItem_Select"() || ' WHERE o."PO_No" = $1->>''OrderNumber''',
+        jsonb_build_object('OrderNumber', "OrderNumber"), "DefaultOrder" => 'ROW("Position", "Id")')
 $$;
 
 -- The order's lines among those of a comma-separated id list (ItemIdList) that are of a stockable
 -- item (Stockable), in their positions.
 CREATE FUNCTION "PurchaseRequestOrderItem_GetStockable"("PurchaseOrderId" integer, "ItemIdList" varchar, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*)::integer, "PurchaseRequestOrderItem_Rows"(array_agg(i."Id" ORDER BY i."Position", i."Id")) INTO "RowCount", "Rows"
-    FROM "PurchaseRequestOrderItem" i JOIN "Item" it ON it."Item_ID" = i."ItemId"
-    WHERE i."PurchaseRequestOrderId" = "PurchaseRequestOrderItem_GetStockable"."PurchaseOrderId" AND it."IsStockable"
-        AND i."Id" = ANY (string_to_array("ItemIdList", ',')::integer[]);
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("PurchaseRequestOrderItem_Select"() || ' WHERE i."PurchaseRequestOrderId" = ($1->>''PurchaseOrderId'')::integer
+            AND it."IsStockable" AND i."Id" = ANY (string_to_array($1->>''ItemIdList'', '','')::integer[])',
+        jsonb_build_object('PurchaseOrderId', "PurchaseOrderId", 'ItemIdList', "ItemIdList"), "DefaultOrder" => 'ROW("Position", "Id")')
 $$;
