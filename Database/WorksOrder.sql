@@ -93,7 +93,7 @@ CREATE FUNCTION "WorksOrder_GetMyWaitingForApproval"("UserId" integer, "PageNumb
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE t."Status" = 2 AND EXISTS (SELECT 1 FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = t."CurrentApprovalRuleStepId" AND su."UserId" = ($1->>''UserId'')::integer)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE NOT t."IsDeleted" AND t."RequestedById" = ($1->>''UserId'')::integer AND t."Status" IN (1, 2)',
         jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -136,7 +136,7 @@ CREATE FUNCTION "WorksOrder_GetMyApproved"("UserId" integer, "PageNumber" intege
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE EXISTS (SELECT 1 FROM "WorksOrderApproval" a WHERE a."WorksOrderId" = t."Id" AND a."UserId" = ($1->>''UserId'')::integer AND a."Status" = 1)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE NOT t."IsDeleted" AND t."RequestedById" = ($1->>''UserId'')::integer AND t."Status" = 3',
         jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -145,18 +145,19 @@ CREATE FUNCTION "WorksOrder_GetMyRejected"("UserId" integer, "PageNumber" intege
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE EXISTS (SELECT 1 FROM "WorksOrderApproval" a WHERE a."WorksOrderId" = t."Id" AND a."UserId" = ($1->>''UserId'')::integer AND a."Status" = 2)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE NOT t."IsDeleted" AND t."RequestedById" = ($1->>''UserId'')::integer AND t."Status" = 4',
         jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
 
--- The Other* lists beside the approver's own (My*): the works orders not deleted waiting at a step
--- the user is no approver of, and those approved or rejected by another approver than the user.
+-- The Other* lists, as the orders' (Purchase_Request_Order_ForUser): the works orders not deleted that
+-- the user was asked to approve at their current step, approved, or rejected; the My* lists above are
+-- the user's own requests, in creation or approval, approved, rejected.
 CREATE FUNCTION "WorksOrder_GetOtherWaitingForApproval"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE NOT t."IsDeleted" AND t."Status" = 2 AND NOT EXISTS (SELECT 1 FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = t."CurrentApprovalRuleStepId" AND su."UserId" = ($1->>''UserId'')::integer)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE NOT t."IsDeleted" AND t."Status" = 2 AND EXISTS (SELECT 1 FROM "WorksOrderApproval" a WHERE a."WorksOrderId" = t."Id" AND a."ApprovalRuleStepId" = t."CurrentApprovalRuleStepId" AND a."UserId" = ($1->>''UserId'')::integer AND a."Status" = 0)',
         jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -165,7 +166,7 @@ CREATE FUNCTION "WorksOrder_GetOtherApproved"("UserId" integer, "PageNumber" int
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE NOT t."IsDeleted" AND EXISTS (SELECT 1 FROM "WorksOrderApproval" a WHERE a."WorksOrderId" = t."Id" AND a."UserId" <> ($1->>''UserId'')::integer AND a."Status" = 1)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE NOT t."IsDeleted" AND EXISTS (SELECT 1 FROM "WorksOrderApproval" a WHERE a."WorksOrderId" = t."Id" AND a."UserId" = ($1->>''UserId'')::integer AND a."Status" = 1)',
         jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -174,7 +175,7 @@ CREATE FUNCTION "WorksOrder_GetOtherRejected"("UserId" integer, "PageNumber" int
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE NOT t."IsDeleted" AND EXISTS (SELECT 1 FROM "WorksOrderApproval" a WHERE a."WorksOrderId" = t."Id" AND a."UserId" <> ($1->>''UserId'')::integer AND a."Status" = 2)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE NOT t."IsDeleted" AND t."RejectedById" = ($1->>''UserId'')::integer AND t."Status" = 4',
         jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

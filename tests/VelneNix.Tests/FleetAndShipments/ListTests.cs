@@ -79,7 +79,7 @@ namespace VelneNix.Tests.FleetAndShipments
             }).ToList();
             Assert.Equal(SlWorksOrder.ForwardValidationResult.Success, orders[1].Forward(out _, null, SlApprovalRule.ApprovalRuleType.Generic));
 
-            var waiting = SlWorksOrderCollection.Load(Page(-1), SlWorksOrderCollection.Filter.MyWaitingForApproval, approver.Id);
+            var waiting = SlWorksOrderCollection.Load(Page(-1), SlWorksOrderCollection.Filter.OtherWaitingForApproval, approver.Id);
             Assert.Equal(new[] { numbers[1] }, waiting.Select(o => o.WorksOrderNumber));
             var search = SlWorksOrderCollection.Load(Page(-1), SlWorksOrderCollection.Filter.BySearchParameters,
                 requester.Id, null, null, department.Id, department.CompanyId, null, null, (int)WorksOrder.WorksOrderStatus.InCreation, null, null, null, null);

@@ -67,9 +67,11 @@ namespace VelneNix.Tests.FleetAndShipments
             var loaded = Reload(order);
             Assert.Equal(SlWorksOrder.ApproveValidationResult.Success, loaded.Approve(out messages, Guid.NewGuid(), "", ""));
             Assert.Equal(SlWorksOrder.WorksOrderStatus.InApprovalProcess, Reload(order).Status);
-            // Waiting at the second step: on the others' waiting list of the first approver, not of the second.
-            Assert.Contains(order.Id, Listed(SlWorksOrderCollection.Filter.OtherWaitingForApproval, first));
-            Assert.DoesNotContain(order.Id, Listed(SlWorksOrderCollection.Filter.OtherWaitingForApproval, second));
+            // Waiting at the second step: on the requester's own waiting list, and on the waiting list of
+            // the second approver, who is asked now, not of the first.
+            Assert.Contains(order.Id, Listed(SlWorksOrderCollection.Filter.MyWaitingForApproval, requester));
+            Assert.Contains(order.Id, Listed(SlWorksOrderCollection.Filter.OtherWaitingForApproval, second));
+            Assert.DoesNotContain(order.Id, Listed(SlWorksOrderCollection.Filter.OtherWaitingForApproval, first));
             ActAs(second);
             Assert.Equal(SlWorksOrder.ApproveValidationResult.Success, loaded.Approve(out messages, Guid.NewGuid(), "", ""));
 
@@ -112,9 +114,10 @@ namespace VelneNix.Tests.FleetAndShipments
             var loaded = Reload(order);
             Assert.Equal((SlWorksOrder.WorksOrderStatus.Rejected, (int?)approver.Id), (loaded.Status, loaded.RejectedById));
             Assert.Equal("use the spare set", Assert.Single(loaded.GetApprovals(true)).Notes);
-            // Rejected by another approver for the requester; not for the approver who rejected it.
-            Assert.Contains(order.Id, Listed(SlWorksOrderCollection.Filter.OtherRejected, requester));
-            Assert.DoesNotContain(order.Id, Listed(SlWorksOrderCollection.Filter.OtherRejected, approver));
+            // On the requester's own rejected list, and on the rejected list of the approver who rejected it.
+            Assert.Contains(order.Id, Listed(SlWorksOrderCollection.Filter.MyRejected, requester));
+            Assert.Contains(order.Id, Listed(SlWorksOrderCollection.Filter.OtherRejected, approver));
+            Assert.DoesNotContain(order.Id, Listed(SlWorksOrderCollection.Filter.OtherRejected, requester));
         }
     }
 }
