@@ -1036,7 +1036,8 @@ LANGUAGE sql AS $$
 $$;
 
 -- qvReportDecreasingBudget (QvReportDecreasingDepartmentBudget): each department the filters pick (as in
--- qvReportDepartmentExpenditure; AccountLimit its current year's limit) with its current year's account,
+-- qvReportDepartmentExpenditure; AccountLimit its current year's limit) with its current year's account
+-- (the one of the local day: Now, UTC, plus Offset hours),
 -- the approved orders charged to that account in its period (from From to To and of SupplierId when given),
 -- by budgeting date (else authorised, else requested), each taking its total in the base currency off the
 -- budget (RemainingBudget: the limit less the orders up to this one), then its "Closing Balance": the limit
@@ -1047,7 +1048,7 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"($q$WITH dep AS (
             SELECT d."Id" AS "Department_ID", d."Name" AS "Department_Name", d."Location" AS "Department_Location", d."Code" AS "Department_Code", c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Phone" AS "Company_Phone", c."Email" AS "Company_EMail", coalesce(a."FinancialPeriodType", d."FinancialPeriodType", 0) AS "CurrentFinancialPeriodType", a."Limit", a."AllocatedLimit", a."UnallocatedLimit", a."Id" AS "AccountID", a."StartOfFinancialPeriod" AS period_start, a."EndOfFinancialPeriod" AS period_end
             FROM "Department" d LEFT JOIN "Company" c ON c."Id" = d."CompanyId"
-                LEFT JOIN "Account" a ON a."Id" = "DepartmentAccount_Find"(d."Id", 0, coalesce(($1->>'Now')::timestamp, (now() AT TIME ZONE 'UTC')::timestamp))
+                LEFT JOIN "Account" a ON a."Id" = "DepartmentAccount_Find"(d."Id", 0, coalesce(($1->>'Now')::timestamp, (now() AT TIME ZONE 'UTC')::timestamp) + make_interval(hours => coalesce(($1->>'Offset')::integer, 0)))
             WHERE ($1->>'Code' IS NULL OR strpos(lower(coalesce(d."Code", '')), lower($1->>'Code')) > 0) AND ($1->>'Name' IS NULL OR strpos(lower(coalesce(d."Name", '')), lower($1->>'Name')) > 0) AND ($1->>'CompanyId' IS NULL OR d."CompanyId" = ($1->>'CompanyId')::integer) AND ($1->>'Location' IS NULL OR strpos(lower(coalesce(d."Location", '')), lower($1->>'Location')) > 0) AND ($1->>'AccountLimit' IS NULL OR a."Limit" = ($1->>'AccountLimit')::numeric) AND ($1->>'Status' IS NULL OR d."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'ParentDepartmentId' IS NULL OR d."ParentId" = ($1->>'ParentDepartmentId')::integer) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT d."IsDeleted")),
         charged AS (
             SELECT dep."Department_ID" AS dep_id, o.*, coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date") AS day,
@@ -1077,6 +1078,6 @@ LANGUAGE sql AS $$
             dep."CurrentFinancialPeriodType", dep."Limit", dep."AllocatedLimit", dep."UnallocatedLimit", dep."AccountID", (SELECT count(*) FROM charged o WHERE o.dep_id = dep."Department_ID")::integer + 1,
             dep."Limit" - coalesce(t.spent, 0), -coalesce(t.spent, 0), 'Closing Balance', NULL, NULL, NULL, NULL, dep.period_end, NULL, 0, 0, NULL, NULL, NULL, 1, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL
         FROM dep LEFT JOIN (SELECT o.dep_id, sum(o.base_total) AS spent FROM charged o GROUP BY o.dep_id) t ON t.dep_id = dep."Department_ID"$q$,
-        jsonb_build_object('Code', "Code", 'Name', "Name", 'CompanyId', "CompanyId", 'Location', "Location", 'AccountLimit', "AccountLimit", 'Status', "Status", 'ParentDepartmentId', "ParentDepartmentId", 'Now', "Now", 'From', "From", 'To', "To", 'SupplierId', "SupplierId", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage",
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'CompanyId', "CompanyId", 'Location', "Location", 'AccountLimit', "AccountLimit", 'Status', "Status", 'ParentDepartmentId', "ParentDepartmentId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'SupplierId', "SupplierId", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage",
         regexp_replace(coalesce("OrderBy", 'Department_Name'), '^.*[.]', ''), "OrderDirection", "ThenBy" => '"Department_ID", "Sequence"')
 $$;
