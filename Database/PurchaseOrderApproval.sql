@@ -20,26 +20,18 @@ CREATE TABLE "PurchaseOrderApproval" (
     PRIMARY KEY ("Id")
 );
 
--- The approvals of ids in that order, with the approver's e-mail and name and the name of whom
--- the approver stands in for.
-CREATE FUNCTION "PurchaseOrderApproval_Rows"(ids integer[]) RETURNS refcursor
-LANGUAGE plpgsql AS $$
-DECLARE
-    c refcursor;
-BEGIN
-    OPEN c FOR SELECT a.*, u."User_EmailId" AS "UserEmail", concat_ws(' ', u."User_FirstName", u."User_LastName") AS "UserFullName",
-            nullif(concat_ws(' ', p."User_FirstName", p."User_LastName"), '') AS "AsProxyOfFullName"
+-- The approvals, with the approver's e-mail and name and the name of whom the approver stands in
+-- for.
+CREATE FUNCTION "PurchaseOrderApproval_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT a.*, u."User_EmailId" AS "UserEmail", concat_ws('' '', u."User_FirstName", u."User_LastName") AS "UserFullName",
+            nullif(concat_ws('' '', p."User_FirstName", p."User_LastName"), '''') AS "AsProxyOfFullName"
         FROM "PurchaseOrderApproval" a
         LEFT JOIN "User_Master" u ON u."User_Id" = a."UserId"
-        LEFT JOIN "User_Master" p ON p."User_Id" = a."AsProxyOf"
-        WHERE a."Id" = ANY(ids) ORDER BY array_position(ids, a."Id");
-    RETURN c;
-END
-$$;
+        LEFT JOIN "User_Master" p ON p."User_Id" = a."AsProxyOf"' $f$;
 
 CREATE FUNCTION "PurchaseOrderApproval_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "PurchaseOrderApproval_Rows"(ARRAY["PurchaseOrderApproval_Get"."Id"])
+    SELECT "Rows" FROM "OpenPage"("PurchaseOrderApproval_Select"() || ' WHERE a."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "PurchaseOrderApproval_Insert"(INOUT "Id" integer, "ApplicationId" integer, "ApprovalRuleStepId" integer, "ApprovalType" integer, "AsProxyOf" integer, "AsProxyOfEmailId" varchar, "Date" timestamp, "DepartmentId" integer, "EditRevisionNumber" integer, "InheritApprovePermissions" boolean, "Notes" varchar, "NumberOfRequiredApprovers" integer, "PurchaseRequestOrderId" integer, "Status" integer, "StepNumber" integer, "Threshold" numeric, "UserId" integer, OUT "RowsAffected" integer)
@@ -66,19 +58,19 @@ $$;
 CREATE FUNCTION "PurchaseOrderApproval_GetByOrderStepUser"("PurchaseRequestOrderId" integer, "ApprovalRuleStepId" integer,
     "UserId" integer, "AsProxyOf" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "PurchaseOrderApproval_Rows"(ARRAY(SELECT a."Id" FROM "PurchaseOrderApproval" a
-        WHERE a."PurchaseRequestOrderId" = "PurchaseOrderApproval_GetByOrderStepUser"."PurchaseRequestOrderId"
-            AND a."ApprovalRuleStepId" = "PurchaseOrderApproval_GetByOrderStepUser"."ApprovalRuleStepId"
-            AND a."UserId" = "PurchaseOrderApproval_GetByOrderStepUser"."UserId"
-            AND a."AsProxyOf" IS NOT DISTINCT FROM "PurchaseOrderApproval_GetByOrderStepUser"."AsProxyOf" ORDER BY a."Id" DESC))
+    SELECT "Rows" FROM "OpenPage"("PurchaseOrderApproval_Select"() || ' WHERE a."PurchaseRequestOrderId" = ($1->>''PurchaseRequestOrderId'')::integer
+            AND a."ApprovalRuleStepId" = ($1->>''ApprovalRuleStepId'')::integer AND a."UserId" = ($1->>''UserId'')::integer
+            AND a."AsProxyOf" IS NOT DISTINCT FROM ($1->>''AsProxyOf'')::integer',
+        jsonb_build_object('PurchaseRequestOrderId', "PurchaseRequestOrderId", 'ApprovalRuleStepId', "ApprovalRuleStepId", 'UserId', "UserId",
+            'AsProxyOf', "AsProxyOf"), "DefaultOrder" => '-"Id"')
 $$;
 
 -- An approval of the order by the user, or by one who stands in for the user.
 CREATE FUNCTION "PurchaseOrderApproval_GetByOrderUserInheritProxy"("PurchaseRequestOrderId" integer, "UserId" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "PurchaseOrderApproval_Rows"(ARRAY(SELECT a."Id" FROM "PurchaseOrderApproval" a
-        WHERE a."PurchaseRequestOrderId" = "PurchaseOrderApproval_GetByOrderUserInheritProxy"."PurchaseRequestOrderId"
-            AND "PurchaseOrderApproval_GetByOrderUserInheritProxy"."UserId" IN (a."UserId", a."AsProxyOf") ORDER BY a."Id"))
+    SELECT "Rows" FROM "OpenPage"("PurchaseOrderApproval_Select"() || ' WHERE a."PurchaseRequestOrderId" = ($1->>''PurchaseRequestOrderId'')::integer
+            AND ($1->>''UserId'')::integer IN (a."UserId", a."AsProxyOf")',
+        jsonb_build_object('PurchaseRequestOrderId', "PurchaseRequestOrderId", 'UserId', "UserId"))
 $$;
 
 -- An order's approvals (ByPurchaseOrder), a user's (ByUser), and those given on a step of an order
@@ -86,21 +78,20 @@ $$;
 CREATE FUNCTION "PurchaseOrderApproval_GetByPurchaseOrder"("PurchaseOrderId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "PurchaseOrderApproval_Rows"(array_agg(a."Id" ORDER BY a."Id"))
-    FROM "PurchaseOrderApproval" a WHERE a."PurchaseRequestOrderId" = "PurchaseOrderApproval_GetByPurchaseOrder"."PurchaseOrderId"
+    SELECT * FROM "OpenPage"("PurchaseOrderApproval_Select"() || ' WHERE a."PurchaseRequestOrderId" = ($1->>''PurchaseOrderId'')::integer',
+        jsonb_build_object('PurchaseOrderId', "PurchaseOrderId"))
 $$;
 
 CREATE FUNCTION "PurchaseOrderApproval_GetByUser"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "PurchaseOrderApproval_Rows"(array_agg(a."Id" ORDER BY a."Id"))
-    FROM "PurchaseOrderApproval" a WHERE a."UserId" = "PurchaseOrderApproval_GetByUser"."UserId"
+    SELECT * FROM "OpenPage"("PurchaseOrderApproval_Select"() || ' WHERE a."UserId" = ($1->>''UserId'')::integer', jsonb_build_object('UserId', "UserId"))
 $$;
 
 CREATE FUNCTION "PurchaseOrderApproval_GetByOrderStepApproved"("PurchaseOrderId" integer, "ApprovalRuleStepId" integer, "PageNumber" integer,
     "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "PurchaseOrderApproval_Rows"(array_agg(a."Id" ORDER BY a."Id"))
-    FROM "PurchaseOrderApproval" a WHERE a."PurchaseRequestOrderId" = "PurchaseOrderApproval_GetByOrderStepApproved"."PurchaseOrderId"
-        AND a."ApprovalRuleStepId" = "PurchaseOrderApproval_GetByOrderStepApproved"."ApprovalRuleStepId" AND a."Status" = 1
+    SELECT * FROM "OpenPage"("PurchaseOrderApproval_Select"() || ' WHERE a."PurchaseRequestOrderId" = ($1->>''PurchaseOrderId'')::integer
+            AND a."ApprovalRuleStepId" = ($1->>''ApprovalRuleStepId'')::integer AND a."Status" = 1',
+        jsonb_build_object('PurchaseOrderId', "PurchaseOrderId", 'ApprovalRuleStepId', "ApprovalRuleStepId"))
 $$;
