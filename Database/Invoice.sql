@@ -306,7 +306,10 @@ $$;
 -- charge-to, general ledger and tax code of a line; the invoice date and early-payment date
 -- (the date and its days) ranges; the approval (StatusId) and posted status; the supplier's
 -- federal sunshine classification (FSRC); IncludeArchivedPOs false leaves out lines of deleted
--- orders. Attributes, DocumentName, DocumentAttached and TableDateFormat narrow nothing here.
+-- orders; DocumentName keeps those with a document (of the incoming document the invoice was keyed
+-- from, Object 57, not archived: Invoice.RelatedDocuments) whose name holds the text, and
+-- DocumentAttached true those with such a document, false those without. Attributes and
+-- TableDateFormat narrow nothing here.
 CREATE FUNCTION "qvInvoice_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "InvoiceNumber" varchar DEFAULT NULL, "Supplier" varchar DEFAULT NULL, "PONo" varchar DEFAULT NULL,
     "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL, "UserId" integer DEFAULT NULL, "StatusId" integer DEFAULT NULL,
@@ -332,6 +335,10 @@ BEGIN
         AND ("EPDDateTo" IS NULL OR i."Date" + i."NumOfDaysFromInvoiceDate" * interval '1 day' <= "EPDDateTo")
         AND ("StatusId" IS NULL OR i."ApprovalStatus" = "StatusId") AND ("PostedStatusId" IS NULL OR i."PostedStatus" = "PostedStatusId")
         AND ("FSRC" IS NULL OR s."FederalSunshineReportingClasification" = "FSRC")
+        AND ("DocumentName" IS NULL AND "DocumentAttached" IS NULL
+            OR EXISTS (SELECT FROM "InvoiceDocument" idoc JOIN shared."Document" d ON d."Object" = 57 AND d."ObjectId" = idoc."Id"
+                WHERE idoc."InvoiceId" = i."Id" AND NOT d."IsArchived" AND ("DocumentName" IS NULL OR d."Name" ILIKE '%' || "DocumentName" || '%'))
+                = coalesce("DocumentAttached", true))
         AND ("PONo" IS NULL AND "Department" IS NULL AND "ChargeTo" IS NULL AND "GeneralLedgerCode" IS NULL AND "TaxCode" IS NULL
                 AND coalesce("IncludeArchivedPOs", true)
             OR EXISTS (SELECT FROM "InvoiceItem" ii LEFT JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = ii."PurchaseRequestOrderId"

@@ -94,11 +94,16 @@ namespace VelneNix.Tests.ItemsAndInvoices
             var approved = Stored(invoice.Id);
             Assert.Equal((SlInvoiceWithoutPO.StatusApproval.Approved, approver.FullName), (approved.ApprovalStatus, approved.AuthorizedByFullName));
             Assert.Equal(new[] { "Checked against the delivery" }, approved.GetStatusComments(reload: true).Select(c => c.Comment));
-            string[] Found(SlInvoiceWithoutPO.StatusApproval status) => SlQvInvoiceCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 },
+            string[] Found(SlInvoiceWithoutPO.StatusApproval status, string documentName = null, bool? documentAttached = null) =>
+                SlQvInvoiceCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 },
                 SlQvInvoiceCollection.Filter.BySearchParameters, invoice.Number, supplier.Name, null, null, null, approver.Id, (int)status, null, null, null, null,
-                company.Name, null, null, null, null, null, null, true, null, null)?.Select(i => i.Number).ToArray();
+                company.Name, null, null, null, null, documentName, documentAttached, true, null, null)?.Select(i => i.Number).ToArray();
             Assert.Equal(new[] { invoice.Number }, Found(SlInvoiceWithoutPO.StatusApproval.Approved));
             Assert.Null(Found(SlInvoiceWithoutPO.StatusApproval.Rejected));
+            // The document filters: by a part of its scan's name, and with or without a document.
+            Assert.Equal(new[] { invoice.Number }, Found(SlInvoiceWithoutPO.StatusApproval.Approved, scan.Substring(0, scan.Length - 4), true));
+            Assert.Null(Found(SlInvoiceWithoutPO.StatusApproval.Approved, "receipt"));
+            Assert.Null(Found(SlInvoiceWithoutPO.StatusApproval.Approved, documentAttached: false));
 
             Buyers.SignIn(clerk);
             Assert.Equal(new[] { invoice.Id }, NotPostedOf(company));
