@@ -6,7 +6,8 @@ CREATE TABLE "GeneralLedger" (
     "Code" varchar,
     "Description" varchar,
     "CompanyId" integer,
-    "IsActive" boolean NOT NULL DEFAULT true
+    "IsActive" boolean NOT NULL DEFAULT true,
+    "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp
 );
 
 CREATE FUNCTION "GeneralLedger_Get"("Id" integer) RETURNS SETOF "GeneralLedger"

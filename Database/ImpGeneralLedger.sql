@@ -78,7 +78,9 @@ LANGUAGE sql AS $$
 $$;
 
 -- ImportManager.ImportValid: the validated rows without errors become the companies' general ledger
--- codes, new ones added and known ones updated; an archived row leaves its code inactive.
+-- codes, new ones added and known ones updated; an archived row leaves its code inactive. The
+-- importing user (CurrentUserId) is the new codes' CreatedBy and the updated ones' ModifiedBy.
+-- PriceDecimalFormat, which ImportManager hands to every import, has no price column to parse here.
 CREATE FUNCTION "ImpGeneralLedger_InsertValid"("CurrentUserId" integer DEFAULT NULL, "PriceDecimalFormat" varchar DEFAULT NULL,
     OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
@@ -89,10 +91,11 @@ LANGUAGE sql AS $$
         FROM "ImpGeneralLedger" i JOIN "Company" c ON c."Code" = i."CompanyCode"
         WHERE i."IsValidated" AND i."ErrorMessage" IS NULL),
     updated AS (
-        UPDATE "GeneralLedger" g SET "Description" = v."Description", "IsActive" = v."IsActive" FROM valid v WHERE g."Id" = v."LedgerId" RETURNING 1),
+        UPDATE "GeneralLedger" g SET "Description" = v."Description", "IsActive" = v."IsActive",
+            "ModifiedBy" = "CurrentUserId", "ModifiedOn" = now() AT TIME ZONE 'UTC' FROM valid v WHERE g."Id" = v."LedgerId" RETURNING 1),
     added AS (
-        INSERT INTO "GeneralLedger" ("Code", "Description", "CompanyId", "IsActive")
-            SELECT v."Code", v."Description", v."CompanyId", v."IsActive" FROM valid v WHERE v."LedgerId" IS NULL RETURNING 1)
+        INSERT INTO "GeneralLedger" ("Code", "Description", "CompanyId", "IsActive", "CreatedBy", "CreatedOn")
+            SELECT v."Code", v."Description", v."CompanyId", v."IsActive", "CurrentUserId", now() AT TIME ZONE 'UTC' FROM valid v WHERE v."LedgerId" IS NULL RETURNING 1)
     SELECT ((SELECT count(*) FROM updated) + (SELECT count(*) FROM added))::integer
 $$;
 
