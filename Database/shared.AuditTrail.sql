@@ -68,6 +68,8 @@ LANGUAGE sql AS $$
 $$;
 
 -- One entity's trail; SearchString, when given, matches the new or old value or the user's name.
+-- ActionLocalizedValues and LogInProxyLocalizedValues (by their names, the translated labels of
+-- AuditableAction and LoginProxy) go unread: the code's callers pass null and nothing builds them.
 CREATE FUNCTION shared."AuditTrail_GetByEntityTypeAndEntityId"("EntityType" integer, "EntityId" integer,
     "SearchString" text, "ActionLocalizedValues" text, "LogInProxyLocalizedValues" text,
     "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
