@@ -14,24 +14,24 @@ CREATE TABLE "PurchaseOrderReceiving" (
     PRIMARY KEY ("Id")
 );
 
--- The receivings and returns of ids in that order, with their order's number and who made them.
-CREATE FUNCTION "PurchaseOrderReceiving_Rows"(ids integer[]) RETURNS refcursor
-LANGUAGE plpgsql AS $$
-DECLARE
-    c refcursor;
-BEGIN
-    OPEN c FOR SELECT r.*, o."PO_No" AS "PurchaseOrderNumber", concat_ws(' ', u."User_FirstName", u."User_LastName") AS "CreatedByName"
+-- The receivings and returns, with their order's number and who made them.
+CREATE FUNCTION "PurchaseOrderReceiving_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT r.*, o."PO_No" AS "PurchaseOrderNumber", concat_ws('' '', u."User_FirstName", u."User_LastName") AS "CreatedByName"
         FROM "PurchaseOrderReceiving" r
         LEFT JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = r."PurchaseOrderId"
-        LEFT JOIN "User_Master" u ON u."User_Id" = r."CreatedBy"
-        WHERE r."Id" = ANY(ids) ORDER BY array_position(ids, r."Id");
-    RETURN c;
+        LEFT JOIN "User_Master" u ON u."User_Id" = r."CreatedBy"' $f$;
+
+-- Those of ids in that order (GetAll's page of them).
+CREATE FUNCTION "PurchaseOrderReceiving_Rows"(ids integer[], OUT c refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN c FOR EXECUTE "PurchaseOrderReceiving_Select"() || ' WHERE r."Id" = ANY($1) ORDER BY array_position($1, r."Id")' USING ids;
 END
 $$;
 
 CREATE FUNCTION "PurchaseOrderReceiving_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "PurchaseOrderReceiving_Rows"(ARRAY["PurchaseOrderReceiving_Get"."Id"])
+    SELECT "Rows" FROM "OpenPage"("PurchaseOrderReceiving_Select"() || ' WHERE r."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "PurchaseOrderReceiving_Insert"(INOUT "Id" integer, "ActionDate" timestamp, "ActionType" integer, "Comment" varchar, "PurchaseOrderId" integer, "ReceivingNumber" varchar, "ReturnNumber" varchar, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -57,8 +57,8 @@ $$;
 -- An order's latest receiving or return (PurchaseOrderReceiving.Filter.ByPurchaseOrder).
 CREATE FUNCTION "PurchaseOrderReceiving_GetByPurchaseOrder"("PurchaseOrder" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "PurchaseOrderReceiving_Rows"(ARRAY(SELECT r."Id" FROM "PurchaseOrderReceiving" r
-        WHERE r."PurchaseOrderId" = "PurchaseOrderReceiving_GetByPurchaseOrder"."PurchaseOrder" ORDER BY r."Id" DESC))
+    SELECT "Rows" FROM "OpenPage"("PurchaseOrderReceiving_Select"() || ' WHERE r."PurchaseOrderId" = ($1->>''PurchaseOrder'')::integer',
+        jsonb_build_object('PurchaseOrder', "PurchaseOrder"), "DefaultOrder" => '-"Id"')
 $$;
 
 -- Every receiving and return (All), and an order's, in the order they were made (ByPO).
@@ -74,6 +74,5 @@ $$;
 CREATE FUNCTION "PurchaseOrderReceiving_GetByPO"("POId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "PurchaseOrderReceiving_Rows"(array_agg(r."Id" ORDER BY r."Id"))
-    FROM "PurchaseOrderReceiving" r WHERE r."PurchaseOrderId" = "PurchaseOrderReceiving_GetByPO"."POId"
+    SELECT * FROM "OpenPage"("PurchaseOrderReceiving_Select"() || ' WHERE r."PurchaseOrderId" = ($1->>''POId'')::integer', jsonb_build_object('POId', "POId"))
 $$;

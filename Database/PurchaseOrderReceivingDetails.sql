@@ -10,25 +10,17 @@ CREATE TABLE "PurchaseOrderReceivingDetails" (
     PRIMARY KEY ("Id")
 );
 
--- The lines of receivings of ids in that order, with the order's number and the unit of measure.
-CREATE FUNCTION "PurchaseOrderReceivingDetails_Rows"(ids integer[]) RETURNS refcursor
-LANGUAGE plpgsql AS $$
-DECLARE
-    c refcursor;
-BEGIN
-    OPEN c FOR SELECT d.*, o."PO_No" AS "OrderNumber", coalesce(uom."Name", i."UnitOfMeasure") AS "UOM"
+-- The lines of receivings, with the order's number and the unit of measure.
+CREATE FUNCTION "PurchaseOrderReceivingDetails_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT d.*, o."PO_No" AS "OrderNumber", coalesce(uom."Name", i."UnitOfMeasure") AS "UOM"
         FROM "PurchaseOrderReceivingDetails" d
         LEFT JOIN "PurchaseRequestOrderItem" i ON i."Id" = d."PurchaseRequestOrderItemId"
         LEFT JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = i."PurchaseRequestOrderId"
-        LEFT JOIN "UnitOfMeasure" uom ON uom."Id" = d."UOMId"
-        WHERE d."Id" = ANY(ids) ORDER BY array_position(ids, d."Id");
-    RETURN c;
-END
-$$;
+        LEFT JOIN "UnitOfMeasure" uom ON uom."Id" = d."UOMId"' $f$;
 
 CREATE FUNCTION "PurchaseOrderReceivingDetails_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "PurchaseOrderReceivingDetails_Rows"(ARRAY["PurchaseOrderReceivingDetails_Get"."Id"])
+    SELECT "Rows" FROM "OpenPage"("PurchaseOrderReceivingDetails_Select"() || ' WHERE d."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "PurchaseOrderReceivingDetails_Insert"(INOUT "Id" integer, "ItemCode" varchar, "ItemName" varchar, "PurchaseOrderReceivingId" integer, "PurchaseRequestOrderItemId" integer, "ReceivedQty" numeric, "UOMId" integer, OUT "RowsAffected" integer)
@@ -55,8 +47,8 @@ $$;
 CREATE FUNCTION "PurchaseOrderReceivingDetails_GetByPurchaseOrderReceiving"("PurchaseOrderReceivingId" integer, "PageNumber" integer,
     "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "PurchaseOrderReceivingDetails_Rows"(array_agg(d."Id" ORDER BY d."Id"))
-    FROM "PurchaseOrderReceivingDetails" d WHERE d."PurchaseOrderReceivingId" = "PurchaseOrderReceivingDetails_GetByPurchaseOrderReceiving"."PurchaseOrderReceivingId"
+    SELECT * FROM "OpenPage"("PurchaseOrderReceivingDetails_Select"() || ' WHERE d."PurchaseOrderReceivingId" = ($1->>''PurchaseOrderReceivingId'')::integer',
+        jsonb_build_object('PurchaseOrderReceivingId', "PurchaseOrderReceivingId"))
 $$;
 
 -- qvPurchaseOrderReceivingDetails (the receiving report and its advanced form): each line of a receiving
