@@ -207,34 +207,33 @@ $$;
 
 -- Invoices with the names their entity reads beside the row: who keyed, authorised, rejected,
 -- posted it and whom it was forwarded to, its company, supplier and currency, and its gross total
--- (total and tax). PL/pgSQL: those tables load after this file.
-CREATE FUNCTION "Invoice_Rows"(ids integer[], "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1,
-    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1) RETURNS refcursor
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-DECLARE rows refcursor;
-BEGIN
-    OPEN rows FOR SELECT * FROM (SELECT t.*,
-            cr."User_EmailId" AS "CreatedByEmail", concat_ws(' ', cr."User_FirstName", cr."User_LastName") AS "CreatedByFullName",
-            au."User_EmailId" AS "AuthorizedByEmail", concat_ws(' ', au."User_FirstName", au."User_LastName") AS "AuthorizedByFullName",
-            re."User_EmailId" AS "RejectedByEmail", concat_ws(' ', re."User_FirstName", re."User_LastName") AS "RejectedByFullName",
-            po."User_EmailId" AS "PostedByEmail", concat_ws(' ', po."User_FirstName", po."User_LastName") AS "PostedByFullName",
-            fw."User_EmailId" AS "ForwardedToEmail", concat_ws(' ', fw."User_FirstName", fw."User_LastName") AS "ForwardedToFullName",
+-- (total and tax).
+CREATE FUNCTION "Invoice_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*,
+            cr."User_EmailId" AS "CreatedByEmail", concat_ws('' '', cr."User_FirstName", cr."User_LastName") AS "CreatedByFullName",
+            au."User_EmailId" AS "AuthorizedByEmail", concat_ws('' '', au."User_FirstName", au."User_LastName") AS "AuthorizedByFullName",
+            re."User_EmailId" AS "RejectedByEmail", concat_ws('' '', re."User_FirstName", re."User_LastName") AS "RejectedByFullName",
+            po."User_EmailId" AS "PostedByEmail", concat_ws('' '', po."User_FirstName", po."User_LastName") AS "PostedByFullName",
+            fw."User_EmailId" AS "ForwardedToEmail", concat_ws('' '', fw."User_FirstName", fw."User_LastName") AS "ForwardedToFullName",
             co."Code" AS "CompanyCode", co."Name" AS "CompanyName", s."Name" AS "SupplierName", cu."Symbol" AS "CurrencySymbol",
             t."Total" + coalesce(t."TaxOverride", t."Tax") AS "GrossTotal"
         FROM "Invoice" t LEFT JOIN "User_Master" cr ON cr."User_Id" = t."CreatedBy" LEFT JOIN "User_Master" au ON au."User_Id" = t."AuthorizedBy"
             LEFT JOIN "User_Master" re ON re."User_Id" = t."RejectedBy" LEFT JOIN "User_Master" po ON po."User_Id" = t."PostedBy"
             LEFT JOIN "User_Master" fw ON fw."User_Id" = t."ForwardedTo" LEFT JOIN "Company" co ON co."Id" = t."CompanyId"
-            LEFT JOIN "Supplier" s ON s."Id" = t."SupplierId" LEFT JOIN "Currency" cu ON cu."Id" = t."CurrencyId"
-        WHERE t."Id" = ANY(ids)) r
-        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'Id') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'Id')
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-    RETURN rows;
-END
+            LEFT JOIN "Supplier" s ON s."Id" = t."SupplierId" LEFT JOIN "Currency" cu ON cu."Id" = t."CurrencyId"' $f$;
+
+-- Those of ids, one page of them in the order asked for (by column, else by id).
+CREATE FUNCTION "Invoice_Rows"(ids integer[], "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1) RETURNS refcursor
+LANGUAGE sql AS $$
+    SELECT "Rows" FROM "OpenPage"("Invoice_Select"() || ' WHERE t."Id" = ANY(ARRAY(SELECT jsonb_array_elements_text($1)::integer))', to_jsonb(ids),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Id''', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
 
 CREATE FUNCTION "Invoice_Get"("Id" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$ SELECT "Invoice_Rows"(ARRAY["Id"]) $$;
+LANGUAGE sql AS $$
+    SELECT "Rows" FROM "OpenPage"("Invoice_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
+$$;
 
 -- qvNotPostedInvoice (QvNotPostedInvoiceCollection.ByCompanyCode): the approved invoices of a company
 -- not posted to the accounts and not deleted, for an active user (UserId), with their supplier and
