@@ -70,44 +70,31 @@ END
 $$;
 
 -- Items with the names their entity reads beside the row (maker, item account, base unit, tax), and
--- with a supplier given, that supplier's name and the price of its supplier item. PL/pgSQL: those
--- tables load after this file.
-CREATE FUNCTION "Item_Rows"(ids integer[], "SupplierId" integer DEFAULT NULL, "PageNumber" integer DEFAULT 1,
-    "RowsPerPage" integer DEFAULT -1, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1) RETURNS refcursor
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-DECLARE rows refcursor;
-BEGIN
-    OPEN rows FOR SELECT * FROM (SELECT t.*, m."Name" AS "MakerName", a."Name" AS "ItemAccountName", u."Symbol" AS "BaseUnitOfMeasureSymbol",
+-- with a supplier given (SupplierId), that supplier's name and the price of its supplier item. The
+-- lists below page them by name unless asked otherwise.
+CREATE FUNCTION "Item_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*, m."Name" AS "MakerName", a."Name" AS "ItemAccountName", u."Symbol" AS "BaseUnitOfMeasureSymbol",
             x."Code" AS "TaxCode", s."Name" AS "SupplierName", si."Price"::text AS "Price"
         FROM "Item" t LEFT JOIN "ItemMaker" m ON m."Id" = t."MakerId" LEFT JOIN "ItemAccount" a ON a."Id" = t."ItemAccountId"
             LEFT JOIN "UnitOfMeasure" u ON u."Id" = t."BaseUnitOfMeasureId" LEFT JOIN "Tax" x ON x."Id" = t."TaxId"
-            LEFT JOIN LATERAL (SELECT * FROM "SupplierItem" si WHERE si."ItemId" = t."Item_ID" AND si."SupplierId" = "SupplierId" AND NOT si."IsDeleted"
-                ORDER BY si."Id" LIMIT 1) si ON true
-            LEFT JOIN "Supplier" s ON s."Id" = si."SupplierId"
-        WHERE t."Item_ID" = ANY(ids)) r
-        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'Item_Name') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'Item_Name'), r."Item_ID"
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-    RETURN rows;
-END
-$$;
+            LEFT JOIN LATERAL (SELECT * FROM "SupplierItem" si WHERE si."ItemId" = t."Item_ID" AND si."SupplierId" = ($1->>''SupplierId'')::integer
+                AND NOT si."IsDeleted" ORDER BY si."Id" LIMIT 1) si ON true
+            LEFT JOIN "Supplier" s ON s."Id" = si."SupplierId"' $f$;
 
 -- The items a supplier sells (a supplier item not archived), with its price.
 CREATE FUNCTION "Item_GetBySupplier"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "SupplierId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-#variable_conflict use_variable
-DECLARE ids integer[];
-BEGIN
-    SELECT array_agg(DISTINCT si."ItemId") INTO ids FROM "SupplierItem" si WHERE si."SupplierId" = "SupplierId" AND NOT si."IsDeleted";
-    "RowCount" := coalesce(array_length(ids, 1), 0);
-    "Rows" := "Item_Rows"(ids, "SupplierId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Item_Select"() || ' WHERE t."Item_ID" IN (SELECT si."ItemId" FROM "SupplierItem" si
+            WHERE si."SupplierId" = ($1->>''SupplierId'')::integer AND NOT si."IsDeleted")', jsonb_build_object('SupplierId', "SupplierId"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Item_Name''', "ThenBy" => '"Item_ID"',
+        "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
 
 -- The items not archived.
 CREATE FUNCTION "Item_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "Item_Rows"(array_agg(t."Item_ID"), NULL, $1, $2, $3, $4) FROM "Item" t WHERE NOT t."IsDelete"
+    SELECT * FROM "OpenPage"("Item_Select"() || ' WHERE NOT t."IsDelete"', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy",
+        "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Item_Name''', "ThenBy" => '"Item_ID"', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
