@@ -73,10 +73,8 @@ BEGIN
     SELECT tree.* FROM tree
         WHERE NOT ("OnlyValid" AND tree."IsDelete") AND ("ParentId" IS NULL OR tree."ParentId" = "ParentId");
     UPDATE item_account_rows r SET "ParentItemAccountName" = p."Name" FROM "ItemAccount" p WHERE p."Id" = r."ParentId";
-    SELECT count(*) INTO "RowCount" FROM item_account_rows;
-    OPEN "Rows" FOR SELECT * FROM item_account_rows r
-        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'SortPath') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'SortPath')
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT * INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM item_account_rows', NULL, "PageNumber", "RowsPerPage", "OrderBy",
+        "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''SortPath''', "OrderKey" => 'to_jsonb(q) -> %L');
 END
 $$;
 
@@ -91,9 +89,7 @@ LANGUAGE sql AS $$ SELECT * FROM "ItemAccount_Page"($1, $2, $3, $4, true, NULL) 
 -- The accounts whose ids are in a comma-separated list (ByIdCollection).
 CREATE FUNCTION "ItemAccount_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*)::integer INTO "RowCount" FROM "ItemAccount" t WHERE t."Id" = ANY (string_to_array("IdCollection", ',')::integer[]);
-    OPEN "Rows" FOR SELECT t.* FROM "ItemAccount" t WHERE t."Id" = ANY (string_to_array("IdCollection", ',')::integer[]) ORDER BY t."Id";
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT t.* FROM "ItemAccount" t WHERE t."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
+        jsonb_build_object('IdCollection', "IdCollection"))
 $$;
