@@ -35,20 +35,14 @@ $$;
 -- (ByAccount).
 CREATE FUNCTION "PurchaseRequestOrderAccount_GetByPurchaseOrder"("PurchaseOrderId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM "PurchaseRequestOrderAccount" a WHERE a."PurchaseRequestOrderId" = "PurchaseRequestOrderAccount_GetByPurchaseOrder"."PurchaseOrderId";
-    OPEN "Rows" FOR SELECT a.* FROM "PurchaseRequestOrderAccount" a
-        WHERE a."PurchaseRequestOrderId" = "PurchaseRequestOrderAccount_GetByPurchaseOrder"."PurchaseOrderId" ORDER BY a."Id";
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT a.* FROM "PurchaseRequestOrderAccount" a WHERE a."PurchaseRequestOrderId" = ($1->>''PurchaseOrderId'')::integer',
+        jsonb_build_object('PurchaseOrderId', "PurchaseOrderId"))
 $$;
 
 CREATE FUNCTION "PurchaseRequestOrderAccount_GetByAccount"("AccountId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT count(*) INTO "RowCount" FROM "PurchaseRequestOrderAccount" a WHERE a."AccountId" = "PurchaseRequestOrderAccount_GetByAccount"."AccountId";
-    OPEN "Rows" FOR SELECT a.* FROM "PurchaseRequestOrderAccount" a
-        WHERE a."AccountId" = "PurchaseRequestOrderAccount_GetByAccount"."AccountId" ORDER BY a."Id";
-END
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT a.* FROM "PurchaseRequestOrderAccount" a WHERE a."AccountId" = ($1->>''AccountId'')::integer',
+        jsonb_build_object('AccountId', "AccountId"))
 $$;
