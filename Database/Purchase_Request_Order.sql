@@ -94,7 +94,8 @@ CREATE TABLE "Purchase_Request_Order" (
 -- The orders, with what an order shows beside its own columns (currency symbol, total in the base
 -- currency, the names with codes of its company, department, parent department and supplier, its
 -- punch-out reference: the order-level PunchOut reference of object 23, the order): the query the
--- procedures below page through OpenPage (by the column asked for, else their own order).
+-- procedures below page through OpenPage (by the column asked for, else their own order). The
+-- lists pick their orders by id (= ANY), which keeps the order of rows tied on the column asked for.
 CREATE FUNCTION "Purchase_Request_Order_Select"() RETURNS text
 LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT o.*, cu."Symbol" AS "OrderCurrencySymbol",
             CASE WHEN o."Currency_Conv_Rate" <> 0 THEN round(o."Order_total" / o."Currency_Conv_Rate", 2) ELSE o."Order_total" END AS "Order_total_base_currency",
@@ -675,7 +676,8 @@ $$;
 CREATE FUNCTION "Purchase_Request_Order_GetByPurchaseOrder"("OrderNumber" varchar, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE o."PO_No" = $1->>''OrderNumber''',
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE o."Purchase_Request_Order_ID" = ANY(ARRAY(SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o
+            WHERE o."PO_No" = $1->>''OrderNumber''))',
         jsonb_build_object('OrderNumber', "OrderNumber"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
         "DefaultOrder" => 'ROW("EditRevisionNumber", "Purchase_Request_Order_ID")')
 $$;
@@ -684,15 +686,16 @@ $$;
 CREATE FUNCTION "Purchase_Request_Order_GetByInvoice"("InvoiceId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE o."Purchase_Request_Order_ID" IN (SELECT ii."PurchaseRequestOrderId"
-            FROM "InvoiceItem" ii WHERE ii."InvoiceId" = ($1->>''InvoiceId'')::integer)',
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE o."Purchase_Request_Order_ID" = ANY(ARRAY(SELECT ii."PurchaseRequestOrderId"
+            FROM "InvoiceItem" ii WHERE ii."InvoiceId" = ($1->>''InvoiceId'')::integer))',
         jsonb_build_object('InvoiceId', "InvoiceId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Purchase_Request_Order_ID"')
 $$;
 
 CREATE FUNCTION "Purchase_Request_Order_GetBySupplier"("SupplierId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE o."Supplier_ID" = ($1->>''SupplierId'')::integer',
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE o."Purchase_Request_Order_ID" = ANY(ARRAY(SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o
+            WHERE o."Supplier_ID" = ($1->>''SupplierId'')::integer))',
         jsonb_build_object('SupplierId', "SupplierId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Purchase_Request_Order_ID"')
 $$;
 
@@ -701,7 +704,7 @@ $$;
 CREATE FUNCTION "Purchase_Request_Order_ForUser"(kind text, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text, "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE NOT o."IsDeleted" AND '
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE o."Purchase_Request_Order_ID" = ANY(ARRAY(SELECT o."Purchase_Request_Order_ID" FROM "Purchase_Request_Order" o WHERE NOT o."IsDeleted" AND '
         || CASE kind
             WHEN 'MyWaitingForApproval' THEN 'o."Requested_By" = ($1->>''UserId'')::integer AND o."Status" IN (1, 3)'
             WHEN 'MyApproved' THEN 'o."Requested_By" = ($1->>''UserId'')::integer AND o."Status" BETWEEN 4 AND 8'
@@ -710,7 +713,7 @@ LANGUAGE sql AS $$
                 AND a."ApprovalRuleStepId" = o."CurrentApprovalRuleStepId" AND a."UserId" = ($1->>''UserId'')::integer AND a."Status" = 0)'
             WHEN 'OtherApproved' THEN 'EXISTS (SELECT FROM "PurchaseOrderApproval" a WHERE a."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
                 AND a."UserId" = ($1->>''UserId'')::integer AND a."Status" = 1)'
-            ELSE 'o."RejectedBy_ID" = ($1->>''UserId'')::integer AND o."Status" = 2' END,
+            ELSE 'o."RejectedBy_ID" = ($1->>''UserId'')::integer AND o."Status" = 2' END || '))',
         jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '-"Purchase_Request_Order_ID"')
 $$;
 
