@@ -77,8 +77,9 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
         WINDOW w AS (PARTITION BY si."Id")) q
 $q$ $f$;
 
--- The location stock summaries matching the search values given (names in part); with a receiving
--- document, the items that came in on it; with a location type, the locations of that type.
+-- The location stock summaries the user may view (QvStockItemSummary.CanView) matching the search
+-- values given (names in part); with a receiving document, the items that came in on it; with a
+-- location type, the locations of that type.
 CREATE FUNCTION stockroom."qvStockItemSummary_GetByQuantitySearchParameters"("UserId" integer, "ItemName" varchar, "ItemMaker" varchar,
     "DeliveryLocationName" varchar, "CategoryId" integer, "ItemAccountId" integer, "MasterItemAccountId" integer, "StockReceivingDocument" varchar,
     "LocationType" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
@@ -86,7 +87,8 @@ CREATE FUNCTION stockroom."qvStockItemSummary_GetByQuantitySearchParameters"("Us
 LANGUAGE plpgsql AS $$
 BEGIN
     SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || stockroom."qvStockItemSummary_Select"() || ') t WHERE
-            (($1->>''ItemName'') IS NULL OR t."ItemName" ILIKE ''%'' || ($1->>''ItemName'') || ''%'')
+            stockroom."StockRequisition_ManagesLocation"(($1->>''UserId'')::integer, t."LocationId", 3)
+            AND (($1->>''ItemName'') IS NULL OR t."ItemName" ILIKE ''%'' || ($1->>''ItemName'') || ''%'')
             AND (($1->>''ItemMaker'') IS NULL OR t."ItemMake" ILIKE ''%'' || ($1->>''ItemMaker'') || ''%'')
             AND (($1->>''DeliveryLocationName'') IS NULL OR t."LocationName" ILIKE ''%'' || ($1->>''DeliveryLocationName'') || ''%'')
             AND (($1->>''CategoryId'') IS NULL OR EXISTS (SELECT 1 FROM "ItemCategory" ic WHERE ic."ItemId" = t."ItemId" AND ic."CategoryId" = ($1->>''CategoryId'')::integer))
@@ -97,7 +99,7 @@ BEGIN
                 JOIN stockroom."StockItemBatch" b ON b."Id" = x."StockItemBatchId" JOIN stockroom."StockRequisitionItem" ri ON ri."Id" = b."ExternalStockRequisitionItemId"
                 JOIN stockroom."StockRequisition" r ON r."Id" = ri."StockRequisitionId"
                 WHERE x."StockItemId" = t."StockItemId" AND r."RequisitionNumber" ILIKE ''%'' || ($1->>''StockReceivingDocument'') || ''%''))',
-        jsonb_build_object('ItemName', "ItemName", 'ItemMaker', "ItemMaker", 'DeliveryLocationName', "DeliveryLocationName", 'CategoryId', "CategoryId",
+        jsonb_build_object('UserId', "UserId", 'ItemName', "ItemName", 'ItemMaker', "ItemMaker", 'DeliveryLocationName', "DeliveryLocationName", 'CategoryId', "CategoryId",
             'ItemAccountId', "ItemAccountId", 'MasterItemAccountId', "MasterItemAccountId", 'StockReceivingDocument', "StockReceivingDocument", 'LocationType', "LocationType"),
         "PageNumber", "RowsPerPage", coalesce("OrderBy", 'ItemName'), "OrderDirection") p;
 END

@@ -239,15 +239,16 @@ BEGIN
 END
 $$;
 
--- Whether the user manages the stock of a location: a system user, or the right to manage stock
--- over all locations, over the user's own (their department's location) or over a subset naming it.
-CREATE FUNCTION stockroom."StockRequisition_ManagesLocation"("UserId" integer, "LocationId" integer) RETURNS boolean
+-- Whether the user manages the stock of a location (or does another operation on it, such as View, 3):
+-- a system user, or the right over all locations, over the user's own (their department's location)
+-- or over a subset naming it. ($1, $2, $3: by name they would be read as the tables' columns.)
+CREATE FUNCTION stockroom."StockRequisition_ManagesLocation"("UserId" integer, "LocationId" integer, "Operation" integer DEFAULT 9) RETURNS boolean
 LANGUAGE sql STABLE AS $$
-    SELECT EXISTS (SELECT 1 FROM "User_Master" u WHERE u."User_Id" = "UserId" AND u."IsSystem")
-        OR EXISTS (SELECT 1 FROM "UserPermission" p WHERE p."UserId" = "UserId" AND p."ObjectType" = 202 AND p."Operation" = 9 AND NOT p."IsDeleted"
+    SELECT EXISTS (SELECT 1 FROM "User_Master" u WHERE u."User_Id" = $1 AND u."IsSystem")
+        OR EXISTS (SELECT 1 FROM "UserPermission" p WHERE p."UserId" = $1 AND p."ObjectType" = 202 AND p."Operation" = $3 AND NOT p."IsDeleted"
             AND (p."AccessType" IN (1, 3)
-                OR p."AccessType" = 2 AND EXISTS (SELECT 1 FROM "User_Master" u JOIN "Department" d ON d."Id" = u."User_Dept" WHERE u."User_Id" = "UserId" AND d."LocationId" = "LocationId")
-                OR EXISTS (SELECT 1 FROM "UserPermissionLocation" l WHERE l."UserPermissionId" = p."Id" AND l."LocationId" = "LocationId")))
+                OR p."AccessType" = 2 AND EXISTS (SELECT 1 FROM "User_Master" u JOIN "Department" d ON d."Id" = u."User_Dept" WHERE u."User_Id" = $1 AND d."LocationId" = $2)
+                OR EXISTS (SELECT 1 FROM "UserPermissionLocation" l WHERE l."UserPermissionId" = p."Id" AND l."LocationId" = $2)))
 $$;
 
 -- The shipment lists built on stock requisitions (qvShipment, qvStockRoomShipmentReceiving,

@@ -91,14 +91,20 @@ $$;
 -- qvUserRequisitionApprovePermissionForDepartment: the user, when the user may approve the
 -- requisition at its current step: one of the step's approvers, or the proxy of one who is out of
 -- the office at Now; with advanced approval, only within the user's transaction limit (if any).
+-- UserExpenditure: the department's requisitions the user authorised this month (the site's:
+-- Now moved by Offset hours), the requisition and the one it revises left out.
 CREATE FUNCTION stockroom."qvUserRequisitionApprovePermissionForDepartment_Get"("UserId" integer, "DepartmentId" integer,
     "Amount" numeric, "RequisitionId" integer, "ExcludeOrderId" integer, "CurrentApprovalRuleStepId" integer, "Now" timestamp,
     "Offset" integer, "IsAdvancedApproval" boolean, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
 BEGIN
     OPEN "Rows" FOR SELECT u."User_Id" AS "UserId", u."User_EmailId" AS "UserEmail",
-            concat_ws(' ', u."User_FirstName", u."User_LastName") AS "FullName", d."Name" AS "DepartmentName", 0::numeric AS "UserExpenditure"
+            concat_ws(' ', u."User_FirstName", u."User_LastName") AS "FullName", d."Name" AS "DepartmentName", spent.total AS "UserExpenditure"
         FROM "User_Master" u LEFT JOIN "Department" d ON d."Id" = "DepartmentId" LEFT JOIN "Account" a ON a."Id" = u."AccountID"
+        LEFT JOIN LATERAL (SELECT coalesce(sum(r."RequisitionTotal"), 0) AS total FROM stockroom."StockRequisition" r
+            WHERE r."AuthorizedById" = u."User_Id" AND r."DepartmentId" = "DepartmentId" AND r."Id" <> coalesce("RequisitionId", 0) AND r."Id" <> coalesce("ExcludeOrderId", 0)
+                AND date_trunc('month', r."AuthorizedDate" + make_interval(hours => "Offset")) = date_trunc('month', "Now" + make_interval(hours => "Offset"))) spent ON true
         WHERE u."User_Id" = "UserId" AND u."User_IsActive" AND NOT u."IsDeleted"
             AND (NOT coalesce("IsAdvancedApproval", false) OR coalesce("Amount", 0) <= coalesce(a."TransactionLimit", coalesce("Amount", 0)))
             AND EXISTS (SELECT 1 FROM "ApprovalRuleStepUser" su JOIN "User_Master" approver ON approver."User_Id" = su."UserId"

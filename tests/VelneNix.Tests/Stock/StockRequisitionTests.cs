@@ -76,9 +76,13 @@ namespace VelneNix.Tests.Stock
             var store = world.Holding(Owner.ByLocation, world.Location.Id);
             Assert.Equal((40m, 0m, 0m), store[world.Bolts.Id]);
             Assert.Equal((60m, 0m, 0m), store[world.Nuts.Id]);
-            var summary = SlQvStockItemSummaryCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 10 },
-                SlQvStockItemSummaryCollection.Filter.ByQuantitySearchParameters, world.Requester.Id, world.Tag, null, world.Location.Name, null, null, null, null, null);
-            Assert.Equal(new[] { (world.Bolts.Id, 40m), (world.Nuts.Id, 60m) }, summary.Select(s => (s.ItemId, s.ActualQuantity)).OrderBy(s => s.Item2));
+            // The store's summary is listed for a user who may view the stock of their own location, not for the requester.
+            var keeper = FleetData.Grant(FleetData.NewUser("Kim", departmentId: world.Department.Id),
+                Permission.PermissionOperation.View, Permission.PermissionObjectType.StockInstance, Permission.PermissionAccessType.Own);
+            System.Collections.Generic.IEnumerable<(int, decimal)> Summary(User user) => SlQvStockItemSummaryCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 10 },
+                SlQvStockItemSummaryCollection.Filter.ByQuantitySearchParameters, user.Id, world.Tag, null, world.Location.Name, null, null, null, null, null)?.Select(s => (s.ItemId, s.ActualQuantity)) ?? Enumerable.Empty<(int, decimal)>();
+            Assert.Equal(new[] { (world.Bolts.Id, 40m), (world.Nuts.Id, 60m) }, Summary(keeper).OrderBy(s => s.Item2));
+            Assert.Empty(Summary(world.Requester));
         }
 
         [Fact]
@@ -331,7 +335,7 @@ namespace VelneNix.Tests.Stock
             Assert.True(world.Load(world.Requester, saved.Id).Email(new System.Collections.Generic.List<string> { address }, out var messages), world.Report(messages));
 
             // The addresses are the message's blind copies, which a pickup file does not show: it is the requester's.
-            Assert.Contains("Subject: StockRequisitionNotification_Message_Subject", StockWorld.MailWith("<" + world.Requester.Email + ">"));
+            Assert.Contains("StockRequisitionNotification_Message_Subject", Mail.Where(message => message.Text.Contains("<" + world.Requester.Email + ">")).Select(message => message.Subject));
             Assert.Equal(SlStockRequisitionAuditTrail.StockRequisitionEvent.Emailed, world.Load(world.Requester, saved.Id).GetAuditTrails(true).Last().Event);
         }
 

@@ -15,7 +15,6 @@ using VelneNix.Shared.BusinessLayer.Cache.Providers;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Tests.FleetAndShipments;
-using VelneNix.Tests.NotificationsAndReports;
 using VelneNix.Tests.Shared;
 using Xunit;
 using StockEntity = VelneNix.Enterprise.BusinessLayer.Objects.Stock;
@@ -32,8 +31,8 @@ namespace VelneNix.Tests.Stock
     internal sealed class StockWorld
     {
         /// <summary>
-        /// The host's settings as FleetData sets them (mail to NotifyHost's pickup folder, the
-        /// module settings as shipped), and a documents' root folder unless another test set one.
+        /// The host's settings as FleetData sets them (mail to the pickup folder Host's Mail reads,
+        /// the module settings as shipped), and a documents' root folder unless another test set one.
         /// </summary>
         static StockWorld()
         {
@@ -66,7 +65,6 @@ namespace VelneNix.Tests.Stock
         }
 
         public readonly string Tag = Guid.NewGuid().ToString("N").Substring(0, 8);
-        public readonly RecordingLog Log = new RecordingLog();
         public readonly DeliveryLocation Location, Yard;
         public readonly Department Department;
         public readonly User Requester, Approver;
@@ -78,7 +76,6 @@ namespace VelneNix.Tests.Stock
         {
             FleetData.ActAs(FleetData.Admin);
             KeepRequisitionFields();
-            StaticProxy.Logger = Log;
             Location = Saved(new DeliveryLocation { Name = "Store " + Tag, Code = "S" + Tag, IsActive = true, IsStorageLocation = true });
             Yard = Saved(new DeliveryLocation { Name = "Yard " + Tag, Code = "Y" + Tag, IsActive = true, IsStorageLocation = true });
             Department = Saved(new Department { Name = "Dept " + Tag, Code = "D" + Tag, LocationId = Location.Id, IsActive = true });
@@ -185,24 +182,8 @@ namespace VelneNix.Tests.Stock
             });
         }
 
-        /// <summary>
-        /// The first message in the pickup folder naming the address, waiting a while for it: mail
-        /// is sent on a thread of its own.
-        /// </summary>
-        public static string MailWith(string address)
-        {
-            for (int i = 0; i < 100; i++)
-            {
-                var message = Directory.GetFiles(SharedSettings.PickupFolder, "*.eml").Select(File.ReadAllText).FirstOrDefault(text => text.Contains(address));
-                if (message != null)
-                    return message;
-                System.Threading.Thread.Sleep(100);
-            }
-            return "";
-        }
-
         public string Report(System.Collections.Generic.List<string> messages) =>
-            string.Join(" | ", messages ?? new System.Collections.Generic.List<string>()) + Environment.NewLine + string.Join(Environment.NewLine, Log.Lines);
+            string.Join(" | ", messages ?? new System.Collections.Generic.List<string>()) + Environment.NewLine + Host.Log.Take();
 
         public SlStockRequisitionItem Line(Item item, decimal quantity) =>
             new SlStockRequisitionItem { ItemId = item.Id, Name = item.Name, Quantity = quantity, UnitOfMeasureId = Unit.Id, UnitOfMeasure = Unit.Symbol };
@@ -216,22 +197,6 @@ namespace VelneNix.Tests.Stock
             foreach (var operation in operations)
                 user.UserPermissions.Add(new UserPermission { Id = user.UserPermissions.Count + 1, Operation = operation, ObjectType = Permission.PermissionObjectType.StockRequisitionInstance, AccessType = Permission.PermissionAccessType.All });
             return user;
-        }
-
-        /// <summary>
-        /// What the code logs, kept to tell why a call failed.
-        /// </summary>
-        internal sealed class RecordingLog : VelneNix.Shared.BusinessLayer.Interfaces.ILogger
-        {
-            public readonly System.Collections.Generic.List<string> Lines = new System.Collections.Generic.List<string>();
-            public void LogDebug(string message) { }
-            public void Log(Exception x) { lock (Lines) Lines.Add(x.ToString()); }
-            public void LogError(string message) { lock (Lines) Lines.Add(message); }
-            public void LogError(Exception x) => Log(x);
-            public void LogFatal(Exception x) => Log(x);
-            public void LogFatal(string message) => LogError(message);
-            public void LogInfo(string message) { }
-            public void LogWarning(string message) { }
         }
 
         private static T Saved<T>(T entity) where T : PersistentEntity
