@@ -70,8 +70,8 @@ $$;
 
 -- qvDepartmentTotalExpenditure (QvDepartmentTotalExpenditure.ByDepartment): what the department's
 -- account has spent, the totals of the authorised orders charged to it (sent, received or closed;
--- not requisitions, rejected, cancelled or replaced ones). Now and Offset (the default zone's hours)
--- are the caller's clock; the account's own period bounds the orders.
+-- not requisitions, rejected, cancelled or replaced ones) requested within the account's own period,
+-- the order's time taken in the site's zone (moved by Offset hours) against the period's dates.
 CREATE FUNCTION "qvDepartmentTotalExpenditure_GetByDepartment"("AccountID" integer, "Now" timestamp, "Offset" integer,
     OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
@@ -80,13 +80,14 @@ BEGIN
         SELECT a."Id" AS "AccountID", coalesce((SELECT sum(o."Order_total") FROM "PurchaseRequestOrderAccount" pa
                 JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = pa."PurchaseRequestOrderId"
                 WHERE pa."AccountId" = a."Id" AND NOT o."IsDeleted" AND o."Status" IN (4, 5, 6, 7, 8)
-                    AND (a."StartOfFinancialPeriod" IS NULL OR o."Requested_Date" >= a."StartOfFinancialPeriod")
-                    AND (a."EndOfFinancialPeriod" IS NULL OR o."Requested_Date" < a."EndOfFinancialPeriod" + interval '1 day')), 0) AS "TotalExpenditure"
+                    AND (a."StartOfFinancialPeriod" IS NULL OR o."Requested_Date" + make_interval(hours => "Offset") >= a."StartOfFinancialPeriod")
+                    AND (a."EndOfFinancialPeriod" IS NULL OR o."Requested_Date" + make_interval(hours => "Offset") < a."EndOfFinancialPeriod" + interval '1 day')), 0) AS "TotalExpenditure"
             FROM "Account" a WHERE a."Id" = "qvDepartmentTotalExpenditure_GetByDepartment"."AccountID";
 END
 $$;
 
--- The accounts an order is charged to (as set for the user about to approve it) that the order
+-- The accounts an order is charged to as seen by UserId, the user about to approve it (its
+-- department's and the user's own, as Purchase_Request_Order_ExSetAccounts sets them), that the order
 -- breaches (AccountCollection.BreachedByPurchaseOrder): the order's total in the base currency
 -- over the transaction limit (SpendOnPr), the approved orders charged to the account with this
 -- one over its limit (TotalSpend), or those of the site's month (Now moved by Offset hours) over
@@ -103,7 +104,9 @@ BEGIN
         SELECT a."Id", coalesce(sum(spent.amount), 0) + this.amount,
             coalesce(sum(spent.amount) FILTER (WHERE date_trunc('month', spent.day + make_interval(hours => "Offset")) = date_trunc('month', "Now" + make_interval(hours => "Offset"))), 0) + this.amount,
             this.amount
-        FROM "PurchaseRequestOrderAccount" pa
+        FROM (SELECT da."AccountId" FROM "DepartmentAccount" da JOIN "Purchase_Request_Order" o ON o."Department_ID" = da."DepartmentId"
+                WHERE o."Purchase_Request_Order_ID" = "PurchaseRequestOrderId"
+            UNION SELECT u."AccountID" FROM "User_Master" u WHERE u."User_Id" = "UserId" AND u."AccountID" <> 0) pa
         JOIN "Account" a ON a."Id" = pa."AccountId"
         CROSS JOIN LATERAL (SELECT CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Order_total" / o."Currency_Conv_Rate" ELSE o."Order_total" END AS amount
             FROM "Purchase_Request_Order" o WHERE o."Purchase_Request_Order_ID" = "PurchaseRequestOrderId") this
@@ -111,7 +114,6 @@ BEGIN
                 coalesce(o."BudgetingDate", o."Authorized_Date") AS day
             FROM "PurchaseRequestOrderAccount" other JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = other."PurchaseRequestOrderId"
             WHERE other."AccountId" = a."Id" AND o."Purchase_Request_Order_ID" <> "PurchaseRequestOrderId" AND o."Status" BETWEEN 4 AND 8 AND NOT o."IsDeleted") spent ON true
-        WHERE pa."PurchaseRequestOrderId" = "PurchaseRequestOrderId"
         GROUP BY a."Id", this.amount;
     SELECT count(*) INTO "RowCount" FROM breached_accounts b JOIN "Account" a ON a."Id" = b.id
         WHERE b.this_order > a."TransactionLimit" OR b.total > a."Limit" OR b.period > a."PeriodicLimit";

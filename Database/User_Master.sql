@@ -333,7 +333,10 @@ $$;
 
 -- The users who may approve an order at its step (UserCollection.PurchaseOrderApprovers), by name:
 -- active users listed on the step, or, on a step that lists nobody, the users whose limit for the
--- order's department covers the order's total in the base currency.
+-- order's department covers the order's total in the base currency, and whose orders of the
+-- department authorised this month (the order and the one it revises left out) leave room for it
+-- under the periodic limit, as qvUserOrderApprovePermissionForDepartment_Get counts them. The month
+-- is the site's (Now moved by Offset hours).
 CREATE FUNCTION "User_Master_GetPurchaseOrderApprovers"("UserId" integer, "PurchaseRequestOrderId" integer,
     "CurrentApprovalRuleStepId" integer, "Now" timestamp, "Offset" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
@@ -344,8 +347,12 @@ BEGIN
     OR NOT EXISTS (SELECT FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = ($1->>''CurrentApprovalRuleStepId'')::integer AND su."UserId" IS NOT NULL)
         AND u."User_Id" IN (SELECT l."UserId" FROM "UserLimitByDepartment" l JOIN "Purchase_Request_Order" o ON o."Department_ID" = l."DepartmentId"
             WHERE o."Purchase_Request_Order_ID" = ($1->>''PurchaseRequestOrderId'')::integer AND l."IsActive" AND NOT l."IsDeleted"
-                AND l."TransactionLimit" >= CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Order_total" / o."Currency_Conv_Rate" ELSE o."Order_total" END))',
-        jsonb_build_object('PurchaseRequestOrderId', "PurchaseRequestOrderId", 'CurrentApprovalRuleStepId', "CurrentApprovalRuleStepId"),
+                AND l."TransactionLimit" >= CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Order_total" / o."Currency_Conv_Rate" ELSE o."Order_total" END
+                AND l."PeriodicLimit" >= CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Order_total" / o."Currency_Conv_Rate" ELSE o."Order_total" END
+                    + (SELECT coalesce(sum(x."Order_total"), 0) FROM "Purchase_Request_Order" x WHERE x."Authorized_By" = l."UserId" AND x."Department_ID" = o."Department_ID"
+                        AND x."Purchase_Request_Order_ID" <> o."Purchase_Request_Order_ID" AND x."Purchase_Request_Order_ID" <> coalesce(o."EditParentID", 0)
+                        AND date_trunc(''month'', x."Authorized_Date" + make_interval(hours => ($1->>''Offset'')::integer)) = date_trunc(''month'', ($1->>''Now'')::timestamp + make_interval(hours => ($1->>''Offset'')::integer)))))',
+        jsonb_build_object('PurchaseRequestOrderId', "PurchaseRequestOrderId", 'CurrentApprovalRuleStepId', "CurrentApprovalRuleStepId", 'Now', "Now", 'Offset', "Offset"),
         "PageNumber", "RowsPerPage", NULL, "OrderDirection", "DefaultOrder" => 'ROW("User_FirstName", "User_LastName")') p;
 END
 $$;

@@ -232,12 +232,43 @@ namespace VelneNix.Tests.Orders
             }
             var over = Forwarded(600m);
             var within = Forwarded(400m);
+            // The buyer's own account (set on the order when she saved it) is not Ann's to breach.
+            var buyerAccount = new Account(world.Buyer.AccountId);
+            Assert.True(buyerAccount.Load());
+            buyerAccount.Limit = 100m;
+            Assert.True(buyerAccount.Update());
             using (Purchasing.As(world.Ann))
             {
+                Assert.Equal(new[] { "Budget " + world.Code }, Reloaded(over).GetBreachedAccounts().Select(account => account.Name));
                 Assert.Equal(SlPurchaseRequestOrder.ApproveValidationResult.AccountsBreached, Reloaded(over).Approve(out var messages, Guid.NewGuid()));
                 Assert.Equal(new[] { "Approve_AccountsBreached_Message" }, messages);
                 Assert.Equal(SlPurchaseRequestOrder.ApproveValidationResult.Success, Reloaded(within).Approve(out messages, Guid.NewGuid()));
                 Assert.Equal((Status.Forwarded, SlApprovalRule.ApprovalRuleType.Generic), (Reloaded(within).Status, Reloaded(within).CurrentApprovalRuleStep.StepType));
+            }
+        }
+
+        [Fact]
+        public void ApproversOfAStepListingNobodyAreThoseWhoseLimitsLeaveRoomThisMonth()
+        {
+            var world = new Purchasing();
+            world.Approved((2m, 100m));
+            SlApprovalRule rule;
+            using (Host.SignIn(world.Admin))
+            {
+                rule = ApprovalRuleJobTests.Rule(world.Department.Id, 5000m, ApprovalRuleJobTests.Step(1, SlApprovalRule.ApprovalRuleType.Generic));
+                Assert.Equal(SlApprovalRule.ValidationResult.Success, rule.Create(out _));
+                foreach (var approver in new[] { world.Ann, world.Bob })
+                    Assert.True(new UserLimitByDepartment { UserId = approver.Id, DepartmentId = world.Department.Id, TransactionLimit = 1000m, PeriodicLimit = 500m, IsActive = true }.Save());
+            }
+            using (Purchasing.As(world.Buyer))
+            {
+                var order = world.Order((1m, 350m));
+                Assert.True(order.Save(out _));
+                var stored = new SlApprovalRule(rule.Id);
+                Assert.True(stored.Load());
+                order.CurrentApprovalRuleStep = stored.GetApprovalRuleSteps(true).Single();
+                // Ann authorised 200 of the department's orders this month: 350 more is over her 500.
+                Assert.Equal(new[] { world.Bob.Email }, order.GetApprovers().Select(user => user.Email));
             }
         }
 
