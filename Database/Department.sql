@@ -202,7 +202,8 @@ BEGIN
 END
 $$;
 
--- The departments of a user's permissions (UserId), by search string.
+-- The departments a search finds, for a user's (UserId's) permissions; nothing in the code says
+-- how that user would narrow them, so UserId is not read.
 CREATE FUNCTION "Department_GetForPermissions"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
