@@ -138,9 +138,8 @@ CREATE FUNCTION "qvInvoiceExportWithItem_GetByAuthorizedAndSearchParameters"("Pa
     "Status" integer DEFAULT NULL, "DepartmentName" varchar DEFAULT NULL, "ChargeToName" varchar DEFAULT NULL,
     "GeneralLedgerCode" varchar DEFAULT NULL, "TaxCode" varchar DEFAULT NULL, "CompanyName" varchar DEFAULT NULL,
     "PostedStatusID" integer DEFAULT NULL, "Notes" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-DECLARE
-    query text := 'SELECT i."Id" AS "PK_InvoiceID", i."Number" AS "InvoiceNumber", i."Date" AS "InvoiceDate",
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT i."Id" AS "PK_InvoiceID", i."Number" AS "InvoiceNumber", i."Date" AS "InvoiceDate",
             cu."Name" AS "Currency_Name", cu."Symbol" AS "Currency_Symbol", cu."ThreeLetterCode",
             coalesce(o."Currency_Conv_Rate", 1) AS "Currency_Conv_Rate", i."Total" AS "InvoiceTotal", i."Tax" AS "InvoiceTax",
             coalesce(i."Terms", t."Name") AS "Terms", s."Name" AS "Supplier_Name", s."Code" AS "Supplier_Code",
@@ -179,30 +178,25 @@ DECLARE
         LEFT JOIN "User_Master" ab ON ab."User_Id" = i."AuthorizedBy"
         LEFT JOIN "User_Master" pb ON pb."User_Id" = i."PostedBy"
         WHERE NOT i."IsDeleted"
-            AND EXISTS (SELECT 1 FROM "User_Master" u WHERE u."User_Id" = $1 AND u."User_IsActive" AND NOT u."IsDeleted")
-            AND ($2 IS NULL OR i."Number" ILIKE ''%'' || $2 || ''%'')
-            AND ($3 IS NULL OR s."Name" ILIKE ''%'' || $3 || ''%'')
-            AND ($4 IS NULL OR ii."PurchaseOrderNumber" = $4)
-            AND ($5 IS NULL OR i."Date" >= $5) AND ($6 IS NULL OR i."Date" <= $6)
-            AND ($7 IS NULL OR i."ApprovalStatus" = $7)
-            AND ($8 IS NULL OR d."Name" ILIKE ''%'' || $8 || ''%'')
-            AND ($9 IS NULL OR ct."Name" ILIKE ''%'' || $9 || ''%'')
-            AND ($10 IS NULL OR gl."Code" ILIKE ''%'' || $10 || ''%'')
-            AND ($11 IS NULL OR tx."Code" ILIKE ''%'' || $11 || ''%'')
-            AND ($12 IS NULL OR c."Name" ILIKE ''%'' || $12 || ''%'')
-            AND ($13 IS NULL OR i."PostedStatus" = $13)
-            AND ($14 IS NULL OR i."Notes" ILIKE ''%'' || $14 || ''%'')';
-BEGIN
-    EXECUTE 'SELECT count(*) FROM (' || query || ') q' INTO "RowCount"
-        USING "UserId", "InvoiceNumber", "SupplierName", "OrderNumber", "InvoiceDateFrom", "InvoiceDateTo", "Status",
-            "DepartmentName", "ChargeToName", "GeneralLedgerCode", "TaxCode", "CompanyName", "PostedStatusID", "Notes";
-    OPEN "Rows" FOR EXECUTE format('SELECT * FROM (%s) q ORDER BY %I %s, "PK_InvoiceID", "Code" LIMIT $15 OFFSET $16', query,
-            coalesce("OrderBy", 'InvoiceNumber'), CASE WHEN "OrderDirection" = 2 THEN 'DESC' ELSE 'ASC' END)
-        USING "UserId", "InvoiceNumber", "SupplierName", "OrderNumber", "InvoiceDateFrom", "InvoiceDateTo", "Status",
-            "DepartmentName", "ChargeToName", "GeneralLedgerCode", "TaxCode", "CompanyName", "PostedStatusID", "Notes",
-            CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END,
-            CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
-END
+            AND EXISTS (SELECT 1 FROM "User_Master" u WHERE u."User_Id" = ($1->>''UserId'')::integer AND u."User_IsActive" AND NOT u."IsDeleted")
+            AND (($1->>''InvoiceNumber'') IS NULL OR i."Number" ILIKE ''%'' || ($1->>''InvoiceNumber'') || ''%'')
+            AND (($1->>''SupplierName'') IS NULL OR s."Name" ILIKE ''%'' || ($1->>''SupplierName'') || ''%'')
+            AND (($1->>''OrderNumber'') IS NULL OR ii."PurchaseOrderNumber" = ($1->>''OrderNumber''))
+            AND (($1->>''InvoiceDateFrom'')::timestamp IS NULL OR i."Date" >= ($1->>''InvoiceDateFrom'')::timestamp)
+            AND (($1->>''InvoiceDateTo'')::timestamp IS NULL OR i."Date" <= ($1->>''InvoiceDateTo'')::timestamp)
+            AND (($1->>''Status'')::integer IS NULL OR i."ApprovalStatus" = ($1->>''Status'')::integer)
+            AND (($1->>''DepartmentName'') IS NULL OR d."Name" ILIKE ''%'' || ($1->>''DepartmentName'') || ''%'')
+            AND (($1->>''ChargeToName'') IS NULL OR ct."Name" ILIKE ''%'' || ($1->>''ChargeToName'') || ''%'')
+            AND (($1->>''GeneralLedgerCode'') IS NULL OR gl."Code" ILIKE ''%'' || ($1->>''GeneralLedgerCode'') || ''%'')
+            AND (($1->>''TaxCode'') IS NULL OR tx."Code" ILIKE ''%'' || ($1->>''TaxCode'') || ''%'')
+            AND (($1->>''CompanyName'') IS NULL OR c."Name" ILIKE ''%'' || ($1->>''CompanyName'') || ''%'')
+            AND (($1->>''PostedStatusID'')::integer IS NULL OR i."PostedStatus" = ($1->>''PostedStatusID'')::integer)
+            AND (($1->>''Notes'') IS NULL OR i."Notes" ILIKE ''%'' || ($1->>''Notes'') || ''%'')',
+        jsonb_build_object('UserId', "UserId", 'InvoiceNumber', "InvoiceNumber", 'SupplierName', "SupplierName", 'OrderNumber', "OrderNumber",
+            'InvoiceDateFrom', "InvoiceDateFrom", 'InvoiceDateTo', "InvoiceDateTo", 'Status', "Status", 'DepartmentName', "DepartmentName",
+            'ChargeToName', "ChargeToName", 'GeneralLedgerCode', "GeneralLedgerCode", 'TaxCode', "TaxCode", 'CompanyName', "CompanyName",
+            'PostedStatusID', "PostedStatusID", 'Notes', "Notes"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"InvoiceNumber"', "ThenBy" => '"PK_InvoiceID", "Code"')
 $$;
 
 -- Invoices with the names their entity reads beside the row: who keyed, authorised, rejected,
@@ -258,10 +252,8 @@ BEGIN
         LEFT JOIN "Term" t ON t."Id" = i."TermId"
     WHERE c."Code" = "CompanyCode" AND i."ApprovalStatus" = 2 AND i."PostedStatus" = 1 AND NOT i."IsDeleted"
         AND EXISTS (SELECT FROM "User_Master" u WHERE u."User_Id" = "UserId" AND u."User_IsActive" AND NOT u."IsDeleted");
-    SELECT count(*) INTO "RowCount" FROM not_posted_invoices;
-    OPEN "Rows" FOR SELECT * FROM not_posted_invoices r
-        ORDER BY CASE WHEN "OrderDirection" = 2 THEN to_jsonb(r) -> coalesce("OrderBy", 'InvoiceId') END DESC, to_jsonb(r) -> coalesce("OrderBy", 'InvoiceId')
-        LIMIT CASE WHEN "RowsPerPage" > 0 THEN "RowsPerPage" END OFFSET CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" ELSE 0 END;
+    SELECT * INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM not_posted_invoices', NULL, "PageNumber", "RowsPerPage", "OrderBy",
+        "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''InvoiceId''', "OrderKey" => 'to_jsonb(q) -> %L');
 END
 $$;
 
