@@ -21,14 +21,6 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT r.*, o."PO_No" AS "PurchaseOrderNum
         LEFT JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = r."PurchaseOrderId"
         LEFT JOIN "User_Master" u ON u."User_Id" = r."CreatedBy"' $f$;
 
--- Those of ids in that order (GetAll's page of them).
-CREATE FUNCTION "PurchaseOrderReceiving_Rows"(ids integer[], OUT c refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    OPEN c FOR EXECUTE "PurchaseOrderReceiving_Select"() || ' WHERE r."Id" = ANY($1) ORDER BY array_position($1, r."Id")' USING ids;
-END
-$$;
-
 CREATE FUNCTION "PurchaseOrderReceiving_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
     SELECT "Rows" FROM "OpenPage"("PurchaseOrderReceiving_Select"() || ' WHERE r."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
@@ -65,10 +57,7 @@ $$;
 CREATE FUNCTION "PurchaseOrderReceiving_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT count(*)::integer, "PurchaseOrderReceiving_Rows"((array_agg(r."Id" ORDER BY r."Id"))[
-        CASE WHEN "RowsPerPage" > 0 THEN ("PageNumber" - 1) * "RowsPerPage" + 1 ELSE 1 END :
-        CASE WHEN "RowsPerPage" > 0 THEN "PageNumber" * "RowsPerPage" END])
-    FROM "PurchaseOrderReceiving" r
+    SELECT * FROM "OpenPage"("PurchaseOrderReceiving_Select"(), '{}', "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 CREATE FUNCTION "PurchaseOrderReceiving_GetByPO"("POId" integer, "PageNumber" integer, "RowsPerPage" integer,

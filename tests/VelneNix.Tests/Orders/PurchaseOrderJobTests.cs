@@ -114,6 +114,8 @@ namespace VelneNix.Tests.Orders
                 Assert.Equal(new[] { ("GR-001", (string)null, "Part came"), ("GR-002", null, "All came"), (null, "RT-001", "Wrong colour") },
                     SlPurchaseOrderReceivingCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 }, SlPurchaseOrderReceivingCollection.Filter.ByPurchaseOrder, order.Id)
                         .Select(r => (r.ReceivingNumber, r.ReturnNumber, r.Comment)));
+                Assert.Equal(3, SlPurchaseOrderReceivingCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 })
+                    .Count(r => r.PurchaseOrderId == order.Id));
 
                 Assert.True(returned.Close("Not needed"));
                 Assert.Equal(Status.ClosedIncomplete, Reloaded(order).Status);
