@@ -59,12 +59,30 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
--- A department's account for a financial year (Account.Filter: YearOffset -1, 0 or 1 around Now).
+-- What an account has spent (TotalSpend): the authorised orders charged to it within its own period,
+-- counted as qvDepartmentTotalExpenditure counts them; SpendThisPeriod, those requested in Now's month.
+CREATE FUNCTION "Account_Spend"("AccountId" integer, "Now" timestamp, OUT "TotalSpend" numeric, OUT "SpendThisPeriod" numeric)
+LANGUAGE plpgsql STABLE AS $$
+BEGIN
+    SELECT coalesce(sum(o."Order_total"), 0),
+            coalesce(sum(o."Order_total") FILTER (WHERE date_trunc('month', o."Requested_Date") = date_trunc('month', "Now")), 0)
+        INTO "TotalSpend", "SpendThisPeriod"
+        FROM "Account" a JOIN "PurchaseRequestOrderAccount" pa ON pa."AccountId" = a."Id"
+            JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = pa."PurchaseRequestOrderId"
+        WHERE a."Id" = "Account_Spend"."AccountId" AND NOT o."IsDeleted" AND o."Status" IN (4, 5, 6, 7, 8)
+            AND (a."StartOfFinancialPeriod" IS NULL OR o."Requested_Date" >= a."StartOfFinancialPeriod")
+            AND (a."EndOfFinancialPeriod" IS NULL OR o."Requested_Date" < a."EndOfFinancialPeriod" + interval '1 day');
+END
+$$;
+
+-- A department's account for a financial year (Account.Filter: YearOffset -1, 0 or 1 around Now),
+-- with its spend and its periodic limit as the periodic budget (as Account_GetBreachedByPurchaseOrder).
 CREATE FUNCTION "Account_GetByDepartmentFinancialYear"("DepartmentId" integer, "YearOffset" integer, "Now" timestamp,
     OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    OPEN "Rows" FOR SELECT * FROM "Account" a WHERE a."Id" = "DepartmentAccount_Find"("DepartmentId", "YearOffset", "Now");
+    OPEN "Rows" FOR SELECT a.*, s."TotalSpend", s."SpendThisPeriod", a."PeriodicLimit" AS "PeriodicBudget"
+        FROM "Account" a, "Account_Spend"(a."Id", "Now") s WHERE a."Id" = "DepartmentAccount_Find"("DepartmentId", "YearOffset", "Now");
 END
 $$;
 

@@ -41,13 +41,13 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
--- Charge-to accounts with their company and delivery location: all, those in use, a company's
+-- Charge-to accounts with their company, delivery location and their account's spend (Account_Spend): all, those in use, a company's
 -- by name (archived ones with IncludeArchived).
 CREATE FUNCTION "ChargeTo_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName", l."Guid" AS "DeliveryLocationGuid", l."Name" AS "DeliveryLocationName" FROM "ChargeTo" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName", l."Guid" AS "DeliveryLocationGuid", l."Name" AS "DeliveryLocationName", s."TotalSpend", s."SpendThisPeriod" FROM "ChargeTo" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId" LEFT JOIN LATERAL "Account_Spend"(t."AccountId", (now() AT TIME ZONE ''UTC'')::timestamp) s ON true',
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
@@ -56,7 +56,7 @@ CREATE FUNCTION "ChargeTo_GetAllValid"("PageNumber" integer, "RowsPerPage" integ
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName", l."Guid" AS "DeliveryLocationGuid", l."Name" AS "DeliveryLocationName" FROM "ChargeTo" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId" WHERE t."IsActive" AND NOT t."IsDeleted"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName", l."Guid" AS "DeliveryLocationGuid", l."Name" AS "DeliveryLocationName", s."TotalSpend", s."SpendThisPeriod" FROM "ChargeTo" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId" LEFT JOIN LATERAL "Account_Spend"(t."AccountId", (now() AT TIME ZONE ''UTC'')::timestamp) s ON true WHERE t."IsActive" AND NOT t."IsDeleted"',
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
@@ -65,7 +65,7 @@ CREATE FUNCTION "ChargeTo_GetByCompany"("CompanyId" integer, "Name" varchar, "In
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName", l."Guid" AS "DeliveryLocationGuid", l."Name" AS "DeliveryLocationName" FROM "ChargeTo" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId" WHERE t."CompanyId" = ($1->>''CompanyId'')::integer AND (($1->>''Name'')::varchar IS NULL OR t."Name" ILIKE ''%'' || ($1->>''Name'')::varchar || ''%'') AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName", l."Guid" AS "DeliveryLocationGuid", l."Name" AS "DeliveryLocationName", s."TotalSpend", s."SpendThisPeriod" FROM "ChargeTo" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId" LEFT JOIN LATERAL "Account_Spend"(t."AccountId", (now() AT TIME ZONE ''UTC'')::timestamp) s ON true WHERE t."CompanyId" = ($1->>''CompanyId'')::integer AND (($1->>''Name'')::varchar IS NULL OR t."Name" ILIKE ''%'' || ($1->>''Name'')::varchar || ''%'') AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")',
         jsonb_build_object('CompanyId', "CompanyId", 'Name', "Name", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;

@@ -93,15 +93,32 @@ LANGUAGE sql AS $$
         RETURNING "Id", 1
 $$;
 
--- The main company, whose settings apply across the application (Company.MainCompany).
-CREATE FUNCTION "Company_GetByMainCompany"() RETURNS SETOF "Company"
-LANGUAGE sql AS $$
-    SELECT * FROM "Company" c WHERE c."IsMainCompany" AND NOT c."IsDeleted" ORDER BY c."Id" LIMIT 1
+-- The start of the financial year that Today falls in: StartOfFinancialYear's day and month this
+-- year, or the year before when that day is still to come (as Company.GetStartOfFinancialYear).
+CREATE FUNCTION "Company_StartOfFinancialYear"("StartOfFinancialYear" timestamp, "Today" date) RETURNS timestamp
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT (CASE WHEN this_year > "Today" THEN last_year ELSE this_year END)::timestamp
+    FROM (SELECT make_date(y, m, least(d, extract(day FROM make_date(y, m, 1) + interval '1 month - 1 day')::integer)) this_year,
+            make_date(y - 1, m, least(d, extract(day FROM make_date(y - 1, m, 1) + interval '1 month - 1 day')::integer)) last_year
+        FROM (SELECT extract(year FROM "Today")::integer y, extract(month FROM "StartOfFinancialYear")::integer m,
+            extract(day FROM "StartOfFinancialYear")::integer d) x) z
 $$;
 
-CREATE FUNCTION "Company_Get"("Id" integer) RETURNS SETOF "Company"
+-- The company's row with what its virtual fields read: the start of its current financial year.
+-- The loads and lists below select from it.
+CREATE VIEW "Company_Row" AS
+    SELECT c.*, "Company_StartOfFinancialYear"(c."StartOfFinancialYear", (now() AT TIME ZONE 'UTC')::date) AS "StartOfCurrentFinancialYear"
+        FROM "Company" c;
+
+-- The main company, whose settings apply across the application (Company.MainCompany).
+CREATE FUNCTION "Company_GetByMainCompany"() RETURNS SETOF "Company_Row"
 LANGUAGE sql AS $$
-    SELECT * FROM "Company" t WHERE t."Id" = "Company_Get"."Id"
+    SELECT * FROM "Company_Row" c WHERE c."IsMainCompany" AND NOT c."IsDeleted" ORDER BY c."Id" LIMIT 1
+$$;
+
+CREATE FUNCTION "Company_Get"("Id" integer) RETURNS SETOF "Company_Row"
+LANGUAGE sql AS $$
+    SELECT * FROM "Company_Row" t WHERE t."Id" = "Company_Get"."Id"
 $$;
 
 CREATE FUNCTION "Company_Update"("Id" integer, "Name" varchar, "Code" varchar, "Address" varchar, "CustomAddress" varchar, "Phone" varchar, "Fax" varchar, "Email" varchar, "Url" varchar, "Logo" varchar, "PrintLogo" boolean, "TaxLabel" varchar, "TaxNumber" varchar, "TaxId" integer, "BaseCurrencyId" integer, "IsActive" boolean, "IsDeleted" boolean, "IsDepartment" boolean, "IsMainCompany" boolean, "AuthoriseOwnPO" boolean, "DisplayPurchaseRequisitionNumber" boolean, "EditPurchaseOrderEnabled" boolean, "InvoicingModuleEnabled" boolean, "OrderAuditModuleEnabled" boolean, "QuickBooksEnabled" boolean, "SageEnabled" boolean, "InvoiceTolerance" numeric, "InvoiceTolerancePercent" numeric, "OrdersInvoicableFrom" timestamp, "DocumentsFolderSizeLimit" bigint, "EmailSenderTypeForNotifications" integer, "EmailSenderTypeForSupplierMail" integer, "MaxUsers" integer, "MonthlyPricingPlan" integer, "Periodicity" varchar, "PurchaseOrderFooter" varchar, "StartOfFinancialYear" timestamp, "TimeZoneId" varchar, "TwinfieldFinancialPeriod" timestamp, "APAutomationPrefix" varchar, "Guid" uuid, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -120,24 +137,24 @@ LANGUAGE sql AS $$
 $$;
 
 -- Lookups by name, code (compared case aside), guid and AP automation prefix.
-CREATE FUNCTION "Company_GetByName"("Name" varchar) RETURNS SETOF "Company"
+CREATE FUNCTION "Company_GetByName"("Name" varchar) RETURNS SETOF "Company_Row"
 LANGUAGE sql AS $$
-    SELECT * FROM "Company" c WHERE lower(c."Name") = lower("Company_GetByName"."Name")
+    SELECT * FROM "Company_Row" c WHERE lower(c."Name") = lower("Company_GetByName"."Name")
 $$;
 
-CREATE FUNCTION "Company_GetByCode"("Code" varchar) RETURNS SETOF "Company"
+CREATE FUNCTION "Company_GetByCode"("Code" varchar) RETURNS SETOF "Company_Row"
 LANGUAGE sql AS $$
-    SELECT * FROM "Company" c WHERE lower(c."Code") = lower("Company_GetByCode"."Code")
+    SELECT * FROM "Company_Row" c WHERE lower(c."Code") = lower("Company_GetByCode"."Code")
 $$;
 
-CREATE FUNCTION "Company_GetByGuid"("Guid" uuid) RETURNS SETOF "Company"
+CREATE FUNCTION "Company_GetByGuid"("Guid" uuid) RETURNS SETOF "Company_Row"
 LANGUAGE sql AS $$
-    SELECT * FROM "Company" c WHERE c."Guid" = "Company_GetByGuid"."Guid"
+    SELECT * FROM "Company_Row" c WHERE c."Guid" = "Company_GetByGuid"."Guid"
 $$;
 
-CREATE FUNCTION "Company_GetByAPAutomationPrefix"("APAutomationPrefix" varchar) RETURNS SETOF "Company"
+CREATE FUNCTION "Company_GetByAPAutomationPrefix"("APAutomationPrefix" varchar) RETURNS SETOF "Company_Row"
 LANGUAGE sql AS $$
-    SELECT * FROM "Company" c WHERE c."APAutomationPrefix" = "Company_GetByAPAutomationPrefix"."APAutomationPrefix" AND NOT c."IsDeleted"
+    SELECT * FROM "Company_Row" c WHERE c."APAutomationPrefix" = "Company_GetByAPAutomationPrefix"."APAutomationPrefix" AND NOT c."IsDeleted"
 $$;
 
 -- Companies: all, those in use.
@@ -145,7 +162,7 @@ CREATE FUNCTION "Company_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "Company" t',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "Company_Row" t',
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
@@ -154,7 +171,7 @@ CREATE FUNCTION "Company_GetAllValid"("PageNumber" integer, "RowsPerPage" intege
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "Company" t WHERE t."IsActive" AND NOT t."IsDeleted"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM "Company_Row" t WHERE t."IsActive" AND NOT t."IsDeleted"',
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;

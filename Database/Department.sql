@@ -43,9 +43,9 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM archived
 $$;
 
--- The department's row with what its virtual fields read: company, parent, place in the hierarchy
--- (Level 0 at a root; the names from the root down) and the current year's budget. The loads and
--- lists below select from it.
+-- The department's row with what its virtual fields read: company, general ledger code, parent, place
+-- in the hierarchy (Level 0 at a root; the names from the root down), the current year's budget and
+-- what it has spent, in all and this month (Account_Spend). The loads and lists below select from it.
 CREATE FUNCTION "Department_Query"() RETURNS text
 LANGUAGE sql IMMUTABLE AS $q$
     SELECT $$WITH RECURSIVE tree AS (
@@ -57,9 +57,12 @@ LANGUAGE sql IMMUTABLE AS $q$
         SELECT d.*, c."Name" AS "CompanyName", c."Code" AS "CompanyCode", p."Name" AS "ParentDepartmentName",
             p."Code" AS "ParentDepartmentCode", tree."Level", tree."DepartmentHierarchyPath",
             (SELECT a."Limit" FROM "Account" a
-                WHERE a."Id" = "DepartmentAccount_Find"(d."Id", 0, (now() AT TIME ZONE 'UTC')::timestamp)) AS "CurrentAccountLimit"
-        FROM "Department" d LEFT JOIN "Company" c ON c."Id" = d."CompanyId"
-            LEFT JOIN "Department" p ON p."Id" = d."ParentId" LEFT JOIN tree ON tree."Id" = d."Id"$$
+                WHERE a."Id" = "DepartmentAccount_Find"(d."Id", 0, (now() AT TIME ZONE 'UTC')::timestamp)) AS "CurrentAccountLimit",
+            gl."Code" AS "GLCodeName", coalesce(s."TotalSpend", 0) AS "TotalExpenditure", coalesce(s."SpendThisPeriod", 0) AS "MonthlyTotalExpenditure"
+        FROM "Department" d LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "GeneralLedger" gl ON gl."Id" = d."GeneralLedgerId"
+            LEFT JOIN "Department" p ON p."Id" = d."ParentId" LEFT JOIN tree ON tree."Id" = d."Id"
+            LEFT JOIN LATERAL "Account_Spend"("DepartmentAccount_Find"(d."Id", 0, (now() AT TIME ZONE 'UTC')::timestamp),
+                (now() AT TIME ZONE 'UTC')::timestamp) s ON true$$
 $q$;
 
 CREATE FUNCTION "Department_Get"("Id" integer, OUT "Rows" refcursor)

@@ -32,7 +32,7 @@ namespace VelneNix.Tests.Organisation
         [Fact]
         public void CompaniesAreAddedRenamedAndArchived()
         {
-            var north = new SlCompany { Name = "North " + org.Tag, Code = "N" + org.Tag, IsActive = true };
+            var north = new SlCompany { Name = "North " + org.Tag, Code = "N" + org.Tag, IsActive = true, StartOfFinancialYear = new DateTime(2020, 4, 1) };
             var south = new SlCompany { Name = "South " + org.Tag, Code = "SO" + org.Tag, IsActive = true };
             Ok(north.Create(out var messages), messages);
             Ok(south.Create(out messages), messages);
@@ -40,9 +40,10 @@ namespace VelneNix.Tests.Organisation
             Ok(north.Update(out messages), messages);
             Ok(south.Archive(out messages), messages);
 
-            var valid = SlCompanyCollection.Load(All, SlCompanyCollection.Filter.AllValid).Select(c => c.Name).ToList();
-            Assert.Contains("Northern " + org.Tag, valid);
-            Assert.DoesNotContain("South " + org.Tag, valid);
+            var valid = SlCompanyCollection.Load(All, SlCompanyCollection.Filter.AllValid).ToList();
+            Assert.Contains(valid, c => c.Name == "Northern " + org.Tag
+                && c.StartOfCurrentFinancialYear == VelneNix.Enterprise.BusinessLayer.Objects.Company.GetStartOfFinancialYear(new DateTime(2020, 4, 1), DateTime.UtcNow));
+            Assert.DoesNotContain(valid, c => c.Name == "South " + org.Tag);
 
             Assert.Equal(SlCompany.ValidationResult.NameNotUnique, new SlCompany { Name = "NORTHERN " + org.Tag, Code = "X" + org.Tag }.Create(out messages));
             Assert.Equal(SlCompany.ValidationResult.Error, org.MainCompany.Archive(out messages));
@@ -119,8 +120,8 @@ namespace VelneNix.Tests.Organisation
             again.Suffix = "-B";
             Ok(again.Create(out messages), messages);
             Ok(again.Archive(out messages), messages);
-            Assert.Equal(new[] { "PO" + org.Tag + "-A" }, SlNumberSchemeCollection.Load(All, SlNumberSchemeCollection.Filter.AllValid)
-                .Where(s => s.Prefix == "PO" + org.Tag).Select(s => s.Prefix + s.Suffix));
+            Assert.Equal(new[] { "PO" + org.Tag + "-A " + org.MainCompany.Name }, SlNumberSchemeCollection.Load(All, SlNumberSchemeCollection.Filter.AllValid)
+                .Where(s => s.Prefix == "PO" + org.Tag).Select(s => s.Prefix + s.Suffix + " " + s.CompanyName));
 
             var tools = new SlCategory { Name = "Tools " + org.Tag, Code = "T" + org.Tag, IsActive = true };
             Ok(tools.Create(out messages), messages);
