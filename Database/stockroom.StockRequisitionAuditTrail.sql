@@ -99,17 +99,20 @@ END
 $$;
 
 -- The events of a requisition with each of its lines (ByStockRequisitionAndDistribution): the line's
--- item, quantity, unit and item account beside every event.
+-- item, quantity, unit and item account beside every event, a row for each item instance its distributions hold.
 CREATE FUNCTION stockroom."StockRequisitionAuditTrail_GetByStockRequisitionAndDistribution"("StockRequisitionId" integer, "PageNumber" integer,
     "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
     SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT e.*, i."Id" AS "StockRequisitionItemId", it."Item_Code" AS "StockRequisitionItemCode",
             i."Name" AS "StockRequisitionItemName", i."Quantity" AS "ItemQty", i."UnitOfMeasure", i."ItemAccountId", a."Name" AS "ItemAccountName",
-            m."Name" AS "ItemMaker", e."EventOrder" * 100000 + i."Id" AS "Id"
+            m."Name" AS "ItemMaker", e."EventOrder" * 100000 + i."Id" AS "Id", s."Id" AS "ItemInstanceInfoId", s."Identifier", s."ExpirationDate",
+            s."ServiceDate", s."Information"
         FROM (' || stockroom."StockRequisitionAuditTrail_Select"() || ') e JOIN stockroom."StockRequisitionItem" i ON i."StockRequisitionId" = e."StockRequisitionId"
             LEFT JOIN "Item" it ON it."Item_ID" = i."ItemId" LEFT JOIN "ItemAccount" a ON a."Id" = i."ItemAccountId" LEFT JOIN "ItemMaker" m ON m."Id" = i."ItemMakerId"
+            LEFT JOIN (stockroom."StockRequisitionItemDistribution" d JOIN stockroom."StockRequisitionItemDistributionDetail" dd ON dd."StockRequisitionItemDistributionId" = d."Id"
+                JOIN stockroom."StockItemInstanceInfo" s ON s."Id" = dd."StockItemInstanceInfoId") ON d."StockRequisitionItemId" = i."Id"
         WHERE e."StockRequisitionId" = ($1->>''StockRequisitionId'')::integer',
-        jsonb_build_object('StockRequisitionId', "StockRequisitionId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Id'), "OrderDirection") p;
+        jsonb_build_object('StockRequisitionId', "StockRequisitionId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Id'), "OrderDirection", "ThenBy" => '"ItemInstanceInfoId"') p;
 END
 $$;

@@ -23,16 +23,18 @@ CREATE TABLE stockroom."StockRequisitionItem" (
 );
 
 -- What every read of a requisition line selects (t): what its item and item account tell of it, the
--- quantities still to send and to receive, and its total. Run as dynamic SQL, so it may name the tables of files loaded later.
+-- quantities still to send and to receive, its total, and the supplier of the order line it comes from. Run as dynamic SQL, so it may name the tables of files loaded later.
 CREATE FUNCTION stockroom."StockRequisitionItem_Select"() RETURNS text
 LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
     SELECT t.*, coalesce(a."IsExpirationDateRequired", false) AS "IsExpirationDateRequired",
         coalesce(a."IsIdentifierRequired", false) AS "IsIdentifierRequired", coalesce(a."IsServiceDateRequired", false) AS "IsServiceDateRequired",
         a."Name" AS "ItemAccountName", i."Item_Description" AS "ItemDescription", m."Name" AS "ItemMakerName",
         t."Quantity" - t."QuantityReceived" AS "QuantityRemainingToReceive", t."Quantity" - t."QuantitySent" AS "QuantityRemainingToSend",
-        t."Quantity" * t."Price" - t."Discount" AS "Total"
+        t."Quantity" * t."Price" - t."Discount" AS "Total", o."Supplier_ID" AS "SupplierId"
     FROM stockroom."StockRequisitionItem" t LEFT JOIN "Item" i ON i."Item_ID" = t."ItemId"
         LEFT JOIN "ItemAccount" a ON a."Id" = t."ItemAccountId" LEFT JOIN "ItemMaker" m ON m."Id" = t."ItemMakerId"
+        LEFT JOIN "PurchaseRequestOrderItem" poi ON poi."Id" = t."PurchaseRequestOrderItemId"
+        LEFT JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = poi."PurchaseRequestOrderId"
 $q$ $f$;
 
 CREATE FUNCTION stockroom."StockRequisitionItem_Get"("Id" integer, OUT "Rows" refcursor)

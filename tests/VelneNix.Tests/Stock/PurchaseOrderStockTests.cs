@@ -114,6 +114,7 @@ namespace VelneNix.Tests.Stock
                 var history = SlStockAuditTrailCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 10, OrderBy = "Id" },
                     SlStockAuditTrailCollection.Filter.ByItemLocationAndAccount, null, null, null, null, null, stock.Bolts.Id, stock.Location.Id, null);
                 Assert.Equal(new[] { (Event.PurchaseOrderReceiving, 10m, 10m), (Event.PurchaseOrderReturn, 3m, 7m) }, history.Select(e => (e.Event, e.Quantity, e.TotalQuantity)));
+                Assert.All(new SlStockRequisition(history.First().StockRequisitionId.Value).GetRequisitionItems(true), line => Assert.Equal(order.SupplierId, line.SupplierId));
                 var log = new StockQueueDocumentTransactionLogCollection();
                 log.Load();
                 Assert.Equal(2, log.Count(entry => history.Any(e => e.StockRequisitionId == entry.ObjectId) && entry.IsValid));

@@ -362,6 +362,9 @@ namespace VelneNix.Tests.Stock
                 Assert.True(instance.Load());
                 Assert.Equal(batch.LocationSectionId, instance.LocationSectionId);
             }
+            var trail = SlStockRequisitionAuditTrailCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 50 },
+                SlStockRequisitionAuditTrailCollection.Filter.ByStockRequisitionAndDistribution, requisition.Id).Where(e => e.EventOrder == 1);
+            Assert.Equal(details.Select(d => (d.StockItemInstanceInfoId, d.Identifier)).OrderBy(d => d), trail.Select(e => (e.ItemInstanceInfoId ?? 0, e.Identifier)));
         }
     }
 }
