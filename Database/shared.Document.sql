@@ -17,9 +17,15 @@ CREATE TABLE shared."Document" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION shared."Document_Get"("Id" integer) RETURNS SETOF shared."Document"
+-- A document with its file name's extension as Path.GetExtension gives it (".pdf"; empty when the name has
+-- none), which 001's Document reads (Extension): the query every procedure below reads through.
+CREATE FUNCTION shared."Document_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$SELECT d.*, CASE WHEN d."Name" IS NOT NULL THEN coalesce(substring(d."Name" from '\.[^./\\]+$'), '') END AS "Extension"
+        FROM shared."Document" d$q$ $f$;
+
+CREATE FUNCTION shared."Document_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."Document" t WHERE t."Id" = "Document_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"(shared."Document_Select"() || ' WHERE d."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 -- 009's ShDocument stores a document without the link, guid and object type that 001's Document
@@ -50,14 +56,14 @@ $$;
 CREATE FUNCTION shared."Document_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"('SELECT d.* FROM shared."Document" d',
+    SELECT * FROM "OpenPage"(shared."Document_Select"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 CREATE FUNCTION shared."Document_GetByObject"("Object" integer, "ObjectId" integer, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"('SELECT d.* FROM shared."Document" d WHERE (($1->>''Object'')::integer IS NULL OR d."Object" = ($1->>''Object'')::integer) AND (($1->>''ObjectId'')::integer IS NULL OR d."ObjectId" = ($1->>''ObjectId'')::integer)',
+    SELECT * FROM "OpenPage"(shared."Document_Select"() || ' WHERE (($1->>''Object'')::integer IS NULL OR d."Object" = ($1->>''Object'')::integer) AND (($1->>''ObjectId'')::integer IS NULL OR d."ObjectId" = ($1->>''ObjectId'')::integer)',
         jsonb_build_object('Object', "Object", 'ObjectId', "ObjectId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
@@ -68,7 +74,7 @@ CREATE FUNCTION shared."Document_GetBySearchParameters"("PageNumber" integer, "R
     "OrderDirection" integer DEFAULT 1, "ObjectId" integer DEFAULT NULL, "Name" varchar DEFAULT NULL, "IsAttached" boolean DEFAULT NULL,
     "Object" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"($q$SELECT * FROM shared."Document" d WHERE NOT d."IsArchived" AND d."ObjectId" = ($1->>'ObjectId')::integer
+    SELECT * FROM "OpenPage"(shared."Document_Select"() || $q$ WHERE NOT d."IsArchived" AND d."ObjectId" = ($1->>'ObjectId')::integer
             AND d."Object" = ($1->>'Object')::integer AND d."Name" = $1->>'Name' AND ($1->>'IsAttached' IS NULL OR d."IsAttached" = ($1->>'IsAttached')::boolean)$q$,
         jsonb_build_object('ObjectId', "ObjectId", 'Name', "Name", 'IsAttached', "IsAttached", 'Object', "Object"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;

@@ -116,6 +116,7 @@ namespace VelneNix.Tests.NotificationsAndReports
         {
             var spend = new Spend();
             var code = spend.World.Code;
+            Assert.Equal(SlChargeTo.ValidationResult.Success, new SlChargeTo { Name = "Fuel " + code, CompanyId = spend.World.Company.Id, IsActive = true }.Create(out _));
             using (Purchasing.As(spend.World.Admin))
             {
                 var users = SlQvReportUserExpenditureCollection.Load(new SlObjectCollectionDescriptor { OrderBy = SlQvReportUserExpenditureCollection.ORDER_BY_FIRSTNAME },
@@ -131,6 +132,11 @@ namespace VelneNix.Tests.NotificationsAndReports
                     SlQvReportSupplierExpenditureCollection.Filter.BySearchParametersForExpenditureAndInvoiced, spend.World.Company.Id, null);
                 Assert.Equal(new[] { ("Bolt " + code, 0m, 0m, 100m), ("Supplier " + code, 120m, 30m, 0m) },
                     suppliers.Select(s => (s.SupplierName, s.MonthlyExpenditure01, s.MonthlyInvoiced01, s.MonthlyExpenditure02)));
+
+                // A chargeto's row names it with its company's code.
+                var chargeTos = SlQvReportChargeToExpenditureCollection.Load(new SlObjectCollectionDescriptor(),
+                    SlQvReportChargeToExpenditureCollection.Filter.BySearchParameters, "Fuel " + code, null, null, null, null, null, false);
+                Assert.Equal(new[] { $"Fuel {code} ({spend.World.Company.Code})" }, chargeTos.Select(c => c.GraphLabel));
 
                 // Each order with the invoices against it, what is invoiced and what is not.
                 var invoicing = new QvReportOrdersInvoiceStatusCollection(QvReportOrdersInvoiceStatusCollection.Filter.BySearchParameters,
