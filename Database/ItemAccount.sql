@@ -86,10 +86,13 @@ CREATE FUNCTION "ItemAccount_GetAllValid"("PageNumber" integer, "RowsPerPage" in
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$ SELECT * FROM "ItemAccount_Page"($1, $2, $3, $4, true, NULL) $$;
 
--- The accounts whose ids are in a comma-separated list (ByIdCollection).
+-- The accounts whose ids are in a comma-separated list (ByIdCollection), each with its depth in the
+-- tree (Level: how many parents it has above it).
 CREATE FUNCTION "ItemAccount_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"('SELECT t.* FROM "ItemAccount" t WHERE t."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
+    SELECT * FROM "OpenPage"('SELECT t.*, (WITH RECURSIVE up AS (SELECT t."ParentId" AS "Id", 0 AS "Level" UNION ALL
+            SELECT a."ParentId", up."Level" + 1 FROM "ItemAccount" a JOIN up ON a."Id" = up."Id") SELECT max("Level") FROM up) AS "Level"
+        FROM "ItemAccount" t WHERE t."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
         jsonb_build_object('IdCollection', "IdCollection"))
 $$;

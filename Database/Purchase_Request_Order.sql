@@ -93,16 +93,17 @@ CREATE TABLE "Purchase_Request_Order" (
 
 -- The orders, with what an order shows beside its own columns (currency symbol, total in the base
 -- currency, the names with codes of its company, department, parent department and supplier, its
--- punch-out reference: the order-level PunchOut reference of object 23, the order): the query the
--- procedures below page through OpenPage (by the column asked for, else their own order). The
--- lists pick their orders by id (= ANY), which keeps the order of rows tied on the column asked for.
+-- punch-out reference: the order-level PunchOut reference of object 23, the order; its supplier's
+-- invoice template identifier): the query the procedures below page through OpenPage (by the column
+-- asked for, else their own order). The lists pick their orders by id (= ANY), which keeps the order of rows tied on the column asked for.
 CREATE FUNCTION "Purchase_Request_Order_Select"() RETURNS text
 LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT o.*, cu."Symbol" AS "OrderCurrencySymbol",
             CASE WHEN o."Currency_Conv_Rate" <> 0 THEN round(o."Order_total" / o."Currency_Conv_Rate", 2) ELSE o."Order_total" END AS "Order_total_base_currency",
             concat_ws('' - '', co."Code", co."Name") AS "CompanyNameCode", d."Code" AS "Department_Code",
             concat_ws('' - '', d."Code", d."Name") AS "DepartmentNameCode", concat_ws('' - '', pd."Code", pd."Name") AS "MasterDepartmentNameCode",
             concat_ws('' - '', s."Code", s."Name") AS "SupplierNameCode", concat_ws('' - '', s."Code", co."Code") AS "SupplierCodeCompanyCode",
-            x."ExternalRef" IS NOT NULL AS "FromPunchOut", x."ExternalRef" AS "PunchOutExternalReference"
+            x."ExternalRef" IS NOT NULL AS "FromPunchOut", x."ExternalRef" AS "PunchOutExternalReference",
+            s."SupplierInvoiceTemplateIdentifier"
         FROM "Purchase_Request_Order" o
         LEFT JOIN "Currency" cu ON cu."Id" = o."OrderCurrencyId"
         LEFT JOIN "Company" co ON co."Id" = o."Company_ID"

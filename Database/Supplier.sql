@@ -87,16 +87,17 @@ LANGUAGE sql AS $$
 $$;
 
 -- Suppliers with the names their entity reads beside the row: who asked for them (RequestByEmail,
--- the creator), authorised and rejected them, their currency and terms. PL/pgSQL: those tables
--- may load after this file.
+-- the creator), authorised and rejected them, their currency, terms and general ledger code.
+-- PL/pgSQL: those tables may load after this file.
 CREATE FUNCTION "Supplier_Select"() RETURNS text
 LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*, c."User_EmailId" AS "RequestByEmail",
             concat_ws('' '', a."User_FirstName", a."User_LastName") AS "AuthorizedByName", a."User_EmailId" AS "AuthorizedByEmail",
             concat_ws('' '', r."User_FirstName", r."User_LastName") AS "RejectedByName", r."User_EmailId" AS "RejectedByEmail",
-            cu."Name" AS "CurrencyName", te."Name" AS "TermName"
+            cu."Name" AS "CurrencyName", te."Name" AS "TermName", gl."Code" AS "GeneralLedgerCode"
         FROM "Supplier" t LEFT JOIN "User_Master" c ON c."User_Id" = t."CreatedBy"
             LEFT JOIN "User_Master" a ON a."User_Id" = t."AuthorizedBy" LEFT JOIN "User_Master" r ON r."User_Id" = t."RejectedBy"
-            LEFT JOIN "Currency" cu ON cu."Id" = t."CurrencyId" LEFT JOIN "Term" te ON te."Id" = t."TermId"' $f$;
+            LEFT JOIN "Currency" cu ON cu."Id" = t."CurrencyId" LEFT JOIN "Term" te ON te."Id" = t."TermId"
+            LEFT JOIN "GeneralLedger" gl ON gl."Id" = t."GeneralLedgerId"' $f$;
 
 CREATE FUNCTION "Supplier_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$

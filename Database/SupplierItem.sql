@@ -37,15 +37,16 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
--- A supplier item with the names its entity reads beside the row (item, supplier, tax).
+-- A supplier item with the names its entity reads beside the row (item, supplier, tax, general ledger
+-- code).
 CREATE FUNCTION "SupplierItem_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 #variable_conflict use_variable
 BEGIN
     OPEN "Rows" FOR SELECT t.*, i."Item_Name" AS "ItemName", s."Name" AS "SupplierName",
-            s."Name" || coalesce(' (' || s."Code" || ')', '') AS "SupplierNameCode", x."Code" AS "TaxCode"
+            s."Name" || coalesce(' (' || s."Code" || ')', '') AS "SupplierNameCode", x."Code" AS "TaxCode", gl."Code" AS "GLCodeName"
         FROM "SupplierItem" t JOIN "Item" i ON i."Item_ID" = t."ItemId" JOIN "Supplier" s ON s."Id" = t."SupplierId"
-            LEFT JOIN "Tax" x ON x."Id" = t."TaxId"
+            LEFT JOIN "Tax" x ON x."Id" = t."TaxId" LEFT JOIN "GeneralLedger" gl ON gl."Id" = t."GeneralLedgerId"
         WHERE t."Id" = "Id";
 END
 $$;
@@ -54,9 +55,9 @@ $$;
 -- deleted, a page of them in the order asked for (by code by default).
 CREATE FUNCTION "SupplierItem_Select"() RETURNS text
 LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*, i."Item_Name" AS "ItemName", s."Name" AS "SupplierName",
-            s."Name" || coalesce('' ('' || s."Code" || '')'', '''') AS "SupplierNameCode", x."Code" AS "TaxCode"
+            s."Name" || coalesce('' ('' || s."Code" || '')'', '''') AS "SupplierNameCode", x."Code" AS "TaxCode", gl."Code" AS "GLCodeName"
         FROM "SupplierItem" t JOIN "Item" i ON i."Item_ID" = t."ItemId" JOIN "Supplier" s ON s."Id" = t."SupplierId"
-            LEFT JOIN "Tax" x ON x."Id" = t."TaxId"
+            LEFT JOIN "Tax" x ON x."Id" = t."TaxId" LEFT JOIN "GeneralLedger" gl ON gl."Id" = t."GeneralLedgerId"
         WHERE t."ItemId" = coalesce(($1->>''ItemId'')::integer, t."ItemId") AND t."SupplierId" = coalesce(($1->>''SupplierId'')::integer, t."SupplierId") AND NOT (($1->>''OnlyValid'')::boolean AND t."IsDeleted")' $f$;
 
 CREATE FUNCTION "SupplierItem_GetByItem"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,

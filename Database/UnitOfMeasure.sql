@@ -43,12 +43,14 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
--- The units whose ids are in a comma-separated list, each with the base unit of its type.
+-- The units whose ids are in a comma-separated list, each with the base unit of its type and the
+-- type's name.
 CREATE FUNCTION "UnitOfMeasure_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"('SELECT t.*, coalesce(b."Id", t."Id") AS "BaseUnitOfMeasureId", coalesce(b."Symbol", t."Symbol") AS "BaseUnitOfMeasureSymbol"
-        FROM "UnitOfMeasure" t LEFT JOIN LATERAL (SELECT u."Id", u."Symbol" FROM "UnitOfMeasure" u
+    SELECT * FROM "OpenPage"('SELECT t.*, coalesce(b."Id", t."Id") AS "BaseUnitOfMeasureId", coalesce(b."Symbol", t."Symbol") AS "BaseUnitOfMeasureSymbol",
+            ty."Name" AS "TypeName"
+        FROM "UnitOfMeasure" t LEFT JOIN "UnitOfMeasureType" ty ON ty."Id" = t."Type" LEFT JOIN LATERAL (SELECT u."Id", u."Symbol" FROM "UnitOfMeasure" u
             WHERE u."Type" = t."Type" AND u."IsBaseUnitOfMeasure" AND NOT u."IsDeleted" ORDER BY u."Id" LIMIT 1) b ON true
         WHERE t."Id" = ANY (string_to_array(($1->>''IdCollection'')::varchar, '','')::integer[])',
         jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")

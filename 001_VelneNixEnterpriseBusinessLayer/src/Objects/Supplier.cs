@@ -16,6 +16,7 @@ using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.BusinessLayer.Entities.Metadata;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.StorageManagers.Enums;
+using VelneNix.Shared.WebCommon.Extensions;
 
 namespace VelneNix.Enterprise.BusinessLayer.Objects
 {
@@ -58,8 +59,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private string authorizedByName;
         [Column("AuthorizedDate")]
         private DateTime? authorizedDate;
-        [VirtualColumn("ClassificationName")]
-        private string classificationName;
         [Column("Code")]
         private string code;
         [VirtualColumn("CodeByAllCompany")]
@@ -267,7 +266,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             set { authorizedDate = value; }
         }
 
-        public string ClassificationName => classificationName;
+        /// <summary>
+        /// The federal sunshine reporting classification as its localized text.
+        /// </summary>
+        public string ClassificationName => federalSunshineReportingClasification.ToLocalizedString();
 
         public string Code
         {

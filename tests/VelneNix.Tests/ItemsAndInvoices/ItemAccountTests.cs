@@ -35,6 +35,8 @@ namespace VelneNix.Tests.ItemsAndInvoices
             var tools = NewAccount(Buyers.Unique("Tools"));
             var drills = NewAccount(Buyers.Unique("Drills"), tools.Id);
             Assert.Equal(new[] { (tools.Name, 0, (string)null), ("--- " + drills.Name, 1, tools.Name) }, Listed(tools.Id, drills.Id));
+            Assert.Equal(new[] { "--- " + drills.Name }, SlItemAccountCollection.Load(new SlObjectCollectionDescriptor(),
+                SlItemAccountCollection.Filter.ByIdCollection, drills.Id.ToString()).Select(a => a.NameWithLevelIndentation));
 
             var loaded = new SlItemAccount(drills.Id);
             Assert.True(loaded.Load());
