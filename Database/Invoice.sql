@@ -128,7 +128,8 @@ $$;
 
 -- qvInvoiceExportWithItem (001's QvInvoiceExportWithItem), filter ByAuthorizedAndSearchParameters: a row
 -- per line of the invoices an export selects, with the invoice's supplier, company, currency and purchase
--- order; for an active user (UserId). Each filter that is not null narrows the rows: invoice number,
+-- order, who keyed, forwarded, authorised, rejected and posted it and when, who requested the order and
+-- when its line was last received; for an active user (UserId). Each filter that is not null narrows the rows: invoice number,
 -- supplier, company name, department, charge-to, general ledger and tax code as parts of the text,
 -- purchase order number, invoice date range, approval status (Status), posted status and notes.
 CREATE FUNCTION "qvInvoiceExportWithItem_GetByAuthorizedAndSearchParameters"("PageNumber" integer,
@@ -147,21 +148,30 @@ LANGUAGE sql AS $$
             s."ContactName" AS "Supplier_Contact_Name", s."ContactEmail" AS "Supplier_Contact_Email",
             s."ContactPhone" AS "Supplier_Contact_Phone", s."Comment" AS "Supplier_Comment",
             s."FederalSunshineReportingClasification" AS "FSRC", d."Name" AS "Department_Name", d."Code" AS "Department_Code",
+            d."Location" AS "Department_Location",
             o."Delivery_Name", o."Delivery_Address", o."Delivery_Phone", c."Code" AS "Company_Code", c."Name" AS "Company_Name",
-            c."Address" AS "Company_Address", c."Phone" AS "Company_Phone", c."Email" AS "Company_Email",
+            c."Address" AS "Company_Address", c."Phone" AS "Company_Phone", c."Email" AS "Company_Email", c."StartOfFinancialYear",
             ct."Name" AS "Charge_Name", ct."Description" AS "ChargeDescription", ct."Name" AS "Item_ChargeToName",
             i."ReceiptDate", i."DueDate", i."PostingDate", ii."PurchaseOrderNumber" AS "Po_No", i."ApprovalStatus",
-            i."PostedStatus", tx."Code" AS "TaxCode", ii."TaxRate", gl."Code" AS "GeneralLedgerCode",
+            i."PostedStatus", tx."Code" AS "TaxCode", tx."Description" AS "TaxDescription", tx."TaxCodeForSage", ii."TaxRate", gl."Code" AS "GeneralLedgerCode",
             gl."Description" AS "GeneralLedgerDescription", ii."Code", ii."Description", ii."Price", ii."Quantity",
             ii."UnitOfMeasure", ii."Discount", round(ii."Quantity" * ii."Price" * (1 - ii."Discount" / 100), 2) AS "Total",
             i."JobCostCode", i."Notes", i."CreatedOn", i."CreatedOn" AS "DateAdded",
             trim(cb."User_FirstName" || '' '' || coalesce(cb."User_LastName", '''')) AS "CreatedByFullName",
             trim(ab."User_FirstName" || '' '' || coalesce(ab."User_LastName", '''')) AS "AuthorizedByFullName",
             trim(pb."User_FirstName" || '' '' || coalesce(pb."User_LastName", '''')) AS "PostedByFullName",
+            trim(fw."User_FirstName" || '' '' || coalesce(fw."User_LastName", '''')) AS "ForwardedToFullName",
+            trim(rb."User_FirstName" || '' '' || coalesce(rb."User_LastName", '''')) AS "RejectedByFullName",
+            cb."User_EmailId" AS "CreatedByEmail", ab."User_EmailId" AS "AuthorizedByEmail", pb."User_EmailId" AS "PostedByEmail",
+            fw."User_EmailId" AS "ForwardedToEmail", rb."User_EmailId" AS "RejectedByEmail", i."AuthorizedDate", i."ForwardedDate", i."RejectedDate",
+            trim(o."Requested_First_Name" || '' '' || coalesce(o."Requested_Last_Name", '''')) AS "OrderRequestedByFullName",
+            o."Requested_Date" AS "OrderRequestedDate",
             oi."Code" AS "OrderItemCode", oi."Description" AS "OrderItemDescription", oi."Quantity" AS "OrderItemQty",
             oi."QuantityReceived" AS "OrderItemQtyReceived", oi."UnitOfMeasure" AS "OrderItemUnitOfMeasure",
             oi."Price" AS "OrderItemPrice", oi."Discount" AS "OrderItemDiscount",
-            round(oi."Quantity" * oi."Price" * (1 - oi."Discount" / 100), 2) AS "OrderItemTotal"
+            round(oi."Quantity" * oi."Price" * (1 - oi."Discount" / 100), 2) AS "OrderItemTotal",
+            (SELECT max(r."ActionDate") FROM "PurchaseOrderReceiving" r JOIN "PurchaseOrderReceivingDetails" rd ON rd."PurchaseOrderReceivingId" = r."Id"
+                WHERE rd."PurchaseRequestOrderItemId" = oi."Id" AND r."ActionType" = 1) AS "OrderItemLastReceivedDate"
         FROM "Invoice" i
         JOIN "InvoiceItem" ii ON ii."InvoiceId" = i."Id"
         LEFT JOIN "Company" c ON c."Id" = i."CompanyId"
@@ -177,6 +187,8 @@ LANGUAGE sql AS $$
         LEFT JOIN "User_Master" cb ON cb."User_Id" = i."CreatedBy"
         LEFT JOIN "User_Master" ab ON ab."User_Id" = i."AuthorizedBy"
         LEFT JOIN "User_Master" pb ON pb."User_Id" = i."PostedBy"
+        LEFT JOIN "User_Master" fw ON fw."User_Id" = i."ForwardedTo"
+        LEFT JOIN "User_Master" rb ON rb."User_Id" = i."RejectedBy"
         WHERE NOT i."IsDeleted"
             AND EXISTS (SELECT 1 FROM "User_Master" u WHERE u."User_Id" = ($1->>''UserId'')::integer AND u."User_IsActive" AND NOT u."IsDeleted")
             AND (($1->>''InvoiceNumber'') IS NULL OR i."Number" ILIKE ''%'' || ($1->>''InvoiceNumber'') || ''%'')

@@ -94,6 +94,12 @@ namespace VelneNix.Tests.ItemsAndInvoices
             var approved = Stored(invoice.Id);
             Assert.Equal((SlInvoiceWithoutPO.StatusApproval.Approved, approver.FullName), (approved.ApprovalStatus, approved.AuthorizedByFullName));
             Assert.Equal(new[] { "Checked against the delivery" }, approved.GetStatusComments(reload: true).Select(c => c.Comment));
+            // The export's lines show who keyed, was asked to approve and authorised the invoice.
+            var exported = SlQvInvoiceExportWithItemCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 },
+                SlQvInvoiceExportWithItemCollection.Filter.ByAuthorizedAndSearchParameters, approver.Id, invoice.Number, null, null, null, null,
+                SlInvoiceWithoutPO.StatusApproval.Approved, null, null, null, null, company.Name, null, null);
+            Assert.Equal(new[] { ("Cable", clerk.Email, approver.FullName, approver.Email), ("Plug", clerk.Email, approver.FullName, approver.Email) },
+                exported.Select(l => (l.ItemDescription, l.CreatedByEmail, l.ForwardedToFullName, l.AuthorizedByEmail)));
             string[] Found(SlInvoiceWithoutPO.StatusApproval status, string documentName = null, bool? documentAttached = null) =>
                 SlQvInvoiceCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 },
                 SlQvInvoiceCollection.Filter.BySearchParameters, invoice.Number, supplier.Name, null, null, null, approver.Id, (int)status, null, null, null, null,
