@@ -115,12 +115,16 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
         t."Status", t."RequestedDate", t."AuthorizedDate", t."RejectedDate", t."CancelledDate", t."RequestedDate" AS "CreatedOn",
         d."Name" AS "DepartmentName", d."Code" AS "DepartmentCode", c."Name" AS "CompanyName", c."Code" AS "CompanyCode",
         concat_ws(' ', rq."User_FirstName", rq."User_LastName") AS "RequestedByFullName",
-        concat_ws(' ', rq."User_FirstName", rq."User_LastName") AS "CreatedByName"
+        concat_ws(' ', rq."User_FirstName", rq."User_LastName") AS "CreatedByName",
+        md."EventDate" AS "ModifiedOn", md."ModifiedByName"
     FROM "WorksOrder" t
         LEFT JOIN "Department" d ON d."Id" = t."DepartmentId"
         LEFT JOIN "Company" c ON c."Id" = d."CompanyId"
         LEFT JOIN "DeliveryLocation" dl ON dl."Id" = t."DeliveryLocationId"
         LEFT JOIN "User_Master" rq ON rq."User_Id" = t."RequestedById"
+        LEFT JOIN LATERAL (SELECT a."EventDate", concat_ws(' ', mu."User_FirstName", mu."User_LastName") AS "ModifiedByName"
+            FROM shared."WorksOrderAuditTrail" a LEFT JOIN "User_Master" mu ON mu."User_Id" = a."UserId"
+            WHERE a."WorksOrderId" = t."Id" AND a."EventId" = 2 ORDER BY a."EventDate" DESC, a."Id" DESC LIMIT 1) md ON true
 $q$ $f$;
 
 CREATE FUNCTION "qvWorksOrder_GetBySearchParameters"("UserId" integer, "WONO" text, "RequestedById" integer, "DepartmentId" integer, "CompanyId" integer, "StatusId" integer, "ItemName" text, "ItemComment" text, "RequestedDateFrom" timestamp, "RequestedDateTo" timestamp, "RequestedDeliveryDateFrom" timestamp, "RequestedDeliveryDateTo" timestamp, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,

@@ -25,7 +25,8 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
         i."Item_Name" AS "ItemName", u."Symbol" AS "UnitOfMeasureSymbol",
         concat_ws(' ', rq."User_FirstName", rq."User_LastName") AS "RequestedByFullName",
         concat_ws(' ', rq."User_FirstName", rq."User_LastName") AS "FullName",
-        concat_ws(' / ', d."Name", d."Code", c."Code") AS "DepartmentNameCodeCompanyCode"
+        concat_ws(' / ', d."Name", d."Code", c."Code") AS "DepartmentNameCodeCompanyCode",
+        po."Price", po."PO_No" AS "PurchaseOrderNumber", po."Name" AS "SupplierName"
     FROM "WorksOrderItem" t
         JOIN "WorksOrder" w ON w."Id" = t."WorksOrderId"
         LEFT JOIN "Item" i ON i."Item_ID" = t."ItemId"
@@ -33,6 +34,11 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
         LEFT JOIN "User_Master" rq ON rq."User_Id" = w."RequestedById"
         LEFT JOIN "Department" d ON d."Id" = w."DepartmentId"
         LEFT JOIN "Company" c ON c."Id" = d."CompanyId"
+        LEFT JOIN LATERAL (SELECT oi."Price", o."PO_No", s."Name" FROM "PurchaseRequestOrderItemWorksOrderItem" l
+            JOIN "PurchaseRequestOrderItem" oi ON oi."Id" = l."PurchaseRequestOrderItemId"
+            JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = oi."PurchaseRequestOrderId"
+            LEFT JOIN "Supplier" s ON s."Id" = o."Supplier_ID"
+            WHERE l."WorksOrderItemId" = t."Id" AND l."IsActive" AND NOT l."IsDeleted" ORDER BY l."Id" DESC LIMIT 1) po ON true
 $q$ $f$;
 
 CREATE FUNCTION "WorksOrderItem_Get"("Id" integer, OUT "Rows" refcursor)

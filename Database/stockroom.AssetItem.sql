@@ -56,7 +56,9 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
         ud."Name" AS "UsageDepartmentName", uu."User_Id" AS "UsageUserId", concat_ws(' ', uu."User_FirstName", uu."User_LastName") AS "UsageUserFullName",
         concat_ws(' ', uu."User_FirstName", uu."User_LastName") AS "UserFullName", uud."Name" AS "UserUsageDepartmentName", l."Name" AS "LocationName", l."Address" AS "LocationAddress",
         l."Name" AS "DeliveryLocation_Name", l."Address" AS "DeliveryLocation_Address", ls."Name" AS "LocationSectionName",
-        ii."Id" AS "InstanceId", ii."Identifier", ii."ExpirationDate", ii."ServiceDate", ii."Information", ii."Booked" AS "InstanceBooked"
+        ii."Id" AS "InstanceId", ii."Identifier", ii."ExpirationDate", ii."ServiceDate", ii."Information", ii."Booked" AS "InstanceBooked",
+        uup."Name" AS "UserUsageParentDepartmentName", concat_ws(' ', op."User_FirstName", op."User_LastName") AS "AssetOperator",
+        sd."Id" AS "StockItemDistributionId", sd."StockItemId", coalesce(sd."Quantity", 0) AS "LocationSectionQuantity", coalesce(sd."BookedQuantity", 0) AS "LocationSectionBooked"
     FROM stockroom."AssetItem" t
         LEFT JOIN "SupplierItem" si ON si."Id" = t."SupplierItemId"
         LEFT JOIN "Item" it ON it."Item_ID" = si."ItemId"
@@ -72,6 +74,10 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
         LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId"
         LEFT JOIN stockroom."StockItemInstanceInfo" ii ON ii."Id" = t."AssetItemInstanceInfoId"
         LEFT JOIN stockroom."LocationSection" ls ON ls."Id" = ii."LocationSectionId"
+        LEFT JOIN "Department" uup ON uup."Id" = uud."ParentId"
+        LEFT JOIN "User_Master" op ON op."User_Id" = ii."OperatorUserId"
+        LEFT JOIN LATERAL (SELECT d.* FROM stockroom."StockItemDistributionDetail" dd JOIN stockroom."StockItemDistribution" d ON d."Id" = dd."StockItemDistributionId"
+            WHERE dd."StockItemInstanceInfoId" = ii."Id" AND dd."IsActive" AND NOT dd."IsDeleted" ORDER BY dd."Id" DESC LIMIT 1) sd ON true
 $q$ $f$;
 
 CREATE FUNCTION stockroom."qvAssets_GetBySearchParameters"("UserId" integer, "ProductName" text, "UserName" text, "DepartmentName" text, "LocationName" text, "Identifier" text, "ExpirationDateFrom" timestamp, "ExpirationDateTo" timestamp, "ServiceDateFrom" timestamp, "ServiceDateTo" timestamp, "Information" text, "CategoryId" integer, "Attributes" text, "IncludeArchived" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,

@@ -63,7 +63,9 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
         ii."Id" AS "InstanceId", ii."Identifier", ii."Booked" AS "InstanceBooked", ii."ExpirationDate", ii."ServiceDate",
         concat_ws(' ', uu."User_FirstName", uu."User_LastName") AS "UserFullName", uu."User_Id" AS "UsageUserId",
         (SELECT n."Number" FROM stockroom."FleetItemLicense" n WHERE n."FleetItemId" = t."Id"
-            ORDER BY n."RegistrationDate" DESC NULLS LAST, n."Id" DESC LIMIT 1) AS "LicenseNumber"
+            ORDER BY n."RegistrationDate" DESC NULLS LAST, n."Id" DESC LIMIT 1) AS "LicenseNumber",
+        mi."Mileage" AS "CurrentMileage", mi."UntilDate" AS "CurrentMileageDate",
+        sd."Id" AS "StockItemDistributionId", sd."StockItemId", coalesce(sd."Quantity", 0) AS "LocationSectionQuantity", coalesce(sd."BookedQuantity", 0) AS "LocationSectionBooked"
     FROM stockroom."FleetItem" t
         LEFT JOIN stockroom."AssetItem" a ON a."Id" = t."AssetItemId"
         LEFT JOIN "SupplierItem" si ON si."Id" = a."SupplierItemId"
@@ -79,6 +81,10 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
         LEFT JOIN "DeliveryLocation" l ON l."Id" = a."LocationId"
         LEFT JOIN stockroom."LocationSection" ls ON ls."Id" = t."LocationSectionId"
         LEFT JOIN stockroom."StockItemInstanceInfo" ii ON ii."Id" = a."AssetItemInstanceInfoId"
+        LEFT JOIN LATERAL (SELECT r."Mileage", r."UntilDate" FROM stockroom."FleetItemMileage" r WHERE r."FleetItemId" = t."Id"
+            ORDER BY r."UntilDate" DESC, r."Id" DESC LIMIT 1) mi ON true
+        LEFT JOIN LATERAL (SELECT d.* FROM stockroom."StockItemDistributionDetail" dd JOIN stockroom."StockItemDistribution" d ON d."Id" = dd."StockItemDistributionId"
+            WHERE dd."StockItemInstanceInfoId" = ii."Id" AND dd."IsActive" AND NOT dd."IsDeleted" ORDER BY dd."Id" DESC LIMIT 1) sd ON true
 $q$ $f$;
 
 CREATE FUNCTION stockroom."qvFleets_GetBySearchParameters"("UserId" integer, "ProductName" text, "SupplierName" text, "MakerName" text, "DepartmentName" text, "UserName" text, "LocationName" text, "LocationIndex" text, "Identifier" text, "LicenseNumber" text, "IncludeArchived" boolean, "Attributes" text, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
 using VelneNix.Shared.ServiceLayer.Descriptors;
@@ -28,12 +29,14 @@ namespace VelneNix.Tests.FleetAndShipments
         {
             ActAs(Admin);
             var department = NewDepartment();
-            var (owner, user) = (NewUser("owner"), NewUser("driver"));
+            var team = new Department { Name = Unique("team"), Code = Unique("T"), CompanyId = department.CompanyId, ParentId = department.Id, IsActive = true };
+            Assert.True(team.Save());
+            var (owner, user) = (NewUser("owner"), NewUser("driver", departmentId: team.Id));
             var serial = Unique("SN");
             var asset = new SlAssetItem
             {
                 IsActive = true, DepartmentName = department.Name,
-                AssetItemInstanceInfo = new SlStockItemInstanceInfo { Identifier = serial, Information = "laptop" },
+                AssetItemInstanceInfo = new SlStockItemInstanceInfo { Identifier = serial, Information = "laptop", OperatorUserId = owner.Id },
                 Ownership = new SlAssetOwnership { DepartmentId = department.Id, IsActive = true },
                 Usage = new SlAssetUsage { UserId = user.Id, IsActive = true },
             };
@@ -45,9 +48,11 @@ namespace VelneNix.Tests.FleetAndShipments
             Assert.Equal((department.Id, SlAssetOwnership.OwnershipType.Department), (loaded.Ownership.DepartmentId.Value, loaded.Ownership.Type));
             Assert.Equal((user.Id, serial), (loaded.Usage.UserId.Value, loaded.AssetItemInstanceInfo.Identifier));
 
-            // The assets view finds it by its serial number, with its owner and user.
+            // The assets view finds it by its serial number, with its owner, user (and the parent of the
+            // user's department) and operator.
             var view = Assert.Single(SlQvAssetsCollection.Load(new SlObjectCollectionDescriptor(), Admin.Id, null, null, null, null, serial, null, null, null, null, null, null, null, false));
             Assert.Equal((serial, department.Name, "driver Fleet"), (view.Identifier, view.OwnerDepartmentName, view.UsageUserFullName));
+            Assert.Equal((department.Name, "owner Fleet"), (view.UserUsageParentDepartmentName, view.AssetOperator));
 
             // It is among the assets of the user who uses it.
             var mine = Assert.Single(SlQvAssetsMyCollection.Load(new SlObjectCollectionDescriptor(), user.Id, null, null, null, null, false));

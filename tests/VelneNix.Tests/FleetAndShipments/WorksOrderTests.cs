@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings;
 using VelneNix.Shared.ServiceLayer.Descriptors;
+using VelneNix.Tests.Orders;
 using VelneNix.Tests.Shared;
 using Xunit;
 using static VelneNix.Tests.FleetAndShipments.FleetData;
@@ -118,6 +122,36 @@ namespace VelneNix.Tests.FleetAndShipments
             Assert.Contains(order.Id, Listed(SlWorksOrderCollection.Filter.MyRejected, requester));
             Assert.Contains(order.Id, Listed(SlWorksOrderCollection.Filter.OtherRejected, approver));
             Assert.DoesNotContain(order.Id, Listed(SlWorksOrderCollection.Filter.OtherRejected, requester));
+        }
+
+        [Fact]
+        public void LineOrderedFromASupplierShowsTheOrderItIsOn()
+        {
+            User requester = NewUser("req");
+            ActAs(requester);
+            var works = NewOrder(requester, NewDepartment().Id);
+            var line = Reload(works).GetOrderItems(true).Single(i => i.Comment == "brake pads");
+
+            // A purchase order line covering the works order line, saved with the requesting module on.
+            var modules = ShClientApplicationSettings.Instance.Modules;
+            ShClientApplicationSettings.Instance.Modules = new ShModulesSettings { ModuleVisibility = new List<ShModule> { new ShModule { Name = "Requesting", Visible = true } } };
+            try
+            {
+                var purchasing = new Purchasing();
+                var order = purchasing.Order((4m, 12.5m));
+                order.GetOrderItems().Single().AddWorksOrderItem(new SlPurchaseRequestOrderItemWorksOrderItem { WorksOrderItemId = line.Id, IsActive = true });
+                order = purchasing.Approved(order);
+                Assert.True(order.Load());
+
+                ActAs(requester);
+                var items = Reload(works).GetOrderItems(true).ToDictionary(i => i.Comment);
+                Assert.Equal((order.OrderNumber, purchasing.Supplier.Name, (decimal?)12.5m), (items["brake pads"].PurchaseOrderNumber, items["brake pads"].SupplierName, items["brake pads"].Price));
+                Assert.Equal(((string)null, (string)null, (decimal?)null), (items["oil change"].PurchaseOrderNumber, items["oil change"].SupplierName, items["oil change"].Price));
+            }
+            finally
+            {
+                ShClientApplicationSettings.Instance.Modules = modules;
+            }
         }
     }
 }
