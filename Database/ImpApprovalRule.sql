@@ -20,9 +20,10 @@ CREATE TABLE "ImpApprovalRule" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ImpApprovalRule_Get"("Id" integer) RETURNS SETOF "ImpApprovalRule"
+-- A staged row with IsValid: no error message, as the import lists give it.
+CREATE FUNCTION "ImpApprovalRule_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ImpApprovalRule" t WHERE t."Id" = "ImpApprovalRule_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpApprovalRule" i WHERE i."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "ImpApprovalRule_Insert"(INOUT "Id" integer, "Applicationid" integer, "Approver" varchar, "CompanyCode" varchar, "DepartmentCode" varchar, "DepartmentName" varchar, "ErrorMessage" varchar, "ImpAction" varchar, "IsValidated" boolean, "NextRevisionNumber" varchar, "NumberOfRequiredApprovers" varchar, "ObjectId" integer, "ProcessType" varchar, "RuleName" varchar, "StepNumber" varchar, "StepType" varchar, "Threshold" varchar, OUT "RowsAffected" integer)

@@ -14,9 +14,10 @@ CREATE TABLE "ImpChargeToAccount" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ImpChargeToAccount_Get"("Id" integer) RETURNS SETOF "ImpChargeToAccount"
+-- A staged row with IsValid: no error message, as the import lists give it.
+CREATE FUNCTION "ImpChargeToAccount_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ImpChargeToAccount" t WHERE t."Id" = "ImpChargeToAccount_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpChargeToAccount" i WHERE i."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "ImpChargeToAccount_Insert"(INOUT "Id" integer, "ChargeName" varchar, "CompanyCode" varchar, "CompanyName" varchar, "DeliveryLocationName" varchar, "Description" varchar, "ErrorMessage" varchar, "ImpAction" varchar, "IsActive" varchar, "IsArchive" varchar, "IsValidated" boolean, OUT "RowsAffected" integer)

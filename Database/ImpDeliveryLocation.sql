@@ -15,9 +15,10 @@ CREATE TABLE "ImpDeliveryLocation" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ImpDeliveryLocation_Get"("Id" integer) RETURNS SETOF "ImpDeliveryLocation"
+-- A staged row with IsValid: no error message, as the import lists give it.
+CREATE FUNCTION "ImpDeliveryLocation_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ImpDeliveryLocation" t WHERE t."Id" = "ImpDeliveryLocation_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpDeliveryLocation" i WHERE i."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "ImpDeliveryLocation_Insert"(INOUT "Id" integer, "CompanyCode" varchar, "CompanyName" varchar, "DeliveryLocation_Address" varchar, "DeliveryLocation_Name" varchar, "DeliveryLocation_Phone" varchar, "ErrorMessage" varchar, "ImpAction" varchar, "IsActive" varchar, "IsArchive" varchar, "IsValidated" boolean, "UseSpecialPermission" varchar, OUT "RowsAffected" integer)

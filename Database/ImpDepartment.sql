@@ -30,9 +30,10 @@ CREATE TABLE "ImpDepartment" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ImpDepartment_Get"("Id" integer) RETURNS SETOF "ImpDepartment"
+-- A staged row with IsValid: no error message, as the import lists give it.
+CREATE FUNCTION "ImpDepartment_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ImpDepartment" t WHERE t."Id" = "ImpDepartment_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpDepartment" i WHERE i."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "ImpDepartment_Insert"(INOUT "Id" integer, "Code" varchar, "CompanyCode" varchar, "CurrentFinancialPeriodType" varchar, "ErrorMessage" varchar, "ImpAction" varchar, "IsActive" varchar, "IsArchive" varchar, "IsValidated" boolean, "Limit" varchar, "Location" varchar, "MasterDepartmentCode" varchar, "MasterDepartmentName" varchar, "MonthlyLimit01" varchar, "MonthlyLimit02" varchar, "MonthlyLimit03" varchar, "MonthlyLimit04" varchar, "MonthlyLimit05" varchar, "MonthlyLimit06" varchar, "MonthlyLimit07" varchar, "MonthlyLimit08" varchar, "MonthlyLimit09" varchar, "MonthlyLimit10" varchar, "MonthlyLimit11" varchar, "MonthlyLimit12" varchar, "Name" varchar, "TotalBudgetByMaster" varchar, OUT "RowsAffected" integer)

@@ -14,9 +14,10 @@ CREATE TABLE "ImpGeneralLedger" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ImpGeneralLedger_Get"("Id" integer) RETURNS SETOF "ImpGeneralLedger"
+-- A staged row with IsValid: no error message, as the import lists give it.
+CREATE FUNCTION "ImpGeneralLedger_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ImpGeneralLedger" t WHERE t."Id" = "ImpGeneralLedger_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpGeneralLedger" i WHERE i."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "ImpGeneralLedger_Insert"(INOUT "Id" integer, "Code" varchar, "CompanyCode" varchar, "Description" varchar, "ErrorMessage" varchar, "ImpAction" varchar, "IsActive" varchar, "IsArchive" varchar, "IsValidated" boolean, OUT "RowsAffected" integer)

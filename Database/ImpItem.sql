@@ -24,9 +24,10 @@ CREATE TABLE "ImpItem" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ImpItem_Get"("Id" integer) RETURNS SETOF "ImpItem"
+-- A staged row with IsValid: no error message, as the import lists give it.
+CREATE FUNCTION "ImpItem_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ImpItem" t WHERE t."Id" = "ImpItem_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpItem" i WHERE i."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "ImpItem_Insert"(INOUT "Id" integer, "CategoryCode" varchar, "CompanyCode" varchar, "Description" varchar, "ErrorMessage" varchar, "GeneralLedger" varchar, "ImpItemAction" varchar, "ImpSupplierItemAction" varchar, "IsActive" varchar, "IsArchive" varchar, "IsValidated" boolean, "Maker" varchar, "Name" varchar, "Price" varchar, "RemoveSupplierItem" varchar, "SupplierDefaultCode" varchar, "SupplierItemCode" varchar, "SupplierItemDescription" varchar, "SupplierName" varchar, "Tax" varchar, "UnitOfMeasure" varchar, OUT "RowsAffected" integer)

@@ -8,9 +8,10 @@ CREATE TABLE "ImpOrderBatchActions" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ImpOrderBatchActions_Get"("Id" integer) RETURNS SETOF "ImpOrderBatchActions"
+-- A staged row with IsValid: no error message, as the import lists give it.
+CREATE FUNCTION "ImpOrderBatchActions_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ImpOrderBatchActions" t WHERE t."Id" = "ImpOrderBatchActions_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpOrderBatchActions" i WHERE i."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "ImpOrderBatchActions_Insert"(INOUT "Id" integer, "ErrorMessage" varchar, "IsValidated" boolean, "Number" varchar, "PurchaseRequestOrderId" integer, OUT "RowsAffected" integer)

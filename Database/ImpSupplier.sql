@@ -25,9 +25,10 @@ CREATE TABLE "ImpSupplier" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ImpSupplier_Get"("Id" integer) RETURNS SETOF "ImpSupplier"
+-- A staged row with IsValid: no error message, as the import lists give it.
+CREATE FUNCTION "ImpSupplier_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ImpSupplier" t WHERE t."Id" = "ImpSupplier_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpSupplier" i WHERE i."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "ImpSupplier_Insert"(INOUT "Id" integer, "Address" varchar, "Comment" varchar, "CompanyCode" varchar, "ContactEmail" varchar, "ContactName" varchar, "ContactPhone" varchar, "CurrencyThreeLetterCode" varchar, "Email" varchar, "ErrorMessage" varchar, "GeneralLedgerCode" varchar, "ImpAction" varchar, "ImpSupplierCodeByCompanyAction" varchar, "IsActive" varchar, "IsArchive" varchar, "IsValidated" boolean, "Name" varchar, "Phone" varchar, "RemoveSupplierCodeByCompany" varchar, "SupplierCode" varchar, "SupplierCodeByCompany" varchar, "TermName" varchar, OUT "RowsAffected" integer)

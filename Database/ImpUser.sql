@@ -20,9 +20,11 @@ CREATE TABLE "ImpUser" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ImpUser_Get"("Id" integer) RETURNS SETOF "ImpUser"
+-- A staged row with IsValid (no error message, as the import lists give it) and its department's code and name.
+CREATE FUNCTION "ImpUser_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ImpUser" t WHERE t."Id" = "ImpUser_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid", d."Code" AS "DepartmentCode", d."Name" AS "DepartmentName"
+            FROM "ImpUser" i LEFT JOIN "Department" d ON d."Id" = i."DepartmentId" WHERE i."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "ImpUser_Insert"(INOUT "Id" integer, "Comment" varchar, "CompanyCode" varchar, "DepartmentId" integer, "Email" varchar, "ErrorMessage" varchar, "FirstName" varchar, "Group" varchar, "GroupId" integer, "ImpAction" varchar, "IsValidated" boolean, "LastName" varchar, "Location" varchar, "LowerLimit" varchar, "PeriodicLimit" varchar, "Phone" varchar, "TransactionLimit" varchar, OUT "RowsAffected" integer)

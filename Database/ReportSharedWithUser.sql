@@ -10,9 +10,14 @@ CREATE TABLE "ReportSharedWithUser" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ReportSharedWithUser_Get"("Id" integer) RETURNS SETOF "ReportSharedWithUser"
+-- A sharing with the user's full name: the query the procedures of this file read through.
+CREATE FUNCTION "ReportSharedWithUser_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT s.*, trim(concat(u."User_FirstName", '' '', u."User_LastName")) AS "UserFullName"
+    FROM "ReportSharedWithUser" s LEFT JOIN "User_Master" u ON u."User_Id" = s."UserId"' $f$;
+
+CREATE FUNCTION "ReportSharedWithUser_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ReportSharedWithUser" t WHERE t."Id" = "ReportSharedWithUser_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"("ReportSharedWithUser_Select"() || ' WHERE s."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "ReportSharedWithUser_Insert"(INOUT "Id" integer, "ReportId" integer, "UserId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -39,7 +44,7 @@ $$;
 CREATE FUNCTION "ReportSharedWithUser_GetByReport"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "ReportID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"('SELECT * FROM (SELECT s.*, trim(concat(u."User_FirstName", '' '', u."User_LastName")) AS "UserFullName" FROM "ReportSharedWithUser" s LEFT JOIN "User_Master" u ON u."User_Id" = s."UserId") q WHERE ($1->>''ReportId'')::integer IS NULL OR "ReportId" = ($1->>''ReportId'')::integer',
+    SELECT * FROM "OpenPage"('SELECT * FROM (' || "ReportSharedWithUser_Select"() || ') q WHERE ($1->>''ReportId'')::integer IS NULL OR "ReportId" = ($1->>''ReportId'')::integer',
         jsonb_build_object('ReportId', "ReportID"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"UserFullName"', "ThenBy" => '"Id"')
 $$;
 

@@ -16,9 +16,11 @@ CREATE TABLE shared."AttributeValue" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION shared."AttributeValue_Get"("Id" integer) RETURNS SETOF shared."AttributeValue"
+-- A value with its definition's DataType and ReferenceType, as the lists below give it.
+CREATE FUNCTION shared."AttributeValue_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."AttributeValue" t WHERE t."Id" = "AttributeValue_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT v.*, d."DataType", d."ReferenceType" FROM shared."AttributeValue" v
+            JOIN shared."AttributeDefinition" d ON d."Id" = v."AttributeDefinitionId" WHERE v."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION shared."AttributeValue_Insert"(INOUT "Id" integer, "AttributeDefinitionId" integer, "ContainerId" integer, "ContainerType" varchar, "Value" varchar, "DateValue" timestamp, "DisplayName" varchar, "Index" integer, "ExportValue" varchar, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)

@@ -7,9 +7,11 @@ CREATE TABLE shared."JobExecutionHistoryDetail" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION shared."JobExecutionHistoryDetail_Get"("Id" integer) RETURNS SETOF shared."JobExecutionHistoryDetail"
+-- A run's parameter value with the Type, Name, IsRef and IsOut of the job definition parameter it is for.
+CREATE FUNCTION shared."JobExecutionHistoryDetail_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM shared."JobExecutionHistoryDetail" t WHERE t."Id" = "JobExecutionHistoryDetail_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT h.*, p."Type", p."Name", p."IsRef", p."IsOut" FROM shared."JobExecutionHistoryDetail" h
+            LEFT JOIN shared."JobDefinitionParameters" p ON p."Id" = h."JobDefinitionParametersId" WHERE h."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION shared."JobExecutionHistoryDetail_Insert"(INOUT "Id" integer, "JobExecutionHistoryId" integer, "JobDefinitionParametersId" integer, "Value" varchar, OUT "RowsAffected" integer)

@@ -58,6 +58,9 @@ namespace VelneNix.Tests.NotificationsAndReports
                     Assert.Equal(new[] { ("CompanyId", "3") }, stored.GetReportFilters(reload: true).Select(f => (f.FilterPropertyName, f.DefaultValue)));
                     var shared = stored.GetReportSharedWithUsers(reload: true).ToList();
                     Assert.Equal(new[] { "Ann Lee" }, shared.Select(s => s.UserFullName));
+                    var sharing = new SlReportSharedWithUser(shared[0].Id);
+                    Assert.True(sharing.Load());
+                    Assert.Equal("Ann Lee", sharing.UserFullName);
                     stored.RemoveReportSharedWithUsers(shared[0]);
                     Assert.Empty(stored.GetReportSharedWithUsers());
 

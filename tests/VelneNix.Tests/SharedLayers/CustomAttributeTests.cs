@@ -13,6 +13,7 @@ using VelneNix.Shared.BusinessLayer.Formatting.Managers;
 using VelneNix.Shared.BusinessLayer.Logging;
 using VelneNix.Shared.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.User.Managers;
+using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Tests.Shared;
 using Xunit;
 
@@ -96,6 +97,9 @@ namespace VelneNix.Tests.SharedLayers
             {
                 Assert.Equal(sample.Read, loaded.Attributes.GetAttribute(sample.Type + Suffix).GetValue());
             }
+            var dateValue = new ShSlAttributeValue(loaded.Attributes.GetAttribute("DateTime" + Suffix).Values.Single().Id);
+            Assert.True(dateValue.Load());
+            Assert.Equal("DateTime", dateValue.DataType);
             var otherLoaded = new Item(other.Id);
             otherLoaded.LoadAttributes(true);
             Assert.Equal("red", otherLoaded.Attributes.GetAttribute("String" + Suffix).GetValue());

@@ -5,6 +5,7 @@ using System.Linq;
 using NPOI.XSSF.UserModel;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Localization;
 using VelneNix.Shared.BusinessLayer.Logging;
@@ -81,6 +82,9 @@ namespace VelneNix.Tests.SharedLayers
                 ["4200"] = "Company code NOPE does not exist.; IsActive must be yes or no.",
                 ["4300"] = "Action must be Add or Update.",
             }, Errors());
+            var staged = new ImpGeneralLedgerCollection(ImpGeneralLedgerCollection.Filter.All) { RowsPerPage = -1 };
+            Assert.True(staged.Load());
+            Assert.Equal(new[] { "4000", "4100" }, staged.Select(row => new SlImpGeneralLedger(row.Id)).Where(row => row.Load() && row.IsValid).Select(row => row.Code).OrderBy(code => code));
             Assert.Equal(ImportManager<ImpGeneralLedger>.ValidationResult.Success, manager.ImportValid(out var messages, 1));
             Assert.Empty(messages);
 
