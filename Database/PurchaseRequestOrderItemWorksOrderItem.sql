@@ -8,9 +8,12 @@ CREATE TABLE "PurchaseRequestOrderItemWorksOrderItem" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "PurchaseRequestOrderItemWorksOrderItem_Get"("Id" integer) RETURNS SETOF "PurchaseRequestOrderItemWorksOrderItem"
+-- A link with the order of its line, as the lists below give it.
+CREATE FUNCTION "PurchaseRequestOrderItemWorksOrderItem_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "PurchaseRequestOrderItemWorksOrderItem" t WHERE t."Id" = "PurchaseRequestOrderItemWorksOrderItem_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT l.*, i."PurchaseRequestOrderId" FROM "PurchaseRequestOrderItemWorksOrderItem" l
+            LEFT JOIN "PurchaseRequestOrderItem" i ON i."Id" = l."PurchaseRequestOrderItemId" WHERE l."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION "PurchaseRequestOrderItemWorksOrderItem_Insert"(INOUT "Id" integer, "IsActive" boolean, "IsDeleted" boolean, "PurchaseRequestOrderItemId" integer, "WorksOrderItemId" integer, OUT "RowsAffected" integer)
