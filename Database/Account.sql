@@ -34,9 +34,14 @@ CREATE TABLE "Account" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "Account_Get"("Id" integer) RETURNS SETOF "Account"
-LANGUAGE sql AS $$
-    SELECT * FROM "Account" t WHERE t."Id" = "Account_Get"."Id"
+-- An account with its spend (Account_Spend, in this UTC month for SpendThisPeriod) and its periodic
+-- limit as the periodic budget, as a department's account reads them.
+CREATE FUNCTION "Account_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR SELECT a.*, s."TotalSpend", s."SpendThisPeriod", a."PeriodicLimit" AS "PeriodicBudget"
+        FROM "Account" a, "Account_Spend"(a."Id", (now() AT TIME ZONE 'UTC')::timestamp) s WHERE a."Id" = "Account_Get"."Id";
+END
 $$;
 
 CREATE FUNCTION "Account_Insert"(INOUT "Id" integer, "Name" varchar, "AccountGroup" integer, "IsActive" boolean, "FinancialPeriodType" integer, "StartOfFinancialPeriod" timestamp, "EndOfFinancialPeriod" timestamp, "IsSignOff" boolean, "Limit" numeric, "LowerLimit" numeric, "TransactionLimit" numeric, "PeriodicLimit" numeric, "AllocatedLimit" numeric, "UnallocatedLimit" numeric, "MonthlyLimit01" numeric, "MonthlyLimit02" numeric, "MonthlyLimit03" numeric, "MonthlyLimit04" numeric, "MonthlyLimit05" numeric, "MonthlyLimit06" numeric, "MonthlyLimit07" numeric, "MonthlyLimit08" numeric, "MonthlyLimit09" numeric, "MonthlyLimit10" numeric, "MonthlyLimit11" numeric, "MonthlyLimit12" numeric, "Spend" numeric, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)

@@ -19,9 +19,11 @@ CREATE TABLE "Category" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "Category_Get"("Id" integer) RETURNS SETOF "Category"
-LANGUAGE sql AS $$
-    SELECT * FROM "Category" t WHERE t."Id" = "Category_Get"."Id"
+CREATE FUNCTION "Category_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "Category_Select"() || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION "Category_Insert"(INOUT "Id" integer, "Code" varchar, "Description" varchar, "Guid" uuid, "IsActive" boolean, "IsDeleted" boolean, "IsRootCategory" boolean, "ItemTemplateId" integer, "Name" varchar, "ParentCategoryName" varchar, "ParentId" integer, "TemplateId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -44,12 +46,18 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
+-- The query that Category_Get and the lists below read their rows from.
+CREATE FUNCTION "Category_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'WITH RECURSIVE tree AS (SELECT x."Id", 0 AS "Level" FROM "Category" x WHERE x."ParentId" IS NULL OR x."ParentId" = 0 UNION ALL SELECT x."Id", tree."Level" + 1 FROM "Category" x JOIN tree ON x."ParentId" = tree."Id" WHERE tree."Level" < 100) SELECT t.*, tree."Level", p."Code" AS "ParentCategoryCode" FROM "Category" t LEFT JOIN tree ON tree."Id" = t."Id" LEFT JOIN "Category" p ON p."Id" = t."ParentId"'
+$$;
+
 -- Categories with their level in the tree and parent's code: all, those in use.
 CREATE FUNCTION "Category_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('WITH RECURSIVE tree AS (SELECT x."Id", 0 AS "Level" FROM "Category" x WHERE x."ParentId" IS NULL OR x."ParentId" = 0 UNION ALL SELECT x."Id", tree."Level" + 1 FROM "Category" x JOIN tree ON x."ParentId" = tree."Id" WHERE tree."Level" < 100) SELECT t.*, tree."Level", p."Code" AS "ParentCategoryCode" FROM "Category" t LEFT JOIN tree ON tree."Id" = t."Id" LEFT JOIN "Category" p ON p."Id" = t."ParentId"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Category_Select"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
@@ -58,7 +66,7 @@ CREATE FUNCTION "Category_GetAllValid"("PageNumber" integer, "RowsPerPage" integ
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('WITH RECURSIVE tree AS (SELECT x."Id", 0 AS "Level" FROM "Category" x WHERE x."ParentId" IS NULL OR x."ParentId" = 0 UNION ALL SELECT x."Id", tree."Level" + 1 FROM "Category" x JOIN tree ON x."ParentId" = tree."Id" WHERE tree."Level" < 100) SELECT t.*, tree."Level", p."Code" AS "ParentCategoryCode" FROM "Category" t LEFT JOIN tree ON tree."Id" = t."Id" LEFT JOIN "Category" p ON p."Id" = t."ParentId" WHERE t."IsActive" AND NOT t."IsDeleted"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Category_Select"() || ' WHERE t."IsActive" AND NOT t."IsDeleted"',
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;

@@ -16,9 +16,11 @@ CREATE TABLE "ChargeTo" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ChargeTo_Get"("Id" integer) RETURNS SETOF "ChargeTo"
-LANGUAGE sql AS $$
-    SELECT * FROM "ChargeTo" t WHERE t."Id" = "ChargeTo_Get"."Id"
+CREATE FUNCTION "ChargeTo_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "ChargeTo_Select"() || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION "ChargeTo_Insert"(INOUT "Id" integer, "AccountId" integer, "CompanyId" integer, "DeliveryLocationId" integer, "Description" varchar, "Guid" uuid, "IsActive" boolean, "IsDeleted" boolean, "Name" varchar, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -41,13 +43,19 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
+-- The query that ChargeTo_Get and the lists below read their rows from.
+CREATE FUNCTION "ChargeTo_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'SELECT t.*, c."Name" AS "CompanyName", l."Guid" AS "DeliveryLocationGuid", l."Name" AS "DeliveryLocationName", s."TotalSpend", s."SpendThisPeriod" FROM "ChargeTo" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId" LEFT JOIN LATERAL "Account_Spend"(t."AccountId", (now() AT TIME ZONE ''UTC'')::timestamp) s ON true'
+$$;
+
 -- Charge-to accounts with their company, delivery location and their account's spend (Account_Spend): all, those in use, a company's
 -- by name (archived ones with IncludeArchived).
 CREATE FUNCTION "ChargeTo_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName", l."Guid" AS "DeliveryLocationGuid", l."Name" AS "DeliveryLocationName", s."TotalSpend", s."SpendThisPeriod" FROM "ChargeTo" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId" LEFT JOIN LATERAL "Account_Spend"(t."AccountId", (now() AT TIME ZONE ''UTC'')::timestamp) s ON true',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("ChargeTo_Select"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
@@ -56,7 +64,7 @@ CREATE FUNCTION "ChargeTo_GetAllValid"("PageNumber" integer, "RowsPerPage" integ
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName", l."Guid" AS "DeliveryLocationGuid", l."Name" AS "DeliveryLocationName", s."TotalSpend", s."SpendThisPeriod" FROM "ChargeTo" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId" LEFT JOIN LATERAL "Account_Spend"(t."AccountId", (now() AT TIME ZONE ''UTC'')::timestamp) s ON true WHERE t."IsActive" AND NOT t."IsDeleted"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("ChargeTo_Select"() || ' WHERE t."IsActive" AND NOT t."IsDeleted"',
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
@@ -65,7 +73,7 @@ CREATE FUNCTION "ChargeTo_GetByCompany"("CompanyId" integer, "Name" varchar, "In
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName", l."Guid" AS "DeliveryLocationGuid", l."Name" AS "DeliveryLocationName", s."TotalSpend", s."SpendThisPeriod" FROM "ChargeTo" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId" LEFT JOIN LATERAL "Account_Spend"(t."AccountId", (now() AT TIME ZONE ''UTC'')::timestamp) s ON true WHERE t."CompanyId" = ($1->>''CompanyId'')::integer AND (($1->>''Name'')::varchar IS NULL OR t."Name" ILIKE ''%'' || ($1->>''Name'')::varchar || ''%'') AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("ChargeTo_Select"() || ' WHERE t."CompanyId" = ($1->>''CompanyId'')::integer AND (($1->>''Name'')::varchar IS NULL OR t."Name" ILIKE ''%'' || ($1->>''Name'')::varchar || ''%'') AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")',
         jsonb_build_object('CompanyId', "CompanyId", 'Name', "Name", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;

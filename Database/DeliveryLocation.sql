@@ -23,9 +23,11 @@ CREATE TABLE "DeliveryLocation" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "DeliveryLocation_Get"("Id" integer) RETURNS SETOF "DeliveryLocation"
-LANGUAGE sql AS $$
-    SELECT * FROM "DeliveryLocation" t WHERE t."Id" = "DeliveryLocation_Get"."Id"
+CREATE FUNCTION "DeliveryLocation_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "DeliveryLocation_Select"() || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION "DeliveryLocation_Insert"(INOUT "Id" integer, "Address" varchar, "Code" varchar, "CompanyId" integer, "CustomAddress" varchar, "Guid" uuid, "IsActive" boolean, "IsDefaultStockRoomSupplyLocation" boolean, "IsDeleted" boolean, "IsStorageLocation" boolean, "ManagingDepartmentId" integer, "Name" varchar, "Phone" varchar, "RequiresOutwardApproval" boolean, "Type" integer, "UseSpecialPermission" boolean, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -48,6 +50,12 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
+-- The query that DeliveryLocation_Get and the lists below read their rows from.
+CREATE FUNCTION "DeliveryLocation_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'SELECT t.*, c."Name" AS "CompanyName", t."Address" AS "DeliveryLocationAddress", t."Address" AS "SupplyLocationAddress", m."Name" AS "ManagingDepartmentName" FROM "DeliveryLocation" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "Department" m ON m."Id" = t."ManagingDepartmentId"'
+$$;
+
 -- Delivery locations with their company, managing department and address (as a delivery and a
 -- supply location): all, and those in use
 -- (UserId is who asks).
@@ -55,7 +63,7 @@ CREATE FUNCTION "DeliveryLocation_GetAll"("PageNumber" integer, "RowsPerPage" in
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName", t."Address" AS "DeliveryLocationAddress", t."Address" AS "SupplyLocationAddress", m."Name" AS "ManagingDepartmentName" FROM "DeliveryLocation" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "Department" m ON m."Id" = t."ManagingDepartmentId"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("DeliveryLocation_Select"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
@@ -64,7 +72,7 @@ CREATE FUNCTION "DeliveryLocation_GetAllValid"("UserId" integer, "PageNumber" in
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName", t."Address" AS "DeliveryLocationAddress", t."Address" AS "SupplyLocationAddress", m."Name" AS "ManagingDepartmentName" FROM "DeliveryLocation" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "Department" m ON m."Id" = t."ManagingDepartmentId" WHERE t."IsActive" AND NOT t."IsDeleted"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("DeliveryLocation_Select"() || ' WHERE t."IsActive" AND NOT t."IsDeleted"',
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;

@@ -7,9 +7,11 @@ CREATE TABLE "DepartmentDeliveryLocation" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "DepartmentDeliveryLocation_Get"("Id" integer) RETURNS SETOF "DepartmentDeliveryLocation"
-LANGUAGE sql AS $$
-    SELECT * FROM "DepartmentDeliveryLocation" t WHERE t."Id" = "DepartmentDeliveryLocation_Get"."Id"
+CREATE FUNCTION "DepartmentDeliveryLocation_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "DepartmentLocation_Select"('DepartmentDeliveryLocation', 'DeliveryCompanyId') || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION "DepartmentDeliveryLocation_Insert"(INOUT "Id" integer, "DefaultLocation" boolean, "DeliveryLocationId" integer, "DepartmentId" integer, OUT "RowsAffected" integer)

@@ -7,9 +7,11 @@ CREATE TABLE "DepartmentStoreLocation" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "DepartmentStoreLocation_Get"("Id" integer) RETURNS SETOF "DepartmentStoreLocation"
-LANGUAGE sql AS $$
-    SELECT * FROM "DepartmentStoreLocation" t WHERE t."Id" = "DepartmentStoreLocation_Get"."Id"
+CREATE FUNCTION "DepartmentStoreLocation_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "DepartmentLocation_Select"('DepartmentStoreLocation', 'CompanyId') || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION "DepartmentStoreLocation_Insert"(INOUT "Id" integer, "DefaultLocation" boolean, "DeliveryLocationId" integer, "DepartmentId" integer, OUT "RowsAffected" integer)

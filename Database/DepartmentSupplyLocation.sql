@@ -7,9 +7,11 @@ CREATE TABLE "DepartmentSupplyLocation" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "DepartmentSupplyLocation_Get"("Id" integer) RETURNS SETOF "DepartmentSupplyLocation"
-LANGUAGE sql AS $$
-    SELECT * FROM "DepartmentSupplyLocation" t WHERE t."Id" = "DepartmentSupplyLocation_Get"."Id"
+CREATE FUNCTION "DepartmentSupplyLocation_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "DepartmentSupplyLocation_Select"() || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION "DepartmentSupplyLocation_Insert"(INOUT "Id" integer, "DefaultLocation" boolean, "DepartmentId" integer, "LocationId" integer, OUT "RowsAffected" integer)
@@ -32,13 +34,19 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
+-- The query that DepartmentSupplyLocation_Get and the lists below read their rows from.
+CREATE FUNCTION "DepartmentSupplyLocation_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "LocationAddress", l."Name" AS "LocationName" FROM "DepartmentSupplyLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId"'
+$$;
+
 -- The locations of departments, with their names and addresses: all, of a location, of a
 -- department, and a department's default ones (CurrentUserId is who asks).
 CREATE FUNCTION "DepartmentSupplyLocation_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "LocationAddress", l."Name" AS "LocationName" FROM "DepartmentSupplyLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("DepartmentSupplyLocation_Select"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -47,7 +55,7 @@ CREATE FUNCTION "DepartmentSupplyLocation_GetBySupplyLocation"("LocationId" inte
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "LocationAddress", l."Name" AS "LocationName" FROM "DepartmentSupplyLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId" WHERE t."LocationId" = ($1->>''LocationId'')::integer',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("DepartmentSupplyLocation_Select"() || ' WHERE t."LocationId" = ($1->>''LocationId'')::integer',
         jsonb_build_object('LocationId', "LocationId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -56,7 +64,7 @@ CREATE FUNCTION "DepartmentSupplyLocation_GetByDepartment"("DepartmentId" intege
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "LocationAddress", l."Name" AS "LocationName" FROM "DepartmentSupplyLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId" WHERE t."DepartmentId" = ($1->>''DepartmentId'')::integer',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("DepartmentSupplyLocation_Select"() || ' WHERE t."DepartmentId" = ($1->>''DepartmentId'')::integer',
         jsonb_build_object('DepartmentId', "DepartmentId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -65,7 +73,7 @@ CREATE FUNCTION "DepartmentSupplyLocation_GetDefaultLocationByDepartment"("Depar
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, l."CompanyId" AS "DeliveryCompanyId", l."Address" AS "LocationAddress", l."Name" AS "LocationName" FROM "DepartmentSupplyLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId" WHERE t."DepartmentId" = ($1->>''DepartmentId'')::integer AND t."DefaultLocation"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("DepartmentSupplyLocation_Select"() || ' WHERE t."DepartmentId" = ($1->>''DepartmentId'')::integer AND t."DefaultLocation"',
         jsonb_build_object('DepartmentId', "DepartmentId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

@@ -10,9 +10,11 @@ CREATE TABLE "GroupPermissionCompany" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "GroupPermissionCompany_Get"("Id" integer) RETURNS SETOF "GroupPermissionCompany"
-LANGUAGE sql AS $$
-    SELECT * FROM "GroupPermissionCompany" t WHERE t."Id" = "GroupPermissionCompany_Get"."Id"
+CREATE FUNCTION "GroupPermissionCompany_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "GroupPermissionCompany_Select"() || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION "GroupPermissionCompany_Insert"(INOUT "Id" integer, "CompanyId" integer, "GroupPermissionId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -35,12 +37,18 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
+-- The query that GroupPermissionCompany_Get and the lists below read their rows from.
+CREATE FUNCTION "GroupPermissionCompany_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "GroupPermissionCompany" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"'
+$$;
+
 -- The companies a group's permissions of specific reach cover: all, a group's, one permission's.
 CREATE FUNCTION "GroupPermissionCompany_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "GroupPermissionCompany" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("GroupPermissionCompany_Select"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -49,7 +57,7 @@ CREATE FUNCTION "GroupPermissionCompany_GetByGroup"("GroupId" integer, "PageNumb
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "GroupPermissionCompany" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."GroupPermissionId" IN (SELECT p."Id" FROM "GroupPermission" p WHERE p."GroupId" = ($1->>''GroupId'')::integer)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("GroupPermissionCompany_Select"() || ' WHERE t."GroupPermissionId" IN (SELECT p."Id" FROM "GroupPermission" p WHERE p."GroupId" = ($1->>''GroupId'')::integer)',
         jsonb_build_object('GroupId', "GroupId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -58,7 +66,7 @@ CREATE FUNCTION "GroupPermissionCompany_GetByGroupPermission"("GroupPermissionId
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "GroupPermissionCompany" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."GroupPermissionId" = ($1->>''GroupPermissionId'')::integer',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("GroupPermissionCompany_Select"() || ' WHERE t."GroupPermissionId" = ($1->>''GroupPermissionId'')::integer',
         jsonb_build_object('GroupPermissionId', "GroupPermissionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

@@ -10,9 +10,11 @@ CREATE TABLE "GroupPermissionDepartment" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "GroupPermissionDepartment_Get"("Id" integer) RETURNS SETOF "GroupPermissionDepartment"
-LANGUAGE sql AS $$
-    SELECT * FROM "GroupPermissionDepartment" t WHERE t."Id" = "GroupPermissionDepartment_Get"."Id"
+CREATE FUNCTION "GroupPermissionDepartment_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "GroupPermissionDepartment_Select"() || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION "GroupPermissionDepartment_Insert"(INOUT "Id" integer, "DepartmentId" integer, "GroupPermissionId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -35,12 +37,18 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
+-- The query that GroupPermissionDepartment_Get and the lists below read their rows from.
+CREATE FUNCTION "GroupPermissionDepartment_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'SELECT t.*, d."Name" AS "DepartmentName", d."Code" AS "DepartmentCode", d."Location" AS "DepartmentLocation", m."Name" AS "MasterDepartment", c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "GroupPermissionDepartment" t LEFT JOIN "Department" d ON d."Id" = t."DepartmentId" LEFT JOIN "Department" m ON m."Id" = d."ParentId" LEFT JOIN "Company" c ON c."Id" = d."CompanyId"'
+$$;
+
 -- The departments a group's permissions of specific reach cover: all, a group's, one permission's.
 CREATE FUNCTION "GroupPermissionDepartment_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, d."Name" AS "DepartmentName", d."Code" AS "DepartmentCode", d."Location" AS "DepartmentLocation", m."Name" AS "MasterDepartment", c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "GroupPermissionDepartment" t LEFT JOIN "Department" d ON d."Id" = t."DepartmentId" LEFT JOIN "Department" m ON m."Id" = d."ParentId" LEFT JOIN "Company" c ON c."Id" = d."CompanyId"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("GroupPermissionDepartment_Select"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -49,7 +57,7 @@ CREATE FUNCTION "GroupPermissionDepartment_GetByGroup"("GroupId" integer, "PageN
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, d."Name" AS "DepartmentName", d."Code" AS "DepartmentCode", d."Location" AS "DepartmentLocation", m."Name" AS "MasterDepartment", c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "GroupPermissionDepartment" t LEFT JOIN "Department" d ON d."Id" = t."DepartmentId" LEFT JOIN "Department" m ON m."Id" = d."ParentId" LEFT JOIN "Company" c ON c."Id" = d."CompanyId" WHERE t."GroupPermissionId" IN (SELECT p."Id" FROM "GroupPermission" p WHERE p."GroupId" = ($1->>''GroupId'')::integer)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("GroupPermissionDepartment_Select"() || ' WHERE t."GroupPermissionId" IN (SELECT p."Id" FROM "GroupPermission" p WHERE p."GroupId" = ($1->>''GroupId'')::integer)',
         jsonb_build_object('GroupId', "GroupId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -58,7 +66,7 @@ CREATE FUNCTION "GroupPermissionDepartment_GetByGroupPermission"("GroupPermissio
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, d."Name" AS "DepartmentName", d."Code" AS "DepartmentCode", d."Location" AS "DepartmentLocation", m."Name" AS "MasterDepartment", c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "GroupPermissionDepartment" t LEFT JOIN "Department" d ON d."Id" = t."DepartmentId" LEFT JOIN "Department" m ON m."Id" = d."ParentId" LEFT JOIN "Company" c ON c."Id" = d."CompanyId" WHERE t."GroupPermissionId" = ($1->>''GroupPermissionId'')::integer',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("GroupPermissionDepartment_Select"() || ' WHERE t."GroupPermissionId" = ($1->>''GroupPermissionId'')::integer',
         jsonb_build_object('GroupPermissionId', "GroupPermissionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

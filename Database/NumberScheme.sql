@@ -20,9 +20,11 @@ CREATE TABLE "NumberScheme" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "NumberScheme_Get"("Id" integer) RETURNS SETOF "NumberScheme"
-LANGUAGE sql AS $$
-    SELECT * FROM "NumberScheme" t WHERE t."Id" = "NumberScheme_Get"."Id"
+CREATE FUNCTION "NumberScheme_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "NumberScheme_Select"() || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION "NumberScheme_Insert"(INOUT "Id" integer, "Type" integer, "TableName" varchar, "Prefix" varchar, "Suffix" varchar, "StartValue" numeric, "CurrentValue" numeric, "Padding" numeric, "IsCompanyCodeIncluded" boolean, "IsDepartmentCodeIncluded" boolean, "IsActive" boolean, "IsDeleted" boolean, "CompanyId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -45,13 +47,19 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
+-- The query that NumberScheme_Get and the lists below read their rows from.
+CREATE FUNCTION "NumberScheme_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'SELECT t.*, c."Name" AS "CompanyName" FROM "NumberScheme" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"'
+$$;
+
 -- Number schemes with their company's name: all, those in use, those of a table for a company (and those shared by all
 -- companies), and those with the same prefix and suffix as another (NotEqualToId).
 CREATE FUNCTION "NumberScheme_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName" FROM "NumberScheme" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("NumberScheme_Select"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -60,7 +68,7 @@ CREATE FUNCTION "NumberScheme_GetByTableName"("TableName" varchar, "CompanyId" i
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName" FROM "NumberScheme" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."TableName" = ($1->>''TableName'')::varchar AND (t."CompanyId" IS NULL OR t."CompanyId" = ($1->>''CompanyId'')::integer)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("NumberScheme_Select"() || ' WHERE t."TableName" = ($1->>''TableName'')::varchar AND (t."CompanyId" IS NULL OR t."CompanyId" = ($1->>''CompanyId'')::integer)',
         jsonb_build_object('TableName', "TableName", 'CompanyId', "CompanyId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -69,7 +77,7 @@ CREATE FUNCTION "NumberScheme_GetAllValid"("PageNumber" integer, "RowsPerPage" i
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName" FROM "NumberScheme" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."IsActive" AND NOT t."IsDeleted"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("NumberScheme_Select"() || ' WHERE t."IsActive" AND NOT t."IsDeleted"',
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -78,7 +86,7 @@ CREATE FUNCTION "NumberScheme_GetByPrefixAndSuffix"("Prefix" varchar, "Suffix" v
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Name" AS "CompanyName" FROM "NumberScheme" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."Prefix" IS NOT DISTINCT FROM ($1->>''Prefix'')::varchar AND t."Suffix" IS NOT DISTINCT FROM ($1->>''Suffix'')::varchar AND t."Id" <> coalesce(($1->>''NotEqualToId'')::integer, 0)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("NumberScheme_Select"() || ' WHERE t."Prefix" IS NOT DISTINCT FROM ($1->>''Prefix'')::varchar AND t."Suffix" IS NOT DISTINCT FROM ($1->>''Suffix'')::varchar AND t."Id" <> coalesce(($1->>''NotEqualToId'')::integer, 0)',
         jsonb_build_object('Prefix', "Prefix", 'Suffix', "Suffix", 'NotEqualToId', "NotEqualToId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

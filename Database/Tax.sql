@@ -18,9 +18,11 @@ CREATE TABLE "Tax" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "Tax_Get"("Id" integer) RETURNS SETOF "Tax"
-LANGUAGE sql AS $$
-    SELECT * FROM "Tax" t WHERE t."Id" = "Tax_Get"."Id"
+CREATE FUNCTION "Tax_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "Tax_Select"() || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION "Tax_Insert"(INOUT "Id" integer, "Code" varchar, "CompanyId" integer, "DefaultTax" boolean, "Description" varchar, "Guid" uuid, "IsActive" boolean, "IsArchived" boolean, "Label" varchar, "Rate" numeric, "TaxCodeForSage" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -43,13 +45,19 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
+-- The query that Tax_Get and the lists below read their rows from.
+CREATE FUNCTION "Tax_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName", concat_ws('' - '', t."Code", c."Code") AS "CodeCompanyCode" FROM "Tax" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"'
+$$;
+
 -- Taxes with their company: all, those in use by a company (or shared by all companies), a
 -- company's by name (archived ones with IncludeArchived).
 CREATE FUNCTION "Tax_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName", concat_ws('' - '', t."Code", c."Code") AS "CodeCompanyCode" FROM "Tax" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Tax_Select"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Code"') p;
 END
 $$;
@@ -58,7 +66,7 @@ CREATE FUNCTION "Tax_GetAllValid"("CompanyId" integer, "PageNumber" integer, "Ro
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName", concat_ws('' - '', t."Code", c."Code") AS "CodeCompanyCode" FROM "Tax" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."IsActive" AND NOT t."IsArchived" AND (($1->>''CompanyId'')::integer IS NULL OR t."CompanyId" IS NULL OR t."CompanyId" = ($1->>''CompanyId'')::integer)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Tax_Select"() || ' WHERE t."IsActive" AND NOT t."IsArchived" AND (($1->>''CompanyId'')::integer IS NULL OR t."CompanyId" IS NULL OR t."CompanyId" = ($1->>''CompanyId'')::integer)',
         jsonb_build_object('CompanyId', "CompanyId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Code"') p;
 END
 $$;
@@ -67,7 +75,7 @@ CREATE FUNCTION "Tax_GetByCompany"("Name" varchar, "CompanyId" integer, "Include
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName", concat_ws('' - '', t."Code", c."Code") AS "CodeCompanyCode" FROM "Tax" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE (($1->>''CompanyId'')::integer IS NULL OR t."CompanyId" = ($1->>''CompanyId'')::integer) AND (($1->>''Name'')::varchar IS NULL OR concat_ws('' '', t."Code", t."Description") ILIKE ''%'' || ($1->>''Name'')::varchar || ''%'') AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsArchived")',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Tax_Select"() || ' WHERE (($1->>''CompanyId'')::integer IS NULL OR t."CompanyId" = ($1->>''CompanyId'')::integer) AND (($1->>''Name'')::varchar IS NULL OR concat_ws('' '', t."Code", t."Description") ILIKE ''%'' || ($1->>''Name'')::varchar || ''%'') AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsArchived")',
         jsonb_build_object('CompanyId', "CompanyId", 'Name', "Name", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Code"') p;
 END
 $$;

@@ -15,9 +15,13 @@ CREATE TABLE "Term" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "Term_Get"("Id" integer) RETURNS SETOF "Term"
-LANGUAGE sql AS $$
-    SELECT * FROM "Term" t WHERE t."Id" = "Term_Get"."Id"
+-- A payment term with its company's code and name.
+CREATE FUNCTION "Term_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName"
+        FROM "Term" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."Id" = "Term_Get"."Id";
+END
 $$;
 
 CREATE FUNCTION "Term_Insert"(INOUT "Id" integer, "CompanyId" integer, "Description" varchar, "Guid" uuid, "IsActive" boolean, "IsDeleted" boolean, "Name" varchar, "Value" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)

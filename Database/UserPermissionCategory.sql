@@ -11,9 +11,11 @@ CREATE TABLE "UserPermissionCategory" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "UserPermissionCategory_Get"("Id" integer) RETURNS SETOF "UserPermissionCategory"
-LANGUAGE sql AS $$
-    SELECT * FROM "UserPermissionCategory" t WHERE t."Id" = "UserPermissionCategory_Get"."Id"
+CREATE FUNCTION "UserPermissionCategory_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "UserPermissionCategory_Select"() || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION "UserPermissionCategory_Insert"(INOUT "Id" integer, "CategoryId" integer, "DepartmentId" integer, "UserPermissionId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -36,12 +38,18 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
+-- The query that UserPermissionCategory_Get and the lists below read their rows from.
+CREATE FUNCTION "UserPermissionCategory_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'SELECT t.*, k."Code" AS "CategoryCode", k."Name" AS "CategoryName" FROM "UserPermissionCategory" t LEFT JOIN "Category" k ON k."Id" = t."CategoryId"'
+$$;
+
 -- The categories a user's permissions of specific reach (SpecificSubset) cover: all, a user's, one permission's.
 CREATE FUNCTION "UserPermissionCategory_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, k."Code" AS "CategoryCode", k."Name" AS "CategoryName" FROM "UserPermissionCategory" t LEFT JOIN "Category" k ON k."Id" = t."CategoryId"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("UserPermissionCategory_Select"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -50,7 +58,7 @@ CREATE FUNCTION "UserPermissionCategory_GetByUser"("UserId" integer, "PageNumber
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, k."Code" AS "CategoryCode", k."Name" AS "CategoryName" FROM "UserPermissionCategory" t LEFT JOIN "Category" k ON k."Id" = t."CategoryId" WHERE t."UserPermissionId" IN (SELECT p."Id" FROM "UserPermission" p WHERE p."UserId" = ($1->>''UserId'')::integer)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("UserPermissionCategory_Select"() || ' WHERE t."UserPermissionId" IN (SELECT p."Id" FROM "UserPermission" p WHERE p."UserId" = ($1->>''UserId'')::integer)',
         jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -59,7 +67,7 @@ CREATE FUNCTION "UserPermissionCategory_GetByUserPermission"("UserPermissionId" 
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, k."Code" AS "CategoryCode", k."Name" AS "CategoryName" FROM "UserPermissionCategory" t LEFT JOIN "Category" k ON k."Id" = t."CategoryId" WHERE t."UserPermissionId" = ($1->>''UserPermissionId'')::integer',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("UserPermissionCategory_Select"() || ' WHERE t."UserPermissionId" = ($1->>''UserPermissionId'')::integer',
         jsonb_build_object('UserPermissionId', "UserPermissionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

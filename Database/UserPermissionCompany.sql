@@ -6,9 +6,11 @@ CREATE TABLE "UserPermissionCompany" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "UserPermissionCompany_Get"("Id" integer) RETURNS SETOF "UserPermissionCompany"
-LANGUAGE sql AS $$
-    SELECT * FROM "UserPermissionCompany" t WHERE t."Id" = "UserPermissionCompany_Get"."Id"
+CREATE FUNCTION "UserPermissionCompany_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "UserPermissionCompany_Select"() || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION "UserPermissionCompany_Insert"(INOUT "Id" integer, "CompanyId" integer, "UserPermissionId" integer, OUT "RowsAffected" integer)
@@ -31,12 +33,18 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
+-- The query that UserPermissionCompany_Get and the lists below read their rows from.
+CREATE FUNCTION "UserPermissionCompany_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "UserPermissionCompany" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"'
+$$;
+
 -- The companies a user's permissions of specific reach (SpecificSubset) cover: all, a user's, one permission's.
 CREATE FUNCTION "UserPermissionCompany_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "UserPermissionCompany" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("UserPermissionCompany_Select"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -45,7 +53,7 @@ CREATE FUNCTION "UserPermissionCompany_GetByUser"("UserId" integer, "PageNumber"
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "UserPermissionCompany" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."UserPermissionId" IN (SELECT p."Id" FROM "UserPermission" p WHERE p."UserId" = ($1->>''UserId'')::integer)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("UserPermissionCompany_Select"() || ' WHERE t."UserPermissionId" IN (SELECT p."Id" FROM "UserPermission" p WHERE p."UserId" = ($1->>''UserId'')::integer)',
         jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -54,7 +62,7 @@ CREATE FUNCTION "UserPermissionCompany_GetByUserPermission"("UserPermissionId" i
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "UserPermissionCompany" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" WHERE t."UserPermissionId" = ($1->>''UserPermissionId'')::integer',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("UserPermissionCompany_Select"() || ' WHERE t."UserPermissionId" = ($1->>''UserPermissionId'')::integer',
         jsonb_build_object('UserPermissionId', "UserPermissionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

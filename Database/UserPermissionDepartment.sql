@@ -10,9 +10,11 @@ CREATE TABLE "UserPermissionDepartment" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "UserPermissionDepartment_Get"("Id" integer) RETURNS SETOF "UserPermissionDepartment"
-LANGUAGE sql AS $$
-    SELECT * FROM "UserPermissionDepartment" t WHERE t."Id" = "UserPermissionDepartment_Get"."Id"
+CREATE FUNCTION "UserPermissionDepartment_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "UserPermissionDepartment_Select"() || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION "UserPermissionDepartment_Insert"(INOUT "Id" integer, "DepartmentId" integer, "UserPermissionId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -35,12 +37,18 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
+-- The query that UserPermissionDepartment_Get and the lists below read their rows from.
+CREATE FUNCTION "UserPermissionDepartment_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'SELECT t.*, d."Name" AS "DepartmentName", d."Code" AS "DepartmentCode", d."Location" AS "DepartmentLocation", m."Name" AS "MasterDepartment", c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "UserPermissionDepartment" t LEFT JOIN "Department" d ON d."Id" = t."DepartmentId" LEFT JOIN "Department" m ON m."Id" = d."ParentId" LEFT JOIN "Company" c ON c."Id" = d."CompanyId"'
+$$;
+
 -- The departments a user's permissions of specific reach (SpecificSubset) cover: all, a user's, one permission's.
 CREATE FUNCTION "UserPermissionDepartment_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, d."Name" AS "DepartmentName", d."Code" AS "DepartmentCode", d."Location" AS "DepartmentLocation", m."Name" AS "MasterDepartment", c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "UserPermissionDepartment" t LEFT JOIN "Department" d ON d."Id" = t."DepartmentId" LEFT JOIN "Department" m ON m."Id" = d."ParentId" LEFT JOIN "Company" c ON c."Id" = d."CompanyId"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("UserPermissionDepartment_Select"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -49,7 +57,7 @@ CREATE FUNCTION "UserPermissionDepartment_GetByUser"("UserId" integer, "PageNumb
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, d."Name" AS "DepartmentName", d."Code" AS "DepartmentCode", d."Location" AS "DepartmentLocation", m."Name" AS "MasterDepartment", c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "UserPermissionDepartment" t LEFT JOIN "Department" d ON d."Id" = t."DepartmentId" LEFT JOIN "Department" m ON m."Id" = d."ParentId" LEFT JOIN "Company" c ON c."Id" = d."CompanyId" WHERE t."UserPermissionId" IN (SELECT p."Id" FROM "UserPermission" p WHERE p."UserId" = ($1->>''UserId'')::integer)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("UserPermissionDepartment_Select"() || ' WHERE t."UserPermissionId" IN (SELECT p."Id" FROM "UserPermission" p WHERE p."UserId" = ($1->>''UserId'')::integer)',
         jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -58,7 +66,7 @@ CREATE FUNCTION "UserPermissionDepartment_GetByUserPermission"("UserPermissionId
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, d."Name" AS "DepartmentName", d."Code" AS "DepartmentCode", d."Location" AS "DepartmentLocation", m."Name" AS "MasterDepartment", c."Code" AS "CompanyCode", c."Name" AS "CompanyName" FROM "UserPermissionDepartment" t LEFT JOIN "Department" d ON d."Id" = t."DepartmentId" LEFT JOIN "Department" m ON m."Id" = d."ParentId" LEFT JOIN "Company" c ON c."Id" = d."CompanyId" WHERE t."UserPermissionId" = ($1->>''UserPermissionId'')::integer',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("UserPermissionDepartment_Select"() || ' WHERE t."UserPermissionId" = ($1->>''UserPermissionId'')::integer',
         jsonb_build_object('UserPermissionId', "UserPermissionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

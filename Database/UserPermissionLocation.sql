@@ -11,9 +11,11 @@ CREATE TABLE "UserPermissionLocation" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "UserPermissionLocation_Get"("Id" integer) RETURNS SETOF "UserPermissionLocation"
-LANGUAGE sql AS $$
-    SELECT * FROM "UserPermissionLocation" t WHERE t."Id" = "UserPermissionLocation_Get"."Id"
+CREATE FUNCTION "UserPermissionLocation_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "UserPermissionLocation_Select"() || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION "UserPermissionLocation_Insert"(INOUT "Id" integer, "DepartmentId" integer, "LocationId" integer, "UserPermissionId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -36,12 +38,18 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
+-- The query that UserPermissionLocation_Get and the lists below read their rows from.
+CREATE FUNCTION "UserPermissionLocation_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'SELECT t.*, l."Name" AS "DeliveryLocationName" FROM "UserPermissionLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId"'
+$$;
+
 -- The locations a user's permissions of specific reach (SpecificSubset) cover: all, a user's, one permission's.
 CREATE FUNCTION "UserPermissionLocation_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, l."Name" AS "DeliveryLocationName" FROM "UserPermissionLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("UserPermissionLocation_Select"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -50,7 +58,7 @@ CREATE FUNCTION "UserPermissionLocation_GetByUser"("UserId" integer, "PageNumber
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, l."Name" AS "DeliveryLocationName" FROM "UserPermissionLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId" WHERE t."UserPermissionId" IN (SELECT p."Id" FROM "UserPermission" p WHERE p."UserId" = ($1->>''UserId'')::integer)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("UserPermissionLocation_Select"() || ' WHERE t."UserPermissionId" IN (SELECT p."Id" FROM "UserPermission" p WHERE p."UserId" = ($1->>''UserId'')::integer)',
         jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
@@ -59,7 +67,7 @@ CREATE FUNCTION "UserPermissionLocation_GetByUserPermission"("UserPermissionId" 
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, l."Name" AS "DeliveryLocationName" FROM "UserPermissionLocation" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."LocationId" WHERE t."UserPermissionId" = ($1->>''UserPermissionId'')::integer',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("UserPermissionLocation_Select"() || ' WHERE t."UserPermissionId" = ($1->>''UserPermissionId'')::integer',
         jsonb_build_object('UserPermissionId', "UserPermissionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

@@ -11,9 +11,11 @@ CREATE TABLE shared."CurrencyRateAuditTrail" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION shared."CurrencyRateAuditTrail_Get"("Id" integer) RETURNS SETOF shared."CurrencyRateAuditTrail"
-LANGUAGE sql AS $$
-    SELECT * FROM shared."CurrencyRateAuditTrail" t WHERE t."Id" = "CurrencyRateAuditTrail_Get"."Id"
+CREATE FUNCTION shared."CurrencyRateAuditTrail_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE shared."CurrencyRateAuditTrail_Select"() || ' WHERE t."Id" = $1' USING "Id";
+END
 $$;
 
 CREATE FUNCTION shared."CurrencyRateAuditTrail_Insert"(INOUT "Id" integer, "CurrencyId" integer, "Date" timestamp, "Rate" numeric, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -36,12 +38,18 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
+-- The query that CurrencyRateAuditTrail_Get and the lists below read their rows from.
+CREATE FUNCTION shared."CurrencyRateAuditTrail_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'SELECT t.*, c."Code" AS "CurrencyCode", c."Name" AS "CurrencyName", c."Symbol" AS "CurrencySymbol" FROM shared."CurrencyRateAuditTrail" t LEFT JOIN "Currency" c ON c."Id" = t."CurrencyId"'
+$$;
+
 -- The rates currencies had, by date: all, a currency's.
 CREATE FUNCTION shared."CurrencyRateAuditTrail_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CurrencyCode", c."Name" AS "CurrencyName", c."Symbol" AS "CurrencySymbol" FROM shared."CurrencyRateAuditTrail" t LEFT JOIN "Currency" c ON c."Id" = t."CurrencyId"',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(shared."CurrencyRateAuditTrail_Select"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Date"') p;
 END
 $$;
@@ -50,7 +58,7 @@ CREATE FUNCTION shared."CurrencyRateAuditTrail_GetBySearchParameters"("CurrencyI
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, c."Code" AS "CurrencyCode", c."Name" AS "CurrencyName", c."Symbol" AS "CurrencySymbol" FROM shared."CurrencyRateAuditTrail" t LEFT JOIN "Currency" c ON c."Id" = t."CurrencyId" WHERE (($1->>''CurrencyId'')::integer IS NULL OR t."CurrencyId" = ($1->>''CurrencyId'')::integer)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(shared."CurrencyRateAuditTrail_Select"() || ' WHERE (($1->>''CurrencyId'')::integer IS NULL OR t."CurrencyId" = ($1->>''CurrencyId'')::integer)',
         jsonb_build_object('CurrencyId', "CurrencyId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Date"') p;
 END
 $$;

@@ -73,6 +73,9 @@ namespace VelneNix.Tests.Organisation
             Ok(travel.Create(out messages), messages);
             Ok(travel.Archive(out messages), messages);
             Assert.Equal(new[] { "Freight " + org.Tag }, SlChargeToCollection.Load(All, SlChargeToCollection.Filter.AllValid).Select(c => c.Name).Where(n => n.EndsWith(org.Tag)));
+            var loaded = new SlChargeTo(freight.Id);
+            Assert.True(loaded.Load());
+            Assert.Equal(org.MainCompany.Name, loaded.CompanyName);
 
             As(org.NewUser("dale", null));
             Assert.Equal(SlDeliveryLocation.ValidationResult.NoPermissions, new SlDeliveryLocation { Name = "Shed " + org.Tag }.Create(out messages));
