@@ -22,11 +22,6 @@ CREATE TABLE "InvoiceItem" (
     PRIMARY KEY ("Position", "InvoiceId")
 );
 
-CREATE FUNCTION "InvoiceItem_Get"("Position" integer, "InvoiceId" integer) RETURNS SETOF "InvoiceItem"
-LANGUAGE sql AS $$
-    SELECT * FROM "InvoiceItem" t WHERE t."Position" = "InvoiceItem_Get"."Position" AND t."InvoiceId" = "InvoiceItem_Get"."InvoiceId"
-$$;
-
 -- A new line takes the invoice's next position (a line keeps the position it is given, if any).
 CREATE FUNCTION "InvoiceItem_Insert"(INOUT "Position" integer, "Code" varchar, "Description" varchar, "Discount" numeric,
     "GeneralLedgerId" integer, INOUT "InvoiceId" integer, "Price" numeric, "PurchaseOrderNumber" varchar, "PurchaseRequestOrderId" integer,
@@ -125,6 +120,12 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*, t."Position" AS "Position",
         WHERE t."InvoiceId" = coalesce(($1->>''InvoiceId'')::integer, t."InvoiceId")
           AND (($1->>''PurchaseOrderId'')::integer IS NULL OR t."PurchaseRequestOrderId" = ($1->>''PurchaseOrderId'')::integer AND NOT inv."IsDeleted")
           AND (($1->>''PurchaseOrderItemId'')::integer IS NULL OR t."PurchaseRequestOrderItemId" = ($1->>''PurchaseOrderItemId'')::integer AND NOT inv."IsDeleted")' $f$;
+
+CREATE FUNCTION "InvoiceItem_Get"("Position" integer, "InvoiceId" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "Rows" FROM "OpenPage"("InvoiceItem_Select"() || ' AND t."Position" = ($1->>''Position'')::integer',
+        jsonb_build_object('InvoiceId', "InvoiceId", 'Position', "Position"), "DefaultOrder" => 'to_jsonb(q) -> ''Position''')
+$$;
 
 CREATE FUNCTION "InvoiceItem_GetByPurchaseOrder"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "PurchaseOrderId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)

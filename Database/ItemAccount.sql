@@ -23,11 +23,6 @@ CREATE TABLE "ItemAccount" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ItemAccount_Get"("Id" integer) RETURNS SETOF "ItemAccount"
-LANGUAGE sql AS $$
-    SELECT * FROM "ItemAccount" t WHERE t."Id" = "ItemAccount_Get"."Id"
-$$;
-
 CREATE FUNCTION "ItemAccount_Insert"(INOUT "Id" integer, "Description" varchar, "GLCodeName" varchar, "GeneralLedgerId" integer, "IsActive" boolean, "IsDefault" boolean, "IsDelete" boolean, "IsExpirationDateRequired" boolean, "IsIdentifierRequired" boolean, "IsOperatorAvailable" boolean, "IsOwnerAvailable" boolean, "IsServiceDateRequired" boolean, "MasterItemAccountId" integer, "Name" varchar, "ParentId" integer, "ParentItemAccountName" varchar, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO "ItemAccount" ("Description", "GLCodeName", "GeneralLedgerId", "IsActive", "IsDefault", "IsDelete", "IsExpirationDateRequired", "IsIdentifierRequired", "IsOperatorAvailable", "IsOwnerAvailable", "IsServiceDateRequired", "MasterItemAccountId", "Name", "ParentId", "ParentItemAccountName", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
@@ -48,10 +43,22 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
--- The item account of a name, not archived (Create and Update refuse a second one).
-CREATE FUNCTION "ItemAccount_GetByName"("Name" varchar) RETURNS SETOF "ItemAccount"
+-- Item accounts, each with its depth in the tree (Level: how many parents it has above it).
+CREATE FUNCTION "ItemAccount_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*, (WITH RECURSIVE up AS (SELECT t."ParentId" AS "Id", 0 AS "Level" UNION ALL
+            SELECT a."ParentId", up."Level" + 1 FROM "ItemAccount" a JOIN up ON a."Id" = up."Id") SELECT max("Level") FROM up) AS "Level"
+        FROM "ItemAccount" t' $f$;
+
+CREATE FUNCTION "ItemAccount_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ItemAccount" t WHERE t."Name" = "ItemAccount_GetByName"."Name" AND NOT t."IsDelete" ORDER BY t."Id" LIMIT 1
+    SELECT "Rows" FROM "OpenPage"("ItemAccount_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
+$$;
+
+-- The item account of a name, not archived (Create and Update refuse a second one).
+CREATE FUNCTION "ItemAccount_GetByName"("Name" varchar, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "Rows" FROM "OpenPage"("ItemAccount_Select"() || ' WHERE t."Name" = $1->>''Name'' AND NOT t."IsDelete"',
+        jsonb_build_object('Name', "Name"), "RowsPerPage" => 1)
 $$;
 
 -- Item accounts with their depth in the tree (Level) and their parent's name; all of them, or only
@@ -86,13 +93,10 @@ CREATE FUNCTION "ItemAccount_GetAllValid"("PageNumber" integer, "RowsPerPage" in
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$ SELECT * FROM "ItemAccount_Page"($1, $2, $3, $4, true, NULL) $$;
 
--- The accounts whose ids are in a comma-separated list (ByIdCollection), each with its depth in the
--- tree (Level: how many parents it has above it).
+-- The accounts whose ids are in a comma-separated list (ByIdCollection), each with its depth.
 CREATE FUNCTION "ItemAccount_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"('SELECT t.*, (WITH RECURSIVE up AS (SELECT t."ParentId" AS "Id", 0 AS "Level" UNION ALL
-            SELECT a."ParentId", up."Level" + 1 FROM "ItemAccount" a JOIN up ON a."Id" = up."Id") SELECT max("Level") FROM up) AS "Level"
-        FROM "ItemAccount" t WHERE t."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
+    SELECT * FROM "OpenPage"("ItemAccount_Select"() || ' WHERE t."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
         jsonb_build_object('IdCollection', "IdCollection"))
 $$;

@@ -13,11 +13,6 @@ CREATE TABLE "ItemBundle" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ItemBundle_Get"("Id" integer) RETURNS SETOF "ItemBundle"
-LANGUAGE sql AS $$
-    SELECT * FROM "ItemBundle" t WHERE t."Id" = "ItemBundle_Get"."Id"
-$$;
-
 CREATE FUNCTION "ItemBundle_Insert"(INOUT "Id" integer, "IsActive" boolean, "IsDelete" boolean, "Name" varchar, "SupplierId" integer, "Type" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO "ItemBundle" ("IsActive", "IsDelete", "Name", "SupplierId", "Type", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
@@ -38,17 +33,27 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
--- The bundle of a name, not archived (Create and Update refuse a second one).
-CREATE FUNCTION "ItemBundle_GetByName"("Name" varchar) RETURNS SETOF "ItemBundle"
+-- Bundles with their supplier's name and code.
+CREATE FUNCTION "ItemBundle_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*, s."Name" AS "SupplierName", s."Code" AS "SupplierCode"
+            FROM "ItemBundle" t LEFT JOIN "Supplier" s ON s."Id" = t."SupplierId"' $f$;
+
+CREATE FUNCTION "ItemBundle_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "ItemBundle" t WHERE t."Name" = "ItemBundle_GetByName"."Name" AND NOT t."IsDelete" ORDER BY t."Id" LIMIT 1
+    SELECT "Rows" FROM "OpenPage"("ItemBundle_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
+$$;
+
+-- The bundle of a name, not archived (Create and Update refuse a second one).
+CREATE FUNCTION "ItemBundle_GetByName"("Name" varchar, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "Rows" FROM "OpenPage"("ItemBundle_Select"() || ' WHERE t."Name" = $1->>''Name'' AND NOT t."IsDelete"',
+        jsonb_build_object('Name', "Name"), "RowsPerPage" => 1)
 $$;
 
 -- The bundles not archived, with their supplier's name and code, by name unless asked otherwise.
 CREATE FUNCTION "ItemBundle_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"('SELECT t.*, s."Name" AS "SupplierName", s."Code" AS "SupplierCode"
-            FROM "ItemBundle" t LEFT JOIN "Supplier" s ON s."Id" = t."SupplierId" WHERE NOT t."IsDelete"',
+    SELECT * FROM "OpenPage"("ItemBundle_Select"() || ' WHERE NOT t."IsDelete"',
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;

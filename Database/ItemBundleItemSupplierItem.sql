@@ -7,11 +7,6 @@ CREATE TABLE "ItemBundleItemSupplierItem" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "ItemBundleItemSupplierItem_Get"("Id" integer) RETURNS SETOF "ItemBundleItemSupplierItem"
-LANGUAGE sql AS $$
-    SELECT * FROM "ItemBundleItemSupplierItem" t WHERE t."Id" = "ItemBundleItemSupplierItem_Get"."Id"
-$$;
-
 CREATE FUNCTION "ItemBundleItemSupplierItem_Insert"(INOUT "Id" integer, "ItemBundleId" integer, "ItemId" integer, "SupplierItemId" integer, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO "ItemBundleItemSupplierItem" ("ItemBundleId", "ItemId", "SupplierItemId")
@@ -38,6 +33,11 @@ CREATE FUNCTION "ItemBundleItemSupplierItem_Select"() RETURNS text
 LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*, i."Item_Name" AS "ItemName"
             FROM "ItemBundleItemSupplierItem" t JOIN "ItemBundle" b ON b."Id" = t."ItemBundleId" LEFT JOIN "Item" i ON i."Item_ID" = t."ItemId"
             WHERE t."ItemBundleId" = coalesce(($1->>''ItemBundleId'')::integer, t."ItemBundleId") AND (($1->>''ItemId'')::integer IS NULL OR t."ItemId" = ($1->>''ItemId'')::integer AND NOT b."IsDelete")' $f$;
+
+CREATE FUNCTION "ItemBundleItemSupplierItem_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "Rows" FROM "OpenPage"("ItemBundleItemSupplierItem_Select"() || ' AND t."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
+$$;
 
 CREATE FUNCTION "ItemBundleItemSupplierItem_GetByItemBundle"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "ItemBundleId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)

@@ -81,11 +81,6 @@ INSERT INTO "Supplier" ("Name", "AppliedToTotalIncludingVAT", "ApprovalStatus", 
     VALUES ('All Suppliers', false, 3, false, false, false, 1, gen_random_uuid(), true, false, false, false, true, false,
         false, 0, 0, false, 1, now());
 
-CREATE FUNCTION "Supplier_GetByIsDummy"("IsDummy" boolean) RETURNS SETOF "Supplier"
-LANGUAGE sql AS $$
-    SELECT * FROM "Supplier" s WHERE s."IsDummy" = "Supplier_GetByIsDummy"."IsDummy" AND NOT s."IsDeleted" ORDER BY s."Id" LIMIT 1
-$$;
-
 -- Suppliers with the names their entity reads beside the row: who asked for them (RequestByEmail,
 -- the creator), authorised and rejected them, their currency, terms and general ledger code.
 -- PL/pgSQL: those tables may load after this file.
@@ -102,6 +97,12 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*, c."User_EmailId" AS "RequestBy
 CREATE FUNCTION "Supplier_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
     SELECT "Rows" FROM "OpenPage"("Supplier_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
+$$;
+
+CREATE FUNCTION "Supplier_GetByIsDummy"("IsDummy" boolean, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "Rows" FROM "OpenPage"("Supplier_Select"() || ' WHERE t."IsDummy" = ($1->>''IsDummy'')::boolean AND NOT t."IsDeleted"',
+        jsonb_build_object('IsDummy', "IsDummy"), "RowsPerPage" => 1)
 $$;
 
 -- The suppliers that can be ordered from: active, not archived, not the placeholder, and approved

@@ -18,11 +18,6 @@ CREATE TABLE "UnitOfMeasure" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION "UnitOfMeasure_Get"("Id" integer) RETURNS SETOF "UnitOfMeasure"
-LANGUAGE sql AS $$
-    SELECT * FROM "UnitOfMeasure" t WHERE t."Id" = "UnitOfMeasure_Get"."Id"
-$$;
-
 CREATE FUNCTION "UnitOfMeasure_Insert"(INOUT "Id" integer, "Guid" uuid, "IsActive" boolean, "IsBaseUnitOfMeasure" boolean, "IsDefault" boolean, "IsDeleted" boolean, "Name" varchar, "RateOfConversion" numeric, "Symbol" varchar, "Type" integer, "UNUOM" varchar, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO "UnitOfMeasure" ("Guid", "IsActive", "IsBaseUnitOfMeasure", "IsDefault", "IsDeleted", "Name", "RateOfConversion", "Symbol", "Type", "UNUOM", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")
@@ -43,15 +38,23 @@ LANGUAGE sql AS $$
     SELECT count(*)::integer FROM deleted
 $$;
 
--- The units whose ids are in a comma-separated list, each with the base unit of its type and the
--- type's name.
+-- Units, each with the base unit of its type and the type's name.
+CREATE FUNCTION "UnitOfMeasure_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t.*, coalesce(b."Id", t."Id") AS "BaseUnitOfMeasureId", coalesce(b."Symbol", t."Symbol") AS "BaseUnitOfMeasureSymbol",
+            ty."Name" AS "TypeName"
+        FROM "UnitOfMeasure" t LEFT JOIN "UnitOfMeasureType" ty ON ty."Id" = t."Type" LEFT JOIN LATERAL (SELECT u."Id", u."Symbol" FROM "UnitOfMeasure" u
+            WHERE u."Type" = t."Type" AND u."IsBaseUnitOfMeasure" AND NOT u."IsDeleted" ORDER BY u."Id" LIMIT 1) b ON true' $f$;
+
+CREATE FUNCTION "UnitOfMeasure_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "Rows" FROM "OpenPage"("UnitOfMeasure_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
+$$;
+
+-- The units whose ids are in a comma-separated list.
 CREATE FUNCTION "UnitOfMeasure_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"('SELECT t.*, coalesce(b."Id", t."Id") AS "BaseUnitOfMeasureId", coalesce(b."Symbol", t."Symbol") AS "BaseUnitOfMeasureSymbol",
-            ty."Name" AS "TypeName"
-        FROM "UnitOfMeasure" t LEFT JOIN "UnitOfMeasureType" ty ON ty."Id" = t."Type" LEFT JOIN LATERAL (SELECT u."Id", u."Symbol" FROM "UnitOfMeasure" u
-            WHERE u."Type" = t."Type" AND u."IsBaseUnitOfMeasure" AND NOT u."IsDeleted" ORDER BY u."Id" LIMIT 1) b ON true
+    SELECT * FROM "OpenPage"("UnitOfMeasure_Select"() || '
         WHERE t."Id" = ANY (string_to_array(($1->>''IdCollection'')::varchar, '','')::integer[])',
         jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
@@ -61,7 +64,7 @@ INSERT INTO "UnitOfMeasure" ("Guid", "IsActive", "IsBaseUnitOfMeasure", "IsDefau
         "CreatedBy", "CreatedOn")
     VALUES (gen_random_uuid(), true, true, true, false, 'Each', 1, 'ea', 1, 1, now());
 
-CREATE FUNCTION "UnitOfMeasure_GetByDefault"() RETURNS SETOF "UnitOfMeasure"
+CREATE FUNCTION "UnitOfMeasure_GetByDefault"(OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "UnitOfMeasure" t WHERE t."IsDefault" AND NOT t."IsDeleted" ORDER BY t."Id" LIMIT 1
+    SELECT "Rows" FROM "OpenPage"("UnitOfMeasure_Select"() || ' WHERE t."IsDefault" AND NOT t."IsDeleted"', NULL, "RowsPerPage" => 1)
 $$;

@@ -40,6 +40,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
 
             var loaded = new SlItemAccount(drills.Id);
             Assert.True(loaded.Load());
+            Assert.Equal("--- " + drills.Name, loaded.NameWithLevelIndentation);
             loaded.Name += " and drivers";
             loaded.IsOperatorAvailable = true;
             Assert.Equal(SlItemAccount.ValidationResult.Success, loaded.Update(out _));

@@ -32,6 +32,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
 
             var loaded = new SlItemBundle(bundle.Id);
             Assert.True(loaded.Load());
+            Assert.Equal((supplier.Name, supplier.Code), (loaded.SupplierName, loaded.SupplierCode));
             var lines = loaded.GetItemBundleItemSupplierItem(reload: true).ToList();
             Assert.Equal(new[] { drill.Name, bits.Name }, lines.Select(l => l.ItemName));
 
