@@ -18,9 +18,12 @@ CREATE TABLE stockroom."StockAuditTrail" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."StockAuditTrail_Get"("Id" integer) RETURNS SETOF stockroom."StockAuditTrail"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."StockAuditTrail" t WHERE t."Id" = "StockAuditTrail_Get"."Id"
+-- One event, as the lists select it (StockAuditTrail_Select: with the name of whoever caused it).
+CREATE FUNCTION stockroom."StockAuditTrail_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."StockAuditTrail_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id")) p;
+END
 $$;
 
 CREATE FUNCTION stockroom."StockAuditTrail_Insert"(INOUT "Id" integer, "EventDate" timestamp, "InputQuantity" numeric, "InstanceId" integer, "OutputQuantity" numeric, "Quantity" numeric, "RequisitionNumber" varchar, "StockItemDistributionIdFor" integer, "StockItemDistributionIdFrom" integer, "StockRequisitionEventId" integer, "StockRequisitionId" integer, "SystemComment" varchar, "TotalQuantity" numeric, "UserComment" varchar, "UserId" integer, OUT "RowsAffected" integer)

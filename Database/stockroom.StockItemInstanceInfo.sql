@@ -12,9 +12,20 @@ CREATE TABLE stockroom."StockItemInstanceInfo" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."StockItemInstanceInfo_Get"("Id" integer) RETURNS SETOF stockroom."StockItemInstanceInfo"
+-- One instance, with its section's location, its owner department's and operator's names, and the
+-- stock item distribution that holds it now (its active detail, the latest): its batch and whether its
+-- item account takes an owner and an operator.
+CREATE FUNCTION stockroom."StockItemInstanceInfo_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM stockroom."StockItemInstanceInfo" t WHERE t."Id" = "StockItemInstanceInfo_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT t.*, ls."LocationId", od."Name" AS "OwnerDepartmentName",
+            concat_ws('' '', op."User_FirstName", op."User_LastName") AS "OperatorUserName", sd."StockItemBatchId",
+            coalesce(a."IsOwnerAvailable", false) AS "IsOwnerAvailable", coalesce(a."IsOperatorAvailable", false) AS "IsOperatorAvailable"
+        FROM stockroom."StockItemInstanceInfo" t LEFT JOIN stockroom."LocationSection" ls ON ls."Id" = t."LocationSectionId"
+            LEFT JOIN "Department" od ON od."Id" = t."OwnerDepartmentId" LEFT JOIN "User_Master" op ON op."User_Id" = t."OperatorUserId"
+            LEFT JOIN LATERAL (SELECT d.* FROM stockroom."StockItemDistributionDetail" dd JOIN stockroom."StockItemDistribution" d ON d."Id" = dd."StockItemDistributionId"
+                WHERE dd."StockItemInstanceInfoId" = t."Id" AND dd."IsActive" AND NOT dd."IsDeleted" ORDER BY dd."Id" DESC LIMIT 1) sd ON true
+            LEFT JOIN "ItemAccount" a ON a."Id" = sd."ItemAccountId"
+        WHERE t."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION stockroom."StockItemInstanceInfo_Insert"(INOUT "Id" integer, "Booked" boolean, "ExpirationDate" timestamp, "Identifier" varchar, "Information" varchar, "LocationSectionId" integer, "OperatorUserId" integer, "OwnerDepartmentId" integer, "ServiceDate" timestamp, OUT "RowsAffected" integer)

@@ -21,9 +21,12 @@ CREATE TABLE stockroom."StockQueueDistribution" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."StockQueueDistribution_Get"("Id" integer) RETURNS SETOF stockroom."StockQueueDistribution"
+-- One part of a queued movement, with the name of the user it was queued by (UserName beside UserId, as a stock event has it).
+CREATE FUNCTION stockroom."StockQueueDistribution_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM stockroom."StockQueueDistribution" t WHERE t."Id" = "StockQueueDistribution_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT t.*, concat_ws('' '', u."User_FirstName", u."User_LastName") AS "UserName"
+        FROM stockroom."StockQueueDistribution" t LEFT JOIN "User_Master" u ON u."User_Id" = t."UserId" WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION stockroom."StockQueueDistribution_Insert"(INOUT "Id" integer, "BaseUOMBookedQuantity" numeric, "BaseUOMQuantity" numeric, "BaseUnitOfMeasureId" integer, "BookedQuantity" numeric, "DepartmentId" integer, "EventDate" timestamp, "EventId" integer, "EventSystemComment" varchar, "EventUserComment" varchar, "FromItemAccountId" integer, "LocationSectionId" integer, "Quantity" numeric, "StockItemBatchId" integer, "StockItemDistributionId" integer, "StockQueueId" integer, "UnitOfMeasureId" integer, "UserId" integer, OUT "RowsAffected" integer)

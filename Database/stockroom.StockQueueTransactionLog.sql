@@ -36,9 +36,14 @@ CREATE TABLE stockroom."StockQueueTransactionLog" (
     PRIMARY KEY ("Id")
 );
 
-CREATE FUNCTION stockroom."StockQueueTransactionLog_Get"("Id" integer) RETURNS SETOF stockroom."StockQueueTransactionLog"
+-- One log line, with the name of its base unit and the document it moved stock for: the requisition
+-- that is its ObjectId (StockQueue_Log writes the queue line's requisition there), by number and revision.
+CREATE FUNCTION stockroom."StockQueueTransactionLog_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM stockroom."StockQueueTransactionLog" t WHERE t."Id" = "StockQueueTransactionLog_Get"."Id"
+    SELECT "Rows" FROM "OpenPage"('SELECT t.*, uom."Name" AS "UOMName", r."RequisitionNumber" AS "DocumentName", r."EditRevisionNumber"
+        FROM stockroom."StockQueueTransactionLog" t LEFT JOIN "UnitOfMeasure" uom ON uom."Id" = t."BaseUOMId"
+            LEFT JOIN stockroom."StockRequisition" r ON r."Id" = t."ObjectId" WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION stockroom."StockQueueTransactionLog_Insert"(INOUT "Id" integer, "BaseUOMId" integer, "BookedDistributionTotal" numeric, "BookedQuantity" numeric, "BookedTotal" numeric, "CreatedBy" integer, "DistributionTotal" numeric, "DocumentType" integer, "ErrorCode" integer, "ErrorMessage" varchar, "ErrorParameters" varchar, "FromAdjustment" boolean, "IsValid" boolean, "ObjectId" integer, "ObjectLineItemid" integer, "ObjectType" integer, "Quantity" numeric, "QuantityTotal" numeric, "ReferredObjectId" integer, "RequestedByQuantity" numeric, "RequestedByTotal" numeric, "RequestedFromQuantity" numeric, "RequestedFromTotal" numeric, "SentToQuantity" numeric, "SentToTotal" numeric, "StockId" integer, "StockItemDistributionId" integer, "StockItemId" integer, "StockQueueAction" integer, "StockQueueDocumentTransactionLogId" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)

@@ -14,9 +14,13 @@ CREATE TABLE stockroom."StockRequisitionAuditTrail" (
     PRIMARY KEY ("StockRequisitionId", "EventOrder")
 );
 
-CREATE FUNCTION stockroom."StockRequisitionAuditTrail_Get"("StockRequisitionId" integer, "EventOrder" integer) RETURNS SETOF stockroom."StockRequisitionAuditTrail"
-LANGUAGE sql AS $$
-    SELECT * FROM stockroom."StockRequisitionAuditTrail" t WHERE t."StockRequisitionId" = "StockRequisitionAuditTrail_Get"."StockRequisitionId" AND t."EventOrder" = "StockRequisitionAuditTrail_Get"."EventOrder"
+-- One event, as the lists select it (StockRequisitionAuditTrail_Select: with the requisition's number, kind and states).
+CREATE FUNCTION stockroom."StockRequisitionAuditTrail_Get"("StockRequisitionId" integer, "EventOrder" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p."Rows" INTO "Rows" FROM "OpenPage"(stockroom."StockRequisitionAuditTrail_Select"() || ' WHERE t."StockRequisitionId" = ($1->>''StockRequisitionId'')::integer AND t."EventOrder" = ($1->>''EventOrder'')::integer',
+        jsonb_build_object('StockRequisitionId', "StockRequisitionId", 'EventOrder', "EventOrder"), "DefaultOrder" => '"EventOrder"') p;
+END
 $$;
 
 -- The event takes the next number among the requisition's events.

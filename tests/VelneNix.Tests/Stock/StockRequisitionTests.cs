@@ -361,6 +361,7 @@ namespace VelneNix.Tests.Stock
                 var instance = new SlStockItemInstanceInfo(detail.StockItemInstanceInfoId);
                 Assert.True(instance.Load());
                 Assert.Equal(batch.LocationSectionId, instance.LocationSectionId);
+                Assert.Equal(((int?)batch.StockItemBatchId, (int?)world.Location.Id), (instance.StockItemBatchId, instance.LocationId));
             }
             var trail = SlStockRequisitionAuditTrailCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 50 },
                 SlStockRequisitionAuditTrailCollection.Filter.ByStockRequisitionAndDistribution, requisition.Id).Where(e => e.EventOrder == 1);
