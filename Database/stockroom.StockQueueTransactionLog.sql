@@ -36,14 +36,17 @@ CREATE TABLE stockroom."StockQueueTransactionLog" (
     PRIMARY KEY ("Id")
 );
 
--- One log line, with the name of its base unit and the document it moved stock for: the requisition
--- that is its ObjectId (StockQueue_Log writes the queue line's requisition there), by number and revision.
+-- One log line, with the name of its base unit and the document it moved stock for: the object of its
+-- document's log (a requisition or a shipment), by number and revision.
 CREATE FUNCTION stockroom."StockQueueTransactionLog_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "Rows" FROM "OpenPage"('SELECT t.*, uom."Name" AS "UOMName", r."RequisitionNumber" AS "DocumentName", r."EditRevisionNumber"
+    SELECT "Rows" FROM "OpenPage"('SELECT t.*, uom."Name" AS "UOMName", coalesce(r."RequisitionNumber", sh."ShipmentNumber") AS "DocumentName",
+            coalesce(r."EditRevisionNumber", sh."EditRevisionNumber", 0) AS "EditRevisionNumber"
         FROM stockroom."StockQueueTransactionLog" t LEFT JOIN "UnitOfMeasure" uom ON uom."Id" = t."BaseUOMId"
-            LEFT JOIN stockroom."StockRequisition" r ON r."Id" = t."ObjectId" WHERE t."Id" = ($1->>''Id'')::integer',
-        jsonb_build_object('Id', "Id"))
+            LEFT JOIN stockroom."StockQueueDocumentTransactionLog" dl ON dl."Id" = t."StockQueueDocumentTransactionLogId"
+            LEFT JOIN stockroom."StockRequisition" r ON dl."ObjectType" = 24 AND r."Id" = dl."ObjectId"
+            LEFT JOIN stockroom."Shipment" sh ON dl."ObjectType" = 53 AND sh."Id" = dl."ObjectId"
+        WHERE t."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION stockroom."StockQueueTransactionLog_Insert"(INOUT "Id" integer, "BaseUOMId" integer, "BookedDistributionTotal" numeric, "BookedQuantity" numeric, "BookedTotal" numeric, "CreatedBy" integer, "DistributionTotal" numeric, "DocumentType" integer, "ErrorCode" integer, "ErrorMessage" varchar, "ErrorParameters" varchar, "FromAdjustment" boolean, "IsValid" boolean, "ObjectId" integer, "ObjectLineItemid" integer, "ObjectType" integer, "Quantity" numeric, "QuantityTotal" numeric, "ReferredObjectId" integer, "RequestedByQuantity" numeric, "RequestedByTotal" numeric, "RequestedFromQuantity" numeric, "RequestedFromTotal" numeric, "SentToQuantity" numeric, "SentToTotal" numeric, "StockId" integer, "StockItemDistributionId" integer, "StockItemId" integer, "StockQueueAction" integer, "StockQueueDocumentTransactionLogId" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
