@@ -215,3 +215,175 @@ BEGIN
         jsonb_build_object('SearchString', "SearchString", 'OnlyValid', "OnlyValid"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
+
+-- Autocomplete: the valid departments whose name or code (ByCodeAutocompleteTerm: code) holds the term.
+CREATE FUNCTION "Department_GetByAutocompleteTerm"("Term" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE d."IsActive" AND NOT d."IsDeleted" AND concat_ws('' '', d."Name", d."Code") ILIKE ''%'' || coalesce(($1->>''Term'')::varchar, '''') || ''%''',
+        jsonb_build_object('Term', "Term"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
+END
+$$;
+
+CREATE FUNCTION "Department_GetByCodeAutocompleteTerm"("Term" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE d."IsActive" AND NOT d."IsDeleted" AND d."Code" ILIKE ''%'' || coalesce(($1->>''Term'')::varchar, '''') || ''%''',
+        jsonb_build_object('Term', "Term"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Code"') p;
+END
+$$;
+
+-- The departments at a location (ByCompanyAndLocation: of the company too), those a user created,
+-- and those whose ids are in a comma-separated list.
+CREATE FUNCTION "Department_GetByLocation"("LocationId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE d."LocationId" = ($1->>''LocationId'')::integer',
+        jsonb_build_object('LocationId', "LocationId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
+END
+$$;
+
+CREATE FUNCTION "Department_GetByCompanyAndLocation"("CompanyId" integer, "LocationId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE d."CompanyId" = ($1->>''CompanyId'')::integer AND d."LocationId" = ($1->>''LocationId'')::integer',
+        jsonb_build_object('CompanyId', "CompanyId", 'LocationId', "LocationId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
+END
+$$;
+
+CREATE FUNCTION "Department_GetByUserCreated"("CreatedById" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE d."CreatedBy" = ($1->>''CreatedById'')::integer',
+        jsonb_build_object('CreatedById', "CreatedById"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
+END
+$$;
+
+CREATE FUNCTION "Department_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE d."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
+        jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
+END
+$$;
+
+-- The departments a search finds among those whose documents of a kind user UserId holds a right on
+-- (any operation; Operation given: that one), as User.HasPermissionForRecord decides
+-- (User_Master_HasPermissionByDepartment). OnlyValid leaves out the inactive and archived. Each
+-- module's list below passes its document's permission object type.
+CREATE FUNCTION "Department_GetByPermissionSearch"("ObjectType" integer, "Operation" integer, "SearchString" varchar, "OnlyValid" boolean, "UserId" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE ((($1->>''SearchString'')::varchar IS NULL OR concat_ws('' '', d."Name", d."Code") ILIKE ''%'' || ($1->>''SearchString'')::varchar || ''%'')) AND (NOT coalesce(($1->>''OnlyValid'')::boolean, false) OR (d."IsActive" AND NOT d."IsDeleted")) AND "User_Master_HasPermissionByDepartment"(($1->>''UserId'')::integer, ($1->>''Operation'')::integer, ($1->>''ObjectType'')::integer, d."Id")',
+        jsonb_build_object('SearchString', "SearchString", 'OnlyValid', "OnlyValid", 'UserId', "UserId", 'ObjectType', "ObjectType", 'Operation', "Operation"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
+END
+$$;
+
+CREATE FUNCTION "Department_GetByStockRequisitionSearchParameters"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "Department_GetByPermissionSearch"(200, NULL, "SearchString", "OnlyValid", "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") $$;
+
+CREATE FUNCTION "Department_GetByAssetItemSearchParameters"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "Department_GetByPermissionSearch"(203, NULL, "SearchString", "OnlyValid", "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") $$;
+
+CREATE FUNCTION "Department_GetByAssetAssignmentSearchParameters"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "Department_GetByPermissionSearch"(204, NULL, "SearchString", "OnlyValid", "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") $$;
+
+CREATE FUNCTION "Department_GetByFleetItemSearchParameters"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "Department_GetByPermissionSearch"(205, NULL, "SearchString", "OnlyValid", "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") $$;
+
+CREATE FUNCTION "Department_GetByFleetAssignmentSearchParameters"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "Department_GetByPermissionSearch"(206, NULL, "SearchString", "OnlyValid", "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") $$;
+
+CREATE FUNCTION "Department_GetByWorksOrderSearchParameters"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "Department_GetByPermissionSearch"(300, NULL, "SearchString", "OnlyValid", "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") $$;
+
+-- The departments a purchase order raised from a works order may be for: those the user may order
+-- for (Add on purchase orders, User.CanOrderOnBehalfByDepartment).
+CREATE FUNCTION "Department_GetForPOByWorksOrderSearchParameters"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "Department_GetByPermissionSearch"(101, 1, "SearchString", "OnlyValid", "UserId", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") $$;
+
+-- qvDepartmentExport: each department for export, with its company, parent (master) department,
+-- who created and last changed it, and its current financial year's account: limit, monthly limits
+-- and period (DepartmentAccount_Find). qvDepartmentExportToCsv is the same under the CSV's names.
+CREATE FUNCTION "qvDepartmentExport_Query"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $q$
+    SELECT $$SELECT d."Id" AS "Department_ID", d."Code" AS "Department_Code", d."Name" AS "Department_Name",
+            c."Name" AS "Company_Name", c."Code" AS "Company_Code", c."Address" AS "Company_Address", c."Phone" AS "Company_Phone",
+            c."Email" AS "Company_Email", c."StartOfFinancialYear", d."Location" AS "Department_Location", d."IsDeleted" AS "IsDelete",
+            d."IsActive", d."CreatedBy", d."ModifiedBy", d."CreatedOn", d."ModifiedOn",
+            nullif(concat_ws(' ', mb."User_FirstName", mb."User_LastName"), '') AS "ModifiedByName",
+            nullif(concat_ws(' ', cb."User_FirstName", cb."User_LastName"), '') AS "CreatedByName",
+            a."FinancialPeriodType" AS "CurrentFinancialPeriodType", a."Limit" AS "AccountLimit",
+            a."MonthlyLimit01", a."MonthlyLimit02", a."MonthlyLimit03", a."MonthlyLimit04", a."MonthlyLimit05", a."MonthlyLimit06",
+            a."MonthlyLimit07", a."MonthlyLimit08", a."MonthlyLimit09", a."MonthlyLimit10", a."MonthlyLimit11", a."MonthlyLimit12",
+            p."Name" AS "MasterDepartmentName", p."Code" AS "MasterDepartmentCode", a."StartOfFinancialPeriod", a."EndOfFinancialPeriod"
+        FROM "Department" d LEFT JOIN "Company" c ON c."Id" = d."CompanyId" LEFT JOIN "Department" p ON p."Id" = d."ParentId"
+            LEFT JOIN "User_Master" cb ON cb."User_Id" = d."CreatedBy" LEFT JOIN "User_Master" mb ON mb."User_Id" = d."ModifiedBy"
+            LEFT JOIN "Account" a ON a."Id" = "DepartmentAccount_Find"(d."Id", 0, (now() AT TIME ZONE 'UTC')::timestamp)$$
+$q$;
+
+CREATE FUNCTION "qvDepartmentExport_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("qvDepartmentExport_Query"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Department_Name"') p;
+END
+$$;
+
+CREATE FUNCTION "qvDepartmentExport_GetAllValid"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("qvDepartmentExport_Query"() || ' WHERE d."IsActive" AND NOT d."IsDeleted"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Department_Name"') p;
+END
+$$;
+
+CREATE FUNCTION "qvDepartmentExportToCsv_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT x."AccountLimit", x."Company_Code" AS "CompanyCode", x."Company_Name" AS "CompanyName",
+            x."CreatedBy", x."CreatedByName", x."CreatedOn", x."CurrentFinancialPeriodType", x."Department_Code" AS "DepartmentCode",
+            x."Department_Location" AS "DepartmentLocation", x."Department_Name" AS "DepartmentName", x."IsActive", x."IsDelete",
+            x."MasterDepartmentCode", x."MasterDepartmentName", x."ModifiedBy", x."ModifiedByName", x."ModifiedOn",
+            x."MonthlyLimit01", x."MonthlyLimit02", x."MonthlyLimit03", x."MonthlyLimit04", x."MonthlyLimit05", x."MonthlyLimit06",
+            x."MonthlyLimit07", x."MonthlyLimit08", x."MonthlyLimit09", x."MonthlyLimit10", x."MonthlyLimit11", x."MonthlyLimit12"
+        FROM (' || "qvDepartmentExport_Query"() || ') x',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"DepartmentName"') p;
+END
+$$;
+
+-- qvDepartmentBudgetAuditTrailExport: each recorded budget of a department (DepartmentBudgetAuditTrail)
+-- with the department, its company and parent (master), who recorded it and when.
+CREATE FUNCTION "qvDepartmentBudgetAuditTrailExport_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT c."Code" AS "CompanyCode", c."Name" AS "CompanyName",
+            nullif(concat_ws('' '', cb."User_FirstName", cb."User_LastName"), '''') AS "CreatedByName", t."CreatedOn",
+            t."FinancialPeriodType" AS "CurrentFinancialPeriodType", d."Location" AS "DepartmentAddress", d."Code" AS "DepartmentCode",
+            d."Name" AS "DepartmentName", t."FinancialPeriodEndDate" AS "EndOfFinancialYear", m."Code" AS "MasterDepartmentCode",
+            m."Name" AS "MasterDepartmentName", t."MonthlyLimit01", t."MonthlyLimit02", t."MonthlyLimit03", t."MonthlyLimit04",
+            t."MonthlyLimit05", t."MonthlyLimit06", t."MonthlyLimit07", t."MonthlyLimit08", t."MonthlyLimit09", t."MonthlyLimit10",
+            t."MonthlyLimit11", t."MonthlyLimit12", t."FinancialPeriodStartDate" AS "StartOfFinancialYear", t."TotalLimit"
+        FROM shared."DepartmentBudgetAuditTrail" t JOIN "Department" d ON d."Id" = t."DepartmentId" LEFT JOIN "Company" c ON c."Id" = d."CompanyId"
+            LEFT JOIN "Department" m ON m."Id" = d."ParentId" LEFT JOIN "User_Master" cb ON cb."User_Id" = t."CreatedBy"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW("DepartmentName", "CreatedOn")') p;
+END
+$$;

@@ -72,3 +72,13 @@ BEGIN
         jsonb_build_object('SearchString', "SearchString", 'OnlyValid', "OnlyValid"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
+
+-- The groups of a licence type (EnterpriseLicenceType), those in use.
+CREATE FUNCTION "Group_GetByLicense"("LicenseType" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, (SELECT count(*)::integer FROM "User_Master" u WHERE u."GroupId" = t."Id" AND NOT u."IsDeleted") AS "UserCount" FROM "Group" t WHERE t."IsActive" AND NOT t."IsDeleted" AND t."EnterpriseLicenceType" = ($1->>''LicenseType'')::integer',
+        jsonb_build_object('LicenseType', "LicenseType"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
+END
+$$;

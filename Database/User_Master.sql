@@ -416,3 +416,272 @@ BEGIN
         jsonb_build_object('UserId', "UserId", 'InvoiceId', "InvoiceId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
 END
 $$;
+
+-- Users by search string (names and e-mail address), each list as its name says: the users who are
+-- not the system user; the valid ones (active, not archived) a proxy may be chosen from, the user
+-- themself left out; the valid ones who may own an account; the valid ones a search, a lookup or the
+-- supervisor choice finds; an order's search of a company's (OnlyValid: valid) users.
+CREATE FUNCTION "User_Master_GetAllNonSystemUsers"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SearchString" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE NOT u."IsSystem" AND (($1->>''SearchString'')::varchar IS NULL OR concat_ws('' '', u."User_FirstName", u."User_LastName", u."User_EmailId") ILIKE ''%'' || ($1->>''SearchString'')::varchar || ''%'')',
+        jsonb_build_object('SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetAllValidProxyUser"("SearchString" varchar, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND NOT u."IsSystem" AND u."User_Id" <> coalesce(($1->>''UserId'')::integer, 0) AND (($1->>''SearchString'')::varchar IS NULL OR concat_ws('' '', u."User_FirstName", u."User_LastName", u."User_EmailId") ILIKE ''%'' || ($1->>''SearchString'')::varchar || ''%'')',
+        jsonb_build_object('SearchString', "SearchString", 'UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetAllValidPotentialAccountOwners"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND NOT u."IsSystem"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetByValidSearchParameters"("SearchString" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND (($1->>''SearchString'')::varchar IS NULL OR concat_ws('' '', u."User_FirstName", u."User_LastName", u."User_EmailId") ILIKE ''%'' || ($1->>''SearchString'')::varchar || ''%'')',
+        jsonb_build_object('SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetSupervisors"("SearchString" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "User_Master_GetByValidSearchParameters"("SearchString", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "User_Master_GetAssetLookupUsers"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SearchString" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "User_Master_GetByValidSearchParameters"("SearchString", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "User_Master_GetByOrderSearchParameters"("SearchString" varchar, "OnlyValid" boolean, "CompanyId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE (($1->>''SearchString'')::varchar IS NULL OR concat_ws('' '', u."User_FirstName", u."User_LastName", u."User_EmailId") ILIKE ''%'' || ($1->>''SearchString'')::varchar || ''%'') AND (NOT coalesce(($1->>''OnlyValid'')::boolean, false) OR (u."User_IsActive" AND NOT u."IsDeleted")) AND (($1->>''CompanyId'')::integer IS NULL OR c."Id" = ($1->>''CompanyId'')::integer)',
+        jsonb_build_object('SearchString', "SearchString", 'OnlyValid', "OnlyValid", 'CompanyId', "CompanyId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
+END
+$$;
+
+-- The users an asset may be assigned to: of the department when one is given, by search string;
+-- OnlyValid leaves out the inactive and archived.
+CREATE FUNCTION "User_Master_GetByAssignmentSearchParameters"("DepartmentId" integer, "SearchString" varchar, "OnlyValid" boolean, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE (($1->>''DepartmentId'')::integer IS NULL OR u."User_Dept" = ($1->>''DepartmentId'')::integer) AND (($1->>''SearchString'')::varchar IS NULL OR concat_ws('' '', u."User_FirstName", u."User_LastName", u."User_EmailId") ILIKE ''%'' || ($1->>''SearchString'')::varchar || ''%'') AND (NOT coalesce(($1->>''OnlyValid'')::boolean, false) OR (u."User_IsActive" AND NOT u."IsDeleted"))',
+        jsonb_build_object('DepartmentId', "DepartmentId", 'SearchString', "SearchString", 'OnlyValid', "OnlyValid"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
+END
+$$;
+
+-- Autocomplete: the valid users whose name or e-mail address (ByEmailAutocompleteTerm: e-mail
+-- address) holds the term.
+CREATE FUNCTION "User_Master_GetByAutocompleteTerm"("Term" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "User_Master_GetByValidSearchParameters"(coalesce("Term", ''), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "User_Master_GetByEmailAutocompleteTerm"("Term" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND u."User_EmailId" ILIKE ''%'' || coalesce(($1->>''Term'')::varchar, '''') || ''%''',
+        jsonb_build_object('Term', "Term"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_EmailId"') p;
+END
+$$;
+
+-- The users whose ids are in a comma-separated list.
+CREATE FUNCTION "User_Master_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE u."User_Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
+        jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
+END
+$$;
+
+-- Whether user "UserId" holds the operation (NULL: any) on the object type for a department
+-- (User.HasPermissionForRecord, over all the user's permission rows as UserPermission_GetByUser loads them):
+-- the system user does; else the permission for all departments, for
+-- the user's own, or for a listed one.
+CREATE FUNCTION "User_Master_HasPermissionByDepartment"("UserId" integer, "Operation" integer, "ObjectType" integer, "DepartmentId" integer)
+RETURNS boolean LANGUAGE sql STABLE AS $$
+    SELECT EXISTS (SELECT FROM "User_Master" s WHERE s."User_Id" = $1 AND s."IsSystem")
+        OR EXISTS (SELECT FROM "UserPermission" p JOIN "User_Master" s ON s."User_Id" = p."UserId"
+            WHERE p."UserId" = $1 AND p."Operation" = coalesce($2, p."Operation") AND p."ObjectType" = $3
+                AND (p."AccessType" = 3 OR p."AccessType" = 2 AND s."User_Dept" = $4
+                    OR p."AccessType" = 4 AND EXISTS (SELECT FROM "UserPermissionDepartment" pd WHERE pd."UserPermissionId" = p."Id" AND pd."DepartmentId" = $4)))
+$$;
+
+-- The valid users a stock requisition (or a return) may be requested by when UserId makes it: UserId
+-- and the users of the departments UserId may requisition for (Add on stock requisitions), by search string.
+CREATE FUNCTION "User_Master_GetPersonalStockRequisitionRequestedByUsers"("UserId" integer, "SearchString" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND (u."User_Id" = ($1->>''UserId'')::integer OR "User_Master_HasPermissionByDepartment"(($1->>''UserId'')::integer, 1, 200, u."User_Dept")) AND (($1->>''SearchString'')::varchar IS NULL OR concat_ws('' '', u."User_FirstName", u."User_LastName", u."User_EmailId") ILIKE ''%'' || ($1->>''SearchString'')::varchar || ''%'')',
+        jsonb_build_object('UserId', "UserId", 'SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetPersonalReturnRequestedByUsers"("UserId" integer, "SearchString" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "User_Master_GetPersonalStockRequisitionRequestedByUsers"("UserId", "SearchString", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- The approvers of a document at a rule step, as User_Master_GetStockRequisitionApprovers has them:
+-- the valid users listed on the step (WholeRule: on any step of the step's rule) and the proxies of
+-- those out of the office at Now, by name. The works order and fleet assignment approver lists, and
+-- the "All" lists (the whole rule of the document's current step), read it.
+CREATE FUNCTION "User_Master_GetStepApprovers"("StepId" integer, "WholeRule" boolean, "Now" timestamp, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('WITH steps AS (SELECT st."Id" FROM "ApprovalRuleStep" st WHERE st."Id" = ($1->>''StepId'')::integer
+            OR ($1->>''WholeRule'')::boolean AND st."RuleId" = (SELECT x."RuleId" FROM "ApprovalRuleStep" x WHERE x."Id" = ($1->>''StepId'')::integer))
+        ' || "User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND u."User_Id" IN (
+        SELECT su."UserId" FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" IN (SELECT "Id" FROM steps)
+        UNION SELECT a."ProxyId" FROM "ApprovalRuleStepUser" su JOIN "User_Master" a ON a."User_Id" = su."UserId"
+            WHERE su."ApprovalRuleStepId" IN (SELECT "Id" FROM steps) AND a."OutOfTheOffice" AND ($1->>''Now'')::timestamp BETWEEN coalesce(a."OutOfTheOfficeFrom", ($1->>''Now'')::timestamp) AND coalesce(a."OutOfTheOfficeTo", ($1->>''Now'')::timestamp))',
+        jsonb_build_object('StepId', "StepId", 'WholeRule', "WholeRule", 'Now', "Now"),
+        "PageNumber", "RowsPerPage", NULL, "OrderDirection", "DefaultOrder" => 'concat("User_FirstName", "User_LastName")') p;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetWorksOrderApprovers"("UserId" integer, "WorksOrderId" integer, "CurrentApprovalRuleStepId" integer,
+    "Now" timestamp, "Offset" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "User_Master_GetStepApprovers"("CurrentApprovalRuleStepId", false, "Now", "PageNumber", "RowsPerPage", "OrderDirection") $$;
+
+CREATE FUNCTION "User_Master_GetFleetAssignmentApprovers"("UserId" integer, "FleetAssignmentId" integer, "CurrentApprovalRuleStepId" integer,
+    "Now" timestamp, "Offset" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "User_Master_GetStepApprovers"("CurrentApprovalRuleStepId", false, "Now", "PageNumber", "RowsPerPage", "OrderDirection") $$;
+
+CREATE FUNCTION "User_Master_GetStockRequisitionAllApprovers"("UserId" integer, "StockRequisitionId" integer, "Now" timestamp, "Offset" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "User_Master_GetStepApprovers"((SELECT t."CurrentApprovalRuleStepId" FROM stockroom."StockRequisition" t WHERE t."Id" = "StockRequisitionId"),
+        true, "Now", "PageNumber", "RowsPerPage", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetWorksOrderAllApprovers"("UserId" integer, "WorksOrderId" integer, "Now" timestamp, "Offset" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "User_Master_GetStepApprovers"((SELECT t."CurrentApprovalRuleStepId" FROM "WorksOrder" t WHERE t."Id" = "WorksOrderId"),
+        true, "Now", "PageNumber", "RowsPerPage", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetFleetAssignmentAllApprovers"("UserId" integer, "FleetAssignmentId" integer, "Now" timestamp, "Offset" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "User_Master_GetStepApprovers"((SELECT t."CurrentApprovalRuleStepId" FROM stockroom."FleetAssignment" t WHERE t."Id" = "FleetAssignmentId"),
+        true, "Now", "PageNumber", "RowsPerPage", "OrderDirection") p;
+END
+$$;
+
+-- The specific approvers of a document (capital, material or specific-approver rules): the valid
+-- users listed on the step, or, on a step that lists nobody (or with no step: the "All" lists), the
+-- users who hold Approve on the item tag's permission type (ItemTagObjectType) for the document's
+-- department (User_Master_HasPermissionByDepartment), by name.
+CREATE FUNCTION "User_Master_GetSpecificApprovers"("DepartmentId" integer, "ItemTagObjectType" integer, "StepId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND (u."User_Id" IN (
+        SELECT su."UserId" FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = ($1->>''StepId'')::integer)
+    OR NOT EXISTS (SELECT FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = ($1->>''StepId'')::integer AND su."UserId" IS NOT NULL)
+        AND "User_Master_HasPermissionByDepartment"(u."User_Id", 5, ($1->>''ItemTagObjectType'')::integer, ($1->>''DepartmentId'')::integer))',
+        jsonb_build_object('DepartmentId', "DepartmentId", 'ItemTagObjectType', "ItemTagObjectType", 'StepId', "StepId"),
+        "PageNumber", "RowsPerPage", NULL, "OrderDirection", "DefaultOrder" => 'concat("User_FirstName", "User_LastName")') p;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetPurchaseOrderSpecificApprovers"("UserId" integer, "PurchaseRequestOrderId" integer, "ItemTagObjectType" integer, "CurrentApprovalRuleStepId" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "User_Master_GetSpecificApprovers"((SELECT t."Department_ID" FROM "Purchase_Request_Order" t WHERE t."Purchase_Request_Order_ID" = "PurchaseRequestOrderId"),
+        "ItemTagObjectType", "CurrentApprovalRuleStepId", "PageNumber", "RowsPerPage", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetStockRequisitionSpecificApprovers"("UserId" integer, "StockRequisitionId" integer, "ItemTagObjectType" integer, "CurrentApprovalRuleStepId" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "User_Master_GetSpecificApprovers"((SELECT t."DepartmentId" FROM stockroom."StockRequisition" t WHERE t."Id" = "StockRequisitionId"),
+        "ItemTagObjectType", "CurrentApprovalRuleStepId", "PageNumber", "RowsPerPage", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetFleetAssignmentSpecificApprovers"("UserId" integer, "FleetAssignmentId" integer, "ItemTagObjectType" integer, "CurrentApprovalRuleStepId" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "User_Master_GetSpecificApprovers"((SELECT t."DepartmentId" FROM stockroom."FleetAssignment" t WHERE t."Id" = "FleetAssignmentId"),
+        "ItemTagObjectType", "CurrentApprovalRuleStepId", "PageNumber", "RowsPerPage", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetStockRequisitionAllSpecificApprovers"("UserId" integer, "StockRequisitionId" integer, "ItemTagObjectType" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "User_Master_GetSpecificApprovers"((SELECT t."DepartmentId" FROM stockroom."StockRequisition" t WHERE t."Id" = "StockRequisitionId"),
+        "ItemTagObjectType", NULL, "PageNumber", "RowsPerPage", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetFleetAssignmentAllSpecificApprovers"("UserId" integer, "FleetAssignmentId" integer, "ItemTagObjectType" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "User_Master_GetSpecificApprovers"((SELECT t."DepartmentId" FROM stockroom."FleetAssignment" t WHERE t."Id" = "FleetAssignmentId"),
+        "ItemTagObjectType", NULL, "PageNumber", "RowsPerPage", "OrderDirection") p;
+END
+$$;
+
+-- qvUserExport: each user for export, with department, company, group, supervisor, title, limits
+-- and proxy (User_Master_Query), who created and last changed the user; ExpAtt1..10 (the export's
+-- custom attribute columns) stay empty: nothing in the code says which attributes fill them.
+CREATE FUNCTION "qvUserExport_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT x."User_Id" AS "User_ID", x."User_EmailId", x."User_FirstName", x."User_MiddleName",
+            x."User_LastName", x."User_OffPhone" AS "User_Off_Phone", x."User_Comment", x."Location", x."User_IsActive" AS "IsActive",
+            x."IsDeleted" AS "IsDelete", x."FirstLoginDate", x."LastLoginDate", x."IsLocked", x."PasswordDate", x."OutOfTheOffice",
+            x."OutOfTheOfficeFrom", x."OutOfTheOfficeTo", x."DepartmentName", x."DepartmentCode", x."CompanyCode", x."GroupName",
+            x."SupervisorFullName", x."TitleName", x."TransactionLimit", x."LowerLimit", x."TimeZoneID", x."Language", x."ProxyFullName",
+            x."ProxyEmailId", x."PeriodicLimit", x."ArchiveReasonId", x."CreatedOn", x."ModifiedOn",
+            nullif(concat_ws('' '', mb."User_FirstName", mb."User_LastName"), '''') AS "ModifiedByName",
+            nullif(concat_ws('' '', cb."User_FirstName", cb."User_LastName"), '''') AS "CreatedByName",
+            NULL::varchar AS "ExpAtt1", NULL::varchar AS "ExpAtt2", NULL::varchar AS "ExpAtt3", NULL::varchar AS "ExpAtt4", NULL::varchar AS "ExpAtt5",
+            NULL::varchar AS "ExpAtt6", NULL::varchar AS "ExpAtt7", NULL::varchar AS "ExpAtt8", NULL::varchar AS "ExpAtt9", NULL::varchar AS "ExpAtt10"
+        FROM (' || "User_Master_Query"() || ') x LEFT JOIN "User_Master" cb ON cb."User_Id" = x."CreatedBy" LEFT JOIN "User_Master" mb ON mb."User_Id" = x."ModifiedBy"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_ID"') p;
+END
+$$;

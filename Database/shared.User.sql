@@ -69,3 +69,18 @@ INSERT INTO shared."User" ("Id", "Guid", "Username", "FirstName", "LastName", "I
     VALUES (1, gen_random_uuid(), 'system', 'System', '', false, true, false, gen_random_uuid(), 0, gen_random_uuid(), true, false, false, 0, 1, now())
     ON CONFLICT DO NOTHING;
 DO $$ BEGIN PERFORM setval(pg_get_serial_sequence('shared."User"', 'Id'), (SELECT max("Id") FROM shared."User")); END $$;
+
+-- Lists of the users: all, and the active ones (not archived or deleted).
+CREATE FUNCTION shared."User_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."User"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION shared."User_GetAllActive"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."User" t WHERE t."IsActive" AND NOT t."IsArchived" AND NOT t."IsDeleted"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

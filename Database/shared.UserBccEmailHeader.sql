@@ -40,3 +40,18 @@ CREATE FUNCTION shared."UserBccEmailHeader_GetByUserId"("UserId" integer) RETURN
 LANGUAGE sql AS $$
     SELECT * FROM shared."UserBccEmailHeader" t WHERE t."UserId" = "UserBccEmailHeader_GetByUserId"."UserId"
 $$;
+
+-- Lists of the headers: all, and those of users still in use (active, not archived).
+CREATE FUNCTION shared."UserBccEmailHeader_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."UserBccEmailHeader"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION shared."UserBccEmailHeader_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT t.* FROM shared."UserBccEmailHeader" t JOIN "User_Master" u ON u."User_Id" = t."UserId" WHERE u."User_IsActive" AND NOT u."IsDeleted"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
