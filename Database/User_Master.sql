@@ -685,3 +685,62 @@ BEGIN
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_ID"') p;
 END
 $$;
+
+-- The approvers of imports: the valid users who hold Approve on the fleet manager's vehicle import
+-- (User.HasApprovePermissionForImportFleetManagerVehicle) or the asset manager's asset import, and
+-- the system users (who hold every right), by name. UserId, the one asking, narrows nothing (and is
+-- not sent when the caller gives no arguments).
+CREATE FUNCTION "User_Master_GetImportApprovers"("ObjectType" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderDirection" integer,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND (u."IsSystem"
+        OR EXISTS (SELECT FROM "UserPermission" x WHERE x."UserId" = u."User_Id" AND x."Operation" = 5 AND x."ObjectType" = ($1->>''ObjectType'')::integer))',
+        jsonb_build_object('ObjectType', "ObjectType"), "PageNumber", "RowsPerPage", NULL, "OrderDirection", "DefaultOrder" => 'concat("User_FirstName", "User_LastName")') p;
+END
+$$;
+
+CREATE FUNCTION "User_Master_GetFleetImportApprovers"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "User_Master_GetImportApprovers"(1000, "PageNumber", "RowsPerPage", "OrderDirection") $$;
+
+CREATE FUNCTION "User_Master_GetAssetImportApprovers"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "User_Master_GetImportApprovers"(1020, "PageNumber", "RowsPerPage", "OrderDirection") $$;
+
+-- The approvers of a supplier at the step (SupplierAllApprovers: at any step of the step's rule),
+-- as the other step approver lists have them, out-of-office proxies at the time of asking included.
+CREATE FUNCTION "User_Master_GetSupplierApprovers"("CurrentApprovalRuleStepId" integer, "SupplierId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "User_Master_GetStepApprovers"("CurrentApprovalRuleStepId", false, (now() AT TIME ZONE 'UTC')::timestamp, "PageNumber", "RowsPerPage", "OrderDirection")
+$$;
+
+CREATE FUNCTION "User_Master_GetSupplierAllApprovers"("CurrentApprovalRuleStepId" integer, "SupplierId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "User_Master_GetStepApprovers"("CurrentApprovalRuleStepId", true, (now() AT TIME ZONE 'UTC')::timestamp, "PageNumber", "RowsPerPage", "OrderDirection")
+$$;
+
+-- All the approvers of an order (SlPurchaseRequestOrder.GetAllApprovers): those User_Master_GetPurchaseOrderApprovers
+-- gives at any step of the rule of the order's current step.
+CREATE FUNCTION "User_Master_GetPurchaseOrderAllApprovers"("UserId" integer, "PurchaseRequestOrderId" integer, "Now" timestamp, "Offset" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('WITH steps AS (SELECT st."Id" FROM "ApprovalRuleStep" st JOIN "ApprovalRuleStep" cur ON cur."RuleId" = st."RuleId"
+            JOIN "Purchase_Request_Order" o ON o."CurrentApprovalRuleStepId" = cur."Id" WHERE o."Purchase_Request_Order_ID" = ($1->>''PurchaseRequestOrderId'')::integer)
+        ' || "User_Master_Query"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted" AND (u."User_Id" IN (
+        SELECT su."UserId" FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" IN (SELECT "Id" FROM steps))
+    OR EXISTS (SELECT FROM steps WHERE NOT EXISTS (SELECT FROM "ApprovalRuleStepUser" su WHERE su."ApprovalRuleStepId" = steps."Id" AND su."UserId" IS NOT NULL))
+        AND u."User_Id" IN (SELECT l."UserId" FROM "UserLimitByDepartment" l JOIN "Purchase_Request_Order" o ON o."Department_ID" = l."DepartmentId"
+            WHERE o."Purchase_Request_Order_ID" = ($1->>''PurchaseRequestOrderId'')::integer AND l."IsActive" AND NOT l."IsDeleted"
+                AND l."TransactionLimit" >= CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Order_total" / o."Currency_Conv_Rate" ELSE o."Order_total" END
+                AND l."PeriodicLimit" >= CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Order_total" / o."Currency_Conv_Rate" ELSE o."Order_total" END
+                    + (SELECT coalesce(sum(x."Order_total"), 0) FROM "Purchase_Request_Order" x WHERE x."Authorized_By" = l."UserId" AND x."Department_ID" = o."Department_ID"
+                        AND x."Purchase_Request_Order_ID" <> o."Purchase_Request_Order_ID" AND x."Purchase_Request_Order_ID" <> coalesce(o."EditParentID", 0)
+                        AND date_trunc(''month'', x."Authorized_Date" + make_interval(hours => ($1->>''Offset'')::integer)) = date_trunc(''month'', ($1->>''Now'')::timestamp + make_interval(hours => ($1->>''Offset'')::integer)))))',
+        jsonb_build_object('PurchaseRequestOrderId', "PurchaseRequestOrderId", 'Now', "Now", 'Offset', "Offset"),
+        "PageNumber", "RowsPerPage", NULL, "OrderDirection", "DefaultOrder" => 'ROW("User_FirstName", "User_LastName")') p;
+END
+$$;
