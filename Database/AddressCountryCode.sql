@@ -39,3 +39,23 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "AddressCountryCode" t WHERE t."Id" = "AddressCountryCode_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- AddressCountryCodeCollection: every country (All), or by AllValidBySearchParameters those whose name, codes
+-- or drop-down name hold SearchString (all when null) and, with OnlyValid, only the active ones not deleted;
+-- by name unless another order is given; paging as in shared.Schedule_GetAll.
+CREATE FUNCTION "AddressCountryCode_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "AddressCountryCode" c', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => '"Name"')
+$$;
+
+CREATE FUNCTION "AddressCountryCode_GetAllValidBySearchParameters"("SearchString" varchar, "OnlyValid" boolean, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "AddressCountryCode" c WHERE ($1->>''SearchString'' IS NULL
+                OR concat_ws('' '', c."Name", c."Alpha2Code", c."Alpha3Code", c."CountryCode", c."DropDownDisplayName") ILIKE ''%'' || ($1->>''SearchString'') || ''%'')
+            AND (NOT coalesce(($1->>''OnlyValid'')::boolean, false) OR c."IsActive" AND NOT c."IsDeleted")',
+        jsonb_build_object('SearchString', "SearchString", 'OnlyValid', "OnlyValid"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => '"Name"')
+$$;

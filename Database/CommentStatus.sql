@@ -66,3 +66,10 @@ BEGIN
                 AND s."UserId" = "qvNumberOfUnseenComments_GetBySearchParameters"."UserId");
 END
 $$;
+
+-- CommentStatusCollection.All: every comment status; paging as in shared.Schedule_GetAll.
+CREATE FUNCTION "CommentStatus_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "CommentStatus" s', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

@@ -55,3 +55,28 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "ImpDepartment" t WHERE t."Id" = "ImpDepartment_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- ImpDepartmentCollection: all staged rows, those with errors (ByError) or those whose ids are in a
+-- comma-separated list (ByIdCollection), with IsValid; paging as in shared.Schedule_GetAll, in file order
+-- unless another order is given.
+CREATE FUNCTION "ImpDepartment_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpDepartment" i',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "ImpDepartment_GetByError"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpDepartment" i WHERE i."ErrorMessage" IS NOT NULL',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "ImpDepartment_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpDepartment" i
+            WHERE i."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
+        jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

@@ -46,3 +46,38 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "ImpUser" t WHERE t."Id" = "ImpUser_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- ImpUserCollection: all staged rows, the valid ones (AllValid: no error message), those with errors
+-- (ByError) or those whose ids are in a comma-separated list (ByIdCollection), each as ImpUser_Get gives
+-- it; paging as in shared.Schedule_GetAll, in file order unless another order is given.
+CREATE FUNCTION "ImpUser_Select"() RETURNS text LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid", d."Code" AS "DepartmentCode", d."Name" AS "DepartmentName"
+            FROM "ImpUser" i LEFT JOIN "Department" d ON d."Id" = i."DepartmentId"'
+$$;
+
+CREATE FUNCTION "ImpUser_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ImpUser_Select"(), jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "ImpUser_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ImpUser_Select"() || ' WHERE i."ErrorMessage" IS NULL', jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "ImpUser_GetByError"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ImpUser_Select"() || ' WHERE i."ErrorMessage" IS NOT NULL', jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "ImpUser_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ImpUser_Select"() || ' WHERE i."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
+        jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

@@ -41,3 +41,19 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"('SELECT * FROM "IntegrationHistory"',
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
+
+-- IntegrationHistoryCollection.BySearchParameters: the runs of that integration, object and operation, each
+-- only when given; SearchString, when given, is part of the e-mail or message. IntegrationNameLocalizedValues
+-- and EntityNameLocalizedValues (the translated labels of the integrations and objects) go unread: nothing
+-- in the code builds them. Newest first unless another order is asked.
+CREATE FUNCTION "IntegrationHistory_GetBySearchParameters"("Integration" integer, "Object" integer, "Operation" integer,
+    "SearchString" varchar, "IntegrationNameLocalizedValues" text, "EntityNameLocalizedValues" text, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "IntegrationHistory" h WHERE (($1->>''Integration'')::integer IS NULL OR h."Integration" = ($1->>''Integration'')::integer)
+            AND (($1->>''Object'')::integer IS NULL OR h."Object" = ($1->>''Object'')::integer)
+            AND (($1->>''Operation'')::integer IS NULL OR h."Operation" = ($1->>''Operation'')::integer)
+            AND ($1->>''SearchString'' IS NULL OR concat_ws('' '', h."Email", h."Message") ILIKE ''%'' || ($1->>''SearchString'') || ''%'')',
+        jsonb_build_object('Integration', "Integration", 'Object', "Object", 'Operation', "Operation", 'SearchString', "SearchString"),
+        "PageNumber", "RowsPerPage", "OrderBy", CASE WHEN "OrderBy" IS NULL THEN 2 ELSE "OrderDirection" END)
+$$;

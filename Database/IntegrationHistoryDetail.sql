@@ -50,3 +50,25 @@ LANGUAGE sql AS $$
         AND (($1->>''SuccessValidationMessage'')::varchar IS NULL OR d."ValicationResultMessage" = ($1->>''SuccessValidationMessage'')::varchar)',
         jsonb_build_object('IntegrationHistoryId', "IntegrationHistoryId", 'SearchString', "SearchString", 'SuccessValidationMessage', "SuccessValidationMessage"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
+
+-- IntegrationHistoryDetailCollection.All: every detail.
+CREATE FUNCTION "IntegrationHistoryDetail_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "IntegrationHistoryDetail" d', jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- ByObject: the details of one entity (ObjectId) in the runs of its object type (Object, the run's); SearchString
+-- and SuccessValidationMessage as in IntegrationHistoryDetail_GetByHistoryMaster.
+CREATE FUNCTION "IntegrationHistoryDetail_GetByObject"("ObjectId" integer, "Object" integer, "SearchString" varchar,
+    "SuccessValidationMessage" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT d.* FROM "IntegrationHistoryDetail" d JOIN "IntegrationHistory" h ON h."Id" = d."IntegrationHistoryId"
+            WHERE d."ObjectId" = ($1->>''ObjectId'')::integer AND h."Object" = ($1->>''Object'')::integer
+            AND ($1->>''SearchString'' IS NULL OR concat_ws('' '', d."ObjectDetails", d."ExternalReference", d."ValidationMessages") ILIKE ''%'' || ($1->>''SearchString'') || ''%'')
+            AND ($1->>''SuccessValidationMessage'' IS NULL OR d."ValicationResultMessage" = $1->>''SuccessValidationMessage'')',
+        jsonb_build_object('ObjectId', "ObjectId", 'Object', "Object", 'SearchString', "SearchString", 'SuccessValidationMessage', "SuccessValidationMessage"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

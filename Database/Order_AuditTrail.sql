@@ -73,3 +73,11 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"('SELECT * FROM "Order_AuditTrail" t WHERE t."Event_ID" = ($1->>''EventId'')::integer',
         jsonb_build_object('EventId', "EventId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Event_Date"', "ThenBy" => '"Purchase_Request_Order_ID", "Order_Event"')
 $$;
+
+-- OrderAuditTrailCollection.All: every order's entries, in the order they were written unless another order is asked for.
+CREATE FUNCTION "Order_AuditTrail_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "Order_AuditTrail" t', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => '"Event_Date"', "ThenBy" => '"Purchase_Request_Order_ID", "Order_Event"')
+$$;

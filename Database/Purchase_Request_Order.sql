@@ -1062,3 +1062,118 @@ LANGUAGE sql AS $$
         jsonb_build_object('Code', "Code", 'Name', "Name", 'CompanyId', "CompanyId", 'Location', "Location", 'AccountLimit', "AccountLimit", 'Status', "Status", 'ParentDepartmentId', "ParentDepartmentId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'SupplierId', "SupplierId", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage",
         regexp_replace(coalesce("OrderBy", 'Department_Name'), '^.*[.]', ''), "OrderDirection", "ThenBy" => '"Department_ID", "Sequence"')
 $$;
+
+-- qvApplicationStatisticsMonthlyExpenditure (QvApplicationStatisticsMonthlyExpenditureCollection.All): one row
+-- per year and month of the approved orders' spending (the "Expenditure" lines of qvExpenditure_Lines, each
+-- order on its line's date): the months' total, the number of orders, and an order's average and median
+-- total; by year and month unless another order is asked.
+CREATE FUNCTION "qvApplicationStatisticsMonthlyExpenditure_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT extract(year FROM o.date)::integer AS "Year", extract(month FROM o.date)::integer AS "Month",
+            sum(o.total) AS "OrderTotal", count(*)::integer AS "OrderCount", round(avg(o.total), 2) AS "OrderAverage",
+            round(percentile_cont(0.5) WITHIN GROUP (ORDER BY o.total)::numeric, 2) AS "OrderMedian"
+        FROM (SELECT l."OrderId", min(l."Date") AS date, sum(l."Amount") AS total FROM "qvExpenditure_Lines"() l
+            WHERE l."Kind" = ''Expenditure'' GROUP BY l."OrderId") o
+        GROUP BY 1, 2', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Year", "Month"')
+$$;
+
+-- qvGoodsInwards and qvGoodsInwardsWithItems (QvGoodsInwardsCollection, QvGoodsInwardsCollectionWithItems): the
+-- goods still to come in, the approved orders awaiting them (Unsent, Sent, Partial; with Status given, the
+-- orders of those statuses, ids comma separated), one row an order, or one a line with its item. Deleted orders
+-- only when IncludeArchived is true. The text filters match a part in any case and the date ranges take both
+-- days, as in qvPurchaseOrderReceivingDetails_GetBySearchParameters: OrderNumber the order's or requisition's
+-- number, ProductName a line's description or code, DeliveryLocation the location or recipient, Person and
+-- RequestedBy the requester, AuthorizedBy the authoriser; OrderDate authorised (else requested), DueDate the
+-- delivery date, BudgetDate the budgeting date (else authorised, else requested), ConfirmedDeliveryDate the
+-- supplier's. By order number unless another order is asked.
+CREATE FUNCTION "qvGoodsInwards_Select"("WithItems" boolean) RETURNS text LANGUAGE sql IMMUTABLE AS $f$
+    SELECT $q$SELECT * FROM (SELECT o."Purchase_Request_Order_ID", o."PO_No" AS "Po_No", o."PR_No" AS "Pr_No", o."Status", cu."ThreeLetterCode",
+            coalesce(cu."Symbol", o."Currency_Symbol") AS "Currency_Symbol", coalesce(cu."Name", o."Currency") AS "Currency_Name", o."Currency_Conv_Rate",
+            coalesce(s."Name", o."Supplier_Name") AS "Supplier_Name", coalesce(s."Code", o."Supplier_Code") AS "Supplier_Code",
+            coalesce(o."Supplier_Phone", s."Phone") AS "Supplier_Phone", coalesce(o."Supplier_Address", s."Address") AS "Supplier_Address",
+            coalesce(o."Supplier_Email", s."Email") AS "Supplier_Email", s."ContactName" AS "Supplier_Contact_Name", s."ContactEmail" AS "Supplier_Contact_Email",
+            s."ContactPhone" AS "Supplier_Contact_Phone", s."Comment" AS "Supplier_Comment", o."Supplier_FAO", coalesce(dp."Name", o."Department_Name") AS "Department_name",
+            dp."Code" AS "Department_Code", dp."Location" AS "Department_Location", coalesce(c."Code", o."Company_Code") AS "Company_Code", c."Name" AS "Company_Name",
+            c."Address" AS "Company_Address", c."Phone" AS "Company_Phone", c."Email" AS "Company_Email", c."StartOfFinancialYear",
+            trim(concat(o."Requested_First_Name", ' ', o."Requested_Last_Name")) AS "RequestedBy",
+            trim(concat(o."Authorized_First_Name", ' ', o."Authorized_Last_Name")) AS "AuthorizedBy", o."Authorized_First_Name", o."Authorized_Last_Name",
+            o."Delivery_Date", o."Delivery_Name", o."Delivery_Address", o."Delivery_Address" AS "DeliveryAddress", o."Delivery_Phone", o."Comments",
+            dl."Name" AS "DeliveryLocation", o."ConfirmedDeliveryDate",
+            to_char(coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date"), 'YYYY-MM') AS "BudgetMonth", $q$ ||
+        CASE WHEN "WithItems" THEN $q$i."Id" AS line_id, i."Description" AS "Item_Description", i."Code" AS "Item_Code", i."Quantity" AS "ItemQuantity",
+            i."Price" AS "Item_Price", i."QuantityReceived" AS "ItemQuantityReceived", coalesce(iu."Name", i."UnitOfMeasure") AS "ItemUnitOfMeasure",
+            ct."Name" AS "Item_ChargeToName", ct."Name" AS "Charge_Name", ct."Description" AS "ChargeDescription",
+            concat_ws(' ', i."Description", i."Code") AS products,$q$
+        ELSE $q$(SELECT sum(i."Quantity") FROM "PurchaseRequestOrderItem" i WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS "ItemQuantity",
+            (SELECT sum(i."QuantityReceived") FROM "PurchaseRequestOrderItem" i WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS "ItemQuantityReceived",
+            (SELECT string_agg(DISTINCT ct."Name", ', ') FROM "PurchaseRequestOrderItem" i JOIN "ChargeTo" ct ON ct."Id" = i."ChargeToId"
+                WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS "Charge_Name",
+            (SELECT string_agg(DISTINCT ct."Description", ', ') FROM "PurchaseRequestOrderItem" i JOIN "ChargeTo" ct ON ct."Id" = i."ChargeToId"
+                WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS "ChargeDescription",
+            (SELECT string_agg(concat_ws(' ', i."Description", i."Code"), ' ') FROM "PurchaseRequestOrderItem" i
+                WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS products,$q$ END || $q$
+            o."IsDeleted" AS deleted, coalesce(o."Authorized_Date", o."Requested_Date") AS order_day,
+            coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date") AS budget_day
+        FROM "Purchase_Request_Order" o $q$ ||
+        CASE WHEN "WithItems" THEN $q$JOIN "PurchaseRequestOrderItem" i ON i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
+        LEFT JOIN "UnitOfMeasure" iu ON iu."Id" = i."UnitOfMeasureId" LEFT JOIN "ChargeTo" ct ON ct."Id" = i."ChargeToId" $q$ ELSE '' END || $q$
+        LEFT JOIN "Currency" cu ON cu."Id" = o."OrderCurrencyId"
+        LEFT JOIN "Supplier" s ON s."Id" = o."Supplier_ID"
+        LEFT JOIN "Department" dp ON dp."Id" = o."Department_ID"
+        LEFT JOIN "Company" c ON c."Id" = o."Company_ID"
+        LEFT JOIN "DeliveryLocation" dl ON dl."Id" = o."Delivery_ID") t
+        WHERE (lower(coalesce($1->>'IncludeArchived', '')) IN ('true', '1') OR NOT t.deleted)
+            AND (CASE WHEN nullif($1->>'Status', '') IS NULL THEN t."Status" IN (4, 5, 6) ELSE t."Status" = ANY (string_to_array($1->>'Status', ',')::integer[]) END)
+            AND ($1->>'OrderNumber' IS NULL OR strpos(lower(concat_ws(' ', t."Po_No", t."Pr_No")), lower($1->>'OrderNumber')) > 0)
+            AND ($1->>'SupplierName' IS NULL OR strpos(lower(coalesce(t."Supplier_Name", '')), lower($1->>'SupplierName')) > 0)
+            AND ($1->>'ProductName' IS NULL OR strpos(lower(coalesce(t.products, '')), lower($1->>'ProductName')) > 0)
+            AND ($1->>'DepartmentName' IS NULL OR strpos(lower(coalesce(t."Department_name", '')), lower($1->>'DepartmentName')) > 0)
+            AND ($1->>'CompanyName' IS NULL OR strpos(lower(coalesce(t."Company_Name", '')), lower($1->>'CompanyName')) > 0)
+            AND ($1->>'OrderDateFrom' IS NULL OR t.order_day >= ($1->>'OrderDateFrom')::date)
+            AND ($1->>'OrderDateTo' IS NULL OR t.order_day < ($1->>'OrderDateTo')::date + 1)
+            AND ($1->>'DueDateFrom' IS NULL OR t."Delivery_Date" >= ($1->>'DueDateFrom')::date)
+            AND ($1->>'DueDateTo' IS NULL OR t."Delivery_Date" < ($1->>'DueDateTo')::date + 1)
+            AND ($1->>'DeliveryLocation' IS NULL OR strpos(lower(concat_ws(' ', t."DeliveryLocation", t."Delivery_Name")), lower($1->>'DeliveryLocation')) > 0)
+            AND ($1->>'Person' IS NULL OR strpos(lower(t."RequestedBy"), lower($1->>'Person')) > 0)
+            AND ($1->>'RequestedBy' IS NULL OR strpos(lower(t."RequestedBy"), lower($1->>'RequestedBy')) > 0)
+            AND ($1->>'AuthorizedBy' IS NULL OR strpos(lower(t."AuthorizedBy"), lower($1->>'AuthorizedBy')) > 0)
+            AND ($1->>'BudgetDateFrom' IS NULL OR t.budget_day >= ($1->>'BudgetDateFrom')::date)
+            AND ($1->>'BudgetDateTo' IS NULL OR t.budget_day < ($1->>'BudgetDateTo')::date + 1)
+            AND ($1->>'ConfirmedDeliveryDateFrom' IS NULL OR t."ConfirmedDeliveryDate" >= ($1->>'ConfirmedDeliveryDateFrom')::date)
+            AND ($1->>'ConfirmedDeliveryDateTo' IS NULL OR t."ConfirmedDeliveryDate" < ($1->>'ConfirmedDeliveryDateTo')::date + 1)$q$
+$f$;
+
+CREATE FUNCTION "qvGoodsInwards_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "OrderNumber" varchar DEFAULT NULL, "SupplierName" varchar DEFAULT NULL,
+    "ProductName" varchar DEFAULT NULL, "DepartmentName" varchar DEFAULT NULL, "CompanyName" varchar DEFAULT NULL, "OrderDateFrom" timestamp DEFAULT NULL,
+    "OrderDateTo" timestamp DEFAULT NULL, "DueDateFrom" timestamp DEFAULT NULL, "DueDateTo" timestamp DEFAULT NULL, "Status" varchar DEFAULT NULL,
+    "DeliveryLocation" varchar DEFAULT NULL, "Person" varchar DEFAULT NULL, "RequestedBy" varchar DEFAULT NULL, "AuthorizedBy" varchar DEFAULT NULL,
+    "BudgetDateFrom" timestamp DEFAULT NULL, "BudgetDateTo" timestamp DEFAULT NULL, "IncludeArchived" varchar DEFAULT NULL,
+    "ConfirmedDeliveryDateFrom" timestamp DEFAULT NULL, "ConfirmedDeliveryDateTo" timestamp DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvGoodsInwards_Select"(false),
+        jsonb_build_object('OrderNumber', "OrderNumber", 'SupplierName', "SupplierName", 'ProductName', "ProductName", 'DepartmentName', "DepartmentName",
+            'CompanyName', "CompanyName", 'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo", 'DueDateFrom', "DueDateFrom", 'DueDateTo', "DueDateTo",
+            'Status', "Status", 'DeliveryLocation', "DeliveryLocation", 'Person', "Person", 'RequestedBy', "RequestedBy", 'AuthorizedBy', "AuthorizedBy",
+            'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo", 'IncludeArchived', "IncludeArchived",
+            'ConfirmedDeliveryDateFrom', "ConfirmedDeliveryDateFrom", 'ConfirmedDeliveryDateTo', "ConfirmedDeliveryDateTo"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Po_No"', "ThenBy" => '"Purchase_Request_Order_ID"')
+$$;
+
+CREATE FUNCTION "qvGoodsInwardsWithItems_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "OrderNumber" varchar DEFAULT NULL, "SupplierName" varchar DEFAULT NULL,
+    "ProductName" varchar DEFAULT NULL, "DepartmentName" varchar DEFAULT NULL, "CompanyName" varchar DEFAULT NULL, "OrderDateFrom" timestamp DEFAULT NULL,
+    "OrderDateTo" timestamp DEFAULT NULL, "DueDateFrom" timestamp DEFAULT NULL, "DueDateTo" timestamp DEFAULT NULL, "Status" varchar DEFAULT NULL,
+    "DeliveryLocation" varchar DEFAULT NULL, "Person" varchar DEFAULT NULL, "RequestedBy" varchar DEFAULT NULL, "AuthorizedBy" varchar DEFAULT NULL,
+    "BudgetDateFrom" timestamp DEFAULT NULL, "BudgetDateTo" timestamp DEFAULT NULL, "IncludeArchived" varchar DEFAULT NULL,
+    "ConfirmedDeliveryDateFrom" timestamp DEFAULT NULL, "ConfirmedDeliveryDateTo" timestamp DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvGoodsInwards_Select"(true),
+        jsonb_build_object('OrderNumber', "OrderNumber", 'SupplierName', "SupplierName", 'ProductName', "ProductName", 'DepartmentName', "DepartmentName",
+            'CompanyName', "CompanyName", 'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo", 'DueDateFrom', "DueDateFrom", 'DueDateTo', "DueDateTo",
+            'Status', "Status", 'DeliveryLocation', "DeliveryLocation", 'Person', "Person", 'RequestedBy', "RequestedBy", 'AuthorizedBy', "AuthorizedBy",
+            'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo", 'IncludeArchived', "IncludeArchived",
+            'ConfirmedDeliveryDateFrom', "ConfirmedDeliveryDateFrom", 'ConfirmedDeliveryDateTo', "ConfirmedDeliveryDateTo"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Po_No"', "ThenBy" => '"Purchase_Request_Order_ID", line_id')
+$$;

@@ -70,3 +70,74 @@ LANGUAGE sql AS $$
             AND (($1->>''ContainerSubType'')::integer IS NULL OR d."ContainerSubType" = ($1->>''ContainerSubType'')::integer)',
         jsonb_build_object('ContainerType', "ContainerType", 'ContainerSubType', "ContainerSubType"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Index"')
 $$;
+
+-- ShAttributeDefinitionCollection's other filters; paging as in shared.Schedule_GetAll, ordered by container
+-- type and Index unless another order is given. All: every definition.
+CREATE FUNCTION shared."AttributeDefinition_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AttributeDefinition" d', jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"ContainerType", "Index"')
+$$;
+
+-- ByName: the definitions of that name (case aside) other than the one of Id (a null Id leaves none out),
+-- as a check that a name is free.
+CREATE FUNCTION shared."AttributeDefinition_GetByName"("Name" varchar, "Id" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AttributeDefinition" d WHERE lower(d."Name") = lower($1->>''Name'')
+            AND (($1->>''Id'')::integer IS NULL OR d."Id" <> ($1->>''Id'')::integer)',
+        jsonb_build_object('Name', "Name", 'Id', "Id"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"ContainerType", "Index"')
+$$;
+
+-- ByOrderNumberAndObject: the definitions of the container type (Object) at that Index (OrderNumber),
+-- of the subtype when one is given, other than the one of Id, as a check that a place is free.
+CREATE FUNCTION shared."AttributeDefinition_GetByOrderNumberAndObject"("OrderNumber" integer, "Object" varchar, "Id" integer,
+    "ContainerSubType" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AttributeDefinition" d WHERE d."Index" = ($1->>''OrderNumber'')::integer
+            AND d."ContainerType" = $1->>''Object'' AND (($1->>''Id'')::integer IS NULL OR d."Id" <> ($1->>''Id'')::integer)
+            AND (($1->>''ContainerSubType'')::integer IS NULL OR d."ContainerSubType" = ($1->>''ContainerSubType'')::integer)',
+        jsonb_build_object('OrderNumber', "OrderNumber", 'Object', "Object", 'Id', "Id", 'ContainerSubType', "ContainerSubType"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"ContainerType", "Index"')
+$$;
+
+-- SearchableByObject: the searchable, active, not deleted definitions of the container type (Object), of the
+-- subtype when one is given.
+CREATE FUNCTION shared."AttributeDefinition_GetSearchableByObject"("Object" varchar, "ContainerSubType" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AttributeDefinition" d WHERE d."IsSearchable" AND d."IsActive" AND NOT d."IsDeleted"
+            AND d."ContainerType" = $1->>''Object''
+            AND (($1->>''ContainerSubType'')::integer IS NULL OR d."ContainerSubType" = ($1->>''ContainerSubType'')::integer)',
+        jsonb_build_object('Object', "Object", 'ContainerSubType', "ContainerSubType"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"ContainerType", "Index"')
+$$;
+
+-- BySearchParameters: each argument that is not null narrows: Name, Description, LocalizationKey and Tag as
+-- parts of the text; the container type; the four flags; SearchString as a part of the name, description,
+-- localization key or tag; Status 1 the active, 0 the inactive ones. Deleted ones only with IncludeArchived.
+CREATE FUNCTION shared."AttributeDefinition_GetBySearchParameters"("Name" varchar, "Description" varchar, "ContainerType" varchar,
+    "LocalizationKey" varchar, "IsSearchable" boolean, "IsPrintable" boolean, "IsRequired" boolean, "IsExportable" boolean,
+    "Tag" varchar, "SearchString" varchar, "Status" integer, "IncludeArchived" boolean, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AttributeDefinition" d WHERE
+            ($1->>''Name'' IS NULL OR d."Name" ILIKE ''%'' || ($1->>''Name'') || ''%'')
+            AND ($1->>''Description'' IS NULL OR d."Description" ILIKE ''%'' || ($1->>''Description'') || ''%'')
+            AND ($1->>''ContainerType'' IS NULL OR d."ContainerType" = $1->>''ContainerType'')
+            AND ($1->>''LocalizationKey'' IS NULL OR d."LocalizationKey" ILIKE ''%'' || ($1->>''LocalizationKey'') || ''%'')
+            AND ($1->>''Tag'' IS NULL OR d."Tag" ILIKE ''%'' || ($1->>''Tag'') || ''%'')
+            AND (($1->>''IsSearchable'')::boolean IS NULL OR d."IsSearchable" = ($1->>''IsSearchable'')::boolean)
+            AND (($1->>''IsPrintable'')::boolean IS NULL OR d."IsPrintable" = ($1->>''IsPrintable'')::boolean)
+            AND (($1->>''IsRequired'')::boolean IS NULL OR d."IsRequired" = ($1->>''IsRequired'')::boolean)
+            AND (($1->>''IsExportable'')::boolean IS NULL OR d."IsExportable" = ($1->>''IsExportable'')::boolean)
+            AND ($1->>''SearchString'' IS NULL OR concat_ws('' '', d."Name", d."Description", d."LocalizationKey", d."Tag") ILIKE ''%'' || ($1->>''SearchString'') || ''%'')
+            AND (($1->>''Status'')::integer IS NULL OR ($1->>''Status'')::integer NOT IN (0, 1) OR d."IsActive" = (($1->>''Status'')::integer = 1))
+            AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT d."IsDeleted")',
+        jsonb_build_object('Name', "Name", 'Description', "Description", 'ContainerType', "ContainerType", 'LocalizationKey', "LocalizationKey",
+            'IsSearchable', "IsSearchable", 'IsPrintable', "IsPrintable", 'IsRequired', "IsRequired", 'IsExportable', "IsExportable",
+            'Tag', "Tag", 'SearchString', "SearchString", 'Status', "Status", 'IncludeArchived', "IncludeArchived"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"ContainerType", "Index"')
+$$;

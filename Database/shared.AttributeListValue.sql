@@ -53,3 +53,22 @@ LANGUAGE sql AS $$
         AND l."Value" = "AttributeListValue_GetByAttributeDefinitionAndValue"."Value"
     ORDER BY l."Index" LIMIT 1
 $$;
+
+-- ShAttributeListValueCollection.All: every list value; ByContainerType: the list values of the definitions
+-- of that container type. Ordered by definition and Index unless another order is given; paging as in
+-- shared.Schedule_GetAll.
+CREATE FUNCTION shared."AttributeListValue_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AttributeListValue" l', jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"AttributeDefinitionId", "Index"')
+$$;
+
+CREATE FUNCTION shared."AttributeListValue_GetByContainerType"("ContainerType" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AttributeListValue" l WHERE l."AttributeDefinitionId" IN
+            (SELECT d."Id" FROM shared."AttributeDefinition" d WHERE d."ContainerType" = $1->>''ContainerType'')',
+        jsonb_build_object('ContainerType', "ContainerType"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => '"AttributeDefinitionId", "Index"')
+$$;

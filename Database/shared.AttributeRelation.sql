@@ -32,3 +32,26 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."AttributeRelation" t WHERE t."Id" = "AttributeRelation_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- ShAttributeRelationCollection: all relations, those of a child definition (ByChildAttributeDefinition)
+-- or of one relation type (ByRelationType); paging as in shared.Schedule_GetAll.
+CREATE FUNCTION shared."AttributeRelation_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AttributeRelation" r', jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION shared."AttributeRelation_GetByChildAttributeDefinition"("ChildAttributeDefinitionId" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AttributeRelation" r WHERE r."ChildAttributeDefinitionId" = ($1->>''ChildAttributeDefinitionId'')::integer',
+        jsonb_build_object('ChildAttributeDefinitionId', "ChildAttributeDefinitionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION shared."AttributeRelation_GetByRelationType"("RelationType" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."AttributeRelation" r WHERE r."RelationType" = ($1->>''RelationType'')::integer',
+        jsonb_build_object('RelationType', "RelationType"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

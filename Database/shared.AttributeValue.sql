@@ -76,3 +76,11 @@ LANGUAGE sql AS $$
             AND (($1->>''AttributeDefinitionId'')::integer IS NULL OR v."AttributeDefinitionId" = ($1->>''AttributeDefinitionId'')::integer)',
         jsonb_build_object('AttributeDefinitionId', "AttributeDefinitionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Index"')
 $$;
+
+-- ShAttributeValueCollection.All: every value, with its definition's DataType and ReferenceType.
+CREATE FUNCTION shared."AttributeValue_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT v.*, d."DataType", d."ReferenceType" FROM shared."AttributeValue" v JOIN shared."AttributeDefinition" d ON d."Id" = v."AttributeDefinitionId"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

@@ -78,3 +78,29 @@ LANGUAGE sql AS $$
             AND d."Object" = ($1->>'Object')::integer AND d."Name" = $1->>'Name' AND ($1->>'IsAttached' IS NULL OR d."IsAttached" = ($1->>'IsAttached')::boolean)$q$,
         jsonb_build_object('ObjectId', "ObjectId", 'Name', "Name", 'IsAttached', "IsAttached", 'Object', "Object"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
+
+-- DocumentCollection.ByIntegration: the documents that an integration (IntegrationType) knows under that
+-- foreign key, through their external references (of the entity type EntityObjectType, Document).
+CREATE FUNCTION shared."Document_GetByIntegration"("EntityObjectType" integer, "IntegrationType" integer, "ForeignKey" varchar,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"(shared."Document_Select"() || ' WHERE EXISTS (SELECT FROM shared."ExternalReference" e WHERE e."ObjectId" = d."Id"
+            AND e."Object" = ($1->>''EntityObjectType'')::integer AND e."Integration" = ($1->>''IntegrationType'')::integer
+            AND e."ForeignKey" = $1->>''ForeignKey'')',
+        jsonb_build_object('EntityObjectType', "EntityObjectType", 'IntegrationType', "IntegrationType", 'ForeignKey', "ForeignKey"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- DocumentCollection.ByObjectAndIntegration: the documents of a record (Object, ObjectId) that an integration
+-- (IntegrationType) knows: those with an external reference of that integration as a document (entity type 30).
+CREATE FUNCTION shared."Document_GetByObjectAndIntegration"("Object" integer, "ObjectId" integer, "IntegrationType" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"(shared."Document_Select"() || ' WHERE d."Object" = ($1->>''Object'')::integer AND d."ObjectId" = ($1->>''ObjectId'')::integer
+            AND EXISTS (SELECT FROM shared."ExternalReference" e WHERE e."ObjectId" = d."Id" AND e."Object" = 30
+                AND e."Integration" = ($1->>''IntegrationType'')::integer)',
+        jsonb_build_object('Object', "Object", 'ObjectId', "ObjectId", 'IntegrationType', "IntegrationType"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

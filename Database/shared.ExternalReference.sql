@@ -38,3 +38,20 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."ExternalReference" t WHERE t."Id" = "ExternalReference_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- ExternalReferenceCollection: every reference (All), or those of an integration and object type
+-- (ByIntegrationObject; a null one narrows nothing); paging as in shared.Schedule_GetAll.
+CREATE FUNCTION shared."ExternalReference_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."ExternalReference" e', jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION shared."ExternalReference_GetByIntegrationObject"("Integration" integer, "Object" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."ExternalReference" e WHERE (($1->>''Integration'')::integer IS NULL OR e."Integration" = ($1->>''Integration'')::integer)
+            AND (($1->>''Object'')::integer IS NULL OR e."Object" = ($1->>''Object'')::integer)',
+        jsonb_build_object('Integration', "Integration", 'Object', "Object"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

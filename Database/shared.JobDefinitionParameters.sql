@@ -44,3 +44,11 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"('SELECT * FROM shared."JobDefinitionParameters" p WHERE p."JobDefinitionId" = ($1->>''JobDefinitionId'')::integer',
         jsonb_build_object('JobDefinitionId', "JobDefinitionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
+
+-- ShJobDefinitionParametersCollection.All: every definition's parameters.
+CREATE FUNCTION shared."JobDefinitionParameters_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."JobDefinitionParameters" p', jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

@@ -33,3 +33,20 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."JobExecutionHistory" t WHERE t."Id" = "JobExecutionHistory_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- ShJobExecutionHistoryCollection: every run (All) or a job definition's runs (ByJobDefinition); paging as
+-- in shared.Schedule_GetAll, in the order they ran unless another order is given.
+CREATE FUNCTION shared."JobExecutionHistory_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."JobExecutionHistory" h', jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"StartDate", "Id"')
+$$;
+
+CREATE FUNCTION shared."JobExecutionHistory_GetByJobDefinition"("JobDefinitionId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."JobExecutionHistory" h WHERE h."JobDefinitionId" = ($1->>''JobDefinitionId'')::integer',
+        jsonb_build_object('JobDefinitionId', "JobDefinitionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => '"StartDate", "Id"')
+$$;

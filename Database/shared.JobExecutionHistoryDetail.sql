@@ -33,3 +33,22 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."JobExecutionHistoryDetail" t WHERE t."Id" = "JobExecutionHistoryDetail_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- ShJobExecutionHistoryDetailCollection: every run's parameter values (All) or one run's
+-- (ByJobExecutionHistory), each as JobExecutionHistoryDetail_Get gives it; paging as in shared.Schedule_GetAll.
+CREATE FUNCTION shared."JobExecutionHistoryDetail_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT h.*, p."Type", p."Name", p."IsRef", p."IsOut" FROM shared."JobExecutionHistoryDetail" h
+            LEFT JOIN shared."JobDefinitionParameters" p ON p."Id" = h."JobDefinitionParametersId"', jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION shared."JobExecutionHistoryDetail_GetByJobExecutionHistory"("JobExecutionHistoryId" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT h.*, p."Type", p."Name", p."IsRef", p."IsOut" FROM shared."JobExecutionHistoryDetail" h
+            LEFT JOIN shared."JobDefinitionParameters" p ON p."Id" = h."JobDefinitionParametersId"
+            WHERE h."JobExecutionHistoryId" = ($1->>''JobExecutionHistoryId'')::integer',
+        jsonb_build_object('JobExecutionHistoryId', "JobExecutionHistoryId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

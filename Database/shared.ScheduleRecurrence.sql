@@ -41,3 +41,11 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."ScheduleRecurrence" t WHERE t."Id" = "ScheduleRecurrence_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- ShScheduleRecurrenceCollection.All: every recurrence; paging as in shared.Schedule_GetAll.
+CREATE FUNCTION shared."ScheduleRecurrence_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."ScheduleRecurrence"', jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

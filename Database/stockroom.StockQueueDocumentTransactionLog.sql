@@ -58,3 +58,19 @@ BEGIN
         '{}'::jsonb, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- stockroom.qvTransactionLogErrors (QvTransactionLogErrorsCollection.BySearchParameters): the errors the stock
+-- queue logged for one document (Object, its object type, and ObjectId): its document logs', its lines' and
+-- their instances' that are not valid, in the order they were logged unless another order is asked.
+CREATE FUNCTION stockroom."qvTransactionLogErrors_GetBySearchParameters"("Object" integer, "ObjectId" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('WITH docs AS (SELECT * FROM stockroom."StockQueueDocumentTransactionLog" d
+                WHERE d."ObjectType" = ($1->>''Object'')::integer AND d."ObjectId" = ($1->>''ObjectId'')::integer),
+            lines AS (SELECT l.* FROM stockroom."StockQueueTransactionLog" l JOIN docs ON docs."Id" = l."StockQueueDocumentTransactionLogId")
+        SELECT "ErrorCode", "ErrorMessage", "ErrorParameters", "CreatedOn" FROM docs WHERE NOT "IsValid"
+        UNION ALL SELECT "ErrorCode", "ErrorMessage", "ErrorParameters", "CreatedOn" FROM lines WHERE NOT "IsValid"
+        UNION ALL SELECT i."ErrorCode", i."ErrorMessage", i."ErrorParameters", i."CreatedOn" FROM stockroom."StockQueueInstanceTransactionLog" i
+            JOIN lines ON lines."Id" = i."StockQueueTransactionLogId" WHERE NOT i."IsValid"',
+        jsonb_build_object('Object', "Object", 'ObjectId', "ObjectId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"CreatedOn"')
+$$;
