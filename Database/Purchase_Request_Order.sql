@@ -1177,3 +1177,106 @@ LANGUAGE sql AS $$
             'ConfirmedDeliveryDateFrom', "ConfirmedDeliveryDateFrom", 'ConfirmedDeliveryDateTo', "ConfirmedDeliveryDateTo"),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Po_No"', "ThenBy" => '"Purchase_Request_Order_ID", line_id')
 $$;
+
+-- qvGoodsReceivedNotInvoiced and qvGoodsReceivedNotInvoicedWithItems (QvGoodsReceivedNotInvoiced*Collection): the
+-- approved orders (Unsent to ClosedIncomplete; invoicing not marked complete; deleted ones only when
+-- IncludeArchived is true) whose received goods are worth more than what is invoiced against them, one row an
+-- order or one a line that has such goods. A line's worth is quantity x price less its discount %; invoiced is
+-- the lines of invoices (not deleted) against it; amounts rounded to NumberOfDecimals. OrderTotal, Invoiced,
+-- Uninvoiced (total less invoiced) and ReceivedUninvoiced are the order's, OrdersTotal, InvoicedTotal,
+-- UninvoicedTotal and TotalReceviedUninvoiced the sums over all rows found. Each filter that is given
+-- narrows: the order's (or requisition's) and an invoice's number as parts of the text; the order date
+-- (authorised, else requested) from OrderDateFrom and from OrdersInvoicableFrom, to OrderDateTo; the currency
+-- and terms (0: any); the supplier, department and a line's charge-to name as parts; the company (its id);
+-- the delivery and budget (budgeting, else authorised, else requested) dates, both days taken. Attributes
+-- narrows nothing here (as in qvInvoice). By order number unless another order is asked.
+CREATE FUNCTION "qvGoodsReceivedNotInvoiced_Select"("WithItems" boolean) RETURNS text LANGUAGE sql IMMUTABLE AS $f$
+    SELECT $q$WITH lines AS (SELECT i.*, round(i."Quantity" * i."Price" * (1 - i."Discount" / 100), n.d) AS worth,
+            round(i."QuantityReceived" * i."Price" * (1 - i."Discount" / 100), n.d) AS received,
+            coalesce((SELECT sum(ii."Quantity") FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId" AND NOT v."IsDeleted"
+                WHERE ii."PurchaseRequestOrderItemId" = i."Id"), 0) AS invoiced_qty,
+            coalesce((SELECT round(sum(ii."Quantity" * ii."Price" * (1 - ii."Discount" / 100)), n.d) FROM "InvoiceItem" ii
+                JOIN "Invoice" v ON v."Id" = ii."InvoiceId" AND NOT v."IsDeleted" WHERE ii."PurchaseRequestOrderItemId" = i."Id"), 0) AS invoiced
+        FROM "PurchaseRequestOrderItem" i, (SELECT coalesce(($1->>'NumberOfDecimals')::integer, 2) AS d) n),
+    orders AS (SELECT o.*, coalesce(dp."Name", o."Department_Name") AS dept_name, dp."Code" AS dept_code, coalesce(s."Name", o."Supplier_Name") AS supplier_name,
+            cu."ThreeLetterCode", cu."Name" AS "CurrencyName", coalesce(cu."Symbol", o."Currency_Symbol") AS symbol,
+            coalesce(o."Authorized_Date", o."Requested_Date") AS order_day, coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date") AS budget_day,
+            (SELECT sum(l.worth) FROM lines l WHERE l."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS total,
+            (SELECT sum(l.invoiced) FROM lines l WHERE l."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS invoiced,
+            (SELECT sum(l.received - l.invoiced) FROM lines l WHERE l."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS received_uninvoiced,
+            (SELECT string_agg(DISTINCT ct."Name", ', ') FROM lines l JOIN "ChargeTo" ct ON ct."Id" = l."ChargeToId"
+                WHERE l."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS charge_names
+        FROM "Purchase_Request_Order" o
+        LEFT JOIN "Department" dp ON dp."Id" = o."Department_ID" LEFT JOIN "Supplier" s ON s."Id" = o."Supplier_ID"
+        LEFT JOIN "Currency" cu ON cu."Id" = o."OrderCurrencyId"
+        WHERE o."Status" IN (4, 5, 6, 7, 8) AND NOT o."IsInvoicingManuallyCompleted"
+            AND (lower(coalesce($1->>'IncludeArchived', '')) IN ('true', '1') OR NOT o."IsDeleted")
+            AND ($1->>'OrderNumber' IS NULL OR strpos(lower(concat_ws(' ', o."PO_No", o."PR_No")), lower($1->>'OrderNumber')) > 0)
+            AND ($1->>'InvoiceNumber' IS NULL OR EXISTS (SELECT FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId" AND NOT v."IsDeleted"
+                JOIN "PurchaseRequestOrderItem" i ON i."Id" = ii."PurchaseRequestOrderItemId"
+                WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND strpos(lower(v."Number"), lower($1->>'InvoiceNumber')) > 0))
+            AND ($1->>'OrderDateFrom' IS NULL OR coalesce(o."Authorized_Date", o."Requested_Date") >= ($1->>'OrderDateFrom')::date)
+            AND ($1->>'OrdersInvoicableFrom' IS NULL OR coalesce(o."Authorized_Date", o."Requested_Date") >= ($1->>'OrdersInvoicableFrom')::date)
+            AND ($1->>'OrderDateTo' IS NULL OR coalesce(o."Authorized_Date", o."Requested_Date") < ($1->>'OrderDateTo')::date + 1)
+            AND (coalesce(($1->>'CurrencyId')::integer, 0) = 0 OR o."OrderCurrencyId" = ($1->>'CurrencyId')::integer)
+            AND (coalesce(($1->>'TermId')::integer, 0) = 0 OR o."TermId" = ($1->>'TermId')::integer)
+            AND ($1->>'SupplierName' IS NULL OR strpos(lower(coalesce(s."Name", o."Supplier_Name", '')), lower($1->>'SupplierName')) > 0)
+            AND ($1->>'DepartmentName' IS NULL OR strpos(lower(coalesce(dp."Name", o."Department_Name", '')), lower($1->>'DepartmentName')) > 0)
+            AND (nullif($1->>'CompanyId', '') IS NULL OR o."Company_ID" = ($1->>'CompanyId')::integer)
+            AND ($1->>'DeliveryDateFrom' IS NULL OR o."Delivery_Date" >= ($1->>'DeliveryDateFrom')::date)
+            AND ($1->>'DeliveryDateTo' IS NULL OR o."Delivery_Date" < ($1->>'DeliveryDateTo')::date + 1)
+            AND ($1->>'BudgetDateFrom' IS NULL OR coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date") >= ($1->>'BudgetDateFrom')::date)
+            AND ($1->>'BudgetDateTo' IS NULL OR coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date") < ($1->>'BudgetDateTo')::date + 1)),
+    found AS (SELECT o."Purchase_Request_Order_ID", o."PO_No", o.supplier_name AS "Supplier_Name", o.total AS "OrderTotal", o."Authorized_Date",
+            o.dept_name AS "Department_Name", o.dept_code, o.charge_names AS "Charge_Name", o.invoiced AS "Invoiced", o.total - o.invoiced AS "Uninvoiced",
+            o."ThreeLetterCode", o."CurrencyName", o.symbol AS "Currency_Symbol", o."Currency_Conv_Rate", o."Comments", o."SupplierComments",
+            o.received_uninvoiced AS "ReceivedUninvoiced", o."Delivery_Date", o."IsDeleted" AS "IsDelete", to_char(o.budget_day, 'YYYY-MM') AS "BudgetMonth",
+            concat_ws(' ', o."Requested_First_Name", o."Requested_Last_Name") AS "PORequester" $q$ ||
+        CASE WHEN "WithItems" THEN $q$, l."Id" AS line_id, l."Price" AS "ItemPrice", l."Quantity" AS "Item_Qty", l.worth AS "Item_Total", ct."Name" AS "Item_ChargeToName",
+            l."Description" AS "ItemDescription", l."QuantityReceived" AS "ItemReceived", l.received - l.invoiced AS "IRNI", l.invoiced_qty AS "ItemInvoiced",
+            l."Quantity" - l.invoiced_qty AS "ItemUninvoiced", l."Quantity" - l."QuantityReceived" AS "ItemRemaining",
+            coalesce(u."Name", l."UnitOfMeasure") AS "ItemUnitOfMeasure", gl."Code" AS "GLCode"
+        FROM orders o JOIN lines l ON l."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND l.received > l.invoiced
+        LEFT JOIN "ChargeTo" ct ON ct."Id" = l."ChargeToId" LEFT JOIN "UnitOfMeasure" u ON u."Id" = l."UnitOfMeasureId"
+        LEFT JOIN "Item" it ON it."Item_ID" = l."ItemId" LEFT JOIN "GeneralLedger" gl ON gl."Id" = it."GeneralLedgerId"
+        WHERE ($1->>'ChargeToName' IS NULL OR strpos(lower(coalesce(ct."Name", '')), lower($1->>'ChargeToName')) > 0)$q$
+        ELSE $q$ FROM orders o WHERE o.received_uninvoiced > 0 AND ($1->>'ChargeToName' IS NULL OR EXISTS (SELECT FROM lines l JOIN "ChargeTo" ct ON ct."Id" = l."ChargeToId"
+            WHERE l."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND strpos(lower(ct."Name"), lower($1->>'ChargeToName')) > 0))$q$ END || $q$)
+    SELECT f.*, f.dept_code AS "DepartmentCode", f.dept_code AS "Department_Code", sum(f."OrderTotal") OVER () AS "OrdersTotal",
+        sum(f."Invoiced") OVER () AS "InvoicedTotal", sum(f."Uninvoiced") OVER () AS "UninvoicedTotal",
+        sum(f."ReceivedUninvoiced") OVER () AS "TotalReceviedUninvoiced" FROM found f$q$
+$f$;
+
+CREATE FUNCTION "qvGoodsReceivedNotInvoiced_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "InvoiceNumber" varchar DEFAULT NULL, "OrderNumber" varchar DEFAULT NULL,
+    "OrderDateFrom" timestamp DEFAULT NULL, "OrderDateTo" timestamp DEFAULT NULL, "OrdersInvoicableFrom" timestamp DEFAULT NULL,
+    "CurrencyId" integer DEFAULT NULL, "SupplierName" varchar DEFAULT NULL, "DepartmentName" varchar DEFAULT NULL, "ChargeToName" varchar DEFAULT NULL,
+    "CompanyId" varchar DEFAULT NULL, "TermId" integer DEFAULT NULL, "NumberOfDecimals" integer DEFAULT NULL, "DeliveryDateFrom" timestamp DEFAULT NULL,
+    "DeliveryDateTo" timestamp DEFAULT NULL, "IncludeArchived" varchar DEFAULT NULL, "BudgetDateFrom" timestamp DEFAULT NULL,
+    "BudgetDateTo" timestamp DEFAULT NULL, "Attributes" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvGoodsReceivedNotInvoiced_Select"(false),
+        jsonb_build_object('InvoiceNumber', "InvoiceNumber", 'OrderNumber', "OrderNumber", 'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo",
+            'OrdersInvoicableFrom', "OrdersInvoicableFrom", 'CurrencyId', "CurrencyId", 'SupplierName', "SupplierName", 'DepartmentName', "DepartmentName",
+            'ChargeToName', "ChargeToName", 'CompanyId', "CompanyId", 'TermId', "TermId", 'NumberOfDecimals', "NumberOfDecimals",
+            'DeliveryDateFrom', "DeliveryDateFrom", 'DeliveryDateTo', "DeliveryDateTo", 'IncludeArchived', "IncludeArchived",
+            'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"PO_No"', "ThenBy" => '"Purchase_Request_Order_ID"')
+$$;
+
+CREATE FUNCTION "qvGoodsReceivedNotInvoicedWithItems_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "InvoiceNumber" varchar DEFAULT NULL, "OrderNumber" varchar DEFAULT NULL,
+    "OrderDateFrom" timestamp DEFAULT NULL, "OrderDateTo" timestamp DEFAULT NULL, "OrdersInvoicableFrom" timestamp DEFAULT NULL,
+    "CurrencyId" integer DEFAULT NULL, "SupplierName" varchar DEFAULT NULL, "DepartmentName" varchar DEFAULT NULL, "ChargeToName" varchar DEFAULT NULL,
+    "CompanyId" varchar DEFAULT NULL, "TermId" integer DEFAULT NULL, "NumberOfDecimals" integer DEFAULT NULL, "DeliveryDateFrom" timestamp DEFAULT NULL,
+    "DeliveryDateTo" timestamp DEFAULT NULL, "IncludeArchived" varchar DEFAULT NULL, "BudgetDateFrom" timestamp DEFAULT NULL,
+    "BudgetDateTo" timestamp DEFAULT NULL, "Attributes" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvGoodsReceivedNotInvoiced_Select"(true),
+        jsonb_build_object('InvoiceNumber', "InvoiceNumber", 'OrderNumber', "OrderNumber", 'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo",
+            'OrdersInvoicableFrom', "OrdersInvoicableFrom", 'CurrencyId', "CurrencyId", 'SupplierName', "SupplierName", 'DepartmentName', "DepartmentName",
+            'ChargeToName', "ChargeToName", 'CompanyId', "CompanyId", 'TermId', "TermId", 'NumberOfDecimals', "NumberOfDecimals",
+            'DeliveryDateFrom', "DeliveryDateFrom", 'DeliveryDateTo', "DeliveryDateTo", 'IncludeArchived', "IncludeArchived",
+            'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"PO_No"', "ThenBy" => '"Purchase_Request_Order_ID", line_id')
+$$;

@@ -104,3 +104,63 @@ LANGUAGE sql AS $$
         jsonb_build_object('Object', "Object", 'ObjectId', "ObjectId", 'IntegrationType', "IntegrationType"),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
+
+-- qvDocumentInvoice (QvDocumentInvoiceCollection): each document with the external reference it came in under
+-- (as a document, entity type 30: ExternalReference, its Id, Integration, Object, Operation) and the invoice
+-- it belongs to: the invoice itself (Object 8) or the one keyed from its incoming invoice document (Object 57),
+-- with who created, modified, forwarded, authorised, rejected and posted it and the invoice's own import
+-- (Operation 0) and export (Operation 1) references. The two lists below read this query.
+CREATE FUNCTION shared."qvDocumentInvoice_Select"() RETURNS text LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$SELECT * FROM (
+    SELECT d."Id", d."Name", d."Size", d."ExternalLink", d."IsArchived", d."Object" AS "RelatedObject", d."ObjectId" AS "RelatedObjectId",
+        d."CreatedBy", d."CreatedOn", d."ModifiedBy", d."ModifiedOn", trim(concat(dc."User_FirstName", ' ', dc."User_LastName")) AS "CreatedByName",
+        trim(concat(dm."User_FirstName", ' ', dm."User_LastName")) AS "ModifiedByName",
+        x."Id" AS "ExternalReferenceId", x."ExternalReference", x."ForeignKey", x."Integration", x."Object", x."Operation",
+        v."Id" AS "InvoiceId", v."Number" AS "InvoiceNumber", v."Date" AS "InvoiceDate", v."ApprovalStatus", v."PostedStatus", v."CompanyId",
+        v."CurrencyId", v."DueDate", v."ExportedDate", v."ExtensionData", v."JobCostCode", v."Notes", v."PostingDate", v."ReceiptDate",
+        v."SupplierId", s."Name" AS "Supplier", v."Terms", v."Tax" AS "InvoiceTax", v."TaxOverride" AS "InvoiceTaxOverride", v."Total" AS "InvoiceTotal",
+        v."IsDeleted" AS "IsInvoiceDeleted", v."Exported" AS "IsInvoiceExported",
+        v."CreatedBy" AS "InvoiceCreatedBy", v."CreatedOn" AS "InvoiceCreatedOn", trim(concat(vc."User_FirstName", ' ', vc."User_LastName")) AS "InvoiceCreatedByName",
+        v."ModifiedBy" AS "InvoiceModifiedBy", v."ModifiedOn" AS "InvoiceModifiedOn", trim(concat(vm."User_FirstName", ' ', vm."User_LastName")) AS "InvoiceModifiedByName",
+        v."ForwardedTo" AS "InvoiceForwardedTo", trim(concat(vf."User_FirstName", ' ', vf."User_LastName")) AS "InvoiceForwardedToFullName",
+        v."AuthorizedBy" AS "InvoiceAuthorizedBy", trim(concat(va."User_FirstName", ' ', va."User_LastName")) AS "InvoiceAuthorizedByFullName",
+        v."RejectedBy" AS "InvoiceRejectedBy", trim(concat(vr."User_FirstName", ' ', vr."User_LastName")) AS "InvoiceRejectedByFullName",
+        v."PostedBy" AS "InvoicePostedBy", trim(concat(vp."User_FirstName", ' ', vp."User_LastName")) AS "InvoicePostedByFullName",
+        xi."ExternalReference" AS "InvoiceExternalReferenceImport", xi."Id" AS "InvoiceExternalReferenceIdImport",
+        xi."Integration" AS "InvoiceExternalReferenceIntegrationImport", xi."Object" AS "InvoiceExternalReferenceObjectImport",
+        xe."ExternalReference" AS "InvoiceExternalReferenceExport", xe."Id" AS "InvoiceExternalReferenceIdExport",
+        xe."Integration" AS "InvoiceExternalReferenceIntegrationExport", xe."Object" AS "InvoiceExternalReferenceObjectExport"
+    FROM shared."Document" d
+    LEFT JOIN LATERAL (SELECT e.* FROM shared."ExternalReference" e WHERE e."Object" = 30 AND e."ObjectId" = d."Id" ORDER BY e."Id" DESC LIMIT 1) x ON true
+    LEFT JOIN "InvoiceDocument" idoc ON d."Object" = 57 AND idoc."Id" = d."ObjectId"
+    LEFT JOIN "Invoice" v ON v."Id" = CASE WHEN d."Object" = 8 THEN d."ObjectId" ELSE idoc."InvoiceId" END
+    LEFT JOIN "Supplier" s ON s."Id" = v."SupplierId"
+    LEFT JOIN LATERAL (SELECT e.* FROM shared."ExternalReference" e WHERE e."Object" = 8 AND e."ObjectId" = v."Id" AND e."Operation" = 0 ORDER BY e."Id" DESC LIMIT 1) xi ON true
+    LEFT JOIN LATERAL (SELECT e.* FROM shared."ExternalReference" e WHERE e."Object" = 8 AND e."ObjectId" = v."Id" AND e."Operation" = 1 ORDER BY e."Id" DESC LIMIT 1) xe ON true
+    LEFT JOIN "User_Master" dc ON dc."User_Id" = d."CreatedBy" LEFT JOIN "User_Master" dm ON dm."User_Id" = d."ModifiedBy"
+    LEFT JOIN "User_Master" vc ON vc."User_Id" = v."CreatedBy" LEFT JOIN "User_Master" vm ON vm."User_Id" = v."ModifiedBy"
+    LEFT JOIN "User_Master" vf ON vf."User_Id" = v."ForwardedTo" LEFT JOIN "User_Master" va ON va."User_Id" = v."AuthorizedBy"
+    LEFT JOIN "User_Master" vr ON vr."User_Id" = v."RejectedBy" LEFT JOIN "User_Master" vp ON vp."User_Id" = v."PostedBy") q$q$ $f$;
+
+-- All: every document so.
+CREATE FUNCTION "qvDocumentInvoice_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"(shared."qvDocumentInvoice_Select"(), jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- ByIntegration: the documents an integration (IntegrationType) brought in, as the entity type EntityObjectType,
+-- under that foreign key when one is given; SearchString, when given, is part of the document's name, the
+-- invoice's number or its supplier's name; without IncludeInvoicedDocuments only those with no invoice
+-- (or a deleted one).
+CREATE FUNCTION "qvDocumentInvoice_GetByIntegration"("EntityObjectType" integer, "IntegrationType" integer, "ForeignKey" varchar,
+    "SearchString" varchar, "IncludeInvoicedDocuments" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"(shared."qvDocumentInvoice_Select"() || $q$ WHERE q."Object" = ($1->>'EntityObjectType')::integer
+            AND q."Integration" = ($1->>'IntegrationType')::integer AND ($1->>'ForeignKey' IS NULL OR q."ForeignKey" = $1->>'ForeignKey')
+            AND ($1->>'SearchString' IS NULL OR strpos(lower(concat_ws(' ', q."Name", q."InvoiceNumber", q."Supplier")), lower($1->>'SearchString')) > 0)
+            AND (coalesce(($1->>'IncludeInvoicedDocuments')::boolean, false) OR q."InvoiceId" IS NULL OR q."IsInvoiceDeleted")$q$,
+        jsonb_build_object('EntityObjectType', "EntityObjectType", 'IntegrationType', "IntegrationType", 'ForeignKey', "ForeignKey",
+            'SearchString', "SearchString", 'IncludeInvoicedDocuments', "IncludeInvoicedDocuments"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
