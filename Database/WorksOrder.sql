@@ -183,3 +183,44 @@ BEGIN
         jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- The works orders not deleted (WorksOrderCollection.AllValid).
+CREATE FUNCTION "WorksOrder_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrder_Select"() || ' WHERE NOT t."IsDeleted"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- qvWorksOrderWithItem: a row for each line of a works order, the order's list columns (as qvWorksOrder)
+-- with the line's item, comment, quantity and unit.
+CREATE FUNCTION "qvWorksOrderWithItem_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t."Id", t."WorksOrderNumber" AS "WONo", dl."Name" AS "DeliveryName", t."DeliveryAddress", t."RequestedDeliveryDate",
+        t."Status", t."RequestedDate", t."AuthorizedDate", t."RejectedDate", t."CancelledDate", t."RequestedDate" AS "CreatedOn",
+        d."Name" AS "DepartmentName", d."Code" AS "DepartmentCode", c."Name" AS "CompanyName", c."Code" AS "CompanyCode",
+        concat_ws(' ', rq."User_FirstName", rq."User_LastName") AS "RequestedByFullName",
+        concat_ws(' ', rq."User_FirstName", rq."User_LastName") AS "CreatedByName",
+        it."Item_Name" AS "ItemName", wi."Comment" AS "ItemComment", wi."Quantity", u."Symbol" AS "ItemUOMSymbol", wi."Id" AS "WorksOrderItemId"
+    FROM "WorksOrder" t
+        JOIN "WorksOrderItem" wi ON wi."WorksOrderId" = t."Id"
+        LEFT JOIN "Item" it ON it."Item_ID" = wi."ItemId"
+        LEFT JOIN "UnitOfMeasure" u ON u."Id" = wi."UnitOfMeasureId"
+        LEFT JOIN "Department" d ON d."Id" = t."DepartmentId"
+        LEFT JOIN "Company" c ON c."Id" = d."CompanyId"
+        LEFT JOIN "DeliveryLocation" dl ON dl."Id" = t."DeliveryLocationId"
+        LEFT JOIN "User_Master" rq ON rq."User_Id" = t."RequestedById"
+$q$ $f$;
+
+-- The lines of the works orders the user may see, each given value narrowing (as qvWorksOrder_GetBySearchParameters;
+-- item name and comment narrow the line itself).
+CREATE FUNCTION "qvWorksOrderWithItem_GetBySearchParameters"("UserId" integer, "WONO" text, "RequestedById" integer, "DepartmentId" integer, "CompanyId" integer, "StatusId" integer, "ItemName" text, "ItemComment" text, "RequestedDateFrom" timestamp, "RequestedDateTo" timestamp, "RequestedDeliveryDateFrom" timestamp, "RequestedDeliveryDateTo" timestamp, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("qvWorksOrderWithItem_Select"() || ' WHERE ((($1->>''UserId''))::integer IN (SELECT u."User_Id" FROM "User_Master" u WHERE u."IsSystem") OR t."RequestedById" = (($1->>''UserId''))::integer OR t."DepartmentId" = (SELECT u."User_Dept" FROM "User_Master" u WHERE u."User_Id" = (($1->>''UserId''))::integer)) AND (($1->>''WONO'')::text IS NULL OR t."WorksOrderNumber" ILIKE ''%'' || ($1->>''WONO'')::text || ''%'') AND (($1->>''RequestedById'')::integer IS NULL OR t."RequestedById" = ($1->>''RequestedById'')::integer) AND (($1->>''DepartmentId'')::integer IS NULL OR t."DepartmentId" = ($1->>''DepartmentId'')::integer) AND (($1->>''CompanyId'')::integer IS NULL OR d."CompanyId" = ($1->>''CompanyId'')::integer) AND (($1->>''StatusId'')::integer IS NULL OR t."Status" = ($1->>''StatusId'')::integer) AND (($1->>''ItemName'')::text IS NULL OR it."Item_Name" ILIKE ''%'' || ($1->>''ItemName'')::text || ''%'') AND (($1->>''ItemComment'')::text IS NULL OR wi."Comment" ILIKE ''%'' || ($1->>''ItemComment'')::text || ''%'') AND (($1->>''RequestedDateFrom'')::timestamp IS NULL OR t."RequestedDate" >= ($1->>''RequestedDateFrom'')::timestamp) AND (($1->>''RequestedDateTo'')::timestamp IS NULL OR t."RequestedDate" < ($1->>''RequestedDateTo'')::timestamp + interval ''1 day'') AND (($1->>''RequestedDeliveryDateFrom'')::timestamp IS NULL OR t."RequestedDeliveryDate" >= ($1->>''RequestedDeliveryDateFrom'')::timestamp) AND (($1->>''RequestedDeliveryDateTo'')::timestamp IS NULL OR t."RequestedDeliveryDate" < ($1->>''RequestedDeliveryDateTo'')::timestamp + interval ''1 day'')',
+        jsonb_build_object('UserId', "UserId", 'WONO', "WONO", 'RequestedById', "RequestedById", 'DepartmentId', "DepartmentId", 'CompanyId', "CompanyId", 'StatusId', "StatusId", 'ItemName', "ItemName", 'ItemComment', "ItemComment", 'RequestedDateFrom', "RequestedDateFrom", 'RequestedDateTo', "RequestedDateTo", 'RequestedDeliveryDateFrom', "RequestedDeliveryDateFrom", 'RequestedDeliveryDateTo', "RequestedDeliveryDateTo"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "ThenBy" => '"WorksOrderItemId"') p;
+END
+$$;

@@ -77,3 +77,61 @@ BEGIN
         jsonb_build_object('WorksOrderId', "WorksOrderId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+CREATE FUNCTION "WorksOrderItem_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrderItem_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION "WorksOrderItem_GetByWorksOrderItem"("Id" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrderItem_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION "WorksOrderItem_GetByItem"("ItemId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrderItem_Select"() || ' WHERE t."ItemId" = ($1->>''ItemId'')::integer',
+        jsonb_build_object('ItemId', "ItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The items of a comma-separated list of ids.
+CREATE FUNCTION "WorksOrderItem_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrderItem_Select"() || ' WHERE t."Id" = ANY (string_to_array(nullif(($1->>''IdCollection'')::text, ''''), '','')::integer[])',
+        jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The items an order line is linked to (active links).
+CREATE FUNCTION "WorksOrderItem_GetByPurchaseOrderItem"("PurchaseOrderItemId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrderItem_Select"() || ' WHERE t."Id" IN (SELECT l."WorksOrderItemId" FROM "PurchaseRequestOrderItemWorksOrderItem" l WHERE l."PurchaseRequestOrderItemId" = ($1->>''PurchaseOrderItemId'')::integer AND l."IsActive" AND NOT l."IsDeleted")',
+        jsonb_build_object('PurchaseOrderItemId', "PurchaseOrderItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The lines of the works orders the user may see (as WorksOrder_GetBySearchParameters), each given value
+-- narrowing: the order's number, requester, department, company, status and dates, the line's item and comment.
+CREATE FUNCTION "WorksOrderItem_GetBySearchParameters"("UserId" integer, "WONo" text, "RequestedById" integer, "DepartmentId" integer, "CompanyId" integer, "ItemName" text, "ItemComment" text, "Status" integer, "RequestedDeliveryDateFrom" timestamp, "RequestedDeliveryDateTo" timestamp, "RequestedDateFrom" timestamp, "RequestedDateTo" timestamp, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("WorksOrderItem_Select"() || ' WHERE ((($1->>''UserId''))::integer IN (SELECT u."User_Id" FROM "User_Master" u WHERE u."IsSystem") OR w."RequestedById" = (($1->>''UserId''))::integer OR w."DepartmentId" = (SELECT u."User_Dept" FROM "User_Master" u WHERE u."User_Id" = (($1->>''UserId''))::integer)) AND (($1->>''WONo'')::text IS NULL OR w."WorksOrderNumber" ILIKE ''%'' || ($1->>''WONo'')::text || ''%'') AND (($1->>''RequestedById'')::integer IS NULL OR w."RequestedById" = ($1->>''RequestedById'')::integer) AND (($1->>''DepartmentId'')::integer IS NULL OR w."DepartmentId" = ($1->>''DepartmentId'')::integer) AND (($1->>''CompanyId'')::integer IS NULL OR d."CompanyId" = ($1->>''CompanyId'')::integer) AND (($1->>''ItemName'')::text IS NULL OR i."Item_Name" ILIKE ''%'' || ($1->>''ItemName'')::text || ''%'') AND (($1->>''ItemComment'')::text IS NULL OR t."Comment" ILIKE ''%'' || ($1->>''ItemComment'')::text || ''%'') AND (($1->>''Status'')::integer IS NULL OR w."Status" = ($1->>''Status'')::integer) AND (($1->>''RequestedDeliveryDateFrom'')::timestamp IS NULL OR w."RequestedDeliveryDate" >= ($1->>''RequestedDeliveryDateFrom'')::timestamp) AND (($1->>''RequestedDeliveryDateTo'')::timestamp IS NULL OR w."RequestedDeliveryDate" < ($1->>''RequestedDeliveryDateTo'')::timestamp + interval ''1 day'') AND (($1->>''RequestedDateFrom'')::timestamp IS NULL OR w."RequestedDate" >= ($1->>''RequestedDateFrom'')::timestamp) AND (($1->>''RequestedDateTo'')::timestamp IS NULL OR w."RequestedDate" < ($1->>''RequestedDateTo'')::timestamp + interval ''1 day'')',
+        jsonb_build_object('UserId', "UserId", 'WONo', "WONo", 'RequestedById', "RequestedById", 'DepartmentId', "DepartmentId", 'CompanyId', "CompanyId", 'ItemName', "ItemName", 'ItemComment', "ItemComment", 'Status', "Status", 'RequestedDeliveryDateFrom', "RequestedDeliveryDateFrom", 'RequestedDeliveryDateTo', "RequestedDeliveryDateTo", 'RequestedDateFrom', "RequestedDateFrom", 'RequestedDateTo', "RequestedDateTo"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

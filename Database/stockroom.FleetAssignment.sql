@@ -177,3 +177,13 @@ BEGIN
         '{}'::jsonb, "PageNumber", "RowsPerPage", coalesce("OrderBy", 'AuthorizedDate'), "OrderDirection") p;
 END
 $$;
+
+-- The current revisions (FleetAssignmentCollection.AllValid): not pending, historic or rejected.
+CREATE FUNCTION stockroom."FleetAssignment_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetAssignment_Select"() || ' WHERE t."EditStatus" NOT IN (2, 3, 4)',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

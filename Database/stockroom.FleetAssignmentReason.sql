@@ -40,3 +40,12 @@ BEGIN
         jsonb_build_object('Type', "Type"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Name'), "OrderDirection") p;
 END
 $$;
+
+CREATE FUNCTION stockroom."FleetAssignmentReason_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetAssignmentReason" t',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Name'), "OrderDirection") p;
+END
+$$;

@@ -95,3 +95,66 @@ BEGIN
         jsonb_build_object('UserId', "UserId", 'ImportNumber', "ImportNumber", 'PersonName', "PersonName", 'ImportDateFrom', "ImportDateFrom", 'ImportDateTo', "ImportDateTo", 'Status', "Status", 'Type', "Type", 'SubType', "SubType"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- The current revisions (FleetImportCollection.AllValid): not pending, historic or rejected.
+CREATE FUNCTION stockroom."FleetImport_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetImport_Select"() || ' WHERE t."EditStatus" NOT IN (2, 3, 4)',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The import under its number: for FleetImport.Load (FleetImportNumber) and for the collection's
+-- filter (ImportNumber, with the paging arguments).
+CREATE FUNCTION stockroom."FleetImport_GetByFleetImportNumber"("FleetImportNumber" varchar DEFAULT NULL,
+    "ImportNumber" text DEFAULT NULL, "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetImport_Select"() || ' WHERE t."Id"::text = ($1->>''Number'')',
+        jsonb_build_object('Number', coalesce("FleetImportNumber", "ImportNumber")), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The revisions of an import (FleetImportCollection.Revisions): every row of its group.
+CREATE FUNCTION stockroom."FleetImport_GetByFleetImport"("GroupNumber" text, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetImport_Select"() || ' WHERE coalesce(t."EditParentId", t."Id")::text = ($1->>''GroupNumber'')::text',
+        jsonb_build_object('GroupNumber', "GroupNumber"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The imports of a status (FleetImportCollection.ByStatus), not historic or rejected revisions, that
+-- the user may see (the system user all; others their own or those they were asked to approve), by
+-- who imported, authorised, was forwarded or rejected them, each when given.
+CREATE FUNCTION stockroom."FleetImport_GetByStatus"("UserId" integer, "ImporterUserId" integer, "ApproverUserId" integer, "ForwardedUserId" integer,
+    "RejecterUserId" integer, "Status" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetImport_Select"() || $q$ WHERE t."EditStatus" NOT IN (3, 4) AND t."Status" = ($1->>'Status')::integer
+            AND (($1->>'UserId')::integer IN (SELECT u."User_Id" FROM "User_Master" u WHERE u."IsSystem") OR t."RequestedById" = ($1->>'UserId')::integer
+                OR EXISTS (SELECT 1 FROM stockroom."FleetImportApproval" a WHERE a."FleetImportId" = t."Id" AND a."UserId" = ($1->>'UserId')::integer))
+            AND (($1->>'ImporterUserId')::integer IS NULL OR t."RequestedById" = ($1->>'ImporterUserId')::integer)
+            AND (($1->>'ApproverUserId')::integer IS NULL OR t."AuthorizedById" = ($1->>'ApproverUserId')::integer)
+            AND (($1->>'ForwardedUserId')::integer IS NULL OR t."ForwardToId" = ($1->>'ForwardedUserId')::integer)
+            AND (($1->>'RejecterUserId')::integer IS NULL OR t."RejectedById" = ($1->>'RejecterUserId')::integer)$q$,
+        jsonb_build_object('UserId', "UserId", 'ImporterUserId', "ImporterUserId", 'ApproverUserId', "ApproverUserId", 'ForwardedUserId', "ForwardedUserId",
+            'RejecterUserId', "RejecterUserId", 'Status', "Status"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The authorised imports (FleetImportCollection.AllAuthorizedBySearchParameters, which takes no
+-- argument), current revisions, last authorised last.
+CREATE FUNCTION stockroom."FleetImport_GetAllAuthorizedBySearchParameters"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."FleetImport_Select"() || ' WHERE t."EditStatus" NOT IN (2, 3, 4) AND t."AuthorizedDate" IS NOT NULL',
+        '{}'::jsonb, "PageNumber", "RowsPerPage", coalesce("OrderBy", 'AuthorizedDate'), "OrderDirection") p;
+END
+$$;

@@ -45,3 +45,41 @@ LANGUAGE sql AS $$
     WHERE t."IsActive" AND NOT t."IsDeleted" AND t."Threshold" <= "FleetImportApprovalRule_GetByThreshold"."Threshold"
     ORDER BY t."Threshold" DESC, t."Id" DESC LIMIT 1
 $$;
+
+CREATE FUNCTION stockroom."FleetImportApprovalRule_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetImportApprovalRule" t',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Threshold'), "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION stockroom."FleetImportApprovalRule_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetImportApprovalRule" t' || ' WHERE t."IsActive" AND NOT t."IsDeleted"',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Threshold'), "OrderDirection") p;
+END
+$$;
+
+-- The rules matching each given value (Status is IsActive); archived (deleted) rules only when
+-- IncludeArchived. The sort keys the service layer sends are lower case: matched to the column.
+CREATE FUNCTION stockroom."FleetImportApprovalRule_GetBySearchParameters"("Threshold" numeric, "NumberOfApproversRequired" integer,
+    "NumberOfSupplierApproversRequired" integer, "Status" boolean, "IncludeArchived" boolean, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"($q$SELECT * FROM stockroom."FleetImportApprovalRule" t
+        WHERE (($1->>'Threshold')::numeric IS NULL OR t."Threshold" = ($1->>'Threshold')::numeric)
+            AND (($1->>'NumberOfApproversRequired')::integer IS NULL OR t."NumberOfApproversRequired" = ($1->>'NumberOfApproversRequired')::integer)
+            AND (($1->>'NumberOfSupplierApproversRequired')::integer IS NULL OR t."NumberOfSupplierApproversRequired" = ($1->>'NumberOfSupplierApproversRequired')::integer)
+            AND (($1->>'Status')::boolean IS NULL OR t."IsActive" = ($1->>'Status')::boolean)
+            AND (coalesce(($1->>'IncludeArchived')::boolean, false) OR NOT t."IsDeleted")$q$,
+        jsonb_build_object('Threshold', "Threshold", 'NumberOfApproversRequired', "NumberOfApproversRequired",
+            'NumberOfSupplierApproversRequired', "NumberOfSupplierApproversRequired", 'Status', "Status", 'IncludeArchived', "IncludeArchived"),
+        "PageNumber", "RowsPerPage", (SELECT c.column_name::text FROM information_schema.columns c WHERE c.table_schema = 'stockroom'
+            AND c.table_name = 'FleetImportApprovalRule' AND lower(c.column_name) = lower("OrderBy")), "OrderDirection", '"Threshold"') p;
+END
+$$;

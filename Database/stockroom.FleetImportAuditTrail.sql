@@ -47,3 +47,39 @@ BEGIN
         jsonb_build_object('FleetImportId', "FleetImportId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'EventOrder'), "OrderDirection") p;
 END
 $$;
+
+CREATE FUNCTION stockroom."FleetImportAuditTrail_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetImportAuditTrail" t',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'EventDate'), "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION stockroom."FleetImportAuditTrail_GetByEvent"("EventId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetImportAuditTrail" t' || ' WHERE t."FleetImportEventId" = ($1->>''EventId'')::integer',
+        jsonb_build_object('EventId', "EventId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'EventDate'), "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION stockroom."FleetImportAuditTrail_GetByUser"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetImportAuditTrail" t' || ' WHERE t."UserId" = ($1->>''UserId'')::integer',
+        jsonb_build_object('UserId', "UserId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'EventDate'), "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION stockroom."FleetImportAuditTrail_GetBySecondaryUser"("SecondaryUserId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetImportAuditTrail" t' || ' WHERE t."SecondaryUserId" = ($1->>''SecondaryUserId'')::integer',
+        jsonb_build_object('SecondaryUserId', "SecondaryUserId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'EventDate'), "OrderDirection") p;
+END
+$$;

@@ -113,3 +113,53 @@ BEGIN
         jsonb_build_object('UserId', "UserId", 'ProductName', "ProductName", 'MakerName', "MakerName", 'Identifier', "Identifier", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- The fleet items whose asset is of that supplier item, or at that location (the asset's).
+CREATE FUNCTION stockroom."FleetItem_GetBySupplierItem"("SupplierItemId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetItem" t' || ' WHERE t."AssetItemId" IN (SELECT a."Id" FROM stockroom."AssetItem" a WHERE a."SupplierItemId" = ($1->>''SupplierItemId'')::integer)',
+        jsonb_build_object('SupplierItemId', "SupplierItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION stockroom."FleetItem_GetByLocation"("LocationId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetItem" t' || ' WHERE t."AssetItemId" IN (SELECT a."Id" FROM stockroom."AssetItem" a WHERE a."LocationId" = ($1->>''LocationId'')::integer)',
+        jsonb_build_object('LocationId', "LocationId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The fleet items in a user's use (QvFleetsByUser), each given value narrowing; UserName is the using person.
+CREATE FUNCTION stockroom."qvFleets_GetByUserSearchParameters"("UserId" integer, "ProductName" text, "MakerName" text, "UserName" text, "Identifier" text, "LicenseNumber" text, "IncludeArchived" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."qvFleets_Select"() || ' WHERE ($1->>''UserId'')::integer IS NOT NULL AND uu."User_Id" IS NOT NULL AND (($1->>''ProductName'')::text IS NULL OR it."Item_Name" ILIKE ''%'' || ($1->>''ProductName'')::text || ''%'') AND (($1->>''MakerName'')::text IS NULL OR m."Name" ILIKE ''%'' || ($1->>''MakerName'')::text || ''%'') AND (($1->>''UserName'')::text IS NULL OR concat_ws('' '', uu."User_FirstName", uu."User_LastName") ILIKE ''%'' || ($1->>''UserName'')::text || ''%'') AND (($1->>''Identifier'')::text IS NULL OR ii."Identifier" ILIKE ''%'' || ($1->>''Identifier'')::text || ''%'') AND (($1->>''LicenseNumber'')::text IS NULL OR EXISTS (SELECT 1 FROM stockroom."FleetItemLicense" n WHERE n."FleetItemId" = t."Id" AND n."Number" ILIKE ''%'' || ($1->>''LicenseNumber'')::text || ''%'')) AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")',
+        jsonb_build_object('UserId', "UserId", 'ProductName', "ProductName", 'MakerName', "MakerName", 'UserName', "UserName", 'Identifier', "Identifier", 'LicenseNumber', "LicenseNumber", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The fleet items of a department, in its use or owned by it (QvFleetsByDepartment), each given value narrowing.
+CREATE FUNCTION stockroom."qvFleets_GetByDepartmentSearchParameters"("UserId" integer, "ProductName" text, "MakerName" text, "UserName" text, "DepartmentName" text, "DeliveryLocationName" text, "Identifier" text, "LicenseNumber" text, "IncludeArchived" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."qvFleets_Select"() || ' WHERE ($1->>''UserId'')::integer IS NOT NULL AND coalesce(ud."Id", od."Id") IS NOT NULL AND (($1->>''ProductName'')::text IS NULL OR it."Item_Name" ILIKE ''%'' || ($1->>''ProductName'')::text || ''%'') AND (($1->>''MakerName'')::text IS NULL OR m."Name" ILIKE ''%'' || ($1->>''MakerName'')::text || ''%'') AND (($1->>''UserName'')::text IS NULL OR concat_ws('' '', uu."User_FirstName", uu."User_LastName") ILIKE ''%'' || ($1->>''UserName'')::text || ''%'') AND (($1->>''DepartmentName'')::text IS NULL OR ud."Name" ILIKE ''%'' || ($1->>''DepartmentName'')::text || ''%'' OR od."Name" ILIKE ''%'' || ($1->>''DepartmentName'')::text || ''%'') AND (($1->>''DeliveryLocationName'')::text IS NULL OR l."Name" ILIKE ''%'' || ($1->>''DeliveryLocationName'')::text || ''%'') AND (($1->>''Identifier'')::text IS NULL OR ii."Identifier" ILIKE ''%'' || ($1->>''Identifier'')::text || ''%'') AND (($1->>''LicenseNumber'')::text IS NULL OR EXISTS (SELECT 1 FROM stockroom."FleetItemLicense" n WHERE n."FleetItemId" = t."Id" AND n."Number" ILIKE ''%'' || ($1->>''LicenseNumber'')::text || ''%'')) AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")',
+        jsonb_build_object('UserId', "UserId", 'ProductName', "ProductName", 'MakerName', "MakerName", 'UserName', "UserName", 'DepartmentName', "DepartmentName", 'DeliveryLocationName', "DeliveryLocationName", 'Identifier', "Identifier", 'LicenseNumber', "LicenseNumber", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The fleet items whose user-defined field of that name (their container is named FleetItem, after the class,
+-- as the attribute settings name each container) holds that value.
+CREATE FUNCTION stockroom."FleetItem_GetByAttributeValue"("AttributeName" text, "AttributeValue" text, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetItem" t' || ' WHERE t."Id" IN (SELECT v."ContainerId" FROM shared."AttributeValue" v JOIN shared."AttributeDefinition" d ON d."Id" = v."AttributeDefinitionId" WHERE v."ContainerType" = ''FleetItem'' AND d."Name" = ($1->>''AttributeName'')::text AND v."Value" = ($1->>''AttributeValue'')::text)',
+        jsonb_build_object('AttributeName', "AttributeName", 'AttributeValue', "AttributeValue"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

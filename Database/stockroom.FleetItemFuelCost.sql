@@ -90,3 +90,12 @@ BEGIN
         jsonb_build_object('UserId', "UserId", 'ProductName', "ProductName", 'MakerName', "MakerName", 'DepartmentName', "DepartmentName", 'UserName', "UserName", 'LocationName', "LocationName", 'Identifier', "Identifier", 'LicenseNumber', "LicenseNumber", 'Attributes', "Attributes", 'TransactionDateFrom', "TransactionDateFrom", 'TransactionDateTo', "TransactionDateTo", 'TransactionId', "TransactionId", 'Location', "Location", 'InputType', "InputType", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+CREATE FUNCTION stockroom."FleetItemFuelCost_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."FleetItemFuelCost" t',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -93,6 +93,9 @@ namespace VelneNix.Tests.FleetAndShipments
                 Assert.True(loaded.Load());
                 Assert.Equal(SlFleetImport.FleetImportStatus.Imported, loaded.Status);
                 Assert.Equal(2, loaded.GetApprovals(true).Count());
+                var byNumber = new SlFleetImport(SlFleetImport.Filter.ByFleetImportNumber, loaded.ImportNumber);
+                Assert.True(byNumber.Load());
+                Assert.Equal(import.Id, byNumber.Id);
                 Assert.Equal(new[] { 60m }, new SlFleetItem(vehicles[0].Id).GetFuelCosts(true).Select(f => f.Cost));
                 Assert.Equal(new[] { 30m, 150m }, new SlFleetItem(vehicles[1].Id).GetFuelCosts(true).Select(f => f.Cost).OrderBy(c => c));
                 Assert.All(new SlFleetItem(vehicles[1].Id).GetFuelCosts(true), f => Assert.Equal(import.Id.ToString(), f.ImportNumber));
