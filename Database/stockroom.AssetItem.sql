@@ -126,3 +126,22 @@ BEGIN
         jsonb_build_object('UserId', "UserId", 'ProductName', "ProductName", 'UserName', "UserName", 'DepartmentName', "DepartmentName", 'DeliveryLocationName', "DeliveryLocationName", 'CategoryId', "CategoryId", 'Attributes', "Attributes", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- The assets of a supplier item, and the assets at a delivery location.
+CREATE FUNCTION stockroom."AssetItem_GetBySupplierItem"("SupplierItemId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."AssetItem" t' || ' WHERE t."SupplierItemId" = ($1->>''SupplierItemId'')::integer',
+        jsonb_build_object('SupplierItemId', "SupplierItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION stockroom."AssetItem_GetByLocation"("LocationId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."AssetItem" t' || ' WHERE t."LocationId" = ($1->>''LocationId'')::integer',
+        jsonb_build_object('LocationId', "LocationId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -50,3 +50,53 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."AssetItemDistribution" t WHERE t."Id" = "AssetItemDistribution_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- Every distribution of an asset (the purchase order line and stock instance it came from).
+CREATE FUNCTION stockroom."AssetItemDistribution_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."AssetItemDistribution_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The distributions of an asset: ByAssetItem sends the asset's id as ItemId (the collection's SearchArgs).
+CREATE FUNCTION stockroom."AssetItemDistribution_GetByAssetItem"("ItemId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."AssetItemDistribution_Select"() || ' WHERE t."AssetItemId" = ($1->>''ItemId'')::integer',
+        jsonb_build_object('ItemId', "ItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The distributions of a stock item instance.
+CREATE FUNCTION stockroom."AssetItemDistribution_GetByInstance"("StockItemInstanceInfoId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."AssetItemDistribution_Select"() || ' WHERE t."StockItemInstanceInfoId" = ($1->>''StockItemInstanceInfoId'')::integer',
+        jsonb_build_object('StockItemInstanceInfoId', "StockItemInstanceInfoId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The distributions of the assets of an item (through the asset's supplier item); ByItem sends the same name as ByAssetItem.
+CREATE FUNCTION stockroom."AssetItemDistribution_GetByItem"("ItemId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."AssetItemDistribution_Select"() || ' WHERE t."AssetItemId" IN (SELECT a."Id" FROM stockroom."AssetItem" a JOIN "SupplierItem" si ON si."Id" = a."SupplierItemId" WHERE si."ItemId" = ($1->>''ItemId'')::integer)',
+        jsonb_build_object('ItemId', "ItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The distributions made from a purchase order line.
+CREATE FUNCTION stockroom."AssetItemDistribution_GetByPurchaseOrderItem"("PurchaseOrderItemId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."AssetItemDistribution_Select"() || ' WHERE t."PurchaseOrderItemId" = ($1->>''PurchaseOrderItemId'')::integer',
+        jsonb_build_object('PurchaseOrderItemId', "PurchaseOrderItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
