@@ -106,3 +106,42 @@ BEGIN
         jsonb_build_object('UserId', "UserId", 'ProductName', "ProductName", 'CategoryId', "CategoryId", 'Attributes', "Attributes", 'Identifier', "Identifier", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- The assets in a user's use (QvAssetsByUser), each given value narrowing (Attributes as in qvAssets_GetBySearchParameters: not applied).
+CREATE FUNCTION stockroom."qvAssets_GetByUserSearchParameters"("UserId" integer, "ProductName" text, "UserName" text, "LocationName" text, "Identifier" text, "ExpirationDateFrom" timestamp, "ExpirationDateTo" timestamp, "ServiceDateFrom" timestamp, "ServiceDateTo" timestamp, "CategoryId" integer, "Attributes" text, "IncludeArchived" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."qvAssets_Select"() || ' WHERE ($1->>''UserId'')::integer IS NOT NULL AND uu."User_Id" IS NOT NULL AND (($1->>''ProductName'')::text IS NULL OR it."Item_Name" ILIKE ''%'' || ($1->>''ProductName'')::text || ''%'') AND (($1->>''UserName'')::text IS NULL OR concat_ws('' '', uu."User_FirstName", uu."User_LastName") ILIKE ''%'' || ($1->>''UserName'')::text || ''%'') AND (($1->>''LocationName'')::text IS NULL OR l."Name" ILIKE ''%'' || ($1->>''LocationName'')::text || ''%'') AND (($1->>''Identifier'')::text IS NULL OR ii."Identifier" ILIKE ''%'' || ($1->>''Identifier'')::text || ''%'') AND (($1->>''ExpirationDateFrom'')::timestamp IS NULL OR ii."ExpirationDate" >= ($1->>''ExpirationDateFrom'')::timestamp) AND (($1->>''ExpirationDateTo'')::timestamp IS NULL OR ii."ExpirationDate" < ($1->>''ExpirationDateTo'')::timestamp + interval ''1 day'') AND (($1->>''ServiceDateFrom'')::timestamp IS NULL OR ii."ServiceDate" >= ($1->>''ServiceDateFrom'')::timestamp) AND (($1->>''ServiceDateTo'')::timestamp IS NULL OR ii."ServiceDate" < ($1->>''ServiceDateTo'')::timestamp + interval ''1 day'') AND (($1->>''CategoryId'')::integer IS NULL OR EXISTS (SELECT 1 FROM "ItemCategory" ic WHERE ic."ItemId" = it."Item_ID" AND ic."CategoryId" = ($1->>''CategoryId'')::integer)) AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")',
+        jsonb_build_object('UserId', "UserId", 'ProductName', "ProductName", 'UserName', "UserName", 'LocationName', "LocationName", 'Identifier', "Identifier", 'ExpirationDateFrom', "ExpirationDateFrom", 'ExpirationDateTo', "ExpirationDateTo", 'ServiceDateFrom', "ServiceDateFrom", 'ServiceDateTo', "ServiceDateTo", 'CategoryId', "CategoryId", 'Attributes', "Attributes", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The assets of a department, in its use or owned by it (QvAssetsByDepartment), each given value narrowing.
+CREATE FUNCTION stockroom."qvAssets_GetByDepartmentSearchParameters"("UserId" integer, "ProductName" text, "UserName" text, "DepartmentName" text, "DeliveryLocationName" text, "CategoryId" integer, "Attributes" text, "IncludeArchived" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."qvAssets_Select"() || ' WHERE ($1->>''UserId'')::integer IS NOT NULL AND coalesce(ud."Id", od."Id") IS NOT NULL AND (($1->>''ProductName'')::text IS NULL OR it."Item_Name" ILIKE ''%'' || ($1->>''ProductName'')::text || ''%'') AND (($1->>''UserName'')::text IS NULL OR concat_ws('' '', uu."User_FirstName", uu."User_LastName") ILIKE ''%'' || ($1->>''UserName'')::text || ''%'') AND (($1->>''DepartmentName'')::text IS NULL OR ud."Name" ILIKE ''%'' || ($1->>''DepartmentName'')::text || ''%'' OR od."Name" ILIKE ''%'' || ($1->>''DepartmentName'')::text || ''%'' OR t."DepartmentName" ILIKE ''%'' || ($1->>''DepartmentName'')::text || ''%'') AND (($1->>''DeliveryLocationName'')::text IS NULL OR l."Name" ILIKE ''%'' || ($1->>''DeliveryLocationName'')::text || ''%'') AND (($1->>''CategoryId'')::integer IS NULL OR EXISTS (SELECT 1 FROM "ItemCategory" ic WHERE ic."ItemId" = it."Item_ID" AND ic."CategoryId" = ($1->>''CategoryId'')::integer)) AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")',
+        jsonb_build_object('UserId', "UserId", 'ProductName', "ProductName", 'UserName', "UserName", 'DepartmentName', "DepartmentName", 'DeliveryLocationName', "DeliveryLocationName", 'CategoryId', "CategoryId", 'Attributes', "Attributes", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The assets of a supplier item, and the assets at a delivery location.
+CREATE FUNCTION stockroom."AssetItem_GetBySupplierItem"("SupplierItemId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."AssetItem" t' || ' WHERE t."SupplierItemId" = ($1->>''SupplierItemId'')::integer',
+        jsonb_build_object('SupplierItemId', "SupplierItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+CREATE FUNCTION stockroom."AssetItem_GetByLocation"("LocationId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."AssetItem" t' || ' WHERE t."LocationId" = ($1->>''LocationId'')::integer',
+        jsonb_build_object('LocationId', "LocationId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
