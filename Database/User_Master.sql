@@ -667,11 +667,9 @@ $$;
 -- qvUserExport: each user for export, with department, company, group, supervisor, title, limits
 -- and proxy (User_Master_Query), who created and last changed the user; ExpAtt1..10 (the export's
 -- custom attribute columns) stay empty: nothing in the code says which attributes fill them.
-CREATE FUNCTION "qvUserExport_GetAll"("PageNumber" integer, "RowsPerPage" integer,
-    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT x."User_Id" AS "User_ID", x."User_EmailId", x."User_FirstName", x."User_MiddleName",
+CREATE FUNCTION "qvUserExport_Query"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $q$
+    SELECT 'SELECT x."User_Id" AS "User_ID", x."User_EmailId", x."User_FirstName", x."User_MiddleName",
             x."User_LastName", x."User_OffPhone" AS "User_Off_Phone", x."User_Comment", x."Location", x."User_IsActive" AS "IsActive",
             x."IsDeleted" AS "IsDelete", x."FirstLoginDate", x."LastLoginDate", x."IsLocked", x."PasswordDate", x."OutOfTheOffice",
             x."OutOfTheOfficeFrom", x."OutOfTheOfficeTo", x."DepartmentName", x."DepartmentCode", x."CompanyCode", x."GroupName",
@@ -681,8 +679,34 @@ BEGIN
             nullif(concat_ws('' '', cb."User_FirstName", cb."User_LastName"), '''') AS "CreatedByName",
             NULL::varchar AS "ExpAtt1", NULL::varchar AS "ExpAtt2", NULL::varchar AS "ExpAtt3", NULL::varchar AS "ExpAtt4", NULL::varchar AS "ExpAtt5",
             NULL::varchar AS "ExpAtt6", NULL::varchar AS "ExpAtt7", NULL::varchar AS "ExpAtt8", NULL::varchar AS "ExpAtt9", NULL::varchar AS "ExpAtt10"
-        FROM (' || "User_Master_Query"() || ') x LEFT JOIN "User_Master" cb ON cb."User_Id" = x."CreatedBy" LEFT JOIN "User_Master" mb ON mb."User_Id" = x."ModifiedBy"',
+        FROM (' || "User_Master_Query"() || ') x LEFT JOIN "User_Master" cb ON cb."User_Id" = x."CreatedBy" LEFT JOIN "User_Master" mb ON mb."User_Id" = x."ModifiedBy"'
+$q$;
+
+CREATE FUNCTION "qvUserExport_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("qvUserExport_Query"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_ID"') p;
+END
+$$;
+
+-- The export of the users the users list's search finds (User_Master_SearchCondition; no search
+-- string). TableDateFormat is the CSV's date format: the dates go out as dates, formatted by the writer.
+CREATE FUNCTION "qvUserExport_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    "UserName" varchar DEFAULT NULL, "FirstName" varchar DEFAULT NULL, "MiddleName" varchar DEFAULT NULL, "LastName" varchar DEFAULT NULL,
+    "DepartmentId" integer DEFAULT NULL, "GroupId" integer DEFAULT NULL, "Status" integer DEFAULT NULL, "SupervisorId" integer DEFAULT NULL,
+    "IncludeArchived" boolean DEFAULT NULL, "TransactionLimit" numeric DEFAULT NULL, "PeriodicLimit" numeric DEFAULT NULL,
+    "IsOutOfTheOffice" boolean DEFAULT NULL, "Attributes" text DEFAULT NULL, "TableDateFormat" varchar DEFAULT NULL, "LicenceType" integer DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || "qvUserExport_Query"() || ') e WHERE e."User_ID" IN (SELECT f."User_Id" FROM ('
+            || "User_Master_Query"() || ' WHERE ' || "User_Master_SearchCondition"() || ') f)',
+        jsonb_build_object('UserName', "UserName", 'FirstName', "FirstName", 'MiddleName', "MiddleName", 'LastName', "LastName", 'DepartmentId', "DepartmentId",
+            'GroupId', "GroupId", 'Status', "Status", 'SupervisorId', "SupervisorId", 'IncludeArchived', "IncludeArchived", 'TransactionLimit', "TransactionLimit",
+            'PeriodicLimit', "PeriodicLimit", 'IsOutOfTheOffice', "IsOutOfTheOffice", 'LicenceType', "LicenceType"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_ID"') p;
 END
 $$;
 
@@ -742,5 +766,41 @@ BEGIN
                         AND date_trunc(''month'', x."Authorized_Date" + make_interval(hours => ($1->>''Offset'')::integer)) = date_trunc(''month'', ($1->>''Now'')::timestamp + make_interval(hours => ($1->>''Offset'')::integer)))))',
         jsonb_build_object('PurchaseRequestOrderId', "PurchaseRequestOrderId", 'Now', "Now", 'Offset', "Offset"),
         "PageNumber", "RowsPerPage", NULL, "OrderDirection", "DefaultOrder" => 'ROW("User_FirstName", "User_LastName")') p;
+END
+$$;
+
+-- The users list's search (UserCollection.BySearchParameters; its condition, User_Master_SearchCondition,
+-- over User_Master_Query's row, reads the arguments from the jsonb $1), each given value narrowing (a null
+-- one does not): the user name (e-mail address), names and search string match a part in any case;
+-- department, group and supervisor by id; Status 1 active, other inactive (as the user reports read
+-- it); the archived only with IncludeArchived; the account's transaction and periodic limits equal to
+-- those given; out of the office or not; LicenceType 0 any, else the user's licence type. Attributes
+-- are not applied (as in the other lists; nothing in the code gives their format).
+CREATE FUNCTION "User_Master_SearchCondition"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $q$
+    SELECT $$($1->>'UserName' IS NULL OR u."User_EmailId" ILIKE '%' || ($1->>'UserName') || '%')
+        AND ($1->>'FirstName' IS NULL OR u."User_FirstName" ILIKE '%' || ($1->>'FirstName') || '%') AND ($1->>'MiddleName' IS NULL OR u."User_MiddleName" ILIKE '%' || ($1->>'MiddleName') || '%')
+        AND ($1->>'LastName' IS NULL OR u."User_LastName" ILIKE '%' || ($1->>'LastName') || '%') AND ($1->>'DepartmentId' IS NULL OR u."User_Dept" = ($1->>'DepartmentId')::integer)
+        AND ($1->>'GroupId' IS NULL OR u."GroupId" = ($1->>'GroupId')::integer) AND ($1->>'Status' IS NULL OR u."User_IsActive" = (($1->>'Status')::integer = 1))
+        AND ($1->>'SupervisorId' IS NULL OR u."User_Supervisor" = ($1->>'SupervisorId')::integer) AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT u."IsDeleted")
+        AND ($1->>'TransactionLimit' IS NULL OR a."TransactionLimit" = ($1->>'TransactionLimit')::numeric) AND ($1->>'PeriodicLimit' IS NULL OR a."PeriodicLimit" = ($1->>'PeriodicLimit')::numeric)
+        AND ($1->>'IsOutOfTheOffice' IS NULL OR u."OutOfTheOffice" = ($1->>'IsOutOfTheOffice')::boolean)
+        AND ($1->>'SearchString' IS NULL OR concat_ws(' ', u."User_FirstName", u."User_LastName", u."User_EmailId") ILIKE '%' || ($1->>'SearchString') || '%')
+        AND (coalesce(($1->>'LicenceType')::integer, 0) = 0 OR u."EnterpriseLicenceType" = ($1->>'LicenceType')::integer)$$
+$q$;
+
+CREATE FUNCTION "User_Master_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    "UserName" varchar DEFAULT NULL, "FirstName" varchar DEFAULT NULL, "MiddleName" varchar DEFAULT NULL, "LastName" varchar DEFAULT NULL,
+    "DepartmentId" integer DEFAULT NULL, "GroupId" integer DEFAULT NULL, "Status" integer DEFAULT NULL, "SupervisorId" integer DEFAULT NULL,
+    "IncludeArchived" boolean DEFAULT NULL, "TransactionLimit" numeric DEFAULT NULL, "PeriodicLimit" numeric DEFAULT NULL,
+    "IsOutOfTheOffice" boolean DEFAULT NULL, "Attributes" text DEFAULT NULL, "SearchString" varchar DEFAULT NULL, "LicenceType" integer DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("User_Master_Query"() || ' WHERE ' || "User_Master_SearchCondition"(),
+        jsonb_build_object('UserName', "UserName", 'FirstName', "FirstName", 'MiddleName', "MiddleName", 'LastName', "LastName", 'DepartmentId', "DepartmentId",
+            'GroupId', "GroupId", 'Status', "Status", 'SupervisorId', "SupervisorId", 'IncludeArchived', "IncludeArchived", 'TransactionLimit', "TransactionLimit",
+            'PeriodicLimit', "PeriodicLimit", 'IsOutOfTheOffice', "IsOutOfTheOffice", 'SearchString', "SearchString", 'LicenceType', "LicenceType"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"User_Id"') p;
 END
 $$;
