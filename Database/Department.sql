@@ -371,19 +371,121 @@ $$;
 
 -- qvDepartmentBudgetAuditTrailExport: each recorded budget of a department (DepartmentBudgetAuditTrail)
 -- with the department, its company and parent (master), who recorded it and when.
-CREATE FUNCTION "qvDepartmentBudgetAuditTrailExport_GetAll"("PageNumber" integer, "RowsPerPage" integer,
-    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT c."Code" AS "CompanyCode", c."Name" AS "CompanyName",
+CREATE FUNCTION "qvDepartmentBudgetAuditTrailExport_Query"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $q$
+    SELECT 'SELECT c."Code" AS "CompanyCode", c."Name" AS "CompanyName",
             nullif(concat_ws('' '', cb."User_FirstName", cb."User_LastName"), '''') AS "CreatedByName", t."CreatedOn",
             t."FinancialPeriodType" AS "CurrentFinancialPeriodType", d."Location" AS "DepartmentAddress", d."Code" AS "DepartmentCode",
             d."Name" AS "DepartmentName", t."FinancialPeriodEndDate" AS "EndOfFinancialYear", m."Code" AS "MasterDepartmentCode",
             m."Name" AS "MasterDepartmentName", t."MonthlyLimit01", t."MonthlyLimit02", t."MonthlyLimit03", t."MonthlyLimit04",
             t."MonthlyLimit05", t."MonthlyLimit06", t."MonthlyLimit07", t."MonthlyLimit08", t."MonthlyLimit09", t."MonthlyLimit10",
-            t."MonthlyLimit11", t."MonthlyLimit12", t."FinancialPeriodStartDate" AS "StartOfFinancialYear", t."TotalLimit"
+            t."MonthlyLimit11", t."MonthlyLimit12", t."FinancialPeriodStartDate" AS "StartOfFinancialYear", t."TotalLimit", t."DepartmentId"
         FROM shared."DepartmentBudgetAuditTrail" t JOIN "Department" d ON d."Id" = t."DepartmentId" LEFT JOIN "Company" c ON c."Id" = d."CompanyId"
-            LEFT JOIN "Department" m ON m."Id" = d."ParentId" LEFT JOIN "User_Master" cb ON cb."User_Id" = t."CreatedBy"',
+            LEFT JOIN "Department" m ON m."Id" = d."ParentId" LEFT JOIN "User_Master" cb ON cb."User_Id" = t."CreatedBy"'
+$q$;
+
+CREATE FUNCTION "qvDepartmentBudgetAuditTrailExport_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("qvDepartmentBudgetAuditTrailExport_Query"(),
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW("DepartmentName", "CreatedOn")') p;
+END
+$$;
+
+-- The departments list's search (DepartmentCollection.BySearchParameters), over Department_Query's row
+-- (q), reading the arguments from the jsonb $1; each given value narrows (a null one does not): code,
+-- name, location and search string (name or code) match a part in any case; company and parent by id;
+-- the current year's limit equal to AccountLimit, and from AccountLimitFrom to AccountLimitTo; Status 1
+-- active, other inactive (as the department reports read it); the archived only with IncludeArchived.
+-- Now and Offset (the current year is the one at the time of asking), Attributes and ImportedStatus are
+-- not applied: nothing in the code gives the attributes' format, and a department row holds no import
+-- status.
+CREATE FUNCTION "Department_SearchCondition"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $q$
+    SELECT $$($1->>'Code' IS NULL OR q."Code" ILIKE '%' || ($1->>'Code') || '%') AND ($1->>'Name' IS NULL OR q."Name" ILIKE '%' || ($1->>'Name') || '%')
+        AND ($1->>'CompanyId' IS NULL OR q."CompanyId" = ($1->>'CompanyId')::integer) AND ($1->>'Location' IS NULL OR q."Location" ILIKE '%' || ($1->>'Location') || '%')
+        AND ($1->>'AccountLimit' IS NULL OR q."CurrentAccountLimit" = ($1->>'AccountLimit')::numeric)
+        AND ($1->>'AccountLimitFrom' IS NULL OR q."CurrentAccountLimit" >= ($1->>'AccountLimitFrom')::numeric)
+        AND ($1->>'AccountLimitTo' IS NULL OR q."CurrentAccountLimit" <= ($1->>'AccountLimitTo')::numeric)
+        AND ($1->>'Status' IS NULL OR q."IsActive" = (($1->>'Status')::integer = 1)) AND ($1->>'ParentDepartmentId' IS NULL OR q."ParentId" = ($1->>'ParentDepartmentId')::integer)
+        AND (($1->>'IncludeArchived')::boolean IS TRUE OR NOT q."IsDeleted")
+        AND ($1->>'SearchString' IS NULL OR concat_ws(' ', q."Name", q."Code") ILIKE '%' || ($1->>'SearchString') || '%')$$
+$q$;
+
+CREATE FUNCTION "Department_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "Location" varchar DEFAULT NULL, "AccountLimit" numeric DEFAULT NULL,
+    "Status" integer DEFAULT NULL, "ParentDepartmentId" integer DEFAULT NULL, "AccountLimitFrom" numeric DEFAULT NULL, "AccountLimitTo" numeric DEFAULT NULL,
+    "IncludeArchived" boolean DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "Attributes" text DEFAULT NULL,
+    "SearchString" varchar DEFAULT NULL, "ImportedStatus" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || "Department_Query"() || ') q WHERE ' || "Department_SearchCondition"(),
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'CompanyId', "CompanyId", 'Location', "Location", 'AccountLimit', "AccountLimit", 'Status', "Status",
+            'ParentDepartmentId', "ParentDepartmentId", 'AccountLimitFrom', "AccountLimitFrom", 'AccountLimitTo', "AccountLimitTo", 'IncludeArchived', "IncludeArchived",
+            'SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
+END
+$$;
+
+-- The exports of the departments (and of their recorded budgets) that search finds (no search string).
+CREATE FUNCTION "qvDepartmentExport_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "Location" varchar DEFAULT NULL, "AccountLimit" numeric DEFAULT NULL,
+    "Status" integer DEFAULT NULL, "ParentDepartmentId" integer DEFAULT NULL, "AccountLimitFrom" numeric DEFAULT NULL, "AccountLimitTo" numeric DEFAULT NULL,
+    "IncludeArchived" boolean DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "Attributes" text DEFAULT NULL,
+    "ImportedStatus" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || "qvDepartmentExport_Query"() || ') e WHERE e."Department_ID" IN (SELECT q."Id" FROM ('
+            || "Department_Query"() || ') q WHERE ' || "Department_SearchCondition"() || ')',
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'CompanyId', "CompanyId", 'Location', "Location", 'AccountLimit', "AccountLimit", 'Status', "Status",
+            'ParentDepartmentId', "ParentDepartmentId", 'AccountLimitFrom', "AccountLimitFrom", 'AccountLimitTo', "AccountLimitTo", 'IncludeArchived', "IncludeArchived"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Department_Name"') p;
+END
+$$;
+
+CREATE FUNCTION "qvDepartmentExportToCsv_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "Location" varchar DEFAULT NULL, "AccountLimit" numeric DEFAULT NULL,
+    "Status" integer DEFAULT NULL, "ParentDepartmentId" integer DEFAULT NULL, "AccountLimitFrom" numeric DEFAULT NULL, "AccountLimitTo" numeric DEFAULT NULL,
+    "IncludeArchived" boolean DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "Attributes" text DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT x."AccountLimit", x."Company_Code" AS "CompanyCode", x."Company_Name" AS "CompanyName",
+            x."CreatedBy", x."CreatedByName", x."CreatedOn", x."CurrentFinancialPeriodType", x."Department_Code" AS "DepartmentCode",
+            x."Department_Location" AS "DepartmentLocation", x."Department_Name" AS "DepartmentName", x."IsActive", x."IsDelete",
+            x."MasterDepartmentCode", x."MasterDepartmentName", x."ModifiedBy", x."ModifiedByName", x."ModifiedOn",
+            x."MonthlyLimit01", x."MonthlyLimit02", x."MonthlyLimit03", x."MonthlyLimit04", x."MonthlyLimit05", x."MonthlyLimit06",
+            x."MonthlyLimit07", x."MonthlyLimit08", x."MonthlyLimit09", x."MonthlyLimit10", x."MonthlyLimit11", x."MonthlyLimit12"
+        FROM (' || "qvDepartmentExport_Query"() || ') x WHERE x."Department_ID" IN (SELECT q."Id" FROM (' || "Department_Query"() || ') q WHERE ' || "Department_SearchCondition"() || ')',
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'CompanyId', "CompanyId", 'Location', "Location", 'AccountLimit', "AccountLimit", 'Status', "Status",
+            'ParentDepartmentId', "ParentDepartmentId", 'AccountLimitFrom', "AccountLimitFrom", 'AccountLimitTo', "AccountLimitTo", 'IncludeArchived', "IncludeArchived"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"DepartmentName"') p;
+END
+$$;
+
+CREATE FUNCTION "qvDepartmentBudgetAuditTrailExport_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "Location" varchar DEFAULT NULL, "AccountLimit" numeric DEFAULT NULL,
+    "Status" integer DEFAULT NULL, "ParentDepartmentId" integer DEFAULT NULL, "AccountLimitFrom" numeric DEFAULT NULL, "AccountLimitTo" numeric DEFAULT NULL,
+    "IncludeArchived" boolean DEFAULT NULL, "Now" timestamp DEFAULT NULL, "Offset" integer DEFAULT NULL, "Attributes" text DEFAULT NULL,
+    "ImportedStatus" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || "qvDepartmentBudgetAuditTrailExport_Query"() || ') e WHERE e."DepartmentId" IN (SELECT q."Id" FROM ('
+            || "Department_Query"() || ') q WHERE ' || "Department_SearchCondition"() || ')',
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'CompanyId', "CompanyId", 'Location', "Location", 'AccountLimit', "AccountLimit", 'Status', "Status",
+            'ParentDepartmentId', "ParentDepartmentId", 'AccountLimitFrom', "AccountLimitFrom", 'AccountLimitTo', "AccountLimitTo", 'IncludeArchived', "IncludeArchived"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW("DepartmentName", "CreatedOn")') p;
+END
+$$;
+
+-- The departments of the company of that code, not archived, that an integration run (its history's
+-- details' objects) did not hold, as Supplier_GetIntegrationNotExisting has the suppliers.
+CREATE FUNCTION "Department_GetIntegrationNotExisting"("IntegrationHistoryId" integer, "CompanyCode" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE NOT d."IsDeleted" AND (($1->>''CompanyCode'') IS NULL OR lower(c."Code") = lower($1->>''CompanyCode''))
+            AND NOT EXISTS (SELECT FROM "IntegrationHistoryDetail" h WHERE h."IntegrationHistoryId" = ($1->>''IntegrationHistoryId'')::integer AND h."ObjectId" = d."Id")',
+        jsonb_build_object('IntegrationHistoryId', "IntegrationHistoryId", 'CompanyCode', "CompanyCode"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;

@@ -82,3 +82,32 @@ BEGIN
         jsonb_build_object('LicenseType', "LicenseType"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
+
+-- The groups list's search, each given value narrowing (a null one does not): name, description and
+-- search string (name or description) match a part in any case; the organisation unit by id; Status 1
+-- active, other inactive (as the users' and departments' searches read it); the archived only with
+-- IncludeArchived; BySearchParametersExtended also the licence type (0: any).
+CREATE FUNCTION "Group_GetBySearchParametersExtended"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    "Name" varchar DEFAULT NULL, "Description" varchar DEFAULT NULL, "OrganizationUnitId" integer DEFAULT NULL, "Status" integer DEFAULT NULL,
+    "IncludeArchived" boolean DEFAULT NULL, "SearchString" varchar DEFAULT NULL, "LicenseType" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT t.*, (SELECT count(*)::integer FROM "User_Master" u WHERE u."GroupId" = t."Id" AND NOT u."IsDeleted") AS "UserCount" FROM "Group" t
+        WHERE ($1->>''Name'' IS NULL OR t."Name" ILIKE ''%'' || ($1->>''Name'') || ''%'') AND ($1->>''Description'' IS NULL OR t."Description" ILIKE ''%'' || ($1->>''Description'') || ''%'')
+            AND ($1->>''OrganizationUnitId'' IS NULL OR t."OrganizationUnitId" = ($1->>''OrganizationUnitId'')::integer)
+            AND ($1->>''Status'' IS NULL OR t."IsActive" = (($1->>''Status'')::integer = 1)) AND (($1->>''IncludeArchived'')::boolean IS TRUE OR NOT t."IsDeleted")
+            AND ($1->>''SearchString'' IS NULL OR concat_ws('' '', t."Name", t."Description") ILIKE ''%'' || ($1->>''SearchString'') || ''%'')
+            AND (coalesce(($1->>''LicenseType'')::integer, 0) = 0 OR t."EnterpriseLicenceType" = ($1->>''LicenseType'')::integer)',
+        jsonb_build_object('Name', "Name", 'Description', "Description", 'OrganizationUnitId', "OrganizationUnitId", 'Status', "Status",
+            'IncludeArchived', "IncludeArchived", 'SearchString', "SearchString", 'LicenseType', "LicenseType"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
+END
+$$;
+
+CREATE FUNCTION "Group_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    "Name" varchar DEFAULT NULL, "Description" varchar DEFAULT NULL, "OrganizationUnitId" integer DEFAULT NULL, "Status" integer DEFAULT NULL,
+    "IncludeArchived" boolean DEFAULT NULL, "SearchString" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Group_GetBySearchParametersExtended"("PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "Name", "Description",
+        "OrganizationUnitId", "Status", "IncludeArchived", "SearchString", NULL)
+$$;
