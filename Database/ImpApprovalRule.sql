@@ -45,3 +45,28 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "ImpApprovalRule" t WHERE t."Id" = "ImpApprovalRule_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- ImpApprovalRuleCollection: all staged rows (All), those whose ids are in a comma-separated list
+-- (ByIdCollection), and an application's object's rows with an error (ByError), with IsValid.
+CREATE FUNCTION "ImpApprovalRule_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpApprovalRule" i',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "ImpApprovalRule_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpApprovalRule" i
+            WHERE i."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
+        jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "ImpApprovalRule_GetByError"("ApplicationId" integer, "ObjectId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT i.*, i."ErrorMessage" IS NULL AS "IsValid" FROM "ImpApprovalRule" i
+            WHERE i."Applicationid" = ($1->>''ApplicationId'')::integer AND i."ObjectId" = ($1->>''ObjectId'')::integer AND i."ErrorMessage" IS NOT NULL',
+        jsonb_build_object('ApplicationId', "ApplicationId", 'ObjectId', "ObjectId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

@@ -358,3 +358,64 @@ BEGIN
     "Rows" := "Invoice_Rows"(ids, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
 END
 $$;
+
+-- InvoiceCollection: every invoice (All), those not deleted (AllValid), and those not deleted with a
+-- line on an order (ByPurchaseOrder) or on an order line (ByPurchaseOrderItem), by id unless asked otherwise.
+CREATE FUNCTION "Invoice_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Invoice_Select"(), jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => 'to_jsonb(q) -> ''Id''', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+CREATE FUNCTION "Invoice_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Invoice_Select"() || ' WHERE NOT t."IsDeleted"', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => 'to_jsonb(q) -> ''Id''', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+CREATE FUNCTION "Invoice_GetByPurchaseOrder"("PurchaseRequestOrderId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Invoice_Select"() || ' WHERE NOT t."IsDeleted" AND EXISTS (SELECT FROM "InvoiceItem" ii
+            WHERE ii."InvoiceId" = t."Id" AND ii."PurchaseRequestOrderId" = ($1->>''PurchaseRequestOrderId'')::integer)',
+        jsonb_build_object('PurchaseRequestOrderId', "PurchaseRequestOrderId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => 'to_jsonb(q) -> ''Id''', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+CREATE FUNCTION "Invoice_GetByPurchaseOrderItem"("PurchaseOrderItemId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Invoice_Select"() || ' WHERE NOT t."IsDeleted" AND EXISTS (SELECT FROM "InvoiceItem" ii
+            WHERE ii."InvoiceId" = t."Id" AND ii."PurchaseRequestOrderItemId" = ($1->>''PurchaseOrderItemId'')::integer)',
+        jsonb_build_object('PurchaseOrderItemId', "PurchaseOrderItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => 'to_jsonb(q) -> ''Id''', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- BySearchParameters: the invoices qvInvoice_GetBySearchParameters finds for the same filters;
+-- ByAuthorizedAndSearchParameters: those of them that are authorised (approved, ApprovalStatus 2).
+CREATE FUNCTION "Invoice_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "InvoiceNumber" varchar DEFAULT NULL, "Supplier" varchar DEFAULT NULL, "PONo" varchar DEFAULT NULL,
+    "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL, "UserId" integer DEFAULT NULL, "StatusId" integer DEFAULT NULL,
+    "Department" varchar DEFAULT NULL, "ChargeTo" varchar DEFAULT NULL, "GeneralLedgerCode" varchar DEFAULT NULL, "TaxCode" varchar DEFAULT NULL,
+    "CompanyName" varchar DEFAULT NULL, "PostedStatusId" integer DEFAULT NULL, "FSRC" integer DEFAULT NULL, "Notes" varchar DEFAULT NULL,
+    "Attributes" varchar DEFAULT NULL, "DocumentName" varchar DEFAULT NULL, "DocumentAttached" boolean DEFAULT NULL,
+    "IncludeArchivedPOs" boolean DEFAULT true, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "qvInvoice_GetBySearchParameters"("PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "InvoiceNumber", "Supplier", "PONo",
+        "DateFrom", "DateTo", "UserId", "StatusId", "Department", "ChargeTo", "GeneralLedgerCode", "TaxCode", "CompanyName", "PostedStatusId",
+        "FSRC", "Notes", "Attributes", "DocumentName", "DocumentAttached", "IncludeArchivedPOs")
+$$;
+
+CREATE FUNCTION "Invoice_GetByAuthorizedAndSearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "InvoiceNumber" varchar DEFAULT NULL, "Supplier" varchar DEFAULT NULL, "PONo" varchar DEFAULT NULL,
+    "DateFrom" timestamp DEFAULT NULL, "DateTo" timestamp DEFAULT NULL, "UserId" integer DEFAULT NULL, "StatusId" integer DEFAULT NULL,
+    "Department" varchar DEFAULT NULL, "ChargeTo" varchar DEFAULT NULL, "GeneralLedgerCode" varchar DEFAULT NULL, "TaxCode" varchar DEFAULT NULL,
+    "CompanyName" varchar DEFAULT NULL, "PostedStatusId" integer DEFAULT NULL, "Notes" varchar DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "qvInvoice_GetBySearchParameters"("PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "InvoiceNumber", "Supplier", "PONo",
+        "DateFrom", "DateTo", "UserId", CASE WHEN coalesce("StatusId", 2) = 2 THEN 2 ELSE -1 END, "Department", "ChargeTo", "GeneralLedgerCode",
+        "TaxCode", "CompanyName", "PostedStatusId", NULL, "Notes")
+$$;

@@ -184,3 +184,11 @@ BEGIN
         '"InvoiceId"', '"InvoiceId", "Position"') p;
 END
 $$;
+
+-- Every invoice line (All): InvoiceItem_Select with no invoice, order or order line given.
+CREATE FUNCTION "InvoiceItem_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("InvoiceItem_Select"(), jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"InvoiceId"',
+        "ThenBy" => 'to_jsonb(q) -> ''Position''', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;

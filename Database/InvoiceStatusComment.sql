@@ -42,3 +42,10 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"('SELECT * FROM "InvoiceStatusComment" t WHERE t."InvoiceId" = ($1->>''InvoiceId'')::integer',
         jsonb_build_object('InvoiceId', "InvoiceId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Id''', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
+
+-- Every invoice's status history (All).
+CREATE FUNCTION "InvoiceStatusComment_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "InvoiceStatusComment" t', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

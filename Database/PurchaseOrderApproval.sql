@@ -95,3 +95,10 @@ LANGUAGE sql AS $$
             AND a."ApprovalRuleStepId" = ($1->>''ApprovalRuleStepId'')::integer AND a."Status" = 1',
         jsonb_build_object('PurchaseOrderId', "PurchaseOrderId", 'ApprovalRuleStepId', "ApprovalRuleStepId"))
 $$;
+
+-- Every approval of every order (All).
+CREATE FUNCTION "PurchaseOrderApproval_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("PurchaseOrderApproval_Select"(), jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

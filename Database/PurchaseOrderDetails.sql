@@ -38,3 +38,10 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "PurchaseOrderDetails" t WHERE t."Id" = "PurchaseOrderDetails_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- Every order's quantity and total figures (All).
+CREATE FUNCTION "PurchaseOrderDetails_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "PurchaseOrderDetails" t', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

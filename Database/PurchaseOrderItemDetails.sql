@@ -35,3 +35,10 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "PurchaseOrderItemDetails" t WHERE t."Id" = "PurchaseOrderItemDetails_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- Every order line's invoiced and received figures (All).
+CREATE FUNCTION "PurchaseOrderItemDetails_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "PurchaseOrderItemDetails" t', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

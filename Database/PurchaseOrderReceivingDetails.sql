@@ -129,3 +129,10 @@ LANGUAGE sql AS $$
         CASE WHEN "OrderBy" = 'Requested_First_Name + '' '' + Requested_Last_Name' THEN 'RequestedBy' ELSE "OrderBy" END, "OrderDirection",
         "DefaultOrder" => '"PORId"', "ThenBy" => '"Id"')
 $$;
+
+-- Every received or returned line (All).
+CREATE FUNCTION "PurchaseOrderReceivingDetails_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("PurchaseOrderReceivingDetails_Select"(), jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

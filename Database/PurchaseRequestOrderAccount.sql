@@ -46,3 +46,10 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"('SELECT a.* FROM "PurchaseRequestOrderAccount" a WHERE a."AccountId" = ($1->>''AccountId'')::integer',
         jsonb_build_object('AccountId', "AccountId"))
 $$;
+
+-- Every order's account (All).
+CREATE FUNCTION "PurchaseRequestOrderAccount_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "PurchaseRequestOrderAccount" a', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

@@ -120,3 +120,47 @@ LANGUAGE sql AS $$
             AND it."IsStockable" AND i."Id" = ANY (string_to_array($1->>''ItemIdList'', '','')::integer[])',
         jsonb_build_object('PurchaseOrderId', "PurchaseOrderId", 'ItemIdList', "ItemIdList"), "DefaultOrder" => 'ROW("Position", "Id")')
 $$;
+
+-- Every order line (All).
+CREATE FUNCTION "PurchaseRequestOrderItem_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("PurchaseRequestOrderItem_Select"(), jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW("PurchaseRequestOrderId", "Position", "Id")')
+$$;
+
+-- The order lines whose ids are in a comma-separated list (ByIdCollection).
+CREATE FUNCTION "PurchaseRequestOrderItem_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("PurchaseRequestOrderItem_Select"() || ' WHERE i."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
+        jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW("PurchaseRequestOrderId", "Position", "Id")')
+$$;
+
+-- qvPurchaseRequestOrderItems (QvPurchaseRequestOrderItem), ByIdCollection: the order lines whose ids
+-- are in a comma-separated list, with their order's number and supplier, the quantity on invoices not
+-- deleted, the charge-to, the tax and general ledger of the line's item and of its order's department,
+-- the general ledger a line is booked to being its item account's, else its item's, else its department's.
+CREATE FUNCTION "qvPurchaseRequestOrderItems_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT o."Purchase_Request_Order_ID", i."Id" AS "Item_Detail_ID", o."PO_No", i."Code" AS "Item_Code",
+            i."Description" AS "Item_Description", i."Price" AS "Item_Price", i."Quantity" AS "Item_Qty", i."Discount" AS "Item_Discount",
+            i."QuantityReceived" AS "Item_Qty_Received", i."UnitOfMeasure", i."UnitOfMeasureId", o."Supplier_ID",
+            coalesce((SELECT sum(ii."Quantity") FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId"
+                WHERE ii."PurchaseRequestOrderItemId" = i."Id" AND NOT v."IsDeleted"), 0) AS "QtyInvoiced",
+            coalesce(gia."Code", git."Code", gd."Code") AS "GLCode", i."TaxId", coalesce(gia."Id", git."Id", gd."Id") AS "GeneralLedgerId",
+            git."Code" AS "GLCodeItem", gd."Id" AS "GeneralLedgerIdDepartment", gd."Code" AS "GLCodeDepartment", it."TaxId" AS "TaxIdItem",
+            git."Id" AS "GeneralLedgerIdItem", i."ChargeToId", ct."Name" AS "ChargeToName", i."Position"
+        FROM "PurchaseRequestOrderItem" i
+        JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = i."PurchaseRequestOrderId"
+        LEFT JOIN "Item" it ON it."Item_ID" = i."ItemId"
+        LEFT JOIN "ItemAccount" ia ON ia."Id" = it."ItemAccountId"
+        LEFT JOIN "GeneralLedger" gia ON gia."Id" = ia."GeneralLedgerId"
+        LEFT JOIN "GeneralLedger" git ON git."Id" = it."GeneralLedgerId"
+        LEFT JOIN "Department" d ON d."Id" = o."Department_ID"
+        LEFT JOIN "GeneralLedger" gd ON gd."Id" = d."GeneralLedgerId"
+        LEFT JOIN "ChargeTo" ct ON ct."Id" = i."ChargeToId"
+        WHERE i."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
+        jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => 'ROW("Purchase_Request_Order_ID", "Position", "Item_Detail_ID")')
+$$;

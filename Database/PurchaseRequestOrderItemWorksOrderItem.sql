@@ -53,3 +53,11 @@ LANGUAGE sql AS $$
             LEFT JOIN "PurchaseRequestOrderItem" i ON i."Id" = l."PurchaseRequestOrderItemId" WHERE l."WorksOrderItemId" = ($1->>''WorksOrderItemId'')::integer',
         jsonb_build_object('WorksOrderItemId', "WorksOrderItemId"))
 $$;
+
+-- Every works-order link of the order lines (All), with the order of the line.
+CREATE FUNCTION "PurchaseRequestOrderItemWorksOrderItem_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT l.*, i."PurchaseRequestOrderId" FROM "PurchaseRequestOrderItemWorksOrderItem" l
+            LEFT JOIN "PurchaseRequestOrderItem" i ON i."Id" = l."PurchaseRequestOrderItemId"', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

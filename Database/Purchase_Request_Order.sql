@@ -1062,3 +1062,190 @@ LANGUAGE sql AS $$
         jsonb_build_object('Code', "Code", 'Name', "Name", 'CompanyId', "CompanyId", 'Location', "Location", 'AccountLimit', "AccountLimit", 'Status', "Status", 'ParentDepartmentId', "ParentDepartmentId", 'Now', "Now", 'Offset', "Offset", 'From', "From", 'To', "To", 'SupplierId', "SupplierId", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage",
         regexp_replace(coalesce("OrderBy", 'Department_Name'), '^.*[.]', ''), "OrderDirection", "ThenBy" => '"Department_ID", "Sequence"')
 $$;
+
+-- PurchaseRequestOrderCollection: every order (All); those not deleted of the current revisions,
+-- neither pending nor replaced by an edit (AllValid); the copies of an order (Duplicates).
+CREATE FUNCTION "Purchase_Request_Order_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"(), jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => '"Purchase_Request_Order_ID"')
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetAllValid"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE NOT o."IsDeleted" AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4)',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Purchase_Request_Order_ID"')
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetDuplicates"("OrderId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE NOT o."IsDeleted" AND o."DuplicateOfId" = ($1->>''OrderId'')::integer',
+        jsonb_build_object('OrderId', "OrderId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Purchase_Request_Order_ID"')
+$$;
+
+-- The orders a user may see: all for the system user, else those they requested, of their
+-- department, forwarded to them or with an approval of theirs. Read by the lists below ($1's UserId).
+CREATE FUNCTION "Purchase_Request_Order_Visible"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT '(EXISTS (SELECT FROM "User_Master" u WHERE u."User_Id" = ($1->>''UserId'')::integer AND u."IsSystem")
+            OR o."Requested_By" = ($1->>''UserId'')::integer OR o."ForwardTo_Id" = ($1->>''UserId'')::integer
+            OR o."Department_ID" = (SELECT u."User_Dept" FROM "User_Master" u WHERE u."User_Id" = ($1->>''UserId'')::integer)
+            OR EXISTS (SELECT FROM "PurchaseOrderApproval" a WHERE a."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND a."UserId" = ($1->>''UserId'')::integer))' $f$;
+
+-- The current, not deleted orders of a status that the user may see, narrowed by whoever of
+-- requester, approver, forwardee and rejecter is given (ByStatus).
+CREATE FUNCTION "Purchase_Request_Order_GetByStatus"("UserId" integer, "RequisitionerUserId" integer, "ApproverUserId" integer,
+    "ForwardedUserId" integer, "RejecterUserId" integer, "Status" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE NOT o."IsDeleted" AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4)
+            AND o."Status" = ($1->>''Status'')::integer AND ' || "Purchase_Request_Order_Visible"() || '
+            AND (($1->>''RequisitionerUserId'')::integer IS NULL OR o."Requested_By" = ($1->>''RequisitionerUserId'')::integer)
+            AND (($1->>''ApproverUserId'')::integer IS NULL OR o."Authorized_By" = ($1->>''ApproverUserId'')::integer)
+            AND (($1->>''ForwardedUserId'')::integer IS NULL OR o."ForwardTo_Id" = ($1->>''ForwardedUserId'')::integer)
+            AND (($1->>''RejecterUserId'')::integer IS NULL OR o."RejectedBy_ID" = ($1->>''RejecterUserId'')::integer)',
+        jsonb_build_object('UserId', "UserId", 'RequisitionerUserId', "RequisitionerUserId", 'ApproverUserId', "ApproverUserId",
+            'ForwardedUserId', "ForwardedUserId", 'RejecterUserId', "RejecterUserId", 'Status', "Status"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '-"Purchase_Request_Order_ID"')
+$$;
+
+-- The authorised orders (Unsent to ClosedIncomplete), current and not deleted, whose number holds
+-- the text and of the supplier, each when given (AllAuthorizedBySearchParameters).
+CREATE FUNCTION "Purchase_Request_Order_GetAllAuthorizedBySearchParameters"("OrderNumber" varchar, "SupplierId" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE NOT o."IsDeleted" AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4) AND o."Status" BETWEEN 4 AND 8
+            AND (($1->>''OrderNumber'') IS NULL OR o."PO_No" ILIKE ''%'' || ($1->>''OrderNumber'') || ''%'')
+            AND (($1->>''SupplierId'')::integer IS NULL OR o."Supplier_ID" = ($1->>''SupplierId'')::integer)',
+        jsonb_build_object('OrderNumber', "OrderNumber", 'SupplierId', "SupplierId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => '"PO_No"')
+$$;
+
+-- The authorised orders an invoice can still bill (AllNotInvoicedBySearchParameters), for an active
+-- user: current, not deleted, invoicing not completed by hand, with a line whose quantity is not all
+-- on invoices that are not deleted; each given value narrows: the text in the number or the
+-- supplier's name, the supplier, company and order currency, authorised on or after OrdersInvoicableFrom.
+CREATE FUNCTION "Purchase_Request_Order_GetAllNotInvoicedBySearchParameters"("UserId" integer, "SearchString" varchar,
+    "SupplierId" integer, "CompanyId" integer, "OrdersInvoicableFrom" timestamp, "CurrencyId" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE NOT o."IsDeleted" AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4) AND o."Status" BETWEEN 4 AND 8
+            AND NOT coalesce(o."IsInvoicingManuallyCompleted", false)
+            AND EXISTS (SELECT FROM "User_Master" u WHERE u."User_Id" = ($1->>''UserId'')::integer AND u."User_IsActive" AND NOT u."IsDeleted")
+            AND EXISTS (SELECT FROM "PurchaseRequestOrderItem" i WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
+                AND i."Quantity" > coalesce((SELECT sum(ii."Quantity") FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId"
+                    WHERE ii."PurchaseRequestOrderItemId" = i."Id" AND NOT v."IsDeleted"), 0))
+            AND (($1->>''SearchString'') IS NULL OR o."PO_No" ILIKE ''%'' || ($1->>''SearchString'') || ''%'' OR o."Supplier_Name" ILIKE ''%'' || ($1->>''SearchString'') || ''%'')
+            AND (($1->>''SupplierId'')::integer IS NULL OR o."Supplier_ID" = ($1->>''SupplierId'')::integer)
+            AND (($1->>''CompanyId'')::integer IS NULL OR o."Company_ID" = ($1->>''CompanyId'')::integer)
+            AND (($1->>''CurrencyId'')::integer IS NULL OR o."OrderCurrencyId" = ($1->>''CurrencyId'')::integer)
+            AND (($1->>''OrdersInvoicableFrom'')::timestamp IS NULL OR o."Authorized_Date" >= ($1->>''OrdersInvoicableFrom'')::timestamp)',
+        jsonb_build_object('UserId', "UserId", 'SearchString', "SearchString", 'SupplierId', "SupplierId", 'CompanyId', "CompanyId",
+            'OrdersInvoicableFrom', "OrdersInvoicableFrom", 'CurrencyId', "CurrencyId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => '"PO_No"')
+$$;
+
+-- The current orders of a company by their number, for a mail about an order (ForEmailParse), and
+-- those of them whose supplier's address is the mail's sender (ForEmailParseByFromEmail).
+CREATE FUNCTION "Purchase_Request_Order_GetForEmailParse"("CompanyId" integer, "OrderNumber" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE NOT o."IsDeleted" AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4)
+            AND o."Company_ID" = ($1->>''CompanyId'')::integer AND o."PO_No" = ($1->>''OrderNumber'')',
+        jsonb_build_object('CompanyId', "CompanyId", 'OrderNumber', "OrderNumber"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => '"Purchase_Request_Order_ID"')
+$$;
+
+CREATE FUNCTION "Purchase_Request_Order_GetForEmailParseByFromEmail"("ForEmail" varchar, "CompanyId" integer, "OrderNumber" varchar,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE NOT o."IsDeleted" AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4)
+            AND o."Company_ID" = ($1->>''CompanyId'')::integer AND o."PO_No" = ($1->>''OrderNumber'')
+            AND lower(($1->>''ForEmail'')) IN (lower(o."Supplier_Email"), lower(s."Email"), lower(s."ContactEmail"))',
+        jsonb_build_object('ForEmail', "ForEmail", 'CompanyId', "CompanyId", 'OrderNumber', "OrderNumber"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => '"Purchase_Request_Order_ID"')
+$$;
+
+-- The search values the order lists share, read from $1 (a missing or null one narrows nothing),
+-- over the order (o), its company (co), supplier (s) and department (d): the order and requisition
+-- numbers, the names of the requester, approver and forwardee (PersonName; with AllApproversInclude,
+-- of any approver of the order too), supplier, department, company, delivery location, recipient
+-- (Delivery_Name, as QvGoodsInwardsWithItems reads it) and the comments as parts of the text; the
+-- authorised (OrderDate), delivery, budgeting and requested date ranges; the total range; the
+-- status; the supplier's federal sunshine classification (FSRC); the parent department; the
+-- requester and approver (RequestedBy, AuthorizedBy; 0 is none); a line's item name or description,
+-- code, charge-to and item category.
+CREATE FUNCTION "Purchase_Request_Order_Filter"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'true
+            AND (($1->>''OrderNumber'') IS NULL OR o."PO_No" ILIKE ''%'' || ($1->>''OrderNumber'') || ''%'')
+            AND (($1->>''RequisitionNumber'') IS NULL OR o."PR_No" ILIKE ''%'' || ($1->>''RequisitionNumber'') || ''%'')
+            AND (($1->>''PersonName'') IS NULL OR concat_ws('' '', o."Requested_First_Name", o."Requested_Last_Name", o."Authorized_First_Name",
+                o."Authorized_Last_Name", o."ForwardTo_First_Name", o."ForwardTo_Last_Name") ILIKE ''%'' || ($1->>''PersonName'') || ''%''
+                OR coalesce(($1->>''AllApproversInclude'')::boolean, false) AND EXISTS (SELECT FROM "PurchaseOrderApproval" pa JOIN "User_Master" pu ON pu."User_Id" = pa."UserId"
+                    WHERE pa."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND concat_ws('' '', pu."User_FirstName", pu."User_LastName") ILIKE ''%'' || ($1->>''PersonName'') || ''%''))
+            AND (coalesce(($1->>''RequestedBy'')::integer, 0) = 0 OR o."Requested_By" = ($1->>''RequestedBy'')::integer)
+            AND (coalesce(($1->>''AuthorizedBy'')::integer, 0) = 0 OR o."Authorized_By" = ($1->>''AuthorizedBy'')::integer)
+            AND (($1->>''SupplierName'') IS NULL OR o."Supplier_Name" ILIKE ''%'' || ($1->>''SupplierName'') || ''%'')
+            AND (($1->>''DepartmentName'') IS NULL OR o."Department_Name" ILIKE ''%'' || ($1->>''DepartmentName'') || ''%'')
+            AND (($1->>''CompanyName'') IS NULL OR co."Name" ILIKE ''%'' || ($1->>''CompanyName'') || ''%'')
+            AND (($1->>''DeliveryLocationName'') IS NULL OR (SELECT l."Name" FROM "DeliveryLocation" l WHERE l."Id" = o."Delivery_ID") ILIKE ''%'' || ($1->>''DeliveryLocationName'') || ''%'')
+            AND (($1->>''Recipient'') IS NULL OR o."Delivery_Name" ILIKE ''%'' || ($1->>''Recipient'') || ''%'')
+            AND (($1->>''InternalComments'') IS NULL OR o."Comments" ILIKE ''%'' || ($1->>''InternalComments'') || ''%'')
+            AND (($1->>''SupplierComments'') IS NULL OR o."SupplierComments" ILIKE ''%'' || ($1->>''SupplierComments'') || ''%'')
+            AND (($1->>''OrderDateFrom'')::timestamp IS NULL OR o."Authorized_Date" >= ($1->>''OrderDateFrom'')::timestamp)
+            AND (($1->>''OrderDateTo'')::timestamp IS NULL OR o."Authorized_Date" < ($1->>''OrderDateTo'')::timestamp + interval ''1 day'')
+            AND (($1->>''DeliveryDateFrom'')::timestamp IS NULL OR o."Delivery_Date" >= ($1->>''DeliveryDateFrom'')::timestamp)
+            AND (($1->>''DeliveryDateTo'')::timestamp IS NULL OR o."Delivery_Date" < ($1->>''DeliveryDateTo'')::timestamp + interval ''1 day'')
+            AND (($1->>''BudgetDateFrom'')::timestamp IS NULL OR o."BudgetingDate" >= ($1->>''BudgetDateFrom'')::timestamp)
+            AND (($1->>''BudgetDateTo'')::timestamp IS NULL OR o."BudgetingDate" < ($1->>''BudgetDateTo'')::timestamp + interval ''1 day'')
+            AND (($1->>''RequestedOnDateFrom'')::timestamp IS NULL OR o."Requested_Date" >= ($1->>''RequestedOnDateFrom'')::timestamp)
+            AND (($1->>''RequestedOnDateTo'')::timestamp IS NULL OR o."Requested_Date" < ($1->>''RequestedOnDateTo'')::timestamp + interval ''1 day'')
+            AND (($1->>''OrderTotalFrom'')::numeric IS NULL OR o."Order_total" >= ($1->>''OrderTotalFrom'')::numeric)
+            AND (($1->>''OrderTotalTo'')::numeric IS NULL OR o."Order_total" <= ($1->>''OrderTotalTo'')::numeric)
+            AND (($1->>''Status'')::integer IS NULL OR o."Status" = ($1->>''Status'')::integer)
+            AND (($1->>''FSRC'')::integer IS NULL OR s."FederalSunshineReportingClasification" = ($1->>''FSRC'')::integer)
+            AND (($1->>''ParentDepartmentId'')::integer IS NULL OR d."ParentId" = ($1->>''ParentDepartmentId'')::integer)
+            AND (($1->>''ProductName'') IS NULL AND ($1->>''ProductCode'') IS NULL AND ($1->>''ChargeToName'') IS NULL
+                AND ($1->>''CategoryId'')::integer IS NULL
+                OR EXISTS (SELECT FROM "PurchaseRequestOrderItem" i LEFT JOIN "Item" it ON it."Item_ID" = i."ItemId" LEFT JOIN "ChargeTo" ct ON ct."Id" = i."ChargeToId"
+                    WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
+                    AND (($1->>''ProductName'') IS NULL OR concat_ws('' '', it."Item_Name", i."Description") ILIKE ''%'' || ($1->>''ProductName'') || ''%'')
+                    AND (($1->>''ProductCode'') IS NULL OR i."Code" ILIKE ''%'' || ($1->>''ProductCode'') || ''%'')
+                    AND (($1->>''ChargeToName'') IS NULL OR ct."Name" ILIKE ''%'' || ($1->>''ChargeToName'') || ''%'')
+                    AND (($1->>''CategoryId'')::integer IS NULL OR EXISTS (SELECT FROM "ItemCategory" ic WHERE ic."ItemId" = i."ItemId"
+                        AND ic."CategoryId" = ($1->>''CategoryId'')::integer))))' $f$;
+
+-- The current, not deleted orders the user may see (BySearchParameters), newest first, narrowed by
+-- Purchase_Request_Order_Filter and by documents: DocumentName keeps those with a document (Object 23,
+-- not archived) whose name holds the text, DocumentAttached true those with one and false those
+-- without. Attributes and ArchivedStatus narrow nothing here (what they hold is not said by the code).
+CREATE FUNCTION "Purchase_Request_Order_GetBySearchParameters"("UserId" integer, "OrderNumber" varchar, "RequisitionNumber" varchar,
+    "PersonName" varchar, "ProductName" varchar, "ProductCode" varchar, "ChargeToName" varchar, "DeliveryLocationName" varchar,
+    "OrderDateFrom" timestamp, "OrderDateTo" timestamp, "SupplierName" varchar, "DepartmentName" varchar, "CompanyName" varchar,
+    "OrderTotalFrom" numeric, "OrderTotalTo" numeric, "Status" integer, "InternalComments" varchar, "SupplierComments" varchar,
+    "FSRC" integer, "Recipient" varchar, "CategoryId" integer, "DeliveryDateFrom" timestamp, "DeliveryDateTo" timestamp,
+    "ParentDepartmentId" integer, "DocumentName" varchar, "DocumentAttached" boolean, "Attributes" varchar, "ArchivedStatus" integer,
+    "BudgetDateFrom" timestamp, "BudgetDateTo" timestamp, "RequestedOnDateFrom" timestamp, "RequestedOnDateTo" timestamp,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Purchase_Request_Order_Select"() || ' WHERE NOT o."IsDeleted" AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4) AND ' || "Purchase_Request_Order_Visible"() || '
+            AND ' || "Purchase_Request_Order_Filter"() || '
+            AND (($1->>''DocumentName'') IS NULL AND ($1->>''DocumentAttached'') IS NULL
+                OR EXISTS (SELECT FROM shared."Document" doc WHERE doc."Object" = 23 AND doc."ObjectId" = o."Purchase_Request_Order_ID" AND NOT doc."IsArchived"
+                    AND (($1->>''DocumentName'') IS NULL OR doc."Name" ILIKE ''%'' || ($1->>''DocumentName'') || ''%'')) = coalesce(($1->>''DocumentAttached'')::boolean, true))',
+        jsonb_build_object('UserId', "UserId", 'OrderNumber', "OrderNumber", 'RequisitionNumber', "RequisitionNumber", 'PersonName', "PersonName",
+            'ProductName', "ProductName", 'ProductCode', "ProductCode", 'ChargeToName', "ChargeToName", 'DeliveryLocationName', "DeliveryLocationName",
+            'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo", 'SupplierName', "SupplierName", 'DepartmentName', "DepartmentName",
+            'CompanyName', "CompanyName", 'OrderTotalFrom', "OrderTotalFrom", 'OrderTotalTo', "OrderTotalTo", 'Status', "Status",
+            'InternalComments', "InternalComments", 'SupplierComments', "SupplierComments", 'FSRC', "FSRC", 'Recipient', "Recipient",
+            'CategoryId', "CategoryId", 'DeliveryDateFrom', "DeliveryDateFrom", 'DeliveryDateTo', "DeliveryDateTo", 'ParentDepartmentId', "ParentDepartmentId",
+            'DocumentName', "DocumentName", 'DocumentAttached', "DocumentAttached", 'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo",
+            'RequestedOnDateFrom', "RequestedOnDateFrom", 'RequestedOnDateTo', "RequestedOnDateTo"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '-"Purchase_Request_Order_ID"')
+$$;
