@@ -419,3 +419,85 @@ LANGUAGE sql AS $$
         "DateFrom", "DateTo", "UserId", CASE WHEN coalesce("StatusId", 2) = 2 THEN 2 ELSE -1 END, "Department", "ChargeTo", "GeneralLedgerCode",
         "TaxCode", "CompanyName", "PostedStatusId", NULL, "Notes")
 $$;
+
+-- qvInvoiceAuditTrail (QvInvoiceAuditTrail), BySearchParameters: a row per status comment of each
+-- invoice not deleted (InvoiceStatusComment: the comment, its user and date), newest first, with the
+-- invoice's currency, totals, terms, supplier, dates, statuses and who keyed, authorised, forwarded,
+-- rejected and posted it; for an active user (UserId). Each filter that is not null narrows them: the
+-- number, supplier, company and notes as parts of the text; the order number, department, charge-to,
+-- general ledger and tax code of a line; the invoice date range; the approval (Status) and posted
+-- status; the supplier's federal sunshine classification (FSRC); who authorised, was forwarded,
+-- rejected, posted and keyed it (user ids, 0 none). Attributes narrow nothing here. Plpgsql, as the
+-- tables it joins load after this file.
+CREATE FUNCTION "qvInvoiceAuditTrail_GetBySearchParameters"("UserId" integer, "InvoiceNumber" varchar, "SupplierName" varchar,
+    "OrderNumber" varchar, "InvoiceDateFrom" timestamp, "InvoiceDateTo" timestamp, "Status" integer, "DepartmentName" varchar,
+    "ChargeToName" varchar, "GeneralLedgerCode" varchar, "TaxCode" varchar, "CompanyName" varchar, "PostedStatusID" integer,
+    "FSRC" integer, "Notes" varchar, "AuthorizedBy" integer, "ForwardedTo" integer, "RejectedBy" integer, "PostedBy" integer,
+    "CreatedBy" integer, "Attributes" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT i."Id" AS "PK_InvoiceID", i."Number" AS "InvoiceNumber", i."Date" AS "InvoiceDate",
+            cu."Name" AS "Currency_Name", cu."Symbol" AS "Currency_Symbol", cu."Rate" AS "Currency_Conv_Rate", cu."ThreeLetterCode",
+            i."Total" AS "InvoiceTotal", coalesce(i."TaxOverride", i."Tax") AS "InvoiceTax", coalesce(i."Terms", t."Name") AS "Terms",
+            s."Name" AS "Supplier_Name", s."Code" AS "Supplier_Code", s."Phone" AS "Supplier_Phone", s."Address" AS "Supplier_Address",
+            s."Email" AS "Supplier_Email", s."ContactName" AS "Supplier_Contact_Name", s."ContactEmail" AS "Supplier_Contact_Email",
+            s."ContactPhone" AS "SupplierContactPhone", s."Comment" AS "Supplier_Comment", i."ReceiptDate", i."DueDate", i."PostingDate",
+            i."ApprovalStatus", i."PostedStatus",
+            nullif(concat_ws('' '', ab."User_FirstName", ab."User_LastName"), '''') AS "AuthorizedByFullName",
+            nullif(concat_ws('' '', fw."User_FirstName", fw."User_LastName"), '''') AS "ForwardedToFullName",
+            nullif(concat_ws('' '', rb."User_FirstName", rb."User_LastName"), '''') AS "RejectedByFullName",
+            nullif(concat_ws('' '', pb."User_FirstName", pb."User_LastName"), '''') AS "PostedByFullName",
+            nullif(concat_ws('' '', cb."User_FirstName", cb."User_LastName"), '''') AS "CreatedByFullName", i."CreatedOn",
+            s."FederalSunshineReportingClasification" AS "FSRC", i."Notes", sc."Comment" AS "Invoice_Status_Comment",
+            nullif(concat_ws('' '', cu2."User_FirstName", cu2."User_LastName"), '''') AS "Invoice_Comment_User", sc."DTS" AS "Invoice_Comment_Date",
+            sc."Id" AS "Invoice_Comment_Id", i."AuthorizedDate", i."ForwardedDate", i."RejectedDate", ab."User_EmailId" AS "AuthorizedByEmail",
+            fw."User_EmailId" AS "ForwardedToEmail", rb."User_EmailId" AS "RejectedByEmail", pb."User_EmailId" AS "PostedByEmail",
+            cb."User_EmailId" AS "CreatedByEmail"
+        FROM "InvoiceStatusComment" sc
+        JOIN "Invoice" i ON i."Id" = sc."InvoiceId"
+        LEFT JOIN "Company" c ON c."Id" = i."CompanyId"
+        LEFT JOIN "Currency" cu ON cu."Id" = i."CurrencyId"
+        LEFT JOIN "Supplier" s ON s."Id" = i."SupplierId"
+        LEFT JOIN "Term" t ON t."Id" = i."TermId"
+        LEFT JOIN "User_Master" cu2 ON cu2."User_Id" = sc."UserId"
+        LEFT JOIN "User_Master" cb ON cb."User_Id" = i."CreatedBy"
+        LEFT JOIN "User_Master" ab ON ab."User_Id" = i."AuthorizedBy"
+        LEFT JOIN "User_Master" pb ON pb."User_Id" = i."PostedBy"
+        LEFT JOIN "User_Master" fw ON fw."User_Id" = i."ForwardedTo"
+        LEFT JOIN "User_Master" rb ON rb."User_Id" = i."RejectedBy"
+        WHERE NOT i."IsDeleted"
+            AND EXISTS (SELECT FROM "User_Master" u WHERE u."User_Id" = ($1->>''UserId'')::integer AND u."User_IsActive" AND NOT u."IsDeleted")
+            AND (($1->>''InvoiceNumber'') IS NULL OR i."Number" ILIKE ''%'' || ($1->>''InvoiceNumber'') || ''%'')
+            AND (($1->>''SupplierName'') IS NULL OR s."Name" ILIKE ''%'' || ($1->>''SupplierName'') || ''%'')
+            AND (($1->>''CompanyName'') IS NULL OR c."Name" ILIKE ''%'' || ($1->>''CompanyName'') || ''%'')
+            AND (($1->>''Notes'') IS NULL OR i."Notes" ILIKE ''%'' || ($1->>''Notes'') || ''%'')
+            AND (($1->>''InvoiceDateFrom'')::timestamp IS NULL OR i."Date" >= ($1->>''InvoiceDateFrom'')::timestamp)
+            AND (($1->>''InvoiceDateTo'')::timestamp IS NULL OR i."Date" <= ($1->>''InvoiceDateTo'')::timestamp)
+            AND (($1->>''Status'')::integer IS NULL OR i."ApprovalStatus" = ($1->>''Status'')::integer)
+            AND (($1->>''PostedStatusID'')::integer IS NULL OR i."PostedStatus" = ($1->>''PostedStatusID'')::integer)
+            AND (($1->>''FSRC'')::integer IS NULL OR s."FederalSunshineReportingClasification" = ($1->>''FSRC'')::integer)
+            AND (coalesce(($1->>''AuthorizedBy'')::integer, 0) = 0 OR i."AuthorizedBy" = ($1->>''AuthorizedBy'')::integer)
+            AND (coalesce(($1->>''ForwardedTo'')::integer, 0) = 0 OR i."ForwardedTo" = ($1->>''ForwardedTo'')::integer)
+            AND (coalesce(($1->>''RejectedBy'')::integer, 0) = 0 OR i."RejectedBy" = ($1->>''RejectedBy'')::integer)
+            AND (coalesce(($1->>''PostedBy'')::integer, 0) = 0 OR i."PostedBy" = ($1->>''PostedBy'')::integer)
+            AND (coalesce(($1->>''CreatedBy'')::integer, 0) = 0 OR i."CreatedBy" = ($1->>''CreatedBy'')::integer)
+            AND (($1->>''OrderNumber'') IS NULL AND ($1->>''DepartmentName'') IS NULL AND ($1->>''ChargeToName'') IS NULL
+                AND ($1->>''GeneralLedgerCode'') IS NULL AND ($1->>''TaxCode'') IS NULL
+                OR EXISTS (SELECT FROM "InvoiceItem" ii LEFT JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = ii."PurchaseRequestOrderId"
+                    LEFT JOIN "PurchaseRequestOrderItem" oi ON oi."Id" = ii."PurchaseRequestOrderItemId" LEFT JOIN "ChargeTo" ct ON ct."Id" = oi."ChargeToId"
+                    LEFT JOIN "GeneralLedger" gl ON gl."Id" = ii."GeneralLedgerId" LEFT JOIN "Tax" x ON x."Id" = ii."TaxId"
+                    WHERE ii."InvoiceId" = i."Id"
+                    AND (($1->>''OrderNumber'') IS NULL OR ii."PurchaseOrderNumber" ILIKE ''%'' || ($1->>''OrderNumber'') || ''%'')
+                    AND (($1->>''DepartmentName'') IS NULL OR o."Department_Name" ILIKE ''%'' || ($1->>''DepartmentName'') || ''%'')
+                    AND (($1->>''ChargeToName'') IS NULL OR ct."Name" ILIKE ''%'' || ($1->>''ChargeToName'') || ''%'')
+                    AND (($1->>''GeneralLedgerCode'') IS NULL OR gl."Code" ILIKE ''%'' || ($1->>''GeneralLedgerCode'') || ''%'')
+                    AND (($1->>''TaxCode'') IS NULL OR x."Code" ILIKE ''%'' || ($1->>''TaxCode'') || ''%'')))',
+        jsonb_build_object('UserId', "UserId", 'InvoiceNumber', "InvoiceNumber", 'SupplierName', "SupplierName", 'OrderNumber', "OrderNumber",
+            'InvoiceDateFrom', "InvoiceDateFrom", 'InvoiceDateTo', "InvoiceDateTo", 'Status', "Status", 'DepartmentName', "DepartmentName",
+            'ChargeToName', "ChargeToName", 'GeneralLedgerCode', "GeneralLedgerCode", 'TaxCode', "TaxCode", 'CompanyName', "CompanyName",
+            'PostedStatusID', "PostedStatusID", 'FSRC', "FSRC", 'Notes', "Notes", 'AuthorizedBy', "AuthorizedBy", 'ForwardedTo', "ForwardedTo",
+            'RejectedBy', "RejectedBy", 'PostedBy', "PostedBy", 'CreatedBy', "CreatedBy"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Invoice_Comment_Date" DESC, -"Invoice_Comment_Id"') p;
+END
+$$;

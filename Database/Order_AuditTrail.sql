@@ -73,3 +73,40 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"('SELECT * FROM "Order_AuditTrail" t WHERE t."Event_ID" = ($1->>''EventId'')::integer',
         jsonb_build_object('EventId', "EventId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Event_Date"', "ThenBy" => '"Purchase_Request_Order_ID", "Order_Event"')
 $$;
+
+-- qvOrderAuditTrail (QvOrderAuditTrail), BySearchParameters: a row per event of each current, not
+-- deleted order the user may see (Purchase_Request_Order_Visible), newest first, narrowed by
+-- Purchase_Request_Order_Filter: its order's row (qvOrder_Select) and the event's comments, date,
+-- user and name (OrderAuditTrail.OrderEvent). Attributes narrow nothing here.
+-- Plpgsql, as the tables and functions it reads load after this file.
+CREATE FUNCTION "qvOrderAuditTrail_GetBySearchParameters"("UserId" integer, "OrderNumber" varchar, "RequisitionNumber" varchar,
+    "PersonName" varchar, "ProductName" varchar, "ProductCode" varchar, "ChargeToName" varchar, "SupplierName" varchar,
+    "DepartmentName" varchar, "DeliveryLocationName" varchar, "CompanyName" varchar, "OrderDateFrom" timestamp, "OrderDateTo" timestamp,
+    "OrderTotalFrom" numeric, "OrderTotalTo" numeric, "Status" integer, "InternalComments" varchar, "SupplierComments" varchar,
+    "FSRC" integer, "AllApproversInclude" boolean, "Recipient" varchar, "RequestedBy" integer, "AuthorizedBy" integer, "Attributes" varchar,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("qvOrder_Select"(', e."Event_SystemComment", e."Event_UserComment", e."Event_Date", e."User_Name", e."Order_Event",
+            CASE WHEN e."Event_ID" BETWEEN 1 AND 27 THEN (ARRAY[''Created'', ''Updated'', ''Forwarded'', ''Reviewed'', ''Approved'', ''Rejected'',
+                ''Printed'', ''Emailed'', ''Cancelled'', ''Edited'', ''Closed'', ''ClosedIncomplete'', ''GoodsReceived'', ''GoodsReturned'',
+                ''PendingChangesApproved'', ''PendingChangesRejected'', ''Reopened'', ''PendingChangesForwarded'', ''DocumentUploaded'',
+                ''DocumentDownloaded'', ''DocumentUpdated'', ''DocumentDeleted'', ''PendingChangesAuthorised'', ''OrderAuthorised'',
+                ''SendWithEmail'', ''NotSendWithEmail'', ''IncreaseDepartmentBudget''])[e."Event_ID"]
+                WHEN e."Event_ID" BETWEEN 40 AND 52 THEN (ARRAY[''NotificationSent'', ''PrintedSent'', ''CompleteInvoicing'', ''OpenInvoicing'',
+                ''ViewedBySupplier'', ''SupplierDownloadedPDF'', ''BatchCloseReceiving'', ''BatchCloseInvoicing'', ''BatchArchive'',
+                ''AcceptedBySupplier'', ''RejectedBySupplier'', ''SentBackToRequester'', ''PendingChangesSentBackToRequester''])[e."Event_ID" - 39]
+                ELSE ''SystemComment'' END AS "OrderEvent_Name"',
+            ' JOIN "Order_AuditTrail" e ON e."Purchase_Request_Order_ID" = o."Purchase_Request_Order_ID"') || '
+        WHERE NOT o."IsDeleted" AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4) AND ' || "Purchase_Request_Order_Visible"() || '
+            AND ' || "Purchase_Request_Order_Filter"(),
+        jsonb_build_object('UserId', "UserId", 'OrderNumber', "OrderNumber", 'RequisitionNumber', "RequisitionNumber", 'PersonName', "PersonName",
+            'ProductName', "ProductName", 'ProductCode', "ProductCode", 'ChargeToName', "ChargeToName", 'SupplierName', "SupplierName",
+            'DepartmentName', "DepartmentName", 'DeliveryLocationName', "DeliveryLocationName", 'CompanyName', "CompanyName",
+            'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo", 'OrderTotalFrom', "OrderTotalFrom", 'OrderTotalTo', "OrderTotalTo",
+            'Status', "Status", 'InternalComments', "InternalComments", 'SupplierComments', "SupplierComments", 'FSRC', "FSRC",
+            'AllApproversInclude', "AllApproversInclude", 'Recipient', "Recipient", 'RequestedBy', "RequestedBy", 'AuthorizedBy', "AuthorizedBy"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Event_Date" DESC, "Purchase_Request_Order_ID" DESC, "Order_Event"') p;
+END
+$$;

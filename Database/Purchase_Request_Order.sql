@@ -1220,6 +1220,48 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT 'true
                     AND (($1->>''CategoryId'')::integer IS NULL OR EXISTS (SELECT FROM "ItemCategory" ic WHERE ic."ItemId" = i."ItemId"
                         AND ic."CategoryId" = ($1->>''CategoryId'')::integer))))' $f$;
 
+-- The order rows of the order query objects (qvOrderAuditTrail, qvPurchaseRequestRequsition,
+-- qvOrderApproval): an order's figures (invoiced on invoices not deleted, and on approved ones;
+-- quantities ordered and received; accrued: received, not invoiced), currency, supplier, department,
+-- company, terms, delivery, the names of who requested, authorised, rejected, cancelled it and to whom
+-- it was forwarded, its lines' charge-tos and the last goods received; "Columns" and "Joins" add
+-- their own. The order is o, its company co, department d and supplier s, as
+-- Purchase_Request_Order_Filter reads them.
+CREATE FUNCTION "qvOrder_Select"("Columns" text, "Joins" text) RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT o."Purchase_Request_Order_ID", o."PO_No", o."PR_No", o."Status", o."Order_total",
+            inv.total AS "TotalInvoiced", inv.approved AS "TotalInvoicedApproved", cu."ThreeLetterCode", cu."Symbol" AS "Currency_Symbol",
+            cu."Name" AS "CurrencyName", o."Currency_Conv_Rate", o."Supplier_Name", s."Code" AS "SupplierCode", o."Supplier_Phone",
+            o."Supplier_Address", o."Supplier_Email", s."ContactName" AS "Supplier_Contact_Name", s."ContactEmail" AS "Supplier_Contact_Email",
+            s."ContactPhone" AS "Supplier_Contact_Phone", s."ContactPhone" AS "SupplierContactPhone", s."Comment" AS "Supplier_Comment", o."SupplierComments", o."Supplier_FAO", o."Department_Name" AS "Department_name",
+            d."Code" AS "Department_Code", d."Location" AS "Department_Location", co."Code" AS "CompanyCode", co."Name" AS "Company_Name",
+            co."Address" AS "Company_Address", co."Phone" AS "Company_Phone", co."Email" AS "Company_Email", co."StartOfFinancialYear",
+            coalesce(o."Terms", tm."Name") AS "Terms", o."Delivery_Name", o."Delivery_Address" AS "DeliveryAddress", o."Delivery_Phone",
+            o."Delivery_PaidBy", o."Delivery_Date", o."Requested_Date",
+            nullif(concat_ws('' '', o."Requested_First_Name", o."Requested_Last_Name"), '''') AS "RequestedBy", o."Authorized_Date",
+            nullif(concat_ws('' '', o."Authorized_First_Name", o."Authorized_Last_Name"), '''') AS "AuthorizedBy", o."RejectedDate",
+            nullif(concat_ws('' '', o."RejectedBy_First_Name", o."RejectedBy_Last_Name"), '''') AS "RejectedBy", o."Cancelled_Date",
+            nullif(concat_ws('' '', o."Cancelled_First_Name", o."Cancelled_Last_Name"), '''') AS "CancelledBy",
+            nullif(concat_ws('' '', o."ForwardTo_First_Name", o."ForwardTo_Last_Name"), '''') AS "ForwardTo", o."Comments",
+            ln.ordered AS "TotalQuantityOrdered", ln.received AS "TotalQuantityReceived", ln.accrued AS "TotalAccrued",
+            (SELECT max(r."ActionDate") FROM "PurchaseOrderReceiving" r WHERE r."PurchaseOrderId" = o."Purchase_Request_Order_ID" AND r."ActionType" = 1) AS "DateReceived",
+            ln.charge AS "Charge_Name", ln.description AS "Charge_Description", s."FederalSunshineReportingClasification" AS "FSRC", o."Supplier_FAO" AS "Attn"' || "Columns" || '
+        FROM "Purchase_Request_Order" o' || "Joins" || '
+        LEFT JOIN "Currency" cu ON cu."Id" = o."OrderCurrencyId"
+        LEFT JOIN "Company" co ON co."Id" = o."Company_ID"
+        LEFT JOIN "Department" d ON d."Id" = o."Department_ID"
+        LEFT JOIN "Supplier" s ON s."Id" = o."Supplier_ID"
+        LEFT JOIN "Term" tm ON tm."Id" = o."TermId"
+        LEFT JOIN LATERAL (SELECT sum(ii."Quantity" * ii."Price" * (100 - ii."Discount") / 100) AS total,
+                sum(ii."Quantity" * ii."Price" * (100 - ii."Discount") / 100) FILTER (WHERE v."ApprovalStatus" = 2) AS approved
+            FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId"
+            WHERE ii."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND NOT v."IsDeleted") inv ON true
+        LEFT JOIN LATERAL (SELECT coalesce(sum(i."Quantity"), 0) AS ordered, coalesce(sum(i."QuantityReceived"), 0) AS received,
+                coalesce(sum(greatest(i."QuantityReceived" - coalesce((SELECT sum(ii."Quantity") FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId"
+                    WHERE ii."PurchaseRequestOrderItemId" = i."Id" AND NOT v."IsDeleted"), 0), 0) * i."Price" * (100 - i."Discount") / 100), 0) AS accrued,
+                string_agg(DISTINCT ct."Name", '', '') AS charge, string_agg(DISTINCT ct."Description", '', '') AS description
+            FROM "PurchaseRequestOrderItem" i LEFT JOIN "ChargeTo" ct ON ct."Id" = i."ChargeToId"
+            WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") ln ON true' $f$;
+
 -- The current, not deleted orders the user may see (BySearchParameters), newest first, narrowed by
 -- Purchase_Request_Order_Filter and by documents: DocumentName keeps those with a document (Object 23,
 -- not archived) whose name holds the text, DocumentAttached true those with one and false those
@@ -1248,4 +1290,69 @@ LANGUAGE sql AS $$
             'DocumentName', "DocumentName", 'DocumentAttached', "DocumentAttached", 'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo",
             'RequestedOnDateFrom', "RequestedOnDateFrom", 'RequestedOnDateTo', "RequestedOnDateTo"),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '-"Purchase_Request_Order_ID"')
+$$;
+
+-- The search arguments of the order query objects' lists, for OpenPage's $1.
+CREATE FUNCTION "qvOrder_Args"("UserId" integer, "OrderNumber" varchar, "RequisitionNumber" varchar, "PersonName" varchar,
+    "ProductName" varchar, "ProductCode" varchar, "ChargeToName" varchar, "SupplierName" varchar, "DepartmentName" varchar,
+    "DeliveryLocationName" varchar, "CompanyName" varchar, "OrderDateFrom" timestamp, "OrderDateTo" timestamp, "OrderTotalFrom" numeric,
+    "OrderTotalTo" numeric, "Status" integer, "InternalComments" varchar, "SupplierComments" varchar, "FSRC" integer,
+    "AllApproversInclude" boolean, "Recipient" varchar, "RequestedBy" integer, "AuthorizedBy" integer) RETURNS jsonb
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT jsonb_build_object('UserId', "UserId", 'OrderNumber', "OrderNumber", 'RequisitionNumber', "RequisitionNumber", 'PersonName', "PersonName",
+        'ProductName', "ProductName", 'ProductCode', "ProductCode", 'ChargeToName', "ChargeToName", 'SupplierName', "SupplierName",
+        'DepartmentName', "DepartmentName", 'DeliveryLocationName', "DeliveryLocationName", 'CompanyName', "CompanyName",
+        'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo", 'OrderTotalFrom', "OrderTotalFrom", 'OrderTotalTo', "OrderTotalTo",
+        'Status', "Status", 'InternalComments', "InternalComments", 'SupplierComments', "SupplierComments", 'FSRC', "FSRC",
+        'AllApproversInclude', "AllApproversInclude", 'Recipient', "Recipient", 'RequestedBy', "RequestedBy", 'AuthorizedBy', "AuthorizedBy")
+$$;
+
+-- qvPurchaseRequestRequsition (QvPurchaseRequestRequsition), BySearchParameters: the requisitions, orders
+-- not authorised yet (PurchaseRequisition, RejectedPurchaseRequisition, Forwarded, CancelledRequisition),
+-- current and not deleted, that the user may see, newest first, narrowed by Purchase_Request_Order_Filter.
+CREATE FUNCTION "qvPurchaseRequestRequsition_GetBySearchParameters"("UserId" integer, "OrderNumber" varchar, "RequisitionNumber" varchar,
+    "PersonName" varchar, "ProductName" varchar, "ProductCode" varchar, "ChargeToName" varchar, "SupplierName" varchar,
+    "DepartmentName" varchar, "DeliveryLocationName" varchar, "CompanyName" varchar, "OrderDateFrom" timestamp, "OrderDateTo" timestamp,
+    "OrderTotalFrom" numeric, "OrderTotalTo" numeric, "Status" integer, "InternalComments" varchar, "SupplierComments" varchar,
+    "FSRC" integer, "AllApproversInclude" boolean, "Recipient" varchar, "RequestedBy" integer, "AuthorizedBy" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvOrder_Select"('', '') || ' WHERE NOT o."IsDeleted" AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4)
+            AND o."Status" IN (1, 2, 3, 11) AND ' || "Purchase_Request_Order_Visible"() || ' AND ' || "Purchase_Request_Order_Filter"(),
+        "qvOrder_Args"("UserId", "OrderNumber", "RequisitionNumber", "PersonName", "ProductName", "ProductCode", "ChargeToName", "SupplierName",
+            "DepartmentName", "DeliveryLocationName", "CompanyName", "OrderDateFrom", "OrderDateTo", "OrderTotalFrom", "OrderTotalTo", "Status",
+            "InternalComments", "SupplierComments", "FSRC", "AllApproversInclude", "Recipient", "RequestedBy", "AuthorizedBy"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '-"Purchase_Request_Order_ID"')
+$$;
+
+-- qvOrderApproval (QvOrderApproval), BySearchParameters: a row per approval of each current order the
+-- user may see (not deleted unless IncludeArchived), newest first, narrowed by
+-- Purchase_Request_Order_Filter: its order's row (qvOrder_Select) and the approval's rule (name,
+-- revision, process type), department, threshold, step (number, type), required approvers, approver,
+-- date and status. Attributes narrow nothing here.
+CREATE FUNCTION "qvOrderApproval_GetBySearchParameters"("UserId" integer, "OrderNumber" varchar, "RequisitionNumber" varchar,
+    "PersonName" varchar, "ProductName" varchar, "ProductCode" varchar, "ChargeToName" varchar, "SupplierName" varchar,
+    "DepartmentName" varchar, "DeliveryLocationName" varchar, "CompanyName" varchar, "OrderDateFrom" timestamp, "OrderDateTo" timestamp,
+    "OrderTotalFrom" numeric, "OrderTotalTo" numeric, "Status" integer, "InternalComments" varchar, "SupplierComments" varchar,
+    "FSRC" integer, "AllApproversInclude" boolean, "Recipient" varchar, "RequestedBy" integer, "AuthorizedBy" integer,
+    "IncludeArchived" boolean, "Attributes" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvOrder_Select"(', ar."Name" AS "ApprovalRuleName", a."Threshold", ad."Name" AS "Department_Name",
+            ar."EditRevisionNumber" AS "ApprovalRuleVersion", ar."ProcessType" AS "ApprovalRuleType", a."StepNumber", st."StepType",
+            a."NumberOfRequiredApprovers", nullif(concat_ws('' '', au."User_FirstName", au."User_LastName"), '''') AS "ApprovedByUserName",
+            a."Date", a."Status" AS "ApprovalStatus", a."Id" AS "ApprovalId"',
+            ' JOIN "PurchaseOrderApproval" a ON a."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
+        LEFT JOIN "ApprovalRuleStep" st ON st."Id" = a."ApprovalRuleStepId"
+        LEFT JOIN "ApprovalRule" ar ON ar."RuleID" = st."RuleId"
+        LEFT JOIN "Department" ad ON ad."Id" = a."DepartmentId"
+        LEFT JOIN "User_Master" au ON au."User_Id" = a."UserId"')
+            || ' WHERE (NOT o."IsDeleted" OR coalesce(($1->>''IncludeArchived'')::boolean, false)) AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4)
+            AND ' || "Purchase_Request_Order_Visible"() || ' AND ' || "Purchase_Request_Order_Filter"(),
+        "qvOrder_Args"("UserId", "OrderNumber", "RequisitionNumber", "PersonName", "ProductName", "ProductCode", "ChargeToName", "SupplierName",
+            "DepartmentName", "DeliveryLocationName", "CompanyName", "OrderDateFrom", "OrderDateTo", "OrderTotalFrom", "OrderTotalTo", "Status",
+            "InternalComments", "SupplierComments", "FSRC", "AllApproversInclude", "Recipient", "RequestedBy", "AuthorizedBy")
+            || jsonb_build_object('IncludeArchived', "IncludeArchived"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Date" DESC, -"ApprovalId"')
 $$;
