@@ -126,21 +126,12 @@ BEGIN
 END
 $$;
 
--- qvInvoiceExportWithItem (001's QvInvoiceExportWithItem), filter ByAuthorizedAndSearchParameters: a row
--- per line of the invoices an export selects, with the invoice's supplier, company, currency and purchase
--- order, who keyed, forwarded, authorised, rejected and posted it and when, who requested the order and
--- when its line was last received; for an active user (UserId). Each filter that is not null narrows the rows: invoice number,
--- supplier, company name, department, charge-to, general ledger and tax code as parts of the text,
--- purchase order number, invoice date range, approval status (Status), posted status and notes.
-CREATE FUNCTION "qvInvoiceExportWithItem_GetByAuthorizedAndSearchParameters"("PageNumber" integer,
-    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
-    "UserId" integer DEFAULT NULL, "InvoiceNumber" varchar DEFAULT NULL, "SupplierName" varchar DEFAULT NULL,
-    "OrderNumber" varchar DEFAULT NULL, "InvoiceDateFrom" timestamp DEFAULT NULL, "InvoiceDateTo" timestamp DEFAULT NULL,
-    "Status" integer DEFAULT NULL, "DepartmentName" varchar DEFAULT NULL, "ChargeToName" varchar DEFAULT NULL,
-    "GeneralLedgerCode" varchar DEFAULT NULL, "TaxCode" varchar DEFAULT NULL, "CompanyName" varchar DEFAULT NULL,
-    "PostedStatusID" integer DEFAULT NULL, "Notes" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"('SELECT i."Id" AS "PK_InvoiceID", i."Number" AS "InvoiceNumber", i."Date" AS "InvoiceDate",
+-- The invoice export's rows (qvInvoiceExportWithItem): a row per line of an invoice (i), with the
+-- invoice's supplier (s), company (c), currency and purchase order (o), who keyed, forwarded,
+-- authorised, rejected and posted it and when, who requested the order and when its line was last
+-- received. The lists below add their filters.
+CREATE FUNCTION "qvInvoiceExportWithItem_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT i."Id" AS "PK_InvoiceID", i."Number" AS "InvoiceNumber", i."Date" AS "InvoiceDate",
             cu."Name" AS "Currency_Name", cu."Symbol" AS "Currency_Symbol", cu."ThreeLetterCode",
             coalesce(o."Currency_Conv_Rate", 1) AS "Currency_Conv_Rate", i."Total" AS "InvoiceTotal", i."Tax" AS "InvoiceTax",
             coalesce(i."Terms", t."Name") AS "Terms", s."Name" AS "Supplier_Name", s."Code" AS "Supplier_Code",
@@ -171,7 +162,7 @@ LANGUAGE sql AS $$
             oi."Price" AS "OrderItemPrice", oi."Discount" AS "OrderItemDiscount",
             round(oi."Quantity" * oi."Price" * (1 - oi."Discount" / 100), 2) AS "OrderItemTotal",
             (SELECT max(r."ActionDate") FROM "PurchaseOrderReceiving" r JOIN "PurchaseOrderReceivingDetails" rd ON rd."PurchaseOrderReceivingId" = r."Id"
-                WHERE rd."PurchaseRequestOrderItemId" = oi."Id" AND r."ActionType" = 1) AS "OrderItemLastReceivedDate"
+                WHERE rd."PurchaseRequestOrderItemId" = oi."Id" AND r."ActionType" = 1) AS "OrderItemLastReceivedDate", ii."Position" AS "LinePosition"
         FROM "Invoice" i
         JOIN "InvoiceItem" ii ON ii."InvoiceId" = i."Id"
         LEFT JOIN "Company" c ON c."Id" = i."CompanyId"
@@ -188,7 +179,23 @@ LANGUAGE sql AS $$
         LEFT JOIN "User_Master" ab ON ab."User_Id" = i."AuthorizedBy"
         LEFT JOIN "User_Master" pb ON pb."User_Id" = i."PostedBy"
         LEFT JOIN "User_Master" fw ON fw."User_Id" = i."ForwardedTo"
-        LEFT JOIN "User_Master" rb ON rb."User_Id" = i."RejectedBy"
+        LEFT JOIN "User_Master" rb ON rb."User_Id" = i."RejectedBy"' $f$;
+
+-- qvInvoiceExportWithItem (001's QvInvoiceExportWithItem), filter ByAuthorizedAndSearchParameters: a row
+-- per line of the invoices an export selects, with the invoice's supplier, company, currency and purchase
+-- order, who keyed, forwarded, authorised, rejected and posted it and when, who requested the order and
+-- when its line was last received; for an active user (UserId). Each filter that is not null narrows the rows: invoice number,
+-- supplier, company name, department, charge-to, general ledger and tax code as parts of the text,
+-- purchase order number, invoice date range, approval status (Status), posted status and notes.
+CREATE FUNCTION "qvInvoiceExportWithItem_GetByAuthorizedAndSearchParameters"("PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    "UserId" integer DEFAULT NULL, "InvoiceNumber" varchar DEFAULT NULL, "SupplierName" varchar DEFAULT NULL,
+    "OrderNumber" varchar DEFAULT NULL, "InvoiceDateFrom" timestamp DEFAULT NULL, "InvoiceDateTo" timestamp DEFAULT NULL,
+    "Status" integer DEFAULT NULL, "DepartmentName" varchar DEFAULT NULL, "ChargeToName" varchar DEFAULT NULL,
+    "GeneralLedgerCode" varchar DEFAULT NULL, "TaxCode" varchar DEFAULT NULL, "CompanyName" varchar DEFAULT NULL,
+    "PostedStatusID" integer DEFAULT NULL, "Notes" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvInvoiceExportWithItem_Select"() || '
         WHERE NOT i."IsDeleted"
             AND EXISTS (SELECT 1 FROM "User_Master" u WHERE u."User_Id" = ($1->>''UserId'')::integer AND u."User_IsActive" AND NOT u."IsDeleted")
             AND (($1->>''InvoiceNumber'') IS NULL OR i."Number" ILIKE ''%'' || ($1->>''InvoiceNumber'') || ''%'')
@@ -208,7 +215,7 @@ LANGUAGE sql AS $$
             'InvoiceDateFrom', "InvoiceDateFrom", 'InvoiceDateTo', "InvoiceDateTo", 'Status', "Status", 'DepartmentName', "DepartmentName",
             'ChargeToName', "ChargeToName", 'GeneralLedgerCode', "GeneralLedgerCode", 'TaxCode', "TaxCode", 'CompanyName', "CompanyName",
             'PostedStatusID', "PostedStatusID", 'Notes', "Notes"),
-        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"InvoiceNumber"', "ThenBy" => '"PK_InvoiceID", "Code"')
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"InvoiceNumber"', "ThenBy" => '"PK_InvoiceID", "Code", "LinePosition"')
 $$;
 
 -- Invoices with the names their entity reads beside the row: who keyed, authorised, rejected,
@@ -500,4 +507,138 @@ BEGIN
             'RejectedBy', "RejectedBy", 'PostedBy', "PostedBy", 'CreatedBy', "CreatedBy"),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Invoice_Comment_Date" DESC, -"Invoice_Comment_Id"') p;
 END
+$$;
+
+-- The search values the invoice exports share, read from $1 (a missing or null one narrows nothing),
+-- over the invoice (i), its supplier (s) and company (c): an active user (UserId); the number,
+-- supplier, company and notes as parts of the text; the order number, the order's department,
+-- charge-to, general ledger and tax code of a line; the invoice date and early-payment date (the date
+-- and its days) ranges; the approval (Status) and posted status; the supplier's federal sunshine
+-- classification (FSRC); who authorised, was forwarded, rejected, posted and keyed it (user ids, 0
+-- none); IncludeArchivedPOs false leaves out invoices with lines of deleted orders; DocumentName keeps
+-- those with a document (Object 57 of their incoming document, not archived) whose name holds the
+-- text, DocumentAttached true those with one and false those without.
+CREATE FUNCTION "Invoice_Filter"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'NOT i."IsDeleted"
+            AND EXISTS (SELECT FROM "User_Master" u WHERE u."User_Id" = ($1->>''UserId'')::integer AND u."User_IsActive" AND NOT u."IsDeleted")
+            AND (($1->>''InvoiceNumber'') IS NULL OR i."Number" ILIKE ''%'' || ($1->>''InvoiceNumber'') || ''%'')
+            AND (($1->>''SupplierName'') IS NULL OR s."Name" ILIKE ''%'' || ($1->>''SupplierName'') || ''%'')
+            AND (($1->>''CompanyName'') IS NULL OR c."Name" ILIKE ''%'' || ($1->>''CompanyName'') || ''%'')
+            AND (($1->>''Notes'') IS NULL OR i."Notes" ILIKE ''%'' || ($1->>''Notes'') || ''%'')
+            AND (($1->>''InvoiceDateFrom'')::timestamp IS NULL OR i."Date" >= ($1->>''InvoiceDateFrom'')::timestamp)
+            AND (($1->>''InvoiceDateTo'')::timestamp IS NULL OR i."Date" <= ($1->>''InvoiceDateTo'')::timestamp)
+            AND (($1->>''EPDDateFrom'')::timestamp IS NULL OR i."Date" + i."NumOfDaysFromInvoiceDate" * interval ''1 day'' >= ($1->>''EPDDateFrom'')::timestamp)
+            AND (($1->>''EPDDateTo'')::timestamp IS NULL OR i."Date" + i."NumOfDaysFromInvoiceDate" * interval ''1 day'' <= ($1->>''EPDDateTo'')::timestamp)
+            AND (($1->>''Status'')::integer IS NULL OR i."ApprovalStatus" = ($1->>''Status'')::integer)
+            AND (($1->>''PostedStatusID'')::integer IS NULL OR i."PostedStatus" = ($1->>''PostedStatusID'')::integer)
+            AND (($1->>''FSRC'')::integer IS NULL OR s."FederalSunshineReportingClasification" = ($1->>''FSRC'')::integer)
+            AND (coalesce(($1->>''AuthorizedBy'')::integer, 0) = 0 OR i."AuthorizedBy" = ($1->>''AuthorizedBy'')::integer)
+            AND (coalesce(($1->>''ForwardedTo'')::integer, 0) = 0 OR i."ForwardedTo" = ($1->>''ForwardedTo'')::integer)
+            AND (coalesce(($1->>''RejectedBy'')::integer, 0) = 0 OR i."RejectedBy" = ($1->>''RejectedBy'')::integer)
+            AND (coalesce(($1->>''PostedBy'')::integer, 0) = 0 OR i."PostedBy" = ($1->>''PostedBy'')::integer)
+            AND (coalesce(($1->>''CreatedBy'')::integer, 0) = 0 OR i."CreatedBy" = ($1->>''CreatedBy'')::integer)
+            AND (coalesce(($1->>''IncludeArchivedPOs'')::boolean, true) OR NOT EXISTS (SELECT FROM "InvoiceItem" ii
+                JOIN "Purchase_Request_Order" po ON po."Purchase_Request_Order_ID" = ii."PurchaseRequestOrderId" WHERE ii."InvoiceId" = i."Id" AND po."IsDeleted"))
+            AND (($1->>''DocumentName'') IS NULL AND ($1->>''DocumentAttached'') IS NULL
+                OR EXISTS (SELECT FROM "InvoiceDocument" idoc JOIN shared."Document" doc ON doc."Object" = 57 AND doc."ObjectId" = idoc."Id"
+                    WHERE idoc."InvoiceId" = i."Id" AND NOT doc."IsArchived" AND (($1->>''DocumentName'') IS NULL OR doc."Name" ILIKE ''%'' || ($1->>''DocumentName'') || ''%''))
+                = coalesce(($1->>''DocumentAttached'')::boolean, true))
+            AND (($1->>''OrderNumber'') IS NULL AND ($1->>''DepartmentName'') IS NULL AND ($1->>''ChargeToName'') IS NULL
+                AND ($1->>''GeneralLedgerCode'') IS NULL AND ($1->>''TaxCode'') IS NULL
+                OR EXISTS (SELECT FROM "InvoiceItem" ii LEFT JOIN "Purchase_Request_Order" po ON po."Purchase_Request_Order_ID" = ii."PurchaseRequestOrderId"
+                    LEFT JOIN "PurchaseRequestOrderItem" poi ON poi."Id" = ii."PurchaseRequestOrderItemId" LEFT JOIN "ChargeTo" pct ON pct."Id" = poi."ChargeToId"
+                    LEFT JOIN "GeneralLedger" pgl ON pgl."Id" = ii."GeneralLedgerId" LEFT JOIN "Tax" px ON px."Id" = ii."TaxId"
+                    WHERE ii."InvoiceId" = i."Id"
+                    AND (($1->>''OrderNumber'') IS NULL OR ii."PurchaseOrderNumber" ILIKE ''%'' || ($1->>''OrderNumber'') || ''%'')
+                    AND (($1->>''DepartmentName'') IS NULL OR po."Department_Name" ILIKE ''%'' || ($1->>''DepartmentName'') || ''%'')
+                    AND (($1->>''ChargeToName'') IS NULL OR pct."Name" ILIKE ''%'' || ($1->>''ChargeToName'') || ''%'')
+                    AND (($1->>''GeneralLedgerCode'') IS NULL OR pgl."Code" ILIKE ''%'' || ($1->>''GeneralLedgerCode'') || ''%'')
+                    AND (($1->>''TaxCode'') IS NULL OR px."Code" ILIKE ''%'' || ($1->>''TaxCode'') || ''%'')))' $f$;
+
+-- The arguments of the invoice exports' searches, for OpenPage's $1.
+CREATE FUNCTION "Invoice_FilterArgs"("UserId" integer, "InvoiceNumber" varchar, "SupplierName" varchar, "OrderNumber" varchar,
+    "InvoiceDateFrom" timestamp, "InvoiceDateTo" timestamp, "Status" integer, "DepartmentName" varchar, "ChargeToName" varchar,
+    "GeneralLedgerCode" varchar, "TaxCode" varchar, "CompanyName" varchar, "PostedStatusID" integer, "FSRC" integer, "Notes" varchar,
+    "AuthorizedBy" integer, "ForwardedTo" integer, "RejectedBy" integer, "PostedBy" integer, "CreatedBy" integer, "DocumentName" varchar,
+    "DocumentAttached" boolean, "IncludeArchivedPOs" boolean, "EPDDateFrom" timestamp, "EPDDateTo" timestamp) RETURNS jsonb
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT jsonb_build_object('UserId', "UserId", 'InvoiceNumber', "InvoiceNumber", 'SupplierName', "SupplierName", 'OrderNumber', "OrderNumber",
+        'InvoiceDateFrom', "InvoiceDateFrom", 'InvoiceDateTo', "InvoiceDateTo", 'Status', "Status", 'DepartmentName', "DepartmentName",
+        'ChargeToName', "ChargeToName", 'GeneralLedgerCode', "GeneralLedgerCode", 'TaxCode', "TaxCode", 'CompanyName', "CompanyName",
+        'PostedStatusID', "PostedStatusID", 'FSRC', "FSRC", 'Notes', "Notes", 'AuthorizedBy', "AuthorizedBy", 'ForwardedTo', "ForwardedTo",
+        'RejectedBy', "RejectedBy", 'PostedBy', "PostedBy", 'CreatedBy', "CreatedBy", 'DocumentName', "DocumentName",
+        'DocumentAttached', "DocumentAttached", 'IncludeArchivedPOs', "IncludeArchivedPOs", 'EPDDateFrom', "EPDDateFrom", 'EPDDateTo', "EPDDateTo")
+$$;
+
+-- qvInvoiceExportWithItem, BySearchParameters: the export's rows of the invoices Invoice_Filter keeps.
+-- Attributes and TableDateFormat narrow nothing here.
+CREATE FUNCTION "qvInvoiceExportWithItem_GetBySearchParameters"("UserId" integer, "InvoiceNumber" varchar, "SupplierName" varchar,
+    "OrderNumber" varchar, "InvoiceDateFrom" timestamp, "InvoiceDateTo" timestamp, "Status" integer, "DepartmentName" varchar,
+    "ChargeToName" varchar, "GeneralLedgerCode" varchar, "TaxCode" varchar, "CompanyName" varchar, "PostedStatusID" integer,
+    "FSRC" integer, "Notes" varchar, "AuthorizedBy" integer, "ForwardedTo" integer, "RejectedBy" integer, "PostedBy" integer,
+    "CreatedBy" integer, "DocumentName" varchar, "DocumentAttached" boolean, "Attributes" varchar, "IncludeArchivedPOs" boolean,
+    "EPDDateFrom" timestamp, "EPDDateTo" timestamp, "TableDateFormat" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvInvoiceExportWithItem_Select"() || ' WHERE ' || "Invoice_Filter"(),
+        "Invoice_FilterArgs"("UserId", "InvoiceNumber", "SupplierName", "OrderNumber", "InvoiceDateFrom", "InvoiceDateTo", "Status",
+            "DepartmentName", "ChargeToName", "GeneralLedgerCode", "TaxCode", "CompanyName", "PostedStatusID", "FSRC", "Notes", "AuthorizedBy",
+            "ForwardedTo", "RejectedBy", "PostedBy", "CreatedBy", "DocumentName", "DocumentAttached", "IncludeArchivedPOs", "EPDDateFrom", "EPDDateTo"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"InvoiceNumber"', "ThenBy" => '"PK_InvoiceID", "Code", "LinePosition"')
+$$;
+
+-- qvInvoiceExport (QvInvoiceExport), BySearchParameters: a row per invoice Invoice_Filter keeps, with its
+-- currency, totals, terms, supplier, dates, statuses, the order numbers of its lines (Po_No), the
+-- department, delivery and charge-to of its first line's order, the Sage tax code of its first line,
+-- and who keyed, authorised, forwarded, rejected and posted it. Attributes and TableDateFormat narrow
+-- nothing here and the ExpAtt columns (custom attributes) are not given.
+CREATE FUNCTION "qvInvoiceExport_GetBySearchParameters"("UserId" integer, "InvoiceNumber" varchar, "SupplierName" varchar,
+    "OrderNumber" varchar, "InvoiceDateFrom" timestamp, "InvoiceDateTo" timestamp, "Status" integer, "DepartmentName" varchar,
+    "ChargeToName" varchar, "GeneralLedgerCode" varchar, "TaxCode" varchar, "CompanyName" varchar, "PostedStatusID" integer,
+    "FSRC" integer, "Notes" varchar, "AuthorizedBy" integer, "ForwardedTo" integer, "RejectedBy" integer, "PostedBy" integer,
+    "CreatedBy" integer, "DocumentName" varchar, "DocumentAttached" boolean, "Attributes" varchar, "IncludeArchivedPOs" boolean,
+    "EPDDateFrom" timestamp, "EPDDateTo" timestamp, "TableDateFormat" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT i."Id" AS "PK_InvoiceID", i."Number" AS "InvoiceNumber", i."Date" AS "InvoiceDate",
+            cu."Name" AS "Currency_Name", cu."Symbol" AS "Currency_Symbol", coalesce(o."Currency_Conv_Rate", 1) AS "Currency_Conv_Rate",
+            cu."ThreeLetterCode", i."Total" AS "InvoiceTotal", coalesce(i."TaxOverride", i."Tax") AS "InvoiceTax", coalesce(i."Terms", t."Name") AS "Terms",
+            s."Name" AS "Supplier_Name", s."Code" AS "Supplier_Code", s."Phone" AS "Supplier_Phone", s."Address" AS "Supplier_Address",
+            s."Email" AS "Supplier_Email", s."ContactName" AS "Supplier_Contact_Name", s."ContactEmail" AS "Supplier_Contact_Email",
+            s."ContactPhone" AS "Supplier_Contact_Phone", s."Comment" AS "Supplier_Comment", i."ReceiptDate", i."DueDate", i."PostingDate",
+            (SELECT string_agg(DISTINCT ii."PurchaseOrderNumber", '', '') FROM "InvoiceItem" ii WHERE ii."InvoiceId" = i."Id") AS "Po_No",
+            i."ApprovalStatus", i."PostedStatus", c."Code" AS "Company_Code", c."Name" AS "Company_Name", c."Address" AS "Company_Address",
+            c."Phone" AS "Company_Phone", c."Email" AS "Company_Email", c."StartOfFinancialYear", d."Name" AS "Department_Name",
+            d."Code" AS "Department_Code", d."Location" AS "Department_Location", o."Delivery_Name", dl."Name" AS "DeliveryLocation",
+            o."Delivery_Address", o."Delivery_Phone", fl.charge AS "Charge_Name", fl.description AS "Charge_Description",
+            nullif(concat_ws('' '', ab."User_FirstName", ab."User_LastName"), '''') AS "AuthorizedByFullName",
+            nullif(concat_ws('' '', fw."User_FirstName", fw."User_LastName"), '''') AS "ForwardedToFullName",
+            nullif(concat_ws('' '', rb."User_FirstName", rb."User_LastName"), '''') AS "RejectedByFullName",
+            nullif(concat_ws('' '', pb."User_FirstName", pb."User_LastName"), '''') AS "PostedByFullName",
+            nullif(concat_ws('' '', cb."User_FirstName", cb."User_LastName"), '''') AS "CreatedByFullName", i."CreatedOn",
+            s."FederalSunshineReportingClasification" AS "FSRC", i."Notes", fl.sage AS "TaxCodeForSage", i."AuthorizedDate", i."ForwardedDate",
+            i."RejectedDate", ab."User_EmailId" AS "AuthorizedByEmail", fw."User_EmailId" AS "ForwardedToEmail", rb."User_EmailId" AS "RejectedByEmail",
+            pb."User_EmailId" AS "PostedByEmail", cb."User_EmailId" AS "CreatedByEmail"
+        FROM "Invoice" i
+        LEFT JOIN "Company" c ON c."Id" = i."CompanyId"
+        LEFT JOIN "Currency" cu ON cu."Id" = i."CurrencyId"
+        LEFT JOIN "Supplier" s ON s."Id" = i."SupplierId"
+        LEFT JOIN "Term" t ON t."Id" = i."TermId"
+        LEFT JOIN LATERAL (SELECT ii."PurchaseRequestOrderId" AS order_id, ct."Name" AS charge, ct."Description" AS description, x."TaxCodeForSage" AS sage
+            FROM "InvoiceItem" ii LEFT JOIN "PurchaseRequestOrderItem" oi ON oi."Id" = ii."PurchaseRequestOrderItemId"
+            LEFT JOIN "ChargeTo" ct ON ct."Id" = oi."ChargeToId" LEFT JOIN "Tax" x ON x."Id" = ii."TaxId"
+            WHERE ii."InvoiceId" = i."Id" ORDER BY ii."Position" LIMIT 1) fl ON true
+        LEFT JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = fl.order_id
+        LEFT JOIN "Department" d ON d."Id" = o."Department_ID"
+        LEFT JOIN "DeliveryLocation" dl ON dl."Id" = o."Delivery_ID"
+        LEFT JOIN "User_Master" cb ON cb."User_Id" = i."CreatedBy"
+        LEFT JOIN "User_Master" ab ON ab."User_Id" = i."AuthorizedBy"
+        LEFT JOIN "User_Master" pb ON pb."User_Id" = i."PostedBy"
+        LEFT JOIN "User_Master" fw ON fw."User_Id" = i."ForwardedTo"
+        LEFT JOIN "User_Master" rb ON rb."User_Id" = i."RejectedBy"
+        WHERE ' || "Invoice_Filter"(),
+        "Invoice_FilterArgs"("UserId", "InvoiceNumber", "SupplierName", "OrderNumber", "InvoiceDateFrom", "InvoiceDateTo", "Status",
+            "DepartmentName", "ChargeToName", "GeneralLedgerCode", "TaxCode", "CompanyName", "PostedStatusID", "FSRC", "Notes", "AuthorizedBy",
+            "ForwardedTo", "RejectedBy", "PostedBy", "CreatedBy", "DocumentName", "DocumentAttached", "IncludeArchivedPOs", "EPDDateFrom", "EPDDateTo"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"InvoiceNumber"', "ThenBy" => '"PK_InvoiceID"')
 $$;

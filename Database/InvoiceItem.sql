@@ -192,3 +192,75 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"("InvoiceItem_Select"(), jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"InvoiceId"',
         "ThenBy" => 'to_jsonb(q) -> ''Position''', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
+
+-- The invoice lines of the Xero exports, with the invoice (i, not deleted), its supplier (s) and
+-- company (c), the line's tax (x) and general ledger (gl), the order line (oi) and its order (o)
+-- and charge-to (ct); "Dec" rounds the amounts; the line's Xero tax code is the tax's Xero reference
+-- (ExternalReference, Integration 2, Object 15), else its code, and its item reference the item's
+-- (Object 10). Plpgsql, as the tables it joins load after this file.
+CREATE FUNCTION "qvInvoiceXero_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT i."Id" AS "PK_InvoiceID", i."Number" AS "InvoiceNumber", i."Date" AS "InvoiceDate", i."DueDate",
+            s."Name" AS "Supplier_Name", s."Email" AS "Supplier_Email", cu."ThreeLetterCode",
+            round(t."Quantity" * t."Price" * (100 - t."Discount") / 100, dec.n) AS "Total", t."Code", t."Description",
+            round(t."Quantity", dec.n) AS "Quantity", round(t."Price", dec.n) AS "Price", gl."Code" AS "GeneralLedgerCode", x."Code" AS "TaxCode",
+            coalesce(xr."ExternalReference", x."Code") AS "XeroTaxCode",
+            round(t."Quantity" * t."Price" * (100 - t."Discount") / 100 * t."TaxRate" / 100, dec.n) AS "TaxAmount",
+            (SELECT e."ExternalReference" FROM shared."ExternalReference" e WHERE e."Integration" = 2 AND e."Object" = 10
+                AND e."ObjectId" = oi."ItemId" LIMIT 1) AS "ItemExternalReference", t."Position"
+        FROM "InvoiceItem" t JOIN "Invoice" i ON i."Id" = t."InvoiceId"
+        CROSS JOIN LATERAL (SELECT coalesce(($1->>''NumberOfDecimals'')::integer, 2) AS n) dec
+        LEFT JOIN "Supplier" s ON s."Id" = i."SupplierId"
+        LEFT JOIN "Company" c ON c."Id" = i."CompanyId"
+        LEFT JOIN "Currency" cu ON cu."Id" = i."CurrencyId"
+        LEFT JOIN "Tax" x ON x."Id" = t."TaxId"
+        LEFT JOIN "GeneralLedger" gl ON gl."Id" = t."GeneralLedgerId"
+        LEFT JOIN "PurchaseRequestOrderItem" oi ON oi."Id" = t."PurchaseRequestOrderItemId"
+        LEFT JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = t."PurchaseRequestOrderId"
+        LEFT JOIN "ChargeTo" ct ON ct."Id" = oi."ChargeToId"
+        LEFT JOIN LATERAL (SELECT e."ExternalReference" FROM shared."ExternalReference" e WHERE e."Integration" = 2 AND e."Object" = 15
+            AND e."ObjectId" = t."TaxId" LIMIT 1) xr ON true
+        WHERE NOT i."IsDeleted"' $f$;
+
+-- qvInvoiceItemExportToXero (QvInvoiceItemExportToXero), BySearchParameters: the lines of an invoice (Id).
+CREATE FUNCTION "qvInvoiceItemExportToXero_GetBySearchParameters"("Id" integer, "NumberOfDecimals" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("qvInvoiceXero_Select"() || ' AND i."Id" = ($1->>''Id'')::integer',
+        jsonb_build_object('Id', "Id", 'NumberOfDecimals', "NumberOfDecimals"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => '"Position"') p;
+END
+$$;
+
+-- qvInvoiceXeroExportToExcel (QvInvoiceXeroExportToExcel), BySearchParameters: the lines of the invoices
+-- not deleted, for an active user (UserId); each value not null narrows them: the invoice number,
+-- supplier, department (the order's), charge-to, general ledger and tax code as parts of the text, the
+-- order number, the invoice date range, the approval (Status) and posted status and the company code.
+CREATE FUNCTION "qvInvoiceXeroExportToExcel_GetBySearchParameters"("UserId" integer, "InvoiceNumber" varchar, "SupplierName" varchar,
+    "OrderNumber" varchar, "InvoiceDateFrom" timestamp, "InvoiceDateTo" timestamp, "Status" integer, "DepartmentName" varchar,
+    "ChargeToName" varchar, "GeneralLedgerCode" varchar, "TaxCode" varchar, "CompanyCode" varchar, "PostedStatusID" integer,
+    "NumberOfDecimals" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("qvInvoiceXero_Select"() || '
+            AND EXISTS (SELECT FROM "User_Master" u WHERE u."User_Id" = ($1->>''UserId'')::integer AND u."User_IsActive" AND NOT u."IsDeleted")
+            AND (($1->>''InvoiceNumber'') IS NULL OR i."Number" ILIKE ''%'' || ($1->>''InvoiceNumber'') || ''%'')
+            AND (($1->>''SupplierName'') IS NULL OR s."Name" ILIKE ''%'' || ($1->>''SupplierName'') || ''%'')
+            AND (($1->>''OrderNumber'') IS NULL OR t."PurchaseOrderNumber" = ($1->>''OrderNumber''))
+            AND (($1->>''InvoiceDateFrom'')::timestamp IS NULL OR i."Date" >= ($1->>''InvoiceDateFrom'')::timestamp)
+            AND (($1->>''InvoiceDateTo'')::timestamp IS NULL OR i."Date" <= ($1->>''InvoiceDateTo'')::timestamp)
+            AND (($1->>''Status'')::integer IS NULL OR i."ApprovalStatus" = ($1->>''Status'')::integer)
+            AND (($1->>''DepartmentName'') IS NULL OR o."Department_Name" ILIKE ''%'' || ($1->>''DepartmentName'') || ''%'')
+            AND (($1->>''ChargeToName'') IS NULL OR ct."Name" ILIKE ''%'' || ($1->>''ChargeToName'') || ''%'')
+            AND (($1->>''GeneralLedgerCode'') IS NULL OR gl."Code" ILIKE ''%'' || ($1->>''GeneralLedgerCode'') || ''%'')
+            AND (($1->>''TaxCode'') IS NULL OR x."Code" ILIKE ''%'' || ($1->>''TaxCode'') || ''%'')
+            AND (($1->>''CompanyCode'') IS NULL OR c."Code" = ($1->>''CompanyCode''))
+            AND (($1->>''PostedStatusID'')::integer IS NULL OR i."PostedStatus" = ($1->>''PostedStatusID'')::integer)',
+        jsonb_build_object('UserId', "UserId", 'InvoiceNumber', "InvoiceNumber", 'SupplierName', "SupplierName", 'OrderNumber', "OrderNumber",
+            'InvoiceDateFrom', "InvoiceDateFrom", 'InvoiceDateTo', "InvoiceDateTo", 'Status', "Status", 'DepartmentName', "DepartmentName",
+            'ChargeToName', "ChargeToName", 'GeneralLedgerCode', "GeneralLedgerCode", 'TaxCode', "TaxCode", 'CompanyCode', "CompanyCode",
+            'PostedStatusID', "PostedStatusID", 'NumberOfDecimals', "NumberOfDecimals"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW("InvoiceNumber", "PK_InvoiceID", "Position")') p;
+END
+$$;

@@ -1328,8 +1328,9 @@ $$;
 
 -- qvOrderApproval (QvOrderApproval), BySearchParameters: a row per approval of each current order the
 -- user may see (not deleted unless IncludeArchived), newest first, narrowed by
--- Purchase_Request_Order_Filter: its order's row (qvOrder_Select) and the approval's rule (name,
--- revision, process type), department, threshold, step (number, type), required approvers, approver,
+-- Purchase_Request_Order_Filter: its order's row (qvOrder_Select; its Department_name is the one
+-- Department_Name column the entity reads, names matching without regard to case) and the approval's
+-- rule (name, revision, process type), threshold, step (number, type), required approvers, approver,
 -- date and status. Attributes narrow nothing here.
 CREATE FUNCTION "qvOrderApproval_GetBySearchParameters"("UserId" integer, "OrderNumber" varchar, "RequisitionNumber" varchar,
     "PersonName" varchar, "ProductName" varchar, "ProductCode" varchar, "ChargeToName" varchar, "SupplierName" varchar,
@@ -1339,14 +1340,13 @@ CREATE FUNCTION "qvOrderApproval_GetBySearchParameters"("UserId" integer, "Order
     "IncludeArchived" boolean, "Attributes" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"("qvOrder_Select"(', ar."Name" AS "ApprovalRuleName", a."Threshold", ad."Name" AS "Department_Name",
+    SELECT * FROM "OpenPage"("qvOrder_Select"(', ar."Name" AS "ApprovalRuleName", a."Threshold",
             ar."EditRevisionNumber" AS "ApprovalRuleVersion", ar."ProcessType" AS "ApprovalRuleType", a."StepNumber", st."StepType",
             a."NumberOfRequiredApprovers", nullif(concat_ws('' '', au."User_FirstName", au."User_LastName"), '''') AS "ApprovedByUserName",
             a."Date", a."Status" AS "ApprovalStatus", a."Id" AS "ApprovalId"',
             ' JOIN "PurchaseOrderApproval" a ON a."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
         LEFT JOIN "ApprovalRuleStep" st ON st."Id" = a."ApprovalRuleStepId"
         LEFT JOIN "ApprovalRule" ar ON ar."RuleID" = st."RuleId"
-        LEFT JOIN "Department" ad ON ad."Id" = a."DepartmentId"
         LEFT JOIN "User_Master" au ON au."User_Id" = a."UserId"')
             || ' WHERE (NOT o."IsDeleted" OR coalesce(($1->>''IncludeArchived'')::boolean, false)) AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4)
             AND ' || "Purchase_Request_Order_Visible"() || ' AND ' || "Purchase_Request_Order_Filter"(),
@@ -1355,4 +1355,241 @@ LANGUAGE sql AS $$
             "InternalComments", "SupplierComments", "FSRC", "AllApproversInclude", "Recipient", "RequestedBy", "AuthorizedBy")
             || jsonb_build_object('IncludeArchived', "IncludeArchived"),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Date" DESC, -"ApprovalId"')
+$$;
+
+-- What qvOrdersNotInvoiced and qvOrdersNotInvoicedWithItems select and how they narrow: the authorised
+-- orders (Unsent to ClosedIncomplete), current, not deleted unless IncludeArchived ('true' or '1'),
+-- invoicing not completed by hand, with a line whose quantity is not all on invoices that are not
+-- deleted, that the user may see; each value given narrows them: an invoice of the order whose
+-- number holds the text, the order number, supplier, department and a line's charge-to as parts of
+-- the text, the authorised date range (OrderDate) and OrdersInvoicableFrom, the order currency and
+-- terms (0 none), the companies (ids, comma separated), the delivery and budgeting date ranges.
+-- Amounts: the order's (OrderTotal, Invoiced on invoices not deleted, Uninvoiced the rest) and the
+-- same in the base currency (OrdersTotal, InvoicedTotal, UninvoicedTotal); BudgetMonth is the budgeting
+-- (else authorised) month, yyyy-mm. Attributes narrow nothing here and the ExpAtt columns (custom
+-- attributes) are not given.
+CREATE FUNCTION "qvOrdersNotInvoiced_Select"("Columns" text, "Joins" text) RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT o."Purchase_Request_Order_ID", o."PO_No", o."Supplier_Name", o."Order_total" AS "OrderTotal",
+            round(o."Order_total" / rate.r, 2) AS "OrdersTotal", o."Authorized_Date", o."Department_Name", d."Code" AS "DepartmentCode",
+            (SELECT string_agg(DISTINCT ct."Name", '', '') FROM "PurchaseRequestOrderItem" i JOIN "ChargeTo" ct ON ct."Id" = i."ChargeToId"
+                WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS "Charge_Name",
+            coalesce(inv.total, 0) AS "Invoiced", round(coalesce(inv.total, 0) / rate.r, 2) AS "InvoicedTotal",
+            o."Order_total" - coalesce(inv.total, 0) AS "Uninvoiced", round((o."Order_total" - coalesce(inv.total, 0)) / rate.r, 2) AS "UninvoicedTotal",
+            cu."ThreeLetterCode", cu."Name" AS "CurrencyName", cu."Symbol" AS "Currency_Symbol", o."Currency_Conv_Rate", o."Comments",
+            o."SupplierComments", EXISTS (SELECT FROM shared."ExternalReference" e WHERE e."Integration" = 8 AND e."Object" = 23
+                AND e."ObjectId" = o."Purchase_Request_Order_ID") AS "FromPunchOut",
+            o."Delivery_Date", o."IsDeleted" AS "IsDelete", to_char(coalesce(o."BudgetingDate", o."Authorized_Date"), ''YYYY-MM'') AS "BudgetMonth"'
+        || "Columns" || '
+        FROM "Purchase_Request_Order" o' || "Joins" || '
+        LEFT JOIN "Currency" cu ON cu."Id" = o."OrderCurrencyId"
+        LEFT JOIN "Department" d ON d."Id" = o."Department_ID"
+        CROSS JOIN LATERAL (SELECT CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Currency_Conv_Rate" ELSE 1 END AS r) rate
+        LEFT JOIN LATERAL (SELECT sum(ii."Quantity" * ii."Price" * (100 - ii."Discount") / 100) AS total FROM "InvoiceItem" ii
+            JOIN "Invoice" v ON v."Id" = ii."InvoiceId" WHERE ii."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND NOT v."IsDeleted") inv ON true
+        WHERE (NOT o."IsDeleted" OR lower(coalesce($1->>''IncludeArchived'', '''')) IN (''true'', ''1''))
+            AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4) AND o."Status" BETWEEN 4 AND 8 AND NOT coalesce(o."IsInvoicingManuallyCompleted", false)
+            AND EXISTS (SELECT FROM "PurchaseRequestOrderItem" i WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
+                AND i."Quantity" > coalesce((SELECT sum(ii."Quantity") FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId"
+                    WHERE ii."PurchaseRequestOrderItemId" = i."Id" AND NOT v."IsDeleted"), 0))
+            AND ' || "Purchase_Request_Order_Visible"() || '
+            AND (($1->>''InvoiceNumber'') IS NULL OR EXISTS (SELECT FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId"
+                WHERE ii."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND NOT v."IsDeleted" AND v."Number" ILIKE ''%'' || ($1->>''InvoiceNumber'') || ''%''))
+            AND (($1->>''OrderNumber'') IS NULL OR o."PO_No" ILIKE ''%'' || ($1->>''OrderNumber'') || ''%'')
+            AND (($1->>''SupplierName'') IS NULL OR o."Supplier_Name" ILIKE ''%'' || ($1->>''SupplierName'') || ''%'')
+            AND (($1->>''DepartmentName'') IS NULL OR o."Department_Name" ILIKE ''%'' || ($1->>''DepartmentName'') || ''%'')
+            AND (($1->>''ChargeToName'') IS NULL OR EXISTS (SELECT FROM "PurchaseRequestOrderItem" i JOIN "ChargeTo" ct ON ct."Id" = i."ChargeToId"
+                WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND ct."Name" ILIKE ''%'' || ($1->>''ChargeToName'') || ''%''))
+            AND (($1->>''OrderDateFrom'')::timestamp IS NULL OR o."Authorized_Date" >= ($1->>''OrderDateFrom'')::timestamp)
+            AND (($1->>''OrderDateTo'')::timestamp IS NULL OR o."Authorized_Date" < ($1->>''OrderDateTo'')::timestamp + interval ''1 day'')
+            AND (($1->>''OrdersInvoicableFrom'')::timestamp IS NULL OR o."Authorized_Date" >= ($1->>''OrdersInvoicableFrom'')::timestamp)
+            AND (coalesce(($1->>''CurrencyId'')::integer, 0) = 0 OR o."OrderCurrencyId" = ($1->>''CurrencyId'')::integer)
+            AND (coalesce(($1->>''TermId'')::integer, 0) = 0 OR o."TermId" = ($1->>''TermId'')::integer)
+            AND (coalesce($1->>''CompanyId'', '''') = '''' OR o."Company_ID" = ANY (string_to_array($1->>''CompanyId'', '','')::integer[]))
+            AND (($1->>''DeliveryDateFrom'')::timestamp IS NULL OR o."Delivery_Date" >= ($1->>''DeliveryDateFrom'')::timestamp)
+            AND (($1->>''DeliveryDateTo'')::timestamp IS NULL OR o."Delivery_Date" < ($1->>''DeliveryDateTo'')::timestamp + interval ''1 day'')
+            AND (($1->>''BudgetDateFrom'')::timestamp IS NULL OR o."BudgetingDate" >= ($1->>''BudgetDateFrom'')::timestamp)
+            AND (($1->>''BudgetDateTo'')::timestamp IS NULL OR o."BudgetingDate" < ($1->>''BudgetDateTo'')::timestamp + interval ''1 day'')' $f$;
+
+-- QvOrdersNotInvoicedCollection (with the user and OrdersInvoicableFrom alone, or all the values).
+CREATE FUNCTION "qvOrdersNotInvoiced_GetBySearchParameters"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "OrdersInvoicableFrom" timestamp DEFAULT NULL,
+    "InvoiceNumber" varchar DEFAULT NULL, "OrderNumber" varchar DEFAULT NULL, "OrderDateFrom" timestamp DEFAULT NULL,
+    "OrderDateTo" timestamp DEFAULT NULL, "CurrencyId" integer DEFAULT NULL, "SupplierName" varchar DEFAULT NULL,
+    "DepartmentName" varchar DEFAULT NULL, "ChargeToName" varchar DEFAULT NULL, "CompanyId" varchar DEFAULT NULL,
+    "TermId" integer DEFAULT NULL, "DeliveryDateFrom" timestamp DEFAULT NULL, "DeliveryDateTo" timestamp DEFAULT NULL,
+    "IncludeArchived" varchar DEFAULT NULL, "BudgetDateFrom" timestamp DEFAULT NULL, "BudgetDateTo" timestamp DEFAULT NULL,
+    "Attributes" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvOrdersNotInvoiced_Select"('', ''),
+        jsonb_build_object('UserId', "UserId", 'OrdersInvoicableFrom', "OrdersInvoicableFrom", 'InvoiceNumber', "InvoiceNumber",
+            'OrderNumber', "OrderNumber", 'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo", 'CurrencyId', "CurrencyId",
+            'SupplierName', "SupplierName", 'DepartmentName', "DepartmentName", 'ChargeToName', "ChargeToName", 'CompanyId', "CompanyId",
+            'TermId', "TermId", 'DeliveryDateFrom', "DeliveryDateFrom", 'DeliveryDateTo', "DeliveryDateTo", 'IncludeArchived', "IncludeArchived",
+            'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"PO_No"')
+$$;
+
+-- QvOrdersNotInvoicedWithItemsCollection: a row per line of those orders, with the line's price,
+-- quantity, total, charge-to, description, unit, received, remaining, received not invoiced (IRNI),
+-- invoiced and not invoiced quantities, rounded to NumberOfDecimals, its department's code and its
+-- general ledger (item account's, else item's, else department's). TableDateFormat formats nothing here.
+CREATE FUNCTION "qvOrdersNotInvoicedWithItems_GetBySearchParameters"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, "OrdersInvoicableFrom" timestamp DEFAULT NULL,
+    "InvoiceNumber" varchar DEFAULT NULL, "OrderNumber" varchar DEFAULT NULL, "OrderDateFrom" timestamp DEFAULT NULL,
+    "OrderDateTo" timestamp DEFAULT NULL, "CurrencyId" integer DEFAULT NULL, "SupplierName" varchar DEFAULT NULL,
+    "DepartmentName" varchar DEFAULT NULL, "ChargeToName" varchar DEFAULT NULL, "CompanyId" varchar DEFAULT NULL,
+    "TermId" integer DEFAULT NULL, "NumberOfDecimals" integer DEFAULT 2, "DeliveryDateFrom" timestamp DEFAULT NULL,
+    "DeliveryDateTo" timestamp DEFAULT NULL, "IncludeArchived" varchar DEFAULT NULL, "BudgetDateFrom" timestamp DEFAULT NULL,
+    "BudgetDateTo" timestamp DEFAULT NULL, "Attributes" varchar DEFAULT NULL, "TableDateFormat" varchar DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvOrdersNotInvoiced_Select"(', round(i."Price", dec.n) AS "ItemPrice", round(i."Quantity", dec.n) AS "Item_Qty",
+            round(i."Quantity" * i."Price" * (100 - i."Discount") / 100, dec.n) AS "ItemTotal", ict."Name" AS "Item_ChargeToName",
+            i."Description" AS "ItemDescription", i."UnitOfMeasure" AS "ItemUnitOfMeasure", round(i."QuantityReceived", dec.n) AS "ItemReceived",
+            round(greatest(i."Quantity" - i."QuantityReceived", 0), dec.n) AS "ItemRemaining",
+            round(greatest(i."QuantityReceived" - iq.q, 0), dec.n) AS "IRNI", round(iq.q, dec.n) AS "ItemInvoiced",
+            round(greatest(i."Quantity" - iq.q, 0), dec.n) AS "ItemUninvoiced", d."Code" AS "Department_Code",
+            coalesce(gia."Code", git."Code", gd."Code") AS "GLCode", i."Position" AS "ItemPosition", i."Id" AS "ItemId"',
+            ' JOIN "PurchaseRequestOrderItem" i ON i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
+        CROSS JOIN LATERAL (SELECT coalesce(($1->>''NumberOfDecimals'')::integer, 2) AS n) dec
+        CROSS JOIN LATERAL (SELECT coalesce((SELECT sum(ii."Quantity") FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId"
+            WHERE ii."PurchaseRequestOrderItemId" = i."Id" AND NOT v."IsDeleted"), 0) AS q) iq
+        LEFT JOIN "ChargeTo" ict ON ict."Id" = i."ChargeToId"
+        LEFT JOIN "Item" it ON it."Item_ID" = i."ItemId"
+        LEFT JOIN "ItemAccount" ia ON ia."Id" = it."ItemAccountId"
+        LEFT JOIN "GeneralLedger" gia ON gia."Id" = ia."GeneralLedgerId"
+        LEFT JOIN "GeneralLedger" git ON git."Id" = it."GeneralLedgerId"
+        LEFT JOIN "Department" dd ON dd."Id" = o."Department_ID"
+        LEFT JOIN "GeneralLedger" gd ON gd."Id" = dd."GeneralLedgerId"'),
+        jsonb_build_object('UserId', "UserId", 'OrdersInvoicableFrom', "OrdersInvoicableFrom", 'InvoiceNumber', "InvoiceNumber",
+            'OrderNumber', "OrderNumber", 'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo", 'CurrencyId', "CurrencyId",
+            'SupplierName', "SupplierName", 'DepartmentName', "DepartmentName", 'ChargeToName', "ChargeToName", 'CompanyId', "CompanyId",
+            'TermId', "TermId", 'NumberOfDecimals', "NumberOfDecimals", 'DeliveryDateFrom', "DeliveryDateFrom", 'DeliveryDateTo', "DeliveryDateTo",
+            'IncludeArchived', "IncludeArchived", 'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW("PO_No", "ItemPosition", "ItemId")')
+$$;
+
+-- The line rows of the order query objects with items (qvPurchaseRequestOrderWithItems,
+-- qvPurchaseRequestRequsitionWithItems): a row per line (i) of an order (o, with co, d and s as
+-- Purchase_Request_Order_Filter reads them): the order's numbers, revision, status, totals (also in
+-- the base currency, invoiced on invoices not deleted and on approved ones), currencies, supplier,
+-- department, company, terms, delivery, names and comments; the line's position, descriptions (its
+-- own, its item's, its supplier item's), code, price, discount, quantities, unit, total (also in the
+-- base currency), charge-to, tax code, general ledger (item account's, else item's, else department's),
+-- item category and master category, the values of the line it was revised from (Initial...), and
+-- what was received and not invoiced (TotalAccrued); BudgetMonth is the budgeting (else authorised)
+-- month, yyyy-mm. The ExpAtt columns (custom attributes) are not given.
+CREATE FUNCTION "qvOrderWithItems_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT o."Purchase_Request_Order_ID" AS "PurchaseRequestOrderId", o."PO_No" AS "PurchaseOrderNumber",
+            o."PR_No" AS "PurchaseRequisitionNumber", o."EditRevisionNumber", o."Status", o."Seen", o."Order_total" AS "OrderTotal",
+            cu."ThreeLetterCode", cu."Symbol" AS "CurrencySymbol", o."Currency_Conv_Rate" AS "CurrencyConvRate", cu."Name" AS "CurrencyName",
+            o."Supplier_Name" AS "SupplierName", s."Code" AS "SupplierCode", o."Supplier_Phone" AS "SupplierPhone", o."Supplier_Address",
+            o."Supplier_Email", s."ContactName" AS "Supplier_Contact_Name", s."ContactEmail" AS "Supplier_Contact_Email",
+            s."ContactPhone" AS "SupplierContactPhone", s."Comment" AS "Supplier_Comment", o."Supplier_FAO" AS "SupplierFAO", o."Supplier_FAO" AS "Attn",
+            ct."Name" AS "ChargeTo", ct."Name" AS "Charge_Name", ct."Description" AS "Charge_Description", o."Department_Name" AS "DepartmentName",
+            d."Location" AS "Department_Location", d."Code" AS "Department_Code", co."Code" AS "CompanyCode", o."Company_ID" AS "CompanyId",
+            co."Name" AS "Company_Name", co."Address" AS "Company_Address", co."Phone" AS "Company_Phone", co."Email" AS "Company_Email",
+            co."StartOfFinancialYear", coalesce(o."Terms", tm."Name") AS "TermName", o."Delivery_Name" AS "DeliveryName",
+            o."Delivery_Address" AS "DeliveryAddress", o."Delivery_Phone" AS "DeliveryPhone", o."Delivery_PaidBy" AS "DeliveryPaidBy",
+            o."Delivery_Date" AS "DateDelivered", o."Requested_Date" AS "DateRequested",
+            nullif(concat_ws('' '', o."Requested_First_Name", o."Requested_Last_Name"), '''') AS "RequestedBy", o."Authorized_Date" AS "DateAuthorized",
+            nullif(concat_ws('' '', o."Authorized_First_Name", o."Authorized_Last_Name"), '''') AS "AuthorizedBy", o."RejectedDate" AS "DateRejected",
+            nullif(concat_ws('' '', o."RejectedBy_First_Name", o."RejectedBy_Last_Name"), '''') AS "RejectedBy", o."Cancelled_Date" AS "DateCancelled",
+            nullif(concat_ws('' '', o."Cancelled_First_Name", o."Cancelled_Last_Name"), '''') AS "CancelledBy",
+            nullif(concat_ws('' '', o."ForwardTo_First_Name", o."ForwardTo_Last_Name"), '''') AS "ForwardTo", o."Comments" AS "Notes",
+            o."SupplierComments" AS "SupplierNotes", i."Position" AS "ItemPosition", i."Description" AS "LineItemDescription",
+            it."Item_Description" AS "ItemDescription", si."Description" AS "SupplierItemDescription", i."Code" AS "ItemCode", i."Price" AS "ItemPrice",
+            i."Discount" AS "ItemDiscount", i."Quantity" AS "ItemQuantityOrdered", i."QuantityReceived" AS "ItemQuantityReceived",
+            i."UnitOfMeasure" AS "ItemUnitOfMeasure", round(i."Quantity" * i."Price" * (100 - i."Discount") / 100, 2) AS "ItemTotal",
+            round(i."Quantity" * i."Price" * (100 - i."Discount") / 100 / rate.r, 2) AS "ItemTotalBaseCurrency",
+            coalesce(pi."Price", i."Price") AS "InitialItemPrice", coalesce(pi."Discount", i."Discount") AS "InitialItemDiscount",
+            coalesce(pi."Quantity", i."Quantity") AS "InitialItemQty",
+            round(coalesce(pi."Quantity", i."Quantity") * coalesce(pi."Price", i."Price") * (100 - coalesce(pi."Discount", i."Discount")) / 100, 2) AS "InitialItemTotal",
+            round(greatest(i."QuantityReceived" - iq.q, 0) * i."Price" * (100 - i."Discount") / 100, 2) AS "TotalAccrued",
+            s."FederalSunshineReportingClasification" AS "FSRC", cat."Name" AS "CategoryName", cat."Code" AS "CategoryCode", mc."Name" AS "MasterCategory",
+            coalesce(gia."Code", git."Code", gd."Code") AS "GLCode", round(o."Order_total" / rate.r, 2) AS "Order_total_base_currency",
+            inv.total AS "TotaInvoiced", inv.approved AS "TotalInvoicedApproved",
+            to_char(coalesce(o."BudgetingDate", o."Authorized_Date"), ''YYYY-MM'') AS "BudgetMonth", o."Base_Currency", o."Base_Currency_Symbol",
+            bc."ThreeLetterCode" AS "BaseCurrencyThreeLetterCode", tx."Code" AS "TaxCode", i."Id" AS "ItemId"
+        FROM "PurchaseRequestOrderItem" i
+        JOIN "Purchase_Request_Order" o ON o."Purchase_Request_Order_ID" = i."PurchaseRequestOrderId"
+        LEFT JOIN "PurchaseRequestOrderItem" pi ON pi."Id" = i."PreviousRevisionId"
+        LEFT JOIN "Currency" cu ON cu."Id" = o."OrderCurrencyId"
+        LEFT JOIN "Currency" bc ON bc."Id" = o."BaseCurrencyId"
+        LEFT JOIN "Company" co ON co."Id" = o."Company_ID"
+        LEFT JOIN "Department" d ON d."Id" = o."Department_ID"
+        LEFT JOIN "Supplier" s ON s."Id" = o."Supplier_ID"
+        LEFT JOIN "Term" tm ON tm."Id" = o."TermId"
+        LEFT JOIN "ChargeTo" ct ON ct."Id" = i."ChargeToId"
+        LEFT JOIN "Tax" tx ON tx."Id" = i."TaxId"
+        LEFT JOIN "Item" it ON it."Item_ID" = i."ItemId"
+        LEFT JOIN "ItemAccount" ia ON ia."Id" = it."ItemAccountId"
+        LEFT JOIN "GeneralLedger" gia ON gia."Id" = ia."GeneralLedgerId"
+        LEFT JOIN "GeneralLedger" git ON git."Id" = it."GeneralLedgerId"
+        LEFT JOIN "GeneralLedger" gd ON gd."Id" = d."GeneralLedgerId"
+        LEFT JOIN LATERAL (SELECT x."Description" FROM "SupplierItem" x WHERE x."ItemId" = i."ItemId" AND x."SupplierId" = o."Supplier_ID"
+            AND NOT x."IsDeleted" ORDER BY x."Id" LIMIT 1) si ON true
+        LEFT JOIN LATERAL (SELECT c.* FROM "ItemCategory" ic JOIN "Category" c ON c."Id" = ic."CategoryId" WHERE ic."ItemId" = i."ItemId"
+            ORDER BY ic."Id" LIMIT 1) cat ON true
+        LEFT JOIN "Category" mc ON mc."Id" = cat."ParentId"
+        CROSS JOIN LATERAL (SELECT CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Currency_Conv_Rate" ELSE 1 END AS r) rate
+        CROSS JOIN LATERAL (SELECT coalesce((SELECT sum(ii."Quantity") FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId"
+            WHERE ii."PurchaseRequestOrderItemId" = i."Id" AND NOT v."IsDeleted"), 0) AS q) iq
+        LEFT JOIN LATERAL (SELECT sum(ii."Quantity" * ii."Price" * (100 - ii."Discount") / 100) AS total,
+                sum(ii."Quantity" * ii."Price" * (100 - ii."Discount") / 100) FILTER (WHERE v."ApprovalStatus" = 2) AS approved
+            FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId"
+            WHERE ii."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND NOT v."IsDeleted") inv ON true' $f$;
+
+-- qvPurchaseRequestRequsitionWithItems (QvPurchaseRequestRequsitionWithItems), BySearchParameters: the
+-- lines of the requisitions qvPurchaseRequestRequsition_GetBySearchParameters lists. Attributes narrow
+-- nothing here.
+CREATE FUNCTION "qvPurchaseRequestRequsitionWithItems_GetBySearchParameters"("UserId" integer, "OrderNumber" varchar, "RequisitionNumber" varchar,
+    "PersonName" varchar, "ProductName" varchar, "ChargeToName" varchar, "SupplierName" varchar, "DepartmentName" varchar,
+    "DeliveryLocationName" varchar, "CompanyName" varchar, "OrderDateFrom" timestamp, "OrderDateTo" timestamp, "OrderTotalFrom" numeric,
+    "OrderTotalTo" numeric, "Status" integer, "InternalComments" varchar, "SupplierComments" varchar, "FSRC" integer,
+    "AllApproversInclude" boolean, "Recipient" varchar, "RequestedBy" integer, "AuthorizedBy" integer, "Attributes" varchar,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvOrderWithItems_Select"() || ' WHERE NOT o."IsDeleted" AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4)
+            AND o."Status" IN (1, 2, 3, 11) AND ' || "Purchase_Request_Order_Visible"() || ' AND ' || "Purchase_Request_Order_Filter"(),
+        "qvOrder_Args"("UserId", "OrderNumber", "RequisitionNumber", "PersonName", "ProductName", NULL, "ChargeToName", "SupplierName",
+            "DepartmentName", "DeliveryLocationName", "CompanyName", "OrderDateFrom", "OrderDateTo", "OrderTotalFrom", "OrderTotalTo", "Status",
+            "InternalComments", "SupplierComments", "FSRC", "AllApproversInclude", "Recipient", "RequestedBy", "AuthorizedBy"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW(-"PurchaseRequestOrderId", "ItemPosition", "ItemId")')
+$$;
+
+-- qvPurchaseRequestOrderWithItems (QvPurchaseRequestOrderWithItem), BySearchParameters: the lines of the
+-- current orders the user may see (not deleted), newest order first, narrowed by
+-- Purchase_Request_Order_Filter and by documents (DocumentName, DocumentAttached as in
+-- Purchase_Request_Order_GetBySearchParameters), the master category of a line's item
+-- (MasterCategoryId: its category or that category's parent) and the supplier's code (SupplierDefaultCode,
+-- part of the text). Attributes, ArchivedStatus, IsOriginalItemIncludedInReport and TableDateFormat
+-- narrow nothing here.
+CREATE FUNCTION "qvPurchaseRequestOrderWithItems_GetBySearchParameters"("UserId" integer, "OrderNumber" varchar, "RequisitionNumber" varchar,
+    "PersonName" varchar, "ProductName" varchar, "ChargeToName" varchar, "SupplierName" varchar, "DepartmentName" varchar,
+    "DeliveryLocationName" varchar, "CompanyName" varchar, "OrderDateFrom" timestamp, "OrderDateTo" timestamp, "OrderTotalFrom" numeric,
+    "OrderTotalTo" numeric, "Status" integer, "InternalComments" varchar, "SupplierComments" varchar, "FSRC" integer,
+    "AllApproversInclude" boolean, "Recipient" varchar, "RequestedBy" integer, "AuthorizedBy" integer, "CategoryId" integer,
+    "DeliveryDateFrom" timestamp, "DeliveryDateTo" timestamp, "ParentDepartmentId" integer, "ProductCode" varchar, "DocumentName" varchar,
+    "DocumentAttached" boolean, "Attributes" varchar, "ArchivedStatus" integer, "BudgetDateFrom" timestamp, "BudgetDateTo" timestamp,
+    "RequestedOnDateFrom" timestamp, "RequestedOnDateTo" timestamp, "SupplierDefaultCode" varchar, "IsOriginalItemIncludedInReport" boolean,
+    "MasterCategoryId" integer, "TableDateFormat" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvOrderWithItems_Select"() || ' WHERE NOT o."IsDeleted" AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4)
+            AND ' || "Purchase_Request_Order_Visible"() || ' AND ' || "Purchase_Request_Order_Filter"() || '
+            AND (($1->>''MasterCategoryId'')::integer IS NULL OR ($1->>''MasterCategoryId'')::integer IN (cat."Id", cat."ParentId"))
+            AND (($1->>''SupplierDefaultCode'') IS NULL OR s."Code" ILIKE ''%'' || ($1->>''SupplierDefaultCode'') || ''%'')
+            AND (($1->>''DocumentName'') IS NULL AND ($1->>''DocumentAttached'') IS NULL
+                OR EXISTS (SELECT FROM shared."Document" doc WHERE doc."Object" = 23 AND doc."ObjectId" = o."Purchase_Request_Order_ID" AND NOT doc."IsArchived"
+                    AND (($1->>''DocumentName'') IS NULL OR doc."Name" ILIKE ''%'' || ($1->>''DocumentName'') || ''%'')) = coalesce(($1->>''DocumentAttached'')::boolean, true))',
+        "qvOrder_Args"("UserId", "OrderNumber", "RequisitionNumber", "PersonName", "ProductName", "ProductCode", "ChargeToName", "SupplierName",
+            "DepartmentName", "DeliveryLocationName", "CompanyName", "OrderDateFrom", "OrderDateTo", "OrderTotalFrom", "OrderTotalTo", "Status",
+            "InternalComments", "SupplierComments", "FSRC", "AllApproversInclude", "Recipient", "RequestedBy", "AuthorizedBy")
+            || jsonb_build_object('CategoryId', "CategoryId", 'DeliveryDateFrom', "DeliveryDateFrom", 'DeliveryDateTo', "DeliveryDateTo",
+                'ParentDepartmentId', "ParentDepartmentId", 'DocumentName', "DocumentName", 'DocumentAttached', "DocumentAttached",
+                'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo", 'RequestedOnDateFrom', "RequestedOnDateFrom",
+                'RequestedOnDateTo', "RequestedOnDateTo", 'SupplierDefaultCode', "SupplierDefaultCode", 'MasterCategoryId', "MasterCategoryId"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW(-"PurchaseRequestOrderId", "ItemPosition", "ItemId")')
 $$;
