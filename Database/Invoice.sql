@@ -433,7 +433,7 @@ $$;
 -- rejected and posted it; for an active user (UserId). Each filter that is not null narrows them: the
 -- number, supplier, company and notes as parts of the text; the order number, department, charge-to,
 -- general ledger and tax code of a line; the invoice date range; the approval (Status) and posted
--- status; the supplier's federal sunshine classification (FSRC); who authorised, was forwarded,
+-- status; the supplier's federal sunshine classification (FSRC, 0 none); who authorised, was forwarded,
 -- rejected, posted and keyed it (user ids, 0 none). Attributes narrow nothing here. Plpgsql, as the
 -- tables it joins load after this file.
 CREATE FUNCTION "qvInvoiceAuditTrail_GetBySearchParameters"("UserId" integer, "InvoiceNumber" varchar, "SupplierName" varchar,
@@ -483,7 +483,7 @@ BEGIN
             AND (($1->>''InvoiceDateTo'')::timestamp IS NULL OR i."Date" <= ($1->>''InvoiceDateTo'')::timestamp)
             AND (($1->>''Status'')::integer IS NULL OR i."ApprovalStatus" = ($1->>''Status'')::integer)
             AND (($1->>''PostedStatusID'')::integer IS NULL OR i."PostedStatus" = ($1->>''PostedStatusID'')::integer)
-            AND (($1->>''FSRC'')::integer IS NULL OR s."FederalSunshineReportingClasification" = ($1->>''FSRC'')::integer)
+            AND (coalesce(($1->>''FSRC'')::integer, 0) = 0 OR s."FederalSunshineReportingClasification" = ($1->>''FSRC'')::integer)
             AND (coalesce(($1->>''AuthorizedBy'')::integer, 0) = 0 OR i."AuthorizedBy" = ($1->>''AuthorizedBy'')::integer)
             AND (coalesce(($1->>''ForwardedTo'')::integer, 0) = 0 OR i."ForwardedTo" = ($1->>''ForwardedTo'')::integer)
             AND (coalesce(($1->>''RejectedBy'')::integer, 0) = 0 OR i."RejectedBy" = ($1->>''RejectedBy'')::integer)
@@ -514,7 +514,7 @@ $$;
 -- supplier, company and notes as parts of the text; the order number, the order's department,
 -- charge-to, general ledger and tax code of a line; the invoice date and early-payment date (the date
 -- and its days) ranges; the approval (Status) and posted status; the supplier's federal sunshine
--- classification (FSRC); who authorised, was forwarded, rejected, posted and keyed it (user ids, 0
+-- classification (FSRC, 0 none); who authorised, was forwarded, rejected, posted and keyed it (user ids, 0
 -- none); IncludeArchivedPOs false leaves out invoices with lines of deleted orders; DocumentName keeps
 -- those with a document (Object 57 of their incoming document, not archived) whose name holds the
 -- text, DocumentAttached true those with one and false those without.
@@ -531,7 +531,7 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT 'NOT i."IsDeleted"
             AND (($1->>''EPDDateTo'')::timestamp IS NULL OR i."Date" + i."NumOfDaysFromInvoiceDate" * interval ''1 day'' <= ($1->>''EPDDateTo'')::timestamp)
             AND (($1->>''Status'')::integer IS NULL OR i."ApprovalStatus" = ($1->>''Status'')::integer)
             AND (($1->>''PostedStatusID'')::integer IS NULL OR i."PostedStatus" = ($1->>''PostedStatusID'')::integer)
-            AND (($1->>''FSRC'')::integer IS NULL OR s."FederalSunshineReportingClasification" = ($1->>''FSRC'')::integer)
+            AND (coalesce(($1->>''FSRC'')::integer, 0) = 0 OR s."FederalSunshineReportingClasification" = ($1->>''FSRC'')::integer)
             AND (coalesce(($1->>''AuthorizedBy'')::integer, 0) = 0 OR i."AuthorizedBy" = ($1->>''AuthorizedBy'')::integer)
             AND (coalesce(($1->>''ForwardedTo'')::integer, 0) = 0 OR i."ForwardedTo" = ($1->>''ForwardedTo'')::integer)
             AND (coalesce(($1->>''RejectedBy'')::integer, 0) = 0 OR i."RejectedBy" = ($1->>''RejectedBy'')::integer)
@@ -641,4 +641,91 @@ LANGUAGE sql AS $$
             "DepartmentName", "ChargeToName", "GeneralLedgerCode", "TaxCode", "CompanyName", "PostedStatusID", "FSRC", "Notes", "AuthorizedBy",
             "ForwardedTo", "RejectedBy", "PostedBy", "CreatedBy", "DocumentName", "DocumentAttached", "IncludeArchivedPOs", "EPDDateFrom", "EPDDateTo"),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"InvoiceNumber"', "ThenBy" => '"PK_InvoiceID"')
+$$;
+
+-- The custom integration's invoice rows (qvInvoiceCustomIntegration, and with "Columns" and "Joins" of a
+-- line, qvInvoiceCustomIntegrationWithItems): an invoice (i) with its currency, nett total, tax, gross
+-- total (also in the base currency, at the rate of its first line's order), the order numbers of its
+-- lines (PoNumber, HeaderPoText), the department and first item category of its first line, terms,
+-- supplier (s), company (c), dates, statuses, discount, extension data, notes and who keyed,
+-- authorised, forwarded, rejected and posted it. The ExpAtt columns (custom attributes) are not given.
+CREATE FUNCTION "qvInvoiceCustomIntegration_Select"("Columns" text, "Joins" text) RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT i."Id" AS "PK_InvoiceID", i."Number" AS "InvoiceNumber", i."Date" AS "InvoiceDate", cu."Name" AS "Currency",
+            cu."ThreeLetterCode", i."Total" AS "InvoiceNettTotal", coalesce(i."TaxOverride", i."Tax") AS "InvoiceTax",
+            i."Total" + coalesce(i."TaxOverride", i."Tax") AS "InvoiceTotal", rate.r AS "CurrencyConvRate",
+            round((i."Total" + coalesce(i."TaxOverride", i."Tax")) / rate.r, 2) AS "InvoiceTotalBaseCurrency",
+            pos.numbers AS "PoNumber", pos.numbers AS "HeaderPoText", d."Name" AS "Department", d."Code" AS "DepartmentCode",
+            coalesce(i."Terms", t."Name") AS "Terms", s."Name" AS "Supplier", s."Code" AS "SupplierCode", i."ReceiptDate", i."DueDate",
+            i."PostingDate", i."CreatedOn" AS "DateAdded", i."ApprovalStatus", i."PostedStatus" AS "PostingStatus",
+            nullif(concat_ws('' '', ab."User_FirstName", ab."User_LastName"), '''') AS "ApprovedBy",
+            nullif(concat_ws('' '', rb."User_FirstName", rb."User_LastName"), '''') AS "RejectedBy", i."ExtensionData",
+            c."Code" AS "Company_Code", c."Name" AS "Company_Name", fl.category AS "ItemCategoryCode", i."DiscountValue",
+            i."AuthorizedDate", i."ForwardedDate", i."RejectedDate", ab."User_EmailId" AS "AuthorizedByEmail",
+            nullif(concat_ws('' '', ab."User_FirstName", ab."User_LastName"), '''') AS "AuthorizedByFullName", fw."User_EmailId" AS "ForwardedToEmail",
+            nullif(concat_ws('' '', fw."User_FirstName", fw."User_LastName"), '''') AS "ForwardedToFullName", rb."User_EmailId" AS "RejectedByEmail",
+            pb."User_EmailId" AS "PostedByEmail", cb."User_EmailId" AS "CreatedByEmail",
+            nullif(concat_ws('' '', cb."User_FirstName", cb."User_LastName"), '''') AS "CreatedByFullName",
+            nullif(concat_ws('' '', pb."User_FirstName", pb."User_LastName"), '''') AS "PostedByFullName", i."Notes" AS "InternalNotes"'
+        || "Columns" || '
+        FROM "Invoice" i' || "Joins" || '
+        LEFT JOIN "Company" c ON c."Id" = i."CompanyId"
+        LEFT JOIN "Currency" cu ON cu."Id" = i."CurrencyId"
+        LEFT JOIN "Supplier" s ON s."Id" = i."SupplierId"
+        LEFT JOIN "Term" t ON t."Id" = i."TermId"
+        LEFT JOIN LATERAL (SELECT string_agg(DISTINCT ii."PurchaseOrderNumber", '', '') AS numbers FROM "InvoiceItem" ii WHERE ii."InvoiceId" = i."Id") pos ON true
+        LEFT JOIN LATERAL (SELECT ii."PurchaseRequestOrderId" AS order_id, (SELECT cat."Code" FROM "ItemCategory" ic JOIN "Category" cat ON cat."Id" = ic."CategoryId"
+                WHERE ic."ItemId" = oi."ItemId" ORDER BY ic."Id" LIMIT 1) AS category
+            FROM "InvoiceItem" ii LEFT JOIN "PurchaseRequestOrderItem" oi ON oi."Id" = ii."PurchaseRequestOrderItemId"
+            WHERE ii."InvoiceId" = i."Id" ORDER BY ii."Position" LIMIT 1) fl ON true
+        LEFT JOIN "Purchase_Request_Order" fo ON fo."Purchase_Request_Order_ID" = fl.order_id
+        LEFT JOIN "Department" d ON d."Id" = fo."Department_ID"
+        CROSS JOIN LATERAL (SELECT CASE WHEN fo."Currency_Conv_Rate" <> 0 THEN fo."Currency_Conv_Rate" ELSE 1 END AS r) rate
+        LEFT JOIN "User_Master" cb ON cb."User_Id" = i."CreatedBy"
+        LEFT JOIN "User_Master" ab ON ab."User_Id" = i."AuthorizedBy"
+        LEFT JOIN "User_Master" pb ON pb."User_Id" = i."PostedBy"
+        LEFT JOIN "User_Master" fw ON fw."User_Id" = i."ForwardedTo"
+        LEFT JOIN "User_Master" rb ON rb."User_Id" = i."RejectedBy"
+        WHERE ' || "Invoice_Filter"() $f$;
+
+-- qvInvoiceCustomIntegration (QvInvoiceCustomIntegration), BySearchParameters: the invoices Invoice_Filter
+-- keeps. Attributes and TableDateFormat narrow nothing here.
+CREATE FUNCTION "qvInvoiceCustomIntegration_GetBySearchParameters"("UserId" integer, "InvoiceNumber" varchar, "SupplierName" varchar,
+    "OrderNumber" varchar, "InvoiceDateFrom" timestamp, "InvoiceDateTo" timestamp, "Status" integer, "DepartmentName" varchar,
+    "ChargeToName" varchar, "GeneralLedgerCode" varchar, "TaxCode" varchar, "CompanyName" varchar, "PostedStatusId" integer,
+    "Notes" varchar, "DocumentName" varchar, "DocumentAttached" boolean, "Attributes" varchar, "IncludeArchivedPOs" boolean,
+    "TableDateFormat" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvInvoiceCustomIntegration_Select"('', ''),
+        "Invoice_FilterArgs"("UserId", "InvoiceNumber", "SupplierName", "OrderNumber", "InvoiceDateFrom", "InvoiceDateTo", "Status",
+            "DepartmentName", "ChargeToName", "GeneralLedgerCode", "TaxCode", "CompanyName", "PostedStatusId", NULL, "Notes", 0, 0, 0, 0, 0,
+            "DocumentName", "DocumentAttached", "IncludeArchivedPOs", NULL, NULL),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"InvoiceNumber"', "ThenBy" => '"PK_InvoiceID"')
+$$;
+
+-- qvInvoiceCustomIntegrationWithItems: a row per line of those invoices, with the line's charge-to
+-- (ChargeToAccount), tax (its rate, TaxCodeRate, and the line's, TaxRate; code; Sage code), general
+-- ledger, code, description, price, quantity, unit, discount, total and tax (also in the base currency).
+CREATE FUNCTION "qvInvoiceCustomIntegrationWithItems_GetBySearchParameters"("UserId" integer, "InvoiceNumber" varchar, "SupplierName" varchar,
+    "OrderNumber" varchar, "InvoiceDateFrom" timestamp, "InvoiceDateTo" timestamp, "Status" integer, "DepartmentName" varchar,
+    "ChargeToName" varchar, "GeneralLedgerCode" varchar, "TaxCode" varchar, "CompanyName" varchar, "PostedStatusId" integer,
+    "Notes" varchar, "DocumentName" varchar, "DocumentAttached" boolean, "Attributes" varchar, "IncludeArchivedPOs" boolean,
+    "TableDateFormat" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvInvoiceCustomIntegration_Select"(', lct."Name" AS "ChargeToAccount", lx."Rate" AS "TaxCodeRate", li."TaxRate",
+            lgl."Code" AS "GeneralLedgerCode", li."Code" AS "ItemCode", li."Description" AS "ItemDescription", li."Price" AS "ItemPrice",
+            li."Quantity" AS "ItemQuantity", li."UnitOfMeasure", lx."Code" AS "TaxCode", lx."TaxCodeForSage", li."Discount",
+            round(li."Quantity" * li."Price" * (100 - li."Discount") / 100, 2) AS "ItemTotal",
+            round(li."Quantity" * li."Price" * (100 - li."Discount") / 100 / rate.r, 2) AS "ItemTotalBaseCurrency",
+            round(li."Quantity" * li."Price" * (100 - li."Discount") / 100 * li."TaxRate" / 100, 2) AS "LineItemVatTotal", li."Position" AS "LinePosition"',
+            ' JOIN "InvoiceItem" li ON li."InvoiceId" = i."Id"
+        LEFT JOIN "PurchaseRequestOrderItem" loi ON loi."Id" = li."PurchaseRequestOrderItemId"
+        LEFT JOIN "ChargeTo" lct ON lct."Id" = loi."ChargeToId"
+        LEFT JOIN "Tax" lx ON lx."Id" = li."TaxId"
+        LEFT JOIN "GeneralLedger" lgl ON lgl."Id" = li."GeneralLedgerId"'),
+        "Invoice_FilterArgs"("UserId", "InvoiceNumber", "SupplierName", "OrderNumber", "InvoiceDateFrom", "InvoiceDateTo", "Status",
+            "DepartmentName", "ChargeToName", "GeneralLedgerCode", "TaxCode", "CompanyName", "PostedStatusId", NULL, "Notes", 0, 0, 0, 0, 0,
+            "DocumentName", "DocumentAttached", "IncludeArchivedPOs", NULL, NULL),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"InvoiceNumber"', "ThenBy" => '"PK_InvoiceID", "LinePosition"')
 $$;

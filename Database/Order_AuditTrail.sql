@@ -105,7 +105,7 @@ BEGIN
             'ProductName', "ProductName", 'ProductCode', "ProductCode", 'ChargeToName', "ChargeToName", 'SupplierName', "SupplierName",
             'DepartmentName', "DepartmentName", 'DeliveryLocationName', "DeliveryLocationName", 'CompanyName', "CompanyName",
             'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo", 'OrderTotalFrom', "OrderTotalFrom", 'OrderTotalTo', "OrderTotalTo",
-            'Status', "Status", 'InternalComments', "InternalComments", 'SupplierComments', "SupplierComments", 'FSRC', "FSRC",
+            'StatusGroup', "Status", 'InternalComments', "InternalComments", 'SupplierComments', "SupplierComments", 'FSRC', "FSRC",
             'AllApproversInclude', "AllApproversInclude", 'Recipient', "Recipient", 'RequestedBy', "RequestedBy", 'AuthorizedBy', "AuthorizedBy"),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Event_Date" DESC, "Purchase_Request_Order_ID" DESC, "Order_Event"') p;
 END

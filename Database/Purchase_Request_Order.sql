@@ -1171,15 +1171,42 @@ LANGUAGE sql AS $$
         "DefaultOrder" => '"Purchase_Request_Order_ID"')
 $$;
 
+-- Whether an order is in a PurchaseOrderStatusGroup (the order lists' status search), by the group's
+-- name: Open, Approved, EditedNotApproved (a pending revision), Closed, CancelledOrder, Rejected,
+-- PartiallyReceived, ApprovedUnreceived, Sent, Unsent, InApprovalProcess, PartiallyApproved...
+-- (an approval given, forwarded or not), Edited (a revision), CancelledRequisition, ClosedCompleted,
+-- ClosedIncompleted, ForwarderForFirstApproval (none given yet), NotApproved, ManuallyCompleted
+-- (invoicing), SavedOrInApprovalProcess and Sent... by whether the supplier saw, printed, accepted or
+-- rejected it.
+CREATE FUNCTION "Purchase_Request_Order_InStatusGroup"("Group" integer, o "Purchase_Request_Order") RETURNS boolean
+LANGUAGE sql STABLE AS $$
+    SELECT CASE "Group"
+        WHEN 1 THEN o."Status" IN (4, 5, 6) WHEN 2 THEN o."Status" = 1 AND o."CurrentApprovalRuleStepId" IS NULL
+        WHEN 3 THEN o."Status" BETWEEN 4 AND 8 WHEN 4 THEN o."EditStatus" = 2 WHEN 5 THEN o."Status" IN (7, 8)
+        WHEN 6 THEN o."Status" = 9 WHEN 7 THEN o."Status" = 2 WHEN 8 THEN o."Status" = 6 WHEN 9 THEN o."Status" IN (4, 5)
+        WHEN 10 THEN o."Status" = 5 WHEN 11 THEN o."Status" = 4
+        WHEN 12 THEN o."Status" IN (1, 3) AND o."CurrentApprovalRuleStepId" IS NOT NULL
+        WHEN 13 THEN o."Status" = 3 AND approved.any WHEN 14 THEN o."EditParentID" IS NOT NULL WHEN 15 THEN o."Status" = 11
+        WHEN 16 THEN o."Status" = 7 WHEN 17 THEN o."Status" = 8 WHEN 18 THEN o."Status" = 3 AND NOT approved.any
+        WHEN 19 THEN o."Status" = 1 AND approved.any WHEN 20 THEN o."Status" IN (1, 2, 3)
+        WHEN 21 THEN coalesce(o."IsInvoicingManuallyCompleted", false) WHEN 22 THEN o."Status" IN (1, 3)
+        WHEN 23 THEN o."Status" = 5 AND NOT coalesce(o."Seen", false) WHEN 24 THEN o."Status" = 5 AND coalesce(o."Seen", false)
+        WHEN 25 THEN o."Status" = 5 AND o."SupplierAcceptStatus" = 1 WHEN 26 THEN o."Status" = 5 AND o."SupplierAcceptStatus" = 4
+        WHEN 27 THEN o."Status" = 5 AND o."SupplierAcceptStatus" = 5 END
+    FROM (SELECT EXISTS (SELECT FROM "PurchaseOrderApproval" a WHERE a."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND a."Status" = 1) AS any) approved
+$$;
+
 -- The search values the order lists share, read from $1 (a missing or null one narrows nothing),
 -- over the order (o), its company (co), supplier (s) and department (d): the order and requisition
 -- numbers, the names of the requester, approver and forwardee (PersonName; with AllApproversInclude,
--- of any approver of the order too), supplier, department, company, delivery location, recipient
+-- of any approver of the order too), supplier, department, company (its code, or part of its name),
+-- delivery location, recipient
 -- (Delivery_Name, as QvGoodsInwardsWithItems reads it) and the comments as parts of the text; the
 -- authorised (OrderDate), delivery, budgeting and requested date ranges; the total range; the
--- status; the supplier's federal sunshine classification (FSRC); the parent department; the
--- requester and approver (RequestedBy, AuthorizedBy; 0 is none); a line's item name or description,
--- code, charge-to and item category.
+-- status (Status) or status group (StatusGroup, Purchase_Request_Order_InStatusGroup); the supplier's
+-- federal sunshine classification (FSRC, 0 none); the parent department; the requester and approver
+-- (RequestedBy, AuthorizedBy: a user id, 0 none, or part of the name); a line's item name or
+-- description, code, charge-to and item category.
 CREATE FUNCTION "Purchase_Request_Order_Filter"() RETURNS text
 LANGUAGE sql IMMUTABLE AS $f$ SELECT 'true
             AND (($1->>''OrderNumber'') IS NULL OR o."PO_No" ILIKE ''%'' || ($1->>''OrderNumber'') || ''%'')
@@ -1188,11 +1215,15 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT 'true
                 o."Authorized_Last_Name", o."ForwardTo_First_Name", o."ForwardTo_Last_Name") ILIKE ''%'' || ($1->>''PersonName'') || ''%''
                 OR coalesce(($1->>''AllApproversInclude'')::boolean, false) AND EXISTS (SELECT FROM "PurchaseOrderApproval" pa JOIN "User_Master" pu ON pu."User_Id" = pa."UserId"
                     WHERE pa."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND concat_ws('' '', pu."User_FirstName", pu."User_LastName") ILIKE ''%'' || ($1->>''PersonName'') || ''%''))
-            AND (coalesce(($1->>''RequestedBy'')::integer, 0) = 0 OR o."Requested_By" = ($1->>''RequestedBy'')::integer)
-            AND (coalesce(($1->>''AuthorizedBy'')::integer, 0) = 0 OR o."Authorized_By" = ($1->>''AuthorizedBy'')::integer)
+            AND (coalesce($1->>''RequestedBy'', ''0'') IN (''0'', '''') OR CASE WHEN $1->>''RequestedBy'' ~ ''^[0-9]+$''
+                THEN o."Requested_By" = ($1->>''RequestedBy'')::integer
+                ELSE concat_ws('' '', o."Requested_First_Name", o."Requested_Last_Name") ILIKE ''%'' || ($1->>''RequestedBy'') || ''%'' END)
+            AND (coalesce($1->>''AuthorizedBy'', ''0'') IN (''0'', '''') OR CASE WHEN $1->>''AuthorizedBy'' ~ ''^[0-9]+$''
+                THEN o."Authorized_By" = ($1->>''AuthorizedBy'')::integer
+                ELSE concat_ws('' '', o."Authorized_First_Name", o."Authorized_Last_Name") ILIKE ''%'' || ($1->>''AuthorizedBy'') || ''%'' END)
             AND (($1->>''SupplierName'') IS NULL OR o."Supplier_Name" ILIKE ''%'' || ($1->>''SupplierName'') || ''%'')
             AND (($1->>''DepartmentName'') IS NULL OR o."Department_Name" ILIKE ''%'' || ($1->>''DepartmentName'') || ''%'')
-            AND (($1->>''CompanyName'') IS NULL OR co."Name" ILIKE ''%'' || ($1->>''CompanyName'') || ''%'')
+            AND (($1->>''CompanyName'') IS NULL OR co."Code" = ($1->>''CompanyName'') OR co."Name" ILIKE ''%'' || ($1->>''CompanyName'') || ''%'')
             AND (($1->>''DeliveryLocationName'') IS NULL OR (SELECT l."Name" FROM "DeliveryLocation" l WHERE l."Id" = o."Delivery_ID") ILIKE ''%'' || ($1->>''DeliveryLocationName'') || ''%'')
             AND (($1->>''Recipient'') IS NULL OR o."Delivery_Name" ILIKE ''%'' || ($1->>''Recipient'') || ''%'')
             AND (($1->>''InternalComments'') IS NULL OR o."Comments" ILIKE ''%'' || ($1->>''InternalComments'') || ''%'')
@@ -1208,7 +1239,8 @@ LANGUAGE sql IMMUTABLE AS $f$ SELECT 'true
             AND (($1->>''OrderTotalFrom'')::numeric IS NULL OR o."Order_total" >= ($1->>''OrderTotalFrom'')::numeric)
             AND (($1->>''OrderTotalTo'')::numeric IS NULL OR o."Order_total" <= ($1->>''OrderTotalTo'')::numeric)
             AND (($1->>''Status'')::integer IS NULL OR o."Status" = ($1->>''Status'')::integer)
-            AND (($1->>''FSRC'')::integer IS NULL OR s."FederalSunshineReportingClasification" = ($1->>''FSRC'')::integer)
+            AND (($1->>''StatusGroup'')::integer IS NULL OR "Purchase_Request_Order_InStatusGroup"(($1->>''StatusGroup'')::integer, o))
+            AND (coalesce(($1->>''FSRC'')::integer, 0) = 0 OR s."FederalSunshineReportingClasification" = ($1->>''FSRC'')::integer)
             AND (($1->>''ParentDepartmentId'')::integer IS NULL OR d."ParentId" = ($1->>''ParentDepartmentId'')::integer)
             AND (($1->>''ProductName'') IS NULL AND ($1->>''ProductCode'') IS NULL AND ($1->>''ChargeToName'') IS NULL
                 AND ($1->>''CategoryId'')::integer IS NULL
@@ -1297,13 +1329,13 @@ CREATE FUNCTION "qvOrder_Args"("UserId" integer, "OrderNumber" varchar, "Requisi
     "ProductName" varchar, "ProductCode" varchar, "ChargeToName" varchar, "SupplierName" varchar, "DepartmentName" varchar,
     "DeliveryLocationName" varchar, "CompanyName" varchar, "OrderDateFrom" timestamp, "OrderDateTo" timestamp, "OrderTotalFrom" numeric,
     "OrderTotalTo" numeric, "Status" integer, "InternalComments" varchar, "SupplierComments" varchar, "FSRC" integer,
-    "AllApproversInclude" boolean, "Recipient" varchar, "RequestedBy" integer, "AuthorizedBy" integer) RETURNS jsonb
+    "AllApproversInclude" boolean, "Recipient" varchar, "RequestedBy" text, "AuthorizedBy" text) RETURNS jsonb
 LANGUAGE sql IMMUTABLE AS $$
     SELECT jsonb_build_object('UserId', "UserId", 'OrderNumber', "OrderNumber", 'RequisitionNumber', "RequisitionNumber", 'PersonName', "PersonName",
         'ProductName', "ProductName", 'ProductCode', "ProductCode", 'ChargeToName', "ChargeToName", 'SupplierName', "SupplierName",
         'DepartmentName', "DepartmentName", 'DeliveryLocationName', "DeliveryLocationName", 'CompanyName', "CompanyName",
         'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo", 'OrderTotalFrom', "OrderTotalFrom", 'OrderTotalTo', "OrderTotalTo",
-        'Status', "Status", 'InternalComments', "InternalComments", 'SupplierComments', "SupplierComments", 'FSRC', "FSRC",
+        'StatusGroup', "Status", 'InternalComments', "InternalComments", 'SupplierComments', "SupplierComments", 'FSRC', "FSRC",
         'AllApproversInclude', "AllApproversInclude", 'Recipient', "Recipient", 'RequestedBy', "RequestedBy", 'AuthorizedBy', "AuthorizedBy")
 $$;
 
@@ -1314,7 +1346,7 @@ CREATE FUNCTION "qvPurchaseRequestRequsition_GetBySearchParameters"("UserId" int
     "PersonName" varchar, "ProductName" varchar, "ProductCode" varchar, "ChargeToName" varchar, "SupplierName" varchar,
     "DepartmentName" varchar, "DeliveryLocationName" varchar, "CompanyName" varchar, "OrderDateFrom" timestamp, "OrderDateTo" timestamp,
     "OrderTotalFrom" numeric, "OrderTotalTo" numeric, "Status" integer, "InternalComments" varchar, "SupplierComments" varchar,
-    "FSRC" integer, "AllApproversInclude" boolean, "Recipient" varchar, "RequestedBy" integer, "AuthorizedBy" integer,
+    "FSRC" integer, "AllApproversInclude" boolean, "Recipient" varchar, "RequestedBy" varchar, "AuthorizedBy" varchar,
     "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
@@ -1322,7 +1354,7 @@ LANGUAGE sql AS $$
             AND o."Status" IN (1, 2, 3, 11) AND ' || "Purchase_Request_Order_Visible"() || ' AND ' || "Purchase_Request_Order_Filter"(),
         "qvOrder_Args"("UserId", "OrderNumber", "RequisitionNumber", "PersonName", "ProductName", "ProductCode", "ChargeToName", "SupplierName",
             "DepartmentName", "DeliveryLocationName", "CompanyName", "OrderDateFrom", "OrderDateTo", "OrderTotalFrom", "OrderTotalTo", "Status",
-            "InternalComments", "SupplierComments", "FSRC", "AllApproversInclude", "Recipient", "RequestedBy", "AuthorizedBy"),
+            "InternalComments", "SupplierComments", "FSRC", "AllApproversInclude", "Recipient", "RequestedBy"::text, "AuthorizedBy"::text),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '-"Purchase_Request_Order_ID"')
 $$;
 
@@ -1352,7 +1384,7 @@ LANGUAGE sql AS $$
             AND ' || "Purchase_Request_Order_Visible"() || ' AND ' || "Purchase_Request_Order_Filter"(),
         "qvOrder_Args"("UserId", "OrderNumber", "RequisitionNumber", "PersonName", "ProductName", "ProductCode", "ChargeToName", "SupplierName",
             "DepartmentName", "DeliveryLocationName", "CompanyName", "OrderDateFrom", "OrderDateTo", "OrderTotalFrom", "OrderTotalTo", "Status",
-            "InternalComments", "SupplierComments", "FSRC", "AllApproversInclude", "Recipient", "RequestedBy", "AuthorizedBy")
+            "InternalComments", "SupplierComments", "FSRC", "AllApproversInclude", "Recipient", "RequestedBy"::text, "AuthorizedBy"::text)
             || jsonb_build_object('IncludeArchived', "IncludeArchived"),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Date" DESC, -"ApprovalId"')
 $$;
@@ -1547,7 +1579,7 @@ CREATE FUNCTION "qvPurchaseRequestRequsitionWithItems_GetBySearchParameters"("Us
     "PersonName" varchar, "ProductName" varchar, "ChargeToName" varchar, "SupplierName" varchar, "DepartmentName" varchar,
     "DeliveryLocationName" varchar, "CompanyName" varchar, "OrderDateFrom" timestamp, "OrderDateTo" timestamp, "OrderTotalFrom" numeric,
     "OrderTotalTo" numeric, "Status" integer, "InternalComments" varchar, "SupplierComments" varchar, "FSRC" integer,
-    "AllApproversInclude" boolean, "Recipient" varchar, "RequestedBy" integer, "AuthorizedBy" integer, "Attributes" varchar,
+    "AllApproversInclude" boolean, "Recipient" varchar, "RequestedBy" varchar, "AuthorizedBy" varchar, "Attributes" varchar,
     "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
@@ -1555,7 +1587,7 @@ LANGUAGE sql AS $$
             AND o."Status" IN (1, 2, 3, 11) AND ' || "Purchase_Request_Order_Visible"() || ' AND ' || "Purchase_Request_Order_Filter"(),
         "qvOrder_Args"("UserId", "OrderNumber", "RequisitionNumber", "PersonName", "ProductName", NULL, "ChargeToName", "SupplierName",
             "DepartmentName", "DeliveryLocationName", "CompanyName", "OrderDateFrom", "OrderDateTo", "OrderTotalFrom", "OrderTotalTo", "Status",
-            "InternalComments", "SupplierComments", "FSRC", "AllApproversInclude", "Recipient", "RequestedBy", "AuthorizedBy"),
+            "InternalComments", "SupplierComments", "FSRC", "AllApproversInclude", "Recipient", "RequestedBy"::text, "AuthorizedBy"::text),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW(-"PurchaseRequestOrderId", "ItemPosition", "ItemId")')
 $$;
 
@@ -1586,7 +1618,7 @@ LANGUAGE sql AS $$
                     AND (($1->>''DocumentName'') IS NULL OR doc."Name" ILIKE ''%'' || ($1->>''DocumentName'') || ''%'')) = coalesce(($1->>''DocumentAttached'')::boolean, true))',
         "qvOrder_Args"("UserId", "OrderNumber", "RequisitionNumber", "PersonName", "ProductName", "ProductCode", "ChargeToName", "SupplierName",
             "DepartmentName", "DeliveryLocationName", "CompanyName", "OrderDateFrom", "OrderDateTo", "OrderTotalFrom", "OrderTotalTo", "Status",
-            "InternalComments", "SupplierComments", "FSRC", "AllApproversInclude", "Recipient", "RequestedBy", "AuthorizedBy")
+            "InternalComments", "SupplierComments", "FSRC", "AllApproversInclude", "Recipient", "RequestedBy"::text, "AuthorizedBy"::text)
             || jsonb_build_object('CategoryId', "CategoryId", 'DeliveryDateFrom', "DeliveryDateFrom", 'DeliveryDateTo', "DeliveryDateTo",
                 'ParentDepartmentId', "ParentDepartmentId", 'DocumentName', "DocumentName", 'DocumentAttached', "DocumentAttached",
                 'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo", 'RequestedOnDateFrom', "RequestedOnDateFrom",

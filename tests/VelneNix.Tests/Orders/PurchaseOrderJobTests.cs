@@ -72,6 +72,11 @@ namespace VelneNix.Tests.Orders
                 // The forward writes the rule's header, then an entry for each approver it went to.
                 Assert.Equal(new[] { (OrderEvent.Created, "Bea"), (OrderEvent.IncreaseDepartmentBudget, "Bea"), (OrderEvent.Forwarded, "Bea"), (OrderEvent.Forwarded, "Bea"), (OrderEvent.Approved, "Ann"), (OrderEvent.Approved, "Bob") },
                     stored.GetAuditTrails(true).Select(entry => (entry.Event, entry.UserName.Split(' ')[0])));
+                // The order audit trail search finds those events for the approver, by the order's number.
+                Assert.Equal(new[] { "Approved", "Approved", "Created", "Forwarded", "Forwarded", "IncreaseDepartmentBudget" },
+                    VelneNix.Enterprise.ServiceLayer.QueryObjectCollections.SlQvOrderAuditTrailCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 },
+                        world.Bob.Id, stored.OrderNumber, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, default, null, 0, 0, null)
+                    .Select(entry => entry.EventName).OrderBy(name => name, StringComparer.Ordinal));
                 // Ann was asked by mail; the buyer heard of each approval.
                 Assert.Equal("PurchaseOrderRequest_Message_Subject", Mail.To(world.Ann.Email).Single().Subject);
                 Assert.Equal(new[] { "PurchaseOrderApproval_Message_Subject", "PurchaseOrderAuthorisation_Message_Subject" },
