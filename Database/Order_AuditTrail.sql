@@ -74,6 +74,14 @@ LANGUAGE sql AS $$
         jsonb_build_object('EventId', "EventId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Event_Date"', "ThenBy" => '"Purchase_Request_Order_ID", "Order_Event"')
 $$;
 
+-- OrderAuditTrailCollection.All: every order's entries, in the order they were written unless another order is asked for.
+CREATE FUNCTION "Order_AuditTrail_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "Order_AuditTrail" t', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => '"Event_Date"', "ThenBy" => '"Purchase_Request_Order_ID", "Order_Event"')
+$$;
+
 -- qvOrderAuditTrail (QvOrderAuditTrail), BySearchParameters: a row per event of each current, not
 -- deleted order the user may see (Purchase_Request_Order_Visible), newest first, narrowed by
 -- Purchase_Request_Order_Filter: its order's row (qvOrder_Select) and the event's comments, date,

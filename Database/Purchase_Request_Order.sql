@@ -1063,6 +1063,224 @@ LANGUAGE sql AS $$
         regexp_replace(coalesce("OrderBy", 'Department_Name'), '^.*[.]', ''), "OrderDirection", "ThenBy" => '"Department_ID", "Sequence"')
 $$;
 
+-- qvApplicationStatisticsMonthlyExpenditure (QvApplicationStatisticsMonthlyExpenditureCollection.All): one row
+-- per year and month of the approved orders' spending (the "Expenditure" lines of qvExpenditure_Lines, each
+-- order on its line's date): the months' total, the number of orders, and an order's average and median
+-- total; by year and month unless another order is asked.
+CREATE FUNCTION "qvApplicationStatisticsMonthlyExpenditure_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT extract(year FROM o.date)::integer AS "Year", extract(month FROM o.date)::integer AS "Month",
+            sum(o.total) AS "OrderTotal", count(*)::integer AS "OrderCount", round(avg(o.total), 2) AS "OrderAverage",
+            round(percentile_cont(0.5) WITHIN GROUP (ORDER BY o.total)::numeric, 2) AS "OrderMedian"
+        FROM (SELECT l."OrderId", min(l."Date") AS date, sum(l."Amount") AS total FROM "qvExpenditure_Lines"() l
+            WHERE l."Kind" = ''Expenditure'' GROUP BY l."OrderId") o
+        GROUP BY 1, 2', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Year", "Month"')
+$$;
+
+-- qvGoodsInwards and qvGoodsInwardsWithItems (QvGoodsInwardsCollection, QvGoodsInwardsCollectionWithItems): the
+-- goods still to come in, the approved orders awaiting them (Unsent, Sent, Partial; with Status given, the
+-- orders of those statuses, ids comma separated), one row an order, or one a line with its item. Deleted orders
+-- only when IncludeArchived is true. The text filters match a part in any case and the date ranges take both
+-- days, as in qvPurchaseOrderReceivingDetails_GetBySearchParameters: OrderNumber the order's or requisition's
+-- number, ProductName a line's description or code, DeliveryLocation the location or recipient, Person and
+-- RequestedBy the requester, AuthorizedBy the authoriser; OrderDate authorised (else requested), DueDate the
+-- delivery date, BudgetDate the budgeting date (else authorised, else requested), ConfirmedDeliveryDate the
+-- supplier's. By order number unless another order is asked.
+CREATE FUNCTION "qvGoodsInwards_Select"("WithItems" boolean) RETURNS text LANGUAGE sql IMMUTABLE AS $f$
+    SELECT $q$SELECT * FROM (SELECT o."Purchase_Request_Order_ID", o."PO_No" AS "Po_No", o."PR_No" AS "Pr_No", o."Status", cu."ThreeLetterCode",
+            coalesce(cu."Symbol", o."Currency_Symbol") AS "Currency_Symbol", coalesce(cu."Name", o."Currency") AS "Currency_Name", o."Currency_Conv_Rate",
+            coalesce(s."Name", o."Supplier_Name") AS "Supplier_Name", coalesce(s."Code", o."Supplier_Code") AS "Supplier_Code",
+            coalesce(o."Supplier_Phone", s."Phone") AS "Supplier_Phone", coalesce(o."Supplier_Address", s."Address") AS "Supplier_Address",
+            coalesce(o."Supplier_Email", s."Email") AS "Supplier_Email", s."ContactName" AS "Supplier_Contact_Name", s."ContactEmail" AS "Supplier_Contact_Email",
+            s."ContactPhone" AS "Supplier_Contact_Phone", s."Comment" AS "Supplier_Comment", o."Supplier_FAO", coalesce(dp."Name", o."Department_Name") AS "Department_name",
+            dp."Code" AS "Department_Code", dp."Location" AS "Department_Location", coalesce(c."Code", o."Company_Code") AS "Company_Code", c."Name" AS "Company_Name",
+            c."Address" AS "Company_Address", c."Phone" AS "Company_Phone", c."Email" AS "Company_Email", c."StartOfFinancialYear",
+            trim(concat(o."Requested_First_Name", ' ', o."Requested_Last_Name")) AS "RequestedBy",
+            trim(concat(o."Authorized_First_Name", ' ', o."Authorized_Last_Name")) AS "AuthorizedBy", o."Authorized_First_Name", o."Authorized_Last_Name",
+            o."Delivery_Date", o."Delivery_Name", o."Delivery_Address", o."Delivery_Address" AS "DeliveryAddress", o."Delivery_Phone", o."Comments",
+            dl."Name" AS "DeliveryLocation", o."ConfirmedDeliveryDate",
+            to_char(coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date"), 'YYYY-MM') AS "BudgetMonth", $q$ ||
+        CASE WHEN "WithItems" THEN $q$i."Id" AS line_id, i."Description" AS "Item_Description", i."Code" AS "Item_Code", i."Quantity" AS "ItemQuantity",
+            i."Price" AS "Item_Price", i."QuantityReceived" AS "ItemQuantityReceived", coalesce(iu."Name", i."UnitOfMeasure") AS "ItemUnitOfMeasure",
+            ct."Name" AS "Item_ChargeToName", ct."Name" AS "Charge_Name", ct."Description" AS "ChargeDescription",
+            concat_ws(' ', i."Description", i."Code") AS products,$q$
+        ELSE $q$(SELECT sum(i."Quantity") FROM "PurchaseRequestOrderItem" i WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS "ItemQuantity",
+            (SELECT sum(i."QuantityReceived") FROM "PurchaseRequestOrderItem" i WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS "ItemQuantityReceived",
+            (SELECT string_agg(DISTINCT ct."Name", ', ') FROM "PurchaseRequestOrderItem" i JOIN "ChargeTo" ct ON ct."Id" = i."ChargeToId"
+                WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS "Charge_Name",
+            (SELECT string_agg(DISTINCT ct."Description", ', ') FROM "PurchaseRequestOrderItem" i JOIN "ChargeTo" ct ON ct."Id" = i."ChargeToId"
+                WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS "ChargeDescription",
+            (SELECT string_agg(concat_ws(' ', i."Description", i."Code"), ' ') FROM "PurchaseRequestOrderItem" i
+                WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS products,$q$ END || $q$
+            o."IsDeleted" AS deleted, coalesce(o."Authorized_Date", o."Requested_Date") AS order_day,
+            coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date") AS budget_day
+        FROM "Purchase_Request_Order" o $q$ ||
+        CASE WHEN "WithItems" THEN $q$JOIN "PurchaseRequestOrderItem" i ON i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
+        LEFT JOIN "UnitOfMeasure" iu ON iu."Id" = i."UnitOfMeasureId" LEFT JOIN "ChargeTo" ct ON ct."Id" = i."ChargeToId" $q$ ELSE '' END || $q$
+        LEFT JOIN "Currency" cu ON cu."Id" = o."OrderCurrencyId"
+        LEFT JOIN "Supplier" s ON s."Id" = o."Supplier_ID"
+        LEFT JOIN "Department" dp ON dp."Id" = o."Department_ID"
+        LEFT JOIN "Company" c ON c."Id" = o."Company_ID"
+        LEFT JOIN "DeliveryLocation" dl ON dl."Id" = o."Delivery_ID") t
+        WHERE (lower(coalesce($1->>'IncludeArchived', '')) IN ('true', '1') OR NOT t.deleted)
+            AND (CASE WHEN nullif($1->>'Status', '') IS NULL THEN t."Status" IN (4, 5, 6) ELSE t."Status" = ANY (string_to_array($1->>'Status', ',')::integer[]) END)
+            AND ($1->>'OrderNumber' IS NULL OR strpos(lower(concat_ws(' ', t."Po_No", t."Pr_No")), lower($1->>'OrderNumber')) > 0)
+            AND ($1->>'SupplierName' IS NULL OR strpos(lower(coalesce(t."Supplier_Name", '')), lower($1->>'SupplierName')) > 0)
+            AND ($1->>'ProductName' IS NULL OR strpos(lower(coalesce(t.products, '')), lower($1->>'ProductName')) > 0)
+            AND ($1->>'DepartmentName' IS NULL OR strpos(lower(coalesce(t."Department_name", '')), lower($1->>'DepartmentName')) > 0)
+            AND ($1->>'CompanyName' IS NULL OR strpos(lower(coalesce(t."Company_Name", '')), lower($1->>'CompanyName')) > 0)
+            AND ($1->>'OrderDateFrom' IS NULL OR t.order_day >= ($1->>'OrderDateFrom')::date)
+            AND ($1->>'OrderDateTo' IS NULL OR t.order_day < ($1->>'OrderDateTo')::date + 1)
+            AND ($1->>'DueDateFrom' IS NULL OR t."Delivery_Date" >= ($1->>'DueDateFrom')::date)
+            AND ($1->>'DueDateTo' IS NULL OR t."Delivery_Date" < ($1->>'DueDateTo')::date + 1)
+            AND ($1->>'DeliveryLocation' IS NULL OR strpos(lower(concat_ws(' ', t."DeliveryLocation", t."Delivery_Name")), lower($1->>'DeliveryLocation')) > 0)
+            AND ($1->>'Person' IS NULL OR strpos(lower(t."RequestedBy"), lower($1->>'Person')) > 0)
+            AND ($1->>'RequestedBy' IS NULL OR strpos(lower(t."RequestedBy"), lower($1->>'RequestedBy')) > 0)
+            AND ($1->>'AuthorizedBy' IS NULL OR strpos(lower(t."AuthorizedBy"), lower($1->>'AuthorizedBy')) > 0)
+            AND ($1->>'BudgetDateFrom' IS NULL OR t.budget_day >= ($1->>'BudgetDateFrom')::date)
+            AND ($1->>'BudgetDateTo' IS NULL OR t.budget_day < ($1->>'BudgetDateTo')::date + 1)
+            AND ($1->>'ConfirmedDeliveryDateFrom' IS NULL OR t."ConfirmedDeliveryDate" >= ($1->>'ConfirmedDeliveryDateFrom')::date)
+            AND ($1->>'ConfirmedDeliveryDateTo' IS NULL OR t."ConfirmedDeliveryDate" < ($1->>'ConfirmedDeliveryDateTo')::date + 1)$q$
+$f$;
+
+CREATE FUNCTION "qvGoodsInwards_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "OrderNumber" varchar DEFAULT NULL, "SupplierName" varchar DEFAULT NULL,
+    "ProductName" varchar DEFAULT NULL, "DepartmentName" varchar DEFAULT NULL, "CompanyName" varchar DEFAULT NULL, "OrderDateFrom" timestamp DEFAULT NULL,
+    "OrderDateTo" timestamp DEFAULT NULL, "DueDateFrom" timestamp DEFAULT NULL, "DueDateTo" timestamp DEFAULT NULL, "Status" varchar DEFAULT NULL,
+    "DeliveryLocation" varchar DEFAULT NULL, "Person" varchar DEFAULT NULL, "RequestedBy" varchar DEFAULT NULL, "AuthorizedBy" varchar DEFAULT NULL,
+    "BudgetDateFrom" timestamp DEFAULT NULL, "BudgetDateTo" timestamp DEFAULT NULL, "IncludeArchived" varchar DEFAULT NULL,
+    "ConfirmedDeliveryDateFrom" timestamp DEFAULT NULL, "ConfirmedDeliveryDateTo" timestamp DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvGoodsInwards_Select"(false),
+        jsonb_build_object('OrderNumber', "OrderNumber", 'SupplierName', "SupplierName", 'ProductName', "ProductName", 'DepartmentName', "DepartmentName",
+            'CompanyName', "CompanyName", 'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo", 'DueDateFrom', "DueDateFrom", 'DueDateTo', "DueDateTo",
+            'Status', "Status", 'DeliveryLocation', "DeliveryLocation", 'Person', "Person", 'RequestedBy', "RequestedBy", 'AuthorizedBy', "AuthorizedBy",
+            'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo", 'IncludeArchived', "IncludeArchived",
+            'ConfirmedDeliveryDateFrom', "ConfirmedDeliveryDateFrom", 'ConfirmedDeliveryDateTo', "ConfirmedDeliveryDateTo"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Po_No"', "ThenBy" => '"Purchase_Request_Order_ID"')
+$$;
+
+CREATE FUNCTION "qvGoodsInwardsWithItems_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "OrderNumber" varchar DEFAULT NULL, "SupplierName" varchar DEFAULT NULL,
+    "ProductName" varchar DEFAULT NULL, "DepartmentName" varchar DEFAULT NULL, "CompanyName" varchar DEFAULT NULL, "OrderDateFrom" timestamp DEFAULT NULL,
+    "OrderDateTo" timestamp DEFAULT NULL, "DueDateFrom" timestamp DEFAULT NULL, "DueDateTo" timestamp DEFAULT NULL, "Status" varchar DEFAULT NULL,
+    "DeliveryLocation" varchar DEFAULT NULL, "Person" varchar DEFAULT NULL, "RequestedBy" varchar DEFAULT NULL, "AuthorizedBy" varchar DEFAULT NULL,
+    "BudgetDateFrom" timestamp DEFAULT NULL, "BudgetDateTo" timestamp DEFAULT NULL, "IncludeArchived" varchar DEFAULT NULL,
+    "ConfirmedDeliveryDateFrom" timestamp DEFAULT NULL, "ConfirmedDeliveryDateTo" timestamp DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvGoodsInwards_Select"(true),
+        jsonb_build_object('OrderNumber', "OrderNumber", 'SupplierName', "SupplierName", 'ProductName', "ProductName", 'DepartmentName', "DepartmentName",
+            'CompanyName', "CompanyName", 'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo", 'DueDateFrom', "DueDateFrom", 'DueDateTo', "DueDateTo",
+            'Status', "Status", 'DeliveryLocation', "DeliveryLocation", 'Person', "Person", 'RequestedBy', "RequestedBy", 'AuthorizedBy', "AuthorizedBy",
+            'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo", 'IncludeArchived', "IncludeArchived",
+            'ConfirmedDeliveryDateFrom', "ConfirmedDeliveryDateFrom", 'ConfirmedDeliveryDateTo', "ConfirmedDeliveryDateTo"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Po_No"', "ThenBy" => '"Purchase_Request_Order_ID", line_id')
+$$;
+
+-- qvGoodsReceivedNotInvoiced and qvGoodsReceivedNotInvoicedWithItems (QvGoodsReceivedNotInvoiced*Collection): the
+-- approved orders (Unsent to ClosedIncomplete; invoicing not marked complete; deleted ones only when
+-- IncludeArchived is true) whose received goods are worth more than what is invoiced against them, one row an
+-- order or one a line that has such goods. A line's worth is quantity x price less its discount %; invoiced is
+-- the lines of invoices (not deleted) against it; amounts rounded to NumberOfDecimals. OrderTotal, Invoiced,
+-- Uninvoiced (total less invoiced) and ReceivedUninvoiced are the order's, OrdersTotal, InvoicedTotal,
+-- UninvoicedTotal and TotalReceviedUninvoiced the sums over all rows found. Each filter that is given
+-- narrows: the order's (or requisition's) and an invoice's number as parts of the text; the order date
+-- (authorised, else requested) from OrderDateFrom and from OrdersInvoicableFrom, to OrderDateTo; the currency
+-- and terms (0: any); the supplier, department and a line's charge-to name as parts; the company (its id);
+-- the delivery and budget (budgeting, else authorised, else requested) dates, both days taken. Attributes
+-- narrows nothing here (as in qvInvoice). By order number unless another order is asked.
+CREATE FUNCTION "qvGoodsReceivedNotInvoiced_Select"("WithItems" boolean) RETURNS text LANGUAGE sql IMMUTABLE AS $f$
+    SELECT $q$WITH lines AS (SELECT i.*, round(i."Quantity" * i."Price" * (1 - i."Discount" / 100), n.d) AS worth,
+            round(i."QuantityReceived" * i."Price" * (1 - i."Discount" / 100), n.d) AS received,
+            coalesce((SELECT sum(ii."Quantity") FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId" AND NOT v."IsDeleted"
+                WHERE ii."PurchaseRequestOrderItemId" = i."Id"), 0) AS invoiced_qty,
+            coalesce((SELECT round(sum(ii."Quantity" * ii."Price" * (1 - ii."Discount" / 100)), n.d) FROM "InvoiceItem" ii
+                JOIN "Invoice" v ON v."Id" = ii."InvoiceId" AND NOT v."IsDeleted" WHERE ii."PurchaseRequestOrderItemId" = i."Id"), 0) AS invoiced
+        FROM "PurchaseRequestOrderItem" i, (SELECT coalesce(($1->>'NumberOfDecimals')::integer, 2) AS d) n),
+    orders AS (SELECT o.*, coalesce(dp."Name", o."Department_Name") AS dept_name, dp."Code" AS dept_code, coalesce(s."Name", o."Supplier_Name") AS supplier_name,
+            cu."ThreeLetterCode", cu."Name" AS "CurrencyName", coalesce(cu."Symbol", o."Currency_Symbol") AS symbol,
+            coalesce(o."Authorized_Date", o."Requested_Date") AS order_day, coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date") AS budget_day,
+            (SELECT sum(l.worth) FROM lines l WHERE l."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS total,
+            (SELECT sum(l.invoiced) FROM lines l WHERE l."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS invoiced,
+            (SELECT sum(l.received - l.invoiced) FROM lines l WHERE l."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS received_uninvoiced,
+            (SELECT string_agg(DISTINCT ct."Name", ', ') FROM lines l JOIN "ChargeTo" ct ON ct."Id" = l."ChargeToId"
+                WHERE l."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID") AS charge_names
+        FROM "Purchase_Request_Order" o
+        LEFT JOIN "Department" dp ON dp."Id" = o."Department_ID" LEFT JOIN "Supplier" s ON s."Id" = o."Supplier_ID"
+        LEFT JOIN "Currency" cu ON cu."Id" = o."OrderCurrencyId"
+        WHERE o."Status" IN (4, 5, 6, 7, 8) AND NOT o."IsInvoicingManuallyCompleted"
+            AND (lower(coalesce($1->>'IncludeArchived', '')) IN ('true', '1') OR NOT o."IsDeleted")
+            AND ($1->>'OrderNumber' IS NULL OR strpos(lower(concat_ws(' ', o."PO_No", o."PR_No")), lower($1->>'OrderNumber')) > 0)
+            AND ($1->>'InvoiceNumber' IS NULL OR EXISTS (SELECT FROM "InvoiceItem" ii JOIN "Invoice" v ON v."Id" = ii."InvoiceId" AND NOT v."IsDeleted"
+                JOIN "PurchaseRequestOrderItem" i ON i."Id" = ii."PurchaseRequestOrderItemId"
+                WHERE i."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND strpos(lower(v."Number"), lower($1->>'InvoiceNumber')) > 0))
+            AND ($1->>'OrderDateFrom' IS NULL OR coalesce(o."Authorized_Date", o."Requested_Date") >= ($1->>'OrderDateFrom')::date)
+            AND ($1->>'OrdersInvoicableFrom' IS NULL OR coalesce(o."Authorized_Date", o."Requested_Date") >= ($1->>'OrdersInvoicableFrom')::date)
+            AND ($1->>'OrderDateTo' IS NULL OR coalesce(o."Authorized_Date", o."Requested_Date") < ($1->>'OrderDateTo')::date + 1)
+            AND (coalesce(($1->>'CurrencyId')::integer, 0) = 0 OR o."OrderCurrencyId" = ($1->>'CurrencyId')::integer)
+            AND (coalesce(($1->>'TermId')::integer, 0) = 0 OR o."TermId" = ($1->>'TermId')::integer)
+            AND ($1->>'SupplierName' IS NULL OR strpos(lower(coalesce(s."Name", o."Supplier_Name", '')), lower($1->>'SupplierName')) > 0)
+            AND ($1->>'DepartmentName' IS NULL OR strpos(lower(coalesce(dp."Name", o."Department_Name", '')), lower($1->>'DepartmentName')) > 0)
+            AND (nullif($1->>'CompanyId', '') IS NULL OR o."Company_ID" = ($1->>'CompanyId')::integer)
+            AND ($1->>'DeliveryDateFrom' IS NULL OR o."Delivery_Date" >= ($1->>'DeliveryDateFrom')::date)
+            AND ($1->>'DeliveryDateTo' IS NULL OR o."Delivery_Date" < ($1->>'DeliveryDateTo')::date + 1)
+            AND ($1->>'BudgetDateFrom' IS NULL OR coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date") >= ($1->>'BudgetDateFrom')::date)
+            AND ($1->>'BudgetDateTo' IS NULL OR coalesce(o."BudgetingDate", o."Authorized_Date", o."Requested_Date") < ($1->>'BudgetDateTo')::date + 1)),
+    found AS (SELECT o."Purchase_Request_Order_ID", o."PO_No", o.supplier_name AS "Supplier_Name", o.total AS "OrderTotal", o."Authorized_Date",
+            o.dept_name AS "Department_Name", o.dept_code, o.charge_names AS "Charge_Name", o.invoiced AS "Invoiced", o.total - o.invoiced AS "Uninvoiced",
+            o."ThreeLetterCode", o."CurrencyName", o.symbol AS "Currency_Symbol", o."Currency_Conv_Rate", o."Comments", o."SupplierComments",
+            o.received_uninvoiced AS "ReceivedUninvoiced", o."Delivery_Date", o."IsDeleted" AS "IsDelete", to_char(o.budget_day, 'YYYY-MM') AS "BudgetMonth",
+            concat_ws(' ', o."Requested_First_Name", o."Requested_Last_Name") AS "PORequester" $q$ ||
+        CASE WHEN "WithItems" THEN $q$, l."Id" AS line_id, l."Price" AS "ItemPrice", l."Quantity" AS "Item_Qty", l.worth AS "Item_Total", ct."Name" AS "Item_ChargeToName",
+            l."Description" AS "ItemDescription", l."QuantityReceived" AS "ItemReceived", l.received - l.invoiced AS "IRNI", l.invoiced_qty AS "ItemInvoiced",
+            l."Quantity" - l.invoiced_qty AS "ItemUninvoiced", l."Quantity" - l."QuantityReceived" AS "ItemRemaining",
+            coalesce(u."Name", l."UnitOfMeasure") AS "ItemUnitOfMeasure", gl."Code" AS "GLCode"
+        FROM orders o JOIN lines l ON l."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND l.received > l.invoiced
+        LEFT JOIN "ChargeTo" ct ON ct."Id" = l."ChargeToId" LEFT JOIN "UnitOfMeasure" u ON u."Id" = l."UnitOfMeasureId"
+        LEFT JOIN "Item" it ON it."Item_ID" = l."ItemId" LEFT JOIN "GeneralLedger" gl ON gl."Id" = it."GeneralLedgerId"
+        WHERE ($1->>'ChargeToName' IS NULL OR strpos(lower(coalesce(ct."Name", '')), lower($1->>'ChargeToName')) > 0)$q$
+        ELSE $q$ FROM orders o WHERE o.received_uninvoiced > 0 AND ($1->>'ChargeToName' IS NULL OR EXISTS (SELECT FROM lines l JOIN "ChargeTo" ct ON ct."Id" = l."ChargeToId"
+            WHERE l."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID" AND strpos(lower(ct."Name"), lower($1->>'ChargeToName')) > 0))$q$ END || $q$)
+    SELECT f.*, f.dept_code AS "DepartmentCode", f.dept_code AS "Department_Code", sum(f."OrderTotal") OVER () AS "OrdersTotal",
+        sum(f."Invoiced") OVER () AS "InvoicedTotal", sum(f."Uninvoiced") OVER () AS "UninvoicedTotal",
+        sum(f."ReceivedUninvoiced") OVER () AS "TotalReceviedUninvoiced" FROM found f$q$
+$f$;
+
+CREATE FUNCTION "qvGoodsReceivedNotInvoiced_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "InvoiceNumber" varchar DEFAULT NULL, "OrderNumber" varchar DEFAULT NULL,
+    "OrderDateFrom" timestamp DEFAULT NULL, "OrderDateTo" timestamp DEFAULT NULL, "OrdersInvoicableFrom" timestamp DEFAULT NULL,
+    "CurrencyId" integer DEFAULT NULL, "SupplierName" varchar DEFAULT NULL, "DepartmentName" varchar DEFAULT NULL, "ChargeToName" varchar DEFAULT NULL,
+    "CompanyId" varchar DEFAULT NULL, "TermId" integer DEFAULT NULL, "NumberOfDecimals" integer DEFAULT NULL, "DeliveryDateFrom" timestamp DEFAULT NULL,
+    "DeliveryDateTo" timestamp DEFAULT NULL, "IncludeArchived" varchar DEFAULT NULL, "BudgetDateFrom" timestamp DEFAULT NULL,
+    "BudgetDateTo" timestamp DEFAULT NULL, "Attributes" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvGoodsReceivedNotInvoiced_Select"(false),
+        jsonb_build_object('InvoiceNumber', "InvoiceNumber", 'OrderNumber', "OrderNumber", 'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo",
+            'OrdersInvoicableFrom', "OrdersInvoicableFrom", 'CurrencyId', "CurrencyId", 'SupplierName', "SupplierName", 'DepartmentName', "DepartmentName",
+            'ChargeToName', "ChargeToName", 'CompanyId', "CompanyId", 'TermId', "TermId", 'NumberOfDecimals', "NumberOfDecimals",
+            'DeliveryDateFrom', "DeliveryDateFrom", 'DeliveryDateTo', "DeliveryDateTo", 'IncludeArchived', "IncludeArchived",
+            'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"PO_No"', "ThenBy" => '"Purchase_Request_Order_ID"')
+$$;
+
+CREATE FUNCTION "qvGoodsReceivedNotInvoicedWithItems_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, "InvoiceNumber" varchar DEFAULT NULL, "OrderNumber" varchar DEFAULT NULL,
+    "OrderDateFrom" timestamp DEFAULT NULL, "OrderDateTo" timestamp DEFAULT NULL, "OrdersInvoicableFrom" timestamp DEFAULT NULL,
+    "CurrencyId" integer DEFAULT NULL, "SupplierName" varchar DEFAULT NULL, "DepartmentName" varchar DEFAULT NULL, "ChargeToName" varchar DEFAULT NULL,
+    "CompanyId" varchar DEFAULT NULL, "TermId" integer DEFAULT NULL, "NumberOfDecimals" integer DEFAULT NULL, "DeliveryDateFrom" timestamp DEFAULT NULL,
+    "DeliveryDateTo" timestamp DEFAULT NULL, "IncludeArchived" varchar DEFAULT NULL, "BudgetDateFrom" timestamp DEFAULT NULL,
+    "BudgetDateTo" timestamp DEFAULT NULL, "Attributes" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvGoodsReceivedNotInvoiced_Select"(true),
+        jsonb_build_object('InvoiceNumber', "InvoiceNumber", 'OrderNumber', "OrderNumber", 'OrderDateFrom', "OrderDateFrom", 'OrderDateTo', "OrderDateTo",
+            'OrdersInvoicableFrom', "OrdersInvoicableFrom", 'CurrencyId', "CurrencyId", 'SupplierName', "SupplierName", 'DepartmentName', "DepartmentName",
+            'ChargeToName', "ChargeToName", 'CompanyId', "CompanyId", 'TermId', "TermId", 'NumberOfDecimals', "NumberOfDecimals",
+            'DeliveryDateFrom', "DeliveryDateFrom", 'DeliveryDateTo', "DeliveryDateTo", 'IncludeArchived', "IncludeArchived",
+            'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"PO_No"', "ThenBy" => '"Purchase_Request_Order_ID", line_id')
+$$;
+
 -- PurchaseRequestOrderCollection: every order (All); those not deleted of the current revisions,
 -- neither pending nor replaced by an edit (AllValid); the copies of an order (Duplicates).
 CREATE FUNCTION "Purchase_Request_Order_GetAll"("PageNumber" integer, "RowsPerPage" integer,
