@@ -145,3 +145,38 @@ LANGUAGE sql AS $$
         jsonb_build_object('RuleId', "RuleId", 'ApplicationId', "ApplicationId", 'ApprovalRuleObjectId', "ApprovalRuleObjectId"),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"RuleID"')
 $$;
+
+-- The rules a search finds (BySearchParameters), by name; each value given narrows them: the
+-- threshold, the progress (StatusOfRule: NotFinished 1, Current 2, Archived 3; All 4 or none keeps
+-- every one), the department, the application and object, the name as part of the text, an approver
+-- of one of their steps (ApproverId), and SearchString in the name, department or company code;
+-- archived or deleted rules only with IncludeArchived (or when Archived is asked). Now and Offset
+-- narrow nothing here.
+CREATE FUNCTION "ApprovalRule_GetBySearchParameters"("Threshold" numeric, "ProgressStatus" integer, "DepartmentId" integer,
+    "IncludeArchived" boolean, "ApplicationId" integer, "ApprovalRuleObjectId" integer, "Name" varchar, "ApproverId" integer,
+    "Now" timestamp, "Offset" integer, "SearchString" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ApprovalRule_Select"() || ' WHERE (($1->>''Threshold'')::numeric IS NULL OR r."Threshold" = ($1->>''Threshold'')::numeric)
+            AND (coalesce(($1->>''ProgressStatus'')::integer, 4) = 4 OR r."Status" = ($1->>''ProgressStatus'')::integer)
+            AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR ($1->>''ProgressStatus'')::integer = 3 OR NOT r."IsDelete" AND r."Status" <> 3)
+            AND (coalesce(($1->>''DepartmentId'')::integer, 0) = 0 OR r."DepartmentId" = ($1->>''DepartmentId'')::integer)
+            AND (($1->>''ApplicationId'')::integer IS NULL OR r."ApplicationId" = ($1->>''ApplicationId'')::integer)
+            AND (($1->>''ApprovalRuleObjectId'')::integer IS NULL OR r."ObjectId" = ($1->>''ApprovalRuleObjectId'')::integer)
+            AND (($1->>''Name'') IS NULL OR r."Name" ILIKE ''%'' || ($1->>''Name'') || ''%'')
+            AND (coalesce(($1->>''ApproverId'')::integer, 0) = 0 OR EXISTS (SELECT FROM "ApprovalRuleStep" s JOIN "ApprovalRuleStepUser" su ON su."ApprovalRuleStepId" = s."Id"
+                WHERE s."RuleId" = r."RuleID" AND su."UserId" = ($1->>''ApproverId'')::integer))
+            AND (($1->>''SearchString'') IS NULL OR concat_ws('' '', r."Name", d."Name", d."Code", co."Code") ILIKE ''%'' || ($1->>''SearchString'') || ''%'')',
+        jsonb_build_object('Threshold', "Threshold", 'ProgressStatus', "ProgressStatus", 'DepartmentId', "DepartmentId", 'IncludeArchived', "IncludeArchived",
+            'ApplicationId', "ApplicationId", 'ApprovalRuleObjectId', "ApprovalRuleObjectId", 'Name', "Name", 'ApproverId', "ApproverId",
+            'SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW("Name", "RuleID")')
+$$;
+
+-- The revisions of a rule waiting to become current (PromoteToCurrent): those made from it
+-- (EditParentRuleID) that are not finished (Status 1) and not deleted.
+CREATE FUNCTION "ApprovalRule_GetPromoteToCurrent"("RuleId" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ApprovalRule_Select"() || ' WHERE r."EditParentRuleID" = ($1->>''RuleId'')::integer AND r."Status" = 1 AND NOT r."IsDelete"',
+        jsonb_build_object('RuleId', "RuleId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"RuleID"')
+$$;

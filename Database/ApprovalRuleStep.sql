@@ -56,3 +56,18 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"("ApprovalRuleStep_Select"() || ' WHERE s."RuleId" = ($1->>''RuleID'')::integer',
         jsonb_build_object('RuleID', "RuleID"), "DefaultOrder" => 'ROW("StepNumber", "Id")')
 $$;
+
+-- Every step (All), and those in use (AllValid: not switched off, not deleted, of a rule not deleted).
+CREATE FUNCTION "ApprovalRuleStep_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ApprovalRuleStep_Select"(), jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => 'ROW("RuleId", "StepNumber", "Id")')
+$$;
+
+CREATE FUNCTION "ApprovalRuleStep_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ApprovalRuleStep_Select"() || ' WHERE s."IsActive" IS NOT FALSE AND s."IsDeleted" IS NOT TRUE AND NOT coalesce(r."IsDelete", false)',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW("RuleId", "StepNumber", "Id")')
+$$;

@@ -47,3 +47,19 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"("ApprovalRuleStepUser_Select"() || ' WHERE su."ApprovalRuleStepId" = ($1->>''ApprovalRuleStepId'')::integer',
         jsonb_build_object('ApprovalRuleStepId', "ApprovalRuleStepId"))
 $$;
+
+-- Every approver of every step (All), and those of steps in use whose user is active and not
+-- deleted (AllValid).
+CREATE FUNCTION "ApprovalRuleStepUser_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ApprovalRuleStepUser_Select"(), jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "ApprovalRuleStepUser_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ApprovalRuleStepUser_Select"() || ' WHERE u."User_IsActive" AND NOT u."IsDeleted"
+            AND EXISTS (SELECT FROM "ApprovalRuleStep" s WHERE s."Id" = su."ApprovalRuleStepId" AND s."IsActive" IS NOT FALSE AND s."IsDeleted" IS NOT TRUE)',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

@@ -1843,3 +1843,43 @@ LANGUAGE sql AS $$
                 'RequestedOnDateTo', "RequestedOnDateTo", 'SupplierDefaultCode', "SupplierDefaultCode", 'MasterCategoryId', "MasterCategoryId"),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'ROW(-"PurchaseRequestOrderId", "ItemPosition", "ItemId")')
 $$;
+
+-- qvPurchaseRequestOrder (QvPurchaseRequestOrder), BySearchParameters: the current orders the user may
+-- see (not deleted), newest first, narrowed as qvPurchaseRequestOrderWithItems narrows their lines: an
+-- order's row (qvOrder_Select) with its revision, whether the supplier saw it, its tax, the approved
+-- invoices and its total in the base currency, its budgeting (else authorised) month, yyyy-mm, and its
+-- base currency. Attributes, ArchivedStatus and TableDateFormat narrow nothing here and the ExpAtt
+-- columns (custom attributes) are not given.
+CREATE FUNCTION "qvPurchaseRequestOrder_GetBySearchParameters"("UserId" integer, "OrderNumber" varchar, "RequisitionNumber" varchar,
+    "PersonName" varchar, "ProductName" varchar, "ProductCode" varchar, "ChargeToName" varchar, "SupplierName" varchar, "DepartmentName" varchar,
+    "DeliveryLocationName" varchar, "CompanyName" varchar, "OrderDateFrom" timestamp, "OrderDateTo" timestamp, "OrderTotalFrom" numeric,
+    "OrderTotalTo" numeric, "Status" integer, "InternalComments" varchar, "SupplierComments" varchar, "FSRC" integer,
+    "AllApproversInclude" boolean, "Recipient" varchar, "RequestedBy" integer, "AuthorizedBy" integer, "CategoryId" integer,
+    "DeliveryDateFrom" timestamp, "DeliveryDateTo" timestamp, "ParentDepartmentId" integer, "DocumentName" varchar,
+    "DocumentAttached" boolean, "Attributes" varchar, "ArchivedStatus" integer, "BudgetDateFrom" timestamp, "BudgetDateTo" timestamp,
+    "RequestedOnDateFrom" timestamp, "RequestedOnDateTo" timestamp, "SupplierDefaultCode" varchar, "MasterCategoryId" integer,
+    "TableDateFormat" varchar, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvOrder_Select"(', o."EditRevisionNumber", o."Seen", o."OrderTax", o."IsDeleted" AS "IsDelete",
+            round(inv.approved / CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Currency_Conv_Rate" ELSE 1 END, 2) AS "TotalInvoicedApprovedBaseCurrency",
+            round(o."Order_total" / CASE WHEN o."Currency_Conv_Rate" <> 0 THEN o."Currency_Conv_Rate" ELSE 1 END, 2) AS "Order_total_base_currency",
+            to_char(coalesce(o."BudgetingDate", o."Authorized_Date"), ''YYYY-MM'') AS "BudgetMonth", o."Base_Currency", o."Base_Currency_Symbol"', '')
+            || ' WHERE NOT o."IsDeleted" AND coalesce(o."EditStatus", 1) NOT IN (2, 3, 4)
+            AND ' || "Purchase_Request_Order_Visible"() || ' AND ' || "Purchase_Request_Order_Filter"() || '
+            AND (($1->>''MasterCategoryId'')::integer IS NULL OR EXISTS (SELECT FROM "PurchaseRequestOrderItem" mi JOIN "ItemCategory" mic ON mic."ItemId" = mi."ItemId"
+                JOIN "Category" mcat ON mcat."Id" = mic."CategoryId" WHERE mi."PurchaseRequestOrderId" = o."Purchase_Request_Order_ID"
+                AND ($1->>''MasterCategoryId'')::integer IN (mcat."Id", mcat."ParentId")))
+            AND (($1->>''SupplierDefaultCode'') IS NULL OR s."Code" ILIKE ''%'' || ($1->>''SupplierDefaultCode'') || ''%'')
+            AND (($1->>''DocumentName'') IS NULL AND ($1->>''DocumentAttached'') IS NULL
+                OR EXISTS (SELECT FROM shared."Document" doc WHERE doc."Object" = 23 AND doc."ObjectId" = o."Purchase_Request_Order_ID" AND NOT doc."IsArchived"
+                    AND (($1->>''DocumentName'') IS NULL OR doc."Name" ILIKE ''%'' || ($1->>''DocumentName'') || ''%'')) = coalesce(($1->>''DocumentAttached'')::boolean, true))',
+        "qvOrder_Args"("UserId", "OrderNumber", "RequisitionNumber", "PersonName", "ProductName", "ProductCode", "ChargeToName", "SupplierName",
+            "DepartmentName", "DeliveryLocationName", "CompanyName", "OrderDateFrom", "OrderDateTo", "OrderTotalFrom", "OrderTotalTo", "Status",
+            "InternalComments", "SupplierComments", "FSRC", "AllApproversInclude", "Recipient", "RequestedBy"::text, "AuthorizedBy"::text)
+            || jsonb_build_object('CategoryId', "CategoryId", 'DeliveryDateFrom', "DeliveryDateFrom", 'DeliveryDateTo', "DeliveryDateTo",
+                'ParentDepartmentId', "ParentDepartmentId", 'DocumentName', "DocumentName", 'DocumentAttached', "DocumentAttached",
+                'BudgetDateFrom', "BudgetDateFrom", 'BudgetDateTo', "BudgetDateTo", 'RequestedOnDateFrom', "RequestedOnDateFrom",
+                'RequestedOnDateTo', "RequestedOnDateTo", 'SupplierDefaultCode', "SupplierDefaultCode", 'MasterCategoryId', "MasterCategoryId"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '-"Purchase_Request_Order_ID"')
+$$;
