@@ -66,3 +66,33 @@ BEGIN
         jsonb_build_object('ParentLocationSectionId', "ParentLocationSectionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- Every row.
+CREATE FUNCTION stockroom."LocationSection_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."LocationSection_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The sections of a storage location that hold an item, not archived.
+CREATE FUNCTION stockroom."LocationSection_GetByLocationAndItem"("LocationId" integer, "ItemId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."LocationSection_Select"() || ' WHERE t."LocationId" = ($1->>''LocationId'')::integer AND NOT t."IsDeleted" AND EXISTS (SELECT 1 FROM stockroom."StockItemDistribution" d JOIN stockroom."StockItem" si ON si."Id" = d."StockItemId" WHERE d."LocationSectionId" = t."Id" AND si."ItemId" = ($1->>''ItemId'')::integer)',
+        jsonb_build_object('LocationId', "LocationId", 'ItemId', "ItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The sections of a storage location that hold stock, not archived, whose name holds the search string when one is given.
+CREATE FUNCTION stockroom."LocationSection_GetByLocationAndFilled"("LocationId" integer, "SearchString" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."LocationSection_Select"() || ' WHERE t."LocationId" = ($1->>''LocationId'')::integer AND NOT t."IsDeleted" AND EXISTS (SELECT 1 FROM stockroom."StockItemDistribution" d WHERE d."LocationSectionId" = t."Id" AND d."Quantity" > 0) AND ($1->>''SearchString'' IS NULL OR t."Name" ILIKE ''%'' || ($1->>''SearchString'') || ''%'')',
+        jsonb_build_object('LocationId', "LocationId", 'SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -101,3 +101,23 @@ BEGIN
         jsonb_build_object('ShippedWith', "ShippedWith", 'ShipmentDateFrom', "ShipmentDateFrom", 'ShipmentDateTo', "ShipmentDateTo"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- The shipments (revisions) of a shipment number.
+CREATE FUNCTION stockroom."Shipment_GetByShipmentNumber"("ShipmentNumber" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."Shipment" t' || ' WHERE t."ShipmentNumber" = ($1->>''ShipmentNumber'')',
+        jsonb_build_object('ShipmentNumber', "ShipmentNumber"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The shipments of a requisition; each given revision, number (part of it), date range, user who made the revision (EditByUserId) and status narrows; the signed-in user is not used, as in Shipment_GetByStockRequisition.
+CREATE FUNCTION stockroom."Shipment_GetByOrderSearchParameters"("StockRequisitionId" integer, "UserId" integer, "Revision" integer, "ShipmentNumber" varchar, "ShipmentDateFrom" timestamp, "ShipmentDateTo" timestamp, "UserCreatedBy" integer, "ShipmentStatus" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."Shipment" t' || ' WHERE t."StockRequisitionId" = ($1->>''StockRequisitionId'')::integer AND (($1->>''Revision'')::integer IS NULL OR t."EditRevisionNumber" = ($1->>''Revision'')::integer) AND ($1->>''ShipmentNumber'' IS NULL OR t."ShipmentNumber" ILIKE ''%'' || ($1->>''ShipmentNumber'') || ''%'') AND (($1->>''ShipmentDateFrom'')::timestamp IS NULL OR t."ShipmentDate" >= ($1->>''ShipmentDateFrom'')::timestamp) AND (($1->>''ShipmentDateTo'')::timestamp IS NULL OR t."ShipmentDate" <= ($1->>''ShipmentDateTo'')::timestamp) AND (($1->>''UserCreatedBy'')::integer IS NULL OR t."EditByUserId" = ($1->>''UserCreatedBy'')::integer) AND (($1->>''ShipmentStatus'')::integer IS NULL OR t."ShipmentStatus" = ($1->>''ShipmentStatus'')::integer)',
+        jsonb_build_object('StockRequisitionId', "StockRequisitionId", 'UserId', "UserId", 'Revision', "Revision", 'ShipmentNumber', "ShipmentNumber", 'ShipmentDateFrom', "ShipmentDateFrom", 'ShipmentDateTo', "ShipmentDateTo", 'UserCreatedBy', "UserCreatedBy", 'ShipmentStatus', "ShipmentStatus"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -55,3 +55,43 @@ BEGIN
         jsonb_build_object('ShipmentItemDistributionId', "ShipmentItemDistributionId", 'IsShipped', "IsShipped"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- Every row.
+CREATE FUNCTION stockroom."ShipmentItemDistributionDetail_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."ShipmentItemDistributionDetail_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The instances in a shipment's lines, shipped or not as asked (a null flag takes both).
+CREATE FUNCTION stockroom."ShipmentItemDistributionDetail_GetByShipment"("ShipmentId" integer, "IsShipped" boolean, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."ShipmentItemDistributionDetail_Select"() || ' WHERE t."ShipmentItemDistributionId" IN (SELECT d."Id" FROM stockroom."ShipmentItemDistribution" d WHERE d."ShipmentId" = ($1->>''ShipmentId'')::integer) AND (($1->>''IsShipped'')::boolean IS NULL OR t."IsShipped" = ($1->>''IsShipped'')::boolean)',
+        jsonb_build_object('ShipmentId', "ShipmentId", 'IsShipped', "IsShipped"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The shipment details that carry an instance.
+CREATE FUNCTION stockroom."ShipmentItemDistributionDetail_GetByStockItemInstanceInfo"("StockItemInstanceInfoId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."ShipmentItemDistributionDetail_Select"() || ' WHERE t."StockItemInstanceInfoId" = ($1->>''StockItemInstanceInfoId'')::integer',
+        jsonb_build_object('StockItemInstanceInfoId', "StockItemInstanceInfoId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The instances in every shipment of a requisition.
+CREATE FUNCTION stockroom."ShipmentItemDistributionDetail_GetAllByStockRequisition"("StockRequisitionId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."ShipmentItemDistributionDetail_Select"() || ' WHERE t."ShipmentItemDistributionId" IN (SELECT d."Id" FROM stockroom."ShipmentItemDistribution" d JOIN stockroom."Shipment" s ON s."Id" = d."ShipmentId" WHERE s."StockRequisitionId" = ($1->>''StockRequisitionId'')::integer)',
+        jsonb_build_object('StockRequisitionId', "StockRequisitionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -44,3 +44,23 @@ BEGIN
         jsonb_build_object('ShipmentReceivingId', "ShipmentReceivingId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- Every row.
+CREATE FUNCTION stockroom."ShipmentReceivingDistribution_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."ShipmentReceivingDistribution" t',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The distributions of a receiving that receive a requisition line's shipped lines.
+CREATE FUNCTION stockroom."ShipmentReceivingDistribution_GetByShipmentReceivingAndStockRequisitionItem"("ShipmentReceivingId" integer, "StockRequisitionItemId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."ShipmentReceivingDistribution" t' || ' WHERE t."ShipmentReceivingId" = ($1->>''ShipmentReceivingId'')::integer AND t."ShipmentItemDistributionId" IN (SELECT d."Id" FROM stockroom."ShipmentItemDistribution" d WHERE d."StockRequisitionItemId" = ($1->>''StockRequisitionItemId'')::integer)',
+        jsonb_build_object('ShipmentReceivingId', "ShipmentReceivingId", 'StockRequisitionItemId', "StockRequisitionItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

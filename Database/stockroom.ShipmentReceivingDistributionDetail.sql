@@ -39,3 +39,23 @@ BEGIN
         jsonb_build_object('ShipmentReceivingDistributionId', "ShipmentReceivingDistributionId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- Every row.
+CREATE FUNCTION stockroom."ShipmentReceivingDistributionDetail_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."ShipmentReceivingDistributionDetail" t',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The received instances of a receiving's distributions.
+CREATE FUNCTION stockroom."ShipmentReceivingDistributionDetail_GetByShipmentReceiving"("ShipmentReceivingId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."ShipmentReceivingDistributionDetail" t' || ' WHERE t."ShipmentReceivingDistributionId" IN (SELECT r."Id" FROM stockroom."ShipmentReceivingDistribution" r WHERE r."ShipmentReceivingId" = ($1->>''ShipmentReceivingId'')::integer)',
+        jsonb_build_object('ShipmentReceivingId', "ShipmentReceivingId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

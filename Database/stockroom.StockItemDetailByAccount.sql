@@ -104,3 +104,43 @@ BEGIN
         "PageNumber", "RowsPerPage", coalesce("OrderBy", 'ItemName'), "OrderDirection") p;
 END
 $$;
+
+-- The location stock summaries the user may view that raise an alert (QvStockItemSummary.NotificationTypeEnum:
+-- 1 below the minimum, 2 backorder, 3 downtrend, 4 above the maximum, 5 at the point of reorder; any of them when
+-- no type is given), matching the search values given, as qvStockItemSummary_GetByQuantitySearchParameters.
+CREATE FUNCTION stockroom."qvStockItemSummary_GetByNotificationSearchParameters"("UserId" integer, "ItemName" varchar, "ItemMaker" varchar,
+    "DeliveryLocationName" varchar, "CategoryId" integer, "ItemAccountId" integer, "MasterItemAccountId" integer, "StockReceivingDocument" varchar,
+    "NotificationType" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || stockroom."qvStockItemSummary_Select"() || ') t WHERE
+            stockroom."StockRequisition_ManagesLocation"(($1->>''UserId'')::integer, t."LocationId", 3)
+            AND (($1->>''ItemName'') IS NULL OR t."ItemName" ILIKE ''%'' || ($1->>''ItemName'') || ''%'')
+            AND (($1->>''ItemMaker'') IS NULL OR t."ItemMake" ILIKE ''%'' || ($1->>''ItemMaker'') || ''%'')
+            AND (($1->>''DeliveryLocationName'') IS NULL OR t."LocationName" ILIKE ''%'' || ($1->>''DeliveryLocationName'') || ''%'')
+            AND (($1->>''CategoryId'') IS NULL OR EXISTS (SELECT 1 FROM "ItemCategory" ic WHERE ic."ItemId" = t."ItemId" AND ic."CategoryId" = ($1->>''CategoryId'')::integer))
+            AND (($1->>''ItemAccountId'') IS NULL OR t."ItemAccountId" = ($1->>''ItemAccountId'')::integer)
+            AND (($1->>''MasterItemAccountId'') IS NULL OR t."MasterItemAccountId" = ($1->>''MasterItemAccountId'')::integer)
+            AND CASE coalesce(($1->>''NotificationType'')::integer, 0) WHEN 1 THEN t."MinimumFlag" WHEN 2 THEN t."BackorderFlag" WHEN 3 THEN t."DowntrendFlag"
+                WHEN 4 THEN t."MaximumFlag" WHEN 5 THEN t."PointOfReorderFlag"
+                ELSE t."MinimumFlag" OR t."BackorderFlag" OR t."DowntrendFlag" OR t."MaximumFlag" OR t."PointOfReorderFlag" END
+            AND (($1->>''StockReceivingDocument'') IS NULL OR EXISTS (SELECT 1 FROM stockroom."StockItemDistribution" x
+                JOIN stockroom."StockItemBatch" b ON b."Id" = x."StockItemBatchId" JOIN stockroom."StockRequisitionItem" ri ON ri."Id" = b."ExternalStockRequisitionItemId"
+                JOIN stockroom."StockRequisition" r ON r."Id" = ri."StockRequisitionId"
+                WHERE x."StockItemId" = t."StockItemId" AND r."RequisitionNumber" ILIKE ''%'' || ($1->>''StockReceivingDocument'') || ''%''))',
+        jsonb_build_object('UserId', "UserId", 'ItemName', "ItemName", 'ItemMaker', "ItemMaker", 'DeliveryLocationName', "DeliveryLocationName", 'CategoryId', "CategoryId",
+            'ItemAccountId', "ItemAccountId", 'MasterItemAccountId', "MasterItemAccountId", 'StockReceivingDocument', "StockReceivingDocument", 'NotificationType', "NotificationType"),
+        "PageNumber", "RowsPerPage", coalesce("OrderBy", 'ItemName'), "OrderDirection") p;
+END
+$$;
+
+-- Every row.
+CREATE FUNCTION stockroom."StockItemDetailByAccount_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."StockItemDetailByAccount" t',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -174,3 +174,53 @@ BEGIN
         jsonb_build_object('UserId', "UserId", 'StockRequisitionId', "StockRequisitionId", 'LocationId', "LocationId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- Every row.
+CREATE FUNCTION stockroom."StockItemDistribution_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockItemDistribution_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The distributions of an item under an item account at a storage location.
+CREATE FUNCTION stockroom."StockItemDistribution_GetByItemAndItemAccount"("ItemId" integer, "ItemAccountId" integer, "LocationId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockItemDistribution_Select"() || ' WHERE si."ItemId" = ($1->>''ItemId'')::integer AND t."ItemAccountId" = ($1->>''ItemAccountId'')::integer AND st."LocationId" = ($1->>''LocationId'')::integer',
+        jsonb_build_object('ItemId', "ItemId", 'ItemAccountId', "ItemAccountId", 'LocationId', "LocationId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- As ByItemLocationAndAccount, for a shipment: the batches in stock or already in the shipment, of the unit of measure when given.
+CREATE FUNCTION stockroom."qvStockItemDistribution_GetByItemLocationAccountAndShipment"("UserId" integer, "ItemId" integer, "LocationId" integer, "ItemAccountId" integer, "ShipmentId" integer, "UnitOfMeasureId" integer, "SearchString" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || stockroom."qvStockItemDistribution_Select"() || ') t' || ' WHERE t."ItemId" = ($1->>''ItemId'')::integer AND t."LocationId" = ($1->>''LocationId'')::integer AND (($1->>''ItemAccountId'')::integer IS NULL OR t."ItemAccountId" = ($1->>''ItemAccountId'')::integer) AND (($1->>''SearchString'')::text IS NULL OR t."ItemName" ILIKE ''%'' || ($1->>''SearchString'')::text || ''%'' OR t."BatchIdentifier" ILIKE ''%'' || ($1->>''SearchString'')::text || ''%'') AND (($1->>''UnitOfMeasureId'')::integer IS NULL OR t."UnitOfMeasureId" = ($1->>''UnitOfMeasureId'')::integer) AND (t."Quantity" > 0 OR t."Id" IN (SELECT sd."StockItemDistributionId" FROM stockroom."ShipmentItemDistribution" sd WHERE sd."ShipmentId" = ($1->>''ShipmentId'')::integer))',
+        jsonb_build_object('UserId', "UserId", 'ItemId', "ItemId", 'LocationId', "LocationId", 'ItemAccountId', "ItemAccountId", 'ShipmentId', "ShipmentId", 'UnitOfMeasureId', "UnitOfMeasureId", 'SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- As ByItemLocationAndAccount, the batches in stock that were received for a purchase order (their batch's receiving line comes from the order's lines).
+CREATE FUNCTION stockroom."qvStockItemDistribution_GetByItemLocationAccountAndOrder"("UserId" integer, "ItemId" integer, "LocationId" integer, "ItemAccountId" integer, "PurchaseOrderId" integer, "SearchString" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || stockroom."qvStockItemDistribution_Select"() || ') t' || ' WHERE t."ItemId" = ($1->>''ItemId'')::integer AND t."LocationId" = ($1->>''LocationId'')::integer AND (($1->>''ItemAccountId'')::integer IS NULL OR t."ItemAccountId" = ($1->>''ItemAccountId'')::integer) AND (($1->>''SearchString'')::text IS NULL OR t."ItemName" ILIKE ''%'' || ($1->>''SearchString'')::text || ''%'' OR t."BatchIdentifier" ILIKE ''%'' || ($1->>''SearchString'')::text || ''%'') AND t."Quantity" > 0 AND t."StockRequisitionItemId" IN (SELECT ri."Id" FROM stockroom."StockRequisitionItem" ri JOIN "PurchaseRequestOrderItem" poi ON poi."Id" = ri."PurchaseRequestOrderItemId" WHERE poi."PurchaseRequestOrderId" = ($1->>''PurchaseOrderId'')::integer)',
+        jsonb_build_object('UserId', "UserId", 'ItemId', "ItemId", 'LocationId', "LocationId", 'ItemAccountId', "ItemAccountId", 'PurchaseOrderId', "PurchaseOrderId", 'SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- A batch, when a shipment is given only if the shipment takes from it.
+CREATE FUNCTION stockroom."qvStockItemDistribution_GetByIdAndShipment"("Id" integer, "ShipmentId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || stockroom."qvStockItemDistribution_Select"() || ') t' || ' WHERE t."Id" = ($1->>''Id'')::integer AND (($1->>''ShipmentId'')::integer IS NULL OR t."Id" IN (SELECT sd."StockItemDistributionId" FROM stockroom."ShipmentItemDistribution" sd WHERE sd."ShipmentId" = ($1->>''ShipmentId'')::integer))',
+        jsonb_build_object('Id', "Id", 'ShipmentId', "ShipmentId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -21,11 +21,17 @@ CREATE TABLE stockroom."StockQueueDistribution" (
     PRIMARY KEY ("Id")
 );
 
+-- What every read of a StockQueueDistribution selects (t); run as dynamic SQL.
+CREATE FUNCTION stockroom."StockQueueDistribution_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, concat_ws(' ', u."User_FirstName", u."User_LastName") AS "UserName"
+        FROM stockroom."StockQueueDistribution" t LEFT JOIN "User_Master" u ON u."User_Id" = t."UserId"
+$q$ $f$;
+
 -- One part of a queued movement, with the name of the user it was queued by (UserName beside UserId, as a stock event has it).
 CREATE FUNCTION stockroom."StockQueueDistribution_Get"("Id" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT "Rows" FROM "OpenPage"('SELECT t.*, concat_ws('' '', u."User_FirstName", u."User_LastName") AS "UserName"
-        FROM stockroom."StockQueueDistribution" t LEFT JOIN "User_Master" u ON u."User_Id" = t."UserId" WHERE t."Id" = ($1->>''Id'')::integer',
+    SELECT "Rows" FROM "OpenPage"(stockroom."StockQueueDistribution_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer',
         jsonb_build_object('Id', "Id"))
 $$;
 
@@ -47,4 +53,14 @@ CREATE FUNCTION stockroom."StockQueueDistribution_Delete"("Id" integer, OUT "Row
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockQueueDistribution" t WHERE t."Id" = "StockQueueDistribution_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- Every row.
+CREATE FUNCTION stockroom."StockQueueDistribution_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockQueueDistribution_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
 $$;

@@ -31,3 +31,13 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockQueueDistributionDetails" t WHERE t."Id" = "StockQueueDistributionDetails_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- Every row.
+CREATE FUNCTION stockroom."StockQueueDistributionDetails_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."StockQueueDistributionDetails" t',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -36,17 +36,22 @@ CREATE TABLE stockroom."StockQueueTransactionLog" (
     PRIMARY KEY ("Id")
 );
 
--- One log line, with the name of its base unit and the document it moved stock for: the object of its
--- document's log (a requisition or a shipment), by number and revision.
-CREATE FUNCTION stockroom."StockQueueTransactionLog_Get"("Id" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$
-    SELECT "Rows" FROM "OpenPage"('SELECT t.*, uom."Name" AS "UOMName", coalesce(r."RequisitionNumber", sh."ShipmentNumber") AS "DocumentName",
+-- What every read of a StockQueueTransactionLog selects (t); run as dynamic SQL.
+CREATE FUNCTION stockroom."StockQueueTransactionLog_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t.*, uom."Name" AS "UOMName", coalesce(r."RequisitionNumber", sh."ShipmentNumber") AS "DocumentName",
             coalesce(r."EditRevisionNumber", sh."EditRevisionNumber", 0) AS "EditRevisionNumber"
         FROM stockroom."StockQueueTransactionLog" t LEFT JOIN "UnitOfMeasure" uom ON uom."Id" = t."BaseUOMId"
             LEFT JOIN stockroom."StockQueueDocumentTransactionLog" dl ON dl."Id" = t."StockQueueDocumentTransactionLogId"
             LEFT JOIN stockroom."StockRequisition" r ON dl."ObjectType" = 24 AND r."Id" = dl."ObjectId"
             LEFT JOIN stockroom."Shipment" sh ON dl."ObjectType" = 53 AND sh."Id" = dl."ObjectId"
-        WHERE t."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
+$q$ $f$;
+
+-- One log line, with the name of its base unit and the document it moved stock for: the object of its
+-- document's log (a requisition or a shipment), by number and revision.
+CREATE FUNCTION stockroom."StockQueueTransactionLog_Get"("Id" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "Rows" FROM "OpenPage"(stockroom."StockQueueTransactionLog_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
 CREATE FUNCTION stockroom."StockQueueTransactionLog_Insert"(INOUT "Id" integer, "BaseUOMId" integer, "BookedDistributionTotal" numeric, "BookedQuantity" numeric, "BookedTotal" numeric, "CreatedBy" integer, "DistributionTotal" numeric, "DocumentType" integer, "ErrorCode" integer, "ErrorMessage" varchar, "ErrorParameters" varchar, "FromAdjustment" boolean, "IsValid" boolean, "ObjectId" integer, "ObjectLineItemid" integer, "ObjectType" integer, "Quantity" numeric, "QuantityTotal" numeric, "ReferredObjectId" integer, "RequestedByQuantity" numeric, "RequestedByTotal" numeric, "RequestedFromQuantity" numeric, "RequestedFromTotal" numeric, "SentToQuantity" numeric, "SentToTotal" numeric, "StockId" integer, "StockItemDistributionId" integer, "StockItemId" integer, "StockQueueAction" integer, "StockQueueDocumentTransactionLogId" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
@@ -67,4 +72,14 @@ CREATE FUNCTION stockroom."StockQueueTransactionLog_Delete"("Id" integer, OUT "R
 LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockQueueTransactionLog" t WHERE t."Id" = "StockQueueTransactionLog_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
+$$;
+
+-- Every row.
+CREATE FUNCTION stockroom."StockQueueTransactionLog_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockQueueTransactionLog_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
 $$;

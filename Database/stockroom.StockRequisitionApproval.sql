@@ -125,3 +125,13 @@ BEGIN
         jsonb_build_object('StockRequisitionId', "StockRequisitionId", 'ApprovalRuleStepId', "ApprovalRuleStepId", 'UserId', "UserId", 'AsProxyOf', "AsProxyOf"), 1, 1) p;
 END
 $$;
+
+-- Every row.
+CREATE FUNCTION stockroom."StockRequisitionApproval_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionApproval_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -120,3 +120,13 @@ BEGIN
         jsonb_build_object('StockRequisitionId', "StockRequisitionId"), "PageNumber", "RowsPerPage", coalesce("OrderBy", 'Id'), "OrderDirection", "ThenBy" => '"ItemInstanceInfoId"') p;
 END
 $$;
+
+-- Every event, by requisition and event order.
+CREATE FUNCTION stockroom."StockRequisitionAuditTrail_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionAuditTrail_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", '"StockRequisitionId", "EventOrder"') p;
+END
+$$;

@@ -94,3 +94,56 @@ BEGIN
         jsonb_build_object('SupplierItemId', "SupplierItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- Every row.
+CREATE FUNCTION stockroom."StockRequisitionItem_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionItem_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The lines of a requisition sent in one transfer (its number and date).
+CREATE FUNCTION stockroom."StockRequisitionItem_GetByTransfer"("StockRequisitionId" integer, "TransferNumber" varchar, "TransferDate" timestamp, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionItem_Select"() || ' WHERE t."StockRequisitionId" = ($1->>''StockRequisitionId'')::integer AND EXISTS (SELECT 1 FROM stockroom."ShipmentItemDistribution" sd WHERE sd."StockRequisitionItemId" = t."Id" AND sd."TransferNumber" = ($1->>''TransferNumber'') AND sd."TransferDate" = ($1->>''TransferDate'')::timestamp)',
+        jsonb_build_object('StockRequisitionId', "StockRequisitionId", 'TransferNumber', "TransferNumber", 'TransferDate', "TransferDate"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- qvStockRequisitionItem: the lines (t) of the approved requisitions still open (unsent, sent, partly received)
+-- with what is still to receive, its item account (its distributions' when the line names none), and the storage locations of the stock they are for and the stock they take from. Run as dynamic SQL.
+CREATE FUNCTION stockroom."qvStockRequisitionItem_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT $q$
+    SELECT t."Id", r."RequisitionNumber", t."StockRequisitionId", r."EditRevisionNumber", r."RequestedDate", t."Quantity" - t."QuantityReceived" AS "Quantity",
+        t."UnitOfMeasure", t."ItemId",
+        coalesce(nullif(t."ItemAccountId", 0), (SELECT min(d."ItemAccountId") FROM stockroom."StockRequisitionItemDistribution" d WHERE d."StockRequisitionItemId" = t."Id")) AS "ItemAccountId",
+        sf."LocationId" AS "ForLocationId", sr."LocationId" AS "FromLocationId"
+    FROM stockroom."StockRequisitionItem" t JOIN stockroom."StockRequisition" r ON r."Id" = t."StockRequisitionId"
+        LEFT JOIN stockroom."Stock" sf ON sf."Id" = r."RequisitionForStockId" LEFT JOIN stockroom."Stock" sr ON sr."Id" = r."RequisitionFromStockId"
+    WHERE r."Status" IN (4, 5, 6) AND t."Quantity" > t."QuantityReceived"
+$q$ $f$;
+
+-- The open orders for a storage location's stock of an item on an item account (what it has asked for: RequestedBy).
+CREATE FUNCTION stockroom."qvStockRequisitionItem_GetRequestedByByOrdersItemLocationAndAccount"("UserId" integer, "ItemId" integer, "LocationId" integer, "ItemAccountId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || stockroom."qvStockRequisitionItem_Select"() || ') t' || ' WHERE t."ItemId" = ($1->>''ItemId'')::integer AND t."ItemAccountId" = ($1->>''ItemAccountId'')::integer AND t."ForLocationId" = ($1->>''LocationId'')::integer',
+        jsonb_build_object('UserId', "UserId", 'ItemId', "ItemId", 'LocationId', "LocationId", 'ItemAccountId', "ItemAccountId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The open orders that take an item on an item account from a storage location's stock (what is asked of it: RequestedFrom).
+CREATE FUNCTION stockroom."qvStockRequisitionItem_GetRequestedFromByOrdersItemLocationAndAccount"("UserId" integer, "ItemId" integer, "LocationId" integer, "ItemAccountId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM (' || stockroom."qvStockRequisitionItem_Select"() || ') t' || ' WHERE t."ItemId" = ($1->>''ItemId'')::integer AND t."ItemAccountId" = ($1->>''ItemAccountId'')::integer AND t."FromLocationId" = ($1->>''LocationId'')::integer',
+        jsonb_build_object('UserId', "UserId", 'ItemId', "ItemId", 'LocationId', "LocationId", 'ItemAccountId', "ItemAccountId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

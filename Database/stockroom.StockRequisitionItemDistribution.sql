@@ -85,3 +85,23 @@ BEGIN
         jsonb_build_object('ItemId', "ItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- Every row.
+CREATE FUNCTION stockroom."StockRequisitionItemDistribution_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionItemDistribution_Select"(),
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The distributions of a requisition line sent in one transfer (its number and date); one that names the stock it takes, only if the transfer took from it.
+CREATE FUNCTION stockroom."StockRequisitionItemDistribution_GetByTransfer"("StockRequisitionItemId" integer, "TransferNumber" varchar, "TransferDate" timestamp, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockRequisitionItemDistribution_Select"() || ' WHERE t."StockRequisitionItemId" = ($1->>''StockRequisitionItemId'')::integer AND EXISTS (SELECT 1 FROM stockroom."ShipmentItemDistribution" sd WHERE sd."StockRequisitionItemId" = t."StockRequisitionItemId" AND (t."StockItemDistributionId" IS NULL OR sd."StockItemDistributionId" = t."StockItemDistributionId") AND sd."TransferNumber" = ($1->>''TransferNumber'') AND sd."TransferDate" = ($1->>''TransferDate'')::timestamp)',
+        jsonb_build_object('StockRequisitionItemId', "StockRequisitionItemId", 'TransferNumber', "TransferNumber", 'TransferDate', "TransferDate"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

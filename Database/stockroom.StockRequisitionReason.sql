@@ -35,3 +35,23 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM stockroom."StockRequisitionReason" t WHERE t."Id" = "StockRequisitionReason_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- Every row.
+CREATE FUNCTION stockroom."StockRequisitionReason_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."StockRequisitionReason" t',
+        jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;
+
+-- The reasons of a requisition type, not deleted.
+CREATE FUNCTION stockroom."StockRequisitionReason_GetByType"("Type" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"('SELECT * FROM stockroom."StockRequisitionReason" t' || ' WHERE t."Type" = ($1->>''Type'')::integer AND NOT t."IsDeleted"',
+        jsonb_build_object('Type', "Type"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
+END
+$$;

@@ -363,6 +363,8 @@ namespace VelneNix.Tests.Stock
                 Assert.Equal(batch.LocationSectionId, instance.LocationSectionId);
                 Assert.Equal(((int?)batch.StockItemBatchId, (int?)world.Location.Id), (instance.StockItemBatchId, instance.LocationId));
             }
+            Assert.Equal(details.Select(d => d.StockItemInstanceInfoId).OrderBy(i => i),
+                new SlStockItemDistribution(batch.Id).GetStockItemDistributionDetails(true).Select(d => d.StockItemInstanceInfoId).OrderBy(i => i));
             var trail = SlStockRequisitionAuditTrailCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 50 },
                 SlStockRequisitionAuditTrailCollection.Filter.ByStockRequisitionAndDistribution, requisition.Id).Where(e => e.EventOrder == 1);
             Assert.Equal(details.Select(d => (d.StockItemInstanceInfoId, d.Identifier)).OrderBy(d => d), trail.Select(e => (e.ItemInstanceInfoId ?? 0, e.Identifier)));
