@@ -70,13 +70,3 @@ BEGIN
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
-
--- The stock taken by a comma-separated list of requisition line distributions.
-CREATE FUNCTION stockroom."StockItemStockRequisitionItemDistribution_GetByStockRequisitionDistributionIdCollection"("StockRequisitionDistributionIdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
-    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE plpgsql AS $$
-BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"(stockroom."StockItemStockRequisitionItemDistribution_Select"() || ' WHERE t."StockRequisitionItemDistributionId" = ANY (string_to_array(nullif(($1->>''StockRequisitionDistributionIdCollection'')::text, ''''), '','')::integer[])',
-        jsonb_build_object('StockRequisitionDistributionIdCollection', "StockRequisitionDistributionIdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
-END
-$$;
