@@ -38,3 +38,17 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"('SELECT * FROM "ItemCategory" t WHERE t."ItemId" = ($1->>''ItemId'')::integer',
         jsonb_build_object('ItemId', "ItemId"), "PageNumber", "RowsPerPage")
 $$;
+
+-- The item-category links: all of them, or those of one category.
+CREATE FUNCTION "ItemCategory_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "ItemCategory" t', NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "ItemCategory_GetByCategory"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "CategoryId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "ItemCategory" t WHERE t."CategoryId" = ($1->>''CategoryId'')::integer',
+        jsonb_build_object('CategoryId', "CategoryId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;

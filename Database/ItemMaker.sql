@@ -34,3 +34,25 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM "ItemMaker" t WHERE t."Id" = "ItemMaker_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- The makers: all of them (All); those of a name (ByName); those whose name holds the term typed
+-- into an autocomplete box (ByAutocompleteTerm). Archived makers only in All.
+CREATE FUNCTION "ItemMaker_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "ItemMaker" t', NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
+$$;
+
+CREATE FUNCTION "ItemMaker_GetByName"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Name" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "ItemMaker" t WHERE NOT t."IsDeleted" AND t."Name" = $1->>''Name''',
+        jsonb_build_object('Name', "Name"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "ItemMaker_GetByAutocompleteTerm"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Term" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "ItemMaker" t WHERE NOT t."IsDeleted" AND t."Name" ILIKE ''%'' || coalesce($1->>''Term'', '''') || ''%''',
+        jsonb_build_object('Term', "Term"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
+$$;

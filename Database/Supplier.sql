@@ -121,3 +121,197 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE t."CreatedBy" = ($1->>''CreatedByUserId'')::integer AND NOT t."IsDeleted"',
         jsonb_build_object('CreatedByUserId', "CreatedByUserId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
+
+-- Whether a supplier can be ordered from (as Supplier_GetAllValid decides), given whether suppliers go through approval.
+CREATE FUNCTION "Supplier_Valid"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 't."IsActive" AND NOT t."IsDeleted" AND NOT t."IsDummy" AND (NOT coalesce(($1->>''IsSupplierApprovalEnabled'')::boolean, false) OR t."ApprovalStatus" = 3)' $f$;
+
+-- Whether a supplier's name, code, e-mail or contact holds the search text (any supplier when none is given).
+CREATE FUNCTION "Supplier_Matches"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT '($1->>''SearchString'' IS NULL OR concat_ws('' '', t."Name", t."Code", t."Email", t."ContactName", t."SupplierFriendlyName") ILIKE ''%'' || ($1->>''SearchString'') || ''%'')' $f$;
+
+-- Every supplier, archived ones and the placeholder too.
+CREATE FUNCTION "Supplier_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"(), NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- The suppliers, not archived, of a name and code; a null one does not narrow.
+CREATE FUNCTION "Supplier_GetByNameAndCode"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Name" varchar DEFAULT NULL, "Code" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE NOT t."IsDeleted" AND ($1->>''Name'' IS NULL OR t."Name" = $1->>''Name'') AND ($1->>''Code'' IS NULL OR t."Code" = $1->>''Code'')',
+        jsonb_build_object('Name', "Name", 'Code', "Code"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- Suppliers hold one code for every company (no per-company codes are kept), so the company does not
+-- narrow: the suppliers of a code (ByCodeCompany), of a name and code, archived ones with IncludeArchived (ByNameCodeCompany).
+CREATE FUNCTION "Supplier_GetByCodeCompany"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE NOT t."IsDeleted" AND t."Code" = $1->>''Code''',
+        jsonb_build_object('Code', "Code"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+CREATE FUNCTION "Supplier_GetByNameCodeCompany"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Name" varchar DEFAULT NULL, "Code" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL,
+    "IncludeArchived" boolean DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")
+            AND ($1->>''Name'' IS NULL OR t."Name" = $1->>''Name'') AND ($1->>''Code'' IS NULL OR t."Code" = $1->>''Code'')',
+        jsonb_build_object('Name', "Name", 'Code', "Code", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- The suppliers whose ids are in a comma-separated list.
+CREATE FUNCTION "Supplier_GetByIdCollection"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "IdCollection" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE t."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
+        jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- The active suppliers, not archived nor the placeholder, whose name or code holds the term typed into an autocomplete box.
+CREATE FUNCTION "Supplier_GetByAutocompleteTerm"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Term" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE t."IsActive" AND NOT t."IsDeleted" AND NOT t."IsDummy"
+            AND concat_ws('' '', t."Name", t."Code") ILIKE ''%'' || coalesce($1->>''Term'', '''') || ''%''',
+        jsonb_build_object('Term', "Term"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- The valid suppliers matching the search text: the quick search (ByQuickSearchParameters), the
+-- suppliers of companies' lists (BySearchParametersAndCompanyIdList) and of items
+-- (ForItemBySearchParametersAndCompanyIdList); suppliers serve every company, so the list does not narrow.
+CREATE FUNCTION "Supplier_GetByQuickSearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SearchString" varchar DEFAULT NULL, "IsSupplierApprovalEnabled" boolean DEFAULT false,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE ' || "Supplier_Valid"() || ' AND ' || "Supplier_Matches"(),
+        jsonb_build_object('SearchString', "SearchString", 'IsSupplierApprovalEnabled', "IsSupplierApprovalEnabled"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+CREATE FUNCTION "Supplier_GetBySearchParametersAndCompanyIdList"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SearchString" varchar DEFAULT NULL, "CompanyIdList" varchar DEFAULT NULL,
+    "IsSupplierApprovalEnabled" boolean DEFAULT false, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "Supplier_GetByQuickSearchParameters"($1, $2, $3, $4, $5, $7) $$;
+
+CREATE FUNCTION "Supplier_GetForItemBySearchParametersAndCompanyIdList"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SearchString" varchar DEFAULT NULL, "CompanyIdList" varchar DEFAULT NULL,
+    "IsSupplierApprovalEnabled" boolean DEFAULT false, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "Supplier_GetByQuickSearchParameters"($1, $2, $3, $4, $5, $7) $$;
+
+-- The suppliers an order (ByOrderSearchParameters) or a works order's order
+-- (ForPOByWorksOrderSearchParameters) can go to: not archived nor the placeholder, only valid ones
+-- with OnlyValid, matching the search text.
+CREATE FUNCTION "Supplier_GetByOrderSearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SearchString" varchar DEFAULT NULL, "OnlyValid" boolean DEFAULT true,
+    "IsSupplierApprovalEnabled" boolean DEFAULT false, "UserId" integer DEFAULT NULL, "CompanyId" integer DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE NOT t."IsDeleted" AND NOT t."IsDummy"
+            AND (NOT coalesce(($1->>''OnlyValid'')::boolean, false) OR (' || "Supplier_Valid"() || ')) AND ' || "Supplier_Matches"(),
+        jsonb_build_object('SearchString', "SearchString", 'OnlyValid', "OnlyValid", 'IsSupplierApprovalEnabled', "IsSupplierApprovalEnabled"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+CREATE FUNCTION "Supplier_GetForPOByWorksOrderSearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SearchString" varchar DEFAULT NULL, "OnlyValid" boolean DEFAULT true,
+    "IsSupplierApprovalEnabled" boolean DEFAULT false, "UserId" integer DEFAULT NULL, "CompanyId" integer DEFAULT NULL,
+    "DepartmentId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "Supplier_GetByOrderSearchParameters"($1, $2, $3, $4, $5, $6, $7, $8, $9) $$;
+
+-- The suppliers list's search (BySearchParameters, and the same rows for the export): each given
+-- value narrows; Status is active or not, ApprovalStatusId the approval status, FSRC the federal
+-- sunshine reporting classification, ImportedStatus whether imported from Sage, NonPOSupplierStatus
+-- whether a non-PO supplier; archived suppliers only with IncludeArchived; the placeholder never.
+CREATE FUNCTION "Supplier_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Address" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL,
+    "Status" boolean DEFAULT NULL, "Fax" varchar DEFAULT NULL, "Email" varchar DEFAULT NULL, "Phone" varchar DEFAULT NULL,
+    "Comment" varchar DEFAULT NULL, "ContactName" varchar DEFAULT NULL, "ContactPhone" varchar DEFAULT NULL, "ContactEmail" varchar DEFAULT NULL,
+    "TermId" integer DEFAULT NULL, "CurrencyId" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL, "FSRC" integer DEFAULT NULL,
+    "ApprovalStatusId" integer DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, "Attributes" varchar DEFAULT NULL,
+    "SearchString" varchar DEFAULT NULL, "ImportedStatus" boolean DEFAULT NULL, "NonPOSupplierStatus" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE NOT t."IsDummy" AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")
+            AND ($1->>''Code'' IS NULL OR t."Code" ILIKE ''%'' || ($1->>''Code'') || ''%'')
+            AND ($1->>''Address'' IS NULL OR t."Address" ILIKE ''%'' || ($1->>''Address'') || ''%'')
+            AND ($1->>''Name'' IS NULL OR t."Name" ILIKE ''%'' || ($1->>''Name'') || ''%'')
+            AND ($1->>''Status'' IS NULL OR t."IsActive" = ($1->>''Status'')::boolean)
+            AND ($1->>''Fax'' IS NULL OR t."Fax" ILIKE ''%'' || ($1->>''Fax'') || ''%'')
+            AND ($1->>''Email'' IS NULL OR t."Email" ILIKE ''%'' || ($1->>''Email'') || ''%'')
+            AND ($1->>''Phone'' IS NULL OR t."Phone" ILIKE ''%'' || ($1->>''Phone'') || ''%'')
+            AND ($1->>''Comment'' IS NULL OR t."Comment" ILIKE ''%'' || ($1->>''Comment'') || ''%'')
+            AND ($1->>''ContactName'' IS NULL OR t."ContactName" ILIKE ''%'' || ($1->>''ContactName'') || ''%'')
+            AND ($1->>''ContactPhone'' IS NULL OR t."ContactPhone" ILIKE ''%'' || ($1->>''ContactPhone'') || ''%'')
+            AND ($1->>''ContactEmail'' IS NULL OR t."ContactEmail" ILIKE ''%'' || ($1->>''ContactEmail'') || ''%'')
+            AND ($1->>''TermId'' IS NULL OR t."TermId" = ($1->>''TermId'')::integer)
+            AND ($1->>''CurrencyId'' IS NULL OR t."CurrencyId" = ($1->>''CurrencyId'')::integer)
+            AND ($1->>''FSRC'' IS NULL OR t."FederalSunshineReportingClasification" = ($1->>''FSRC'')::integer)
+            AND ($1->>''ApprovalStatusId'' IS NULL OR t."ApprovalStatus" = ($1->>''ApprovalStatusId'')::integer)
+            AND ($1->>''ImportedStatus'' IS NULL OR t."SageImported" = ($1->>''ImportedStatus'')::boolean)
+            AND ($1->>''NonPOSupplierStatus'' IS NULL OR t."NonPOSupplier" = ($1->>''NonPOSupplierStatus'')::boolean)
+            AND ' || "Supplier_Matches"(),
+        jsonb_build_object('Code', "Code", 'Address', "Address", 'Name', "Name", 'Status', "Status", 'Fax', "Fax", 'Email', "Email", 'Phone', "Phone",
+            'Comment', "Comment", 'ContactName', "ContactName", 'ContactPhone', "ContactPhone", 'ContactEmail', "ContactEmail", 'TermId', "TermId",
+            'CurrencyId', "CurrencyId", 'IncludeArchived', "IncludeArchived", 'FSRC', "FSRC", 'ApprovalStatusId', "ApprovalStatusId",
+            'SearchString', "SearchString", 'ImportedStatus', "ImportedStatus", 'NonPOSupplierStatus', "NonPOSupplierStatus"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+CREATE FUNCTION "Supplier_GetExportBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Address" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL,
+    "Status" boolean DEFAULT NULL, "Fax" varchar DEFAULT NULL, "Email" varchar DEFAULT NULL, "Phone" varchar DEFAULT NULL,
+    "Comment" varchar DEFAULT NULL, "ContactName" varchar DEFAULT NULL, "ContactPhone" varchar DEFAULT NULL, "ContactEmail" varchar DEFAULT NULL,
+    "TermId" integer DEFAULT NULL, "CurrencyId" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL, "FSRC" integer DEFAULT NULL,
+    "ApprovalStatusId" integer DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, "Attributes" varchar DEFAULT NULL,
+    "SearchString" varchar DEFAULT NULL, "ImportedStatus" boolean DEFAULT NULL, "NonPOSupplierStatus" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Supplier_GetBySearchParameters"($1, $2, $3, $4, $5, $6, $7, $8, $9, $10, $11, $12, $13, $14, $15, $16, $17, $18, $19, $20, $21, $22, $23, $24, $25, $26)
+$$;
+
+-- The supplier an order of a company went to, by the order's number (a supplier's mail about an order).
+CREATE FUNCTION "Supplier_GetForEmailParse"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "CompanyId" integer DEFAULT NULL, "OrderNumber" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE t."Id" IN (SELECT o."Supplier_ID" FROM "Purchase_Request_Order" o
+            WHERE o."Company_ID" = ($1->>''CompanyId'')::integer AND o."PO_No" = $1->>''OrderNumber'')',
+        jsonb_build_object('CompanyId', "CompanyId", 'OrderNumber', "OrderNumber"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- The suppliers, not archived, linked to an integration (their IntegrationType).
+CREATE FUNCTION "Supplier_GetByIntegration"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Integration" varchar DEFAULT NULL, "UserID" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE NOT t."IsDeleted" AND t."IntegrationType" = $1->>''Integration''',
+        jsonb_build_object('Integration', "Integration"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- The valid suppliers that take punch-out orders (ByPunchOutEnabled), whose online catalogue is at
+-- a URL (ByOnlineCatalogUrl), and those with an online catalogue or punch-out that match the search
+-- text (ByOnlineCatalogAndPunchOut).
+CREATE FUNCTION "Supplier_GetByPunchOutEnabled"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE ' || "Supplier_Valid"() || ' AND coalesce(t."PunchOutReference", '''') <> ''''', NULL,
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+CREATE FUNCTION "Supplier_GetByOnlineCatalogUrl"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "OnlineCatalogUrl" varchar DEFAULT NULL, "IsSupplierApprovalEnabled" boolean DEFAULT false,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE ' || "Supplier_Valid"() || ' AND t."OnlineCatalogURL" = $1->>''OnlineCatalogUrl''',
+        jsonb_build_object('OnlineCatalogUrl', "OnlineCatalogUrl", 'IsSupplierApprovalEnabled', "IsSupplierApprovalEnabled"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+CREATE FUNCTION "Supplier_GetByOnlineCatalogAndPunchOut"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SearchString" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE ' || "Supplier_Valid"() || ' AND (coalesce(t."OnlineCatalogURL", '''') <> '''' OR coalesce(t."PunchOutReference", '''') <> '''') AND ' || "Supplier_Matches"(),
+        jsonb_build_object('SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;

@@ -87,3 +87,66 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"("SupplierItem_Select"(),
         jsonb_build_object('SupplierId', "SupplierId", 'OnlyValid', true), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Code''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
+
+-- Every supplier item, archived ones too.
+CREATE FUNCTION "SupplierItem_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("SupplierItem_Select"(),
+        jsonb_build_object('OnlyValid', false), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Code''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- A supplier's items, archived ones aside (the rows of BySupplierValid).
+CREATE FUNCTION "SupplierItem_GetBySupplier"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SupplierId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "SupplierItem_GetBySupplierValid"($1, $2, $3, $4, $5) $$;
+
+-- The supplier items whose ids are in a comma-separated list.
+CREATE FUNCTION "SupplierItem_GetByIdCollection"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "IdCollection" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("SupplierItem_Select"() || ' AND t."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
+        jsonb_build_object('IdCollection', "IdCollection", 'OnlyValid', false), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- Whether a supplier item's code, description or item name holds the search text (any when none is given).
+CREATE FUNCTION "SupplierItem_Matches"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT '($1->>''SearchString'' IS NULL OR concat_ws('' '', t."Code", t."Description", i."Item_Name", i."Item_Code") ILIKE ''%'' || ($1->>''SearchString'') || ''%'')' $f$;
+
+-- The items of a supplier or of the placeholder supplier (a line typed in by hand), matching the
+-- search text; with OnlyValid only active, not archived ones of active items.
+CREATE FUNCTION "SupplierItem_GetBySupplierIncludeDummy"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SupplierId" integer DEFAULT NULL, "SearchString" varchar DEFAULT NULL, "OnlyValid" boolean DEFAULT true,
+    "UserId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"(replace("SupplierItem_Select"(), 't."SupplierId" = coalesce', '(s."IsDummy" OR t."SupplierId" = coalesce')
+            || ') AND (NOT coalesce(($1->>''OnlyValid'')::boolean, false) OR (t."IsActive" AND i."IsActive" AND NOT i."IsDelete")) AND ' || "SupplierItem_Matches"(),
+        jsonb_build_object('SupplierId', "SupplierId", 'SearchString', "SearchString", 'OnlyValid', coalesce("OnlyValid", false)),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Code''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- The items an order line can take from a supplier (all suppliers when none is given): matching
+-- the search text, of a category when given; with OnlyValid only active, not archived ones of
+-- active, purchasable items from active suppliers.
+CREATE FUNCTION "SupplierItem_GetByOrderSearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SupplierId" integer DEFAULT NULL, "SearchString" varchar DEFAULT NULL, "OnlyValid" boolean DEFAULT true,
+    "UserId" integer DEFAULT NULL, "UseExtendedApproval" boolean DEFAULT NULL, "LocationType" integer DEFAULT NULL, "CategoryId" integer DEFAULT NULL,
+    "LocationId" integer DEFAULT NULL, "DepartmentId" integer DEFAULT NULL, "CompanyId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("SupplierItem_Select"()
+            || ' AND (NOT coalesce(($1->>''OnlyValid'')::boolean, false) OR (t."IsActive" AND i."IsActive" AND NOT i."IsDelete" AND i."IsPurchasable" AND s."IsActive" AND NOT s."IsDeleted"))
+            AND ($1->>''CategoryId'' IS NULL OR EXISTS (SELECT 1 FROM "ItemCategory" ic WHERE ic."ItemId" = t."ItemId" AND ic."CategoryId" = ($1->>''CategoryId'')::integer))
+            AND ' || "SupplierItem_Matches"(),
+        jsonb_build_object('SupplierId', "SupplierId", 'SearchString', "SearchString", 'OnlyValid', coalesce("OnlyValid", false), 'CategoryId', "CategoryId"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Code''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- The supplier items of a works order line's item, from a supplier when given, archived ones aside.
+CREATE FUNCTION "SupplierItem_GetByWorksOrderItem"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "WorksOrderItemId" integer DEFAULT NULL, "SupplierId" integer DEFAULT NULL, "UserId" integer DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("SupplierItem_Select"() || ' AND t."ItemId" = (SELECT w."ItemId" FROM "WorksOrderItem" w WHERE w."Id" = ($1->>''WorksOrderItemId'')::integer)',
+        jsonb_build_object('WorksOrderItemId', "WorksOrderItemId", 'SupplierId', "SupplierId", 'OnlyValid', true),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Code''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;

@@ -68,3 +68,96 @@ CREATE FUNCTION "UnitOfMeasure_GetByDefault"(OUT "Rows" refcursor)
 LANGUAGE sql AS $$
     SELECT "Rows" FROM "OpenPage"("UnitOfMeasure_Select"() || ' WHERE t."IsDefault" AND NOT t."IsDeleted"', NULL, "RowsPerPage" => 1)
 $$;
+
+-- Every unit, archived ones too (All); the units that can be chosen: active, not archived (AllValid).
+CREATE FUNCTION "UnitOfMeasure_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("UnitOfMeasure_Select"(), NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
+$$;
+
+CREATE FUNCTION "UnitOfMeasure_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("UnitOfMeasure_Select"() || ' WHERE t."IsActive" AND NOT t."IsDeleted"', NULL,
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
+$$;
+
+-- The units a supplier item can be bought in: the valid units of its unit's type.
+CREATE FUNCTION "UnitOfMeasure_GetBySupplierItem"("SupplierItemId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("UnitOfMeasure_Select"() || ' WHERE t."IsActive" AND NOT t."IsDeleted" AND t."Type" = (SELECT u."Type"
+            FROM "SupplierItem" si JOIN "UnitOfMeasure" u ON u."Id" = si."UnitOfMeasureId" WHERE si."Id" = ($1->>''SupplierItemId'')::integer)',
+        jsonb_build_object('SupplierItemId', "SupplierItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"RateOfConversion"', "ThenBy" => '"Id"')
+$$;
+
+-- The units, not archived, of a symbol (BySymbol), of a name (ByName), of a type (ByType), or whose
+-- symbol is in a comma-separated list (BySymbolCollection).
+CREATE FUNCTION "UnitOfMeasure_GetBySymbol"("Symbol" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("UnitOfMeasure_Select"() || ' WHERE NOT t."IsDeleted" AND t."Symbol" = $1->>''Symbol''',
+        jsonb_build_object('Symbol', "Symbol"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "UnitOfMeasure_GetByName"("Name" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("UnitOfMeasure_Select"() || ' WHERE NOT t."IsDeleted" AND t."Name" = $1->>''Name''',
+        jsonb_build_object('Name', "Name"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+CREATE FUNCTION "UnitOfMeasure_GetByType"("UnitOfMeasureType" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("UnitOfMeasure_Select"() || ' WHERE NOT t."IsDeleted" AND t."Type" = ($1->>''UnitOfMeasureType'')::integer',
+        jsonb_build_object('UnitOfMeasureType', "UnitOfMeasureType"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"RateOfConversion"', "ThenBy" => '"Id"')
+$$;
+
+CREATE FUNCTION "UnitOfMeasure_GetBySymbolCollection"("SymbolCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("UnitOfMeasure_Select"() || ' WHERE NOT t."IsDeleted"
+            AND t."Symbol" = ANY (SELECT trim(s) FROM unnest(string_to_array($1->>''SymbolCollection'', '','')) s)',
+        jsonb_build_object('SymbolCollection', "SymbolCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
+
+-- The units list's search: each given value narrows (search text in name or symbol, status as
+-- active or not, name, symbol, type); archived units only with IncludeArchived.
+CREATE FUNCTION "UnitOfMeasure_GetBySearchParameters"("SearchString" varchar, "IncludeArchived" boolean, "Status" boolean,
+    "Name" varchar, "Symbol" varchar, "UnitOfMeasureType" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("UnitOfMeasure_Select"() || ' WHERE (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")
+            AND ($1->>''SearchString'' IS NULL OR concat_ws('' '', t."Name", t."Symbol") ILIKE ''%'' || ($1->>''SearchString'') || ''%'')
+            AND ($1->>''Status'' IS NULL OR t."IsActive" = ($1->>''Status'')::boolean)
+            AND ($1->>''Name'' IS NULL OR t."Name" ILIKE ''%'' || ($1->>''Name'') || ''%'')
+            AND ($1->>''Symbol'' IS NULL OR t."Symbol" ILIKE ''%'' || ($1->>''Symbol'') || ''%'')
+            AND ($1->>''UnitOfMeasureType'' IS NULL OR t."Type" = ($1->>''UnitOfMeasureType'')::integer)',
+        jsonb_build_object('SearchString', "SearchString", 'IncludeArchived', "IncludeArchived", 'Status', "Status", 'Name', "Name",
+            'Symbol', "Symbol", 'UnitOfMeasureType', "UnitOfMeasureType"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
+$$;
+
+-- The units an order line can take: valid, name or symbol matching the search text (if any).
+CREATE FUNCTION "UnitOfMeasure_GetByOrderSearchParameters"("SearchString" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("UnitOfMeasure_Select"() || ' WHERE t."IsActive" AND NOT t."IsDeleted"
+            AND ($1->>''SearchString'' IS NULL OR concat_ws('' '', t."Name", t."Symbol") ILIKE ''%'' || ($1->>''SearchString'') || ''%'')',
+        jsonb_build_object('SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
+$$;
+
+-- The valid units of a type, base units or the others, name or symbol matching the search text (if any).
+CREATE FUNCTION "UnitOfMeasure_GetAllByTypeAndIsBaseUnitOfMeasure"("Type" integer, "IsBaseUnitOfMeasure" boolean, "SearchString" varchar,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("UnitOfMeasure_Select"() || ' WHERE t."IsActive" AND NOT t."IsDeleted"
+            AND ($1->>''Type'' IS NULL OR t."Type" = ($1->>''Type'')::integer)
+            AND ($1->>''IsBaseUnitOfMeasure'' IS NULL OR t."IsBaseUnitOfMeasure" = ($1->>''IsBaseUnitOfMeasure'')::boolean)
+            AND ($1->>''SearchString'' IS NULL OR concat_ws('' '', t."Name", t."Symbol") ILIKE ''%'' || ($1->>''SearchString'') || ''%'')',
+        jsonb_build_object('Type', "Type", 'IsBaseUnitOfMeasure', "IsBaseUnitOfMeasure", 'SearchString', "SearchString"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
+$$;

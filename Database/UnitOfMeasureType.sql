@@ -37,3 +37,23 @@ $$;
 
 -- The kind of unit that counts pieces.
 INSERT INTO "UnitOfMeasureType" ("Name", "IsDeleted", "CreatedBy", "CreatedOn") VALUES ('Quantity', false, 1, now());
+
+-- The unit types: all (All), those not archived (AllValid), those of a name, not archived (ByName).
+CREATE FUNCTION "UnitOfMeasureType_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "UnitOfMeasureType" t', NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
+$$;
+
+CREATE FUNCTION "UnitOfMeasureType_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "UnitOfMeasureType" t WHERE NOT t."IsDeleted"', NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"', "ThenBy" => '"Id"')
+$$;
+
+CREATE FUNCTION "UnitOfMeasureType_GetByName"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Name" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "UnitOfMeasureType" t WHERE NOT t."IsDeleted" AND t."Name" = $1->>''Name''',
+        jsonb_build_object('Name', "Name"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
