@@ -98,3 +98,100 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"("Item_Select"() || ' WHERE NOT t."IsDelete"', jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy",
         "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Item_Name''', "ThenBy" => '"Item_ID"', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
+
+-- The items as the exports write them: an item with each of its supplier items (archived ones with
+-- IncludeArchived; the item alone when it has none), its first category and that category's parent
+-- (the master category), maker, general ledger, tax, the supplier with its currency, and who made and
+-- changed the item. Items hold no asset or assignee-location flag, no company and no export attributes,
+-- so those columns are false or empty.
+CREATE FUNCTION "Item_ExportSelect"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT i."Item_ID", i."Item_ID" AS "Item_Id", i."Item_Code", i."IsActive", i."IsDelete", i."Item_Name", i."Item_Description",
+            i."sageimported", false AS "UseAssigneeLocation", false AS "IsAsset", i."IsStockable", i."IsPurchasable", i."IsVehicle",
+            i."MakerId", mk."Name" AS "MakerName", gl."Code" AS "GLCodeName", gl."Code" AS "GLCode", gl."Description" AS "GLDescription",
+            cat."Name" AS "ItemCategoryName", cat."Code" AS "ItemCategoryCode", cat."Id" AS "CategoryId",
+            mc."Name" AS "ItemMasterCategoryName", mc."Code" AS "ItemMasterCategoryCode",
+            s."Id" AS "SupplierId", s."Code" AS "SupplierCode", s."Name" AS "SupplierName", s."Code" AS "SupplierDefaultCode",
+            s."Address" AS "Supplier_Address", s."Phone" AS "Supplier_Phone", s."Email" AS "Supplier_Email", s."Fax" AS "Supplier_Fax",
+            s."ContactName" AS "Supplier_Contact_Name", s."ContactEmail" AS "Supplier_Contact_Email", s."ContactPhone" AS "Supplier_Contact_Phone",
+            s."Comment" AS "Supplier_Comment", s."CurrencyId" AS "Supp_Currency", cu."Name" AS "Currency_Name",
+            coalesce(cu."ThreeLetterCode", s."CurrencyThreeLetterCode") AS "CurrencyThreeLetterCode", cu."Symbol" AS "Currency_Symbol",
+            si."Id" AS "SupplierItemId", si."Code" AS "SupplierItemCode", si."Description" AS "SupplierItemDescription", si."Price" AS "SupplierItemPrice",
+            i."HasIdentification" AS "SupplierItemHasIdentifier", coalesce(u."Symbol", si."UnitOfMeasure") AS "SupplierItemUnitOfMeasure",
+            si."IdentifiableDistributionSize" AS "SupplierItemDistributionSize", si."IsActive" AS "SupplierItemIsActive", si."IsDeleted" AS "SupplierItemIsDeleted",
+            x."Code" AS "TaxCode", NULL::varchar AS "CompanyCode",
+            i."CreatedBy", i."CreatedOn", coalesce(i."ModifiedBy", 0) AS "ModifiedBy", i."ModifiedOn",
+            concat_ws('' '', c."User_FirstName", c."User_LastName") AS "CreatedByName", concat_ws('' '', m."User_FirstName", m."User_LastName") AS "ModifiedByName",
+            NULL::varchar AS "ExpAtt1", NULL::varchar AS "ExpAtt2", NULL::varchar AS "ExpAtt3", NULL::varchar AS "ExpAtt4", NULL::varchar AS "ExpAtt5",
+            NULL::varchar AS "ExpAtt6", NULL::varchar AS "ExpAtt7", NULL::varchar AS "ExpAtt8", NULL::varchar AS "ExpAtt9", NULL::varchar AS "ExpAtt10"
+        FROM "Item" i LEFT JOIN "SupplierItem" si ON si."ItemId" = i."Item_ID" AND (NOT si."IsDeleted" OR coalesce(($1->>''IncludeArchived'')::boolean, false))
+            LEFT JOIN "Supplier" s ON s."Id" = si."SupplierId" LEFT JOIN "Currency" cu ON cu."Id" = s."CurrencyId"
+            LEFT JOIN "UnitOfMeasure" u ON u."Id" = si."UnitOfMeasureId" LEFT JOIN "ItemMaker" mk ON mk."Id" = i."MakerId"
+            LEFT JOIN "GeneralLedger" gl ON gl."Id" = coalesce(si."GeneralLedgerId", i."GeneralLedgerId") LEFT JOIN "Tax" x ON x."Id" = coalesce(si."TaxId", i."TaxId")
+            LEFT JOIN LATERAL (SELECT ca.* FROM "ItemCategory" ic JOIN "Category" ca ON ca."Id" = ic."CategoryId" WHERE ic."ItemId" = i."Item_ID" ORDER BY ic."Id" LIMIT 1) cat ON true
+            LEFT JOIN "Category" mc ON mc."Id" = cat."ParentId"
+            LEFT JOIN "User_Master" c ON c."User_Id" = i."CreatedBy" LEFT JOIN "User_Master" m ON m."User_Id" = i."ModifiedBy"' $f$;
+
+-- The items export's search: each given value narrows (item code, name, description, a category of
+-- the item, a master category over one, maker, Status as active or not, general ledger, supplier,
+-- item account, purchasable, stockable); archived items only with IncludeArchived.
+CREATE FUNCTION "Item_ExportSearch"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT '(coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT i."IsDelete")
+            AND ($1->>''Code'' IS NULL OR i."Item_Code" ILIKE ''%'' || ($1->>''Code'') || ''%'')
+            AND ($1->>''Name'' IS NULL OR i."Item_Name" ILIKE ''%'' || ($1->>''Name'') || ''%'')
+            AND ($1->>''Description'' IS NULL OR i."Item_Description" ILIKE ''%'' || ($1->>''Description'') || ''%'')
+            AND ($1->>''CategoryId'' IS NULL OR EXISTS (SELECT 1 FROM "ItemCategory" ic WHERE ic."ItemId" = i."Item_ID" AND ic."CategoryId" = ($1->>''CategoryId'')::integer))
+            AND ($1->>''MasterCategoryId'' IS NULL OR EXISTS (SELECT 1 FROM "ItemCategory" ic JOIN "Category" ca ON ca."Id" = ic."CategoryId"
+                WHERE ic."ItemId" = i."Item_ID" AND ($1->>''MasterCategoryId'')::integer IN (ca."Id", ca."ParentId")))
+            AND ($1->>''MakerId'' IS NULL OR i."MakerId" = ($1->>''MakerId'')::integer)
+            AND ($1->>''Status'' IS NULL OR i."IsActive" = ($1->>''Status'')::boolean)
+            AND ($1->>''GeneralLedgerId'' IS NULL OR i."GeneralLedgerId" = ($1->>''GeneralLedgerId'')::integer)
+            AND ($1->>''SupplierId'' IS NULL OR si."SupplierId" = ($1->>''SupplierId'')::integer)
+            AND ($1->>''ItemAccountId'' IS NULL OR i."ItemAccountId" = ($1->>''ItemAccountId'')::integer)
+            AND ($1->>''IsPurchasable'' IS NULL OR i."IsPurchasable" = ($1->>''IsPurchasable'')::boolean)
+            AND ($1->>''IsStockable'' IS NULL OR i."IsStockable" = ($1->>''IsStockable'')::boolean)' $f$;
+
+-- qvItemExport: every item (All), the items not archived (AllValid), the search's (BySearchParameters).
+CREATE FUNCTION "qvItemExport_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Item_ExportSelect"(), jsonb_build_object('IncludeArchived', true), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => 'to_jsonb(q) -> ''Item_Name''', "ThenBy" => '"Item_ID", "SupplierItemId"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+CREATE FUNCTION "qvItemExport_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Item_ExportSelect"() || ' WHERE NOT i."IsDelete"', jsonb_build_object('IncludeArchived', false), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => 'to_jsonb(q) -> ''Item_Name''', "ThenBy" => '"Item_ID", "SupplierItemId"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+CREATE FUNCTION "qvItemExport_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "Description" varchar DEFAULT NULL,
+    "CategoryId" integer DEFAULT NULL, "Status" boolean DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL, "SupplierId" integer DEFAULT NULL,
+    "MakerId" integer DEFAULT NULL, "ItemAccountId" integer DEFAULT NULL, "IsPurchasable" boolean DEFAULT NULL, "IsStockable" boolean DEFAULT NULL,
+    "Attributes" varchar DEFAULT NULL, "MasterCategoryId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Item_ExportSelect"() || ' WHERE ' || "Item_ExportSearch"(),
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'Description', "Description", 'CategoryId', "CategoryId", 'Status', "Status",
+            'IncludeArchived', "IncludeArchived", 'SupplierId', "SupplierId", 'MakerId', "MakerId", 'ItemAccountId', "ItemAccountId",
+            'IsPurchasable', "IsPurchasable", 'IsStockable', "IsStockable", 'MasterCategoryId', "MasterCategoryId"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Item_Name''', "ThenBy" => '"Item_ID", "SupplierItemId"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- qvItemExportToCsv: every item with its supplier items (All), or the search's (BySearchParameters).
+CREATE FUNCTION "qvItemExportToCsv_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "qvItemExport_GetAll"($1, $2, $3, $4) $$;
+
+CREATE FUNCTION "qvItemExportToCsv_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "Description" varchar DEFAULT NULL,
+    "CategoryId" integer DEFAULT NULL, "MakerId" integer DEFAULT NULL, "Status" boolean DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    "GeneralLedgerId" integer DEFAULT NULL, "SupplierId" integer DEFAULT NULL, "ItemAccountId" integer DEFAULT NULL, "IsPurchasable" boolean DEFAULT NULL,
+    "IsStockable" boolean DEFAULT NULL, "Attributes" varchar DEFAULT NULL, "MasterCategoryId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Item_ExportSelect"() || ' WHERE ' || "Item_ExportSearch"(),
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'Description', "Description", 'CategoryId', "CategoryId", 'MakerId', "MakerId", 'Status', "Status",
+            'IncludeArchived', "IncludeArchived", 'GeneralLedgerId', "GeneralLedgerId", 'SupplierId', "SupplierId", 'ItemAccountId', "ItemAccountId",
+            'IsPurchasable', "IsPurchasable", 'IsStockable', "IsStockable", 'MasterCategoryId', "MasterCategoryId"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Item_Name''', "ThenBy" => '"Item_ID", "SupplierItemId"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;

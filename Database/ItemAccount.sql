@@ -100,3 +100,88 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"("ItemAccount_Select"() || ' WHERE t."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
         jsonb_build_object('IdCollection', "IdCollection"))
 $$;
+
+-- Whether an account's name or description holds the search text (any account when none is given).
+CREATE FUNCTION "ItemAccount_Matches"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT '($1->>''SearchString'' IS NULL OR concat_ws('' '', t."Name", t."Description") ILIKE ''%'' || ($1->>''SearchString'') || ''%'')' $f$;
+
+-- The default item account, not archived (the entity's ByDefault load and the collection's).
+CREATE FUNCTION "ItemAccount_GetByDefault"("PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ItemAccount_Select"() || ' WHERE t."IsDefault" AND NOT t."IsDelete"', NULL,
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- The children of an account (ByParent: the id comes as MasterItemAccountId), each with its depth.
+CREATE FUNCTION "ItemAccount_GetByParent"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "MasterItemAccountId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "ItemAccount_Page"($1, $2, $3, $4, false, $5) $$;
+
+-- The accounts that can be used, active and not archived: matching the search text
+-- (AllValidBySearchParameters); for a user (AllValidByUserPermission: no permission narrows item
+-- accounts, so UserId is not read); the accounts a user's permissions are picked from, only valid
+-- ones with OnlyValid (ForPermissions).
+CREATE FUNCTION "ItemAccount_GetAllValidBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SearchString" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ItemAccount_Select"() || ' WHERE t."IsActive" AND NOT t."IsDelete" AND ' || "ItemAccount_Matches"(),
+        jsonb_build_object('SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+CREATE FUNCTION "ItemAccount_GetAllValidByUserPermission"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "UserId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "ItemAccount_GetAllValidBySearchParameters"($1, $2, $3, $4, NULL) $$;
+
+CREATE FUNCTION "ItemAccount_GetForPermissions"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SearchString" varchar DEFAULT NULL, "OnlyValid" boolean DEFAULT NULL, "UserId" integer DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ItemAccount_Select"() || ' WHERE (NOT coalesce(($1->>''OnlyValid'')::boolean, false) OR (t."IsActive" AND NOT t."IsDelete")) AND ' || "ItemAccount_Matches"(),
+        jsonb_build_object('SearchString', "SearchString", 'OnlyValid', "OnlyValid"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- The accounts list's search: each given value narrows (name, description, Status as active or not,
+-- master account, the search text); archived accounts only with IncludeArchived.
+CREATE FUNCTION "ItemAccount_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Name" varchar DEFAULT NULL, "Description" varchar DEFAULT NULL, "Status" boolean DEFAULT NULL,
+    "MasterItemAccountId" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL, "SearchString" varchar DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ItemAccount_Select"() || ' WHERE (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDelete")
+            AND ($1->>''Name'' IS NULL OR t."Name" ILIKE ''%'' || ($1->>''Name'') || ''%'')
+            AND ($1->>''Description'' IS NULL OR t."Description" ILIKE ''%'' || ($1->>''Description'') || ''%'')
+            AND ($1->>''Status'' IS NULL OR t."IsActive" = ($1->>''Status'')::boolean)
+            AND ($1->>''MasterItemAccountId'' IS NULL OR t."MasterItemAccountId" = ($1->>''MasterItemAccountId'')::integer)
+            AND ' || "ItemAccount_Matches"(),
+        jsonb_build_object('Name', "Name", 'Description', "Description", 'Status', "Status", 'MasterItemAccountId', "MasterItemAccountId",
+            'IncludeArchived', "IncludeArchived", 'SearchString', "SearchString"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- The accounts that can be the parent of an account: not archived, neither the account itself nor
+-- one under it.
+CREATE FUNCTION "ItemAccount_GetAllowedParentItemAccounts"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Id" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ItemAccount_Select"() || ' WHERE NOT t."IsDelete" AND t."Id" NOT IN (WITH RECURSIVE down AS (
+                SELECT a."Id" FROM "ItemAccount" a WHERE a."Id" = ($1->>''Id'')::integer
+                UNION SELECT c."Id" FROM "ItemAccount" c JOIN down ON c."ParentId" = down."Id") SELECT "Id" FROM down)',
+        jsonb_build_object('Id', "Id"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- The accounts whose name or description holds the search text (BySearchString), and those an order
+-- line picks from (ByOrderItemSearchString: the line's item and order do not narrow); archived ones
+-- only with IncludeArchived.
+CREATE FUNCTION "ItemAccount_GetBySearchString"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SearchString" varchar DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ItemAccount_Select"() || ' WHERE (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDelete") AND ' || "ItemAccount_Matches"(),
+        jsonb_build_object('SearchString', "SearchString", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+CREATE FUNCTION "ItemAccount_GetByOrderItemSearchString"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "ItemId" integer DEFAULT NULL, "PurchaseOrderId" integer DEFAULT NULL, "SearchString" varchar DEFAULT NULL,
+    "IncludeArchived" boolean DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$ SELECT * FROM "ItemAccount_GetBySearchString"($1, $2, $3, $4, $7, $8) $$;

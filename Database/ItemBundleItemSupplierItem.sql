@@ -52,3 +52,18 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"("ItemBundleItemSupplierItem_Select"(),
         jsonb_build_object('ItemId', "ItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Id''', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
+
+-- Every bundle line.
+CREATE FUNCTION "ItemBundleItemSupplierItem_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ItemBundleItemSupplierItem_Select"(), jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- The lines of bundles not archived that hold a supplier item (as ByItem does for an item).
+CREATE FUNCTION "ItemBundleItemSupplierItem_GetBySupplierItem"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SupplierItemId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ItemBundleItemSupplierItem_Select"() || ' AND t."SupplierItemId" = ($1->>''SupplierItemId'')::integer AND NOT b."IsDelete"',
+        jsonb_build_object('SupplierItemId', "SupplierItemId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "OrderKey" => 'to_jsonb(q) -> %L')
+$$;

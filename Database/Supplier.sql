@@ -222,20 +222,9 @@ CREATE FUNCTION "Supplier_GetForPOByWorksOrderSearchParameters"("PageNumber" int
     "DepartmentId" integer DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$ SELECT * FROM "Supplier_GetByOrderSearchParameters"($1, $2, $3, $4, $5, $6, $7, $8, $9) $$;
 
--- The suppliers list's search (BySearchParameters, and the same rows for the export): each given
--- value narrows; Status is active or not, ApprovalStatusId the approval status, FSRC the federal
--- sunshine reporting classification, ImportedStatus whether imported from Sage, NonPOSupplierStatus
--- whether a non-PO supplier; archived suppliers only with IncludeArchived; the placeholder never.
-CREATE FUNCTION "Supplier_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
-    "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Address" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL,
-    "Status" boolean DEFAULT NULL, "Fax" varchar DEFAULT NULL, "Email" varchar DEFAULT NULL, "Phone" varchar DEFAULT NULL,
-    "Comment" varchar DEFAULT NULL, "ContactName" varchar DEFAULT NULL, "ContactPhone" varchar DEFAULT NULL, "ContactEmail" varchar DEFAULT NULL,
-    "TermId" integer DEFAULT NULL, "CurrencyId" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL, "FSRC" integer DEFAULT NULL,
-    "ApprovalStatusId" integer DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, "Attributes" varchar DEFAULT NULL,
-    "SearchString" varchar DEFAULT NULL, "ImportedStatus" boolean DEFAULT NULL, "NonPOSupplierStatus" boolean DEFAULT NULL,
-    OUT "RowCount" integer, OUT "Rows" refcursor)
-LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE NOT t."IsDummy" AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")
+-- The suppliers list's search conditions (BySearchParameters, its export and qvSupplierExport's search).
+CREATE FUNCTION "Supplier_Search"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'NOT t."IsDummy" AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")
             AND ($1->>''Code'' IS NULL OR t."Code" ILIKE ''%'' || ($1->>''Code'') || ''%'')
             AND ($1->>''Address'' IS NULL OR t."Address" ILIKE ''%'' || ($1->>''Address'') || ''%'')
             AND ($1->>''Name'' IS NULL OR t."Name" ILIKE ''%'' || ($1->>''Name'') || ''%'')
@@ -253,7 +242,22 @@ LANGUAGE sql AS $$
             AND ($1->>''ApprovalStatusId'' IS NULL OR t."ApprovalStatus" = ($1->>''ApprovalStatusId'')::integer)
             AND ($1->>''ImportedStatus'' IS NULL OR t."SageImported" = ($1->>''ImportedStatus'')::boolean)
             AND ($1->>''NonPOSupplierStatus'' IS NULL OR t."NonPOSupplier" = ($1->>''NonPOSupplierStatus'')::boolean)
-            AND ' || "Supplier_Matches"(),
+            AND ' || "Supplier_Matches"() $f$;
+
+-- The suppliers list's search (BySearchParameters, and the same rows for the export): each given
+-- value narrows; Status is active or not, ApprovalStatusId the approval status, FSRC the federal
+-- sunshine reporting classification, ImportedStatus whether imported from Sage, NonPOSupplierStatus
+-- whether a non-PO supplier; archived suppliers only with IncludeArchived; the placeholder never.
+CREATE FUNCTION "Supplier_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Address" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL,
+    "Status" boolean DEFAULT NULL, "Fax" varchar DEFAULT NULL, "Email" varchar DEFAULT NULL, "Phone" varchar DEFAULT NULL,
+    "Comment" varchar DEFAULT NULL, "ContactName" varchar DEFAULT NULL, "ContactPhone" varchar DEFAULT NULL, "ContactEmail" varchar DEFAULT NULL,
+    "TermId" integer DEFAULT NULL, "CurrencyId" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL, "FSRC" integer DEFAULT NULL,
+    "ApprovalStatusId" integer DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, "Attributes" varchar DEFAULT NULL,
+    "SearchString" varchar DEFAULT NULL, "ImportedStatus" boolean DEFAULT NULL, "NonPOSupplierStatus" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE ' || "Supplier_Search"(),
         jsonb_build_object('Code', "Code", 'Address', "Address", 'Name', "Name", 'Status', "Status", 'Fax', "Fax", 'Email', "Email", 'Phone', "Phone",
             'Comment', "Comment", 'ContactName', "ContactName", 'ContactPhone', "ContactPhone", 'ContactEmail', "ContactEmail", 'TermId', "TermId",
             'CurrencyId', "CurrencyId", 'IncludeArchived', "IncludeArchived", 'FSRC', "FSRC", 'ApprovalStatusId', "ApprovalStatusId",
@@ -314,4 +318,55 @@ CREATE FUNCTION "Supplier_GetByOnlineCatalogAndPunchOut"("PageNumber" integer, "
 LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE ' || "Supplier_Valid"() || ' AND (coalesce(t."OnlineCatalogURL", '''') <> '''' OR coalesce(t."PunchOutReference", '''') <> '''') AND ' || "Supplier_Matches"(),
         jsonb_build_object('SearchString', "SearchString"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+-- qvSupplierExport: the suppliers as the export writes them, with their currency, term, general
+-- ledger code and the users who made, changed, approved or rejected them. Suppliers hold no
+-- per-company codes and no export attributes here, so the company and ExpAtt columns are empty.
+CREATE FUNCTION "qvSupplierExport_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $f$ SELECT 'SELECT t."Id" AS "Supplier_ID", t."Name" AS "Supplier_Name", t."Code", NULL::varchar AS "CompanyName",
+            t."Address" AS "Supplier_Address", t."Phone" AS "Supplier_Phone", t."Email" AS "Supplier_Email", t."Fax" AS "Supplier_Fax",
+            t."ContactName" AS "Supplier_Contact_Name", t."ContactEmail" AS "Supplier_Contact_Email", t."ContactPhone" AS "Supplier_Contact_Phone",
+            t."Comment" AS "Supplier_Comment", t."IsActive", t."IsDeleted" AS "IsDelete", t."SageImported"::integer AS "sageimported",
+            t."CurrencyId" AS "Currency", te."Name" AS "TermName", t."FederalSunshineReportingClasification" AS "FSRC", t."ApprovalStatus",
+            concat_ws('' '', e."User_FirstName", e."User_LastName") AS "EditedByName", t."AuthorizedBy"::varchar AS "AuthorizedBy",
+            t."RejectedBy"::varchar AS "RejectedBy", t."RejectedComment", t."AuthorizedDate", t."RejectedDate", gl."Code" AS "GeneralLedgerCode",
+            cu."Name" AS "CurrencyName", cu."Code" AS "CurrencyCode", cu."Symbol" AS "CurrencySymbol",
+            coalesce(cu."ThreeLetterCode", t."CurrencyThreeLetterCode") AS "CurrencyThreeLetterCode",
+            concat_ws('' '', a."User_FirstName", a."User_LastName") AS "AuthorizedByName", concat_ws('' '', r."User_FirstName", r."User_LastName") AS "RejectedByName",
+            a."User_EmailId" AS "AuthorizedByEmail", r."User_EmailId" AS "RejectedByEmail", NULL::varchar AS "CompanyCode", NULL::varchar AS "SupplierCodeByCompany",
+            t."CreatedOn", concat_ws('' '', c."User_FirstName", c."User_LastName") AS "CreatedByName", t."ModifiedOn",
+            concat_ws('' '', m."User_FirstName", m."User_LastName") AS "ModifiedByName",
+            NULL::varchar AS "ExpAtt1", NULL::varchar AS "ExpAtt2", NULL::varchar AS "ExpAtt3", NULL::varchar AS "ExpAtt4", NULL::varchar AS "ExpAtt5",
+            NULL::varchar AS "ExpAtt6", NULL::varchar AS "ExpAtt7", NULL::varchar AS "ExpAtt8", NULL::varchar AS "ExpAtt9", NULL::varchar AS "ExpAtt10"
+        FROM "Supplier" t LEFT JOIN "User_Master" c ON c."User_Id" = t."CreatedBy" LEFT JOIN "User_Master" m ON m."User_Id" = t."ModifiedBy"
+            LEFT JOIN "User_Master" e ON e."User_Id" = t."EditedBy"
+            LEFT JOIN "User_Master" a ON a."User_Id" = t."AuthorizedBy" LEFT JOIN "User_Master" r ON r."User_Id" = t."RejectedBy"
+            LEFT JOIN "Currency" cu ON cu."Id" = t."CurrencyId" LEFT JOIN "Term" te ON te."Id" = t."TermId"
+            LEFT JOIN "GeneralLedger" gl ON gl."Id" = t."GeneralLedgerId"' $f$;
+
+-- The suppliers exported: those that can be ordered from (AllValid, as Supplier_GetAllValid without
+-- approval), or those the suppliers list's search finds (BySearchParameters).
+CREATE FUNCTION "qvSupplierExport_GetAllValid"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvSupplierExport_Select"() || ' WHERE ' || "Supplier_Valid"(), jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Supplier_Name''', "ThenBy" => '"Supplier_ID"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
+
+CREATE FUNCTION "qvSupplierExport_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Address" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL,
+    "Status" boolean DEFAULT NULL, "Fax" varchar DEFAULT NULL, "Email" varchar DEFAULT NULL, "Phone" varchar DEFAULT NULL,
+    "Comment" varchar DEFAULT NULL, "ContactName" varchar DEFAULT NULL, "ContactPhone" varchar DEFAULT NULL, "ContactEmail" varchar DEFAULT NULL,
+    "TermId" integer DEFAULT NULL, "CurrencyId" integer DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL, "FSRC" integer DEFAULT NULL,
+    "ApprovalStatusId" integer DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "UserID" integer DEFAULT NULL, "Attributes" varchar DEFAULT NULL,
+    "TableDateFormat" varchar DEFAULT NULL, "ImportedStatus" boolean DEFAULT NULL, "NonPOSupplierStatus" boolean DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvSupplierExport_Select"() || ' WHERE ' || "Supplier_Search"(),
+        jsonb_build_object('Code', "Code", 'Address', "Address", 'Name', "Name", 'Status', "Status", 'Fax', "Fax", 'Email', "Email", 'Phone', "Phone",
+            'Comment', "Comment", 'ContactName', "ContactName", 'ContactPhone', "ContactPhone", 'ContactEmail', "ContactEmail", 'TermId', "TermId",
+            'CurrencyId', "CurrencyId", 'IncludeArchived', "IncludeArchived", 'FSRC', "FSRC", 'ApprovalStatusId', "ApprovalStatusId",
+            'ImportedStatus', "ImportedStatus", 'NonPOSupplierStatus', "NonPOSupplierStatus"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Supplier_Name''', "ThenBy" => '"Supplier_ID"', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;

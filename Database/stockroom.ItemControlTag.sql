@@ -37,3 +37,10 @@ LANGUAGE sql AS $$
     SELECT * FROM "OpenPage"('SELECT * FROM stockroom."ItemControlTag" t WHERE t."ItemId" = ($1->>''ItemId'')::integer',
         jsonb_build_object('ItemId', "ItemId"), "PageNumber", "RowsPerPage")
 $$;
+
+-- Every item's control tag.
+CREATE FUNCTION stockroom."ItemControlTag_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM stockroom."ItemControlTag" t', NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+$$;
