@@ -150,3 +150,16 @@ LANGUAGE sql AS $$
         jsonb_build_object('WorksOrderItemId', "WorksOrderItemId", 'SupplierId', "SupplierId", 'OnlyValid', true),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Code''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
+
+-- The supplier items of vehicles (items marked IsVehicle) a fleet item is made from: of a maker when
+-- given, matching the search text; with OnlyValid only active, not archived ones of active items.
+CREATE FUNCTION "SupplierItem_GetByFleetSearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "SearchString" varchar DEFAULT NULL, "OnlyValid" boolean DEFAULT true, "UserId" integer DEFAULT NULL,
+    "MakerId" integer DEFAULT NULL, "UseExtendedApproval" boolean DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("SupplierItem_Select"() || ' AND i."IsVehicle"
+            AND (NOT coalesce(($1->>''OnlyValid'')::boolean, false) OR (t."IsActive" AND i."IsActive" AND NOT i."IsDelete"))
+            AND ($1->>''MakerId'' IS NULL OR coalesce(t."MakerId", i."MakerId") = ($1->>''MakerId'')::integer) AND ' || "SupplierItem_Matches"(),
+        jsonb_build_object('SearchString', "SearchString", 'OnlyValid', coalesce("OnlyValid", false), 'MakerId', "MakerId"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Code''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
