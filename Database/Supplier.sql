@@ -370,3 +370,14 @@ LANGUAGE sql AS $$
             'ImportedStatus', "ImportedStatus", 'NonPOSupplierStatus', "NonPOSupplierStatus"),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Supplier_Name''', "ThenBy" => '"Supplier_ID"', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
+
+-- The suppliers, not archived nor the placeholder, that an integration run (its history's details'
+-- objects) did not hold; suppliers hold one code for every company, so the company code does not narrow.
+CREATE FUNCTION "Supplier_GetIntegrationNotExisting"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "IntegrationHistoryId" integer DEFAULT NULL, "CompanyCode" varchar DEFAULT NULL,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Supplier_Select"() || ' WHERE NOT t."IsDeleted" AND NOT t."IsDummy" AND NOT EXISTS (SELECT 1 FROM "IntegrationHistoryDetail" d
+            WHERE d."IntegrationHistoryId" = ($1->>''IntegrationHistoryId'')::integer AND d."ObjectId" = t."Id")',
+        jsonb_build_object('IntegrationHistoryId', "IntegrationHistoryId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Name''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;
