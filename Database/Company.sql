@@ -225,3 +225,115 @@ BEGIN
     SELECT count(*)::integer INTO "RowsAffected" FROM changed;
 END
 $$;
+
+-- A page of the companies whose ids are given (the lists below choose the ids).
+CREATE FUNCTION "Company_Page"("Ids" integer[], "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "Company_Row" t WHERE t."Id" IN (SELECT jsonb_array_elements_text($1)::integer)',
+        to_jsonb(coalesce("Ids", '{}')), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"')
+$$;
+
+-- Whether the user may add instances of ObjectType (orders 7, invoices 102) for the company: a system
+-- user; the right over all or any company; over the user's own (their department's company); or over
+-- a subset naming it.
+CREATE FUNCTION "Company_UserMayAdd"("UserId" integer, "CompanyId" integer, "ObjectType" integer) RETURNS boolean
+LANGUAGE plpgsql STABLE AS $$
+BEGIN
+    RETURN EXISTS (SELECT 1 FROM "User_Master" u WHERE u."User_Id" = $1 AND u."IsSystem")
+        OR EXISTS (SELECT 1 FROM "UserPermission" p WHERE p."UserId" = $1 AND p."ObjectType" = $3 AND p."Operation" = 1
+            AND p."IsActive" AND NOT p."IsDeleted"
+            AND (p."AccessType" IN (1, 3)
+                OR p."AccessType" = 2 AND EXISTS (SELECT 1 FROM "User_Master" u JOIN "Department" d ON d."Id" = u."User_Dept" WHERE u."User_Id" = $1 AND d."CompanyId" = $2)
+                OR EXISTS (SELECT 1 FROM "UserPermissionCompany" c WHERE c."UserPermissionId" = p."Id" AND c."CompanyId" = $2)));
+END
+$$;
+
+-- Companies not archived.
+CREATE FUNCTION "Company_GetAllNotArchived"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Company_Page"(ARRAY(SELECT t."Id" FROM "Company" t WHERE NOT t."IsDeleted"), $1, $2, $3, $4)
+$$;
+
+-- Companies in use whose name (ByAutocompleteTerm) or code (ByCodeAutocompleteTerm) holds the term.
+CREATE FUNCTION "Company_GetByAutocompleteTerm"("Term" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Company_Page"(ARRAY(SELECT t."Id" FROM "Company" t WHERE t."IsActive" AND NOT t."IsDeleted"
+        AND t."Name" ILIKE '%' || $1 || '%'), $2, $3, $4, $5)
+$$;
+
+CREATE FUNCTION "Company_GetByCodeAutocompleteTerm"("Term" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Company_Page"(ARRAY(SELECT t."Id" FROM "Company" t WHERE t."IsActive" AND NOT t."IsDeleted"
+        AND t."Code" ILIKE '%' || $1 || '%'), $2, $3, $4, $5)
+$$;
+
+-- The companies whose codes (ByCodeCollection) or ids (ByIdCollection) are in a comma-separated list.
+CREATE FUNCTION "Company_GetByCodeCollection"("CodeCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Company_Page"(ARRAY(SELECT t."Id" FROM "Company" t
+        WHERE lower(t."Code") IN (SELECT lower(trim(c)) FROM unnest(string_to_array($1, ',')) c)), $2, $3, $4, $5)
+$$;
+
+CREATE FUNCTION "Company_GetByIdCollection"("IdCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Company_Page"(string_to_array($1, ',')::integer[], $2, $3, $4, $5)
+$$;
+
+-- The companies a search finds: each given text narrows (code, name, address, phone as parts, the
+-- search string in the name or code); Status 1 the active, 2 the inactive; archived ones only with
+-- IncludeArchived. Attributes narrows nothing here.
+CREATE FUNCTION "Company_GetBySearchParameters"("Code" varchar, "Name" varchar, "Address" varchar, "Phone" varchar, "Status" integer,
+    "IncludeArchived" boolean, "Attributes" varchar, "SearchString" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "Company_Page"(ARRAY(SELECT t."Id" FROM "Company" t
+        WHERE ("Code" IS NULL OR t."Code" ILIKE '%' || "Code" || '%') AND ("Name" IS NULL OR t."Name" ILIKE '%' || "Name" || '%')
+            AND ("Address" IS NULL OR t."Address" ILIKE '%' || "Address" || '%') AND ("Phone" IS NULL OR t."Phone" ILIKE '%' || "Phone" || '%')
+            AND ("SearchString" IS NULL OR concat_ws(' ', t."Name", t."Code") ILIKE '%' || "SearchString" || '%')
+            AND ("Status" IS NULL OR "Status" NOT IN (1, 2) OR t."IsActive" = ("Status" = 1))
+            AND (coalesce("IncludeArchived", false) OR NOT t."IsDeleted")), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
+END
+$$;
+
+-- The companies in use that the user may raise orders (ForOrderingByUser) or invoices
+-- (ForInvoicingByUser) for; the second narrowed to a comma-separated list of codes.
+CREATE FUNCTION "Company_GetForOrderingByUser"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Company_Page"(ARRAY(SELECT t."Id" FROM "Company" t WHERE t."IsActive" AND NOT t."IsDeleted"
+        AND "Company_UserMayAdd"($1, t."Id", 7)), $2, $3, $4, $5)
+$$;
+
+CREATE FUNCTION "Company_GetForInvoicingByUser"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Company_Page"(ARRAY(SELECT t."Id" FROM "Company" t WHERE t."IsActive" AND NOT t."IsDeleted"
+        AND "Company_UserMayAdd"($1, t."Id", 102)), $2, $3, $4, $5)
+$$;
+
+CREATE FUNCTION "Company_GetForInvoicingByCodeCollectionAndUser"("UserId" integer, "CodeCollection" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Company_Page"(ARRAY(SELECT t."Id" FROM "Company" t WHERE t."IsActive" AND NOT t."IsDeleted"
+        AND lower(t."Code") IN (SELECT lower(trim(c)) FROM unnest(string_to_array($2, ',')) c)
+        AND "Company_UserMayAdd"($1, t."Id", 102)), $3, $4, $5, $6)
+$$;
+
+-- The companies an integration (IntegrationType) knows under a foreign key, through their external
+-- references (EntityObjectType: the company's entity type).
+CREATE FUNCTION "Company_GetByIntegration"("EntityObjectType" integer, "IntegrationType" integer, "ForeignKey" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "Company_Page"(ARRAY(SELECT r."ObjectId" FROM shared."ExternalReference" r
+        WHERE r."Object" = $1 AND r."Integration" = $2 AND r."ForeignKey" = $3), $4, $5, $6, $7);
+END
+$$;

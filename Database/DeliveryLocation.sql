@@ -76,3 +76,120 @@ BEGIN
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
+
+-- A page of the delivery locations whose ids are given (the lists below choose the ids).
+CREATE FUNCTION "DeliveryLocation_Page"("Ids" integer[], "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("DeliveryLocation_Select"() || ' WHERE t."Id" IN (SELECT jsonb_array_elements_text($1)::integer)',
+        to_jsonb(coalesce("Ids", '{}')), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"')
+$$;
+
+-- Whether a location passes the lists' common narrowing: the search string in its name, code or
+-- address; OnlyValid the active ones not deleted; IsStorageLocation, when given, its kind.
+CREATE FUNCTION "DeliveryLocation_Matches"(l "DeliveryLocation", "SearchString" varchar, "OnlyValid" boolean, "IsStorageLocation" boolean) RETURNS boolean
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT ($2 IS NULL OR concat_ws(' ', l."Name", l."Code", l."Address") ILIKE '%' || $2 || '%')
+        AND (NOT coalesce($3, false) OR l."IsActive" AND NOT l."IsDeleted")
+        AND ($4 IS NULL OR l."IsStorageLocation" = $4)
+$$;
+
+-- The locations a user created (UserId is who asks).
+CREATE FUNCTION "DeliveryLocation_GetByUserCreated"("CreatedByUserId" integer, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "DeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t WHERE t."CreatedBy" = $1), $3, $4, $5, $6)
+$$;
+
+-- The locations a search finds: each given value narrows (address, name, phone as parts; the type;
+-- the company; the search string in the name, code or address); Status 1 the active, 2 the
+-- inactive; deleted ones only with IncludeArchived. Attributes and ImportedStatus narrow nothing
+-- here; UserId is who asks.
+CREATE FUNCTION "DeliveryLocation_GetBySearchParameters"("Address" varchar, "Name" varchar, "Status" integer, "Phone" varchar, "Type" integer,
+    "IncludeArchived" boolean, "Attributes" varchar, "CompanyId" integer, "UserId" integer, "SearchString" varchar, "ImportedStatus" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "DeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t
+        WHERE ("Address" IS NULL OR t."Address" ILIKE '%' || "Address" || '%') AND ("Name" IS NULL OR t."Name" ILIKE '%' || "Name" || '%')
+            AND ("Phone" IS NULL OR t."Phone" ILIKE '%' || "Phone" || '%') AND ("Type" IS NULL OR t."Type" = "Type")
+            AND ("CompanyId" IS NULL OR t."CompanyId" = "CompanyId") AND "DeliveryLocation_Matches"(t, "SearchString", false, NULL)
+            AND ("Status" IS NULL OR "Status" NOT IN (1, 2) OR t."IsActive" = ("Status" = 1))
+            AND (coalesce("IncludeArchived", false) OR NOT t."IsDeleted")), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
+END
+$$;
+
+-- The locations in use whose name or code holds the term; IsStorageLocation, when given, of that
+-- kind (UserId is who asks).
+CREATE FUNCTION "DeliveryLocation_GetByAutocompleteTerm"("Term" varchar, "UserId" integer, "IsStorageLocation" boolean, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "DeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t
+        WHERE concat_ws(' ', t."Name", t."Code") ILIKE '%' || $1 || '%' AND "DeliveryLocation_Matches"(t, NULL, true, $3)), $4, $5, $6, $7)
+$$;
+
+-- A department's delivery (DepartmentDeliveryLocation), supply (DepartmentSupplyLocation) and store
+-- (DepartmentStoreLocation) locations that a search finds (UserId is who asks).
+CREATE FUNCTION "DeliveryLocation_GetByDepartmentSearchParameters"("DepartmentId" integer, "SearchString" varchar, "OnlyValid" boolean, "UserId" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "DeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t JOIN "DepartmentDeliveryLocation" d ON d."DeliveryLocationId" = t."Id"
+        WHERE d."DepartmentId" = $1 AND "DeliveryLocation_Matches"(t, $2, $3, NULL)), $5, $6, $7, $8);
+END
+$$;
+
+CREATE FUNCTION "DeliveryLocation_GetByDepartmentSupplySearchParameters"("DepartmentId" integer, "SearchString" varchar, "OnlyValid" boolean, "UserId" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "DeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t JOIN "DepartmentSupplyLocation" d ON d."LocationId" = t."Id"
+        WHERE d."DepartmentId" = $1 AND "DeliveryLocation_Matches"(t, $2, $3, NULL)), $5, $6, $7, $8);
+END
+$$;
+
+CREATE FUNCTION "DeliveryLocation_GetByDepartmentStoreSearchParameters"("DepartmentId" integer, "SearchString" varchar, "OnlyValid" boolean, "UserId" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "DeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t JOIN "DepartmentStoreLocation" d ON d."DeliveryLocationId" = t."Id"
+        WHERE d."DepartmentId" = $1 AND "DeliveryLocation_Matches"(t, $2, $3, NULL)), $5, $6, $7, $8);
+END
+$$;
+
+-- The locations an order may be delivered to: those of the order's department (all when none is
+-- given) and company that a search finds; with a stockable item on the order, storage locations only.
+CREATE FUNCTION "DeliveryLocation_GetByOrderSearchParameters"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "CompanyId" integer,
+    "DepartmentId" integer, "StockableItemAddedToOrder" boolean, "IsStorageLocation" boolean,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "DeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t
+        WHERE ("CompanyId" IS NULL OR t."CompanyId" IS NULL OR t."CompanyId" = "CompanyId")
+            AND ("DepartmentId" IS NULL OR EXISTS (SELECT 1 FROM "DepartmentDeliveryLocation" d WHERE d."DeliveryLocationId" = t."Id" AND d."DepartmentId" = "DepartmentId"))
+            AND (NOT coalesce("StockableItemAddedToOrder", false) OR t."IsStorageLocation")
+            AND "DeliveryLocation_Matches"(t, "SearchString", "OnlyValid", "IsStorageLocation")), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
+END
+$$;
+
+-- The locations a search finds for setting permissions; UseSpecialPermission and IsStorageLocation,
+-- when given, narrow to that kind. Nothing in the code says how UserId would narrow them.
+CREATE FUNCTION "DeliveryLocation_GetForPermissions"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "UseSpecialPermission" boolean,
+    "IsStorageLocation" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "DeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t
+        WHERE ($4 IS NULL OR t."UseSpecialPermission" = $4) AND "DeliveryLocation_Matches"(t, $1, $2, $5)), $6, $7, $8, $9)
+$$;
+
+-- The delivery locations of the user's department that a search finds, in use.
+CREATE FUNCTION "DeliveryLocation_GetByUserSearchParameters"("SearchString" varchar, "UserId" integer, "IsStorageLocation" boolean,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "DeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t JOIN "DepartmentDeliveryLocation" d ON d."DeliveryLocationId" = t."Id"
+        JOIN "User_Master" u ON u."User_Dept" = d."DepartmentId" WHERE u."User_Id" = $2 AND "DeliveryLocation_Matches"(t, $1, true, $3)), $4, $5, $6, $7);
+END
+$$;
