@@ -146,3 +146,20 @@ BEGIN
         ORDER BY a."Id";
 END
 $$;
+
+-- Budget accounts with their spend (as Account_Get): all, and the active ones.
+CREATE FUNCTION "Account_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT a.*, s."TotalSpend", s."SpendThisPeriod", a."PeriodicLimit" AS "PeriodicBudget"
+        FROM "Account" a, "Account_Spend"(a."Id", (now() AT TIME ZONE ''UTC'')::timestamp) s', jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"')
+$$;
+
+CREATE FUNCTION "Account_GetAllValid"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT a.*, s."TotalSpend", s."SpendThisPeriod", a."PeriodicLimit" AS "PeriodicBudget"
+        FROM "Account" a, "Account_Spend"(a."Id", (now() AT TIME ZONE ''UTC'')::timestamp) s WHERE a."IsActive"', jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"')
+$$;

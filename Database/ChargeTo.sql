@@ -77,3 +77,70 @@ BEGIN
         jsonb_build_object('CompanyId', "CompanyId", 'Name', "Name", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
+
+-- A page of the charge-tos whose ids are given (the lists below choose the ids).
+CREATE FUNCTION "ChargeTo_Page"("Ids" integer[], "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("ChargeTo_Select"() || ' WHERE t."Id" IN (SELECT jsonb_array_elements_text($1)::integer)',
+        to_jsonb(coalesce("Ids", '{}')), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"')
+$$;
+
+-- The charge-tos of a delivery location, of a creator, of a budget account.
+CREATE FUNCTION "ChargeTo_GetByDeliveryLocation"("DeliveryLocationId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "ChargeTo_Page"(ARRAY(SELECT t."Id" FROM "ChargeTo" t WHERE t."DeliveryLocationId" = $1), $2, $3, $4, $5)
+$$;
+
+CREATE FUNCTION "ChargeTo_GetByUserCreated"("CreatedById" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "ChargeTo_Page"(ARRAY(SELECT t."Id" FROM "ChargeTo" t WHERE t."CreatedBy" = $1), $2, $3, $4, $5)
+$$;
+
+CREATE FUNCTION "ChargeTo_GetByAccount"("AccountId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "ChargeTo_Page"(ARRAY(SELECT t."Id" FROM "ChargeTo" t WHERE t."AccountId" = $1), $2, $3, $4, $5)
+$$;
+
+-- The charge-tos in use whose name holds the term.
+CREATE FUNCTION "ChargeTo_GetByAutocompleteTerm"("Term" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "ChargeTo_Page"(ARRAY(SELECT t."Id" FROM "ChargeTo" t WHERE t."IsActive" AND NOT t."IsDeleted"
+        AND t."Name" ILIKE '%' || $1 || '%'), $2, $3, $4, $5)
+$$;
+
+-- The charge-tos an order may take: those of its company (or of none) whose name or description holds
+-- the search string; OnlyValid those in use (UserId is who asks).
+CREATE FUNCTION "ChargeTo_GetByOrderSearchParameters"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "CompanyId" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "ChargeTo_Page"(ARRAY(SELECT t."Id" FROM "ChargeTo" t
+        WHERE ($1 IS NULL OR concat_ws(' ', t."Name", t."Description") ILIKE '%' || $1 || '%')
+            AND (NOT coalesce($2, false) OR t."IsActive" AND NOT t."IsDeleted")
+            AND ($4 IS NULL OR t."CompanyId" IS NULL OR t."CompanyId" = $4)), $5, $6, $7, $8)
+$$;
+
+-- The charge-tos a search finds: each given value narrows (name, description as parts; the delivery
+-- location; the company; the search string in the name or description); Status 1 the active, 2 the
+-- inactive; deleted ones only with IncludeArchived. Now and Offset (the site's hours from UTC) are not
+-- read: the spend columns are read at the current time. Attributes and ImportedStatus narrow nothing
+-- here; UserId is who asks.
+CREATE FUNCTION "ChargeTo_GetBySearchParameters"("Name" varchar, "Description" varchar, "Status" integer, "DeliveryLocationId" integer,
+    "IncludeArchived" boolean, "CompanyId" integer, "Now" timestamp, "Offset" integer, "UserId" integer, "Attributes" varchar,
+    "SearchString" varchar, "ImportedStatus" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "ChargeTo_Page"(ARRAY(SELECT t."Id" FROM "ChargeTo" t
+        WHERE ("Name" IS NULL OR t."Name" ILIKE '%' || "Name" || '%') AND ("Description" IS NULL OR t."Description" ILIKE '%' || "Description" || '%')
+            AND ("DeliveryLocationId" IS NULL OR t."DeliveryLocationId" = "DeliveryLocationId") AND ("CompanyId" IS NULL OR t."CompanyId" = "CompanyId")
+            AND ("SearchString" IS NULL OR concat_ws(' ', t."Name", t."Description") ILIKE '%' || "SearchString" || '%')
+            AND ("Status" IS NULL OR "Status" NOT IN (1, 2) OR t."IsActive" = ("Status" = 1))
+            AND (coalesce("IncludeArchived", false) OR NOT t."IsDeleted")), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
+END
+$$;

@@ -59,3 +59,48 @@ BEGIN
         jsonb_build_object(), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
+
+-- A page of the currencies whose ids are given (the lists below choose the ids).
+CREATE FUNCTION "Currency_Page"("Ids" integer[], "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM "Currency" t WHERE t."Id" IN (SELECT jsonb_array_elements_text($1)::integer)',
+        to_jsonb(coalesce("Ids", '{}')), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"')
+$$;
+
+-- The currencies a user created.
+CREATE FUNCTION "Currency_GetByUserCreated"("CreatedByUserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Currency_Page"(ARRAY(SELECT t."Id" FROM "Currency" t WHERE t."CreatedBy" = $1), $2, $3, $4, $5)
+$$;
+
+-- The currencies of a code, and of a name (case aside); the currency's own load (Currency.Load by
+-- code or name) calls them with no page, and takes the first row.
+CREATE FUNCTION "Currency_GetByCode"("Code" integer, "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Currency_Page"(ARRAY(SELECT t."Id" FROM "Currency" t WHERE t."Code" = $1), $2, $3, $4, $5)
+$$;
+
+CREATE FUNCTION "Currency_GetByName"("Name" varchar, "PageNumber" integer DEFAULT 1, "RowsPerPage" integer DEFAULT -1,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Currency_Page"(ARRAY(SELECT t."Id" FROM "Currency" t WHERE lower(t."Name") = lower($1)), $2, $3, $4, $5)
+$$;
+
+-- The currencies a search finds: the search string in the name, symbol or three-letter code; the
+-- name as a part; the code; Status 1 the active, 2 the inactive; deleted ones only with
+-- IncludeArchived.
+CREATE FUNCTION "Currency_GetBySearchParameters"("SearchString" varchar, "IncludeArchived" boolean, "Name" varchar, "Code" integer, "Status" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "Currency_Page"(ARRAY(SELECT t."Id" FROM "Currency" t
+        WHERE ("SearchString" IS NULL OR concat_ws(' ', t."Name", t."Symbol", t."ThreeLetterCode") ILIKE '%' || "SearchString" || '%')
+            AND ("Name" IS NULL OR t."Name" ILIKE '%' || "Name" || '%') AND ("Code" IS NULL OR t."Code" = "Code")
+            AND ("Status" IS NULL OR "Status" NOT IN (1, 2) OR t."IsActive" = ("Status" = 1))
+            AND (coalesce("IncludeArchived", false) OR NOT t."IsDeleted")), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
+END
+$$;

@@ -90,3 +90,28 @@ BEGIN
         jsonb_build_object('Prefix', "Prefix", 'Suffix', "Suffix", 'NotEqualToId', "NotEqualToId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;
+
+-- The number schemes a search finds: the search string in the table name, prefix or suffix; the
+-- prefix, suffix and table name as parts; the company (or none); Status 1 the active, 2 the
+-- inactive; deleted ones only with IncludeArchived. The modules' visibility flags and the localized
+-- names narrow nothing here: nothing in the code says which table names belong to which module, nor
+-- how the localized values are written.
+CREATE FUNCTION "NumberScheme_GetBySearchParameters"("SearchString" varchar, "IncludeArchived" boolean, "IsVelneNixVisible" boolean,
+    "IsStockRoomVisible" boolean, "IsAssetManagerVisible" boolean, "IsFleetManagerVisible" boolean, "IsWorksOrderVisible" boolean,
+    "Status" integer, "CompanyId" integer, "Prefix" varchar, "Suffix" varchar, "TableName" varchar, "NumberSchemeLocalizedValues" varchar,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+DECLARE ids integer[];
+BEGIN
+    ids := ARRAY(SELECT t."Id" FROM "NumberScheme" t
+        WHERE ("SearchString" IS NULL OR concat_ws(' ', t."TableName", t."Prefix", t."Suffix") ILIKE '%' || "SearchString" || '%')
+            AND ("Prefix" IS NULL OR t."Prefix" ILIKE '%' || "Prefix" || '%') AND ("Suffix" IS NULL OR t."Suffix" ILIKE '%' || "Suffix" || '%')
+            AND ("TableName" IS NULL OR t."TableName" ILIKE '%' || "TableName" || '%')
+            AND ("CompanyId" IS NULL OR t."CompanyId" IS NULL OR t."CompanyId" = "CompanyId")
+            AND ("Status" IS NULL OR "Status" NOT IN (1, 2) OR t."IsActive" = ("Status" = 1))
+            AND (coalesce("IncludeArchived", false) OR NOT t."IsDeleted"));
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("NumberScheme_Select"() || ' WHERE t."Id" IN (SELECT jsonb_array_elements_text($1)::integer)',
+        to_jsonb(ids), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"TableName"') p;
+END
+$$;

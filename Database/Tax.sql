@@ -79,3 +79,85 @@ BEGIN
         jsonb_build_object('CompanyId', "CompanyId", 'Name', "Name", 'IncludeArchived', "IncludeArchived"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Code"') p;
 END
 $$;
+
+-- A page of the taxes whose ids are given (the lists below choose the ids).
+CREATE FUNCTION "Tax_Page"("Ids" integer[], "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("Tax_Select"() || ' WHERE t."Id" IN (SELECT jsonb_array_elements_text($1)::integer)',
+        to_jsonb(coalesce("Ids", '{}')), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Code"')
+$$;
+
+-- Whether a tax's code, label or description holds the search string (a null one matches all).
+CREATE FUNCTION "Tax_Matches"(x "Tax", "SearchString" varchar) RETURNS boolean
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT $2 IS NULL OR concat_ws(' ', x."Code", x."Label", x."Description") ILIKE '%' || $2 || '%'
+$$;
+
+-- The taxes a user created, and those a user last changed.
+CREATE FUNCTION "Tax_GetByUserCreated"("CreatedByUserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Tax_Page"(ARRAY(SELECT t."Id" FROM "Tax" t WHERE t."CreatedBy" = $1), $2, $3, $4, $5)
+$$;
+
+CREATE FUNCTION "Tax_GetByUserUpdated"("UpdatedByUserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Tax_Page"(ARRAY(SELECT t."Id" FROM "Tax" t WHERE t."ModifiedBy" = $1), $2, $3, $4, $5)
+$$;
+
+-- The active taxes a search finds; archived ones only with IncludeArchived. The second list keeps
+-- those of the companies in a comma-separated list of ids (and those of no company).
+CREATE FUNCTION "Tax_GetBySearchParameters"("SearchString" varchar, "IncludeArchived" boolean, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Tax_Page"(ARRAY(SELECT t."Id" FROM "Tax" t WHERE t."IsActive" AND "Tax_Matches"(t, $1)
+        AND (coalesce($2, false) OR NOT t."IsArchived")), $3, $4, $5, $6)
+$$;
+
+CREATE FUNCTION "Tax_GetBySearchParametersAndCompanyIdList"("SearchString" varchar, "IncludeArchived" boolean, "CompanyIdList" varchar,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Tax_Page"(ARRAY(SELECT t."Id" FROM "Tax" t WHERE t."IsActive" AND "Tax_Matches"(t, $1)
+        AND (coalesce($2, false) OR NOT t."IsArchived")
+        AND (t."CompanyId" IS NULL OR t."CompanyId" = ANY (string_to_array($3, ',')::integer[]))), $4, $5, $6, $7)
+$$;
+
+-- The taxes a search finds, active or not: the search string; the code as a part; the rate; the
+-- company; Status 1 the active, 2 the inactive; archived ones only with IncludeArchived.
+-- ImportedStatus and Attributes narrow nothing here.
+CREATE FUNCTION "Tax_GetBySearchParametersIncludingInactive"("SearchString" varchar, "IncludeArchived" boolean, "Status" integer, "TaxCode" varchar,
+    "TaxRate" numeric, "CompanyId" integer, "ImportedStatus" integer, "Attributes" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "Tax_Page"(ARRAY(SELECT t."Id" FROM "Tax" t
+        WHERE "Tax_Matches"(t, "SearchString") AND ("TaxCode" IS NULL OR t."Code" ILIKE '%' || "TaxCode" || '%')
+            AND ("TaxRate" IS NULL OR t."Rate" = "TaxRate") AND ("CompanyId" IS NULL OR t."CompanyId" = "CompanyId")
+            AND ("Status" IS NULL OR "Status" NOT IN (1, 2) OR t."IsActive" = ("Status" = 1))
+            AND (coalesce("IncludeArchived", false) OR NOT t."IsArchived")), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
+END
+$$;
+
+-- The taxes an order may take: those in use of its company (or of none) that the search finds
+-- (OnlyValid false lets in the inactive and archived; UserId is who asks). ByPurchaseOrder adds the
+-- taxes the order's lines already carry.
+CREATE FUNCTION "Tax_GetByOrderSearchParameters"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "CompanyId" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Tax_Page"(ARRAY(SELECT t."Id" FROM "Tax" t WHERE "Tax_Matches"(t, $1)
+        AND (NOT coalesce($2, true) OR t."IsActive" AND NOT t."IsArchived")
+        AND ($4 IS NULL OR t."CompanyId" IS NULL OR t."CompanyId" = $4)), $5, $6, $7, $8)
+$$;
+
+CREATE FUNCTION "Tax_GetByPurchaseOrder"("OrderId" integer, "SearchString" varchar, "CompanyId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "Tax_Page"(ARRAY(SELECT t."Id" FROM "Tax" t WHERE "Tax_Matches"(t, $2)
+        AND (t."IsActive" AND NOT t."IsArchived" AND ($3 IS NULL OR t."CompanyId" IS NULL OR t."CompanyId" = $3)
+            OR EXISTS (SELECT 1 FROM "PurchaseRequestOrderItem" i WHERE i."PurchaseRequestOrderId" = $1 AND i."TaxId" = t."Id"))), $4, $5, $6, $7);
+END
+$$;

@@ -32,3 +32,27 @@ LANGUAGE sql AS $$
     WITH deleted AS (DELETE FROM shared."HeatMap" t WHERE t."Id" = "HeatMap_Delete"."Id" RETURNING 1)
     SELECT count(*)::integer FROM deleted
 $$;
+
+-- Page heat maps in time order: all, those of a page (Url), and those of a page recorded from a
+-- time on.
+CREATE FUNCTION shared."HeatMap_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."HeatMap" t', jsonb_build_object(),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Time"')
+$$;
+
+CREATE FUNCTION shared."HeatMap_GetByUrl"("Url" varchar, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."HeatMap" t WHERE t."Url" = $1->>''Url''', jsonb_build_object('Url', "Url"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Time"')
+$$;
+
+CREATE FUNCTION shared."HeatMap_GetByUrlAndTime"("Url" varchar, "Time" timestamp, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT * FROM shared."HeatMap" t WHERE t."Url" = $1->>''Url''
+        AND (($1->>''Time'')::timestamp IS NULL OR t."Time" >= ($1->>''Time'')::timestamp)', jsonb_build_object('Url', "Url", 'Time', "Time"),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Time"')
+$$;
