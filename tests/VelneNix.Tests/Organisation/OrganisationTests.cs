@@ -44,6 +44,9 @@ namespace VelneNix.Tests.Organisation
             Assert.Contains(valid, c => c.Name == "Northern " + org.Tag
                 && c.StartOfCurrentFinancialYear == VelneNix.Enterprise.BusinessLayer.Objects.Company.GetStartOfFinancialYear(new DateTime(2020, 4, 1), DateTime.UtcNow));
             Assert.DoesNotContain(valid, c => c.Name == "South " + org.Tag);
+            // A search with archived ones included finds both by a part of their names.
+            Assert.Equal(new[] { org.MainCompany.Name, "Northern " + org.Tag, "South " + org.Tag }, SlCompanyCollection.Load(All, SlCompanyCollection.Filter.BySearchParameters,
+                null, org.Tag, null, null, null, true, null, null).Select(c => c.Name).OrderBy(n => n));
 
             Assert.Equal(SlCompany.ValidationResult.NameNotUnique, new SlCompany { Name = "NORTHERN " + org.Tag, Code = "X" + org.Tag }.Create(out messages));
             Assert.Equal(SlCompany.ValidationResult.Error, org.MainCompany.Archive(out messages));
@@ -66,6 +69,8 @@ namespace VelneNix.Tests.Organisation
             var locations = SlDeliveryLocationCollection.Load(All, SlDeliveryLocationCollection.Filter.AllValid, org.System.Id).Select(l => l.Name).ToList();
             Assert.Contains("Back yard " + org.Tag, locations);
             Assert.DoesNotContain("Dock " + org.Tag, locations);
+            Assert.Equal(new[] { "Back yard " + org.Tag }, SlDeliveryLocationCollection.Load(All, SlDeliveryLocationCollection.Filter.BySearchParameters,
+                null, org.Tag, 1, null, null, false, null, org.MainCompany.Id, null, null).Select(l => l.Name));
 
             var freight = new SlChargeTo { Name = "Freight " + org.Tag, CompanyId = org.MainCompany.Id, IsActive = true };
             var travel = new SlChargeTo { Name = "Travel " + org.Tag, CompanyId = org.MainCompany.Id, IsActive = true };
@@ -73,6 +78,7 @@ namespace VelneNix.Tests.Organisation
             Ok(travel.Create(out messages), messages);
             Ok(travel.Archive(out messages), messages);
             Assert.Equal(new[] { "Freight " + org.Tag }, SlChargeToCollection.Load(All, SlChargeToCollection.Filter.AllValid).Select(c => c.Name).Where(n => n.EndsWith(org.Tag)));
+            Assert.Equal(new[] { "Freight " + org.Tag }, SlChargeToCollection.Load(All, SlChargeToCollection.Filter.ByAutocompleteTerm, org.Tag).Select(x => x.Name));
             var loaded = new SlChargeTo(freight.Id);
             Assert.True(loaded.Load());
             Assert.Equal(org.MainCompany.Name, loaded.CompanyName);
@@ -94,6 +100,8 @@ namespace VelneNix.Tests.Organisation
             Ok(zero.Archive(out messages), messages);
             Assert.Equal(new[] { ("V" + org.Tag, 21m) }, SlTaxCollection.Load(All, SlTaxCollection.Filter.AllValid, org.MainCompany.Id)
                 .Where(t => t.Code.EndsWith(org.Tag)).Select(t => (t.Code, t.Rate)));
+            Assert.Equal(new[] { "V" + org.Tag, "Z" + org.Tag }, SlTaxCollection.Load(All, SlTaxCollection.Filter.BySearchParametersIncludingInactive,
+                org.Tag, true, null, null, null, org.MainCompany.Id, null, null).Select(t => t.Code).OrderBy(x => x));
 
             // Each rate a currency is given is kept with its date.
             var crown = new SlCurrency { Name = "Crown " + org.Tag, ThreeLetterCode = "CRN", Symbol = "C", Rate = 1.5m, IsActive = true };
