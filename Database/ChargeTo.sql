@@ -158,3 +158,56 @@ BEGIN
             AND NOT EXISTS (SELECT 1 FROM "IntegrationHistoryDetail" d WHERE d."IntegrationHistoryId" = h."Id" AND d."ObjectId" = t."Id")), $3, $4, $5, $6);
 END
 $$;
+
+-- qvChargeTo: each charge-to with its company, delivery location, the names of who created and
+-- last changed it, and what its account has spent, in all and this month, at a time (Now plus the
+-- site's Offset hours; now when not given).
+CREATE FUNCTION "qvChargeTo_Select"() RETURNS text
+LANGUAGE sql IMMUTABLE AS $$
+    SELECT 'SELECT t."Id", t."Name" AS "ChargeName", t."Description" AS "ChargeDescription", t."CompanyId", c."Code" AS "CompanyCode", c."Name" AS "CompanyName",
+            t."DeliveryLocationId", l."Name" AS "DeliveryLocationName", t."IsActive", t."IsDeleted" AS "IsDelete", t."CreatedOn", t."ModifiedOn",
+            concat_ws('' '', cu."User_FirstName", cu."User_LastName") AS "CreatedByName", concat_ws('' '', mu."User_FirstName", mu."User_LastName") AS "ModifiedByName",
+            s."TotalSpend" AS "TotalExpenditureWithCurrency", s."SpendThisPeriod" AS "MonthlyExpenditureWithCurrency"
+        FROM "ChargeTo" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId" LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId"
+            LEFT JOIN "User_Master" cu ON cu."User_Id" = t."CreatedBy" LEFT JOIN "User_Master" mu ON mu."User_Id" = t."ModifiedBy"
+            LEFT JOIN LATERAL "Account_Spend"(t."AccountId", coalesce(($1->>''Now'')::timestamp + coalesce(($1->>''Offset'')::integer, 0) * interval ''1 hour'',
+                (now() AT TIME ZONE ''UTC'')::timestamp)) s ON true'
+$$;
+
+CREATE FUNCTION "qvChargeTo_Page"("Ids" integer[], "Now" timestamp, "Offset" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text,
+    "OrderDirection" integer, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("qvChargeTo_Select"() || ' WHERE t."Id" IN (SELECT jsonb_array_elements_text($1->''Ids'')::integer)',
+        jsonb_build_object('Ids', coalesce("Ids", '{}'), 'Now', "Now", 'Offset', "Offset"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection",
+        "DefaultOrder" => '"ChargeName"')
+$$;
+
+-- All, those in use, and those a search finds (as ChargeTo_GetBySearchParameters: name, description,
+-- company, the delivery location's name as a part (Location), StatusId 1 the active and 2 the
+-- inactive, deleted ones only with IncludeArchived; Attributes and ImportedStatus narrow nothing
+-- here; UserId is who asks).
+CREATE FUNCTION "qvChargeTo_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "qvChargeTo_Page"(ARRAY(SELECT t."Id" FROM "ChargeTo" t), NULL, NULL, $1, $2, $3, $4)
+$$;
+
+CREATE FUNCTION "qvChargeTo_GetAllValid"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "qvChargeTo_Page"(ARRAY(SELECT t."Id" FROM "ChargeTo" t WHERE t."IsActive" AND NOT t."IsDeleted"), NULL, NULL, $1, $2, $3, $4)
+$$;
+
+CREATE FUNCTION "qvChargeTo_GetBySearchParameters"("ChargeToName" varchar, "Description" varchar, "CompanyId" integer, "Location" varchar,
+    "StatusId" integer, "IncludeArchived" boolean, "UserId" integer, "Now" timestamp, "Offset" integer, "Attributes" varchar, "ImportedStatus" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "qvChargeTo_Page"(ARRAY(SELECT t."Id" FROM "ChargeTo" t LEFT JOIN "DeliveryLocation" l ON l."Id" = t."DeliveryLocationId"
+        WHERE ("ChargeToName" IS NULL OR t."Name" ILIKE '%' || "ChargeToName" || '%') AND ("Description" IS NULL OR t."Description" ILIKE '%' || "Description" || '%')
+            AND ("CompanyId" IS NULL OR t."CompanyId" = "CompanyId") AND ("Location" IS NULL OR l."Name" ILIKE '%' || "Location" || '%')
+            AND ("StatusId" IS NULL OR "StatusId" NOT IN (1, 2) OR t."IsActive" = ("StatusId" = 1))
+            AND (coalesce("IncludeArchived", false) OR NOT t."IsDeleted")), "Now", "Offset", "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
+END
+$$;

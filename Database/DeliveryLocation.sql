@@ -207,3 +207,99 @@ BEGIN
             AND NOT EXISTS (SELECT 1 FROM "IntegrationHistoryDetail" d WHERE d."IntegrationHistoryId" = h."Id" AND d."ObjectId" = t."Id")), $3, $4, $5, $6);
 END
 $$;
+
+-- qvDeliveryLocation: each location with its company and the names of who created and last changed
+-- it (the table keeps the address as one text, so Street, City, State, Zip and Country are not
+-- given). Its lists select as the DeliveryLocation lists of the same names.
+CREATE FUNCTION "qvDeliveryLocation_Page"("Ids" integer[], "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text, "OrderDirection" integer,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"('SELECT t."Id", t."Name", t."Code", t."Address", t."Phone", t."Type", t."CompanyId", c."Code" AS "CompanyCode", c."Name" AS "CompanyName",
+            t."IsActive", t."IsDeleted" AS "IsDelete", t."IsDefaultStockRoomSupplyLocation", t."ManagingDepartmentId", t."RequiresOutwardApproval",
+            t."UseSpecialPermission", t."CreatedOn", t."ModifiedOn",
+            concat_ws('' '', cu."User_FirstName", cu."User_LastName") AS "CreatedByName", concat_ws('' '', mu."User_FirstName", mu."User_LastName") AS "ModifiedByName"
+        FROM "DeliveryLocation" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"
+            LEFT JOIN "User_Master" cu ON cu."User_Id" = t."CreatedBy" LEFT JOIN "User_Master" mu ON mu."User_Id" = t."ModifiedBy"
+        WHERE t."Id" IN (SELECT jsonb_array_elements_text($1)::integer)',
+        to_jsonb(coalesce("Ids", '{}')), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"')
+$$;
+
+CREATE FUNCTION "qvDeliveryLocation_GetAll"("PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "qvDeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t), $1, $2, $3, $4)
+$$;
+
+CREATE FUNCTION "qvDeliveryLocation_GetAllValid"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "qvDeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t WHERE t."IsActive" AND NOT t."IsDeleted"), $2, $3, $4, $5)
+$$;
+
+CREATE FUNCTION "qvDeliveryLocation_GetByUserCreated"("CreatedByUserId" integer, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "qvDeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t WHERE t."CreatedBy" = $1), $3, $4, $5, $6)
+$$;
+
+-- For an order: the locations a search finds (no department or company is given here).
+CREATE FUNCTION "qvDeliveryLocation_GetByOrderSearchParameters"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "PageNumber" integer,
+    "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "qvDeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t WHERE "DeliveryLocation_Matches"(t, $1, $2, NULL)), $4, $5, $6, $7)
+$$;
+
+CREATE FUNCTION "qvDeliveryLocation_GetBySearchParameters"("Address" varchar, "Name" varchar, "Status" integer, "Phone" varchar, "Type" integer,
+    "IncludeArchived" boolean, "UserId" integer, "CompanyId" integer, "Attributes" varchar, "ImportedStatus" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+#variable_conflict use_variable
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "qvDeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t
+        WHERE ("Address" IS NULL OR t."Address" ILIKE '%' || "Address" || '%') AND ("Name" IS NULL OR t."Name" ILIKE '%' || "Name" || '%')
+            AND ("Phone" IS NULL OR t."Phone" ILIKE '%' || "Phone" || '%') AND ("Type" IS NULL OR t."Type" = "Type")
+            AND ("CompanyId" IS NULL OR t."CompanyId" = "CompanyId")
+            AND ("Status" IS NULL OR "Status" NOT IN (1, 2) OR t."IsActive" = ("Status" = 1))
+            AND (coalesce("IncludeArchived", false) OR NOT t."IsDeleted")), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection");
+END
+$$;
+
+CREATE FUNCTION "qvDeliveryLocation_GetByDepartmentSearchParameters"("DepartmentId" integer, "SearchString" varchar, "OnlyValid" boolean, "UserId" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "qvDeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t JOIN "DepartmentDeliveryLocation" d ON d."DeliveryLocationId" = t."Id"
+        WHERE d."DepartmentId" = $1 AND "DeliveryLocation_Matches"(t, $2, $3, NULL)), $5, $6, $7, $8);
+END
+$$;
+
+CREATE FUNCTION "qvDeliveryLocation_GetByDepartmentSupplySearchParameters"("DepartmentId" integer, "SearchString" varchar, "OnlyValid" boolean, "UserId" integer,
+    "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "qvDeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t JOIN "DepartmentSupplyLocation" d ON d."LocationId" = t."Id"
+        WHERE d."DepartmentId" = $1 AND "DeliveryLocation_Matches"(t, $2, $3, NULL)), $5, $6, $7, $8);
+END
+$$;
+
+CREATE FUNCTION "qvDeliveryLocation_GetByAutocompleteTerm"("Term" varchar, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "qvDeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t
+        WHERE concat_ws(' ', t."Name", t."Code") ILIKE '%' || $1 || '%' AND "DeliveryLocation_Matches"(t, NULL, true, NULL)), $3, $4, $5, $6)
+$$;
+
+CREATE FUNCTION "qvDeliveryLocation_GetForPermissions"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "qvDeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t WHERE "DeliveryLocation_Matches"(t, $1, $2, NULL)), $4, $5, $6, $7)
+$$;
+
+CREATE FUNCTION "qvDeliveryLocation_GetByUserSearchParameters"("SearchString" varchar, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT * INTO "RowCount", "Rows" FROM "qvDeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t JOIN "DepartmentDeliveryLocation" d ON d."DeliveryLocationId" = t."Id"
+        JOIN "User_Master" u ON u."User_Dept" = d."DepartmentId" WHERE u."User_Id" = $2 AND "DeliveryLocation_Matches"(t, $1, true, NULL)), $3, $4, $5, $6);
+END
+$$;
