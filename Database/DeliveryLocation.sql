@@ -194,17 +194,15 @@ BEGIN
 END
 $$;
 
--- The company's rows that an integration brought in before (an external reference of the history's
--- integration and object) and that its import (IntegrationHistoryId) did not bring again: those
--- no longer on the other side.
+-- The company's rows, not archived, that an integration run (its history's details' objects) did
+-- not hold.
 CREATE FUNCTION "DeliveryLocation_GetIntegrationNotExisting"("IntegrationHistoryId" integer, "CompanyCode" varchar, "PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
     SELECT * INTO "RowCount", "Rows" FROM "DeliveryLocation_Page"(ARRAY(SELECT t."Id" FROM "DeliveryLocation" t JOIN "Company" c ON c."Id" = t."CompanyId"
-        JOIN "IntegrationHistory" h ON h."Id" = $1
-        WHERE c."Code" = $2 AND EXISTS (SELECT 1 FROM shared."ExternalReference" r WHERE r."Integration" = h."Integration" AND r."Object" = h."Object" AND r."ObjectId" = t."Id")
-            AND NOT EXISTS (SELECT 1 FROM "IntegrationHistoryDetail" d WHERE d."IntegrationHistoryId" = h."Id" AND d."ObjectId" = t."Id")), $3, $4, $5, $6);
+        WHERE c."Code" = $2 AND NOT t."IsDeleted"
+            AND NOT EXISTS (SELECT 1 FROM "IntegrationHistoryDetail" d WHERE d."IntegrationHistoryId" = $1 AND d."ObjectId" = t."Id")), $3, $4, $5, $6);
 END
 $$;
 

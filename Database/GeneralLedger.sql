@@ -41,7 +41,7 @@ $$;
 -- archived ones only with IncludeArchived; of a comma-separated list of companies); the search with
 -- inactive ones too (Status 1 the active, 2 the inactive; ImportedStatus narrows nothing here); an
 -- order's: those in use of its company that a search finds, and those its lines' items carry; the
--- company's codes an integration's import did not bring again (as Tax_GetIntegrationNotExisting).
+-- company's codes, not archived, that an integration run (its history's details) did not hold.
 -- QvGeneralLedger's lists select the same.
 CREATE FUNCTION "GeneralLedger_Ids"("Filter" text, "SearchString" varchar DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL, "Status" integer DEFAULT NULL,
     "Code" varchar DEFAULT NULL, "Description" varchar DEFAULT NULL, "CompanyId" integer DEFAULT NULL, "CompanyIdList" varchar DEFAULT NULL,
@@ -70,8 +70,7 @@ BEGIN
                 OR EXISTS (SELECT 1 FROM "PurchaseRequestOrderItem" i LEFT JOIN "Item" it ON it."Item_ID" = i."ItemId"
                     LEFT JOIN "ItemAccount" ia ON ia."Id" = it."ItemAccountId"
                     WHERE i."PurchaseRequestOrderId" = "OrderId" AND coalesce(ia."GeneralLedgerId", it."GeneralLedgerId") = t."Id"))
-        WHEN 'IntegrationNotExisting' THEN c."Code" = "CompanyCode" AND EXISTS (SELECT 1 FROM "IntegrationHistory" h JOIN shared."ExternalReference" r
-                ON r."Integration" = h."Integration" AND r."Object" = h."Object" AND r."ObjectId" = t."Id" WHERE h."Id" = "IntegrationHistoryId")
+        WHEN 'IntegrationNotExisting' THEN c."Code" = "CompanyCode" AND NOT t."IsDelete"
             AND NOT EXISTS (SELECT 1 FROM "IntegrationHistoryDetail" d WHERE d."IntegrationHistoryId" = "IntegrationHistoryId" AND d."ObjectId" = t."Id")
         END);
 END
