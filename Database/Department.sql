@@ -489,3 +489,24 @@ BEGIN
         jsonb_build_object('IntegrationHistoryId', "IntegrationHistoryId", 'CompanyCode', "CompanyCode"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
 END
 $$;
+
+-- The departments an order may be for (ByOrderSearchParameters), as DeliveryLocation_GetByOrderSearchParameters
+-- has its locations: those of the company (all without one) a search finds, that UserId may order for
+-- (Add on orders, User.CanOrderOnBehalfByDepartment); with a location given, those it delivers to
+-- (DepartmentDeliveryLocation), or, with a stockable item on the order, those it stores for
+-- (DepartmentStoreLocation). OnlyValid leaves out the inactive and archived.
+CREATE FUNCTION "Department_GetByOrderSearchParameters"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "CompanyId" integer, "LocationId" integer,
+    "StockableItemAddedToOrder" boolean, "PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1,
+    OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("Department_Query"() || ' WHERE ((($1->>''SearchString'')::varchar IS NULL OR concat_ws('' '', d."Name", d."Code") ILIKE ''%'' || ($1->>''SearchString'')::varchar || ''%''))
+            AND (NOT coalesce(($1->>''OnlyValid'')::boolean, false) OR (d."IsActive" AND NOT d."IsDeleted")) AND (($1->>''CompanyId'')::integer IS NULL OR d."CompanyId" = ($1->>''CompanyId'')::integer)
+            AND "User_Master_HasPermissionByDepartment"(($1->>''UserId'')::integer, 1, 101, d."Id")
+            AND (($1->>''LocationId'')::integer IS NULL OR CASE WHEN coalesce(($1->>''StockableItemAddedToOrder'')::boolean, false)
+                THEN EXISTS (SELECT FROM "DepartmentStoreLocation" l WHERE l."DepartmentId" = d."Id" AND l."DeliveryLocationId" = ($1->>''LocationId'')::integer)
+                ELSE EXISTS (SELECT FROM "DepartmentDeliveryLocation" l WHERE l."DepartmentId" = d."Id" AND l."DeliveryLocationId" = ($1->>''LocationId'')::integer) END)',
+        jsonb_build_object('SearchString', "SearchString", 'OnlyValid', "OnlyValid", 'UserId', "UserId", 'CompanyId', "CompanyId", 'LocationId', "LocationId",
+            'StockableItemAddedToOrder', "StockableItemAddedToOrder"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => '"Name"') p;
+END
+$$;
