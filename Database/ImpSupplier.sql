@@ -52,22 +52,22 @@ LANGUAGE sql AS $$
 $$;
 
 -- The staged import rows: all of them, those whose ids are in a comma-separated list, and those
--- the import's checks found an error in (ErrorMessage set).
+-- the import's checks found an error in (ErrorMessage set); IsValid as ImpSupplier_Get gives it.
 CREATE FUNCTION "ImpSupplier_GetAll"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"('SELECT * FROM "ImpSupplier" t', NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT t.*, t."ErrorMessage" IS NULL AS "IsValid" FROM "ImpSupplier" t', NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 CREATE FUNCTION "ImpSupplier_GetByIdCollection"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, "IdCollection" varchar DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"('SELECT * FROM "ImpSupplier" t WHERE t."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
+    SELECT * FROM "OpenPage"('SELECT t.*, t."ErrorMessage" IS NULL AS "IsValid" FROM "ImpSupplier" t WHERE t."Id" = ANY (string_to_array($1->>''IdCollection'', '','')::integer[])',
         jsonb_build_object('IdCollection', "IdCollection"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
 
 CREATE FUNCTION "ImpSupplier_GetByError"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
     "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
-    SELECT * FROM "OpenPage"('SELECT * FROM "ImpSupplier" t WHERE coalesce(t."ErrorMessage", '''') <> ''''', NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
+    SELECT * FROM "OpenPage"('SELECT t.*, t."ErrorMessage" IS NULL AS "IsValid" FROM "ImpSupplier" t WHERE coalesce(t."ErrorMessage", '''') <> ''''', NULL, "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection")
 $$;
