@@ -3,6 +3,9 @@ using VelneNix.Enterprise.ServiceLayer.QueryObjects;
 using VelneNix.Shared.BusinessLayer;
 
 using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
 using VelneNix.Integration.Common;
 using VelneNix.Integration.Common.Exporters;
 
@@ -14,8 +17,8 @@ namespace VelneNix.Integration.QBD.Exporters
         #region Public Methods
 
         /// <summary>
-        /// Returns a fixed placeholder string as the result; the supplied invoices are not read, so
-        /// the success result carries no invoice data.
+        /// A header line, then one line per invoice line with the fields the XML export gives
+        /// QuickBooks Desktop (date in its fixed format, amounts in the invariant culture).
         /// </summary>
         public override IMethodResult ToFile(IEnumerable<SlQvInvoiceExportWithItem> invoicesWithItems)
         {
@@ -23,8 +26,14 @@ namespace VelneNix.Integration.QBD.Exporters
 
             try
             {
-                string csv = "To QuickBooksDesktop CSV";
-                methodResult = new MethodResult { Success = true, Exception = null, Message = null, Result = csv };
+                var csv = new StringBuilder("InvoiceNumber,SupplierName,Date,Terms,Department,OrderNumber,ItemDescription,GeneralLedgerCode,JobCostCode,ItemTotal,Tax\r\n");
+                foreach (var row in invoicesWithItems)
+                {
+                    csv.Append(string.Join(",", new[] { row.InvoiceNumber, row.SupplierName, row.Date.ToString("dd/MM/yyyy hh:mm:ss", CultureInfo.InvariantCulture),
+                        row.Terms, row.Department, row.OrderNumber, row.ItemDescription, row.GeneralLegderCode, row.JobCostCode,
+                        row.ItemTotal.ToString(CultureInfo.InvariantCulture), row.Tax.ToString(CultureInfo.InvariantCulture) }.Select(ToCsvField))).Append("\r\n");
+                }
+                methodResult = new MethodResult { Success = true, Exception = null, Message = null, Result = csv.ToString() };
             }
             catch (System.Exception exception)
             {
@@ -35,6 +44,14 @@ namespace VelneNix.Integration.QBD.Exporters
             }
 
             return methodResult;
+        }
+
+        private static string ToCsvField(string value)
+        {
+            if (value == null || value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0)
+                return value;
+
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
 
         #endregion

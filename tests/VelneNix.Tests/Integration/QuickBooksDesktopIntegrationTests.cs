@@ -140,7 +140,7 @@ namespace VelneNix.Tests.Integration
             Assert.False((await manager.Export("csv")).Success);
             var csv = new QuickBooksDesktopInvoiceExporterCsv().ToFile(new SlQvInvoiceExportWithItem[0]);
             Assert.True(csv.Success);
-            Assert.Equal("To QuickBooksDesktop CSV", csv.Result);
+            Assert.Equal("InvoiceNumber,SupplierName,Date,Terms,Department,OrderNumber,ItemDescription,GeneralLedgerCode,JobCostCode,ItemTotal,Tax\r\n", csv.Result);
         }
 
         [Fact]

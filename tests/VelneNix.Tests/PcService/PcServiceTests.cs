@@ -101,7 +101,7 @@ namespace VelneNix.Tests.PcService
                 NonPOInvoice = poNumber == null,
             };
             Assert.True(invoice.Save());
-            var line = new InvoiceItem { InvoiceId = invoice.Id, Id = 1, Description = "Timber", Quantity = 2, Price = 12.5m, TaxRate = 20, PurchaseOrderNumber = poNumber };
+            var line = new InvoiceItem { InvoiceId = invoice.Id, Id = 1, Description = "Timber, \"oak\"", Quantity = 2, Price = 12.5m, TaxRate = 20, PurchaseOrderNumber = poNumber };
             Assert.True(line.Save());
             invoiceIds[invoice.Number] = invoice.Id;
         }
@@ -176,9 +176,11 @@ namespace VelneNix.Tests.PcService
             var manager = new QuickBooksDesktopInvoiceManager();
             object[] args = manager.CreateArgsForExport(new Criteria { UserId = userId, CompanyName = "Company " + code });
 
-            Assert.True((await manager.Export("csv", manager.FilterForExport, args)).Success);
-            var lines = SlQvInvoiceExportWithItemCollection.Load(new SlObjectCollectionDescriptor(), (SlQvInvoiceExportWithItemCollection.Filter)manager.FilterForExport, args);
-            Assert.Equal(new[] { code + "-1", code + "-2" }, lines.Select(l => l.InvoiceNumber));
+            var csv = await manager.Export("csv", manager.FilterForExport, args);
+            Assert.True(csv.Success);
+            Assert.Equal("InvoiceNumber,SupplierName,Date,Terms,Department,OrderNumber,ItemDescription,GeneralLedgerCode,JobCostCode,ItemTotal,Tax\r\n"
+                + code + "-1,Acme Timber,05/03/2024 12:00:00,Net 30,,PO-1,\"Timber, \"\"oak\"\"\",,,25.00,0\r\n"
+                + code + "-2,Acme Timber,05/03/2024 12:00:00,Net 30,,,\"Timber, \"\"oak\"\"\",,,25.00,0\r\n", csv.Result);
         }
 
         [Fact]
