@@ -163,6 +163,7 @@ namespace VelneNix.Shared.StorageManagers.Managers
                     }
 
                     rootEntityFilePath = attachedFilePath;
+                    Directory.CreateDirectory(attachedEntityPath);
 
                     if (File.Exists(attachedFilePath))
                     {

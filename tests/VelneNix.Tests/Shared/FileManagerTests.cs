@@ -91,5 +91,21 @@ namespace VelneNix.Tests.Shared
             Assert.Equal(FileUploadValidationResult.TooManyFiles, fileManager.UploadFile(new FileMetadata { FileName = "more.txt", Bytes = Encoding.ASCII.GetBytes("any") }, entity, 2, out var messages));
             Assert.Equal(new[] { "MaxNumberOfFilesExceeded" }, messages);
         }
+
+        [Fact]
+        public void SpreadsheetsPassTheHostsSignatureCheck()
+        {
+            var entity = Path.Combine(root, "Supplier", "5");
+            Assert.Equal(FileUploadValidationResult.Success, StaticProxy.FileManager.UploadFile(new FileMetadata { FileName = "prices.xlsx", Bytes = new byte[] { 0x50, 0x4B, 0x03, 0x04, 0x14, 0x00 } }, entity, -1, out _));
+            Assert.Equal(FileUploadValidationResult.Success, StaticProxy.FileManager.UploadFile(new FileMetadata { FileName = "prices.xls", Bytes = new byte[] { 0xD0, 0xCF, 0x11, 0xE0, 0xA1, 0xB1, 0x1A, 0xE1, 0x00 } }, entity, -1, out _));
+        }
+
+        [Fact]
+        public void AttachedUploadIsStoredInANewEntitysAttachedDocuments()
+        {
+            var entity = Path.Combine(root, "Order", "9");
+            Assert.Equal(FileUploadValidationResult.Success, StaticProxy.FileManager.UploadFile(new FileMetadata { FileName = "quote.pdf", Bytes = Encoding.ASCII.GetBytes("%PDF-1.4"), IsAttached = true }, entity, -1, out _));
+            Assert.True(File.Exists(Path.Combine(entity, "AttachedDocuments", "quote.pdf")));
+        }
     }
 }
