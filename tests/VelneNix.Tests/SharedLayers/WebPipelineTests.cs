@@ -111,6 +111,8 @@ namespace VelneNix.Tests.SharedLayers
                 html.RequiredLabelFor(m => m.Supplier, "supplierLabel", "caption", "star", "Model", "SlOrder_Supplier_DisplayName").ToString());
             var notes = html.RequiredTextAreaFor(m => m.Supplier, "Supplier is required", new Dictionary<string, object> { ["rows"] = 4 }).ToString();
             Assert.StartsWith("<textarea cols=\"20\" data-val=\"true\" data-val-required=\"Supplier is required\" id=\"Order_Supplier\" name=\"Order.Supplier\" rows=\"4\">", notes);
+            Assert.EndsWith("name=\"Order.Description\" type=\"text\" value=\"\" /><span class=\"field-validation-valid\" data-valmsg-for=\"Order.Description\" data-valmsg-replace=\"true\"></span>",
+                html.RequiredTextBoxFor("Description", "", "Description is required").ToString());
         }
 
         [Fact]

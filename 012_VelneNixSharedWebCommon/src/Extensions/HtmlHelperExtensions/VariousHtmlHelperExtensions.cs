@@ -389,12 +389,12 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
 
             StringBuilder htmlString = new StringBuilder();
             htmlString.Append(helper.TextBox(name, value, atts).ToString());
-            // The span with data-valmsg-for matches the TextBox name. The unobtrusive script finds
+            // The span's data-valmsg-for is the TextBox's full name. The unobtrusive script finds
             // it by that name and writes the error text into it. "field-validation-valid" is the
             // class used while there is no error.
             TagBuilder tbValidateMessage = new TagBuilder("span");
             tbValidateMessage.Attributes.Add("data-valmsg-replace", "true");
-            tbValidateMessage.Attributes.Add("data-valmsg-for", name);
+            tbValidateMessage.Attributes.Add("data-valmsg-for", helper.ViewContext.ViewData.TemplateInfo.GetFullHtmlFieldName(name));
             tbValidateMessage.AddCssClass("field-validation-valid");
             htmlString.Append(tbValidateMessage.ToString());
 
