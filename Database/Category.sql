@@ -26,6 +26,14 @@ BEGIN
 END
 $$;
 
+-- The category of a code (case aside), archived ones aside (Category.Load by code).
+CREATE FUNCTION "Category_GetByCode"("Code" varchar, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "Category_Select"() || ' WHERE lower(t."Code") = lower($1) AND NOT t."IsDeleted"' USING "Code";
+END
+$$;
+
 CREATE FUNCTION "Category_Insert"(INOUT "Id" integer, "Code" varchar, "Description" varchar, "Guid" uuid, "IsActive" boolean, "IsDeleted" boolean, "IsRootCategory" boolean, "ItemTemplateId" integer, "Name" varchar, "ParentCategoryName" varchar, "ParentId" integer, "TemplateId" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO "Category" ("Code", "Description", "Guid", "IsActive", "IsDeleted", "IsRootCategory", "ItemTemplateId", "Name", "ParentCategoryName", "ParentId", "TemplateId", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")

@@ -23,6 +23,14 @@ BEGIN
 END
 $$;
 
+-- The charge-to of a name (case aside) in a company (no company: those of none), archived ones aside.
+CREATE FUNCTION "ChargeTo_GetByNameAndCompany"("Name" varchar, "CompanyId" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "ChargeTo_Select"() || ' WHERE lower(t."Name") = lower($1) AND t."CompanyId" IS NOT DISTINCT FROM $2 AND NOT t."IsDeleted"' USING "Name", "CompanyId";
+END
+$$;
+
 CREATE FUNCTION "ChargeTo_Insert"(INOUT "Id" integer, "AccountId" integer, "CompanyId" integer, "DeliveryLocationId" integer, "Description" varchar, "Guid" uuid, "IsActive" boolean, "IsDeleted" boolean, "Name" varchar, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO "ChargeTo" ("AccountId", "CompanyId", "DeliveryLocationId", "Description", "Guid", "IsActive", "IsDeleted", "Name", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")

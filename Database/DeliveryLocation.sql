@@ -30,6 +30,14 @@ BEGIN
 END
 $$;
 
+-- The delivery location of a name (case aside) in a company (no company: those of none), archived ones aside.
+CREATE FUNCTION "DeliveryLocation_GetByNameAndCompany"("Name" varchar, "CompanyId" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "DeliveryLocation_Select"() || ' WHERE lower(t."Name") = lower($1) AND t."CompanyId" IS NOT DISTINCT FROM $2 AND NOT t."IsDeleted"' USING "Name", "CompanyId";
+END
+$$;
+
 CREATE FUNCTION "DeliveryLocation_Insert"(INOUT "Id" integer, "Address" varchar, "Code" varchar, "CompanyId" integer, "CustomAddress" varchar, "Guid" uuid, "IsActive" boolean, "IsDefaultStockRoomSupplyLocation" boolean, "IsDeleted" boolean, "IsStorageLocation" boolean, "ManagingDepartmentId" integer, "Name" varchar, "Phone" varchar, "RequiresOutwardApproval" boolean, "Type" integer, "UseSpecialPermission" boolean, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO "DeliveryLocation" ("Address", "Code", "CompanyId", "CustomAddress", "Guid", "IsActive", "IsDefaultStockRoomSupplyLocation", "IsDeleted", "IsStorageLocation", "ManagingDepartmentId", "Name", "Phone", "RequiresOutwardApproval", "Type", "UseSpecialPermission", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")

@@ -45,6 +45,15 @@ BEGIN
 END
 $$;
 
+-- The group of a name (case aside), archived ones aside (Group.Load by name).
+CREATE FUNCTION "Group_GetByName"("Name" varchar, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR SELECT t.*, (SELECT count(*)::integer FROM "User_Master" u WHERE u."GroupId" = t."Id" AND NOT u."IsDeleted") AS "UserCount"
+        FROM "Group" t WHERE lower(t."Name") = lower("Group_GetByName"."Name") AND NOT t."IsDeleted";
+END
+$$;
+
 -- Lists of groups: all, those in use, by a search string matching the name and description.
 CREATE FUNCTION "Group_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)

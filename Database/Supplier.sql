@@ -99,6 +99,13 @@ LANGUAGE sql AS $$
     SELECT "Rows" FROM "OpenPage"("Supplier_Select"() || ' WHERE t."Id" = ($1->>''Id'')::integer', jsonb_build_object('Id', "Id"))
 $$;
 
+-- The supplier of a name (case aside), archived ones aside (Supplier.Load by name).
+CREATE FUNCTION "Supplier_GetByName"("Name" varchar, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT "Rows" FROM "OpenPage"("Supplier_Select"() || ' WHERE lower(t."Name") = lower($1->>''Name'') AND NOT t."IsDeleted"',
+        jsonb_build_object('Name', "Name"), "RowsPerPage" => 1)
+$$;
+
 CREATE FUNCTION "Supplier_GetByIsDummy"("IsDummy" boolean, OUT "Rows" refcursor)
 LANGUAGE sql AS $$
     SELECT "Rows" FROM "OpenPage"("Supplier_Select"() || ' WHERE t."IsDummy" = ($1->>''IsDummy'')::boolean AND NOT t."IsDeleted"',

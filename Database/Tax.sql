@@ -25,6 +25,14 @@ BEGIN
 END
 $$;
 
+-- The tax of a code (case aside) in a company (no company: those of none), archived ones aside.
+CREATE FUNCTION "Tax_GetByCodeAndCompany"("Code" varchar, "CompanyId" integer, OUT "Rows" refcursor)
+LANGUAGE plpgsql AS $$
+BEGIN
+    OPEN "Rows" FOR EXECUTE "Tax_Select"() || ' WHERE lower(t."Code") = lower($1) AND t."CompanyId" IS NOT DISTINCT FROM $2 AND NOT t."IsArchived"' USING "Code", "CompanyId";
+END
+$$;
+
 CREATE FUNCTION "Tax_Insert"(INOUT "Id" integer, "Code" varchar, "CompanyId" integer, "DefaultTax" boolean, "Description" varchar, "Guid" uuid, "IsActive" boolean, "IsArchived" boolean, "Label" varchar, "Rate" numeric, "TaxCodeForSage" integer, "CreatedBy" integer, "CreatedOn" timestamp, "ModifiedBy" integer, "ModifiedOn" timestamp, OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
     INSERT INTO "Tax" ("Code", "CompanyId", "DefaultTax", "Description", "Guid", "IsActive", "IsArchived", "Label", "Rate", "TaxCodeForSage", "CreatedBy", "CreatedOn", "ModifiedBy", "ModifiedOn")

@@ -330,6 +330,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -364,6 +368,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -386,6 +394,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return ValidationResult.Error;
                 }
             }
+        }
+
+        private ValidationResult CheckUniqueness(List<string> validationMessages)
+        {
+            var sameCode = new Category(Filter.ByCode, Code);
+            if (sameCode.Load() && sameCode.Id != Id)
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Category_CodeNotUnique_Message"));
+                return ValidationResult.CodeNotUnique;
+            }
+            return ValidationResult.Success;
         }
 
         public static Category RootCategory

@@ -26,6 +26,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private const string SINGLE_FILTER = "Single";
         private const string BY_GUID_FILTER = "ByGuid";
         private const string BY_GUID_AND_COMPANY_GUID_FILTER = "ByGuidAndCompanyGuid";
+        private const string BY_NAME_AND_COMPANY_FILTER = "ByNameAndCompany";
 
         #endregion
 
@@ -248,6 +249,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 case Filter.ByGuidAndCompanyGuid:
                     if (args.Length != 2) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
                     return Load(BY_GUID_AND_COMPANY_GUID_FILTER, new KeyValuePair<string, object>("Guid", args[0]), new KeyValuePair<string, object>("CompanyGuid", args[1]));
+                case Filter.ByNameAndCompany:
+                    if (args.Length != 2) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
+                    return Load(BY_NAME_AND_COMPANY_FILTER, new KeyValuePair<string, object>("Name", args[0]), new KeyValuePair<string, object>("CompanyId", args[1]));
             }
 
             return false;
@@ -301,6 +305,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -335,6 +343,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -359,6 +371,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             }
         }
 
+        private ValidationResult CheckUniqueness(List<string> validationMessages)
+        {
+            var sameName = new ChargeTo(Filter.ByNameAndCompany, Name, CompanyId);
+            if (sameName.Load() && sameName.Id != Id)
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "ChargeTo_NameNotUnique_Message"));
+                return ValidationResult.NameNotUnique;
+            }
+            return ValidationResult.Success;
+        }
+
         /// <summary>
         /// The only charge-to code, for installations that keep a single one.
         /// </summary>
@@ -379,7 +402,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             Single,
             ByExternalReference,
             ByGuid,
-            ByGuidAndCompanyGuid
+            ByGuidAndCompanyGuid,
+            ByNameAndCompany
         }
 
         public enum ValidationResult

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
+using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Interfaces;
+using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Audit.Enumeration;
 using VelneNix.Shared.BusinessLayer.DAL;
@@ -210,6 +212,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -255,6 +261,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -279,6 +289,25 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return ValidationResult.Error;
                 }
             }
+        }
+
+        private ValidationResult CheckUniqueness(List<string> validationMessages)
+        {
+            var sameName = new CurrencyCollection(CurrencyCollection.Filter.ByName, Name);
+            sameName.Load();
+            if (sameName.Any(currency => currency.Id != Id && !currency.IsDeleted))
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Currency_NameNotUnique_Message"));
+                return ValidationResult.NameNotUnique;
+            }
+            var sameCode = new CurrencyCollection(CurrencyCollection.Filter.ByCode, Code);
+            sameCode.Load();
+            if (sameCode.Any(currency => currency.Id != Id && !currency.IsDeleted))
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Currency_CodeNotUnique_Message"));
+                return ValidationResult.CodeNotUnique;
+            }
+            return ValidationResult.Success;
         }
 
         #endregion

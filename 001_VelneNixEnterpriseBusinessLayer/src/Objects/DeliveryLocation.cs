@@ -31,6 +31,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private const string BY_COMPANY_FILTER = "ByCompany";
         private const string BY_GUID_FILTER = "ByGuid";
         private const string BY_GUID_AND_COMPANY_GUID_FILTER = "ByGuidAndCompanyGuid";
+        private const string BY_NAME_AND_COMPANY_FILTER = "ByNameAndCompany";
 
         #endregion
 
@@ -323,6 +324,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 case Filter.ByGuidAndCompanyGuid:
                     if (args.Length != 2) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
                     return Load(BY_GUID_AND_COMPANY_GUID_FILTER, new KeyValuePair<string, object>("Guid", args[0]), new KeyValuePair<string, object>("CompanyGuid", args[1]));
+                case Filter.ByNameAndCompany:
+                    if (args.Length != 2) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
+                    return Load(BY_NAME_AND_COMPANY_FILTER, new KeyValuePair<string, object>("Name", args[0]), new KeyValuePair<string, object>("CompanyId", args[1]));
             }
 
             return false;
@@ -376,6 +380,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -410,6 +418,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -432,6 +444,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return ValidationResult.Error;
                 }
             }
+        }
+
+        private ValidationResult CheckUniqueness(List<string> validationMessages)
+        {
+            var sameName = new DeliveryLocation(Filter.ByNameAndCompany, Name, CompanyId);
+            if (sameName.Load() && sameName.Id != Id)
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "DeliveryLocation_NameNotUnique_Message"));
+                return ValidationResult.NameNotUnique;
+            }
+            return ValidationResult.Success;
         }
 
         private static DeliveryLocation defaultStockroomSupplyLocation;
@@ -487,7 +510,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             ByCompany = 4,
             ByExternalReference = 5,
             ByGuid = 6,
-            ByGuidAndCompanyGuid = 7
+            ByGuidAndCompanyGuid = 7,
+            ByNameAndCompany = 8
         }
 
         public enum ValidationResult

@@ -25,6 +25,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private const string BY_GUID_FILTER = "ByGuid";
         private const string BY_GUID_AND_COMPANY_GUID_FILTER = "ByGuidAndCompanyGuid";
         private const string GET_BY_LICENSE_FILTER = "GetByLicense";
+        private const string BY_NAME_FILTER = "ByName";
 
         #endregion
 
@@ -268,6 +269,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 case Filter.GetByLicense:
                     if (args.Length != 1) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
                     return Load(GET_BY_LICENSE_FILTER, new KeyValuePair<string, object>("License", args[0]));
+                case Filter.ByName:
+                    if (args.Length != 1) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
+                    return Load(BY_NAME_FILTER, new KeyValuePair<string, object>("Name", args[0]));
             }
 
             return false;
@@ -321,6 +325,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -368,6 +376,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -390,6 +402,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return ValidationResult.Error;
                 }
             }
+        }
+
+        private ValidationResult CheckUniqueness(List<string> validationMessages)
+        {
+            var sameName = new Group(Filter.ByName, Name);
+            if (sameName.Load() && sameName.Id != Id)
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Group_NameNotUnique_Message"));
+                return ValidationResult.NameNotUnique;
+            }
+            return ValidationResult.Success;
         }
 
         /// <summary>
@@ -454,7 +477,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             ZenrovexRoleByName,
             ByGuid,
             GetByLicense,
-            ByGuidAndCompanyGuid
+            ByGuidAndCompanyGuid,
+            ByName
         }
 
         public enum ValidationResult

@@ -893,6 +893,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoCodes;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -1202,6 +1206,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoCodes;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -1251,6 +1259,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoCodes;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -1281,6 +1293,24 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     return ValidationResult.Error;
                 }
             }
+        }
+
+        private ValidationResult CheckUniqueness(List<string> validationMessages)
+        {
+            var sameName = new Supplier(Filter.ByName, Name);
+            if (sameName.Load() && sameName.Id != Id)
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Supplier_NameNotUnique_Message"));
+                return ValidationResult.NameNotUnique;
+            }
+            var sameCode = new SupplierCollection(SupplierCollection.Filter.ByCodeCompany, Code, null);
+            sameCode.Load();
+            if (sameCode.Any(supplier => supplier.Id != Id))
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Supplier_CodeNotUnique_Message"));
+                return ValidationResult.CodeNotUnique;
+            }
+            return ValidationResult.Success;
         }
 
         /// <summary>

@@ -26,6 +26,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         private const string BY_DEFAULT_FILTER = "ByDefault";
         private const string BY_GUID_FILTER = "ByGuid";
         private const string BY_GUID_AND_COMPANY_GUID_FILTER = "ByGuidAndCompanyGuid";
+        private const string BY_CODE_AND_COMPANY_FILTER = "ByCodeAndCompany";
 
         #endregion
 
@@ -214,6 +215,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 case Filter.ByGuidAndCompanyGuid:
                     if (args.Length != 2) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
                     return Load(BY_GUID_AND_COMPANY_GUID_FILTER, new KeyValuePair<string, object>("Guid", args[0]), new KeyValuePair<string, object>("CompanyGuid", args[1]));
+                case Filter.ByCodeAndCompany:
+                    if (args.Length != 2) throw new Exception(WRONG_NUMBER_OF_PARAMETERS);
+                    return Load(BY_CODE_AND_COMPANY_FILTER, new KeyValuePair<string, object>("Code", args[0]), new KeyValuePair<string, object>("CompanyId", args[1]));
             }
 
             return false;
@@ -267,6 +271,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -301,6 +309,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
+            ValidationResult uniqueness = CheckUniqueness(validationMessages);
+            if (uniqueness != ValidationResult.Success)
+                return uniqueness;
+
             using (DatabaseAccessContext dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -325,6 +337,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             }
         }
 
+        private ValidationResult CheckUniqueness(List<string> validationMessages)
+        {
+            var sameCode = new Tax(Filter.ByCodeAndCompany, Code, CompanyId);
+            if (sameCode.Load() && sameCode.Id != Id)
+            {
+                validationMessages.Add(StaticProxy.Local.GetString("Admin", "Tax_NameNotUnique_Message"));
+                return ValidationResult.NameNotUnique;
+            }
+            return ValidationResult.Success;
+        }
+
         #endregion
 
         public enum Filter
@@ -332,7 +355,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             ByDefault,
             ByExternalReference,
             ByGuid,
-            ByGuidAndCompanyGuid
+            ByGuidAndCompanyGuid,
+            ByCodeAndCompany
         }
 
         public enum ValidationResult
