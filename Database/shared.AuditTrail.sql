@@ -1,5 +1,5 @@
 -- shared.AuditTrail (009's ShAuditTrail, ShAuditTrailCollection) and its procedures. Rows are
--- write-once: the ORM inserts and reads them only. userFullName is the shared user's name.
+-- write-once: the ORM inserts and reads them only. userFullName is the user's name (User_Master).
 CREATE TABLE shared."AuditTrail" (
     "Id" serial PRIMARY KEY,
     "EntityId" integer NOT NULL,
@@ -11,15 +11,15 @@ CREATE TABLE shared."AuditTrail" (
     "Action" integer NOT NULL
 );
 
--- The records with their user's name (a function: shared."User" loads after this file).
+-- The records with their user's name.
 CREATE TYPE shared."AuditTrailRow" AS ("Id" integer, "EntityId" integer, "EntityType" integer,
     "UserId" integer, "Timestamp" timestamp, "Value" varchar, "OldValue" varchar, "Action" integer, "userFullName" text);
 
 CREATE FUNCTION shared."AuditTrail_Rows"() RETURNS SETOF shared."AuditTrailRow"
 LANGUAGE plpgsql STABLE AS $$
 BEGIN
-    RETURN QUERY SELECT a.*, trim(coalesce(u."FirstName", '') || ' ' || coalesce(u."LastName", ''))
-        FROM shared."AuditTrail" a LEFT JOIN shared."User" u ON u."Id" = a."UserId";
+    RETURN QUERY SELECT a.*, concat_ws(' ', u."User_FirstName", u."User_LastName")
+        FROM shared."AuditTrail" a LEFT JOIN "User_Master" u ON u."User_Id" = a."UserId";
 END
 $$;
 

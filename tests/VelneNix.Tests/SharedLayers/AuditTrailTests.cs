@@ -34,9 +34,7 @@ namespace VelneNix.Tests.SharedLayers
 
         private static void AsAuditor()
         {
-            var auditor = new ShUser { Username = "auditor@example.org", FirstName = "Ada", LastName = "Audit" };
-            Assert.True(auditor.Save());
-            ShUser.CurrentUser = auditor;
+            ShUser.CurrentUser = Host.NewUser("Ada", "Audit");
             User.currentUser = new User { IsSystem = true };
         }
 

@@ -8,6 +8,7 @@ using VelneNix.Shared.BusinessLayer.Attributes.Enums;
 using VelneNix.Shared.BusinessLayer.Attributes.Managers;
 using VelneNix.Shared.BusinessLayer.Attributes.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Attributes.Objects;
+using VelneNix.Shared.BusinessLayer.Attributes.TypedValues;
 using VelneNix.Shared.BusinessLayer.Cache.Providers;
 using VelneNix.Shared.BusinessLayer.Formatting.Managers;
 using VelneNix.Shared.BusinessLayer.Logging;
@@ -104,6 +105,39 @@ namespace VelneNix.Tests.SharedLayers
             otherLoaded.LoadAttributes(true);
             Assert.Equal("red", otherLoaded.Attributes.GetAttribute("String" + Suffix).GetValue());
             Assert.Null(otherLoaded.Attributes.GetAttribute("Integer" + Suffix).GetValue());
+        }
+
+        [Fact]
+        public void StoredValueChangedIsWrittenByUpdate()
+        {
+            Define(AttributeDataType.Decimal, "U" + Suffix);
+            var item = NewItem();
+            Assert.True(item.Attributes.GetAttribute("DecimalU" + Suffix).SetSingleValue("0.4"));
+            Assert.True(item.Attributes.Update());
+            var edited = new Item(item.Id);
+            edited.LoadAttributes(true);
+            Assert.True(edited.Attributes.GetAttribute("DecimalU" + Suffix).SetSingleValue("0.45"));
+            Assert.True(edited.Attributes.GetAttribute("DecimalU" + Suffix).Update());
+
+            var loaded = new Item(item.Id);
+            loaded.LoadAttributes(true);
+            Assert.Equal(0.45m, loaded.Attributes.GetAttribute("DecimalU" + Suffix).GetValue());
+        }
+
+        [Fact]
+        public void DecimalAndIntegerSetThroughTheirTypedValuesAreSavedAndReadBack()
+        {
+            var weight = Define(AttributeDataType.Decimal, "T" + Suffix);
+            var count = Define(AttributeDataType.Integer, "T" + Suffix);
+            var item = NewItem();
+            item.Attributes.GetAttribute(weight.Name).AddValue(new ShAttributeValue(item, weight, null) { TypedValue = new AttributeTypedValueNullableDecimal(weight, 12.75m) });
+            item.Attributes.GetAttribute(count.Name).AddValue(new ShAttributeValue(item, count, null) { TypedValue = new AttributeTypedValueNullableInteger(count, 42) });
+            Assert.True(item.Attributes.Update());
+
+            var loaded = new Item(item.Id);
+            loaded.LoadAttributes(true);
+            Assert.Equal(12.75m, loaded.Attributes.GetAttribute(weight.Name).GetValue());
+            Assert.Equal("42", loaded.Attributes.GetAttribute(count.Name).Values.Single().Value);
         }
 
         [Fact]

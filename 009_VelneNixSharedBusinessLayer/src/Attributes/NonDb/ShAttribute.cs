@@ -427,9 +427,8 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.NonDb
             var valuesToDelete = originalValues.Except(Values, new UniqueEntityPrimaryEqualityComparer<ShAttributeValue>());
             // A value is new when no stored value shares its UniqueId.
             var valuesToAdd = Values.Where(value => originalValues[value.UniqueId] == null);
-            // Intersect yields the stored instances, so the updates use the values read from the
-            // database rather than the edited in-memory ones.
-            var valuesToUpdate = originalValues.Intersect(Values, new UniqueEntityPrimaryEqualityComparer<ShAttributeValue>());
+            // Intersect yields the edited in-memory instances that are also stored.
+            var valuesToUpdate = Values.Intersect(originalValues, new UniqueEntityPrimaryEqualityComparer<ShAttributeValue>());
 
             using (var context = DatabaseAccessContext.CreateTransactionContext())
             {

@@ -10,14 +10,14 @@ namespace VelneNix.Shared.BusinessLayer.Formatting.Formatters
 {
   /// <summary>
   /// Formats and parses decimal? using the Format and FormatProvider passed in, which default to
-  /// "D" and the invariant culture.
+  /// "c" and the invariant culture.
   /// </summary>
   public class DefaultNullableDecimalFormatter : FormatterBase<decimal?>
   {
     #region Constructors
 
     public DefaultNullableDecimalFormatter()
-      : this("D", CultureInfo.InvariantCulture)
+      : this("c", CultureInfo.InvariantCulture)
     {
     }
 

@@ -9,7 +9,7 @@ using VelneNix.Shared.BusinessLayer.Formatting.Base;
 namespace VelneNix.Shared.BusinessLayer.Formatting.Formatters
 {
   /// <summary>
-  /// Formats and parses int? using the Format and FormatProvider passed in, which default to "c"
+  /// Formats and parses int? using the Format and FormatProvider passed in, which default to "D"
   /// and the invariant culture.
   /// </summary>
   public class DefaultNullableIntegerFormatter : FormatterBase<int?>
@@ -17,7 +17,7 @@ namespace VelneNix.Shared.BusinessLayer.Formatting.Formatters
     #region Constructors
 
     public DefaultNullableIntegerFormatter()
-      : this("c", CultureInfo.InvariantCulture)
+      : this("D", CultureInfo.InvariantCulture)
     {
     }
 
