@@ -21,7 +21,8 @@ namespace VelneNix.PcService
 {
     /// <summary>
     /// Points the shared layer at the settings folders beside this assembly (Settings/Client, with the
-    /// connection of Database/ConnectionStrings.config, and Settings/Application) and sets StaticProxy's
+    /// connection of Database/ConnectionStrings.config, Settings/Application, and the resource files of
+    /// Settings/Resources) and sets StaticProxy's
     /// services to the project's own classes. Mail goes to the pickup folder of the e-mail settings,
     /// files to the folders of Path.config; both are made here.
     /// </summary>
@@ -31,7 +32,7 @@ namespace VelneNix.PcService
         private static bool started;
 
         /// <summary>
-        /// The folder that holds Client and Application, the two settings folders: beside the
+        /// The folder that holds Client and Application, the two settings folders, and Resources: beside the
         /// assembly where it was loaded from (CodeBase, also when a test runner runs a shadow copy).
         /// </summary>
         public static string SettingsFolder
@@ -52,6 +53,8 @@ namespace VelneNix.PcService
                 SettingsHelper.ApplicationConfigFolderLocation = Path.Combine(SettingsFolder, "Application");
 
                 StaticProxy.Logger = new NLogger();
+                // The texts: the resource files of Settings/Resources.
+                DefaultLocal.Instance.RootPath = SettingsFolder;
                 StaticProxy.Local = DefaultLocal.Instance;
                 StaticProxy.CacheProvider = new DefaultMemoryCacheProvider();
                 StaticProxy.EmailManager = new EnterpriseEmailManager();

@@ -187,55 +187,32 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         /// <summary>
-        /// Takes the next number from the PurchaseOrderReceiving numbering scheme of the order's company and
-        /// moves the scheme on. Returns an empty string when no scheme applies.
+        /// The next number of the PurchaseOrderReceiving numbering scheme of the order's company, made with the
+        /// order's company and department codes as the order's own numbers are; empty, with a message, when no
+        /// scheme applies or it can't be moved on.
         /// </summary>
         public string GenerateReceivingNumber(out List<string> validationMessages)
         {
-            validationMessages = new List<string>();
-
-            var schemes = new NumberSchemeCollection(NumberSchemeCollection.Filter.ByTableName, "PurchaseOrderReceiving", PurchaseOrder.CompanyId);
-            if (!schemes.Load() || schemes.Count == 0)
-            {
-                validationMessages.Add(StaticProxy.Local.GetString("Admin", "NumberScheme_NotFound_Message"));
-                return string.Empty;
-            }
-
-            var scheme = schemes[0];
-            scheme.CurrentValue += 1;
-            string number = scheme.Prefix + scheme.CurrentValue.ToString(new string('0', (int)scheme.Padding)) + scheme.Suffix;
-
-            if (!scheme.Update())
-            {
-                validationMessages.Add(StaticProxy.Local.GetString("Admin", "NumberScheme_EditError_Message"));
-                return string.Empty;
-            }
-
-            return number;
+            return GenerateNumber("PurchaseOrderReceiving", NumberScheme.SchemeType.PurchaseOrderReceiving, out validationMessages);
         }
 
         /// <summary>
-        /// Takes the next number from the PurchaseOrderReturn numbering scheme of the order's company and
-        /// moves the scheme on. Returns an empty string when no scheme applies.
+        /// The next number of the PurchaseOrderReturn numbering scheme of the order's company, made as
+        /// GenerateReceivingNumber makes its number.
         /// </summary>
         public string GenerateReturnNumber(out List<string> validationMessages)
         {
-            validationMessages = new List<string>();
+            return GenerateNumber("PurchaseOrderReturn", NumberScheme.SchemeType.PurchaseOrderReturn, out validationMessages);
+        }
 
-            var schemes = new NumberSchemeCollection(NumberSchemeCollection.Filter.ByTableName, "PurchaseOrderReturn", PurchaseOrder.CompanyId);
-            if (!schemes.Load() || schemes.Count == 0)
+        private string GenerateNumber(string tableName, NumberScheme.SchemeType type, out List<string> validationMessages)
+        {
+            validationMessages = new List<string>();
+            var scheme = NumberScheme.GetScheme(tableName, type, PurchaseOrder.CompanyId);
+            string number = scheme?.GenerateNumber(PurchaseOrder.CompanyCode, PurchaseOrder.DepartmentCode);
+            if (string.IsNullOrEmpty(number))
             {
                 validationMessages.Add(StaticProxy.Local.GetString("Admin", "NumberScheme_NotFound_Message"));
-                return string.Empty;
-            }
-
-            var scheme = schemes[0];
-            scheme.CurrentValue += 1;
-            string number = scheme.Prefix + scheme.CurrentValue.ToString(new string('0', (int)scheme.Padding)) + scheme.Suffix;
-
-            if (!scheme.Update())
-            {
-                validationMessages.Add(StaticProxy.Local.GetString("Admin", "NumberScheme_EditError_Message"));
                 return string.Empty;
             }
 

@@ -116,7 +116,8 @@ namespace VelneNix.Tests.Orders
                 var returned = Reloaded(order);
                 Assert.Equal(Status.Sent, returned.Status);
                 Assert.Equal(new[] { 0m, 0m }, returned.GetOrderItems(true).Select(item => item.QuantityReceived));
-                Assert.Equal(new[] { ("GR-001", (string)null, "Part came"), ("GR-002", null, "All came"), (null, "RT-001", "Wrong colour") },
+                var company = world.Company.Code;
+                Assert.Equal(new[] { ($"GR-{company}001", (string)null, "Part came"), ($"GR-{company}002", null, "All came"), (null, $"RT-{company}001", "Wrong colour") },
                     SlPurchaseOrderReceivingCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 }, SlPurchaseOrderReceivingCollection.Filter.ByPurchaseOrder, order.Id)
                         .Select(r => (r.ReceivingNumber, r.ReturnNumber, r.Comment)));
                 Assert.Equal(3, SlPurchaseOrderReceivingCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 })
@@ -129,6 +130,11 @@ namespace VelneNix.Tests.Orders
                 Assert.Equal(Status.Sent, Reloaded(order).Status);
                 Assert.Equal(new[] { OrderEvent.Emailed, OrderEvent.GoodsReceived, OrderEvent.GoodsReceived, OrderEvent.GoodsReturned, OrderEvent.ClosedIncomplete, OrderEvent.Reopened },
                     Reloaded(order).GetAuditTrails(true).Select(entry => entry.Event).SkipWhile(e => e != OrderEvent.Emailed).ToArray());
+                // Each entry's line is made from the texts the host ships.
+                Assert.Equal(new[] { "Goods received by Bea Tester:\n1.00 x Line 1", "All outstanding goods received by Bea Tester: 1.00 x Line 1, \n3.00 x Line 2",
+                    "All received goods returned by Bea Tester: 2.00 x Line 1, \n3.00 x Line 2" },
+                    Reloaded(order).GetAuditTrails(true).Where(entry => entry.Event == OrderEvent.GoodsReceived || entry.Event == OrderEvent.GoodsReturned)
+                        .Select(entry => entry.SystemComment.Replace("\r\n", "\n")));
             }
         }
 

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
+using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Tests.Shared;
 using Xunit;
 using ObjectType = VelneNix.Enterprise.BusinessLayer.Objects.Permission.PermissionObjectType;
@@ -40,16 +42,16 @@ namespace VelneNix.Tests.Orders
         public Term Term;
 
         /// <summary>
-        /// The texts of the goods received and returned entries and of the order's mail to its
-        /// supplier (a host's resources); other texts are their keys.
+        /// The host's texts (those of the goods received and returned entries are the ones it ships),
+        /// but for the subject of the order's mail to its supplier.
         /// </summary>
-        private static readonly TemplateLocal Texts = new TemplateLocal(new Dictionary<string, string>
+        private sealed class Texts : ILocal
         {
-            ["AuditTrail_ReceivedAllItems_Message"] = "{0} received: ", ["AuditTrail_ReceivedPartiallyItems_Message"] = "{0} received: ", ["AuditTrail_ReceivedItems_Message"] = "{0} x {1}, ", ["AuditTrail_ReceivedAllReceivedItem_Message"] = "{0} x {1}, ",
-            ["AuditTrail_ReturnedAllItems_Message"] = "{0} returned: ", ["AuditTrail_ReturnedAllReturnedItems_Message"] = "{0} x {1}, ",
-            ["AuditTrail_ReturnedPartiallyItems_Message"] = "{0} returned: ", ["AuditTrail_ReturnedItems_Message"] = "{0} x {1}, ",
-            ["Supplier_Message_Subject"] = "Purchase order {1} from {0}",
-        });
+            private readonly ILocal host;
+            public Texts(ILocal host) { this.host = host; }
+            public string GetString(string resourceName, string key) => key == "Supplier_Message_Subject" ? "Purchase order {1} from {0}" : host.GetString(resourceName, key);
+            public string GetString(string resourceName, string key, CultureInfo culture) => GetString(resourceName, key);
+        }
 
         /// <summary>
         /// Signs the user in, with the advanced approval type and the texts above, until the result
@@ -60,7 +62,7 @@ namespace VelneNix.Tests.Orders
             var signIn = Host.SignIn(user);
             var advanced = ApprovalRuleJobTests.Advanced();
             var local = StaticProxy.Local;
-            StaticProxy.Local = Texts;
+            StaticProxy.Local = new Texts(local);
             return new Undo(() =>
             {
                 StaticProxy.Local = local;
@@ -84,7 +86,7 @@ namespace VelneNix.Tests.Orders
                 Term = new Term { Name = "30 days " + Code, Value = 30, CompanyId = Company.Id, IsActive = true };
                 Assert.Equal(Term.ValidationResult.Success, Term.Create(out _));
                 foreach (var (table, type, prefix) in new[] { ("Purchase_Request_Order", NumberScheme.SchemeType.Requisition, "REQ-"), ("Purchase_Request_Order", NumberScheme.SchemeType.Order, "PO-"),
-                    ("PurchaseOrderReceiving", NumberScheme.SchemeType.Order, "GR-"), ("PurchaseOrderReturn", NumberScheme.SchemeType.Order, "RT-") })
+                    ("PurchaseOrderReceiving", NumberScheme.SchemeType.PurchaseOrderReceiving, "GR-"), ("PurchaseOrderReturn", NumberScheme.SchemeType.PurchaseOrderReturn, "RT-") })
                     Assert.True(new NumberScheme { Type = type, TableName = table, Prefix = prefix, StartValue = 1, Padding = 3, IsCompanyCodeIncluded = true, IsActive = true, CompanyId = Company.Id }.Save());
                 Assert.Equal(SlApprovalRule.ValidationResult.Success, ApprovalRuleJobTests.Rule(Department.Id, 0m, ApprovalRuleJobTests.Step(1, RuleType.Generic, Ann)).Create(out _));
                 Assert.Equal(SlApprovalRule.ValidationResult.Success, ApprovalRuleJobTests.Rule(Department.Id, 1000m, ApprovalRuleJobTests.Step(1, RuleType.Generic, Bob)).Create(out _));
