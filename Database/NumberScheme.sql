@@ -53,8 +53,8 @@ LANGUAGE sql IMMUTABLE AS $$
     SELECT 'SELECT t.*, c."Name" AS "CompanyName" FROM "NumberScheme" t LEFT JOIN "Company" c ON c."Id" = t."CompanyId"'
 $$;
 
--- Number schemes with their company's name: all, those in use, those of a table for a company (and those shared by all
--- companies), and those with the same prefix and suffix as another (NotEqualToId).
+-- Number schemes with their company's name: all, those in use, those of a table (or of none, made for every table) for a
+-- company (and those shared by all companies), and those with the same prefix and suffix as another (NotEqualToId).
 CREATE FUNCTION "NumberScheme_GetAll"("PageNumber" integer, "RowsPerPage" integer,
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
@@ -68,7 +68,7 @@ CREATE FUNCTION "NumberScheme_GetByTableName"("TableName" varchar, "CompanyId" i
     "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
 BEGIN
-    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("NumberScheme_Select"() || ' WHERE t."TableName" = ($1->>''TableName'')::varchar AND (t."CompanyId" IS NULL OR t."CompanyId" = ($1->>''CompanyId'')::integer)',
+    SELECT p.* INTO "RowCount", "Rows" FROM "OpenPage"("NumberScheme_Select"() || ' WHERE (t."TableName" IS NULL OR t."TableName" = ($1->>''TableName'')::varchar) AND (t."CompanyId" IS NULL OR t."CompanyId" = ($1->>''CompanyId'')::integer)',
         jsonb_build_object('TableName', "TableName", 'CompanyId', "CompanyId"), "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection") p;
 END
 $$;

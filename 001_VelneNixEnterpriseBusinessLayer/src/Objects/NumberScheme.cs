@@ -131,7 +131,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         public int Id { get { return id; } }
         public SchemeType Type { get { return type; } set { type = value; } }
         /// <summary>
-        /// The table of the documents numbered by this scheme.
+        /// The table of the documents numbered by this scheme; without one, those of its type in every table.
         /// </summary>
         public string TableName { get { return tableName; } set { tableName = value; } }
         public string Prefix { get { return prefix; } set { prefix = value; } }
@@ -211,8 +211,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         }
 
         /// <summary>
-        /// The valid scheme of that type for the documents of the table and the company, or else
-        /// the one shared by all companies; null when there is none.
+        /// The valid scheme of that type for the documents of the table (or of every table) and the
+        /// company, or else the one shared by all companies; null when there is none.
         /// </summary>
         public static NumberScheme GetScheme(string tableName, SchemeType type, int? companyId)
         {

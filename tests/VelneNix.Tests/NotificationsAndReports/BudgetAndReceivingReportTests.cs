@@ -134,7 +134,7 @@ namespace VelneNix.Tests.NotificationsAndReports
                         null, null, person, null, null, null, null, type, null, null, null, null)
                     ?.Select(r => (r.ReceivingNumber ?? r.ReturnNumber, r.ItemDescription, r.ReceivedQty, r.ItemQuantity, r.CreatedByName));
                 var buyer = world.Buyer.FirstName + " " + world.Buyer.LastName;
-                var (gr, rt) = ("GR-" + world.Company.Code, "RT-" + world.Company.Code);
+                var (gr, rt) = ("GR-" + world.Code + "-" + world.Company.Code, "RT-" + world.Code + "-" + world.Company.Code);
                 Assert.Equal(new[] { (gr + "001", "Line 1", 1m, 2m, buyer), (gr + "002", "Line 1", 1m, 2m, buyer), (gr + "002", "Line 2", 3m, 3m, buyer),
                     (rt + "001", "Line 1", 2m, 2m, buyer), (rt + "001", "Line 2", 3m, 3m, buyer) }, Report(null, null));
                 Assert.Equal(new[] { rt + "001", rt + "001" }, Report((int)PurchaseOrderReceiving.ActionTypeEnum.Return, world.Buyer.FirstName).Select(r => r.Item1));

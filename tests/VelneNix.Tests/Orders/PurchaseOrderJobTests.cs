@@ -33,7 +33,7 @@ namespace VelneNix.Tests.Orders
             {
                 order = world.Order((2m, 400m), (3m, 250m));
                 Assert.True(order.Save(out var messages));
-                Assert.Equal(("REQ-C" + world.Code + "001", Status.PurchaseRequisition, 1550m), (order.RequisitionNumber, order.Status, order.OrderTotal));
+                Assert.Equal(($"REQ-{world.Code}-C{world.Code}001", Status.PurchaseRequisition, 1550m), (order.RequisitionNumber, order.Status, order.OrderTotal));
 
                 // Over budget, the buyer asks Ada to raise it.
                 Assert.True(order.SendRequest(out messages, "Please raise it", world.Admin.Id, order.Id, 550m));
@@ -66,7 +66,7 @@ namespace VelneNix.Tests.Orders
                 Assert.Equal(SlPurchaseRequestOrder.ApproveValidationResult.Success, approved.Approve(out var messages, Guid.NewGuid()));
                 var stored = new SlPurchaseRequestOrder(order.Id);
                 Assert.True(stored.Load());
-                Assert.Equal(("PO-C" + world.Code + "001", Status.Unsent, world.Bob.Id), (stored.OrderNumber, stored.Status, stored.AuthorizedById.Value));
+                Assert.Equal(($"PO-{world.Code}-C{world.Code}001", Status.Unsent, world.Bob.Id), (stored.OrderNumber, stored.Status, stored.AuthorizedById.Value));
                 Assert.Equal(new[] { (world.Ann.Id, SlPurchaseOrderApproval.ApprovalStatus.Approved), (world.Bob.Id, SlPurchaseOrderApproval.ApprovalStatus.Approved) },
                     stored.GetApprovals(true).OrderBy(a => a.Id).Select(a => (a.UserId, a.Status)));
                 // The forward writes the rule's header, then an entry for each approver it went to.
@@ -94,7 +94,7 @@ namespace VelneNix.Tests.Orders
                 order = new SlPurchaseRequestOrder(order.Id);
                 Assert.True(order.Load());
                 Assert.True(order.Email(new List<string> { world.Supplier.Email }, Guid.NewGuid(), out var messages));
-                Assert.Equal($"Purchase order PO-C{world.Code}001 from Company {world.Code}", Mail.To(world.Supplier.Email).Single().Subject);
+                Assert.Equal($"Purchase order PO-{world.Code}-C{world.Code}001 from Company {world.Code}", Mail.To(world.Supplier.Email).Single().Subject);
                 Assert.Equal(Status.Sent, Reloaded(order).Status);
 
                 // One of the first line's two came; more than the three still due of the second can't.
@@ -116,7 +116,7 @@ namespace VelneNix.Tests.Orders
                 var returned = Reloaded(order);
                 Assert.Equal(Status.Sent, returned.Status);
                 Assert.Equal(new[] { 0m, 0m }, returned.GetOrderItems(true).Select(item => item.QuantityReceived));
-                var company = world.Company.Code;
+                var company = world.Code + "-" + world.Company.Code;
                 Assert.Equal(new[] { ($"GR-{company}001", (string)null, "Part came"), ($"GR-{company}002", null, "All came"), (null, $"RT-{company}001", "Wrong colour") },
                     SlPurchaseOrderReceivingCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 }, SlPurchaseOrderReceivingCollection.Filter.ByPurchaseOrder, order.Id)
                         .Select(r => (r.ReceivingNumber, r.ReturnNumber, r.Comment)));

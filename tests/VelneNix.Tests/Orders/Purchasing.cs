@@ -85,9 +85,11 @@ namespace VelneNix.Tests.Orders
                 Assert.True(Supplier.Save());
                 Term = new Term { Name = "30 days " + Code, Value = 30, CompanyId = Company.Id, IsActive = true };
                 Assert.Equal(Term.ValidationResult.Success, Term.Create(out _));
-                foreach (var (table, type, prefix) in new[] { ("Purchase_Request_Order", NumberScheme.SchemeType.Requisition, "REQ-"), ("Purchase_Request_Order", NumberScheme.SchemeType.Order, "PO-"),
-                    ("PurchaseOrderReceiving", NumberScheme.SchemeType.PurchaseOrderReceiving, "GR-"), ("PurchaseOrderReturn", NumberScheme.SchemeType.PurchaseOrderReturn, "RT-") })
-                    Assert.True(new NumberScheme { Type = type, TableName = table, Prefix = prefix, StartValue = 1, Padding = 3, IsCompanyCodeIncluded = true, IsActive = true, CompanyId = Company.Id }.Save());
+                // As an administrator makes them; a prefix and suffix number one scheme only, so the prefixes carry the code.
+                using (Host.SignIn(Host.Admin))
+                    foreach (var (type, prefix) in new[] { (SlNumberScheme.SchemeType.Requisition, "REQ-"), (SlNumberScheme.SchemeType.Order, "PO-"),
+                        (SlNumberScheme.SchemeType.PurchaseOrderReceiving, "GR-"), (SlNumberScheme.SchemeType.PurchaseOrderReturn, "RT-") })
+                        Assert.Equal(SlNumberScheme.ValidationResult.Success, new SlNumberScheme { Type = type, Prefix = prefix + Code + "-", StartValue = 1, Padding = 3, IsCompanyCodeIncluded = true, IsActive = true, CompanyId = Company.Id }.Create(out _));
                 Assert.Equal(SlApprovalRule.ValidationResult.Success, ApprovalRuleJobTests.Rule(Department.Id, 0m, ApprovalRuleJobTests.Step(1, RuleType.Generic, Ann)).Create(out _));
                 Assert.Equal(SlApprovalRule.ValidationResult.Success, ApprovalRuleJobTests.Rule(Department.Id, 1000m, ApprovalRuleJobTests.Step(1, RuleType.Generic, Bob)).Create(out _));
             }

@@ -85,8 +85,10 @@ namespace VelneNix.Tests.Stock
             Bolts = Saved(new Item { Name = "Bolt " + Tag, Code = "B" + Tag, IsActive = true, IsStockable = true, BaseUnitOfMeasureId = Unit.Id });
             Nuts = Saved(new Item { Name = "Nut " + Tag, Code = "N" + Tag, IsActive = true, IsStockable = true, BaseUnitOfMeasureId = Unit.Id });
             Reason = Saved(new StockRequisitionReason { Name = "Needed " + Tag, Type = StockRequisition.StockRequisitionType.Personal });
-            foreach (var type in new[] { NumberScheme.SchemeType.StockRequisition, NumberScheme.SchemeType.SRGroup })
-                Saved(new NumberScheme { Type = type, TableName = "stockroom.StockRequisition", Prefix = "SR-", Padding = 5, StartValue = 1, IsActive = true });
+            // Shared by all companies (the oldest fixture's number all requisitions), made as an administrator makes them; a prefix
+            // and suffix number one scheme only, so the tag goes in the suffix.
+            foreach (var (type, prefix) in new[] { (SlNumberScheme.SchemeType.StockRequisition, "SR-"), (SlNumberScheme.SchemeType.SRGroup, "SG-") })
+                Assert.Equal(SlNumberScheme.ValidationResult.Success, new SlNumberScheme { Type = type, Prefix = prefix, Suffix = "-" + Tag, Padding = 5, StartValue = 1, IsActive = true }.Create(out _));
             FleetData.NewRule(ApprovalRule.Application.StockRoom, ApprovalRule.ApprovalRuleObject.StockRequisition, Department.Id, Approver);
         }
 
