@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using VelneNix.Shared.BusinessLayer.Audit.Enumeration;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Base;
@@ -30,6 +31,7 @@ public class ShAuditTrail : PersistentEntity, ISinglePrimaryKeyEntity
     /// <summary>
     /// Audit trail identifier.
     /// </summary>
+    [Key]
     [Column("Id")]
     protected int id;
     /// <summary>
@@ -177,6 +179,14 @@ public class ShAuditTrail : PersistentEntity, ISinglePrimaryKeyEntity
     /// </summary>
     public ShAuditTrail()
     {
+    }
+    /// <summary>
+    /// Initializes a new instance of the <see cref="ShAuditTrail"/> class.
+    /// </summary>
+    /// <param name="id">The identifier.</param>
+    public ShAuditTrail(int id)
+    {
+        this.id = id;
     }
     /// <summary>
     /// Initializes a new instance of the <see cref="ShAuditTrail"/> class with specified filter and arguments.

@@ -10,6 +10,7 @@ using VelneNix.Shared.BusinessLayer.Logging;
 using VelneNix.Shared.BusinessLayer.ObjectCollections;
 using VelneNix.Shared.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.User.Managers;
+using VelneNix.Shared.ServiceLayer.Objects;
 using VelneNix.Tests.Shared;
 using Xunit;
 
@@ -60,6 +61,9 @@ namespace VelneNix.Tests.SharedLayers
                 Assert.Contains("Ball valve", trail[1].Value);
                 Assert.DoesNotContain("V-1", trail[1].Value);
                 Assert.All(trail, t => Assert.Equal(("Ada Audit", item.Id, ShUser.CurrentUser.Id), (t.UserFullName, t.EntityId, t.UserId)));
+                var byId = new ShSlAuditTrail(trail[1].Id);
+                Assert.True(byId.Load());
+                Assert.Equal((trail[1].Id, AuditableAction.Update, trail[1].Value, "Ada Audit"), (byId.Id, byId.Action, byId.Value, byId.UserFullName));
                 context.Transaction.Rollback();
             }
         }
