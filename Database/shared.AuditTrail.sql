@@ -23,16 +23,14 @@ BEGIN
 END
 $$;
 
--- The record carries no key field, so the Id it is given is not used: the row takes the next one.
-CREATE FUNCTION shared."AuditTrail_Insert"("Id" integer, "EntityId" integer, "EntityType" integer,
+CREATE FUNCTION shared."AuditTrail_Insert"(INOUT "Id" integer, "EntityId" integer, "EntityType" integer,
     "UserId" integer, "Timestamp" timestamp, "Value" varchar, "OldValue" varchar, "Action" integer,
     OUT "RowsAffected" integer)
 LANGUAGE sql AS $$
-    WITH added AS (
-        INSERT INTO shared."AuditTrail" ("EntityId", "EntityType", "UserId", "Timestamp", "Value", "OldValue", "Action")
-            VALUES ("EntityId", "EntityType", "UserId", "Timestamp", "Value", "OldValue", "Action")
-            RETURNING 1)
-    SELECT count(*)::integer FROM added
+    INSERT INTO shared."AuditTrail" ("EntityId", "EntityType", "UserId", "Timestamp", "Value", "OldValue", "Action")
+        VALUES ("AuditTrail_Insert"."EntityId", "AuditTrail_Insert"."EntityType", "AuditTrail_Insert"."UserId", "AuditTrail_Insert"."Timestamp",
+            "AuditTrail_Insert"."Value", "AuditTrail_Insert"."OldValue", "AuditTrail_Insert"."Action")
+        RETURNING "Id", 1
 $$;
 
 -- The newest record a user's token was written to (as OldValue).
