@@ -118,6 +118,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         {
         }
 
+        public Comment(int id)
+        {
+            this.id = id;
+        }
+
         /// <summary>
         /// Loading by Guid is deferred until Load is called.
         /// </summary>

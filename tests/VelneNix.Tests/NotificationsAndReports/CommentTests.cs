@@ -67,6 +67,9 @@ namespace VelneNix.Tests.NotificationsAndReports
                     var byGuid = new SlComment(first.Guid);
                     Assert.True(byGuid.Load());
                     Assert.Equal((first.Id, "Please check the limits"), (byGuid.Id, byGuid.Value));
+                    var byId = new SlComment(first.Id);
+                    Assert.True(byId.Load());
+                    Assert.Equal(("Please check the limits", dee.Id, "Dee Fox"), (byId.Value, byId.UserId, byId.UserFullName));
 
                     int Unseen(User user)
                     {
