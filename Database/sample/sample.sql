@@ -16,9 +16,9 @@ BEGIN
     INSERT INTO "Company" ("Name", "Code", "PrintLogo", "TaxId", "BaseCurrencyId", "IsActive", "IsDeleted", "IsDepartment", "IsMainCompany",
             "AuthoriseOwnPO", "DisplayPurchaseRequisitionNumber", "EditPurchaseOrderEnabled", "InvoicingModuleEnabled", "OrderAuditModuleEnabled",
             "QuickBooksEnabled", "SageEnabled", "InvoiceTolerance", "InvoiceTolerancePercent", "DocumentsFolderSizeLimit",
-            "EmailSenderTypeForNotifications", "MaxUsers", "MonthlyPricingPlan", "TimeZoneId", "Guid", "CreatedBy", "CreatedOn")
+            "EmailSenderTypeForNotifications", "MaxUsers", "MonthlyPricingPlan", "TimeZoneId", "Guid", "CreatedBy", "CreatedOn", "Address")
         VALUES ('Sample Builders', 'SB', false, 0, currency, true, false, false, true, false, false, false, true, false, true, false, 0, 0, 0,
-            0, 10, 0, 'UTC', gen_random_uuid(), 1, now()) RETURNING "Id" INTO company;
+            0, 10, 0, 'UTC', gen_random_uuid(), 1, now(), E'1 Station Road\r\nYork') RETURNING "Id" INTO company;
 
     INSERT INTO "Department" ("Name", "Code", "CompanyId", "Type", "FinancialPeriodType", "IsActive", "IsDeleted", "Guid", "CreatedBy", "CreatedOn")
         VALUES ('Construction', 'CON', company, 0, 0, true, false, gen_random_uuid(), 1, now()) RETURNING "Id" INTO department;
