@@ -33,6 +33,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
 
         private IntegrationAction integrationAction;
 
+        private bool bodyFromStatus;
+
         #endregion
         #region properties
 
@@ -83,6 +85,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
         {
             this.userEmail = userEmail;
             this.message = $"{status} {integrationHistoryLink}";
+            this.bodyFromStatus = true;
            
         }
         /// <summary>
@@ -112,6 +115,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
 
         protected override string CreateBody()
         {
+            if (bodyFromStatus)
+                return $"{status} {integrationHistoryLink}";
             return this.message;
         }
         /// <summary>
