@@ -125,9 +125,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
             {
                 if (comments != null)
                 {
-                    // For rejection the first matching comment is taken, not the last, so the
-                    // earliest rejecter is named.
-                    InvoiceStatusComment approved = comments.FirstOrDefault(x => x.ApprovalStatus == Invoice.StatusApproval.Rejected);
+                    // For rejection the last matching comment is taken, so the most recent
+                    // rejecter is named.
+                    InvoiceStatusComment approved = comments.LastOrDefault(x => x.ApprovalStatus == Invoice.StatusApproval.Rejected);
                     if (approved != null)
                     {
                         approved.User.Load();
