@@ -167,7 +167,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
                         }
 
                         requisitionItemsHtml += string.Format(StaticProxy.Local.GetString("Email", requisitionItemMessage),
-                                                    tmpItem.Name,
+                                                    WebUtility.HtmlEncode(tmpItem.Name),
 
                                                     tmpItem.Quantity.ConvertToFormatedNumberAtViewPage(VelneNix.Shared.BusinessLayer.ConfigurationManagement.ShConfigurationManager.Instance.Formatting.QuantityDecimalFormat),
                                                                     VelneNix.Enterprise.BusinessLayer.ConfigurationManagement.PcApplicationSettings.Instance.ApplicationSettings.IsUnitOfMeasureEnabled ?
@@ -187,7 +187,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
                     {
 
                         requisitionItemsHtml += string.Format(StaticProxy.Local.GetString("Email", requisitionItemMessage),
-                                                        tmpItem.Name,
+                                                        WebUtility.HtmlEncode(tmpItem.Name),
 
                                                         tmpItem.Quantity.ConvertToFormatedNumberAtViewPage(VelneNix.Shared.BusinessLayer.ConfigurationManagement.ShConfigurationManager.Instance.Formatting.QuantityDecimalFormat),
                                                         tmpItem.UnitOfMeasure,
@@ -214,14 +214,14 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
                                                     messageLinkText,
                                                     string.Empty,
                                                     string.Empty,
-                                                    requesterFullEmail,
+                                                    WebUtility.HtmlEncode(requesterFullEmail),
                                                     notificationTo,
                                                     notificationToFullName,
                                                     this.requisition.DepartmentName,
                                                     requisition.EditRevisionNumber == 0 ? requisitionNumber
                                                                                         : string.Format(StaticProxy.Local.GetString("Email", STOCK_REQUISITION_ADD_VERSION_NUMBER), requisitionNumber, requisition.EditRevisionNumber),
                                                     this.requisition.Company == null ? string.Empty : this.requisition.Company.Name,
-                                                    requisition.DeliveryName,
+                                                    WebUtility.HtmlEncode(requisition.DeliveryName),
                                                     requisition.DeliveryDate.ToString(VelneNix.Shared.BusinessLayer.Email.Base.ShEmailBase.DateFormat),
                                                     this.requisition.DeliveryLocationName == null ? (requisition.DeliveryAddress == null ? null :
                                                                                            WebUtility.HtmlEncode(requisition.DeliveryAddress).Replace("\r\n", "<br/>")) : WebUtility.HtmlEncode(this.requisition.DeliveryLocationName + Environment.NewLine + requisition.DeliveryLocation.Address).Replace("\r\n", "<br/>"),
