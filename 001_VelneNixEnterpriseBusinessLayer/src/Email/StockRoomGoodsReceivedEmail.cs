@@ -73,12 +73,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
 
                 requisitionItemsHtml = string.Join("", requisition.RequisitionItems.Select(item =>
                 string.Format(StaticProxy.Local.GetString("Email", string.Format(STOCK_REQUISITION_ITEM_MESSAGE_FORMAT, "Message_Body")),
-                                                            item.Name,
+                                                            WebUtility.HtmlEncode(item.Name),
                                                             item.Quantity.ConvertToFormatedNumberAtViewPage(VelneNix.Shared.BusinessLayer.ConfigurationManagement.ShConfigurationManager.Instance.Formatting.QuantityDecimalFormat),
                                                             item.UnitOfMeasure,
                                                             VelneNix.Enterprise.BusinessLayer.ConfigurationManagement.PcApplicationSettings.Instance.ApplicationSettings.IsUnitOfMeasureEnabled ? "" : "display:none;",
                                                             VelneNix.Enterprise.BusinessLayer.ConfigurationManagement.PcApplicationSettings.Instance.ApplicationSettings.IsUnitOfMeasureEnabled ? "" : "border-right:solid 1px black;",
-                                                            item.ItemDescription)
+                                                            WebUtility.HtmlEncode(item.ItemDescription))
                  ));
             }
 
