@@ -251,10 +251,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
 							else
 							{
 								// This fallback covers every other typed value. It is also reached
-								// for a date or boolean whose value is null, but valueObject is
-								// not null-checked here, so such a value goes straight into
-								// ToString.
-								attributeValueToString = WebUtility.HtmlEncode(valueObject.ToString());
+								// for a date or boolean whose value is null, and such a value
+								// is shown as an empty string.
+								attributeValueToString = valueObject == null ? string.Empty : WebUtility.HtmlEncode(valueObject.ToString());
 							}
 							// If we have another datatype with a listing
 							if (shAttribute.DataType == VelneNix.Shared.BusinessLayer.Attributes.Enums.AttributeDataType.DropDownList && !String.IsNullOrEmpty(attributeValueToString))
