@@ -178,8 +178,12 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     if (args.Count() != 1) throw new Exception("Wrong number of parameters for query.");
                     vars.Add(new KeyValuePair<string, object>(SearchArgs.CODE_COLLECTION, args[0]));
                     break;
-                // IntegrationNotExisting has no case in this switch, so its arguments are dropped
-                // and an empty array is returned.
+                case Filter.IntegrationNotExisting:
+                    // Expects the integration type first, then the integration operation.
+                    if (args.Count() != 2) throw new Exception("Wrong number of parameters for query.");
+                    vars.Add(new KeyValuePair<string, object>(SearchArgs.INTEGRATION_TYPE, args[0]));
+                    vars.Add(new KeyValuePair<string, object>(SearchArgs.INTEGRATION_OPERATION, args[1]));
+                    break;
                 case Filter.ByIntegration:
                     if (args.Count() != 2)
                     {
