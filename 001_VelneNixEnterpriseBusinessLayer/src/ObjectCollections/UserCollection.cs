@@ -393,14 +393,15 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     }
                     // The current time is converted into the default time zone so that its
                     // difference from UTC gives the offset below.
-                    DateTime now = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+                    DateTime utcNow = DateTime.UtcNow;
+                    DateTime now = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.PURCHASE_REQUEST_ORDER_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.CURRENT_APPROVAL_RULE_STEPID, args[1]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
                     // TimeSpan.Hours takes only the whole-hour part of the difference. For
                     // example, an offset of 5 h 30 min gives 5, and an offset of -3 h gives -3.
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now - DateTime.UtcNow).Hours));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now - utcNow).Hours));
                     break;
                 // Order: order id, item tag object type, approval rule step id. Unlike the general
                 // approver query, no Now or Offset is sent.
@@ -521,12 +522,13 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     {
                         throw new Exception("Wrong number of parameters!");
                     }
-                    DateTime now3 = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+                    DateTime utcNow3 = DateTime.UtcNow;
+                    DateTime now3 = TimeZoneInfo.ConvertTimeFromUtc(utcNow3, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.STOCK_REQUISITION_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.CURRENT_APPROVAL_RULE_STEPID, args[1]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now3 - DateTime.UtcNow).Hours));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now3 - utcNow3).Hours));
                     break;
                 // Order: requisition id, item tag object type, approval rule step id. No time
                 // values are sent.
@@ -547,11 +549,12 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     {
                         throw new Exception("Wrong number of parameters!");
                     }
-                    DateTime now4 = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+                    DateTime utcNow4 = DateTime.UtcNow;
+                    DateTime now4 = TimeZoneInfo.ConvertTimeFromUtc(utcNow4, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.STOCK_REQUISITION_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now4 - DateTime.UtcNow).Hours));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now4 - utcNow4).Hours));
                     break;
                 // Order: requisition id, item tag object type. No step id and no time values are
                 // sent.
@@ -572,12 +575,13 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     {
                         throw new Exception("Wrong number of parameters!");
                     }
-                    DateTime now6 = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+                    DateTime utcNow6 = DateTime.UtcNow;
+                    DateTime now6 = TimeZoneInfo.ConvertTimeFromUtc(utcNow6, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.ASSET_ASSIGNMENT_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.CURRENT_APPROVAL_RULE_STEPID, args[1]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now6 - DateTime.UtcNow).Hours));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now6 - utcNow6).Hours));
                     break;
                 // Order: asset assignment id, item tag object type, approval rule step id.
                 case Filter.AssetAssignmentSpecificApprovers:
@@ -597,11 +601,12 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     {
                         throw new Exception("Wrong number of parameters!");
                     }
-                    DateTime now8 = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+                    DateTime utcNow8 = DateTime.UtcNow;
+                    DateTime now8 = TimeZoneInfo.ConvertTimeFromUtc(utcNow8, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.ASSET_ASSIGNMENT_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now8 - DateTime.UtcNow).Hours));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now8 - utcNow8).Hours));
                     break;
                 // Order: asset assignment id, item tag object type.
                 case Filter.AssetAssignmentAllSpecificApprovers:
@@ -621,12 +626,13 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     {
                         throw new Exception("Wrong number of parameters!");
                     }
-                    DateTime now10 = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+                    DateTime utcNow10 = DateTime.UtcNow;
+                    DateTime now10 = TimeZoneInfo.ConvertTimeFromUtc(utcNow10, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.FLEET_ASSIGNMENT_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.CURRENT_APPROVAL_RULE_STEPID, args[1]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now10 - DateTime.UtcNow).Hours));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now10 - utcNow10).Hours));
                     break;
                 // Order: fleet assignment id, item tag object type, approval rule step id.
                 case Filter.FleetAssignmentSpecificApprovers:
@@ -646,11 +652,12 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     {
                         throw new Exception("Wrong number of parameters!");
                     }
-                    DateTime now12 = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+                    DateTime utcNow12 = DateTime.UtcNow;
+                    DateTime now12 = TimeZoneInfo.ConvertTimeFromUtc(utcNow12, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.FLEET_ASSIGNMENT_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now12 - DateTime.UtcNow).Hours));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now12 - utcNow12).Hours));
                     break;
                 // Order: fleet assignment id, item tag object type.
                 case Filter.FleetAssignmentAllSpecificApprovers:
@@ -699,11 +706,12 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     {
                         throw new Exception("Wrong number of parameters!");
                     }
-                    DateTime now14 = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+                    DateTime utcNow14 = DateTime.UtcNow;
+                    DateTime now14 = TimeZoneInfo.ConvertTimeFromUtc(utcNow14, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.PURCHASE_REQUEST_ORDER_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now14 - DateTime.UtcNow).Hours));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now14 - utcNow14).Hours));
                     break;
                 // Order: purchase request order id, item tag object type. No time values are sent.
                 case Filter.PurchaseOrderAllSpecificApprovers:
@@ -783,12 +791,13 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     {
                         throw new Exception("Wrong number of parameters!");
                     }
-                    DateTime now16 = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+                    DateTime utcNow16 = DateTime.UtcNow;
+                    DateTime now16 = TimeZoneInfo.ConvertTimeFromUtc(utcNow16, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.WORKS_ORDER_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.CURRENT_APPROVAL_RULE_STEPID, args[1]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now16 - DateTime.UtcNow).Hours));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now16 - utcNow16).Hours));
                     break;
                 // The single arg is the works order id; Now and Offset are added.
                 case Filter.WorksOrderAllApprovers:
@@ -796,11 +805,12 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     {
                         throw new Exception("Wrong number of parameters!");
                     }
-                    DateTime now17 = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+                    DateTime utcNow17 = DateTime.UtcNow;
+                    DateTime now17 = TimeZoneInfo.ConvertTimeFromUtc(utcNow17, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.WORKS_ORDER_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now17 - DateTime.UtcNow).Hours));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now17 - utcNow17).Hours));
                     break;
             }
             // A filter with no matching case falls through to here and returns an empty array, not
