@@ -746,11 +746,20 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         step.Id = 0;
                         step.IgnoreAddPermissionForCompany = ignoreAddPermissionForCompany;
 
-                        if (step.Create(out validationMessages) != ApprovalRuleStep.ValidationResult.Success) validationMessages.Add(Local.GetString("Admin", "User_UserLimitByDepartment_Message"));
+                        List<String> stepMessages;
+                        ApprovalRuleStep.ValidationResult stepResult = step.Create(out stepMessages);
+                        validationMessages.AddRange(stepMessages);
+                        if (stepResult != ApprovalRuleStep.ValidationResult.Success) validationMessages.Add(Local.GetString("Admin", "User_UserLimitByDepartment_Message"));
                     }
                     else
                     {
-                        if (step.Id != 0) if (step.Update(out validationMessages) != ApprovalRuleStep.ValidationResult.Success) validationMessages.Add(Local.GetString("Admin", "User_UserLimitByDepartment_Message"));
+                        List<String> stepMessages;
+                        if (step.Id != 0)
+                        {
+                            ApprovalRuleStep.ValidationResult stepResult = step.Update(out stepMessages);
+                            validationMessages.AddRange(stepMessages);
+                            if (stepResult != ApprovalRuleStep.ValidationResult.Success) validationMessages.Add(Local.GetString("Admin", "User_UserLimitByDepartment_Message"));
+                        }
                     }
                 }
             }
@@ -887,17 +896,17 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 // against saved data.
                 previousApprovalRule.ApprovalRuleSteps.Load();
 
-                if (previousApprovalRule.ApprovalRuleSteps.Count != approvalRuleSteps.Count) return true;
+                if (previousApprovalRule.ApprovalRuleSteps.Count != ApprovalRuleSteps.Count) return true;
 
                 for (int i = 0; i < previousApprovalRule.ApprovalRuleSteps.Count; i++)
                 {
-                    if (previousApprovalRule.ApprovalRuleSteps[i].Id != approvalRuleSteps[i].Id) return true;
-                    if (previousApprovalRule.ApprovalRuleSteps[i].StepType != approvalRuleSteps[i].StepType) return true;
-                    if (previousApprovalRule.ApprovalRuleSteps[i].NumberOfRequiredApprovers != approvalRuleSteps[i].NumberOfRequiredApprovers) return true;
+                    if (previousApprovalRule.ApprovalRuleSteps[i].Id != ApprovalRuleSteps[i].Id) return true;
+                    if (previousApprovalRule.ApprovalRuleSteps[i].StepType != ApprovalRuleSteps[i].StepType) return true;
+                    if (previousApprovalRule.ApprovalRuleSteps[i].NumberOfRequiredApprovers != ApprovalRuleSteps[i].NumberOfRequiredApprovers) return true;
 
                     previousApprovalRule.ApprovalRuleSteps[i].LoadLinkedData();
 
-                    if (previousApprovalRule.ApprovalRuleSteps[i].ApprovalRuleStepUsers.Count != approvalRuleSteps[i].ApprovalRuleStepUsers.Count) return true;
+                    if (previousApprovalRule.ApprovalRuleSteps[i].ApprovalRuleStepUsers.Count != ApprovalRuleSteps[i].ApprovalRuleStepUsers.Count) return true;
                 }
             }
 
