@@ -159,7 +159,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                     var notificationEmailFrom = Company.MainCompany.EmailSenderTypeForNotifications == Company.EmailSenderType.DefaultEmailAddress
                                                     ? ShConfigurationManager.Instance.ClientApp.DefaultEmailAdress
-                                                    : User.Email;
+                                                    : currentUser.Email;
 
 
                     var entityObject = EntityTypeCreator.GetEntityInstance(EntityId, (EntityType)EntityType);
