@@ -234,7 +234,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             }
             // This also runs when ParentId is now null or 0, so detaching a department still frees
             // its share from the old parent.
-            if (OldParentId != null && OldParentId != ParentId)
+            if (OldParentId is not null and not 0 && OldParentId != ParentId)
             {
                 Department oldDepartment = new Department((int)OldParentId);
                 oldDepartment.Load();
@@ -261,10 +261,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             }
 
             // The department's own headroom is derived from the limit its children have taken. A
-            // null limit keeps unallocated null, and the subtraction uses AllocatedLimit before it
-            // is defaulted. Because a null Allocated gives a null result, a first-time limit
-            // leaves UnallocatedLimit null.
-            CurrentFinancialYearAccount.UnallocatedLimit = CurrentFinancialYearAccount.Limit is null ? null : (CurrentFinancialYearAccount.Limit - CurrentFinancialYearAccount.AllocatedLimit);
+            // null limit keeps unallocated null, and a null AllocatedLimit counts as 0, so a
+            // first-time limit gets the whole limit as unallocated.
+            CurrentFinancialYearAccount.UnallocatedLimit = CurrentFinancialYearAccount.Limit is null ? null : (CurrentFinancialYearAccount.Limit - (CurrentFinancialYearAccount.AllocatedLimit ?? 0));
             CurrentFinancialYearAccount.AllocatedLimit = CurrentFinancialYearAccount.AllocatedLimit ?? 0;
 
             if (CurrentFinancialYearAccount.FinancialPeriodType == Account.FinancialPeriodTypeEnum.Annual)
@@ -273,12 +272,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 // a parent exists.
                 if (PreviousFinancialYearAccount != null)
                 {
-                    PreviousFinancialYearAccount.UnallocatedLimit = PreviousFinancialYearAccount.Limit is null ? null : (PreviousFinancialYearAccount.Limit - PreviousFinancialYearAccount.AllocatedLimit);
+                    PreviousFinancialYearAccount.UnallocatedLimit = PreviousFinancialYearAccount.Limit is null ? null : (PreviousFinancialYearAccount.Limit - (PreviousFinancialYearAccount.AllocatedLimit ?? 0));
                     PreviousFinancialYearAccount.AllocatedLimit = PreviousFinancialYearAccount.AllocatedLimit ?? 0;
                 }
                 if (NextFinancialYearAccount != null)
                 {
-                    NextFinancialYearAccount.UnallocatedLimit = NextFinancialYearAccount.Limit is null ? null : (NextFinancialYearAccount.Limit - NextFinancialYearAccount.AllocatedLimit);
+                    NextFinancialYearAccount.UnallocatedLimit = NextFinancialYearAccount.Limit is null ? null : (NextFinancialYearAccount.Limit - (NextFinancialYearAccount.AllocatedLimit ?? 0));
                     NextFinancialYearAccount.AllocatedLimit = NextFinancialYearAccount.AllocatedLimit ?? 0;
                 }
             }
