@@ -822,6 +822,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 							}
 						}
 
+						if( Attributes != null )
 						foreach( var attribute in Attributes )
 						{
 							var attr = ( ShSlAttribute ) attribute;
@@ -917,7 +918,13 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 				{
 					try
 					{
-						Update();
+						if( !Update() )
+						{
+							dbAC.Transaction.Rollback();
+
+							validationMessages.Add( StaticProxy.Local.GetString( "Admin", "Item_EditError_Message" ) );
+							return ValidationResult.Error;
+						}
 
 						// Stored tags are reloaded from the database so they can be compared with
 						// the incoming ControlTags.
@@ -1247,6 +1254,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 							itemCategoryToBeInserted.Save();
 						}
 
+						if( Attributes != null )
 						foreach( var attribute in Attributes )
 						{
 							var attr = ( ShSlAttribute ) attribute;
