@@ -222,6 +222,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     // The order row must be saved first because its Id becomes the foreign key for
                     // the items, attributes and references below.
                     flag = base.Save();
+                    if (!flag)
+                        return false;
                     // Accounts and "created" audit entries are written only for genuinely new
                     // requisitions, not for edit copies.
                     if (!this.EditParentId.HasValue)
@@ -252,6 +254,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         {
                             accessContext.Transaction.Rollback();
                             validationMessages.Add(StaticProxy.Local.GetString("Admin", "PoItem_EditError_Message"));
+                            return false;
                         }
                     }
                     foreach (PurchaseRequestOrderItem orderItem in (DbObjectCollection<PurchaseRequestOrderItem>)this.OrderItems)
@@ -354,6 +357,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                             {
                                 accessContext.Transaction.Rollback();
                                 validationMessages.Add(StaticProxy.Local.GetString("Admin", "PoItem_EditError_Message"));
+                                return false;
                             }
                         }
                     }
