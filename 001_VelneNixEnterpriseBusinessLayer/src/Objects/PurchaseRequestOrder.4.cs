@@ -242,7 +242,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 try
                 {
                     //We need to save the item for the item.QuantityReceived to take effect
-                    this.OrderItems.All(item => item.Update());
+                    if (!this.OrderItems.All(item => item.Update()))
+                    {
+                        transactionContext.Transaction.Rollback();
+                        return false;
+                    }
 
                     //If the worksOrder module is enabled update the QuantityReceived on each worksOrderItem
                     if (ModuleManager.IsWorksOrderVisible)
