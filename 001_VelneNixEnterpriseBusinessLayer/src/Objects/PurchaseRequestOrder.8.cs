@@ -59,10 +59,13 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         newComment.ToSubscribers = new UserCollection() { orderCreator };
                         
                         var error = new List<string>();
-                        // Errors returned by Create are not checked. Only an exception rolls back
-                        // the transaction, so a failed create can still reach the commit and
-                        // return true.
+                        // Errors returned by Create are raised as an exception, so the catch block
+                        // rolls back the transaction and the method returns false.
                         newComment.Create(out error, false);
+                        if (error != null && error.Any())
+                        {
+                            throw new InvalidOperationException(string.Join(Environment.NewLine, error));
+                        }
                         // The reference is set before the commit. A caller may receive a comment
                         // whose transaction was later rolled back.
                         commentReference = newComment;
