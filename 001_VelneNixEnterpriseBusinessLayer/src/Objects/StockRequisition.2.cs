@@ -556,6 +556,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     // attribute values reference it.
                     result = base.Save();
 
+                    if (!result)
+                    {
+                        context.Transaction.Rollback();
+                        return false;
+                    }
+
                     if (!EditParentId.HasValue)
                     {
                         using (StockRequisitionAuditTrail auditTrail = new StockRequisitionAuditTrail(Id, this.RequestedById, User.CurrentUser.FullName, null, StockRequisitionAuditTrail.StockRequisitionEvent.Created, string.Format(Resources.StockRequisition.AuditTrail_StockRequisitionCreated_Message, User.CurrentUser.FullName)))
