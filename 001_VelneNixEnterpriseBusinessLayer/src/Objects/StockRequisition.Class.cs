@@ -341,7 +341,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             foreach (ShSlAttribute attribute in editStockRequistion.Attributes)
             {
                 ShSlAttribute oldAttribute = (ShSlAttribute)Attributes.Where(m => m.UniqueId == attribute.UniqueId).FirstOrDefault();
-                var oldAttributeValues = oldAttribute.GetValues(true);
+                var oldAttributeValues = oldAttribute?.GetValues(true);
                 if (oldAttribute != null && oldAttributeValues != null && oldAttributeValues.Count() > 0)
                     attribute.AddValue(new ShSlAttributeValue(this, (ShAttributeDefinition)attribute.Definition, oldAttributeValues.FirstOrDefault().Value, oldAttributeValues.FirstOrDefault().DisplayName, oldAttributeValues.FirstOrDefault().ExportValue));
             }
