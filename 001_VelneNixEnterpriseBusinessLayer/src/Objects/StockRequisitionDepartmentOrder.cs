@@ -156,6 +156,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                    // The items, distributions and attributes below need the Id that this insert
                    // assigns, so it must run first.
                    succeeded = base.Save();
+                    if (!succeeded)
+                    {
+                        validationMessages.Add(Local.GetString("StockRequisition", "Save_Error_Message"));
+                        dbContext.Transaction.Rollback();
+                        return false;
+                    }
 
                     // Only new orders log a Created entry. A revision's creation is logged as
                     // Edited on the parent.
