@@ -162,6 +162,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 		        }
 
 		        savingResult = base.Save();
+		        if (!savingResult)
+		        {
+		            validationMessages.Add(StaticProxy.Local.GetString("StockRequisition", "Save_Error_Message"));
+		            context.Transaction.Rollback();
+		            return false;
+		        }
 
                 // Revisions write no Created entry. Their creation is recorded by the Edited entry
                 // on the parent.
