@@ -168,6 +168,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 					}
 
 					successfullySaved = base.Save();
+					if (!successfullySaved)
+					{
+						validationMessages.Add(StaticProxy.Local.GetString("StockRequisition", "Save_Error_Message"));
+						currentCompanyContext.Transaction.Rollback();
+						return false;
+					}
 
 					// Edit copies get no "created" entry; Edit writes an "edited" entry on the
 					// parent instead.
