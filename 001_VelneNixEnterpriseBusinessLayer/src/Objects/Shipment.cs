@@ -411,7 +411,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                 UnitOfMeasure unitOfMeasure = unitOfMeasures.FirstOrDefault(unit => unit.Id == item.UnitOfMeasureId);
                 using (var queue = new StockQueue(StockQueue.StockQueueAction.ShipmentUnBook, order.RequisitionForStockId, order.RequisitionFromStockId, item.ItemId.Value, item.Quantity,
-                    unitOfMeasure?.Id, unitOfMeasure == null ? item.Quantity : item.Quantity * unitOfMeasure.RateOfConversion, unitOfMeasure?.Id, item.Id)
+                    unitOfMeasure?.Id, unitOfMeasure == null ? item.Quantity : item.Quantity * unitOfMeasure.RateOfConversion, unitOfMeasure?.BaseUnitOfMeasureId, item.Id)
                 {
                     StockQueueDocumentId = document.Id,
                     ObjectLineItemId = item.Id,

@@ -114,7 +114,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
         /// </summary>
         public StockQueue(StockQueueAction action, StockRequisition requisition, StockRequisitionItem item, UnitOfMeasure unitOfMeasure)
             : this(action, requisition.RequisitionForStockId, requisition.RequisitionFromStockId, item.ItemId.Value, item.Quantity,
-                  unitOfMeasure.Id, item.Quantity * unitOfMeasure.RateOfConversion, unitOfMeasure.Id, item.Id, customerDocumentId: requisition.Id)
+                  unitOfMeasure.Id, item.Quantity * unitOfMeasure.RateOfConversion, unitOfMeasure.BaseUnitOfMeasureId, item.Id, customerDocumentId: requisition.Id)
         {
             stockRequisitionId = requisition.Id;
             stockRequisitionItemId = item.Id;

@@ -1154,7 +1154,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 var uom = unitOfMeasures.Where(x => x.Id == item.UnitOfMeasureId).FirstOrDefault();
                 // Each line's quantity is queued in both its own unit and base units. The base
                 // figure is the quantity times the unit's RateOfConversion.
-                using (var stockQueueAdd = new StockQueue(StockQueue.StockQueueAction.DepartmentRequisitionCancel, RequisitionForStockId, RequisitionFromStockId, item.ItemId.Value, item.Quantity, uom.Id, item.Quantity * uom.RateOfConversion, uom.Id)
+                using (var stockQueueAdd = new StockQueue(StockQueue.StockQueueAction.DepartmentRequisitionCancel, RequisitionForStockId, RequisitionFromStockId, item.ItemId.Value, item.Quantity, uom.Id, item.Quantity * uom.RateOfConversion, uom.BaseUnitOfMeasureId)
                 {
                     StockQueueDocumentId = sqd.Id,
                     ObjectLineItemId = item.Id,
@@ -1239,7 +1239,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             foreach (var item in parentOrder.RequisitionItems)
             {
                 var uom = unitOfMeasures.Where(x => x.Id == item.UnitOfMeasureId).FirstOrDefault();
-                using (var stockQueueAdd = new StockQueue(StockQueue.StockQueueAction.DepartmentRequisitionCancel, parentOrder.RequisitionForStockId, parentOrder.RequisitionFromStockId, item.ItemId.Value, item.Quantity, uom.Id, item.Quantity * uom.RateOfConversion, uom.Id)
+                using (var stockQueueAdd = new StockQueue(StockQueue.StockQueueAction.DepartmentRequisitionCancel, parentOrder.RequisitionForStockId, parentOrder.RequisitionFromStockId, item.ItemId.Value, item.Quantity, uom.Id, item.Quantity * uom.RateOfConversion, uom.BaseUnitOfMeasureId)
                 {
                     StockQueueDocumentId = sqd.Id,
                     ObjectLineItemId = item.Id
@@ -1323,7 +1323,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 var uom = unitOfMeasures.Where(x => x.Id == item.UnitOfMeasureId).FirstOrDefault();
                 // Base quantity is the line quantity times the unit's conversion rate. For
                 // example, 3 boxes at a rate of 12 give 36 base units.
-                using (var stockQueueAdd = new StockQueue(EditParentId == null ? StockQueue.StockQueueAction.DepartmentRequisitionApprove : StockQueue.StockQueueAction.DepartmentRequisitionReApprove, RequisitionForStockId, RequisitionFromStockId, item.ItemId.Value, item.Quantity, uom.Id, item.Quantity * uom.RateOfConversion, uom.Id)
+                using (var stockQueueAdd = new StockQueue(EditParentId == null ? StockQueue.StockQueueAction.DepartmentRequisitionApprove : StockQueue.StockQueueAction.DepartmentRequisitionReApprove, RequisitionForStockId, RequisitionFromStockId, item.ItemId.Value, item.Quantity, uom.Id, item.Quantity * uom.RateOfConversion, uom.BaseUnitOfMeasureId)
                 {
                     StockQueueDocumentId = sqd.Id,
                     ObjectLineItemId = item.Id,

@@ -736,7 +736,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 var unit = unitOfMeasureCollection.Where(x => x.Id == item.UnitOfMeasureId).FirstOrDefault();
                 var queue = new StockQueue(StockQueue.StockQueueAction.ReturnForDepartmentApprove,
                     RequisitionForStockId, RequisitionFromStockId, item.ItemId.Value, item.Quantity,
-                    unit.Id, item.Quantity * unit.RateOfConversion, unit.Id,
+                    unit.Id, item.Quantity * unit.RateOfConversion, unit.BaseUnitOfMeasureId,
                     item.Id,null,null,null,null,null,Id)
                 {
                     StockQueueDocumentId = document.Id,

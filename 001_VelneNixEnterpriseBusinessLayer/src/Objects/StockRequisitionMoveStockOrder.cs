@@ -1068,7 +1068,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 // The cancel action swaps nothing: For and From stock ids are passed in the same
                 // order as on approval. The action type tells the queue to reverse the movement.
                 var sQueue = new StockQueue(StockQueue.StockQueueAction.StorageLocationRequisitionCancel, RequisitionForStockId, RequisitionFromStockId,
-                    item.ItemId.Value, item.Quantity, itemUom.Id, item.Quantity * itemUom.RateOfConversion, itemUom.Id)
+                    item.ItemId.Value, item.Quantity, itemUom.Id, item.Quantity * itemUom.RateOfConversion, itemUom.BaseUnitOfMeasureId)
                 {
                     StockQueueDocumentId = sQDocument.Id,
                     ObjectLineItemId = item.Id,
@@ -1158,7 +1158,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 // Source and target stocks come from the parent order, so the reversal uses the
                 // parent's locations even if the revision changed them.
                 var sQueue = new StockQueue(StockQueue.StockQueueAction.StorageLocationRequisitionCancel, parentOrder.RequisitionForStockId, parentOrder.RequisitionFromStockId, item.ItemId.Value,
-                    item.Quantity, itemUom.Id, item.Quantity * itemUom.RateOfConversion, itemUom.Id)
+                    item.Quantity, itemUom.Id, item.Quantity * itemUom.RateOfConversion, itemUom.BaseUnitOfMeasureId)
                 {
                     StockQueueDocumentId = sQDocument.Id,
                     ObjectLineItemId = item.Id,
@@ -1255,7 +1255,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 // 12 give 36.
                 var itemUom = itemUOMs.Where(x => x.Id == item.UnitOfMeasureId).FirstOrDefault();
                 var sQueue = new StockQueue(EditParentId != null ? StockQueue.StockQueueAction.StorageLocationRequisitionApproveEdit : StockQueue.StockQueueAction.StorageLocationRequisitionApprove,
-                    RequisitionForStockId, RequisitionFromStockId, item.ItemId.Value, item.Quantity, itemUom.Id, item.Quantity * itemUom.RateOfConversion, itemUom.Id)
+                    RequisitionForStockId, RequisitionFromStockId, item.ItemId.Value, item.Quantity, itemUom.Id, item.Quantity * itemUom.RateOfConversion, itemUom.BaseUnitOfMeasureId)
                 {
                     StockQueueDocumentId = sQDocument.Id,
                     ObjectLineItemId = item.Id,

@@ -1197,7 +1197,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
 				// Base quantity is quantity times the unit's conversion rate, for example 3 boxes
 				// at a rate of 12 give 36 base units.
-				using (StockQueue stockQueue = new StockQueue(StockQueue.StockQueueAction.PersonalRequisitionCancel, this.RequisitionForStockId, this.RequisitionFromStockId, item.ItemId.Value, item.Quantity, unitOfMeasure.Id, item.Quantity * unitOfMeasure.RateOfConversion, unitOfMeasure.Id)
+				using (StockQueue stockQueue = new StockQueue(StockQueue.StockQueueAction.PersonalRequisitionCancel, this.RequisitionForStockId, this.RequisitionFromStockId, item.ItemId.Value, item.Quantity, unitOfMeasure.Id, item.Quantity * unitOfMeasure.RateOfConversion, unitOfMeasure.BaseUnitOfMeasureId)
 				{
 					StockQueueDocumentId = document.Id,
 					ObjectLineItemId = item.Id,
@@ -1295,7 +1295,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 			{
 				UnitOfMeasure unitOfMeasure = uomCollection.Where(x => x.Id == item.UnitOfMeasureId).FirstOrDefault();
 
-				using (StockQueue stockQueue = new StockQueue(StockQueue.StockQueueAction.PersonalRequisitionCancel, parentOrder.RequisitionForStockId, parentOrder.RequisitionFromStockId, item.ItemId.Value, item.Quantity, unitOfMeasure.Id, item.Quantity * unitOfMeasure.RateOfConversion, unitOfMeasure.Id)
+				using (StockQueue stockQueue = new StockQueue(StockQueue.StockQueueAction.PersonalRequisitionCancel, parentOrder.RequisitionForStockId, parentOrder.RequisitionFromStockId, item.ItemId.Value, item.Quantity, unitOfMeasure.Id, item.Quantity * unitOfMeasure.RateOfConversion, unitOfMeasure.BaseUnitOfMeasureId)
 				{
 					StockQueueDocumentId = document.Id,
 					ObjectLineItemId = item.Id
@@ -1389,7 +1389,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 			{
 				UnitOfMeasure unitOfMeasure = uomCollection.Where(x => x.Id == item.UnitOfMeasureId).FirstOrDefault();
 
-				using (StockQueue stockQueue = new StockQueue(EditParentId != null ? StockQueue.StockQueueAction.PersonalRequisitionApproveEdit : StockQueue.StockQueueAction.PersonalRequisitionApproveAdd, this.RequisitionForStockId, this.RequisitionFromStockId, item.ItemId.Value, item.Quantity, unitOfMeasure.Id, item.Quantity * unitOfMeasure.RateOfConversion, unitOfMeasure.Id)
+				using (StockQueue stockQueue = new StockQueue(EditParentId != null ? StockQueue.StockQueueAction.PersonalRequisitionApproveEdit : StockQueue.StockQueueAction.PersonalRequisitionApproveAdd, this.RequisitionForStockId, this.RequisitionFromStockId, item.ItemId.Value, item.Quantity, unitOfMeasure.Id, item.Quantity * unitOfMeasure.RateOfConversion, unitOfMeasure.BaseUnitOfMeasureId)
 				{
 					StockQueueDocumentId = document.Id,
 					ObjectLineItemId = item.Id,

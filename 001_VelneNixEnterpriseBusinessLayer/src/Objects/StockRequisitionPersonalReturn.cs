@@ -762,7 +762,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 // The quantity is also converted to base units with the line's unit rate, for
                 // example 3 boxes at a rate of 12 give 36. Source and target stock are passed as
                 // RequisitionForStockId, then RequisitionFromStockId.
-                var stockQueue = new StockQueue(StockQueue.StockQueueAction.ReturnForUserApprove, RequisitionForStockId, RequisitionFromStockId, item.ItemId.Value, item.Quantity, unitOfMeasure.Id, item.Quantity * unitOfMeasure.RateOfConversion, unitOfMeasure.Id, item.Id, null, null, null, null, null, Id)
+                var stockQueue = new StockQueue(StockQueue.StockQueueAction.ReturnForUserApprove, RequisitionForStockId, RequisitionFromStockId, item.ItemId.Value, item.Quantity, unitOfMeasure.Id, item.Quantity * unitOfMeasure.RateOfConversion, unitOfMeasure.BaseUnitOfMeasureId, item.Id, null, null, null, null, null, Id)
                 {
                     StockQueueDocumentId = stockQueueDocument.Id,
                     ObjectLineItemId = item.Id

@@ -339,7 +339,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 // rate. For example, 3 boxes at a rate of 12 gives 36 base units.
                 var stockQueue = new StockQueue(StockQueueAction.PurchaseOrderReceive, this.RequisitionForStockId,
                     this.RequisitionForStockId, item.ItemId.Value, item.Quantity, uom.Id, item.Quantity * uom.RateOfConversion,
-                    uom.Id, item.Id, expirationDate, item.Price, item.Discount, item.Total, DateTime.UtcNow, this.Id)
+                    uom.BaseUnitOfMeasureId, item.Id, expirationDate, item.Price, item.Discount, item.Total, DateTime.UtcNow, this.Id)
                 {
                     StockQueueDocumentId = storageQueueDocument.Id,
                     ObjectLineItemId = item.Id

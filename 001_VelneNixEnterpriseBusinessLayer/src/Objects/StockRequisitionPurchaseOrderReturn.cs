@@ -1382,7 +1382,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 StockQueue sq = new StockQueue(StockQueue.StockQueueAction.PurchaseOrderReturn,
                     RequisitionForStockId, RequisitionForStockId,
                     item.ItemId.Value, item.Quantity,
-                    uom.Id, (item.Quantity * uom.RateOfConversion), uom.Id, null, null, null, null, null, null, Id);
+                    uom.Id, (item.Quantity * uom.RateOfConversion), uom.BaseUnitOfMeasureId, null, null, null, null, null, null, Id);
 
                 // The finally block disposes the queue entry on every path, early false returns
                 // included.
@@ -1529,7 +1529,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 StockQueue sq = new StockQueue(StockQueue.StockQueueAction.PurchaseOrderReturn,
                     RequisitionForStockId, RequisitionForStockId,
                     item.ItemId.Value, item.Quantity,
-                    uom.Id, (item.Quantity * uom.RateOfConversion), uom.Id, null, null, null, null, null, null, Id)
+                    uom.Id, (item.Quantity * uom.RateOfConversion), uom.BaseUnitOfMeasureId, null, null, null, null, null, null, Id)
                 {
                     StockQueueDocumentId = sqd.Id,
                     ObjectLineItemId = item.Id
