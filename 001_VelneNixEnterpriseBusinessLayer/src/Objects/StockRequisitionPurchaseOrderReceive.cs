@@ -286,8 +286,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         detail.StockRequisitionItemDistributionId = dist.Id;
                         // The instance record is saved before its detail so that the detail can
                         // point at the instance's newly assigned Id.
-                        detail.StockItemInstanceInfo.Save();
-                        detail.StockItemInstanceInfoId = detail.StockItemInstanceInfo.Id;
+                        if (detail.StockItemInstanceInfo != null)
+                        {
+                            detail.StockItemInstanceInfo.Save();
+                            detail.StockItemInstanceInfoId = detail.StockItemInstanceInfo.Id;
+                        }
                         detail.Save();
                     }
                 }
