@@ -185,6 +185,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     // does not create a duplicate row.
                     if (approvalLoad.Load())
                     {
+                        approvalLoad.Status = approval.Status;
+                        approvalLoad.ApprovalType = approval.ApprovalType;
+                        approvalLoad.Date = approval.Date;
                         approvalLoad.Update();
                     }
                     else

@@ -474,6 +474,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     // The header must be saved first because the lines, distributions, details,
                     // attributes and queue entries all need its Id.
                     success = base.Save();
+                    if (!success)
+                        return false;
 
                     // A created audit entry is written only for brand-new requisitions; edit
                     // copies get their audit entry from Edit on the parent.
@@ -1398,10 +1400,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     {
                         if (distribution.DistributionDetails.Count > 0)
                         {
-                            // In this branch, distributions with details carry the whole line
-                            // quantity, while distributions without details carry their own
-                            // quantity.
-                            decimal totalQty = item.Quantity;
+                            // Both branches use the distribution's own quantity.
+                            decimal totalQty = distribution.Quantity;
 
                             // The header is reloaded only when the location name needed for the
                             // event text is missing.
@@ -1956,7 +1956,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                             //If it exists in the database the easiest way to update it. we could specific fields, however we would have to do a new load anyway to check if it already exists.
                             StockRequisitionApproval newApproval = new StockRequisitionApproval(StockRequisitionApproval.Filter.ByRequisitionStepUser, approval.StockRequisitionId, approval.ApprovalRuleStepId, approval.UserId, approval.AsProxyOf);
                             if (newApproval.Load())
+                            {
+                                newApproval.Status = approval.Status;
+                                newApproval.ApprovalType = approval.ApprovalType;
+                                newApproval.Date = approval.Date;
                                 newApproval.Update();
+                            }
                             else
                                 approval.Save();
 
