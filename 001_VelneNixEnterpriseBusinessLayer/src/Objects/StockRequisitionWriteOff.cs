@@ -197,10 +197,13 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         foreach (var dist in item.Distributions)
                         {
                             dist.StockRequisitionItemId = item.Id;
-                            // Each distribution is overwritten with the parent item's full
-                            // quantity and account. A distribution's own quantity is never kept
-                            // here.
-                            dist.Quantity = item.Quantity;
+                            // A sole distribution takes the parent item's full quantity; with
+                            // several, each keeps its own quantity. Every distribution takes the
+                            // item's account.
+                            if (item.Distributions.Count == 1)
+                            {
+                                dist.Quantity = item.Quantity;
+                            }
                             dist.ItemAccountId = item.ItemAccountId;
                             dist.Save();
 
@@ -367,8 +370,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         item.Delete();
                     }
 
-                    // Same parent-first insert order as in Save, including overwriting each
-                    // distribution's quantity and account from the item.
+                    // Same parent-first insert order as in Save, including taking the item's
+                    // quantity for a sole distribution and the item's account for every one.
                     foreach (var item in addNewitems)
                     {
                         item.StockRequisitionId = this.Id;
@@ -377,7 +380,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         foreach (var dist in item.Distributions)
                         {
                             dist.StockRequisitionItemId = item.Id;
-                            dist.Quantity = item.Quantity;
+                            if (item.Distributions.Count == 1)
+                            {
+                                dist.Quantity = item.Quantity;
+                            }
                             dist.ItemAccountId = item.ItemAccountId;
                             dist.Save();
 
@@ -436,7 +442,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         foreach (var dist in item.Distributions)
                         {
                             dist.StockRequisitionItemId = item.Id;
-                            dist.Quantity = item.Quantity;
+                            if (item.Distributions.Count == 1)
+                            {
+                                dist.Quantity = item.Quantity;
+                            }
                             dist.ItemAccountId = item.ItemAccountId;
                             dist.Save();
 
@@ -1048,6 +1057,22 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 unitOfMeasureIds);
             unitOfMeasures.Load();
 
+            foreach (var item in this.RequisitionItems)
+            {
+                if (item.Distributions.Count == 0)
+                {
+                    item.Distributions.Load();
+                }
+
+                foreach (StockRequisitionItemDistribution distribution in item.Distributions)
+                {
+                    if (distribution.DistributionDetails.Count == 0)
+                    {
+                        distribution.DistributionDetails.Load();
+                    }
+                }
+            }
+
             var requisitionItemDistributions = this.RequisitionItems.Select(item => item.Distributions).SelectMany(x => x);
 
             // Loads every referenced stock batch distribution in one query so that location
@@ -1083,7 +1108,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     quantity: item.Quantity,
                     unitId: unitOfMeasure.Id,
                     baseQuantity: item.Quantity * unitOfMeasure.RateOfConversion,
-                    baseUnitId: unitOfMeasure.Id,
+                    baseUnitId: unitOfMeasure.BaseUnitOfMeasureId,
                     customerDocumentPositionId: item.Id,
                     movementDate: null,
                     stockItemBatchId: null,
@@ -1112,11 +1137,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     {
                         StockItemDistribution sd = targetDistributions.FirstOrDefault(x => x.Id == distribution.StockItemDistributionId);
 
-                        // A batch with instance details is queued with the item's full quantity,
-                        // and then each instance is attached to that single queue distribution.
+                        // A batch with instance details is queued with the distribution's own
+                        // quantity, and then each instance is attached to that single queue
+                        // distribution.
                         if (distribution.DistributionDetails.Count > 0)
                         {
-                            decimal qty = item.Quantity;
+                            decimal qty = distribution.Quantity;
                             StockQueueDistribution sqd = new StockQueueDistribution
                             {
                                 StockQueueId = quantityToShip.Id,
@@ -1165,7 +1191,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         {
                             // A batch without instance details uses the distribution's own
                             // quantity. Save and Update set that quantity equal to the item
-                            // quantity.
+                            // quantity for a sole distribution.
                             decimal qty = distribution.Quantity;
                             StockQueueDistribution sqd = new StockQueueDistribution
                             {
