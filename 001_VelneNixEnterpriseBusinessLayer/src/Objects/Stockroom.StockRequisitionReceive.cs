@@ -90,6 +90,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         requestedDate = DateTime.UtcNow;
 
                         saveSucceed = base.Save();
+                        if (!saveSucceed)
+                        {
+                            validationMessages.Add(StaticProxy.Local.GetString("StockRequisition", "Save_Error_Message"));
+                            databaseAccessContext.Transaction.Rollback();
+                            return false;
+                        }
 
                         using (var auditTrail = new StockRequisitionAuditTrail(Id, RequestedById, User.CurrentUser.FullName, null, StockRequisitionAuditTrail.StockRequisitionEvent.Created,
                                 string.Format(StaticProxy.Local.GetString("StockRequisition", "AuditTrail_StockRequisitionCreated_Message"), User.CurrentUser.FullName)))
@@ -150,7 +156,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                                 dist.Quantity = item.Quantity;
                                 dist.ItemAccountId = item.ItemAccountId;
                                 dist.LocationSectionId = locationSection.Id;
-                                dist.Save();
+                                if (dist.Id == 0)
+                                    dist.Save();
+                                else
+                                    dist.Update();
 
                                 foreach (StockRequisitionItemDistributionDetail detail in dist.DistributionDetails)
                                 {
@@ -322,6 +331,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                             foreach (StockRequisitionItemDistribution dist in item.Distributions)
                             {
+                                if (dist.DistributionDetails.Count == 0)
+                                    dist.DistributionDetails.Load();
+
                                 dist.ModifiedOn = DateTime.UtcNow;
                                 dist.ModifiedById = StaticProxy.UserManager.CurrentUser.Id;
                                 dist.Update();
