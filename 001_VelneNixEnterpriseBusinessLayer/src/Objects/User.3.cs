@@ -84,6 +84,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     if (this.Account.Id == 0)
                     {
                         this.Account.Save();
+                        this.AccountId = this.Account.Id;
                         accountCreated = true;
                     }
                     else
