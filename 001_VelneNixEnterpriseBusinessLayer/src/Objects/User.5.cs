@@ -298,7 +298,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     foreach (var limitByDepartment in existingUserLByDepartment)
                     {
                         limitByDepartment.Load();
-                        if (!this.LimitsByDepartments.Any(a => a.UserId == limitByDepartment.UserId && a.DepartmentId == limitByDepartment.DepartmentId)) limitByDepartment.Delete();
+                        if (!this.LimitsByDepartments.Any(a => (isClone || a.UserId == 0 ? this.id : a.UserId) == limitByDepartment.UserId && a.DepartmentId == limitByDepartment.DepartmentId)) limitByDepartment.Delete();
                     }
                 }
 
