@@ -37,7 +37,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 {
                     string message = null;
 
-                    if (oldUserData.UserPermissions != null)
+                    if (oldUserData.UserPermissions != null && newUserData.UserPermissions != null)
                     {
                         foreach (UserPermission item in oldUserData.UserPermissions)
                         {
@@ -65,7 +65,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         }
                     }
 
-                    if (newUserData.UserPermissions != null)
+                    if (newUserData.UserPermissions != null && oldUserData.UserPermissions != null)
                     {
                         foreach (UserPermission item in newUserData.UserPermissions)
                         {
@@ -84,7 +84,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         }
                     }
 
-                    if (newUserData.UserPermissionDepartments != null)
+                    if (oldUserData.UserPermissionDepartments != null && newUserData.UserPermissionDepartments != null)
                     {
                         // Removed department scopes are the old rows with no new row that has the
                         // same UserPermissionId and DepartmentId.
@@ -112,7 +112,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         }
                     }
 
-                    if (oldUserData.UserPermissionDepartments != null)
+                    if (oldUserData.UserPermissionDepartments != null && newUserData.UserPermissionDepartments != null)
                     {
                         // Added department scopes are the new rows with no matching old row. The
                         // format arguments keep the department before the permission, matching the
@@ -137,7 +137,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                     // CREATING PERMISSION ADDED/REMOVED SECTION
 
-                    if (oldUserData.UserPermissionCompanies != null)
+                    if (oldUserData.UserPermissionCompanies != null && newUserData.UserPermissionCompanies != null)
                     {
                         // Company scopes produce entries only for additions. This section never
                         // writes a removal entry.
@@ -161,7 +161,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         }
                     }
 
-                    if (newUserData.UserPermissionLocations != null)
+                    if (oldUserData.UserPermissionLocations != null && newUserData.UserPermissionLocations != null)
                     {
                         // Removed location scopes are matched on UserPermissionId and LocationId.
                         foreach (UserPermissionLocation oldLocationPermission in oldUserData.UserPermissionLocations)
@@ -184,7 +184,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         }
                     }
 
-                    if (oldUserData.UserPermissionLocations != null)
+                    if (oldUserData.UserPermissionLocations != null && newUserData.UserPermissionLocations != null)
                     {
                         foreach (UserPermissionLocation newLocationPermission in newUserData.UserPermissionLocations)
                         {
@@ -204,7 +204,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         }
                     }
 
-                    if (newUserData.UserPermissionCategories != null)
+                    if (oldUserData.UserPermissionCategories != null && newUserData.UserPermissionCategories != null)
                     {
                         // Removed category scopes are matched on UserPermissionId and CategoryId.
                         foreach (UserPermissionCategory oldCategoryPermission in oldUserData.UserPermissionCategories)
@@ -225,7 +225,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         }
                     }
 
-                    if (oldUserData.UserPermissionCategories != null)
+                    if (oldUserData.UserPermissionCategories != null && newUserData.UserPermissionCategories != null)
                     {
                         // Added category scopes use the same key, and the permission is looked up
                         // in the new snapshot.
