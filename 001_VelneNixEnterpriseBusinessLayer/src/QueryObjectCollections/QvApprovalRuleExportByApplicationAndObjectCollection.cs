@@ -96,9 +96,10 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
 
                 // Now is sent in UTC with the default-zone offset in whole hours, so a zone at
                 // UTC+02:00 gives 2.
-                DateTime dateTimeNow = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
-                results.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
-                results.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNow - DateTime.UtcNow).Hours));
+                DateTime utcNow = DateTime.UtcNow;
+                DateTime dateTimeNow = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
+                results.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow));
+                results.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNow - utcNow).Hours));
                 // Name and approver are read from indexes 5 and 6 even though they are added after
                 // the time values.
                 results.Add(new KeyValuePair<string, object>(SearchArgs.NAME, args[5]));
