@@ -136,7 +136,8 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
                     {                        
                         /* ChargeToName, Description, Company Id, Location, Status Id, Include archived, attributes, imported status */
 
-                        DateTime dateTimeNow = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+                        DateTime utcNow = DateTime.UtcNow;
+                        DateTime dateTimeNow = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
 
                         results.Add(new KeyValuePair<string, object>(SearchArgs.CHARGE_TO_NAME, args[0]));
                         results.Add(new KeyValuePair<string, object>(SearchArgs.DESCRIPTION, args[1]));
@@ -149,7 +150,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
                         results.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                         results.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
                         // Whole-hour offset from UTC, so a zone at UTC+03:00 gives 3.
-                        results.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNow - DateTime.UtcNow).Hours));
+                        results.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNow - utcNow).Hours));
                         // Attributes and imported status are read from indexes 6 and 7 after the
                         // added user and time values, so the argument order and this list differ.
                         results.Add(new KeyValuePair<string, object>(SearchArgs.ATTRIBUTES, args[6]));
