@@ -82,7 +82,8 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
                     if (args.Count() != 12) throw new Exception("Wrong number of parameters!");
                     // Current time in the default time zone, used only to derive the hour offset
                     // below.
-                    var now = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+                    var utcNow = DateTime.UtcNow;
+                    var now = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
                     result.Add(new KeyValuePair<string, object>(SearchArgs.CODE, args[0]));
                     result.Add(new KeyValuePair<string, object>(SearchArgs.NAME, args[1]));
                     result.Add(new KeyValuePair<string, object>(SearchArgs.COMPANY_ID, args[2]));
@@ -96,10 +97,9 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
                     // Now is sent as UTC, so the loader must apply Offset itself to get local
                     // time.
                     result.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
-                    // Whole-hour difference between local and UTC, read from a second UtcNow call;
-                    // e.g. a UTC-5 zone gives -5. Fractional-hour zones lose their minutes, and
-                    // the two UtcNow reads differ slightly, which can pull the value toward zero.
-                    result.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now - DateTime.UtcNow).Hours));
+                    // Whole-hour difference between local and UTC, taken from the same UtcNow read;
+                    // e.g. a UTC-5 zone gives -5. Fractional-hour zones lose their minutes.
+                    result.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now - utcNow).Hours));
                     result.Add(new KeyValuePair<string, object>(SearchArgs.ATTRIBUTES, args[10]));
                     result.Add(new KeyValuePair<string, object>(SearchArgs.IMPORTED_STATUS, args[11]));
                     break;
