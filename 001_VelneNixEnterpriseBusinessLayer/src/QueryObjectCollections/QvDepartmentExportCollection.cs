@@ -109,7 +109,8 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
 
 					// The current time converted into the configured default time zone, used only
 					// to derive OFFSET.
-					var now = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+					var utcNow = DateTime.UtcNow;
+					var now = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
 					// These values are passed without a DBNull fallback, so a null argument stays
 					// null.
 					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.CODE, args[0]));
@@ -126,7 +127,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
 					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
 					// OFFSET is the whole-hour part of the zone's difference from UTC. For
 					// example, a zone at UTC-5 gives -5.
-					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now - DateTime.UtcNow).Hours));
+					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now - utcNow).Hours));
 					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.ATTRIBUTES, args[10]));
 					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.IMPORTED_STATUS, args[11]));
 
