@@ -75,7 +75,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections {
         }
 
         /// <summary>
-        /// All values here are packed with the filter into one positional array.
+        /// The values used by the chosen filter are packed into one positional array.
         /// ConvertIntoMethodParams then checks that array against the count required by the chosen
         /// filter.
         /// </summary>
@@ -84,10 +84,14 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections {
             , string chargeToName, string generalLedgerCode, string taxCode, string companyCode, DateTime dateAdded
             , Invoice.StatusPosted? postedStatus, Supplier.FederalSunshineClasification federalSunshineClasification
             , string notes, string AuthorizedBy, string ForwardedTo, string RejectedBy, string PostedBy, string CreatedBy
-            , string documentName, string documentAttached, bool includeArchived) : this(ConvertIntoMethodParams(filter, userId, invoiceNumber, supplierName, orderNumber
+            , string documentName, string documentAttached, bool includeArchived) : this(filter == Filter.ByAuthorizedAndSearchParameters
+                ? ConvertIntoMethodParams(filter, userId, invoiceNumber, supplierName, orderNumber
                 , invoiceDateFrom, invoiceDateTo, status, departmentName, chargeToName, generalLedgerCode, taxCode
-                , companyCode, dateAdded, postedStatus, federalSunshineClasification, notes, AuthorizedBy, ForwardedTo, RejectedBy
-                , PostedBy, CreatedBy, documentName, documentAttached, includeArchived)) {
+                , companyCode, postedStatus, notes)
+                : ConvertIntoMethodParams(filter, userId, invoiceNumber, supplierName, orderNumber
+                , invoiceDateFrom, invoiceDateTo, status, departmentName, chargeToName, generalLedgerCode, taxCode
+                , companyCode, postedStatus, federalSunshineClasification, notes, AuthorizedBy, ForwardedTo, RejectedBy
+                , PostedBy, CreatedBy, documentName, documentAttached, null, includeArchived, null, null)) {
             // This mirrors the other public constructor: any value not named in the enum loads
             // through "BySearchParameters".
             switch (filter) {
