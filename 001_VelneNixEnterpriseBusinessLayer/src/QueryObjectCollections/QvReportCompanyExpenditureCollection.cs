@@ -92,13 +92,13 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
 
                     // Local time in the default time zone, used only to work out the hour offset
                     // from UTC.
-                    var dateTimeNowUtc = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+                    var utcNow = DateTime.UtcNow;
+                    var dateTimeNowUtc = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
                     // Now is passed as UTC; the query gets the local shift separately as Offset.
-                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow));
                     // Only whole hours are kept, so a zone at UTC+5:30 sends 5 and drops the half
-                    // hour. DateTime.UtcNow is read again here, so the two readings differ by a
-                    // tiny amount that truncation to hours absorbs.
-                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNowUtc - DateTime.UtcNow).Hours));
+                    // hour. The same UTC reading is used for both sides of the difference.
+                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNowUtc - utcNow).Hours));
 
                     parameters.Add(new KeyValuePair<string, object>(SearchArgs.FROM, args[5]));
                     parameters.Add(new KeyValuePair<string, object>(SearchArgs.TO, args[6]));
