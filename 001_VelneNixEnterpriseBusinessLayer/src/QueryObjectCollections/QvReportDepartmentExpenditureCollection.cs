@@ -108,11 +108,12 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
 
                     // Converts to the default time zone only to get the hour difference for
                     // Offset.
-                    var dateTimeNowUtc = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
-                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    var utcNow = DateTime.UtcNow;
+                    var dateTimeNowUtc = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
+                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow));
                     // TimeSpan.Hours keeps whole hours only, so a +9:30 zone gives 9; negative
                     // offsets give negative values.
-                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNowUtc - DateTime.UtcNow).Hours));
+                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNowUtc - utcNow).Hours));
 
                     parameters.Add(new KeyValuePair<string, object>(SearchArgs.FROM, args[6]));
                     parameters.Add(new KeyValuePair<string, object>(SearchArgs.TO, args[7]));
@@ -136,11 +137,12 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
                     parameters.Add(new KeyValuePair<string, object>(SearchArgs.COMPANY_ID, args[0]));
                     parameters.Add(new KeyValuePair<string, object>(SearchArgs.DEPARTMENT_ID, args[1]));
 
-                    var dateTimeNowUtc = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
-                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    var utcNow = DateTime.UtcNow;
+                    var dateTimeNowUtc = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
+                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow));
                     // Same whole-hour offset as the search modes, so both queries see the same Now
                     // and Offset rules.
-                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNowUtc - DateTime.UtcNow).Hours));
+                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNowUtc - utcNow).Hours));
 
                     parameters.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     break;
