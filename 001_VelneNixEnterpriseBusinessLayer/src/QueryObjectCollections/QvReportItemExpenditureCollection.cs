@@ -84,11 +84,12 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
 					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.STATUS, args[2]));
 					// The time is converted into the default zone only so OFFSET can be computed.
 					// NOW itself stays in UTC.
-					var now = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
-					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+					var utcNow = DateTime.UtcNow;
+					var now = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
+					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow));
 					// The whole-hour difference between the default zone and UTC. For example,
 					// UTC+2 gives 2.
-					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now - DateTime.UtcNow).Hours));
+					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now - utcNow).Hours));
 					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.FROM, args[3]));
 					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.TO, args[4]));
 					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.SUPPLIER_ID, args[5]));
@@ -110,9 +111,10 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
 					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.ITEM_ID, args[1]));
 					// This reuses the now variable declared in the first case. The switch block
 					// shares one scope.
-					now = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
-					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
-					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now - DateTime.UtcNow).Hours));
+					utcNow = DateTime.UtcNow;
+					now = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
+					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow));
+					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now - utcNow).Hours));
 					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
 
 					break;
