@@ -98,10 +98,11 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
                     parameters.Add(new KeyValuePair<string, object>(SearchArgs.ROLE_ID, args[6]));
                     parameters.Add(new KeyValuePair<string, object>(SearchArgs.STATUS, args[7]));
 
-                    var dateTimeNowUtc = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
-                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    var utcNow = DateTime.UtcNow;
+                    var dateTimeNowUtc = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
+                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow));
                     // Whole hours only; for example a UTC-3:30 zone gives -3.
-                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNowUtc - DateTime.UtcNow).Hours));
+                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNowUtc - utcNow).Hours));
 
                     parameters.Add(new KeyValuePair<string, object>(SearchArgs.FROM, args[8]));
                     parameters.Add(new KeyValuePair<string, object>(SearchArgs.TO, args[9]));
@@ -123,9 +124,10 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
                     parameters.Add(new KeyValuePair<string, object>(SearchArgs.COMPANY_ID, args[0]));
                     parameters.Add(new KeyValuePair<string, object>(SearchArgs.USERBY_ID, args[1]));
 
-                    var dateTimeNowUtc = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
-                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
-                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNowUtc - DateTime.UtcNow).Hours));
+                    var utcNow = DateTime.UtcNow;
+                    var dateTimeNowUtc = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
+                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow));
+                    parameters.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNowUtc - utcNow).Hours));
 
                     parameters.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     break;

@@ -148,7 +148,8 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
         {
             // Current time in the application's default time zone, used only to work out the hour
             // offset from UTC.
-            var now = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+            var utcNow = DateTime.UtcNow;
+            var now = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
             switch (filter)
             {
                 case Filter.ByMonths:
@@ -159,7 +160,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
                     // Now is DateTime.Now, the server's local clock, not the converted time.
                     // Offset is whole hours only, e.g. a +5:30 zone gives 5, so half-hour offsets
                     // lose their minutes.
-                    return Load(BY_MONTHS_FILTER, new KeyValuePair<string, object>(FILTER_ACCOUNT, args[0]), new KeyValuePair<string, object>(FILTER_NOW, DateTime.Now), new KeyValuePair<string, object>(FILTER_OFFSET, (now - DateTime.UtcNow).Hours));
+                    return Load(BY_MONTHS_FILTER, new KeyValuePair<string, object>(FILTER_ACCOUNT, args[0]), new KeyValuePair<string, object>(FILTER_NOW, DateTime.Now), new KeyValuePair<string, object>(FILTER_OFFSET, (now - utcNow).Hours));
                 case Filter.ByDepartmentMonths:
                     if (args.Length != 2)
                     {
@@ -167,7 +168,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
                     }
                     // Same as ByMonths with the department added; the arguments must stay in the
                     // order account, department.
-                    return Load(BY_DEPARTMENT_MONTHS_FILTER, new KeyValuePair<string, object>(FILTER_ACCOUNT, args[0]), new KeyValuePair<string, object>(FILTER_DEPARTMENT, args[1]), new KeyValuePair<string, object>(FILTER_NOW, DateTime.Now), new KeyValuePair<string, object>(FILTER_OFFSET, (now - DateTime.UtcNow).Hours));
+                    return Load(BY_DEPARTMENT_MONTHS_FILTER, new KeyValuePair<string, object>(FILTER_ACCOUNT, args[0]), new KeyValuePair<string, object>(FILTER_DEPARTMENT, args[1]), new KeyValuePair<string, object>(FILTER_NOW, DateTime.Now), new KeyValuePair<string, object>(FILTER_OFFSET, (now - utcNow).Hours));
                 default:
                     return false;
             }
