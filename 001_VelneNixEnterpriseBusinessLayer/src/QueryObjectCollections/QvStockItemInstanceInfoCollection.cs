@@ -16,7 +16,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
         /// userId in that positional order.
         /// </summary>
         public QvStockItemInstanceInfoCollection(string searchString, bool onlyValid, int userId)
-            : this(Filter.ByEquipmentSearchParameters, new Object[] { searchString, onlyValid, userId })
+            : this(Filter.ByEquipmentSearchParameters, new Object[] { searchString, onlyValid, userId, DBNull.Value })
         {
 
         }
