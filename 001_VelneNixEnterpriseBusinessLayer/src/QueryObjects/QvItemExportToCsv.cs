@@ -48,7 +48,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
         private string itemCategoryCode;
         [Column("ItemMasterCategoryName")]
         private string itemMasterCategoryName;
-        [Column("ItemMasterCategoryName")]
+        [Column("ItemMasterCategoryCode")]
         private string itemMasterCategoryCode;
         [Column("MakerName")]
         private string makerName;
