@@ -86,7 +86,8 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 
 						// Local time in the default zone, used only to work out the zone's
 						// whole-hour offset from UTC.
-						DateTime now = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+						DateTime utcNow = DateTime.UtcNow;
+						DateTime now = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
 						// The empty filter name means the parameters are passed without a named
 						// filter.
 						return Load
@@ -94,8 +95,8 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 							string.Empty,
 							new KeyValuePair<string, object>(FILTER_IMPORTID, args[1]),
 							new KeyValuePair<string, object>(FILTER_EXCLUDEORDERID, args[2]),
-							new KeyValuePair<string, object>(FILTER_NOW, DateTime.UtcNow),
-							new KeyValuePair<string, object>(FILTER_OFFSET, (now - DateTime.UtcNow).Hours)
+							new KeyValuePair<string, object>(FILTER_NOW, utcNow),
+							new KeyValuePair<string, object>(FILTER_OFFSET, (now - utcNow).Hours)
 						);
 					}
 				default:
