@@ -103,7 +103,8 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
         public override bool Load()
         {
             // Used only for the whole-hour Offset; the query's Now value is DateTime.UtcNow.
-            var now = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+            var utcNow = DateTime.UtcNow;
+            var now = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
             switch (filter)
             {
                 case Filter.Default:
@@ -122,8 +123,8 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
                         new KeyValuePair<string, object>(FILTER_ORDERID, args[3]),
                         new KeyValuePair<string, object>(FILTER_EXCLUDEORDERID, args[4]),
                         new KeyValuePair<string, object>(FILTER_CURRENT_APPROVAL_RULESTEP_ID, args[5]),
-                        new KeyValuePair<string, object>(FILTER_NOW, DateTime.UtcNow),
-                        new KeyValuePair<string, object>(FILTER_OFFSET, (now - DateTime.UtcNow).Hours),
+                        new KeyValuePair<string, object>(FILTER_NOW, utcNow),
+                        new KeyValuePair<string, object>(FILTER_OFFSET, (now - utcNow).Hours),
                         new KeyValuePair<string, object>(FILTER_IS_ADVANCED_APPROVAL, PcApplicationSettings.Instance.ApplicationSettings.SelectedApprovalType == ApplicationSettings.ApprovalType.Advanced)
                     );
                 // Any filter value other than Default returns false without querying.
