@@ -105,7 +105,8 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
         {
             // Used only to work out the whole-hour offset of the default time zone from UTC;
             // minutes of the offset are dropped.
-            var now = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+            var utcNow = DateTime.UtcNow;
+            var now = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
             switch (filter)
             {
                 case Filter.Default:
@@ -126,7 +127,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
                         new KeyValuePair<string, object>(FILTER_EXCLUDEORDERID, args[4]),
                         new KeyValuePair<string, object>(FILTER_CURRENT_APPROVAL_RULESTEP_ID, args[5]),
                         new KeyValuePair<string, object>(FILTER_NOW, DateTime.UtcNow),
-                        new KeyValuePair<string, object>(FILTER_OFFSET, (now - DateTime.UtcNow).Hours),
+                        new KeyValuePair<string, object>(FILTER_OFFSET, (now - utcNow).Hours),
                         new KeyValuePair<string, object>(FILTER_IS_ADVANCED_APPROVAL, PcApplicationSettings.Instance.ApplicationSettings.SelectedApprovalType == ApplicationSettings.ApprovalType.Advanced)
                     );
                 // Any filter value other than Default loads nothing and returns false.
