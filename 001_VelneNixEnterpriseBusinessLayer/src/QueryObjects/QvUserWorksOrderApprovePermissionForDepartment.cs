@@ -138,7 +138,8 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
 
                     // Local time in the application's default time zone, used only to derive the
                     // hour offset from UTC below.
-                    var dateTimeNow = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, PcStaticProxy.DefaultTimeZone);
+                    var utcNow = DateTime.UtcNow;
+                    var dateTimeNow = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
                     // The empty first argument selects the default load method; the query takes
                     // the filters below as named parameters.
                     return Load(String.Empty,
@@ -146,8 +147,8 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
                         new KeyValuePair<string, object>(FILTER_DEPARTMENT, args[1]),
                         new KeyValuePair<string, object>(FILTER_WORKSORDERID, args[2]),
                         new KeyValuePair<string, object>(FILTER_CURRENT_APPROVAL_RULESTEP_ID, args[3]),
-                        new KeyValuePair<string, object>(FILTER_NOW, DateTime.UtcNow),
-                        new KeyValuePair<string, object>(FILTER_OFFSET, (dateTimeNow - DateTime.UtcNow).Hours),
+                        new KeyValuePair<string, object>(FILTER_NOW, utcNow),
+                        new KeyValuePair<string, object>(FILTER_OFFSET, (dateTimeNow - utcNow).Hours),
                         new KeyValuePair<string, object>(FILTER_IS_ADVANCED_APPROVAL, PcApplicationSettings.Instance.ApplicationSettings.SelectedApprovalType == ApplicationSettings.ApprovalType.Advanced)
                     );
                    
