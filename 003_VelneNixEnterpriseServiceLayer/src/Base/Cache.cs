@@ -38,9 +38,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Base
 
         public static void SetIntegrationInvoiceCompanies(int userId, IEnumerable<ExternalCompany> value)
         {
-            // The key carries the user id, so each user keeps a separate list that expires 60
-            // minutes after it is stored.
-            var key = INTEGRATION_INVOICE_COMPANIES_KEY + userId.ToString();
+            // The key carries the user id and the client company name, so each user of each
+            // client application keeps a separate list that expires 60 minutes after it is stored.
+            var key = INTEGRATION_INVOICE_COMPANIES_KEY + userId.ToString() + ShConfigurationManager.Instance.ClientApp.CompanyName;
 
             // A null value removes the entry rather than storing null, since the ASP.NET cache
             // does not accept null values. Outside a web request there is no cache to change.
@@ -55,7 +55,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Base
 
         public static IEnumerable<ExternalCompany> GetIntegrationInvoiceCompanies(int userId)
         {
-            var key = INTEGRATION_INVOICE_COMPANIES_KEY + userId.ToString();
+            var key = INTEGRATION_INVOICE_COMPANIES_KEY + userId.ToString() + ShConfigurationManager.Instance.ClientApp.CompanyName;
 
             // Outside a web request there is no cache to read, so the caller always gets null and
             // has to load the list itself.
@@ -248,9 +248,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Base
         {
             get
             {
-                // This key has no company name in it, so every client application shares one
-                // cached default tax.
-                var cacheKey = DEFAULT_TAX_KEY;
+                // The key ends in the client company name, so each client application keeps its
+                // own cached default tax.
+                var cacheKey = DEFAULT_TAX_KEY + ShConfigurationManager.Instance.ClientApp.CompanyName;
 
                 if (HttpContext.Current != null)
                 {
@@ -281,7 +281,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Base
             }
             set
             {
-                var key = DEFAULT_TAX_KEY;
+                var key = DEFAULT_TAX_KEY + ShConfigurationManager.Instance.ClientApp.CompanyName;
 
                 if (value == null)
                     HttpContext.Current.Cache.Remove(key);
