@@ -64,16 +64,15 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
       bool retVal = items.Load();
 
-      // This reports Count, the items actually loaded, while Load reports RowCount, so the two can
-      // differ when paging limits the result.
-      descriptor.RowCount = retVal ? items.Count : 0;
+      // This reports RowCount, the total row count, like Load.
+      descriptor.RowCount = retVal ? items.RowCount : 0;
 
       return retVal ? items.ConvertToDataTable() : null;
     }
 
     /// <summary>
-    /// These paging methods are instance methods, unlike the rest, and they never write the page
-    /// number back to the descriptor, so repeated calls start from the same page.
+    /// These paging methods are instance methods, unlike the rest, and they write the page
+    /// number back to the descriptor, so repeated calls continue from the last page fetched.
     /// </summary>
     public IEnumerable<SlApprovalRule> NextPage(SlObjectCollectionDescriptor descriptor)
     {
@@ -82,8 +81,10 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
       bool retVal = approvals.NextPage(true);
 
-      // Count here is the size of the page just fetched, not the total row count.
-      descriptor.RowCount = retVal ? approvals.Count : 0;
+      if (retVal)
+        descriptor.PageNumber = approvals.PageNumber;
+      // RowCount here is the total row count, not the size of the page just fetched.
+      descriptor.RowCount = retVal ? approvals.RowCount : 0;
 
       return retVal ? FillList(approvals) : null;
     }
@@ -95,7 +96,9 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
       bool retVal = approvals.PreviousPage(true);
 
-      descriptor.RowCount = retVal ? approvals.Count : 0;
+      if (retVal)
+        descriptor.PageNumber = approvals.PageNumber;
+      descriptor.RowCount = retVal ? approvals.RowCount : 0;
 
       return retVal ? FillList(approvals) : null;
     }
