@@ -108,7 +108,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             ApprovalRuleStepUserCollection approvalRuleStepUsers = new ApprovalRuleStepUserCollection();
             SetLoadParameters(descriptor, approvalRuleStepUsers);
-            bool retrieved = approvalRuleStepUsers.PreviousPage(true);
+            bool retrieved = approvalRuleStepUsers.Load();
 
             descriptor.RowCount = retrieved ? approvalRuleStepUsers.RowCount : 0;
             descriptor.PageNumber = approvalRuleStepUsers.PageNumber;
