@@ -112,9 +112,9 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 			FleetAssignmentApprovalCollection approvals = new FleetAssignmentApprovalCollection();
 			SetLoadParameters(descriptor, approvals);
 
-			// This loads through PreviousPage, so the table holds the page before
-			// descriptor.PageNumber, and the descriptor's page number is updated to match.
-			bool loaded = approvals.PreviousPage(true);
+			// This loads the page at descriptor.PageNumber, and the descriptor's page number is
+			// copied back from the collection.
+			bool loaded = approvals.Load();
 			descriptor.RowCount = (loaded ? approvals.RowCount : 0);
 
 			descriptor.PageNumber = approvals.PageNumber;
