@@ -110,9 +110,9 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 			FleetAssignmentAuditTrailCollection auditTrails = new FleetAssignmentAuditTrailCollection();
 			SetLoadParameters(descriptor, auditTrails);
 
-			// Loaded through PreviousPage, so the exported table is the page before
-			// descriptor.PageNumber, and the descriptor is moved to that page.
-			bool loaded = auditTrails.PreviousPage(true);
+			// Loaded through Load, so the exported table is the page at
+			// descriptor.PageNumber, and the descriptor keeps that page.
+			bool loaded = auditTrails.Load();
 			descriptor.RowCount = (loaded ? auditTrails.RowCount : 0);
 
 			descriptor.PageNumber = auditTrails.PageNumber;

@@ -129,9 +129,9 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 			FleetAssignmentCollection assignments = new FleetAssignmentCollection();
 			SetLoadParameters(descriptor, assignments);
 
-			// The table comes from PreviousPage, so it holds the page before
-			// descriptor.PageNumber, and the descriptor's page is updated to it.
-			bool loaded = assignments.PreviousPage(true);
+			// The table comes from Load, so it holds the page at
+			// descriptor.PageNumber, and the descriptor's page is copied back.
+			bool loaded = assignments.Load();
 			descriptor.RowCount = (loaded ? assignments.RowCount : 0);
 
 			descriptor.PageNumber = assignments.PageNumber;

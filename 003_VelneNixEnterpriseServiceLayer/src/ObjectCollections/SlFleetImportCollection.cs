@@ -133,9 +133,9 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, fleetImports);
 
-            // This export loads through PreviousPage, so the table is the page before the
-            // descriptor's PageNumber, and that moved number is written back.
-            var loaded = fleetImports.PreviousPage(true);
+            // This export loads through Load, so the table is the page at the descriptor's
+            // PageNumber, and that number is written back unchanged.
+            var loaded = fleetImports.Load();
 
             descriptor.RowCount = loaded ? fleetImports.RowCount : 0;
             descriptor.PageNumber = fleetImports.PageNumber;

@@ -110,7 +110,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             FleetItemLicenseCollection licenses = new FleetItemLicenseCollection();
             SetLoadParameters(descriptor, licenses);
-            bool retrieved = licenses.PreviousPage(true);
+            bool retrieved = licenses.Load();
 
             descriptor.RowCount = retrieved ? licenses.RowCount : 0;
             descriptor.PageNumber = licenses.PageNumber;

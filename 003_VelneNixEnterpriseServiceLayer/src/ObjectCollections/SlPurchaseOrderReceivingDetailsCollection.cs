@@ -94,7 +94,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections {
 
             SetLoadParameters(descriptor, busPurchaseOrderReceivingDetailss);
 
-            bool loaded = busPurchaseOrderReceivingDetailss.PreviousPage(true);
+            bool loaded = busPurchaseOrderReceivingDetailss.Load();
 
             descriptor.RowCount = loaded ? busPurchaseOrderReceivingDetailss.RowCount : 0;
             descriptor.PageNumber = busPurchaseOrderReceivingDetailss.PageNumber;

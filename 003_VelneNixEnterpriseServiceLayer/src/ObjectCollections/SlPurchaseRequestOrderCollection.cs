@@ -145,7 +145,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, orders);
 
-            bool success = orders.PreviousPage(true);
+            bool success = orders.Load();
 
             descriptor.RowCount = success ? orders.RowCount : 0;
             descriptor.PageNumber = orders.PageNumber;

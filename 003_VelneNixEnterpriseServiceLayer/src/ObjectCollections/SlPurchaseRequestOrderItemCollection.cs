@@ -120,7 +120,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, items);
 
-            bool success = items.PreviousPage(true);
+            bool success = items.Load();
 
             descriptor.RowCount = success ? items.RowCount : 0;
             descriptor.PageNumber = items.PageNumber;

@@ -97,7 +97,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections {
 
             SetLoadParameters(descriptor, busPurchaseRequestOrderItemWorksOrderItems);
 
-            bool loaded = busPurchaseRequestOrderItemWorksOrderItems.PreviousPage(true);
+            bool loaded = busPurchaseRequestOrderItemWorksOrderItems.Load();
 
             descriptor.RowCount = loaded ? busPurchaseRequestOrderItemWorksOrderItems.RowCount : 0;
             descriptor.PageNumber = busPurchaseRequestOrderItemWorksOrderItems.PageNumber;

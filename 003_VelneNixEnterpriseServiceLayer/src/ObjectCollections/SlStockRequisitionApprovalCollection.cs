@@ -104,7 +104,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, approvals);
 
-            Boolean result = approvals.PreviousPage(true);
+            Boolean result = approvals.Load();
             descriptor.RowCount = result ? approvals.RowCount : 0;
             descriptor.PageNumber = approvals.PageNumber;
             return result ? approvals.ConvertToDataTable() : null;

@@ -111,7 +111,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, auditTrails);
 
-            Boolean result = auditTrails.PreviousPage(true);
+            Boolean result = auditTrails.Load();
             descriptor.RowCount = result ? auditTrails.RowCount : 0;
             descriptor.PageNumber = auditTrails.PageNumber;
             return result ? auditTrails.ConvertToDataTable() : null;

@@ -121,9 +121,8 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         }
 
         /// <summary>
-        /// Unlike the other GetAsDataTable methods, this one loads through PreviousPage, so the
-        /// table holds the page before the descriptor's current page and the descriptor's page
-        /// number moves back.
+        /// Like the other GetAsDataTable methods, this one loads through Load, so the table holds
+        /// the descriptor's current page and the descriptor's page number stays as it is.
         /// </summary>
         public static DataTable GetAsDataTable(SlObjectCollectionDescriptor descriptor)
         {
@@ -131,7 +130,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, requisitions);
 
-            var result = requisitions.PreviousPage(true);
+            var result = requisitions.Load();
 
             descriptor.RowCount = result ? requisitions.RowCount : 0;
 

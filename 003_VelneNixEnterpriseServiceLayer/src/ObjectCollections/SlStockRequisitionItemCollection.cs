@@ -102,7 +102,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, items);
 
-            Boolean result = items.PreviousPage(true);
+            Boolean result = items.Load();
             descriptor.RowCount = result ? items.RowCount : 0;
             descriptor.PageNumber = items.PageNumber;
 
