@@ -116,9 +116,9 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             var fleetImportAuditTrails = new FleetImportAuditTrailCollection();
             SetLoadParameters(descriptor, fleetImportAuditTrails);
 
-            // This export loads through PreviousPage, not Load, so the table holds the page before
-            // the descriptor's PageNumber and that number is moved back.
-            var loaded = fleetImportAuditTrails.PreviousPage(true);
+            // This export loads through Load, so the table holds the page at the descriptor's
+            // PageNumber and that number is left as it is.
+            var loaded = fleetImportAuditTrails.Load();
 
             descriptor.RowCount = loaded ? fleetImportAuditTrails.RowCount : 0;
             descriptor.PageNumber = fleetImportAuditTrails.PageNumber;
