@@ -127,7 +127,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             SetLoadParameters(descriptor, items);
 
             // Retrieves data
-            bool success = items.PreviousPage(true);
+            bool success = items.Load();
 
             descriptor.RowCount = success ? items.RowCount : 0;
             descriptor.PageNumber = items.PageNumber;
