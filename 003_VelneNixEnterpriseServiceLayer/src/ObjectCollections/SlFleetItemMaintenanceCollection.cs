@@ -112,7 +112,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             FleetItemMaintenanceCollection maintenances = new FleetItemMaintenanceCollection();
             SetLoadParameters(descriptor, maintenances);
-            bool retrieved = maintenances.PreviousPage(true);
+            bool retrieved = maintenances.Load();
 
             descriptor.RowCount = retrieved ? maintenances.RowCount : 0;
             descriptor.PageNumber = maintenances.PageNumber;
