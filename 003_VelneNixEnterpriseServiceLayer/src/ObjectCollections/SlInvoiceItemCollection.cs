@@ -191,7 +191,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, invoiceItems);
 
-            bool loaded = invoiceItems.PreviousPage(true);
+            bool loaded = invoiceItems.Load();
 
             descriptor.RowCount = loaded ? invoiceItems.RowCount : 0;
             // Both values are set before the table is built, so the descriptor matches the data
