@@ -106,9 +106,8 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             InvoiceItemWithPOCollection invoiceItems = new InvoiceItemWithPOCollection();
             SetLoadParameters(descriptor, invoiceItems);
-            // Like the other item table method, this loads through PreviousPage, so the rows come
-            // from the page before descriptor.PageNumber.
-            if (invoiceItems.PreviousPage(true))
+            // Loads the page given by descriptor.PageNumber.
+            if (invoiceItems.Load())
             {
                 descriptor.RowCount = invoiceItems.RowCount;
                 descriptor.PageNumber = invoiceItems.PageNumber;
