@@ -109,9 +109,8 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         {
             InvoiceItemWithoutPOCollection invoiceItems = new InvoiceItemWithoutPOCollection();
             SetLoadParameters(descriptor, invoiceItems);
-            // This table is loaded through PreviousPage, so the page returned is the one before
-            // descriptor.PageNumber, not that page itself.
-            if (invoiceItems.PreviousPage(true))
+            // This table is loaded through Load, so the page returned is descriptor.PageNumber itself.
+            if (invoiceItems.Load())
             {
                 descriptor.RowCount = invoiceItems.RowCount;
                 descriptor.PageNumber = invoiceItems.PageNumber;
