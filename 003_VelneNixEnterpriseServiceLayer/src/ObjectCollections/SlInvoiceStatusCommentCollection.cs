@@ -183,7 +183,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, statusComments);
 
-            bool loaded = statusComments.PreviousPage(true);
+            bool loaded = statusComments.Load();
 
             descriptor.RowCount = loaded ? statusComments.RowCount : 0;
             // The descriptor is updated before the conversion, so its counts match the rows the
