@@ -213,7 +213,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, auditTrails);
 
-            bool loaded = auditTrails.PreviousPage(true);
+            bool loaded = auditTrails.Load();
 
             descriptor.RowCount = loaded ? auditTrails.RowCount : 0;
             // The descriptor is updated before the table is built, so RowCount and PageNumber
