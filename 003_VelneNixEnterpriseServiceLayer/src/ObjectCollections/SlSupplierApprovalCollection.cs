@@ -124,7 +124,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             var permissions = new BlCollection();
             SetLoadParameters(descriptor, permissions);
 
-            var success = permissions.PreviousPage(true);
+            var success = permissions.Load();
 
             descriptor.RowCount = success ? permissions.RowCount : 0;
             descriptor.PageNumber = permissions.PageNumber;
