@@ -112,7 +112,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             SupplierItemPriceAuditTrailCollection items = new SupplierItemPriceAuditTrailCollection();
             SetLoadParameters(descriptor, items);
 
-            Boolean operationResult = items.PreviousPage(true);
+            Boolean operationResult = items.Load();
 
             descriptor.RowCount = operationResult == true ? items.RowCount : 0;
             descriptor.PageNumber = items.PageNumber;
