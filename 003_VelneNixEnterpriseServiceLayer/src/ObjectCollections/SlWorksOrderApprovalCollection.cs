@@ -136,7 +136,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, approvals);
 
-            bool hasItems = approvals.PreviousPage(true);
+            bool hasItems = approvals.Load();
 
             descriptor.RowCount = hasItems ? approvals.RowCount : 0;
             descriptor.PageNumber = approvals.PageNumber;
