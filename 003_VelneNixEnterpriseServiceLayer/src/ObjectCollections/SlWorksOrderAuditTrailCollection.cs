@@ -147,7 +147,7 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
 
             SetLoadParameters(descriptor, auditTrailCollection);
 
-            bool hasItems = auditTrailCollection.PreviousPage(true);
+            bool hasItems = auditTrailCollection.Load();
 
             descriptor.RowCount = hasItems ? auditTrailCollection.RowCount : 0;
             descriptor.PageNumber = auditTrailCollection.PageNumber;
