@@ -130,15 +130,15 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         }
 
         /// <summary>
-        /// Loads through PreviousPage rather than Load, so the table holds the page before the
-        /// descriptor's current one, and PageNumber is updated to match.
+        /// Loads through Load, so the table holds the descriptor's current page, and PageNumber is
+        /// copied back from the collection.
         /// </summary>
         public static DataTable GetAsDataTable(SlObjectCollectionDescriptor descriptor)
         {
             WorksOrderCollection orders = new WorksOrderCollection();
             SetLoadParameters(descriptor, orders);
 
-            bool loaded = orders.PreviousPage(true);
+            bool loaded = orders.Load();
 
             descriptor.RowCount = loaded ? orders.RowCount : 0;
             descriptor.PageNumber = orders.PageNumber;
