@@ -135,15 +135,15 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         }
 
         /// <summary>
-        /// Loads through PreviousPage, so the table covers the page before the descriptor's page,
-        /// and the descriptor's PageNumber moves with it.
+        /// Loads the descriptor's current page, so the table covers that page and the
+        /// descriptor's PageNumber is kept.
         /// </summary>
         public static DataTable GetAsDataTable(SlObjectCollectionDescriptor descriptor)
         {
             WorksOrderItemCollection items = new WorksOrderItemCollection();
             SetLoadParameters(descriptor, items);
 
-            bool loaded = items.PreviousPage(true);
+            bool loaded = items.Load();
 
             descriptor.RowCount = loaded ? items.RowCount : 0;
             descriptor.PageNumber = items.PageNumber;
