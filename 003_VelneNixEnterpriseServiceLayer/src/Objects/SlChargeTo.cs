@@ -151,6 +151,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public void AddAttributes(IEnumerable<ShSlAttribute> attributes, bool clear = false)
         {
+            if (clear)
+                Target.Attributes.Clear();
+
             // A null attributes argument throws as soon as the loop starts.
             foreach (var attribute in attributes)
                 Target.Attributes.Add(attribute);

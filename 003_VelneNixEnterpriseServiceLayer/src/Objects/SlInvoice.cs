@@ -355,11 +355,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         }
 
         /// <summary>
-        /// Each attribute is appended to the entity's attribute collection. The clear argument is
-        /// accepted but is not used by this method.
+        /// Each attribute is appended to the entity's attribute collection; with clear the existing
+        /// attributes are removed first.
         /// </summary>
         public void AddAttributes(IEnumerable<ShSlAttribute> attributes, bool clear = false)
         {
+            if (clear)
+                Target.Attributes.Clear();
+
             foreach (var item in attributes)
             {
                 Target.Attributes.Add(item);

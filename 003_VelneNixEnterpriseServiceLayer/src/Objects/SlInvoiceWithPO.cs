@@ -579,11 +579,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
 
         /// <summary>
-        /// The clear argument is not used here: attributes are always appended, and a null sequence
-        /// throws.
+        /// With clear the existing attributes are removed first; the others are appended, and a null
+        /// sequence throws.
         /// </summary>
         public void AddAttributes(IEnumerable<ShSlAttribute> attributes, bool clear = false)
         {
+            if (clear)
+                Target.Attributes.Clear();
+
             foreach (var attribute in attributes)
             {
                 Target.Attributes.Add(attribute);

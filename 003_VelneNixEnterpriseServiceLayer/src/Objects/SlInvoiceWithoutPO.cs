@@ -540,8 +540,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
 		public void AddAttributes(IEnumerable<ShSlAttribute> attributes, bool clear = false)
 		{
-			// The clear flag is not used here; attributes are always appended. A null attributes
-			// argument throws on enumeration.
+			// With the clear flag the existing attributes are removed first; the others are
+			// appended. A null attributes argument throws on enumeration.
+			if (clear)
+				Target.Attributes.Clear();
+
 			foreach (var attribute in attributes)
 			{
 				Target.Attributes.Add(attribute);

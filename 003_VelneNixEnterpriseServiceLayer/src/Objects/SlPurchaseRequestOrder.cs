@@ -1268,6 +1268,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public void AddAttributes(IEnumerable<ShSlAttribute> attributes, bool clear = false)
         {
+            if (clear)
+                Target.Attributes.Clear();
+
             foreach (var attribute in attributes)
             {
                 Target.Attributes.Add(attribute);

@@ -751,10 +751,13 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         }
 
         /// <summary>
-        /// Attributes are appended as given, so repeating a call adds them again.
+        /// Attributes are appended as given, so repeating a call without clear adds them again.
         /// </summary>
         public void AddAttributes(IEnumerable<ShSlAttribute> attributes, bool clear = false)
         {
+            if (clear)
+                Target.Attributes.Clear();
+
             foreach (var item in attributes)
             {
                 Target.Attributes.Add(item);

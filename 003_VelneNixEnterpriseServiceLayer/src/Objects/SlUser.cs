@@ -1794,6 +1794,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public new void AddAttributes(IEnumerable<ShSlAttribute> attributes, bool clear = false)
         {
+            if (clear)
+                Target.Attributes.Clear();
+
             foreach (ShSlAttribute sl in attributes)
             {
                 // Items are appended one by one to Target.Attributes. A null sequence throws when
