@@ -747,11 +747,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         }
 
         /// <summary>
-        /// Adds items in the order given. An empty sequence changes nothing, and a null sequence
+        /// Adds items in the order given. An empty sequence adds nothing, and a null sequence
         /// throws from the foreach.
         /// </summary>
         public void AddAttributes(IEnumerable<ShSlAttribute> attributes, bool clear = false)
         {
+            if (clear)
+                Target.Attributes.Clear();
+
             foreach (var attribute in attributes)
             {
                 Target.Attributes.Add(attribute);
