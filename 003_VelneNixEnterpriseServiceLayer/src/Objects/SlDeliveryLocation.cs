@@ -559,6 +559,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public void AddAttributes(IEnumerable<ShSlAttribute> attributes, Boolean clear = false)
         {
+            if (clear)
+                this.Target.Attributes.Clear();
+
             foreach (var attribute in attributes)
                 this.Target.Attributes.Add(attribute);
         }
