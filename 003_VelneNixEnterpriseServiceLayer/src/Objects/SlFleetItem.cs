@@ -101,6 +101,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
 			// Each item goes straight into Target.Attributes. A null sequence throws here when the
 			// foreach starts.
+			if (clear)
+				Target.Attributes.Clear();
 			foreach (var item in attributes)
 				Target.Attributes.Add(item);
 		}
