@@ -203,10 +203,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             List<ShSlAttribute> shSlAttributes = new List<ShSlAttribute>();
 
-            // Only a reload copies Target.Attributes into the result; without it an empty list
-            // comes back even when the item has attributes, so callers needing attributes must
-            // pass true.
+            // A reload loads the attribute collection again before Target.Attributes is copied
+            // into the result.
             if (reload)
+            {
+                this.LoadAttributes();
+            }
+
+            if (this.Target.Attributes != null)
             {
                 foreach (var attribute in this.Target.Attributes)
                 {
@@ -216,13 +220,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     ShSlAttribute shSlAttribute = attribute;
                     shSlAttributes.Add(shSlAttribute);
                 }
+            }
 
-                return shSlAttributes;
-            }
-            else
-            {
-                return shSlAttributes;
-            }
+            return shSlAttributes;
         }
 
         /// <summary>
@@ -231,7 +231,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <returns></returns>
         public IEnumerable<ShSlAttribute> GetExportableAttributes()
         {
-            // Forces a reload, since without it the list would always be empty.
+            // Forces a reload of the attributes before filtering.
             var attrs = this.GetAttributes(true);
             return attrs.Where(m => m.IsExportable);
         }
