@@ -374,18 +374,13 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		{
 			var shSlAttributes = new List<ShSlAttribute>();
 
-			if (reload)
+			foreach (var attribute in this.Target.Attributes)
 			{
-				foreach (var attribute in this.Target.Attributes)
-				{
-					var shSlAttribute = (ShSlAttribute)attribute;
+				var shSlAttribute = (ShSlAttribute)attribute;
 
-					shSlAttributes.Add(shSlAttribute);
-				}
-				return shSlAttributes;
+				shSlAttributes.Add(shSlAttribute);
 			}
-			else
-				return shSlAttributes;
+			return shSlAttributes;
 		}
 
 		/// <summary>
