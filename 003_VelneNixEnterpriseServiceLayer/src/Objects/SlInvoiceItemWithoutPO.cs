@@ -349,7 +349,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		{
 			var shSlAttributes = new List<ShSlAttribute>();
 
-			if (reload)
+			if (reload || this.Target.Attributes != null)
 			{
 				foreach (var attribute in this.Target.Attributes)
 				{
