@@ -602,9 +602,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <summary>
         /// Each notification step runs before the e-mail is sent, so the in-app notification and
         /// any standard notification are raised even when sending fails. The forward itself is
-        /// recorded on the invoice only when the e-mail reports success, and that result is what
-        /// the method returns. validationMessages starts as an empty list so the caller always gets
-        /// a list, even when the forward step is skipped.
+        /// recorded on the invoice only when the e-mail reports success, and the method returns
+        /// true only when both the e-mail and the forward succeed. validationMessages starts as an
+        /// empty list so the caller always gets a list, even when the forward step is skipped.
         /// </summary>
         public bool ForwardForApproval(int userIdToForward, out List<string> validationMessages)
         {
@@ -624,7 +624,10 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             bool hasSent = EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.InvoiceApproval, Id, toReceivers: recipient, forwardedTo: user.Email);
 
             if (hasSent)
+            {
                 Target.ForwardForApproval(user, out validationMessages);
+                hasSent = validationMessages.Count == 0;
+            }
 
             return hasSent;
         }

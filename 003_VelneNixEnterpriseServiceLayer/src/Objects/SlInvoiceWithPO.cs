@@ -856,9 +856,13 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             var result = EmailProxy.SendInvoiceEmail(BusinessLayer.Email.InvoiceEmail.EmailType.InvoiceApproval, Id, userEmail, null, forwardedTo: user.Email);
 
 
-            // Any validation failure from the forward step is not part of the return value; the
-            // method returns only the email result.
-            if (result) Target.ForwardForApproval(user, out validationMessages);
+            // A validation failure from the forward step is part of the return value; the method
+            // returns true only when both the email and the forward succeed.
+            if (result)
+            {
+                Target.ForwardForApproval(user, out validationMessages);
+                result = validationMessages.Count == 0;
+            }
             return result;
         }
 

@@ -852,13 +852,15 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 			emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceApproval);
 
 			// The notification e-mail is sent before the forward is recorded, and the forward is
-			// recorded only when that send succeeds. The return value is the send result, so a
-			// failed forward after a successful send still returns true; read validationMessages
-			// to tell the two apart.
+			// recorded only when that send succeeds. The method returns true only when both the
+			// send and the forward succeed; validationMessages tells why a forward failed.
 			var res = EmailProxy.SendInvoiceEmail(InvoiceEmail.EmailType.InvoiceApproval, Id, emails, null, null, null, null, null, user.Email);
 
 			if (res)
+			{
 				Target.ForwardForApproval(user, out validationMessages);
+				res = validationMessages.Count == 0;
+			}
 
 			return res;
 		}
