@@ -320,6 +320,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public void AddAttributes(IEnumerable<ShSlAttribute> attributes, bool clear = false)
         {
+            if (clear) Target.Attributes.Clear();
             foreach (ShSlAttribute attribute in attributes)
                 Target.Attributes.Add(attribute);
         }
