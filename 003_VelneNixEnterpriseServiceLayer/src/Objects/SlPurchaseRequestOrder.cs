@@ -1692,6 +1692,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                     {
                         foreach (SlWorksOrderItem orderchildItem in orderItem.GetWOItems(false))
                         {
+                            if (validationsResult.ContainsKey(itemId))
+                                break;
                             decimal? quantityReceivedChil = orderchildItem.QuantityReceived;
                             decimal quantityRemainingChil = orderchildItem.QuantityRemaining;
 
