@@ -109,6 +109,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public void AddAttributes(IEnumerable<ShSlAttribute> attributes, bool clear = false)
         {
+            if (clear)
+            {
+                Target.Attributes.Clear();
+            }
+
             foreach (ShSlAttribute attribute in attributes)
             {
                 Target.Attributes.Add(attribute);
