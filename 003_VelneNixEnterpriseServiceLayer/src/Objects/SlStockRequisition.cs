@@ -1417,6 +1417,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public void AddAttributes(IEnumerable<ShSlAttribute> attributes, bool clear = false)
         {
+            if (clear)
+                Target.Attributes.Clear();
+
             // Each attribute is appended in order. Duplicates are added again.
             foreach(ShSlAttribute attribute in attributes)
             {
