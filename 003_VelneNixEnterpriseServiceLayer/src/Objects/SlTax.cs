@@ -165,6 +165,9 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public void AddAttributes(IEnumerable<ShSlAttribute> attributes, bool clear = false)
         {
+            if (clear)
+                ((NonDbEntityCollection<ShAttribute>)Target.Attributes).Clear();
+
             foreach (var attribute in attributes)
             {
                 ((NonDbEntityCollection<ShAttribute>)Target.Attributes).Add((ShAttribute)attribute);
