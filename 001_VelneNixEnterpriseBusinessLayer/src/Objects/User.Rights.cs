@@ -30,6 +30,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
         public bool HasDeletePermissionForImportFleetManagerFuelCost => IsSystem || HasDeletePermission(PermissionObjectType.ImportFleetManagerFuelCost);
 
+        public bool HasApprovePermissionForImportFleetManagerFuelCost => IsSystem || HasApprovePermission(PermissionObjectType.ImportFleetManagerFuelCost);
+
         public bool HasViewPermissionForImportFleetManagerVehicle => IsSystem || HasViewPermission(PermissionObjectType.ImportFleetManagerVehicle);
 
         public bool HasAddPermissionForImportFleetManagerVehicle => IsSystem || HasAddPermission(PermissionObjectType.ImportFleetManagerVehicle);

@@ -884,7 +884,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public bool HasDeletePermissionForChargeTo
         {
-            get { return Target.HasEditPermissionForChargeTo; }
+            get { return Target.HasDeletePermissionForChargeTo; }
         }
 
         public bool HasViewPermissionForGeneralLedger
@@ -1274,7 +1274,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public bool HasViewPermissionForUnitOfMeasureType
         {
-            get { return Target.HasViewPermissionForItemMaker; }
+            get { return Target.HasViewPermissionForUnitOfMeasureType; }
         }
 
         public bool HasAddPermissionForUnitOfMeasureType
@@ -1577,7 +1577,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public bool HasApprovePermissionForImportFleetManagerFuelCost
         {
-            get { return Target.HasDeletePermissionForImportFleetManagerFuelCost; }
+            get { return Target.HasApprovePermissionForImportFleetManagerFuelCost; }
         }
 
         public bool HasViewPermissionForImportFleetManagerVehicle
