@@ -101,7 +101,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
 			var orders = new QvPurchaseRequestOrderCollection();
 			SetLoadParameters(descriptor, orders);
 
-			bool resultado = orders.PreviousPage(true);
+			bool resultado = orders.Load();
 			descriptor.RowCount = resultado ? orders.RowCount : 0;
 			descriptor.PageNumber = orders.PageNumber;
 
