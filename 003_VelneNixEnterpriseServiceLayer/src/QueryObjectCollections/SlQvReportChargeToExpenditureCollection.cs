@@ -149,7 +149,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             var list = new List<SlQvReportChargeToExpenditure>();
             foreach (var reportChargeTo in reportChargeTos)
             {
-                list.Add(reportChargeTo);
+                list.Add((SlQvReportChargeToExpenditure)reportChargeTo);
             }
 
             return list;
