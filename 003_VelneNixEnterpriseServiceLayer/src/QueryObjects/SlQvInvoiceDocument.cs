@@ -146,7 +146,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
                 // dot is dropped below. A name without an extension yields an empty string.
                 var extension = Path.GetExtension(FileName);
 
-                if (extension.Length > 0)
+                if (!string.IsNullOrEmpty(extension))
                 {
                     //exclude dot
                     return extension.Substring(1);
