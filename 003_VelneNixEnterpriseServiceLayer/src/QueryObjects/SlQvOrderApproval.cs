@@ -137,7 +137,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 
     public String CompanyName
     {
-      get { return Target.CompanyCode; }
+      get { return Target.CompanyName; }
     }
 
     public String CompanyAddress
