@@ -94,10 +94,10 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         public string IsDeleteToString => Target.IsDelete.ToLocalizedString();
 
         /// <inheritdoc cref="QvChargeTo.CreatedOn" />
-        public string CreatedOnToString => Target.CreatedOn.HasValue ? TimeZoneInfo.ConvertTimeToUtc((DateTime)Target.CreatedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : string.Empty;
+        public string CreatedOnToString => Target.CreatedOn.HasValue ? TimeZoneInfo.ConvertTimeFromUtc((DateTime)Target.CreatedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : string.Empty;
 
         /// <inheritdoc cref="QvChargeTo.ModifiedOn" />
-        public string ModifiedOnToString => Target.ModifiedOn.HasValue ? TimeZoneInfo.ConvertTimeToUtc((DateTime)Target.ModifiedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : string.Empty;
+        public string ModifiedOnToString => Target.ModifiedOn.HasValue ? TimeZoneInfo.ConvertTimeFromUtc((DateTime)Target.ModifiedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : string.Empty;
 
         /// <inheritdoc cref="QvChargeTo.CompanyCode" />
         public string CompanyCode => Target.CompanyCode;
@@ -128,10 +128,10 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         public static implicit operator SlQvChargeTo(QvChargeTo qvChargeTo)
         {
             // Null in, null out. This class keeps no fields, so every text property is worked out
-            // from the record on each read. CreatedOnToString takes the stored time as
-            // PcStaticProxy.DefaultTimeZone and shifts it to UTC, so 10:00 in a zone at UTC+2
-            // prints as 08:00 in CsvTableDateFormat. ConvertTimeToUtc throws ArgumentException
-            // when the value's Kind is Local or Utc and does not match that zone.
+            // from the record on each read. CreatedOnToString takes the stored time as UTC and
+            // shifts it to PcStaticProxy.DefaultTimeZone, so 08:00 UTC in a zone at UTC+2 prints
+            // as 10:00 in CsvTableDateFormat. ConvertTimeFromUtc throws ArgumentException when the
+            // value's Kind is Local.
             return qvChargeTo != null ? new SlQvChargeTo(qvChargeTo) : null;
         }
 

@@ -102,10 +102,10 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         public string IsDefaultStockRoomSupplyLocationToString => Target.IsDefaultStockRoomSupplyLocation.ToLocalizedString();
 
         /// <inheritdoc cref="QvDeliveryLocation.CreatedOn" />
-        public string CreatedOnToString => Target.CreatedOn.HasValue ? TimeZoneInfo.ConvertTimeToUtc((DateTime)Target.CreatedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : string.Empty;
+        public string CreatedOnToString => Target.CreatedOn.HasValue ? TimeZoneInfo.ConvertTimeFromUtc((DateTime)Target.CreatedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : string.Empty;
 
         /// <inheritdoc cref="QvDeliveryLocation.ModifiedOn" />
-        public string ModifiedOnToString => Target.ModifiedOn.HasValue ? TimeZoneInfo.ConvertTimeToUtc((DateTime)Target.ModifiedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : string.Empty;
+        public string ModifiedOnToString => Target.ModifiedOn.HasValue ? TimeZoneInfo.ConvertTimeFromUtc((DateTime)Target.ModifiedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : string.Empty;
 
         /// <inheritdoc cref="QvDeliveryLocation.Address" />
         [Invisible]
@@ -167,11 +167,10 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
             // every text member is derived on read. TypeToString is the enum member's name rather
             // than localized text, and an undefined numeric value prints as its number. The
             // boolean text members go through ToLocalizedString instead. CreatedOnToString and
-            // ModifiedOnToString treat the stored time as PcStaticProxy.DefaultTimeZone and shift
-            // it to UTC before formatting with CsvTableDateFormat: at UTC−5, 09:00 prints as
-            // 14:00. A null date prints as an empty string. ConvertTimeToUtc throws
-            // ArgumentException for a value whose Kind is Local or Utc but does not match that
-            // zone, and for a time inside a skipped daylight-saving hour.
+            // ModifiedOnToString treat the stored time as UTC and shift it to
+            // PcStaticProxy.DefaultTimeZone before formatting with CsvTableDateFormat: at UTC−5,
+            // 14:00 prints as 09:00. A null date prints as an empty string. ConvertTimeFromUtc
+            // throws ArgumentException for a value whose Kind is Local.
             return qvDeliveryLocation != null ? new SlQvDeliveryLocation(qvDeliveryLocation) : null;
         }
 

@@ -137,9 +137,9 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
 		/// A null timestamp gives an empty string. The cast runs only after the null check, because
 		/// casting a null DateTime? throws InvalidOperationException.
 		/// </summary>
-		public String CreatedOnToString { get { return Target.CreatedOn != null ? TimeZoneInfo.ConvertTimeToUtc((DateTime)Target.CreatedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : String.Empty; } }
+		public String CreatedOnToString { get { return Target.CreatedOn != null ? TimeZoneInfo.ConvertTimeFromUtc((DateTime)Target.CreatedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : String.Empty; } }
 		
-		public String ModifiedOnToString { get { return Target.ModifiedOn != null ? TimeZoneInfo.ConvertTimeToUtc((DateTime)Target.ModifiedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : String.Empty; } }
+		public String ModifiedOnToString { get { return Target.ModifiedOn != null ? TimeZoneInfo.ConvertTimeFromUtc((DateTime)Target.ModifiedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : String.Empty; } }
 		
 		/// <summary>
 		/// A null limit shows as empty text, which keeps a missing value apart from zero; zero is

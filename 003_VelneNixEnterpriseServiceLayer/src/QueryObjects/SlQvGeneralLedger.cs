@@ -63,10 +63,10 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         public string IsDeleteToString => Target.IsDelete.ToLocalizedString();
 
         /// <inheritdoc cref="QvGeneralLedger.CreatedOn" />
-        public string CreatedOnToString => Target.CreatedOn.HasValue ? TimeZoneInfo.ConvertTimeToUtc((DateTime)Target.CreatedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : string.Empty;
+        public string CreatedOnToString => Target.CreatedOn.HasValue ? TimeZoneInfo.ConvertTimeFromUtc((DateTime)Target.CreatedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : string.Empty;
 
         /// <inheritdoc cref="QvGeneralLedger.ModifiedOn" />
-        public string ModifiedOnToString => Target.ModifiedOn.HasValue ? TimeZoneInfo.ConvertTimeToUtc((DateTime)Target.ModifiedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : string.Empty;
+        public string ModifiedOnToString => Target.ModifiedOn.HasValue ? TimeZoneInfo.ConvertTimeFromUtc((DateTime)Target.ModifiedOn, PcStaticProxy.DefaultTimeZone).ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat) : string.Empty;
 
         #endregion
 
@@ -95,10 +95,10 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         {
             // Null in, null out; each call builds a new wrapper. The class has no fields, so
             // IsActiveToString, IsDeleteToString and the date strings are derived on every read.
-            // Dates are taken as PcStaticProxy.DefaultTimeZone, converted to UTC, then formatted
-            // with CsvTableDateFormat: 23:30 in a zone at UTC−3 becomes 02:30 on the next day. A
-            // null date prints as an empty string. ConvertTimeToUtc throws ArgumentException for a
-            // value whose Kind is Local or Utc but differs from that zone.
+            // Dates are stored in UTC, converted to PcStaticProxy.DefaultTimeZone, then formatted
+            // with CsvTableDateFormat: 02:30 UTC in a zone at UTC−3 becomes 23:30 on the day before.
+            // A null date prints as an empty string. ConvertTimeFromUtc throws ArgumentException for
+            // a value whose Kind is Local.
             return qvGeneralLedger != null ? new SlQvGeneralLedger(qvGeneralLedger) : null;
         }
 

@@ -309,7 +309,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
             {
                 if (this.Target.RejectedDate.HasValue)
                     return TimeZoneInfo
-                        .ConvertTimeToUtc(this.Target.RejectedDate.Value, PcStaticProxy.DefaultTimeZone)
+                        .ConvertTimeFromUtc(this.Target.RejectedDate.Value, PcStaticProxy.DefaultTimeZone)
                         .ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat);
                 else
                     return string.Empty;
@@ -322,7 +322,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
             {
                 if (this.Target.AuthorizedDate.HasValue)
                     return TimeZoneInfo
-                        .ConvertTimeToUtc(this.Target.AuthorizedDate.Value, PcStaticProxy.DefaultTimeZone)
+                        .ConvertTimeFromUtc(this.Target.AuthorizedDate.Value, PcStaticProxy.DefaultTimeZone)
                         .ToString(ShConfigurationManager.Instance.Formatting.CsvTableDateFormat);
                 else
                     return string.Empty;
