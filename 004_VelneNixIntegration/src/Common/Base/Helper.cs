@@ -44,16 +44,13 @@ namespace VelneNix.Integration.Common.Base
                 request.Headers.Add(entry.Key, entry.Value);
             }
 
-            // The length is the character count, and the body is written as ASCII, one byte per
-            // character.
-            request.ContentLength = bodyData.Length;
+            // The body is encoded as UTF-8 and the length is the byte count of that encoding.
+            var bodyBytes = System.Text.Encoding.UTF8.GetBytes(bodyData);
+            request.ContentLength = bodyBytes.Length;
 
             using (var stream = request.GetRequestStream())
             {
-                using (var writer = new StreamWriter(stream, System.Text.Encoding.ASCII))
-                {
-                    writer.Write(bodyData);
-                }
+                stream.Write(bodyBytes, 0, bodyBytes.Length);
             }
 
             try
