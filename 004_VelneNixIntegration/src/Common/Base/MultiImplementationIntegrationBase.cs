@@ -113,7 +113,7 @@ namespace VelneNix.Integration.Common.Base
                     // entry for it.
                     if (Implementations.ContainsKey(Settings.Implementation ?? String.Empty))
                     {
-                        return Implementations[Settings.Implementation];
+                        return Implementations[Settings.Implementation ?? String.Empty];
                     }
                 }
 
