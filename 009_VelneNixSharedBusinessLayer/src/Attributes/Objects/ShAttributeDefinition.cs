@@ -294,11 +294,11 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.Objects
             {
                 if (AttributeValueType == AttributeValueType.List)
                 {
-                    if (listOfValues == null && id != 0)
+                    if (listOfValues == null)
                     {
                         listOfValues = new ShAttributeListValueCollection();
 
-                        if (AttributeValueType == AttributeValueType.List)
+                        if (id != 0)
                         {
                             listOfValues = new ShAttributeListValueCollection(ShAttributeListValueCollection.Filter.ByAttributeDefinition, id);
                         }
@@ -478,7 +478,11 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.Objects
                 {
                     try
                     {
-                        base.Update();
+                        if (!base.Update())
+                        {
+                            temporaryContext.Transaction.Rollback();
+                            return false;
+                        }
 
                         foreach (ShAttributeListValue av in avToDelete)
                         {
@@ -603,6 +607,11 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.Objects
 
                         StaticProxy.AttributeManager.CacheProvider.Invalidate(key);
                     }
+                    else
+                    {
+                        temporaryContext.Transaction.Rollback();
+                        return false;
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -647,7 +656,12 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.Objects
                     this.IsPrintable = false;
                     this.IsExportable = false;
                     this.IncludeInInternalEmailsOnly = false;
-                    base.Update();
+                    if (!base.Update())
+                    {
+                        temporaryContext.Transaction.Rollback();
+                        validationMessages.Add(StaticProxy.Local.GetString("Admin", "Archive_Error_Message"));
+                        return false;
+                    }
                     string key = string.Format("PcAttributeDefinitionCollection_GetAllByContainerDefinition_{0}", this.ContainerType);
                     if (ContainerSubType.HasValue)
                     {
