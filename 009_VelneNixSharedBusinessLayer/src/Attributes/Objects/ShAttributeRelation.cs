@@ -143,12 +143,12 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.Objects
         }
 
         /// <summary>
-        /// Assigns the fields directly, so unlike the property setters the id fields stay 0 here.
+        /// Assigns through the property setters, so the id fields follow the given definitions.
         /// </summary>
         public ShAttributeRelation(ShAttributeDefinition parentDefinition, ShAttributeDefinition childDefinition, RelationType relationType)
         {
-            this.parentAttributeDefinition = parentDefinition;
-            this.childAttributeDefinition = childDefinition;
+            this.ParentAttributeDefinition = parentDefinition;
+            this.ChildAttributeDefinition = childDefinition;
             this.type = relationType;
         }
 
