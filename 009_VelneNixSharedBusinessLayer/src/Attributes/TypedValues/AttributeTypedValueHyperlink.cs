@@ -18,9 +18,9 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.TypedValues
         }
 
         /// <summary>
-        /// The object is ignored here, so the value stays unset.
+        /// The value is taken from the object when it holds a valid URI, otherwise it stays unset.
         /// </summary>
-        public AttributeTypedValueHyperlink(ShAttributeDefinition attributeDefinition, object obj) : base(attributeDefinition)
+        public AttributeTypedValueHyperlink(ShAttributeDefinition attributeDefinition, object obj) : base(attributeDefinition, obj)
         {
         }
 

@@ -23,10 +23,15 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.TypedValues
         }
 
         /// <summary>
-        /// The object is ignored here, so the value stays unset.
+        /// The value is taken from the object when it holds a date, otherwise it stays unset.
         /// </summary>
         public AttributeTypedValueNullableDateTime(ShAttributeDefinition attributeDefinition, object obj) : base(attributeDefinition)
         {
+            DateTime? parsed;
+            if (TryValueFromObject(obj, out parsed))
+            {
+                value = parsed;
+            }
         }
 
         public override bool TryValueFromObject(object objValue, out DateTime? result)
