@@ -16,6 +16,8 @@ namespace VelneNix.Shared.BusinessLayer.Cache.OAuth2
 
         private Dictionary<string, Tuple<DateTime, Guid, IUser>> cachedAccessToken;
 
+        private readonly object syncRoot = new object();
+
 		#region Constructor
 
         /// <summary>
@@ -41,12 +43,15 @@ namespace VelneNix.Shared.BusinessLayer.Cache.OAuth2
         /// </summary>
         public void AddAccessTokenToCache(string accessToken, DateTime expirationDate, Guid companyGID, IUser user)
         {
-            if (cachedAccessToken == null)
+            lock (syncRoot)
             {
-                cachedAccessToken = new Dictionary<string, Tuple<DateTime, Guid, IUser>>();
-            }
+                if (cachedAccessToken == null)
+                {
+                    cachedAccessToken = new Dictionary<string, Tuple<DateTime, Guid, IUser>>();
+                }
 
-            cachedAccessToken.Add(accessToken, Tuple.Create(expirationDate, companyGID, user));
+                cachedAccessToken.Add(accessToken, Tuple.Create(expirationDate, companyGID, user));
+            }
         }
 
         /// <summary>
@@ -54,38 +59,44 @@ namespace VelneNix.Shared.BusinessLayer.Cache.OAuth2
         /// </summary>
         public bool IsAccessTokenValidInCache(string accessToken, ref Guid companyGID, ref IUser user)
         {
-            if (cachedAccessToken != null)
+            lock (syncRoot)
             {
-                Tuple<DateTime, Guid, IUser> tuple;
-
-                if (cachedAccessToken.TryGetValue(accessToken, out tuple))
+                if (cachedAccessToken != null)
                 {
-                    // Expiry is compared against UTC, so expiration dates must be given in UTC.
-                    if (tuple.Item1 > DateTime.UtcNow)
+                    Tuple<DateTime, Guid, IUser> tuple;
+
+                    if (cachedAccessToken.TryGetValue(accessToken, out tuple))
                     {
-                        companyGID = tuple.Item2;
-                        user = tuple.Item3;
-                        return true;
-                    }
-                    else
-                    {
-                        // An expired token is removed as soon as it is looked up.
-                        InvalidateAccessToken(accessToken);
+                        // Expiry is compared against UTC, so expiration dates must be given in UTC.
+                        if (tuple.Item1 > DateTime.UtcNow)
+                        {
+                            companyGID = tuple.Item2;
+                            user = tuple.Item3;
+                            return true;
+                        }
+                        else
+                        {
+                            // An expired token is removed as soon as it is looked up.
+                            InvalidateAccessToken(accessToken);
+                        }
                     }
                 }
-            }
 
-            return false;
+                return false;
+            }
         }
 
         public bool InvalidateAccessToken(string accessToken)
         {
-            if ((cachedAccessToken != null) && (cachedAccessToken.ContainsKey(accessToken)))
+            lock (syncRoot)
             {
-                return cachedAccessToken.Remove(accessToken);
-            }
+                if ((cachedAccessToken != null) && (cachedAccessToken.ContainsKey(accessToken)))
+                {
+                    return cachedAccessToken.Remove(accessToken);
+                }
 
-            return false;
+                return false;
+            }
         }
         
         #endregion
