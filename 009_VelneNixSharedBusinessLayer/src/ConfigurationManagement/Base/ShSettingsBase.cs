@@ -146,14 +146,17 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Base
             {
                 ShSettingsBase result = this.LoadFromPath(path);
 
-                result.Memento = LoadFromPath(path);
+                if (result != null)
+                {
+                    result.Memento = LoadFromPath(path);
+                }
 
                 return result;
             }
         }
 
         /// <summary>
-        /// Returns null when plain XML cannot be parsed, and the LastCheck line then throws. When
+        /// Returns null when plain XML cannot be parsed, and LastCheck is then not set. When
         /// the encrypted read yields nothing, plain XML is tried and LastCheck is not set.
         /// </summary>
         private ShSettingsBase LoadFromPath(string path)
@@ -184,7 +187,10 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Base
                 }
             }
 
-            result.LastCheck = DateTime.UtcNow;
+            if (result != null)
+            {
+                result.LastCheck = DateTime.UtcNow;
+            }
 
             return result;
         }
