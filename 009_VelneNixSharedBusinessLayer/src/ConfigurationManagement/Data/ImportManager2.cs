@@ -189,7 +189,8 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data
 						{
 							// A mapping without a Source has no column to read, so it can only
 							// pass the acceptance check as a null value.
-							rowObject[cellMapping.Source] = null;
+							if (cellMapping.Source != null)
+								rowObject[cellMapping.Source] = null;
 							isValid &= CheckValueIsAcceptable(cellMapping, null);
 							continue;
 						}
@@ -608,7 +609,13 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data
 						else
 							return null;
 					case "string":
-						return cell.StringCellValue;
+						if (cell.CellType == CellType.String)
+							return cell.StringCellValue;
+						else if (cell.CellType == CellType.Formula && cell.CachedFormulaResultType == CellType.String)
+							return cell.StringCellValue;
+						else if (cell.CellType == CellType.Formula && cell.CachedFormulaResultType == CellType.Numeric)
+							return cell.NumericCellValue.ToString();
+						return GetCellAsString(cell);
 					default:
 						// Without a known type, the value keeps the cell's own type.
 						switch (cell.CellType)
@@ -792,6 +799,10 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data
 			{
 				// Decimals are stored as double, so precision beyond double is lost.
 				cell.SetCellValue((double)dec);
+			}
+			if (value is double dbl)
+			{
+				cell.SetCellValue(dbl);
 			}
 
 			if (value is bool boolVal)
