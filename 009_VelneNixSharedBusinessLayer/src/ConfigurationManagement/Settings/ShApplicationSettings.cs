@@ -160,9 +160,15 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Settings
             var r = new System.Uri(ShClientApplicationSettings.Instance.GeneralSettings.RootUrl);
             var domain = r.Host;
 
-            // Domain comparison is ordinal and case-sensitive; a null HotJarCodes list throws
-            // here.
-            var s = from code in ShApplicationSettings.Instance.HotJarCodes
+            // Domain comparison is ordinal and case-sensitive; a missing HotJarCodes list
+            // yields no tracking script.
+            var codes = ShApplicationSettings.Instance.HotJarCodes;
+            if (codes == null)
+            {
+                return string.Empty;
+            }
+
+            var s = from code in codes
                     where code.Domain == domain
                     select code.Code;
 
