@@ -419,11 +419,11 @@ namespace VelneNix.Shared.BusinessLayer.DAL.Base
                     {
                         if (fieldId.Field.FieldType.GetGenericArguments().Length == 0)
                         {
-                            paramValue = fieldId.Field.FieldType;
+                            paramValue = DBNull.Value;
                         }
                         else
                         {
-                            paramValue = fieldId.Field.FieldType.GetGenericArguments()[0];
+                            paramValue = DBNull.Value;
                         }
                     }
                     SqlParameter param =
@@ -471,11 +471,11 @@ namespace VelneNix.Shared.BusinessLayer.DAL.Base
                     {
                         if (fieldId.Field.FieldType.GetGenericArguments().Length == 0)
                         {
-                            paramValue = fieldId.Field.FieldType;
+                            paramValue = DBNull.Value;
                         }
                         else
                         {
-                            paramValue = fieldId.Field.FieldType.GetGenericArguments()[0];
+                            paramValue = DBNull.Value;
                         }
                     }
                     SqlParameter param =
@@ -735,11 +735,11 @@ namespace VelneNix.Shared.BusinessLayer.DAL.Base
             var result = DbType.String;
             try
             {
-                // This walks up base types until a primitive or a root type is reached. String,
+                // This walks up base types until a primitive, a nullable or a root type is reached. String,
                 // Decimal, Guid and DateTime stop the walk at once. The final type name must match
                 // a DbType member, ignoring case. For example, Int32 maps to DbType.Int32 and
                 // Boolean maps to DbType.Boolean.
-                while (!fieldType.IsPrimitive && fieldType.BaseType != null && !type.Equals(typeof(String)) && !type.Equals(typeof(Decimal)) && !type.Equals(typeof(Guid)) && !type.Equals(typeof(DateTime)))
+                while (!fieldType.IsPrimitive && fieldType.BaseType != null && Nullable.GetUnderlyingType(fieldType) == null && !type.Equals(typeof(String)) && !type.Equals(typeof(Decimal)) && !type.Equals(typeof(Guid)) && !type.Equals(typeof(DateTime)))
                 {
                     fieldType = fieldType.BaseType;
                 }
