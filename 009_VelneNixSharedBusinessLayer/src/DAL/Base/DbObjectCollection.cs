@@ -451,11 +451,11 @@ namespace VelneNix.Shared.BusinessLayer.DAL.Base
             // Extra parameters from the constructor are added after the five paging parameters, so
             // their names must not clash with PageNumber, RowsPerPage, OrderBy, OrderDirection or
             // RowCount.
-            if (methodParams != null)
+            if (MethodParams != null)
             {
                 // A null value becomes DBNull.Value because ADO.NET does not send a parameter
                 // whose value is null, so the procedure would report it as missing.
-                foreach (var methodParam in methodParams)
+                foreach (var methodParam in MethodParams)
                     command.Parameters.Add(new SqlParameter(methodParam.Key, methodParam.Value != null ? methodParam.Value : DBNull.Value) { Direction = ParameterDirection.Input });
             }
         }

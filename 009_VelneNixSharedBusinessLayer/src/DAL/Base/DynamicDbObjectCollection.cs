@@ -120,7 +120,7 @@ namespace VelneNix.Shared.BusinessLayer.DAL.Base
             }
             set
             {
-                if (pageNumber < 1)
+                if (value < 1)
                 {
                     throw new Exception("PageNumber can't be less than 1!");
                 }
@@ -137,7 +137,7 @@ namespace VelneNix.Shared.BusinessLayer.DAL.Base
             }
             set
             {
-                if (rowsPerPage < -1)
+                if (value < -1)
                 {
                     throw new Exception("RowsPerPage can't be less than 0!");
                 }
@@ -166,7 +166,7 @@ namespace VelneNix.Shared.BusinessLayer.DAL.Base
         {
             // Add ignores an item whose UniqueId is already present, so UniqueIds stay unique when
             // items are added only through Add.
-            if (!Items.Contains(item))
+            if (!Contains(item))
             {
                 items.Add(item);
             }
@@ -446,9 +446,9 @@ namespace VelneNix.Shared.BusinessLayer.DAL.Base
 
             // Extra procedure inputs are added after the paging parameters. A null array adds
             // none.
-            if (methodParams != null)
+            if (MethodParams != null)
             {
-                foreach (KeyValuePair<string, object> methodParam in methodParams)
+                foreach (KeyValuePair<string, object> methodParam in MethodParams)
                 {
                     // A null value is sent as DBNull.Value, because a SqlParameter whose Value is
                     // null is not sent at all.
