@@ -157,9 +157,11 @@ namespace VelneNix.Shared.BusinessLayer
 
         public string CreateLogPath(string baseDir)
         {
-            // The client name goes into the file name unchanged, so a name with path characters
-            // changes where the log lands.
-            return Path.Combine(baseDir, string.Format("rollout.{0}.txt", Name));
+            // Characters not allowed in a file name, path separators included, are replaced in the
+            // client name so the log stays in baseDir.
+            char[] invalid = Path.GetInvalidFileNameChars();
+            string safeName = Name == null ? null : new string(Name.Select(c => invalid.Contains(c) ? '_' : c).ToArray());
+            return Path.Combine(baseDir, string.Format("rollout.{0}.txt", safeName));
         }
 
         /// <summary>
