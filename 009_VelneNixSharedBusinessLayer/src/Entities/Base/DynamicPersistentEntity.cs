@@ -435,6 +435,8 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
                 {
                     StaticProxy.DynamicAuditTrailManager.Audit(this, this.auditAction);
                 }
+
+                this.auditAction    = VelneNix.Shared.BusinessLayer.Audit.Enumeration.AuditableAction.None;
             }
         }
 
@@ -588,8 +590,8 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 				
 		public	virtual			bool					Delete(Guid transactionId)
 		{
-			// Deleting is gated by CanUpdate. CanDelete is not consulted here.
-			if (this.CanUpdate())
+			// Deleting is gated by CanDelete.
+			if (this.CanDelete())
 			{
 				// The hook runs before the delete, and the column fields are passed along with the
 				// keys.
@@ -603,7 +605,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 
 		public	virtual			async Task<bool>				DeleteAsync(Guid transactionId)
 		{
-			if (this.CanUpdate())
+			if (this.CanDelete())
 			{
 				ApplyDeleteChanges();
 
@@ -672,11 +674,11 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 			return attribute;
 		}
 
-		private static FilePathAttibute GetFilePathAttribute()
+		private FilePathAttibute GetFilePathAttribute()
 		{
-			// The lookup reads the attribute from PersistentEntity, not from the runtime type, so
-			// every entity gets the same folder path and file limit.
-			var attribute = Attribute.GetCustomAttribute(typeof(PersistentEntity), typeof(FilePathAttibute)) as FilePathAttibute;
+			// The lookup reads the attribute from the runtime type, so each entity gets its own
+			// folder path and file limit.
+			var attribute = Attribute.GetCustomAttribute(this.GetType(), typeof(FilePathAttibute)) as FilePathAttibute;
 
 			return attribute;
 		}
