@@ -174,8 +174,8 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
         /// <param name="fileName">Name of the file.</param>
         public virtual bool ExportToExcel(string fileName)
         {
-            // A handler is added on every call and never removed, so a second export on the same
-            // collection runs the writer once per earlier call as well.
+            // Any earlier export handler is removed first, so the writer runs once per export.
+            ReaderOpened -= new ObjectLoaded(PersistentEntityCollection_ExportToExcel);
             ReaderOpened += new ObjectLoaded(PersistentEntityCollection_ExportToExcel);
             excelExportFileName = fileName;
             // The file is written inside the ReaderOpened handler, not here, so true only means
@@ -326,8 +326,9 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
         /// </summary>
         public void Dispose()
         {
-            // Only the row handler is detached; export handlers stay attached.
+            // The row handler and the export handler are detached.
             Loaded -= new ObjectLoaded(PersistentEntityCollection_Loaded);
+            ReaderOpened -= new ObjectLoaded(PersistentEntityCollection_ExportToExcel);
             this.Items.Clear();
         }
 
