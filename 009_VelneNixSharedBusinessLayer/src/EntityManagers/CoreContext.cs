@@ -134,7 +134,7 @@ namespace VelneNix.Shared.BusinessLayer.EntityManagers
         }
         // Looks up a principal stored in the request items under the identity name. That
         // principal's identity must implement IHaveUser, or the cast throws.
-        if (HttpContext.Current.Session != null && !string.IsNullOrEmpty(HttpContext.Current.User.Identity.Name))
+        if (HttpContext.Current.Session != null && HttpContext.Current.User != null && !string.IsNullOrEmpty(HttpContext.Current.User.Identity.Name))
         {
           var item = HttpContext.Current.Items[HttpContext.Current.User.Identity.Name];
           var currentIdentity = item as IPrincipal;
