@@ -37,8 +37,7 @@ namespace VelneNix.Shared.BusinessLayer.EntityManagers
     #region Protected Methods
 
     /// <summary>
-    /// The body is written as ASCII, and ContentLength counts characters, so non-ASCII input does
-    /// not round-trip.
+    /// The body is written as UTF-8, and ContentLength counts the encoded bytes.
     /// </summary>
     protected string PostRequest(string url, Dictionary<string, string> headers, string bodyData,
       string contentType = "application/json", string accept = null, string userAgent = null)
@@ -61,9 +60,9 @@ namespace VelneNix.Shared.BusinessLayer.EntityManagers
         request.Headers.Add(header.Key, header.Value);
       }
 
-      request.ContentLength = bodyData.Length;
+      request.ContentLength = Encoding.UTF8.GetByteCount(bodyData);
       using (var requestStream = request.GetRequestStream())
-      using (var postStreamWriter = new StreamWriter(requestStream, Encoding.ASCII))
+      using (var postStreamWriter = new StreamWriter(requestStream, new UTF8Encoding(false)))
       {
         postStreamWriter.Write(bodyData);
       }
