@@ -110,7 +110,7 @@ namespace VelneNix.Shared.BusinessLayer.Extensions
         rowsAffeted = command.ExecuteNonQuery();
       }
 
-      return 1;
+      return rowsAffeted;
     }
 
     #endregion
