@@ -41,9 +41,9 @@ namespace VelneNix.Shared.BusinessLayer.Formatting.Formatters
     {
       if (string.IsNullOrEmpty(str))
         return null;
-      // Parsing uses the current culture, not FormatProvider, so text written with a non-invariant
-      // format may read back differently.
-      if (DateTime.TryParse(str, out var result))
+      // Parsing uses FormatProvider, so text written by ValueToString reads back with the same
+      // culture rules.
+      if (DateTime.TryParse(str, FormatProvider, DateTimeStyles.None, out var result))
         return result;
       return null;
     }
