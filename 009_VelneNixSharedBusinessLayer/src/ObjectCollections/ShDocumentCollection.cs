@@ -8,7 +8,7 @@ using VelneNix.Shared.BusinessLayer.Objects;
 namespace VelneNix.Shared.BusinessLayer.ObjectCollections
 {
 	/// <summary>
-	/// Typed collection of documents, loaded either in full or by the object they belong to.
+	/// Typed collection of documents, loaded in full, by the object they belong to or by integration.
 	/// </summary>
 	public class ShDocumentCollection : PersistentEntityCollection<ShDocument>
 	{
@@ -53,6 +53,9 @@ namespace VelneNix.Shared.BusinessLayer.ObjectCollections
 				case Filter.ByObject:
 					LoadMethod = "ByObject";
 					break;
+				case Filter.ByIntegration:
+					LoadMethod = "ByIntegration";
+					break;
 				default:
 					LoadMethod = "All";
 					break;
@@ -74,8 +77,8 @@ namespace VelneNix.Shared.BusinessLayer.ObjectCollections
 
 		#region Private
 		/// <summary>
-		/// With no args this returns null. Any filter other than ByObject gives an empty array and
-		/// ignores its args.
+		/// With no args this returns null. Any filter other than ByObject or ByIntegration gives an
+		/// empty array and ignores its args.
 		/// </summary>
 		private static KeyValuePair<string, object>[] ConvertIntoMethodParams(Filter filter, params object[] args)
 		{
@@ -97,6 +100,14 @@ namespace VelneNix.Shared.BusinessLayer.ObjectCollections
 
 					methodParams.Add(new KeyValuePair<string, object>("Object", args[0]));
 					methodParams.Add(new KeyValuePair<string, object>("ObjectId", args[1]));
+
+					break;
+				case Filter.ByIntegration:
+					// ByIntegration takes the integration type and then the foreign key; the entity
+					// type sent is that of a document (30), whose external references are matched.
+					methodParams.Add(new KeyValuePair<string, object>(SearchArgs.ENTITY_OBJECT_TYPE, 30));
+					methodParams.Add(new KeyValuePair<string, object>(SearchArgs.INTEGRATION_TYPE, args[0]));
+					methodParams.Add(new KeyValuePair<string, object>(SearchArgs.FOREIGN_KEY, args[1]));
 
 					break;
 				default:
