@@ -597,6 +597,9 @@ namespace VelneNix.Shared.BusinessLayer.Objects
 				this.Schedule.ScheduleRecurrence.IsActive = false;
 				this.Schedule.ScheduleRecurrence.IsArchived = true;
 
+				((ShScheduleRecurrence)this.Schedule.ScheduleRecurrence).Update();
+				((ShSchedule)this.Schedule).Update();
+
 				// The parameterless base Update that returns a bool, not Update(out List).
 				if (!this.Update())
 				{
