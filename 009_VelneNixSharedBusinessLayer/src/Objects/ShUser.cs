@@ -140,7 +140,7 @@ namespace VelneNix.Shared.BusinessLayer.Objects
 			{
 				// The zone is cached after the first lookup, so later changes to TimeZoneId are
 				// not reflected here.
-				if (timeZoneInfo == null)
+				if (timeZoneInfo == null && !string.IsNullOrEmpty(TimeZoneId))
 				{
 					timeZoneInfo = TimeZoneInfo.FindSystemTimeZoneById(TimeZoneId);
 				}
@@ -334,8 +334,8 @@ namespace VelneNix.Shared.BusinessLayer.Objects
 					// exception rolls both back and returns false.
 					ApplyUpdateChanges();
 					bool success = this.ExChangePassword();
-					context.Transaction.Commit();
-					return true;
+					if (success) { context.Transaction.Commit(); } else { context.Transaction.Rollback(); }
+					return success;
 				}
 				catch (Exception exception)
 				{
