@@ -23,9 +23,8 @@ namespace VelneNix.Shared.BusinessLayer.Principals
         {
             get
             {
-                // Always true, even for a missing or invalid user; callers must check UserExists
-                // and IsValidUser.
-                return true;
+                // True only for a user that exists and is valid.
+                return userExists && isValidUser;
             }
         }
 
