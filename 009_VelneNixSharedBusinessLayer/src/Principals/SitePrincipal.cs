@@ -135,7 +135,7 @@ namespace VelneNix.Shared.BusinessLayer.Principals
                 throw new Exception(message, ex);
             }
 
-            if (!instance.identity.User.IsActive && !instance.identity.User.IsDeleted)
+            if (!instance.identity.User.IsActive || instance.identity.User.IsDeleted)
             {
                 throw new InactiveUserException("User is not enabled");
             }
@@ -205,7 +205,7 @@ namespace VelneNix.Shared.BusinessLayer.Principals
                 throw new Exception(message, ex);
             }
 
-            if (!instance.identity.User.IsActive && !instance.identity.User.IsDeleted)
+            if (!instance.identity.User.IsActive || instance.identity.User.IsDeleted)
             {
                 throw new InactiveUserException("User is not enabled");
             }
@@ -231,7 +231,7 @@ namespace VelneNix.Shared.BusinessLayer.Principals
                 throw new Exception(message, ex);
             }
 
-            if (!instance.identity.User.IsActive && !instance.identity.User.IsDeleted)
+            if (!instance.identity.User.IsActive || instance.identity.User.IsDeleted)
             {
                 throw new InactiveUserException("User is not enabled");
             }
