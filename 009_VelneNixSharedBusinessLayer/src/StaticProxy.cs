@@ -74,15 +74,15 @@ namespace VelneNix.Shared.BusinessLayer
 
         /// <summary>
         /// Counts the characters after the last '.' in DecimalFormat. For "#,##0.00": length 8,
-        /// point at index 5, so 8 - 1 - 5 = 2. Without a point, LastIndexOf gives -1 and the whole
-        /// length is returned.
+        /// point at index 5, so 8 - 1 - 5 = 2. Without a point, LastIndexOf gives -1 and 0 is
+        /// returned.
         /// </summary>
         public static int DecimalPlaces
         {
             get
             {
                 int decimalPointIndex = ShConfigurationManager.Instance.Formatting.DecimalFormat.LastIndexOf(".");
-                int decimalPlaces = ShConfigurationManager.Instance.Formatting.DecimalFormat.Length - 1 - decimalPointIndex;
+                int decimalPlaces = decimalPointIndex < 0 ? 0 : ShConfigurationManager.Instance.Formatting.DecimalFormat.Length - 1 - decimalPointIndex;
                 return decimalPlaces;
             }
         }
@@ -95,7 +95,7 @@ namespace VelneNix.Shared.BusinessLayer
             get
             {
                 int decimalPointIndex = ShConfigurationManager.Instance.Formatting.QuantityDecimalFormat.LastIndexOf(".");
-                int decimalPlaces = ShConfigurationManager.Instance.Formatting.QuantityDecimalFormat.Length - 1 - decimalPointIndex;
+                int decimalPlaces = decimalPointIndex < 0 ? 0 : ShConfigurationManager.Instance.Formatting.QuantityDecimalFormat.Length - 1 - decimalPointIndex;
                 return decimalPlaces;
             }
         }
@@ -112,7 +112,7 @@ namespace VelneNix.Shared.BusinessLayer
                     && ShConfigurationManager.Instance.Formatting.UnitPriceDecimalFormat != string.Empty)
                 {
                     int decimalPointIndex = ShConfigurationManager.Instance.Formatting.UnitPriceDecimalFormat.LastIndexOf(".");
-                    int decimalPlaces = ShConfigurationManager.Instance.Formatting.UnitPriceDecimalFormat.Length - 1 - decimalPointIndex;
+                    int decimalPlaces = decimalPointIndex < 0 ? 0 : ShConfigurationManager.Instance.Formatting.UnitPriceDecimalFormat.Length - 1 - decimalPointIndex;
                     return decimalPlaces;
                 }
                 else
