@@ -7,9 +7,9 @@ using System.IO;
 namespace VelneNix.Shared.WebCommon.Converters
 {
     /// <summary>
-    /// One NReco converter is shared by every call, so each property set here stays in effect for
-    /// later calls. Header and footer HTML set by the header/footer overload carry into the other
-    /// overloads, which never reset them.
+    /// One NReco converter is shared by every call; each call holds it locked and sets every
+    /// property it uses (header, footer and custom arguments included, as null where the overload
+    /// takes none), so no call renders with another call's settings.
     /// </summary>
     public class HTMLtoPDFConverter
     {
@@ -48,10 +48,15 @@ namespace VelneNix.Shared.WebCommon.Converters
 
         public bool ConvertHTMLtoPDFA4(string fileName, string html)
         {
+            lock (converter)
+            {
             byte[] file = null;
             converter.License.SetLicenseKey("LICENSE_OWNER_PLACEHOLDER", "LICENSE_KEY_PLACEHOLDER");
             converter.Orientation = PageOrientation.Portrait;
             converter.Size = PageSize.A4;
+            converter.PageHeaderHtml = null;
+            converter.PageFooterHtml = null;
+            converter.CustomWkHtmlArgs = null;
 
             // An empty setting leaves PdfToolPath unchanged: the library default, or a path set by
             // an earlier call.
@@ -73,6 +78,7 @@ namespace VelneNix.Shared.WebCommon.Converters
             }
 
             return true;
+            }
         }
 
         /// <summary>
@@ -81,10 +87,15 @@ namespace VelneNix.Shared.WebCommon.Converters
         /// </summary>
         public byte[] ConvertHTMLtoPDFA4(string html)
         {
+            lock (converter)
+            {
             byte[] file = null;
             converter.License.SetLicenseKey("LICENSE_OWNER_PLACEHOLDER", "LICENSE_KEY_PLACEHOLDER");
             converter.Orientation = PageOrientation.Portrait;
             converter.Size = PageSize.A4;
+            converter.PageHeaderHtml = null;
+            converter.PageFooterHtml = null;
+            converter.CustomWkHtmlArgs = null;
 
             if (!string.IsNullOrEmpty(ShInternalIntegrationSettings.NReco))
             {
@@ -102,14 +113,19 @@ namespace VelneNix.Shared.WebCommon.Converters
             }
 
             return file;
+            }
         }
 
         public byte[] ConvertHTMLtoPDFA4(string html, PageOrientation orientation = PageOrientation.Portrait, PageSize pageSize = PageSize.A4, string customWkHtmlArgs = null)
         {
+            lock (converter)
+            {
             byte[] file = null;
             converter.License.SetLicenseKey("LICENSE_OWNER_PLACEHOLDER", "LICENSE_KEY_PLACEHOLDER");
             converter.Orientation = orientation;
             converter.Size = pageSize;
+            converter.PageHeaderHtml = null;
+            converter.PageFooterHtml = null;
 
             if (!string.IsNullOrEmpty(ShInternalIntegrationSettings.NReco))
             {
@@ -130,14 +146,18 @@ namespace VelneNix.Shared.WebCommon.Converters
             }
 
             return file;
+            }
         }
 
         public byte[] ConvertHTMLtoPDFA4(string html, string htmlPageHeader, string htmlPageFooter, PageOrientation orientation = PageOrientation.Portrait, PageSize pageSize = PageSize.A4)
         {
+            lock (converter)
+            {
             byte[] file = null;
             converter.License.SetLicenseKey("LICENSE_OWNER_PLACEHOLDER", "LICENSE_KEY_PLACEHOLDER");
             converter.PageHeaderHtml = htmlPageHeader;
             converter.PageFooterHtml = htmlPageFooter;
+            converter.CustomWkHtmlArgs = null;
             converter.Orientation = orientation;
             converter.Size = pageSize;
 
@@ -157,6 +177,7 @@ namespace VelneNix.Shared.WebCommon.Converters
             }
 
             return file;
+            }
         }
 
         #endregion
