@@ -78,10 +78,9 @@ namespace VelneNix.Shared.WebCommon.EntityManagers
 
             sb.AppendLine(string.Join(",", columns.Select(c => c.ColumnName).ToArray()));
             string value = sb.ToString();
-            // Copies the UTF-16 code units directly, two bytes per character with no byte-order
-            // mark, so the template bytes are UTF-16 little-endian on this platform.
-            byte[] data = new byte[value.Length * sizeof(char)];
-            System.Buffer.BlockCopy(value.ToCharArray(), 0, data, 0, data.Length);
+            // Encodes the text as UTF-8 with a byte-order mark, so the upload reader detects the
+            // encoding when the template is sent back.
+            byte[] data = Encoding.UTF8.GetPreamble().Concat(Encoding.UTF8.GetBytes(value)).ToArray();
             return data;
         }
 
@@ -293,6 +292,10 @@ namespace VelneNix.Shared.WebCommon.EntityManagers
                                 // one array would otherwise leak the previous row's values into
                                 // cells this row leaves unset.
                                 csvFields = new string[requiredFields -  4];
+                            }
+                            else
+                            {
+                                csvFields = new string[requiredFields];
                             }
 
                             int index = 0;
