@@ -34,7 +34,7 @@ namespace VelneNix.Shared.WebCommon.EntityManagers
                         rss.Items = new System.Collections.Generic.List<SlRSSItem>();
                         foreach (var item in feed.Items)
                         {
-                            var rssItem = new SlRSSItem { Title = item.Title.Text, Summary = item.Summary.Text};
+                            var rssItem = new SlRSSItem { Title = item.Title != null ? item.Title.Text : null, Summary = item.Summary != null ? item.Summary.Text : null};
 
                             // SyndicationItem reports a missing publish date as
                             // DateTimeOffset.MinValue, so PublishedDate keeps its default in that
