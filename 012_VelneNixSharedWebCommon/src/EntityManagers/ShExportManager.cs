@@ -229,13 +229,13 @@ namespace VelneNix.Shared.WebCommon.EntityManagers
                                     sheetMapping.CellMappings.Any(x => !string.IsNullOrWhiteSpace(x.CellHeader))
                                     )
                                 {
-                                    // ShiftRows with the same start and end moves only the row at
+                                    // ShiftRows from rowIndex to the last row moves every row from
                                     // rowIndex down by one, so the new row takes its place and the
-                                    // template row that was there moves below it. This repeats for
+                                    // template rows that were there move below it. This repeats for
                                     // every row written, so template content after the placeholder
                                     // keeps following the data.
                                     if (sheetMapping.CellMappings.Count > 0)
-                                        sheet.ShiftRows(rowIndex, rowIndex, 1);
+                                        sheet.ShiftRows(rowIndex, Math.Max(rowIndex, sheet.LastRowNum), 1);
 
                                     IRow cellRow = sheet.GetRow(rowIndex) ?? sheet.CreateRow(rowIndex);
 
@@ -258,7 +258,7 @@ namespace VelneNix.Shared.WebCommon.EntityManagers
                                     foreach (T data in dataCollection)
                                     {
                                         if (sheetMapping.CellMappings.Count > 0)
-                                            sheet.ShiftRows(rowIndex, rowIndex, 1);
+                                            sheet.ShiftRows(rowIndex, Math.Max(rowIndex, sheet.LastRowNum), 1);
 
                                         IRow cellRow = sheet.GetRow(rowIndex) ?? sheet.CreateRow(rowIndex);
 
@@ -346,7 +346,7 @@ namespace VelneNix.Shared.WebCommon.EntityManagers
                                     )
                                 {
                                     if (sheetMapping.CellMappings.Count > 0)
-                                        sheet.ShiftRows(rowIndex, rowIndex, 1);
+                                        sheet.ShiftRows(rowIndex, Math.Max(rowIndex, sheet.LastRowNum), 1);
 
                                     IRow cellRow = sheet.GetRow(rowIndex) ?? sheet.CreateRow(rowIndex);
 
@@ -365,7 +365,7 @@ namespace VelneNix.Shared.WebCommon.EntityManagers
                                     foreach (T data in dataCollection)
                                     {
                                         if (sheetMapping.CellMappings.Count > 0)
-                                            sheet.ShiftRows(rowIndex, rowIndex, 1);
+                                            sheet.ShiftRows(rowIndex, Math.Max(rowIndex, sheet.LastRowNum), 1);
 
                                         IRow cellRow = sheet.GetRow(rowIndex) ?? sheet.CreateRow(rowIndex);
 
