@@ -48,7 +48,7 @@ namespace VelneNix.Shared.WebCommon.Extensions
 
         public static DateTime ConvertToUtc(this DateTime dateTime)
         {
-            return TimeZoneInfo.ConvertTimeToUtc(dateTime, StaticProxy.UserManager.CurrentUser.TimeZoneInfo);
+            return ConvertToUtc(dateTime, StaticProxy.UserManager.CurrentUser.TimeZoneInfo);
         }
 
         public static DateTime? ConvertToUtc(this DateTime? dateTime, TimeZoneInfo info)
