@@ -63,7 +63,7 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
             // urlHelper.Content resolves "~/" paths against the application root, for example
             // "~/Home" becomes "/app/Home" under a virtual directory "app".
             link0.MergeAttribute("href", urlHelper.Content(link));
-            link0.InnerHtml = (link == null)?string.Empty:linkText;
+            link0.InnerHtml = (linkText == null)?link:linkText;
 
             if (htmlAttributes != null)
             {
@@ -201,7 +201,7 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
 
             // A caller's own editmethod already came in through GetTag and would be kept anyway,
             // because MergeAttribute keeps the first value.
-            if (htmlAttributes != null && !htmlAttributes.ContainsKey("editmethod"))
+            if (htmlAttributes == null || !htmlAttributes.ContainsKey("editmethod"))
             {
                 tag.MergeAttribute("editmethod", "GetObjectAndCallback");
             }
@@ -349,7 +349,7 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
             if (!atts.ContainsKey("data-val-required"))
             {
                 atts.Add(new KeyValuePair<string, object>("data-val-required", requiredMessage));
-                atts.Add(new KeyValuePair<string, object>("data-val", true.ToString().ToLower()));
+                atts["data-val"] = true.ToString().ToLower();
             }
 
             if (htmlAttributes != null)
@@ -373,7 +373,7 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
             if (atts.ContainsKey("data-val-required") == false)
             {
                 atts.Add(new KeyValuePair<string, object>("data-val-required", requiredMessage));
-                atts.Add(new KeyValuePair<string, object>("data-val", true.ToString().ToLower()));
+                atts["data-val"] = true.ToString().ToLower();
             }
 
             if (htmlAttributes != null)
@@ -413,7 +413,7 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
             if (isRequired && atts.ContainsKey("data-val-required") == false)
             {
                 atts.Add(new KeyValuePair<string, object>("data-val-required", requiredMessage));
-                atts.Add(new KeyValuePair<string, object>("data-val", true.ToString().ToLower()));
+                atts["data-val"] = true.ToString().ToLower();
             }
 
             if (htmlAttributes != null)
@@ -1176,7 +1176,7 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
 
             select.MergeAttribute("rowsPerPage", rowsPerPage.Value.ToString());
             select.MergeAttribute("actionUrl", actionUrl);
-            select.MergeAttribute("initSelection", "false");
+            select.MergeAttribute("initSelection", initSelection.ToString().ToLower());
             select.MergeAttribute("isAdvancedSelect2", "true");
 
             select.MergeAttribute("searchPlaceholder", StaticProxy.Local.GetString(localizationKey, key));
