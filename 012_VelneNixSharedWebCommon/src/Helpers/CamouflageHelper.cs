@@ -31,13 +31,18 @@ namespace VelneNix.Shared.WebCommon.Helpers
                         length = (int)t.Second;
                     }
 
+                    // Keep the span within the current value.
+                    if (index < 0) index = 0;
+                    if (index > sb.Length) index = sb.Length;
+                    if (length > sb.Length - index) length = sb.Length - index;
+
                     try
                     {
                         // With no flag or a false flag, the span itself is masked; for example
                         // "1234567890" with (2,3) becomes "12***67890".
                         if (t.Third == null || (bool)t.Third == false)
                         {
-                            sb.Remove(index, (int)t.Second);
+                            sb.Remove(index, length);
                             sb.Insert(index, new string(camouflageMask, length));
                         }
                         else
@@ -49,7 +54,7 @@ namespace VelneNix.Shared.WebCommon.Helpers
 
                             int indexToRemove = index + length;
 
-                            int removeLength = sb.Length - indexToRemove - 1;
+                            int removeLength = System.Math.Max(0, sb.Length - indexToRemove - 1);
                             sb.Remove(indexToRemove, removeLength);
                             sb.Insert(indexToRemove, new string(camouflageMask, removeLength));
                         }
