@@ -49,7 +49,7 @@ namespace VelneNix.Shared.WebCommon.Metadata
 
                     // Gets username and password from header parameter
 
-                    string[] details = usernamePassword.Split(':');
+                    string[] details = usernamePassword.Split(new[] { ':' }, 2);
                     string authenticatedUserName = details[0];
                     string authenticatedPasdincluding = details[1].ToString();
 
