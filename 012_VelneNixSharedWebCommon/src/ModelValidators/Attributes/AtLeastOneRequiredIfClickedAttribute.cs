@@ -38,8 +38,9 @@ namespace VelneNix.Shared.WebCommon.ModelValidators.Attributes
 
         protected override ValidationResult IsValid(object value, ValidationContext validationContext)
         {
-            // A null list fails before the button is checked, so it fails whatever was pressed.
-            if (value == null)
+            // A null list fails when one of the named buttons was pressed.
+            if (value == null && !string.IsNullOrEmpty(HttpContext.Current.Request.Form["action"]) && ButtonNames != null &&
+               ContainsButton(HttpContext.Current.Request.Form["action"]))
             {
                 return new ValidationResult(StaticProxy.Local.GetString("Model", string.Format(ERROR_MESSAGE_FORMAT, validationContext.ObjectType
                     .Name, validationContext.DisplayName)));
