@@ -9,7 +9,8 @@ using System.Web.Mvc;
 namespace VelneNix.Shared.WebCommon.ModelValidators.Attributes
 {
     /// <summary>
-    /// Validates that the annotated numeric value is at least the dependent property's value,
+    /// Validates that the annotated numeric value is greater than (or, with AllowEquality, equal to)
+    /// the dependent property's value,
     /// unless any switch property holds false.
     /// </summary>
     public class GreaterThanIfAttribute : ValidationAttribute, IClientValidatable
@@ -77,6 +78,10 @@ namespace VelneNix.Shared.WebCommon.ModelValidators.Attributes
 
 
             var dependentValue = dependentProperty.GetValue(validationContext.ObjectInstance, null);
+            if (value == null || dependentValue == null)
+            {
+                return null;
+            }
 
             // Both sides go through ToString and parse with the current culture, so any value
             // whose text parses as decimal compares numerically.
@@ -97,7 +102,7 @@ namespace VelneNix.Shared.WebCommon.ModelValidators.Attributes
             }
 
             // For example, 4 against 5 fails.
-            if (decimalValue < decimalDependentValue)
+            if (decimalValue <= decimalDependentValue)
             {
                 // ErrorMessage is a resource key looked up in the "Model" group, not the final
                 // text.
