@@ -68,7 +68,7 @@ namespace VelneNix.Shared.WebCommon.ModelValidators.Attributes
             {
                 return null; // Today is accepted when equality is allowed.
             }          
-            else if (validateDate.Date < DateTime.Now.Date) // Check that the date isn't in the past. 
+            else if (validateDate.Date <= DateTime.Now.Date) // Check that the date is after today. 
             {
                 // Uses DisplayName here but PropertyName on the client, so both keys match only
                 // when no display name differs from the property name.
