@@ -85,7 +85,7 @@ namespace VelneNix.Shared.WebCommon.ModelValidators.Attributes
                 {
                     return null; // Today is accepted when equality is allowed.
                 }
-                else if (validateDate.Date < DateTime.Now.Date) // Check that the date isn't in the past. 
+                else if (validateDate.Date <= DateTime.Now.Date) // Check that the date isn't today or in the past. 
                 {
                     return new ValidationResult(StaticProxy.Local.GetString("Model", string.Format(ERROR_MESSAGE_FORMAT, validationContext.ObjectType.Name, validationContext.DisplayName)));
                 }
