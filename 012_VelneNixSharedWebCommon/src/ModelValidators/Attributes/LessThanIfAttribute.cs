@@ -100,7 +100,7 @@ namespace VelneNix.Shared.WebCommon.ModelValidators.Attributes
             {
                 return null;
             }
-            else if (decValue > decDependentValue & checkValue)
+            else if (decValue >= decDependentValue & checkValue)
             {
                 // ErrorMessage holds a resource key, not the displayed text.
                 return new ValidationResult(StaticProxy.Local.GetString("Model", ErrorMessage));
