@@ -72,13 +72,13 @@ namespace VelneNix.Shared.WebCommon.ModelValidators.Attributes
                     }
 
                     // Equal values pass only with AllowEquality; otherwise they fall through and
-                    // pass anyway since only greater values fail.
+                    // fail along with greater values.
                     if (attemptedValue == comparedValue && AllowEquality)
                     {
                         return ValidationResult.Success;
                     }
 
-                    if (attemptedValue > comparedValue)
+                    if (attemptedValue >= comparedValue)
                     {
                         return new ValidationResult(StaticProxy.Local.GetString("Model", string.Format(ERROR_MESSAGE_FORMAT, validationContext.ObjectType.Name, validationContext.DisplayName)));
                     }
