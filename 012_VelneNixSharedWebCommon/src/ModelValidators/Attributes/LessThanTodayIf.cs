@@ -83,7 +83,7 @@ namespace VelneNix.Shared.WebCommon.ModelValidators.Attributes
                 {
                     return null;
                 }
-                else if (validateDate.Date > DateTime.Now.Date) // Check that the date isn't in the future. 
+                else if (validateDate.Date >= DateTime.Now.Date) // Check that the date isn't today or in the future. 
                 {
                     return new ValidationResult(StaticProxy.Local.GetString("Model", string.Format(ERROR_MESSAGE_FORMAT, validationContext.ObjectType.Name, validationContext.DisplayName)));
                 }
