@@ -44,8 +44,9 @@ namespace VelneNix.Shared.ModelBinders
                 if (DateTime.TryParse(date, out result))
                     return result;
 
-                // An unparseable date yields null without adding a model error; the error below is
-                // added only if parsing throws.
+                // An unparseable date yields null and adds a model error, as does a parse that
+                // throws.
+                bindingContext.ModelState.AddModelError(bindingContext.ModelName, string.Format("\"{0}\" is invalid.", bindingContext.ModelName));
                 return null;
             }
             catch (Exception)
