@@ -51,6 +51,23 @@ namespace VelneNix.Tests.SharedJobs
             }
         }
 
+        [Fact]
+        public async Task FeedItemsWithoutADescriptionOrATitleAreRead()
+        {
+            using (var service = new LocalService((path, request, body) => path != "/news/rss"
+                ? (404, "text/plain", "")
+                : (200, "application/rss+xml", "<?xml version=\"1.0\"?><rss version=\"2.0\"><channel><title>VelneNix news</title><link>http://localhost/news</link><description>News</description>"
+                    + "<item><title>Release 2.2</title><link>http://localhost/news/22</link></item>"
+                    + "<item><description>Office closed on Friday</description></item></channel></rss>")))
+            {
+                using var hostUrl = HostUrls.Set(EnterpriseCache.RSS_LIST, service.BaseUrl + "/news/rss");
+                var feed = await EnterpriseCache.GetRSSFeedAll();
+
+                Assert.Equal(new[] { "Release 2.2", null }, feed.Items.Select(i => i.Title));
+                Assert.Null(feed.Items[0].Summary);
+            }
+        }
+
         private static string Text(byte[] pdf) => Encoding.ASCII.GetString(pdf);
 
         [Fact]
