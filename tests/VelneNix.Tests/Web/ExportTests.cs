@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using NPOI.SS.UserModel;
 using NPOI.XSSF.UserModel;
@@ -90,6 +91,25 @@ namespace VelneNix.Tests.Web
             Assert.Equal(new[] { "12.50", "Desk \"oak\"", "Missing" }, new[] { Cell(4, 1), Cell(4, 2), Cell(4, 3) });
             Assert.Equal("3.00", Cell(5, 1));
             Assert.Equal("Footer", Cell(6, 1));
+        }
+
+        [Fact]
+        public void ExcelKeepsEveryTemplateRowBelowThePlaceholder()
+        {
+            var workbook = new XSSFWorkbook();
+            ISheet sheet = workbook.CreateSheet("Report");
+            sheet.CreateRow(0).CreateCell(1).SetCellValue("%Placeholder:Orders%");
+            sheet.CreateRow(2).CreateCell(1).SetCellValue("Approved by");
+            sheet.CreateRow(3).CreateCell(1).SetCellValue("Signature");
+            sheet.CreateRow(4).CreateCell(1).SetCellValue("Page footer");
+            using (var file = File.Create(template))
+                workbook.Write(file);
+
+            byte[] xlsx = ShExportManager.Export(ExportFormat.ExcelX, rows, template, new List<ExportSheetMapping> { Mapping(new { Period = "May 2026" }) });
+
+            ISheet result = new XSSFWorkbook(new MemoryStream(xlsx)).GetSheet("Report");
+            string Cell(int row, int column) => result.GetRow(row)?.GetCell(column)?.StringCellValue;
+            Assert.Equal(new[] { "", "May 2026", "Total", "12.50", "3.00", "Approved by", "Signature", "Page footer" }, Enumerable.Range(0, 8).Select(row => Cell(row, 1)));
         }
     }
 }
