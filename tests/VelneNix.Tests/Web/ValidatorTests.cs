@@ -31,12 +31,24 @@ namespace VelneNix.Tests.Web
             public DateTime? DeliveryDate { get; set; }
         }
 
+        public class Booking
+        {
+            [GreaterThanToday]
+            public DateTime? Arrival { get; set; }
+
+            [LessThanToday]
+            public DateTime? Booked { get; set; }
+
+            [GreaterThanToday(AllowEquality = true)]
+            public DateTime? Start { get; set; }
+        }
+
         public ValidatorTests()
         {
             SharedSettings.Use();
         }
 
-        private static IEnumerable<string> Errors(Order order)
+        private static IEnumerable<string> Errors(object order)
         {
             var results = new List<ValidationResult>();
             Validator.TryValidateObject(order, new ValidationContext(order), results, true);
@@ -58,6 +70,15 @@ namespace VelneNix.Tests.Web
             var order = new Order { IsUrgent = false, Quantity = 0.01m, OrderDate = new DateTime(2026, 5, 10, 18, 0, 0), DeliveryDate = new DateTime(2026, 5, 10, 9, 0, 0) };
 
             Assert.Empty(Errors(order));
+        }
+
+        [Fact]
+        public void TodayIsNeitherAfterNorBeforeTodayUnlessEqualityIsAllowed()
+        {
+            var today = DateTime.Now.Date.AddHours(12);
+
+            Assert.Equal(new[] { "Booking_Arrival_GreaterThanToday", "Booking_Booked_LessThanToday" }, Errors(new Booking { Arrival = today, Booked = today, Start = today }));
+            Assert.Empty(Errors(new Booking { Arrival = today.AddDays(1), Booked = today.AddDays(-1), Start = today }));
         }
     }
 }
