@@ -207,6 +207,20 @@ namespace VelneNix.Tests.SharedLayers
         }
 
         [Fact]
+        public void BinderMarksAnUnreadableDateAsAModelError()
+        {
+            var context = new ModelBindingContext
+            {
+                ModelName = "DeliveryDate",
+                ValueProvider = new NameValueCollectionValueProvider(new System.Collections.Specialized.NameValueCollection { ["DeliveryDate"] = "next week" }, System.Globalization.CultureInfo.InvariantCulture),
+                ModelMetadata = ModelMetadataProviders.Current.GetMetadataForType(null, typeof(DateTime?)),
+            };
+
+            Assert.Null(new DateTimeModelBinder().BindModel(Controller(), context));
+            Assert.Equal(new[] { "\"DeliveryDate\" is invalid." }, context.ModelState["DeliveryDate"].Errors.Select(e => e.ErrorMessage));
+        }
+
+        [Fact]
         public void ObjectPermissionLetsAPermittedUserThroughAndRedirectsTheOthers()
         {
             HttpContext.Current.User = new GenericPrincipal(new GenericIdentity("buyer"), new string[0]);
