@@ -221,6 +221,26 @@ namespace VelneNix.Tests.SharedLayers
         }
 
         [Fact]
+        public void BasicLoginTakesAPasswordWithAColon()
+        {
+            ShUser.CurrentUser = new ShUser(1);
+            var settings = ShClientApplicationSettings.Instance;
+            var policy = settings.AccountPolicySettings;
+            settings.AccountPolicySettings = new ShAccountPolicySettings();
+            using (var context = DatabaseAccessContext.CreateTransactionContext())
+            {
+                var name = "clerk" + Guid.NewGuid().ToString("N").Substring(0, 6) + "@example.org";
+                Assert.True(new ShUser { Username = name, Password = ProxyProvider.EncryptPassword(name, "s3:cret!"), IsActive = true, PasswordDate = DateTime.UtcNow }.Save());
+                var login = ApiCall(new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.GetEncoding("iso-8859-1").GetBytes(name + ":s3:cret!"))));
+                new UserSimpleAuthorisationAttribute().OnAuthorization(login);
+                Assert.Null(login.Response);
+                Assert.Equal(name, Thread.CurrentPrincipal.Identity.Name);
+                context.Transaction.Rollback();
+            }
+            settings.AccountPolicySettings = policy;
+        }
+
+        [Fact]
         public void ObjectPermissionLetsAPermittedUserThroughAndRedirectsTheOthers()
         {
             HttpContext.Current.User = new GenericPrincipal(new GenericIdentity("buyer"), new string[0]);
