@@ -71,5 +71,12 @@ namespace VelneNix.Tests.Web
             Assert.Equal(new Dictionary<string, string> { ["4000"] = "Action must be Add or Update." }, Errors());
         }
 
+        [Fact]
+        public void AShortRowKeepsNoValueOfTheRowBefore()
+        {
+            Stage(Encoding.UTF8.GetBytes(string.Join(",", Columns) + $"\r\n4000,Office supplies,{company},yes,no,Remove\r\n4100,Travel,{company}\r\n"));
+
+            Assert.Equal(new Dictionary<string, string> { ["4000"] = "Action must be Add or Update." }, Errors());
+        }
     }
 }
