@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using NPOI.HSSF.UserModel;
+using VelneNix.Enterprise.BusinessLayer.Base;
+using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.Interfaces;
 using VelneNix.Shared.BusinessLayer.Logging;
@@ -116,6 +118,20 @@ namespace VelneNix.Tests.SharedLayers
             var missing = new ShSlDocument(int.MaxValue) { Name = "gone.pdf" };
             Assert.Equal(ShSlDocument.ValidationResult.Error, missing.Update(out var messages));
             Assert.Equal(2, messages.Count);
+        }
+
+        [Fact]
+        public void DocumentsAnIntegrationBroughtInAreListedByItsForeignKeyOnly()
+        {
+            var objectId = new Random().Next(100000, int.MaxValue);
+            var imported = new ShSlDocument { Name = "bill.pdf", Object = 7, ObjectId = objectId };
+            Assert.Equal(ShSlDocument.ValidationResult.Success, imported.Create(out _));
+            Assert.Equal(ShSlDocument.ValidationResult.Success, new ShSlDocument { Name = "local.pdf", Object = 7, ObjectId = objectId }.Create(out _));
+            var foreignKey = "QB-" + Suffix;
+            Assert.True(new ExternalReference { Integration = ExternalReference.IntegrationType.QuickBooks, Object = EntityType.Document, ObjectId = imported.Id, ForeignKey = foreignKey, ExternalRef = foreignKey }.Save());
+
+            var listed = ShShSlDocumentCollection.Load(new SlObjectCollectionDescriptor(), ShShSlDocumentCollection.Filter.ByIntegration, (int)ExternalReference.IntegrationType.QuickBooks, foreignKey);
+            Assert.Equal(new[] { "bill.pdf" }, listed.Select(d => d.Name).ToArray());
         }
     }
 }
