@@ -165,5 +165,20 @@ namespace VelneNix.Tests.SharedJobs
                 context.Transaction.Rollback();
             }
         }
+
+        [Fact]
+        public void EncryptedTokenOfAnArchivedUserIsRefused()
+        {
+            using (var context = DatabaseAccessContext.CreateTransactionContext())
+            {
+                var name = "gone" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.org";
+                var user = new User { Email = name, Password = ProxyProvider.EncryptPassword(name, "s3cret!"), IsActive = false, IsDeleted = true, PasswordDate = DateTime.UtcNow };
+                Assert.True(user.Save());
+                var token = HttpUtility.UrlEncode(ProxyProvider.EncryptText(DateTime.UtcNow.ToString("o") + "@@" + user.Id + "@@s3cret!", 1024, ShKeysSettings.Instance.PublicKeyXml));
+
+                Assert.Throws<InactiveUserException>(() => PcSitePrincipalProxy.DecryptAndValidateAccount(user.Id, token, false, false));
+                context.Transaction.Rollback();
+            }
+        }
     }
 }
