@@ -185,5 +185,19 @@ namespace VelneNix.Tests.SharedLayers
             loaded.LoadAttributes(true);
             Assert.Equal(new[] { "Large", "Small" }, loaded.Attributes.GetAttribute(sizes.Name).Values.Select(v => v.Value).OrderBy(v => v).ToArray());
         }
+
+        [Fact]
+        public void ValuesAddedToANewListDefinitionAreSavedWithIt()
+        {
+            var colours = new ShAttributeDefinition { Name = "Colours" + Suffix, ContainerType = "Item", AttributeDataType = AttributeDataType.String, AttributeValueType = AttributeValueType.List, IsActive = true };
+            colours.AddListValue("Red");
+            colours.AddListValue("Blue");
+            Assert.True(colours.Save(out var errors));
+            defined.Add(colours);
+
+            var stored = new ShAttributeListValueCollection(ShAttributeListValueCollection.Filter.ByAttributeDefinition, colours.Id);
+            Assert.True(stored.Load());
+            Assert.Equal(new[] { "Blue", "Red" }, stored.Select(v => v.Value).OrderBy(v => v).ToArray());
+        }
     }
 }
