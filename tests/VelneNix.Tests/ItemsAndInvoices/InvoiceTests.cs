@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
+using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.QueryObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.QueryObjectsCollections;
@@ -178,6 +179,27 @@ namespace VelneNix.Tests.ItemsAndInvoices
             Assert.Equal(new[] { (invoices[1].Id, "Ink", 30m, 6m, "ea") }, LinesOf(company));
             // Posting again what is posted changes nothing.
             Assert.False(SlQvNotPostedInvoiceCollection.Post(new[] { invoices[0].Guid }.ToList(), company.Guid, NotPosted.PostAction.Post, isAPI: false));
+        }
+
+        [Fact]
+        public void TheFirstPageOfInvoiceStatusCommentsExportsWithTheNewestComment()
+        {
+            var approver = Buyers.NewUser((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
+            Buyers.SignIn(ClerkRights);
+            var invoice = Invoice(NewCompany(), ItemTests.NewSupplier(), ("Stapler", 1m, 12m));
+            Assert.True(invoice.Save(out var messages));
+            Buyers.SignIn(approver);
+            var comment = Buyers.Unique("Checked");
+            Assert.True(Stored(invoice.Id).Approve(null, comment, out messages));
+
+            // The export of the page the grid shows: page 1, newest first, one row a page.
+            var descriptor = new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 1, OrderBy = "Id",
+                OrderDirection = VelneNix.Shared.BusinessLayer.DAL.Base.DbObject.OrderByDirection.Descending };
+            var table = SlInvoiceStatusCommentCollection.GetAsDataTable(descriptor);
+            Assert.NotNull(table);
+            Assert.Equal(new[] { (invoice.Id.ToString(), comment) }, table.Rows.Cast<System.Data.DataRow>().Select(r => (r["InvoiceId"].ToString(), (string)r["Comment"])));
+            Assert.Equal(1, descriptor.PageNumber);
+            Assert.True(descriptor.RowCount >= 1);
         }
 
         /// <summary>
