@@ -12,7 +12,7 @@ namespace VelneNix.Integration.QBD
 {
     /// <summary>
     /// Client for the purchasing web service. Both calls POST form-encoded credentials, read the
-    /// whole body as ASCII and report problems through the caller's message list rather than
+    /// whole body as UTF-8 and report problems through the caller's message list rather than
     /// throwing.
     /// </summary>
     public class Connector
@@ -52,7 +52,7 @@ namespace VelneNix.Integration.QBD
                 response = request.GetResponse() as HttpWebResponse;
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    Encoding encoding = Encoding.ASCII;
+                    Encoding encoding = Encoding.UTF8;
                     using (StreamReader sr = new StreamReader(response.GetResponseStream(), encoding))
                     {
                         string xml = sr.ReadToEnd();
@@ -160,7 +160,7 @@ namespace VelneNix.Integration.QBD
                 response = request.GetResponse() as HttpWebResponse;
                 if (response.StatusCode == HttpStatusCode.OK)
                 {
-                    Encoding encoding = Encoding.ASCII;
+                    Encoding encoding = Encoding.UTF8;
                     using (StreamReader sr = new StreamReader(response.GetResponseStream(), encoding))
                     {
                         string response_Text = sr.ReadToEnd();
