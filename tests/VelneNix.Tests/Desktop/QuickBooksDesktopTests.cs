@@ -123,6 +123,17 @@ namespace VelneNix.Tests.Desktop
         }
 
         [Fact]
+        public void NonAsciiTextOfTheServiceReachesTheBill()
+        {
+            loadReply = Invoices.Replace("<ItemName>Timber", "<ItemName>Größe 2 Timber");
+
+            var (error, _) = Import(true, null, null);
+
+            Assert.Null(error);
+            Assert.Equal("PO7 Größe 2 Timber", (string)Assert.Single(Bills).Element("ItemLineAdd").Element("ItemRef"));
+        }
+
+        [Fact]
         public void FailingServiceOrEmptyExportImportsNothing()
         {
             loadStatus = 500;
