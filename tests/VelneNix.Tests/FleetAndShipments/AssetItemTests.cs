@@ -58,6 +58,10 @@ namespace VelneNix.Tests.FleetAndShipments
             var mine = Assert.Single(SlQvAssetsMyCollection.Load(new SlObjectCollectionDescriptor(), user.Id, null, null, null, null, false));
             Assert.Equal((serial, "driver Fleet"), (mine.Identifier, mine.UserFullName));
 
+            // The equipment search finds it by its serial number among the equipment its operator holds.
+            var equipment = Assert.Single(SlQvStockItemInstanceInfoCollection.Load(new SlObjectCollectionDescriptor(), serial, false, owner.Id));
+            Assert.Equal(serial, equipment.Identifier);
+
             // A new owner given to a saved asset is saved with it.
             loaded.Ownership = new SlAssetOwnership { UserId = owner.Id, IsActive = true };
             Assert.Equal(SlAssetItem.ValidationResult.Success, loaded.Save(out messages));
