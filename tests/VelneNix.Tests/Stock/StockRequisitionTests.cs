@@ -104,6 +104,27 @@ namespace VelneNix.Tests.Stock
         }
 
         [Fact]
+        public void WriteOffTakenFromTwoBatchesTakesEachItsShare()
+        {
+            world.Intake();
+            world.Intake();
+            var batches = SlQvStockItemDistributionCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 10, OrderBy = "Id" },
+                SlQvStockItemDistributionCollection.Filter.ByItemLocationAndAccount, world.Requester.Id, world.Bolts.Id, world.Location.Id, null, null).ToList();
+            Assert.Equal(2, batches.Count);
+            var writeOff = world.New(Type.WriteOff, (world.Bolts, 15));
+            foreach (var (batch, quantity) in new[] { (batches[0], 10m), (batches[1], 5m) })
+                writeOff.GetRequisitionItems().Single().AddStockRequisitionItemDistribution(new SlStockRequisitionItemDistribution
+                {
+                    Quantity = quantity, LocationSectionId = batch.LocationSectionId,
+                    StockItemDistribution = new SlStockItemStockRequisitionItemDistribution { StockItemDistributionId = batch.Id },
+                });
+            var requisition = Authorised(writeOff);
+
+            Assert.Equal((Status.Closed, Queue.Completed), (requisition.Status, requisition.StockQueueStatus));
+            Assert.Equal(65m, world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id].Actual);
+        }
+
+        [Fact]
         public void RequisitionForwardedToTheStepsApproverIsApprovedByThem()
         {
             var saved = world.Saved(world.Requester, world.New(Type.Personal, (world.Bolts, 2)));
