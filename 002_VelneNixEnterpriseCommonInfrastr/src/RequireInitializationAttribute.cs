@@ -90,11 +90,11 @@ namespace VelneNix.Enterprise.Common.Infrastructure
                 {
                     NumberSchemeCollection number_schemes = new NumberSchemeCollection(NumberSchemeCollection.Filter.All);
                     bool loaded = number_schemes.Load();
-                    NumberScheme purchase_scheme = number_schemes.FirstOrDefault(x => x.Type == NumberScheme.SchemeType.Order);
-                    NumberScheme sales_scheme = number_schemes.FirstOrDefault(x => x.Type == NumberScheme.SchemeType.Requisition);
+                    NumberScheme order_scheme = number_schemes.FirstOrDefault(x => x.Type == NumberScheme.SchemeType.Order);
+                    NumberScheme requisition_scheme = number_schemes.FirstOrDefault(x => x.Type == NumberScheme.SchemeType.Requisition);
                     // Both schemes a purchase request numbers itself by (its order and its
                     // requisition number) must exist, and a failed load counts as missing.
-                    if (!loaded || purchase_scheme == null || sales_scheme == null)
+                    if (!loaded || order_scheme == null || requisition_scheme == null)
                     {
                         filterContext.HttpContext.Cache.Add(NUMBERSCHEME_CASH_KEY, false, null,
                                              DateTime.Now.AddSeconds(CashDuration), Cache.NoSlidingExpiration,
