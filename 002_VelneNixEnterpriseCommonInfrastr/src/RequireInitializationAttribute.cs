@@ -17,7 +17,6 @@ namespace VelneNix.Enterprise.Common.Infrastructure
         private const string MAINCOMPANY_CASH_KEY = "main_company_initialized";
         private const string CURRENCY_CASH_KEY = "currency_initialized";
         private const string NUMBERSCHEME_CASH_KEY = "number_scheme_initialized";
-        private const string APPROVALRULES_CASH_KEY = "approval_rules_initialized";
 
         /// <summary>
         /// Seconds each check result is cached; zero or less turns all checks off.
@@ -110,10 +109,6 @@ namespace VelneNix.Enterprise.Common.Infrastructure
                     if (!(bool) number_scheme_cash)
                         result_flag = false;
 
-
-
-                // Approval rules checking
-                object approval_rules_cash = filterContext.HttpContext.Cache[APPROVALRULES_CASH_KEY];
 
 
                 // If we've got errored variable - set errors
