@@ -102,26 +102,26 @@ namespace VelneNix.Integration.QBD.ServiceLayer.QueryObjects
         /// <summary>
         /// Wraps the given business object; the wrapper reads from it on each access.
         /// </summary>
-        public SlQvQBDInvoiceItem(VelneNix.Integration.QBD.BusinessLayer.QueryObjects.QvQBDInvoiceItem qvInvoice)
-            : base(qvInvoice)
+        public SlQvQBDInvoiceItem(VelneNix.Integration.QBD.BusinessLayer.QueryObjects.QvQBDInvoiceItem qvInvoiceItem)
+            : base(qvInvoiceItem)
         { }
 
         /// <summary>
         /// Casting to Object gives a reference null check that is not affected by operator
         /// overloads.
         /// </summary>
-        public static implicit operator BusinessLayer.QueryObjects.QvQBDInvoiceItem(SlQvQBDInvoiceItem slqvInvoice)
+        public static implicit operator BusinessLayer.QueryObjects.QvQBDInvoiceItem(SlQvQBDInvoiceItem slqvInvoiceItem)
         {
-            if ((Object)slqvInvoice != null)
-                return slqvInvoice.Target;
+            if ((Object)slqvInvoiceItem != null)
+                return slqvInvoiceItem.Target;
             else
                 return null;
         }
 
-        public static implicit operator SlQvQBDInvoiceItem(BusinessLayer.QueryObjects.QvQBDInvoiceItem qvInvoice)
+        public static implicit operator SlQvQBDInvoiceItem(BusinessLayer.QueryObjects.QvQBDInvoiceItem qvInvoiceItem)
         {
-            if ((Object)qvInvoice != null)
-                return new SlQvQBDInvoiceItem(qvInvoice);
+            if ((Object)qvInvoiceItem != null)
+                return new SlQvQBDInvoiceItem(qvInvoiceItem);
             else
                 return null;
         }

@@ -22,16 +22,16 @@ namespace VelneNix.Integration.QBD.ServiceLayer.QueryObjectsCollections
         public static IEnumerable<SlQvQBDInvoiceItem> Load(SlObjectCollectionDescriptor descriptor)
         {
             // Lines are scoped to the current user through the All filter with the user id.
-            QvQBDInvoiceItemCollection invoices = new QvQBDInvoiceItemCollection(QvQBDInvoiceItemCollection.Filter.All, User.CurrentUser.Id);
+            QvQBDInvoiceItemCollection invoiceItems = new QvQBDInvoiceItemCollection(QvQBDInvoiceItemCollection.Filter.All, User.CurrentUser.Id);
 
-            SetLoadParameters(descriptor, invoices);
+            SetLoadParameters(descriptor, invoiceItems);
 
-            Boolean loaded = invoices.Load();
+            Boolean loaded = invoiceItems.Load();
             // A failed load sets RowCount to 0 so the descriptor does not keep an old count.
-            descriptor.RowCount = loaded ? invoices.RowCount : 0;
+            descriptor.RowCount = loaded ? invoiceItems.RowCount : 0;
             // Null on failure; an empty but successful load yields an empty list.
             if (loaded)
-                return FillList(invoices);
+                return FillList(invoiceItems);
             else
                 return null;
         }
@@ -42,14 +42,14 @@ namespace VelneNix.Integration.QBD.ServiceLayer.QueryObjectsCollections
         /// </summary>
         public static IEnumerable<SlQvQBDInvoiceItem> Load(SlObjectCollectionDescriptor descriptor, Filter filter, params Object[] args)
         {
-            QvQBDInvoiceItemCollection invoices = new QvQBDInvoiceItemCollection((QvQBDInvoiceItemCollection.Filter)filter, args);
+            QvQBDInvoiceItemCollection invoiceItems = new QvQBDInvoiceItemCollection((QvQBDInvoiceItemCollection.Filter)filter, args);
 
-            SetLoadParameters(descriptor, invoices);
+            SetLoadParameters(descriptor, invoiceItems);
 
-            Boolean loaded = invoices.Load();
-            descriptor.RowCount = loaded ? invoices.RowCount : 0;
+            Boolean loaded = invoiceItems.Load();
+            descriptor.RowCount = loaded ? invoiceItems.RowCount : 0;
             if (loaded)
-                return FillList(invoices);
+                return FillList(invoiceItems);
             else
                 return null;
         }
@@ -57,17 +57,17 @@ namespace VelneNix.Integration.QBD.ServiceLayer.QueryObjectsCollections
         public static DataTable GetAsDataTable(SlObjectCollectionDescriptor descriptor)
         {
             // No filter or user scoping is applied to this table.
-            QvQBDInvoiceItemCollection invoices = new QvQBDInvoiceItemCollection();
+            QvQBDInvoiceItemCollection invoiceItems = new QvQBDInvoiceItemCollection();
 
-            SetLoadParameters(descriptor, invoices);
+            SetLoadParameters(descriptor, invoiceItems);
 
-            Boolean loaded = invoices.Load();
-            descriptor.RowCount = loaded ? invoices.RowCount : 0;
+            Boolean loaded = invoiceItems.Load();
+            descriptor.RowCount = loaded ? invoiceItems.RowCount : 0;
             // Copies back the page the collection actually used, which may differ from the one
             // requested.
-            descriptor.PageNumber = invoices.PageNumber;
+            descriptor.PageNumber = invoiceItems.PageNumber;
             if (loaded)
-                return invoices.ConvertToDataTable();
+                return invoiceItems.ConvertToDataTable();
             else
                 return null;
         }
@@ -75,12 +75,12 @@ namespace VelneNix.Integration.QBD.ServiceLayer.QueryObjectsCollections
         /// <summary>
         /// Ordering and paging must be in place before Load runs.
         /// </summary>
-        private static void SetLoadParameters(SlObjectCollectionDescriptor descriptor, QvQBDInvoiceItemCollection invoices)
+        private static void SetLoadParameters(SlObjectCollectionDescriptor descriptor, QvQBDInvoiceItemCollection invoiceItems)
         {
-            invoices.OrderBy = descriptor.OrderBy;
-            invoices.OrderDirection = descriptor.OrderDirection;
-            invoices.PageNumber = descriptor.PageNumber;
-            invoices.RowsPerPage = descriptor.RowsPerPage;
+            invoiceItems.OrderBy = descriptor.OrderBy;
+            invoiceItems.OrderDirection = descriptor.OrderDirection;
+            invoiceItems.PageNumber = descriptor.PageNumber;
+            invoiceItems.RowsPerPage = descriptor.RowsPerPage;
         }
 
         internal static IEnumerable<SlQvQBDInvoiceItem> FillList(QvQBDInvoiceItemCollection invoiceItems)
