@@ -100,9 +100,7 @@ namespace VelneNix.Integration.QBD.ServiceLayer.QueryObjects
 
         public static implicit operator BusinessLayer.QueryObjects.QvQBDInvoice(SlQvQBDInvoice slqvInvoice)
         {
-            // Casting to Object forces a reference comparison, so any overloaded equality operator
-            // is bypassed.
-            if ((Object)slqvInvoice != null)
+            if (slqvInvoice != null)
                 return slqvInvoice.Target;
             else
                 return null;
@@ -113,7 +111,7 @@ namespace VelneNix.Integration.QBD.ServiceLayer.QueryObjects
         /// </summary>
         public static implicit operator SlQvQBDInvoice(BusinessLayer.QueryObjects.QvQBDInvoice qvInvoice)
         {
-            if ((Object)qvInvoice != null)
+            if (qvInvoice != null)
                 return new SlQvQBDInvoice(qvInvoice);
             else
                 return null;

@@ -106,13 +106,9 @@ namespace VelneNix.Integration.QBD.ServiceLayer.QueryObjects
             : base(qvInvoiceItem)
         { }
 
-        /// <summary>
-        /// Casting to Object gives a reference null check that is not affected by operator
-        /// overloads.
-        /// </summary>
         public static implicit operator BusinessLayer.QueryObjects.QvQBDInvoiceItem(SlQvQBDInvoiceItem slqvInvoiceItem)
         {
-            if ((Object)slqvInvoiceItem != null)
+            if (slqvInvoiceItem != null)
                 return slqvInvoiceItem.Target;
             else
                 return null;
@@ -120,7 +116,7 @@ namespace VelneNix.Integration.QBD.ServiceLayer.QueryObjects
 
         public static implicit operator SlQvQBDInvoiceItem(BusinessLayer.QueryObjects.QvQBDInvoiceItem qvInvoiceItem)
         {
-            if ((Object)qvInvoiceItem != null)
+            if (qvInvoiceItem != null)
                 return new SlQvQBDInvoiceItem(qvInvoiceItem);
             else
                 return null;
