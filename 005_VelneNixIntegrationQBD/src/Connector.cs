@@ -70,9 +70,9 @@ namespace VelneNix.Integration.QBD
                                     // This runs only when the deserializer returns null, and it
                                     // expects the body to be a JSON object that carries Message
                                     // and Status.
-                                    var jwt = JObject.Parse(xml);
+                                    var json = JObject.Parse(xml);
 
-                                    var messageToken = jwt["Message"];
+                                    var messageToken = json["Message"];
                                     if (messageToken != null)
                                     {
                                         var message = messageToken.Value<string>();
@@ -81,7 +81,7 @@ namespace VelneNix.Integration.QBD
                                             validationMessages.Add(message);
                                         }
                                     }
-                                    var statusToken = jwt["Status"];
+                                    var statusToken = json["Status"];
                                     if (statusToken != null)
                                     {
                                         var status = statusToken.Value<string>();
@@ -166,13 +166,13 @@ namespace VelneNix.Integration.QBD
                         string response_Text = sr.ReadToEnd();
                         if (!string.IsNullOrWhiteSpace(response_Text))
                         {
-                            var jwt = JObject.Parse(response_Text);
+                            var json = JObject.Parse(response_Text);
                             // A reply without a Success key throws here and is swallowed by the
                             // catch, so it returns false.
-                            bool success = jwt["Success"].Value<bool>();
+                            bool success = json["Success"].Value<bool>();
                             if (!success)
                             {
-                                var messageToken = jwt["Message"];
+                                var messageToken = json["Message"];
                                 if (messageToken != null)
                                 {
                                     var message = messageToken.Value<string>();
@@ -182,7 +182,7 @@ namespace VelneNix.Integration.QBD
                                     }
                                 }
 
-                                var statusToken = jwt["Status"];
+                                var statusToken = json["Status"];
                                 if (statusToken != null)
                                 {
                                     var status = statusToken.Value<string>();
