@@ -80,10 +80,10 @@ namespace VelneNix.Integration.QBD.Helpers
                 importClassAs = null;
             }
 
-            string importToJobsAsString = ReadSetting(ref validationMessages, IMPORT_CUSTOMER_JOB_AS);
-            if (!string.IsNullOrEmpty(importToJobsAsString))
+            string importCustomerJobAsString = ReadSetting(ref validationMessages, IMPORT_CUSTOMER_JOB_AS);
+            if (!string.IsNullOrEmpty(importCustomerJobAsString))
             {
-                importCustomerJobAs = int.Parse(importToJobsAsString);
+                importCustomerJobAs = int.Parse(importCustomerJobAsString);
             }
             else
             {

@@ -98,12 +98,12 @@ namespace VelneNix.Integration.QBD.Managers
                         // ids.
                         if (int.TryParse(id, out invoiceId))
                         {
-                            SlInvoiceWithPO so = new SlInvoiceWithPO(invoiceId);
+                            SlInvoiceWithPO invoice = new SlInvoiceWithPO(invoiceId);
 
-                            if (so.Load())
+                            if (invoice.Load())
                             {
                                 List<string> vms = new List<string>();
-                                bool markMessageResult = so.MarkAsPosted(out vms);
+                                bool markMessageResult = invoice.MarkAsPosted(out vms);
                                 if (!markMessageResult)
                                 {
                                     messages.AddRange(vms);
