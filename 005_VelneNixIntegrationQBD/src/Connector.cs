@@ -112,7 +112,7 @@ namespace VelneNix.Integration.QBD
             }
             catch (Exception)
             {
-                validationMessages.Add(string.Format("Please check data on form is correct or contact VelneNix support team."));
+                validationMessages.Add("Please check data on form is correct or contact VelneNix support team.");
                 return null;
             }
             finally

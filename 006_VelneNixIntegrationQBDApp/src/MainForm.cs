@@ -72,7 +72,7 @@ namespace VelneNix.Integration.QBD.App
 
                 if (InvoiceManager.AddMenuItemToQBD(ref errors, Application.ExecutablePath))
                 {
-                    MessageBox.Show(this, $"Menu Item successfully added to QuickBooks Desktop. Close all QuickBooks Desktop windows and run QuickBooks Desktop as administrator to finish this process.", "Success");
+                    MessageBox.Show(this, "Menu Item successfully added to QuickBooks Desktop. Close all QuickBooks Desktop windows and run QuickBooks Desktop as administrator to finish this process.", "Success");
                 }
                 else
                 {
@@ -96,7 +96,7 @@ namespace VelneNix.Integration.QBD.App
 
                 if (InvoiceManager.RemoveMenuItemFromQBD(ref errors, Application.ExecutablePath))
                 {
-                    MessageBox.Show(this, $"Menu Item successfully removed from QuickBooks Desktop. Close all QuickBooks Desktop windows and run QuickBooks Desktop as administrator to finish this process.", "Success");
+                    MessageBox.Show(this, "Menu Item successfully removed from QuickBooks Desktop. Close all QuickBooks Desktop windows and run QuickBooks Desktop as administrator to finish this process.", "Success");
                 }
                 else
                 {

@@ -30,7 +30,7 @@ namespace VelneNix.Integration.QBD.Configuration
 
         #region Properties
 
-        public override string FileName { get { return $"quickbooksdesktop.config"; } }
+        public override string FileName { get { return "quickbooksdesktop.config"; } }
 
         public override bool IsApplicationSetting => false;
 
@@ -53,7 +53,7 @@ namespace VelneNix.Integration.QBD.Configuration
             get
             {
                 // Fallback when loading fails: integration disabled.
-                return new QuickBooksDesktopSettings { IsEnabled = false }; ;
+                return new QuickBooksDesktopSettings { IsEnabled = false };
             }
         }
 
@@ -94,12 +94,10 @@ namespace VelneNix.Integration.QBD.Configuration
                         // callers may each load once.
                         lock (_lock) { instance = (QuickBooksDesktopSettings)new QuickBooksDesktopSettings().Load(); }
                     }
-#pragma warning disable CS0168 // The variable 'ex' is declared but never used
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         instance = QuickBooksDesktopSettings.Default;
                     }
-#pragma warning restore CS0168 // The variable 'ex' is declared but never used
                 }
 
                 return instance;

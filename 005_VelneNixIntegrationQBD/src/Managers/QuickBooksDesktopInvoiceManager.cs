@@ -51,8 +51,7 @@ namespace VelneNix.Integration.QBD.Managers
         [RequireLogin]
         public override async Task<IMethodResult> Export(string format)
         {
-            IMethodResult result = await Export(format, new NameValueCollection());
-            return result;
+            return await Export(format, new NameValueCollection());
         }
 
         [RequireLogin]

@@ -55,7 +55,7 @@ namespace VelneNix.Integration.QBD.Objects
         {
             get
             {
-                DateTime invoiceDate = DateTime.Now;
+                DateTime invoiceDate;
                 if (invoiceDateString == null) return InvoiceDateFixedFormat;
                 if (DateTime.TryParse(invoiceDateString, out invoiceDate))
                 {
@@ -70,7 +70,7 @@ namespace VelneNix.Integration.QBD.Objects
         {
             get
             {
-                DateTime invoiceDate = DateTime.Now;
+                DateTime invoiceDate;
                 // Uses a 12-hour "hh" with no AM/PM marker, so "05/03/2020 01:30:00" parses but an
                 // hour of 13 fails and throws.
                 if (DateTime.TryParseExact(invoiceDateFixedFormatString, "dd/MM/yyyy hh:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out invoiceDate))
