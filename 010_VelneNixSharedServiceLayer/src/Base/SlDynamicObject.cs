@@ -106,9 +106,7 @@ namespace VelneNix.Shared.ServiceLayer.Base
         [Invisible]
         public string UniqueId
         {
-            // Cast through object because the generic T cannot be cast straight to
-            // DynamicDbObject. This throws if the entity does not derive from it.
-            get { return ((DynamicDbObject)(object)targetEntity).UniqueId; }
+            get { return targetEntity.UniqueId; }
         }
 
         #endregion

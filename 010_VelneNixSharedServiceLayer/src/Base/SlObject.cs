@@ -96,34 +96,34 @@ namespace VelneNix.Shared.ServiceLayer.Base
         }
 
         [Invisible]
-        public string UniqueId => ((DbObject)(object)targetEntity).UniqueId;
+        public string UniqueId => targetEntity.UniqueId;
 
         [Invisible]
-        public bool IsAuditTrailEnabled => ((PersistentEntity)Target).IsAuditTrailEnabled;
+        public bool IsAuditTrailEnabled => Target.IsAuditTrailEnabled;
 
         public virtual bool Load()
         {
-            return ((PersistentEntity)Target).Load();
+            return Target.Load();
         }
 
         public virtual async Task<bool> LoadAsync(CancellationToken cancellationToken)
         {
-            return await ((PersistentEntity)Target).LoadAsync(cancellationToken);
+            return await Target.LoadAsync(cancellationToken);
         }
 
         public virtual void LoadLinkedData()
         {
-            ((PersistentEntity)Target).LoadLinkedData();
+            Target.LoadLinkedData();
         }
 
         public virtual bool Update()
         {
-            return ((PersistentEntity)Target).Update();
+            return Target.Update();
         }
 
         public virtual bool Save()
         {
-            return ((PersistentEntity)Target).Save();
+            return Target.Save();
         }
 
         /// <summary>
@@ -137,21 +137,21 @@ namespace VelneNix.Shared.ServiceLayer.Base
                 return null;
             }
 
-            if (((PersistentEntity)Target).AuditTrail is null)
+            if (Target.AuditTrail is null)
             {
                 return null;
             }
 
             if (!reload)
             {
-                return ShSlAuditTrailCollection.FillList(((PersistentEntity)Target).AuditTrail);
+                return ShSlAuditTrailCollection.FillList(Target.AuditTrail);
             }
 
             // Reloading refreshes the entity's own collection in place, so the list is rebuilt
             // from the same object afterwards.
-            if (((PersistentEntityCollection<ShAuditTrail>)((PersistentEntity)Target).AuditTrail).Load())
+            if (Target.AuditTrail.Load())
             {
-                return ShSlAuditTrailCollection.FillList(((PersistentEntity)Target).AuditTrail);
+                return ShSlAuditTrailCollection.FillList(Target.AuditTrail);
             }
 
             return null;
@@ -161,11 +161,11 @@ namespace VelneNix.Shared.ServiceLayer.Base
         /// Both the global setting and the per-entity flag must be on; either one alone suppresses
         /// every notification.
         /// </summary>
-        private bool IsEmailNotifyEnabled => ShConfigurationManager.Instance.AuditTrailSettings.SendEmailNotification && ((PersistentEntity)Target).IsEmailNotifyEnabled;
+        private bool IsEmailNotifyEnabled => ShConfigurationManager.Instance.AuditTrailSettings.SendEmailNotification && Target.IsEmailNotifyEnabled;
 
         protected void NotifyOnCreate()
         {
-            if (IsEmailNotifyEnabled && ((PersistentEntity)Target).IsCreateAuditTrailEnabled)
+            if (IsEmailNotifyEnabled && Target.IsCreateAuditTrailEnabled)
             {
                 Notify(AuditableAction.Create);
             }
@@ -175,7 +175,7 @@ namespace VelneNix.Shared.ServiceLayer.Base
         {
             // An update only notifies when it recorded an audit message; a save with no audited
             // changes sends no email.
-            if (IsEmailNotifyEnabled && ((PersistentEntity)Target).IsUpdateAuditTrailEnabled && !String.IsNullOrWhiteSpace(((PersistentEntity)Target).LastAuditTrailMessage))
+            if (IsEmailNotifyEnabled && Target.IsUpdateAuditTrailEnabled && !String.IsNullOrWhiteSpace(Target.LastAuditTrailMessage))
             {
                 Notify(AuditableAction.Update);
             }
@@ -183,7 +183,7 @@ namespace VelneNix.Shared.ServiceLayer.Base
 
         protected void NotifyOnArchive()
         {
-            if (IsEmailNotifyEnabled && ((PersistentEntity)Target).IsArchiveAuditTrailEnabled)
+            if (IsEmailNotifyEnabled && Target.IsArchiveAuditTrailEnabled)
             {
                 Notify(AuditableAction.Archive);
             }
@@ -191,7 +191,7 @@ namespace VelneNix.Shared.ServiceLayer.Base
 
         protected void NotifyOnDelete()
         {
-            if (IsEmailNotifyEnabled && ((PersistentEntity)Target).IsDeleteAuditTrailEnabled)
+            if (IsEmailNotifyEnabled && Target.IsDeleteAuditTrailEnabled)
             {
                 Notify(AuditableAction.Delete);
             }
@@ -222,7 +222,7 @@ namespace VelneNix.Shared.ServiceLayer.Base
 
         public void EnableAuditTrail(bool enable)
         {
-            ((PersistentEntity)Target).EnableAuditTrail(enable);
+            Target.EnableAuditTrail(enable);
         }
 
         protected virtual void ReloadAuditData(AuditableAction action)
@@ -231,32 +231,32 @@ namespace VelneNix.Shared.ServiceLayer.Base
 
         public virtual FileUploadValidationResult UploadFile(FileMetadata file, out List<string> validationMessages)
         {
-            return ((PersistentEntity)Target).UploadFile(file, out validationMessages);
+            return Target.UploadFile(file, out validationMessages);
         }
 
         public virtual FileDeleteValidationResult DeleteFile(string filename, out List<string> validationMessages)
         {
-            return ((PersistentEntity)Target).DeleteFile(filename, out validationMessages);
+            return Target.DeleteFile(filename, out validationMessages);
         }
 
         public virtual FileMoveValidationResult ChangeAttachmentStatus(string fileName, bool isAttached, int maximumAttachmentFilesSize, out List<string> validationMessages)
         {
-            return ((PersistentEntity)Target).ChangeAttachmentStatus(fileName, isAttached, maximumAttachmentFilesSize, out validationMessages);
+            return Target.ChangeAttachmentStatus(fileName, isAttached, maximumAttachmentFilesSize, out validationMessages);
         }
 
         public virtual async Task<System.IO.Stream> DownloadFile(string filename)
         {
-            return await ((PersistentEntity)Target).DownloadFile(filename);
+            return await Target.DownloadFile(filename);
         }
 
         public virtual FileDownloadValidationResult DownloadFile(string fileName, out string fullPath, out List<string> validationMessages)
         {
-            return ((PersistentEntity)Target).DownloadFile(fileName, out fullPath, out validationMessages);
+            return Target.DownloadFile(fileName, out fullPath, out validationMessages);
         }
 
         public virtual List<FileMetadata> GetFiles(out List<string> validationMessages)
         {
-            return ((PersistentEntity)Target).GetFiles(out validationMessages);
+            return Target.GetFiles(out validationMessages);
         }
 
         public virtual List<FileMetadata> GetAttachedDocuments(bool isAttachmentForApprovalEnabled, bool IsApprovalProcess = false)
@@ -268,7 +268,7 @@ namespace VelneNix.Shared.ServiceLayer.Base
                 return null;
             }
 
-            return ((PersistentEntity)Target).GetAttachedFiles(out List<string> validationMessages);
+            return Target.GetAttachedFiles(out List<string> validationMessages);
         }
     }
 }

@@ -52,9 +52,7 @@ namespace VelneNix.Shared.ServiceLayer.Attributes.Objects
         {
             if (reload)
             {
-                // The cast is required because Load is reached through the
-                // PersistentEntityCollection type.
-                if (((PersistentEntityCollection<BusinessLayer.Attributes.Objects.ShAttributeListValue>)Target.ListValues).Load())
+                if (Target.ListValues.Load())
                 {
                     return ShSlAttributeListValueCollection.FillList(Target.ListValues);
                 }
@@ -79,7 +77,7 @@ namespace VelneNix.Shared.ServiceLayer.Attributes.Objects
                 {
                     // Returns null when Load fails, so callers must tell that apart from a
                     // container with no values.
-                    if (((PersistentEntityCollection<BusinessLayer.Attributes.Objects.ShAttributeValue>)Target.Values).Load())
+                    if (Target.Values.Load())
                     {
                         return ShSlAttributeValueCollection.FillList(Target.Values);
                     }
