@@ -24,8 +24,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		{
 		}
 
-		protected internal SlGroupPermission(GroupPermission userPermission)
-			: base(userPermission)
+		protected internal SlGroupPermission(GroupPermission groupPermission)
+			: base(groupPermission)
 		{
 		}
 

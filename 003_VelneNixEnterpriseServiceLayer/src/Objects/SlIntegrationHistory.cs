@@ -23,8 +23,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             : base(id)
         { }
 
-        protected internal SlIntegrationHistory(IntegrationHistory external)
-            : base(external)
+        protected internal SlIntegrationHistory(IntegrationHistory history)
+            : base(history)
         { }
 
         #endregion

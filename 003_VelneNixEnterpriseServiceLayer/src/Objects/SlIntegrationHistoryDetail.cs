@@ -20,8 +20,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
             : base(id)
         { }
 
-        protected internal SlIntegrationHistoryDetail(IntegrationHistoryDetail external)
-            : base(external)
+        protected internal SlIntegrationHistoryDetail(IntegrationHistoryDetail historyDetail)
+            : base(historyDetail)
         { }
 
         #endregion

@@ -105,8 +105,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
         }
 
-        protected internal SlReportColumn(BusinessLayer.Objects.ReportColumn report)
-            : base(report)
+        protected internal SlReportColumn(BusinessLayer.Objects.ReportColumn column)
+            : base(column)
         {
         }
 

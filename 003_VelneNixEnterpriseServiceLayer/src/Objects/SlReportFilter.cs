@@ -23,8 +23,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
         }
 
-        protected internal SlReportFilter(ReportFilter report)
-            : base(report)
+        protected internal SlReportFilter(ReportFilter filter)
+            : base(filter)
         {
         }
 

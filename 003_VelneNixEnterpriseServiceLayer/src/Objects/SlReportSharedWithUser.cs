@@ -23,8 +23,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
         }
 
-        protected internal SlReportSharedWithUser(ReportSharedWithUser report)
-            : base(report)
+        protected internal SlReportSharedWithUser(ReportSharedWithUser reportSharedWithUser)
+            : base(reportSharedWithUser)
         {
         }
 
