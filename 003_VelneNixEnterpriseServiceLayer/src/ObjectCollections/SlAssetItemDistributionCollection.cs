@@ -125,9 +125,9 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
                 itemsCollection.Clear();
             }
 
-            foreach (SlAssetItemDistribution itemWorkCenter in items)
+            foreach (SlAssetItemDistribution distribution in items)
             {
-                itemsCollection.Add(itemWorkCenter);
+                itemsCollection.Add(distribution);
             }
         }
 
@@ -136,11 +136,11 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             List<SlAssetItemDistribution> list = new List<SlAssetItemDistribution>();
             // Unlike the fuel-cost FillList, this has no null check and throws if the collection
             // is null.
-            foreach (BusinessLayer.Objects.AssetItemDistribution sob in collection)
+            foreach (BusinessLayer.Objects.AssetItemDistribution assetItemDistribution in collection)
             {
                 // The implicit conversion to SlAssetItemDistribution does the mapping here.
-                SlAssetItemDistribution itemWorkCenter = sob;
-                list.Add(itemWorkCenter);
+                SlAssetItemDistribution distribution = assetItemDistribution;
+                list.Add(distribution);
             }
             return list;
         }

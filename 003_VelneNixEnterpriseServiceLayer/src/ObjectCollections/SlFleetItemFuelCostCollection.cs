@@ -52,9 +52,9 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
                 fuelCostCollection.Clear();
             }
 
-            foreach (SlFleetItemFuelCost itemWorkCenter in fuelCosts)
+            foreach (SlFleetItemFuelCost fuelCost in fuelCosts)
             {
-                fuelCostCollection.Add(itemWorkCenter);
+                fuelCostCollection.Add(fuelCost);
             }
         }
 
