@@ -319,11 +319,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Base
                         return (bool)HttpContext.Current.Cache[cacheKey];
                 }
 
-                var companies1 = SlCompanyCollection.Load(new SlObjectCollectionDescriptor
+                var validCompanies = SlCompanyCollection.Load(new SlObjectCollectionDescriptor
                 { PageNumber = 1, RowsPerPage = -1 }, SlCompanyCollection.Filter.AllValid);
 
                 // There is no null check on this path, unlike the request path above.
-                return (companies1.Count() > 1);
+                return (validCompanies.Count() > 1);
             }
             set
             {
