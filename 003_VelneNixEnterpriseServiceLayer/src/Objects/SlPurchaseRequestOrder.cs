@@ -1694,8 +1694,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                         {
                             if (validationsResult.ContainsKey(itemId))
                                 break;
-                            decimal? quantityReceivedChil = orderchildItem.QuantityReceived;
-                            decimal quantityRemainingChil = orderchildItem.QuantityRemaining;
+                            decimal? quantityReceivedChild = orderchildItem.QuantityReceived;
+                            decimal quantityRemainingChild = orderchildItem.QuantityRemaining;
 
                             if (!inputWOItems.ContainsKey(orderchildItem.Id))
                                 continue;
@@ -1713,8 +1713,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                             else if (!(forReceive) && quantityReceived == 0)
                                 validationsResult.Add(itemId, ReceiveGoodsChangeValidationCondition.ReturnedInAnotherProcess);
 
-                            else if (forReceive && itemChildQuantity.Value > quantityRemainingChil ||
-                                     !(forReceive) && itemChildQuantity.Value > (quantityReceivedChil ?? 0))
+                            else if (forReceive && itemChildQuantity.Value > quantityRemainingChild ||
+                                     !(forReceive) && itemChildQuantity.Value > (quantityReceivedChild ?? 0))
                                 validationsResult.Add(itemId, ReceiveGoodsChangeValidationCondition.QuantityTooLarge);
 
                         }

@@ -58,12 +58,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <summary>
         /// Returns an instance of the type PurchaseRequestOrderAccount from the instance of the SlPurchaseRequestOrderAccount type.
         /// </summary>
-        /// <param name="slAcccount">(SlPurchaseRequestOrderAccount) The instance.</param>
-        public static implicit operator PurchaseRequestOrderAccount(SlPurchaseRequestOrderAccount slAcccount)
+        /// <param name="slAccount">(SlPurchaseRequestOrderAccount) The instance.</param>
+        public static implicit operator PurchaseRequestOrderAccount(SlPurchaseRequestOrderAccount slAccount)
         {
             // A null wrapper converts to null rather than throwing, and a non-null one hands back
             // its own Target, not a copy.
-            return slAcccount == null ? null : slAcccount.Target;
+            return slAccount == null ? null : slAccount.Target;
         }
         /// <summary>
         /// Returns an instance of the type SlPurchaseRequestOrderAccount from the instance of the PurchaseRequestOrderAccount type.

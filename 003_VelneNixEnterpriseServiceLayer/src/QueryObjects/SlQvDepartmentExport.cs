@@ -218,9 +218,9 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// Unwrapping null gives null instead of throwing. "is null" is used so that no
         /// user-defined equality on the type takes part in the check.
         /// </summary>
-        public static implicit operator QvDepartmentExport(SlQvDepartmentExport slQvDepartmentExportv)
+        public static implicit operator QvDepartmentExport(SlQvDepartmentExport slQvDepartmentExport)
         {
-            return slQvDepartmentExportv is null ? null : slQvDepartmentExportv.Target;
+            return slQvDepartmentExport is null ? null : slQvDepartmentExport.Target;
         }
 
         /// <summary>

@@ -40,9 +40,9 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// <summary>
         /// Both conversions map null to null.
         /// </summary>
-        public static implicit operator QvNotificationCount(SlQvNotificationCount slOBject)
+        public static implicit operator QvNotificationCount(SlQvNotificationCount slObject)
         {
-            return slOBject == null ? null : slOBject.Target;
+            return slObject == null ? null : slObject.Target;
         }
 
         public static implicit operator SlQvNotificationCount(QvNotificationCount blObject)

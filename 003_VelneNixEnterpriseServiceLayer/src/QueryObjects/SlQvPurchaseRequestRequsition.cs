@@ -498,11 +498,11 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         /// Wrapping always builds a new wrapper around the given instance, so two conversions give
         /// two wrappers. Null stays null.
         /// </summary>
-        public static implicit operator SlQvPurchaseRequestRequsition(QvPurchaseRequestRequsition qvPurchaseRequestRequsitionr)
+        public static implicit operator SlQvPurchaseRequestRequsition(QvPurchaseRequestRequsition qvPurchaseRequestRequsition)
         {
-            return qvPurchaseRequestRequsitionr == null
+            return qvPurchaseRequestRequsition == null
                 ? null
-                : new SlQvPurchaseRequestRequsition(qvPurchaseRequestRequsitionr);
+                : new SlQvPurchaseRequestRequsition(qvPurchaseRequestRequsition);
         }
 
         #endregion
