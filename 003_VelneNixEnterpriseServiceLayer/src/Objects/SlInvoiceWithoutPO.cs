@@ -18,11 +18,11 @@ using VelneNix.Shared.ServiceLayer.Attributes.Objects;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using BusinessInvoice = VelneNix.Enterprise.BusinessLayer.Objects.Invoice;
 using BusinessInvoiceItem = VelneNix.Enterprise.BusinessLayer.Objects.InvoiceItemWithoutPO;
-using BusinessInvoiceW = VelneNix.Enterprise.BusinessLayer.Objects.InvoiceWithoutPO;
+using BusinessInvoiceWithoutPO = VelneNix.Enterprise.BusinessLayer.Objects.InvoiceWithoutPO;
 
 namespace VelneNix.Enterprise.ServiceLayer.Objects
 {
-	public class SlInvoiceWithoutPO : SlIntegrationBase<BusinessInvoiceW>, ISinglePrimaryKeyEntity, IAttributeContainer
+	public class SlInvoiceWithoutPO : SlIntegrationBase<BusinessInvoiceWithoutPO>, ISinglePrimaryKeyEntity, IAttributeContainer
 	{
 		public const string INVOICE_VIEW_URL = "{0}/Invoice/View/{1}";
 		public const string INVOICE_QUICK_APPROVE_URL = "{0}/Login/ActionLogin/{1}/1/{2}";
@@ -485,7 +485,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		{
 		}
 
-		protected internal SlInvoiceWithoutPO(BusinessInvoiceW invoice) : base(invoice)
+		protected internal SlInvoiceWithoutPO(BusinessInvoiceWithoutPO invoice) : base(invoice)
 		{
 		}
 
@@ -494,7 +494,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public SlInvoiceWithoutPO(Guid guid)
 		{
-			targetEntity = new BusinessInvoiceW(guid);
+			targetEntity = new BusinessInvoiceWithoutPO(guid);
 		}
 
 		/// <summary>
@@ -502,7 +502,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// </summary>
 		public SlInvoiceWithoutPO(Guid guid, Guid companyGuid)
 		{
-			targetEntity = new BusinessInvoiceW(guid, companyGuid);
+			targetEntity = new BusinessInvoiceWithoutPO(guid, companyGuid);
 		}
 
 		public IEnumerable<ShSlAttribute> GetAttributes()
@@ -883,7 +883,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// Null maps to null in both directions, so these conversions can be applied to optional
 		/// values without a check.
 		/// </summary>
-		public static implicit operator BusinessInvoiceW(SlInvoiceWithoutPO slInvoice)
+		public static implicit operator BusinessInvoiceWithoutPO(SlInvoiceWithoutPO slInvoice)
 		{
 			return slInvoice?.Target;
 		}
@@ -892,7 +892,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 		/// Each conversion makes a new wrapper around the same business object, so changes made
 		/// through either one are visible in both.
 		/// </summary>
-		public static implicit operator SlInvoiceWithoutPO(BusinessInvoiceW invoice)
+		public static implicit operator SlInvoiceWithoutPO(BusinessInvoiceWithoutPO invoice)
 		{
 			return invoice == null ? null : new SlInvoiceWithoutPO(invoice);
 		}
