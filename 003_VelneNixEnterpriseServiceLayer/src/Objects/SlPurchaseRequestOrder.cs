@@ -1425,8 +1425,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public ApproveValidationResult CompleteChanges(out List<string> validationMessages, Guid uniqueIdentifier)
         {
-            ApproveValidationResult approveValidationResult = (ApproveValidationResult)Target.CompleteChanges(out validationMessages);
-            return approveValidationResult;
+            return (ApproveValidationResult)Target.CompleteChanges(out validationMessages);
         }
 
         /// <summary>

@@ -1909,8 +1909,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         public bool SplitRecipients(string emailaddress, string emailToCompareWith)
         {
             // Ordinary string equality: case-sensitive and ordinal. Two nulls compare equal.
-            bool useremail = emailaddress == emailToCompareWith;
-            return useremail;
+            return emailaddress == emailToCompareWith;
         }
 
         /// <summary>

@@ -141,8 +141,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public new RejectValidationResult Reject(out List<string> validationMessages, string comments)
         {
-            var result = (RejectValidationResult)Target.Reject(out validationMessages, comments);
-            return result;
+            return (RejectValidationResult)Target.Reject(out validationMessages, comments);
         }
 
         #region IAttributeContainer Members
