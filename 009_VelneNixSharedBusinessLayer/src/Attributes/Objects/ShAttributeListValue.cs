@@ -21,7 +21,7 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.Objects
         #endregion
 
         #region Constants
-        private const string BY_ATTRIBUTE_DEFINITION_ANDV_ALUE = "ByAttributeDefinitionAndValue";
+        private const string BY_ATTRIBUTE_DEFINITION_AND_VALUE = "ByAttributeDefinitionAndValue";
         private const string ATTRIBUTE_DEFINITION_ID = "AttributeDefinitionId";
         private const string VALUE = "Value";
         #endregion
@@ -147,7 +147,7 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.Objects
             switch (this.filter)
             {
                 case Filter.ByAttributeDefinitionAndValue:
-                    return base.Load(BY_ATTRIBUTE_DEFINITION_ANDV_ALUE, new KeyValuePair<string, object>(ATTRIBUTE_DEFINITION_ID, this.args[0]), new KeyValuePair<string, object>(VALUE, this.args[1]));
+                    return base.Load(BY_ATTRIBUTE_DEFINITION_AND_VALUE, new KeyValuePair<string, object>(ATTRIBUTE_DEFINITION_ID, this.args[0]), new KeyValuePair<string, object>(VALUE, this.args[1]));
                 default:
                     return base.Load();
             }
