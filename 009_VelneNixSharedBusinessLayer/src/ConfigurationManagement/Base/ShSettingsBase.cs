@@ -231,7 +231,7 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Base
             string path = SettingsHelper.CreateFullPath(this.FileName, this.IsApplicationSetting);
 
             //Salva alterações em arquivo
-            if (this.SaveToToPath(path))
+            if (this.SaveToPath(path))
             {
                 Memento = null;
 
@@ -246,14 +246,14 @@ namespace VelneNix.Shared.BusinessLayer.ConfigurationManagement.Base
         public bool Save(string path)
         {
             //Salva alterações em arquivo
-            return SaveToToPath(path);
+            return SaveToPath(path);
         }
 
         /// <summary>
         /// The audit entry is written right after serialization and before the file write or
         /// encryption finishes, so a later failure can leave an audit without a saved file.
         /// </summary>
-        private bool SaveToToPath(string path)
+        private bool SaveToPath(string path)
         {
             XmlSerializer xmlSerializer = new XmlSerializer(this.GetType());
 
