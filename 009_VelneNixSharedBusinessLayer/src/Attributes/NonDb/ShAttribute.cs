@@ -742,7 +742,7 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.NonDb
                 {
                     firstValue.AttributeDefinition = Definition;
 
-                    object objValue = ((IAttributeTypedValue)firstValue.TypedValue).ValueFromObject();
+                    object objValue = firstValue.TypedValue.ValueFromObject();
 
                     if (this.DataType == AttributeDataType.Reference)
                     {
@@ -780,7 +780,7 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.NonDb
                 {
                     firstValue.AttributeDefinition = Definition;
 
-                    object objValue = ((IAttributeTypedValue)firstValue.TypedValue).ValueFromObject();
+                    object objValue = firstValue.TypedValue.ValueFromObject();
 
                     return objValue;
                 }
