@@ -780,9 +780,7 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.NonDb
                 {
                     firstValue.AttributeDefinition = Definition;
 
-                    object objValue = firstValue.TypedValue.ValueFromObject();
-
-                    return objValue;
+                    return firstValue.TypedValue.ValueFromObject();
                 }
             }
 

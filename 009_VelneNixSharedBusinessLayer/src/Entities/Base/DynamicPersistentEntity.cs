@@ -310,10 +310,8 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 				
 		private AuditableEntityAttribute			GetAuditTrailAttribute()
 		{
-			var result = Attribute.GetCustomAttribute(this.GetType(), 
+			return Attribute.GetCustomAttribute(this.GetType(), 
 				typeof(AuditableEntityAttribute)) as AuditableEntityAttribute;
-
-			return result;
 		}
 
 		#endregion
@@ -552,9 +550,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 			{
 				ApplyUpdateChanges();
 
-				var result = await UpdateAsync(TableAttribute.Name, ColumnFields, transactionId);
-
-				return result;
+				return await UpdateAsync(TableAttribute.Name, ColumnFields, transactionId);
 			}
 	
 			throw new NoPermissionsException(NoPermissionsException.Action.Update, this.GetType().Name);
@@ -580,9 +576,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 			{
 				ApplyCreateChanges();
 
-				var result = await SaveAsync(TableAttribute.Name, KeyFields, ColumnFields, transactionId);
-
-				return result;
+				return await SaveAsync(TableAttribute.Name, KeyFields, ColumnFields, transactionId);
 			}
 	
 			throw new NoPermissionsException(NoPermissionsException.Action.Insert, this.GetType().Name);
@@ -609,9 +603,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 			{
 				ApplyDeleteChanges();
 
-				var result = await DeleteAsync(TableAttribute.Name, KeyFields, ColumnFields, transactionId);
-
-				return result;
+				return await DeleteAsync(TableAttribute.Name, KeyFields, ColumnFields, transactionId);
 			}
 	
 			throw new NoPermissionsException(NoPermissionsException.Action.Delete, this.GetType().Name);
@@ -669,18 +661,14 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 
 		private UrlPathAttribute GetUrlPathAttribute()
 		{
-			var attribute = Attribute.GetCustomAttribute(this.GetType(), typeof(UrlPathAttribute)) as UrlPathAttribute;
-
-			return attribute;
+			return Attribute.GetCustomAttribute(this.GetType(), typeof(UrlPathAttribute)) as UrlPathAttribute;
 		}
 
 		private FilePathAttibute GetFilePathAttribute()
 		{
 			// The lookup reads the attribute from the runtime type, so each entity gets its own
 			// folder path and file limit.
-			var attribute = Attribute.GetCustomAttribute(this.GetType(), typeof(FilePathAttibute)) as FilePathAttibute;
-
-			return attribute;
+			return Attribute.GetCustomAttribute(this.GetType(), typeof(FilePathAttibute)) as FilePathAttibute;
 		}
 
 		internal static TableAttribute											    GetTableAttribute(Type baseType)

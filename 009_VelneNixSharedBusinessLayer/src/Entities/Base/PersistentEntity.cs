@@ -967,14 +967,12 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 
         private UrlPathAttribute GetUrlPathAttribute()
         {
-            var urlPathAttribute = (UrlPathAttribute)Attribute.GetCustomAttribute(this.GetType(), typeof(UrlPathAttribute));
-            return urlPathAttribute;
+            return (UrlPathAttribute)Attribute.GetCustomAttribute(this.GetType(), typeof(UrlPathAttribute));
         }
 
         public FilePathAttibute GetFilePathAttribute()
         {
-            var filePathAttribute = (FilePathAttibute)Attribute.GetCustomAttribute(this.GetType().UnderlyingSystemType, typeof(FilePathAttibute));
-            return filePathAttribute;
+            return (FilePathAttibute)Attribute.GetCustomAttribute(this.GetType().UnderlyingSystemType, typeof(FilePathAttibute));
         }
 
 
@@ -1522,8 +1520,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
                     Operation = FileEventArgs.FileOperation.Download
                 });
             }
-            var result = await StaticProxy.FileManager.DownloadFile(fileName, this.FilePath);
-            return result;
+            return await StaticProxy.FileManager.DownloadFile(fileName, this.FilePath);
         }
 
         public virtual FileDownloadValidationResult DownloadFile(string fileName, out string fullPath, out List<String> validationMessages)
