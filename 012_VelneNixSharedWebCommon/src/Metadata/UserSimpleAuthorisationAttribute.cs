@@ -51,10 +51,10 @@ namespace VelneNix.Shared.WebCommon.Metadata
 
                     string[] details = usernamePassword.Split(new[] { ':' }, 2);
                     string authenticatedUserName = details[0];
-                    string authenticatedPasdincluding = details[1].ToString();
+                    string authenticatedPassword = details[1].ToString();
 
                     // A failed login returns a bare 401 with no reason phrase and nothing logged.
-                    if (!UserManager.CheckAndLoginUser(authenticatedUserName, authenticatedPasdincluding))
+                    if (!UserManager.CheckAndLoginUser(authenticatedUserName, authenticatedPassword))
                     {
                         actionContext.Response = new HttpResponseMessage(HttpStatusCode.Unauthorized);
                         return;
