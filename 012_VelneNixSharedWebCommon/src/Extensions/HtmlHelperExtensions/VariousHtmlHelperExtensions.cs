@@ -59,11 +59,11 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
             Dictionary<string, object> htmlAttributes = null)
         {
             UrlHelper urlHelper = new UrlHelper(html.ViewContext.RequestContext);
-            TagBuilder link0 = new TagBuilder("a");
+            TagBuilder anchor = new TagBuilder("a");
             // urlHelper.Content resolves "~/" paths against the application root, for example
             // "~/Home" becomes "/app/Home" under a virtual directory "app".
-            link0.MergeAttribute("href", urlHelper.Content(link));
-            link0.InnerHtml = (linkText == null)?link:linkText;
+            anchor.MergeAttribute("href", urlHelper.Content(link));
+            anchor.InnerHtml = (linkText == null)?link:linkText;
 
             if (htmlAttributes != null)
             {
@@ -71,11 +71,11 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
                 {
                     // The caller's attributes come after href, and MergeAttribute keeps the first
                     // value, so an href entry here is ignored. A null value throws on ToString().
-                    link0.MergeAttribute(att.Key, att.Value.ToString());
+                    anchor.MergeAttribute(att.Key, att.Value.ToString());
                 }
             }
 
-            return MvcHtmlString.Create(link0.ToString());
+            return MvcHtmlString.Create(anchor.ToString());
         }
 
         public static IHtmlString Link(this HtmlHelper html, string url, string localizationKey, string key, string @class)
@@ -270,7 +270,7 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
             Expression<Func<TModel, TProperty>> expression, bool isRequired = false, string spanClass = "")
         {
             ModelMetadata metadata = ModelMetadata.FromLambdaExpression(expression, htmlHelper.ViewData);
-            string cube = string.Empty;
+            string requiredMarker = string.Empty;
             
             if (isRequired)
             {
@@ -279,7 +279,7 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
                 TagBuilder span = new TagBuilder("span");
                 span.AddCssClass(spanClass);
                 span.InnerHtml = "*";
-                cube = span.ToString();
+                requiredMarker = span.ToString();
             }
 
             // A display name from metadata is returned as it is, without the asterisk span. The
@@ -287,7 +287,7 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
             // is built from the container type and property, so property Amount on class Order
             // looks up "Order_Amount_DisplayName" in the "Model" store.
             string requiredHtml = metadata.DisplayName ??
-                   cube + StaticProxy.Local.GetString("Model", string.Format("{0}_{1}_DisplayName", metadata.ContainerType.Name, metadata.PropertyName));           
+                   requiredMarker + StaticProxy.Local.GetString("Model", string.Format("{0}_{1}_DisplayName", metadata.ContainerType.Name, metadata.PropertyName));           
 
             return MvcHtmlString.Create(requiredHtml);
         }
@@ -321,11 +321,11 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
             // With no class, the bare localized text is returned without a wrapping span.
             if (!string.IsNullOrEmpty(@class))
             {
-                TagBuilder link1 = new TagBuilder("span");
-                link1.AddCssClass(@class);
-                link1.InnerHtml = localizedString;
+                TagBuilder span = new TagBuilder("span");
+                span.AddCssClass(@class);
+                span.InnerHtml = localizedString;
 
-                return MvcHtmlString.Create(link1.ToString());
+                return MvcHtmlString.Create(span.ToString());
             }
 
             return MvcHtmlString.Create(localizedString);
@@ -1198,21 +1198,21 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
 
             var metadata = ModelMetadata.FromLambdaExpression(expression, htmlHelper.ViewData);
 
-            object temp1 = metadata.Model;
+            object modelValue = metadata.Model;
 
             // A non-null model value is rendered as the single selected option, so the current
             // value posts back even before the client loads the list. initialText is only the
             // visible label. The value always comes from the model.
-            if (temp1 != null)
+            if (modelValue != null)
             {
                 TagBuilder option = new TagBuilder("option");
-                option.MergeAttribute("value", temp1.ToString());
+                option.MergeAttribute("value", modelValue.ToString());
                 option.MergeAttribute("selected", "selected");
 
                 if (!string.IsNullOrEmpty(initialText))
                     option.SetInnerText(initialText);
                 else
-                    option.SetInnerText(temp1.ToString());
+                    option.SetInnerText(modelValue.ToString());
 
                 select.InnerHtml = option.ToString();
             }
@@ -1272,15 +1272,15 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
 
             var metadata = ModelMetadata.FromLambdaExpression(expression, htmlHelper.ViewData);
 
-            object temp1 = metadata.Model;
+            object modelValue = metadata.Model;
             // The value is always "true", so a ticked box posts "true". An unticked box posts
             // nothing, and the bound bool then keeps its default of false.
             select.MergeAttribute("value", "true");
 
             // The model value must be a non-null bool. Unboxing null or another type throws here.
-            if ((bool)temp1)
+            if ((bool)modelValue)
             {
-                select.MergeAttribute("checked", temp1.ToString().ToLower());
+                select.MergeAttribute("checked", modelValue.ToString().ToLower());
             }
             select.MergeAttribute("type", "checkbox");
 
