@@ -51,7 +51,7 @@ namespace VelneNix.Shared.WebCommon.Metadata
 
                     string[] details = usernamePassword.Split(new[] { ':' }, 2);
                     string authenticatedUserName = details[0];
-                    string authenticatedPassword = details[1].ToString();
+                    string authenticatedPassword = details[1];
 
                     // A failed login returns a bare 401 with no reason phrase and nothing logged.
                     if (!UserManager.CheckAndLoginUser(authenticatedUserName, authenticatedPassword))

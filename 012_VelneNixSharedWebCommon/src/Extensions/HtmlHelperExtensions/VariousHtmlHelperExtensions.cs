@@ -312,11 +312,10 @@ namespace VelneNix.Shared.WebCommon.Extensions.HtmlHelperExtensions
         {
             var localizedString = string.Empty;
             ModelMetadata metadata = ModelMetadata.FromLambdaExpression(expression, htmlHelper.ViewData);
-            object temp = metadata.Model;
 
             // The model value must be an enum, or null. Any other type throws InvalidCastException
             // at this cast.
-            localizedString = EnumExtensions.ToLocalizedString((Enum)temp);
+            localizedString = EnumExtensions.ToLocalizedString((Enum)metadata.Model);
 
             // With no class, the bare localized text is returned without a wrapping span.
             if (!string.IsNullOrEmpty(@class))

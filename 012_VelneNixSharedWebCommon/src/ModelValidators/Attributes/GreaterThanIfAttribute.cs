@@ -106,9 +106,7 @@ namespace VelneNix.Shared.WebCommon.ModelValidators.Attributes
             {
                 // ErrorMessage is a resource key looked up in the "Model" group, not the final
                 // text.
-                var errorV = StaticProxy.Local.GetString("Model", ErrorMessage);
-
-                return new ValidationResult(errorV);
+                return new ValidationResult(StaticProxy.Local.GetString("Model", ErrorMessage));
             }
 
             return null;
