@@ -54,8 +54,7 @@ namespace VelneNix.Shared.WebCommon.Logging
 
         public virtual T Peek()
         {
-            T item = queue.Peek();
-            return item;
+            return queue.Peek();
         }
 
         public bool IsEnqueueEventHandlerRegistered()
