@@ -2,15 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using NPOI.XSSF.UserModel;
 using VelneNix.Enterprise.BusinessLayer.ObjectCollections;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.Objects;
 using VelneNix.Shared.BusinessLayer;
+using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Data;
 using VelneNix.Shared.BusinessLayer.Localization;
 using VelneNix.Shared.BusinessLayer.Logging;
 using VelneNix.Shared.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.User.Managers;
+using VelneNix.Shared.BusinessLayer.Utilities.Excel;
 using VelneNix.Shared.WebCommon.EntityManagers;
 using VelneNix.Tests.Shared;
 using Xunit;
@@ -120,6 +123,23 @@ namespace VelneNix.Tests.SharedLayers
             Assert.Equal(new Dictionary<string, string> { ["4000"] = "Code does not exist." }, Errors());
             Assert.Equal(ImportManager<ImpGeneralLedger>.ValidationResult.Error, manager.ImportValid(out messages, 1));
             Assert.Equal(new[] { "Import_ImportNoValidErrorMessage" }, messages);
+        }
+        [Fact]
+        public void TheCsvTemplateFilledInIsUploaded()
+        {
+            byte[] template = ImportManager<ImpGeneralLedger>.ImportTemplate(ImportFormat.CSV, Header.Split(',').Select(c => new ExcelColumn(c, null)).ToList(), null);
+            var path = Path.Combine(folder, "template.csv");
+            File.WriteAllBytes(path, template.Concat(Encoding.UTF8.GetBytes($"4000,Office supplies,{company},yes,no,Remove\r\n")).ToArray());
+
+            Stage(path);
+            Assert.Equal(new Dictionary<string, string> { ["4000"] = "Action must be Add or Update." }, Errors());
+        }
+
+        [Fact]
+        public void AShortRowKeepsNoValueOfTheRowBefore()
+        {
+            Stage(Csv(Header, $"4000,Office supplies,{company},yes,no,Remove", $"4100,Travel,{company}"));
+            Assert.Equal(new Dictionary<string, string> { ["4000"] = "Action must be Add or Update." }, Errors());
         }
     }
 }
