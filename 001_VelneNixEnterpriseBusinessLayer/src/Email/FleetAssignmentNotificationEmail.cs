@@ -134,7 +134,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
             string headerMessage = string.IsNullOrEmpty(this.message) ? string.Empty : WebUtility.HtmlEncode(this.message).Replace("\r\n", "<br/>");
 
             string assignmentItemInfo = string.Empty;
-            string canceladoInfo = string.Empty;
+            string cancelledInfo = string.Empty;
 
             //details for emails
             messagedetail = StaticProxy.Local.GetString("Model", "EmailProxy_EmailType_FleetAssignmentNotification");
@@ -166,11 +166,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
             messageBody = messageBody.Replace("{nl}", Environment.NewLine);
 
             // The template indexes are 0 to 21, in this argument order; several slots such as
-            // canceladoInfo and assignmentItemInfo are always empty strings.
+            // cancelledInfo and assignmentItemInfo are always empty strings.
             messageBody = string.Format(messageBody, templateBody,
                                         assignmentUrl,
                                         textLink,
-                                        canceladoInfo,
+                                        cancelledInfo,
                                         assignmentItemInfo,
                                         requestedBy,
                                         messagedetail,

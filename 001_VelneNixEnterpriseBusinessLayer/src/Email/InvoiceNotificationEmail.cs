@@ -187,13 +187,13 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
                     {
                         if (attribute.Values.FirstOrDefault() != null && attribute.Values.FirstOrDefault().Value != "")
                         {
-                            ShAttributeValue attributeChev = attribute.Values.FirstOrDefault();
+                            ShAttributeValue selectedValue = attribute.Values.FirstOrDefault();
                             // The definition is attached before DisplayName is read, since the
                             // display name is taken from the value.
-                            attributeChev.AttributeDefinition = attribute.Definition;
+                            selectedValue.AttributeDefinition = attribute.Definition;
                             if (attribute.Values.FirstOrDefault().Value != "0")
                             {
-                                customFields += string.Format(orderMessageBody.Replace("{nl}", Environment.NewLine), attribute.LocalizationKey, HtmlEncode(attributeChev.DisplayName));
+                                customFields += string.Format(orderMessageBody.Replace("{nl}", Environment.NewLine), attribute.LocalizationKey, HtmlEncode(selectedValue.DisplayName));
                             }
                             else
                                 customFields += string.Format(orderMessageBody.Replace("{nl}", Environment.NewLine), attribute.LocalizationKey, string.Empty);

@@ -90,8 +90,8 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
 
             string linkText = VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(WORKS_ORDER_NOTIFICATION_MESSAGE_FORMAT, MESSAGE_LINK_TEXT));
             body = VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(WORKS_ORDER_NOTIFICATION_MESSAGE_FORMAT, MESSAGE_BODY));
-            var msgc = VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(ORDER_CUSTOM_FIELD_MESSAGE_FORMAT, MESSAGE_SUBJECT));
-            var msgcb = VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(ORDER_CUSTOM_FIELD_MESSAGE_FORMAT, MESSAGE_BODY));
+            var customFieldSubject = VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(ORDER_CUSTOM_FIELD_MESSAGE_FORMAT, MESSAGE_SUBJECT));
+            var customFieldBodyFormat = VelneNix.Shared.BusinessLayer.StaticProxy.Local.GetString("Email", string.Format(ORDER_CUSTOM_FIELD_MESSAGE_FORMAT, MESSAGE_BODY));
 
             string jobName = string.Empty;
             string budgetHolder = string.Empty;
@@ -105,7 +105,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
             // Encode before replacing line breaks, otherwise the inserted <br/> tags would
             // themselves be escaped.
             string comment = string.IsNullOrEmpty(this.comments) ? string.Empty : WebUtility.HtmlEncode(this.comments).Replace(LINE_BREAK, HTML_BR);
-            string subject = msgc;
+            string subject = customFieldSubject;
 
             // Custom fields go into the "subject" placeholder; with no attributes or no printable
             // fields that placeholder is left empty.
@@ -176,10 +176,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
                             // "{nl}" in the resource stands for a newline; the field label is
                             // encoded, while value is already encoded or built HTML from the
                             // branches above.
-                            subject += string.Format(msgcb.Replace("{nl}", Environment.NewLine), WebUtility.HtmlEncode(customField.LocalizationKey), value);
+                            subject += string.Format(customFieldBodyFormat.Replace("{nl}", Environment.NewLine), WebUtility.HtmlEncode(customField.LocalizationKey), value);
                         }
                         else
-                            subject += string.Format(msgcb.Replace("{nl}", Environment.NewLine), WebUtility.HtmlEncode(customField.LocalizationKey), string.Empty);
+                            subject += string.Format(customFieldBodyFormat.Replace("{nl}", Environment.NewLine), WebUtility.HtmlEncode(customField.LocalizationKey), string.Empty);
                     }
                 
                 }

@@ -662,8 +662,8 @@ public partial class Department
 										}
 									}
 
-									var oerAudit = new ShAuditTrail(this, AuditMessage, AuditAction);
-									if (IsAuditTrailEnabled && !oerAudit.Save())
+									var auditTrail = new ShAuditTrail(this, AuditMessage, AuditAction);
+									if (IsAuditTrailEnabled && !auditTrail.Save())
 										validationMessages.Add(StaticProxy.Local.GetString("Admin", "SupplierItemAuditTrail_Error_Message"));
 								}
 

@@ -308,9 +308,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         // deliveryLocationId.Value throws if there is no delivery location. The
                         // general catch then rolls back and returns false without an error-log
                         // entry.
-                        var changesPermished = loggedUser.HasManagePermissionOnLocation(this.deliveryLocationId.Value);
+                        var changesPermitted = loggedUser.HasManagePermissionOnLocation(this.deliveryLocationId.Value);
 
-                        if (changesPermished == false)
+                        if (changesPermitted == false)
                         {
                             transactionContext.Transaction.Rollback();
                             errorLog.Add(0, ReceiveGoodsChangeValidationCondition.HasNoInventoryRights);
@@ -610,9 +610,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                     if (IsModuleVisible(STOCKROOM_MODULE_NAME) && ExPurchaseRequestOrder.HasOrderAnyStockableItems(this))
                     {
-                        var changesPermished = loggedUser.HasManagePermissionOnLocation(this.deliveryLocationId.Value);
+                        var changesPermitted = loggedUser.HasManagePermissionOnLocation(this.deliveryLocationId.Value);
 
-                        if (changesPermished == false)
+                        if (changesPermitted == false)
                         {
                             transactionContext.Transaction.Rollback();
                             errorLog.Add(0, ReceiveGoodsChangeValidationCondition.HasNoInventoryRights);

@@ -872,11 +872,11 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                             foreach (StockRequisitionItemDistributionDetail detail in dist.DistributionDetails)
                             {
-                                StockQueueDistributionDetails deatilsqd = new StockQueueDistributionDetails();
-                                deatilsqd.StockItemInstanceInfoId = detail.StockItemInstanceInfoId;
-                                deatilsqd.StockQueueDistributionId = sd.Id;
-                                deatilsqd.EventSystemComment = string.Format(StaticProxy.Local.GetString("Model", "StockAuditTrail_StockRequisitionEvent_ReceiveIntoWarehouseInstance"), DeliveryLocationName, RequisitionNumber, Reason.Name);
-                                if (!deatilsqd.Save())
+                                StockQueueDistributionDetails queueDistributionDetails = new StockQueueDistributionDetails();
+                                queueDistributionDetails.StockItemInstanceInfoId = detail.StockItemInstanceInfoId;
+                                queueDistributionDetails.StockQueueDistributionId = sd.Id;
+                                queueDistributionDetails.EventSystemComment = string.Format(StaticProxy.Local.GetString("Model", "StockAuditTrail_StockRequisitionEvent_ReceiveIntoWarehouseInstance"), DeliveryLocationName, RequisitionNumber, Reason.Name);
+                                if (!queueDistributionDetails.Save())
                                 {
                                     validationMessages.Add(StaticProxy.Local.GetString("StockRequisition", "StockRequisition_StockQueueDetailAdd_Message"));
                                     return false;

@@ -76,7 +76,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections {
                     // The current time is read once so that Now and Offset come from the same
                     // instant.
                     var utcNow = DateTime.UtcNow;
-                    var thereocalDateTime = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
+                    var localDateTime = TimeZoneInfo.ConvertTimeFromUtc(utcNow, PcStaticProxy.DefaultTimeZone);
 
                     // Unlike the asset search, nulls are not replaced with DBNull.Value here. Each
                     // argument is passed exactly as given.
@@ -94,7 +94,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections {
                     // Offset is the whole hours between default-zone local time and UTC, so
                     // fractional-hour zones lose their minutes. For example, a UTC+5:30 zone gives
                     // 5, and UTC-3:30 gives -3.
-                    listOfParams.Add(new KeyValuePair<String, Object>("Offset", (thereocalDateTime - utcNow).Hours));
+                    listOfParams.Add(new KeyValuePair<String, Object>("Offset", (localDateTime - utcNow).Hours));
                     listOfParams.Add(new KeyValuePair<String, Object>("Attributes", args[10]));
                     break;
                 default:

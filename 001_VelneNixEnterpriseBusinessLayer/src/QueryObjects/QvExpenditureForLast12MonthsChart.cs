@@ -273,17 +273,17 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
         {
             get
             {
-                var retorno = (decimal?)null;
+                var remainingLimit = (decimal?)null;
 
                 if (this.totalLimit.HasValue)
                 {
                     // Lifted decimal arithmetic. The HasValue check above already ensures a
                     // non-null result here, so the explicit null start is only kept for the
                     // no-limit case.
-                    retorno = this.totalLimit - this.totalExpenditure;
+                    remainingLimit = this.totalLimit - this.totalExpenditure;
                 }
 
-                return retorno;
+                return remainingLimit;
             }
         }
 
