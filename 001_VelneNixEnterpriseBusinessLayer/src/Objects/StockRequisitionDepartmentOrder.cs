@@ -597,8 +597,6 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
             if (!editStockRequisition.Save(out validationMessages))
                 return false;
 
-            var userr = (User)User.CurrentUser;
-
             using (var dbContext = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
@@ -609,10 +607,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                     using (var i = new StockRequisitionAuditTrail(
                     Id,
                     RequestedById,
-                    userr.FullName,
+                    currentUser.FullName,
                     reasonForEditing,
                     StockRequisitionAuditTrail.StockRequisitionEvent.Edited,
-                    string.Format(Local.GetString("StockRequisition", "AuditTrail_StockRequisitionEdited_Message"), userr.FullName)))
+                    string.Format(Local.GetString("StockRequisition", "AuditTrail_StockRequisitionEdited_Message"), currentUser.FullName)))
                     {
                         i.Save();
                     }
