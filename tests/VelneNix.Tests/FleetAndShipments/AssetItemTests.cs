@@ -14,7 +14,7 @@ using static VelneNix.Tests.FleetAndShipments.FleetData;
 namespace VelneNix.Tests.FleetAndShipments
 {
     /// <summary>
-    /// E10: an asset saved with its serial number, owner and user, updated, given a document and
+    /// An asset saved with its serial number, owner and user, updated, given a document and
     /// archived (SlAssetItem on the database and the entity's file folder).
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]

@@ -12,7 +12,7 @@ using static VelneNix.Tests.FleetAndShipments.FleetData;
 namespace VelneNix.Tests.FleetAndShipments
 {
     /// <summary>
-    /// E9: a fleet assignment saved, forwarded through its rule's steps, approved step by step,
+    /// A fleet assignment saved, forwarded through its rule's steps, approved step by step,
     /// its vehicles imported and returned (SlFleetAssignment on the database).
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]

@@ -14,7 +14,7 @@ using static VelneNix.Tests.FleetAndShipments.FleetData;
 namespace VelneNix.Tests.FleetAndShipments
 {
     /// <summary>
-    /// E9: vehicles (SlFleetItem) saved with their licences and mileages, archived; a fuel-card
+    /// Vehicles (SlFleetItem) saved with their licences and mileages, archived; a fuel-card
     /// import (SlFleetImport) forwarded, approved under the import rule and its rows imported
     /// onto the vehicles they name.
     /// </summary>

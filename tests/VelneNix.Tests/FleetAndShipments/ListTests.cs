@@ -13,7 +13,7 @@ using static VelneNix.Tests.FleetAndShipments.FleetData;
 namespace VelneNix.Tests.FleetAndShipments
 {
     /// <summary>
-    /// E12 for these jobs: the assignments, imports and works orders their lists find, a page at
+    /// The assignments, imports and works orders their lists find, a page at
     /// a time, in the order asked, filtered by what the user typed and by what the user may see.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]

@@ -11,7 +11,7 @@ using static VelneNix.Tests.FleetAndShipments.FleetData;
 namespace VelneNix.Tests.FleetAndShipments
 {
     /// <summary>
-    /// E10: a shipment created with its distributions and packages, sent, received in two
+    /// A shipment created with its distributions and packages, sent, received in two
     /// receivings and archived (SlShipment, SlShipmentReceiving on the database).
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]

@@ -15,7 +15,7 @@ using static VelneNix.Tests.FleetAndShipments.FleetData;
 namespace VelneNix.Tests.FleetAndShipments
 {
     /// <summary>
-    /// E9: a works order saved with its lines, forwarded through the works-order rule's steps,
+    /// A works order saved with its lines, forwarded through the works-order rule's steps,
     /// approved step by step or rejected, and its printing recorded in its audit trail
     /// (SlWorksOrder on the database).
     /// </summary>

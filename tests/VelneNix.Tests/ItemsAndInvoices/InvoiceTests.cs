@@ -15,7 +15,7 @@ using NotPosted = VelneNix.Enterprise.BusinessLayer.QueryObjectsCollections.QvNo
 namespace VelneNix.Tests.ItemsAndInvoices
 {
     /// <summary>
-    /// E7: invoices with and without orders through SlInvoiceWithoutPO and SlInvoiceWithPO, on the
+    /// Invoices with and without orders through SlInvoiceWithoutPO and SlInvoiceWithPO, on the
     /// database: saved with their lines and the document they were keyed from, forwarded, approved
     /// or rejected, listed as not posted, posted and deleted.
     /// </summary>
@@ -203,7 +203,7 @@ namespace VelneNix.Tests.ItemsAndInvoices
         }
 
         /// <summary>
-        /// An order of the orders' world (E3) for 2 × 100, approved by Ann: an order to invoice.
+        /// An order of the orders' world for 2 × 100, approved by Ann: an order to invoice.
         /// </summary>
         private static SlPurchaseRequestOrder ApprovedOrder(Orders.Purchasing world)
         {

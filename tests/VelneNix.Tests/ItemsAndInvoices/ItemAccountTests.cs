@@ -10,7 +10,7 @@ using ObjectType = VelneNix.Enterprise.BusinessLayer.Objects.Permission.Permissi
 namespace VelneNix.Tests.ItemsAndInvoices
 {
     /// <summary>
-    /// E6: the item account tree through SlItemAccount, on the database.
+    /// The item account tree through SlItemAccount, on the database.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
     public class ItemAccountTests

@@ -9,7 +9,7 @@ using ObjectType = VelneNix.Enterprise.BusinessLayer.Objects.Permission.Permissi
 namespace VelneNix.Tests.ItemsAndInvoices
 {
     /// <summary>
-    /// E6: bundles of supplier items through SlItemBundle, and the items they hold, on the database.
+    /// Bundles of supplier items through SlItemBundle, and the items they hold, on the database.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
     public class ItemBundleTests

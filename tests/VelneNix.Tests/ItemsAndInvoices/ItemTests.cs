@@ -12,7 +12,7 @@ using ObjectType = VelneNix.Enterprise.BusinessLayer.Objects.Permission.Permissi
 namespace VelneNix.Tests.ItemsAndInvoices
 {
     /// <summary>
-    /// E6: items with their supplier items through SlItem, on the database.
+    /// Items with their supplier items through SlItem, on the database.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
     public class ItemTests

@@ -14,7 +14,7 @@ using RuleType = VelneNix.Enterprise.ServiceLayer.Objects.SlApprovalRule.Approva
 namespace VelneNix.Tests.ItemsAndInvoices
 {
     /// <summary>
-    /// E6: suppliers through SlSupplier on the database: asked for, forwarded through the supplier
+    /// Suppliers through SlSupplier on the database: asked for, forwarded through the supplier
     /// approval rule's steps, approved or rejected, switched off and on, opened again and archived.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]

@@ -13,7 +13,7 @@ using RuleType = VelneNix.Enterprise.ServiceLayer.Objects.SlApprovalRule.Approva
 namespace VelneNix.Tests.Orders
 {
     /// <summary>
-    /// E4: approval rules with their steps and step approvers through SlApprovalRule, in the
+    /// Approval rules with their steps and step approvers through SlApprovalRule, in the
     /// database (rows with names of their own; the rules' own transactions commit).
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]

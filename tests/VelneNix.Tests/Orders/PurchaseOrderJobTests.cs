@@ -14,7 +14,7 @@ using Status = VelneNix.Enterprise.ServiceLayer.Objects.SlPurchaseRequestOrder.P
 namespace VelneNix.Tests.Orders
 {
     /// <summary>
-    /// E3: purchase orders through SlPurchaseRequestOrder, in the database (rows of their own;
+    /// Purchase orders through SlPurchaseRequestOrder, in the database (rows of their own;
     /// the order's calls commit their own transactions).
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]

@@ -12,7 +12,7 @@ using static VelneNix.Tests.Organisation.Organisation;
 namespace VelneNix.Tests.Organisation
 {
     /// <summary>
-    /// E2: departments through SlDepartment on the database: their budgets with the budget audit
+    /// Departments through SlDepartment on the database: their budgets with the budget audit
     /// trail, the hierarchy whose budgets are shared out, their delivery locations, archiving.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]

@@ -11,7 +11,7 @@ using static VelneNix.Tests.Organisation.Organisation;
 namespace VelneNix.Tests.Organisation
 {
     /// <summary>
-    /// E2: the organisation's companies and the entries departments and orders pick from
+    /// The organisation's companies and the entries departments and orders pick from
     /// (delivery locations, charge-to accounts, taxes, currencies, number schemes, categories),
     /// each created, changed and archived through its Sl class on the database, and refused to a
     /// user without the right.

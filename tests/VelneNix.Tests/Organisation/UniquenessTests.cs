@@ -7,7 +7,7 @@ using static VelneNix.Tests.Organisation.Organisation;
 namespace VelneNix.Tests.Organisation
 {
     /// <summary>
-    /// E2, E6: a name or code already held by a row that is not archived (of the same company, where
+    /// A name or code already held by a row that is not archived (of the same company, where
     /// the entry belongs to one) is refused on Create and on Update, with the result its Sl class
     /// declares, and nothing is stored.
     /// </summary>

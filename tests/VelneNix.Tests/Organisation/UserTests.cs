@@ -15,7 +15,7 @@ using ObjectType = VelneNix.Enterprise.ServiceLayer.Objects.SlPermission.Permiss
 namespace VelneNix.Tests.Organisation
 {
     /// <summary>
-    /// E1: users added, changed and archived through SlUser on the database, as the system user
+    /// Users added, changed and archived through SlUser on the database, as the system user
     /// and as users with or without the rights the calls check.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]

@@ -25,7 +25,7 @@ using Xunit;
 namespace VelneNix.Tests.SharedJobs
 {
     /// <summary>
-    /// S5: the access tokens that Web API's OAuth2 filter has validated with the OAuth2 service (here
+    /// The access tokens that Web API's OAuth2 filter has validated with the OAuth2 service (here
     /// on this machine, at the OAuth2Api URL of the settings) are kept in OAuth2Cache until they
     /// expire or are invalidated; a logout is kept in StaticProxy's cache provider, over the
     /// session check it stands for.

@@ -14,7 +14,7 @@ using EnterpriseCache = VelneNix.Enterprise.ServiceLayer.Base.Cache;
 namespace VelneNix.Tests.SharedJobs
 {
     /// <summary>
-    /// S12: the news feed of the RssList URL of the settings, read from a service on this machine
+    /// The news feed of the RssList URL of the settings, read from a service on this machine
     /// through the enterprise cache; HTML printed to PDF by wkhtmltopdf, found in the folder of the
     /// NrecoPDFGenratorPath setting.
     /// </summary>

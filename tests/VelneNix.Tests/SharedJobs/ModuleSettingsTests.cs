@@ -9,7 +9,7 @@ using Xunit;
 namespace VelneNix.Tests.SharedJobs
 {
     /// <summary>
-    /// S2: the module settings (PcApplicationSettings, ModuleSettings.config of the client folder)
+    /// The module settings (PcApplicationSettings, ModuleSettings.config of the client folder)
     /// written from the loaded instance and read back once their check interval has passed. The file
     /// is put back as it was.
     /// </summary>

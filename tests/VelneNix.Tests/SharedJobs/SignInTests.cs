@@ -21,7 +21,7 @@ using Xunit;
 namespace VelneNix.Tests.SharedJobs
 {
     /// <summary>
-    /// S6: sign-in through the user manager and SitePrincipal. Users of an SSO provider that logs in
+    /// Sign-in through the user manager and SitePrincipal. Users of an SSO provider that logs in
     /// through its API (SSO.config) are checked by SSOManager against that provider's API, here a
     /// service on this machine that knows one password; the others by their stored password under
     /// the account policy's lockout. Each test's users are rolled back.

@@ -17,7 +17,7 @@ using Xunit;
 namespace VelneNix.Tests.SharedLayers
 {
     /// <summary>
-    /// S3: the audit trail managers, registered in StaticProxy as a host registers them, record an
+    /// The audit trail managers, registered in StaticProxy as a host registers them, record an
     /// entity's and a settings file's changes in shared.AuditTrail; the entity reads its trail back.
     /// Each test runs in a transaction that is rolled back.
     /// </summary>

@@ -21,7 +21,7 @@ using Xunit;
 namespace VelneNix.Tests.SharedLayers
 {
     /// <summary>
-    /// S4: user-defined fields on items. Attribute.config names the Item container, StaticProxy's
+    /// User-defined fields on items. Attribute.config names the Item container, StaticProxy's
     /// attribute manager is wired as a host wires it, and the definitions and values go through
     /// shared.AttributeDefinition and shared.AttributeValue (each definition is named uniquely, since
     /// the attribute layer commits in transactions of its own).

@@ -21,7 +21,7 @@ using Xunit;
 namespace VelneNix.Tests.SharedLayers
 {
     /// <summary>
-    /// S9: 012's ImportManager brings a CSV and an Excel file of general ledger codes through the
+    /// 012's ImportManager brings a CSV and an Excel file of general ledger codes through the
     /// ImpGeneralLedger staging table (SqlBulkCopy through the SQL Server stand-in), validates them
     /// there and imports the valid rows. The columns are found by their localised names (Model.resx).
     /// The bulk copy commits, so the company is new each run.

@@ -21,7 +21,7 @@ using Xunit;
 namespace VelneNix.Tests.SharedLayers
 {
     /// <summary>
-    /// S7: job definitions with their schedule, recurrence and parameters, and documents, through
+    /// Job definitions with their schedule, recurrence and parameters, and documents, through
     /// 010's wrappers and lists on shared.JobDefinition, shared.Schedule and shared.Document. Both
     /// commit in transactions of their own, so names are unique.
     /// </summary>
@@ -98,7 +98,7 @@ namespace VelneNix.Tests.SharedLayers
             Assert.Equal(new[] { "quote.pdf", "drawing.pdf" }, listed.Select(d => d.Name).ToArray());
             Assert.All(listed, d => Assert.Equal((2048, true), (d.Size, d.IsAttached)));
 
-            // ShExportManager writes the listed documents into an .xls template (S9's exports).
+            // ShExportManager writes the listed documents into an .xls template.
             var template = Path.Combine(SharedSettings.Root, "documents-" + objectId + ".xls");
             var workbook = new HSSFWorkbook();
             workbook.CreateSheet("Documents").CreateRow(0).CreateCell(0).SetCellValue("%Placeholder:Files%");

@@ -16,7 +16,7 @@ using Xunit;
 namespace VelneNix.Tests.SharedLayers
 {
     /// <summary>
-    /// S10: NLogger writes through the NLog configuration it is given, ElmahLogger raises on the
+    /// NLogger writes through the NLog configuration it is given, ElmahLogger raises on the
     /// current request's error signal, and the three ILocal implementations read their resource
     /// files (WebLocal's, the web application's local resources, need the ASP.NET host).
     /// </summary>

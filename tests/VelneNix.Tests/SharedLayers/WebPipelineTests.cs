@@ -34,7 +34,7 @@ using Permission = VelneNix.Enterprise.BusinessLayer.Objects.Permission;
 namespace VelneNix.Tests.SharedLayers
 {
     /// <summary>
-    /// S11: 012's HTML helpers, filters, validator adapter and model binder, and 002's attributes,
+    /// 012's HTML helpers, filters, validator adapter and model binder, and 002's attributes,
     /// run in MVC's and Web API's own objects (HtmlHelper over a ViewContext, filter contexts over
     /// HttpContextWrapper of a real HttpContext writing to a StringWriter).
     /// </summary>

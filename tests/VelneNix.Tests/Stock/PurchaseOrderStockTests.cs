@@ -19,7 +19,7 @@ using Owner = VelneNix.Enterprise.BusinessLayer.Objects.Stock.Filter;
 namespace VelneNix.Tests.Stock
 {
     /// <summary>
-    /// E5 through E3: an order delivered to a store, received and returned through
+    /// An order delivered to a store, received and returned through
     /// SlPurchaseRequestOrder with the stock room module on, makes its purchase order receive and
     /// return requisitions, and they move the goods in and out of the store's stock.
     /// </summary>

@@ -17,7 +17,7 @@ using Type = VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition.StockRe
 namespace VelneNix.Tests.Stock
 {
     /// <summary>
-    /// E5: stock requisitions of each kind through SlStockRequisition on the database, made and
+    /// Stock requisitions of each kind through SlStockRequisition on the database, made and
     /// approved by users of a department with the stock room's approval rule, and the stock each
     /// one moves.
     /// </summary>

@@ -18,7 +18,7 @@ using Type = VelneNix.Enterprise.ServiceLayer.Objects.SlStockRequisition.StockRe
 namespace VelneNix.Tests.Stock
 {
     /// <summary>
-    /// E10's stock side: the shipments of approved stock orders, listed through the query objects
+    /// The shipments of approved stock orders, listed through the query objects
     /// built on stock requisitions for whoever sends them, receives them and may see the order.
     /// </summary>
     [Collection(SharedSettingsCollection.Name)]
