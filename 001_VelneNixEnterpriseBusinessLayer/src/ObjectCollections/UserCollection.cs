@@ -398,7 +398,7 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.PURCHASE_REQUEST_ORDER_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.CURRENT_APPROVAL_RULE_STEPID, args[1]));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow));
                     // TimeSpan.Hours takes only the whole-hour part of the difference. For
                     // example, an offset of 5 h 30 min gives 5, and an offset of -3 h gives -3.
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now - utcNow).Hours));
@@ -527,7 +527,7 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.STOCK_REQUISITION_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.CURRENT_APPROVAL_RULE_STEPID, args[1]));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow3));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now3 - utcNow3).Hours));
                     break;
                 // Order: requisition id, item tag object type, approval rule step id. No time
@@ -553,7 +553,7 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     DateTime now4 = TimeZoneInfo.ConvertTimeFromUtc(utcNow4, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.STOCK_REQUISITION_ID, args[0]));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow4));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now4 - utcNow4).Hours));
                     break;
                 // Order: requisition id, item tag object type. No step id and no time values are
@@ -580,7 +580,7 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.ASSET_ASSIGNMENT_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.CURRENT_APPROVAL_RULE_STEPID, args[1]));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow6));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now6 - utcNow6).Hours));
                     break;
                 // Order: asset assignment id, item tag object type, approval rule step id.
@@ -605,7 +605,7 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     DateTime now8 = TimeZoneInfo.ConvertTimeFromUtc(utcNow8, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.ASSET_ASSIGNMENT_ID, args[0]));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow8));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now8 - utcNow8).Hours));
                     break;
                 // Order: asset assignment id, item tag object type.
@@ -631,7 +631,7 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.FLEET_ASSIGNMENT_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.CURRENT_APPROVAL_RULE_STEPID, args[1]));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow10));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now10 - utcNow10).Hours));
                     break;
                 // Order: fleet assignment id, item tag object type, approval rule step id.
@@ -656,7 +656,7 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     DateTime now12 = TimeZoneInfo.ConvertTimeFromUtc(utcNow12, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.FLEET_ASSIGNMENT_ID, args[0]));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow12));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now12 - utcNow12).Hours));
                     break;
                 // Order: fleet assignment id, item tag object type.
@@ -710,7 +710,7 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     DateTime now14 = TimeZoneInfo.ConvertTimeFromUtc(utcNow14, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.PURCHASE_REQUEST_ORDER_ID, args[0]));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow14));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now14 - utcNow14).Hours));
                     break;
                 // Order: purchase request order id, item tag object type. No time values are sent.
@@ -796,7 +796,7 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.WORKS_ORDER_ID, args[0]));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.CURRENT_APPROVAL_RULE_STEPID, args[1]));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow16));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now16 - utcNow16).Hours));
                     break;
                 // The single arg is the works order id; Now and Offset are added.
@@ -809,7 +809,7 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     DateTime now17 = TimeZoneInfo.ConvertTimeFromUtc(utcNow17, PcStaticProxy.DefaultTimeZone);
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.WORKS_ORDER_ID, args[0]));
-                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    methodParams.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow17));
                     methodParams.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now17 - utcNow17).Hours));
                     break;
             }

@@ -148,7 +148,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
                         // The current user's id is always added, so the search is run for whoever
                         // is signed in.
                         results.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, User.CurrentUser.Id));
-                        results.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                        results.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow));
                         // Whole-hour offset from UTC, so a zone at UTC+03:00 gives 3.
                         results.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (dateTimeNow - utcNow).Hours));
                         // Attributes and imported status are read from indexes 6 and 7 after the

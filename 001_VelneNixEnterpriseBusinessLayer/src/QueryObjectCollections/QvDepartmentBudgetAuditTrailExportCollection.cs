@@ -96,7 +96,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
                     result.Add(new KeyValuePair<string, object>(SearchArgs.INCLUDE_ARCHIVED, args[9]));
                     // Now is sent as UTC, so the loader must apply Offset itself to get local
                     // time.
-                    result.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+                    result.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow));
                     // Whole-hour difference between local and UTC, taken from the same UtcNow read;
                     // e.g. a UTC-5 zone gives -5. Fractional-hour zones lose their minutes.
                     result.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now - utcNow).Hours));

@@ -124,7 +124,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjectCollections
 					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.ACCOUNTLIMITTO, args[8]));
 					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.INCLUDE_ARCHIVED, args[9]));
 					// NOW is sent in UTC, not in the default zone.
-					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.NOW, DateTime.UtcNow));
+					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.NOW, utcNow));
 					// OFFSET is the whole-hour part of the zone's difference from UTC. For
 					// example, a zone at UTC-5 gives -5.
 					returnValue.Add(new KeyValuePair<string, object>(SearchArgs.OFFSET, (now - utcNow).Hours));

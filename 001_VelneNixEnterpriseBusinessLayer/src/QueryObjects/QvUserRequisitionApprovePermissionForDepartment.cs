@@ -126,7 +126,7 @@ namespace VelneNix.Enterprise.BusinessLayer.QueryObjects
                         new KeyValuePair<string, object>(FILTER_REQUISITIONID, args[3]),
                         new KeyValuePair<string, object>(FILTER_EXCLUDEORDERID, args[4]),
                         new KeyValuePair<string, object>(FILTER_CURRENT_APPROVAL_RULESTEP_ID, args[5]),
-                        new KeyValuePair<string, object>(FILTER_NOW, DateTime.UtcNow),
+                        new KeyValuePair<string, object>(FILTER_NOW, utcNow),
                         new KeyValuePair<string, object>(FILTER_OFFSET, (now - utcNow).Hours),
                         new KeyValuePair<string, object>(FILTER_IS_ADVANCED_APPROVAL, PcApplicationSettings.Instance.ApplicationSettings.SelectedApprovalType == ApplicationSettings.ApprovalType.Advanced)
                     );
