@@ -145,6 +145,10 @@ namespace VelneNix.Tests.Shared
         {
             if (read.TryGetValue(path, out var known))
                 return known;
+            // SmtpClient writes a message in parts from its own thread: a file written to in the
+            // last half second may not be whole yet, so it is read once it has stood that long.
+            if (DateTime.UtcNow - System.IO.File.GetLastWriteTimeUtc(path) < TimeSpan.FromMilliseconds(500))
+                return null;
             try
             {
                 var text = System.IO.File.ReadAllText(path);
