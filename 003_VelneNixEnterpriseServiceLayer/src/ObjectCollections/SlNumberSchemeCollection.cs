@@ -248,7 +248,8 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// If reference is null, a new collection will be created.</param>
         /// <param name="numberSchemes">Specifies new collection to be added to an existing container.</param>
         /// <param name="clear">If set to true existing collection container will be cleared before adding a new collection.</param>
-        internal static void AddNumberSchemes(NumberSchemeCollection numberSchemeCollection, IEnumerable<SlNumberScheme> numberSchemes, bool clear)
+        /// <returns>The target collection, the new one when the reference was null.</returns>
+        internal static NumberSchemeCollection AddNumberSchemes(NumberSchemeCollection numberSchemeCollection, IEnumerable<SlNumberScheme> numberSchemes, bool clear)
         {
             // Adding scenario?
             if (numberSchemeCollection == null)
@@ -261,6 +262,8 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             // Fill number schemes.
             foreach (SlNumberScheme slNumberScheme in numberSchemes)
                 numberSchemeCollection.Add((NumberScheme)slNumberScheme);
+
+            return numberSchemeCollection;
         }
 
         #endregion
