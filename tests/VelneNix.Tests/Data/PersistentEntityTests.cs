@@ -84,6 +84,30 @@ namespace VelneNix.Tests.Data
             Assert.False(updated.Delete());
         }
 
+        /// <summary>
+        /// A schedule row seen through an entity that may be updated but not deleted.
+        /// </summary>
+        [System.ComponentModel.DataAnnotations.Schema.Table("shared.Schedule")]
+        private class UndeletableSchedule : VelneNix.Shared.BusinessLayer.Entities.Base.PersistentEntity
+        {
+            [System.ComponentModel.DataAnnotations.Key]
+            [System.ComponentModel.DataAnnotations.Schema.Column("Id")]
+            private int id;
+
+            public UndeletableSchedule(int id) => this.id = id;
+
+            public override bool CanDelete() => false;
+        }
+
+        [Fact]
+        public void DeleteIsRefusedWhenTheEntityMayBeUpdatedButNotDeleted()
+        {
+            var schedule = NewSchedule(new DateTime(2042, 1, 1), 1m);
+
+            Assert.Throws<VelneNix.Shared.BusinessLayer.Exceptions.NoPermissionsException>(() => new UndeletableSchedule(schedule.Id).Delete());
+            Assert.NotNull(Loaded(schedule.Id));
+        }
+
         [Fact]
         public void ChangeInTransactionContextStaysOnlyWhenCommitted()
         {

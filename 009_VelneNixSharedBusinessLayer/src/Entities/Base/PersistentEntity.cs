@@ -869,9 +869,7 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
         /// <returns>A boolean value represting whether or not the delete was successful.</returns>
         public virtual bool Delete()
         {
-            // Delete is guarded by CanUpdate, not CanDelete, so an override of CanDelete alone
-            // does not affect deletion.
-            if (this.CanUpdate())
+            if (this.CanDelete())
             {
                 this.ApplyDeleteChanges();
                 // The file directory is removed only after the row is deleted. A file-system
