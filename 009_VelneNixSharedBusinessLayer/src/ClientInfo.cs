@@ -57,12 +57,12 @@ namespace VelneNix.Shared.BusinessLayer
         }
 
         /// <summary>
-        /// Stored as plain text, so the credentials in this file are not encrypted by the settings
-        /// layer.
+        /// Stored encrypted by the settings layer, as the file holds the database and IIS
+        /// credentials; a plain file written before is still read.
         /// </summary>
         public override bool IsEncrypted
         {
-            get { return false; }
+            get { return true; }
         }
         #endregion
 

@@ -1,5 +1,9 @@
 using System;
+using System.IO;
+using System.Xml.Serialization;
+using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement;
+using VelneNix.Shared.BusinessLayer.Entities.Base;
 using VelneNix.Shared.BusinessLayer.Objects;
 using VelneNix.Shared.BusinessLayer.Principals;
 using VelneNix.Shared.BusinessLayer.Principals.Exceptions;
@@ -27,6 +31,23 @@ namespace VelneNix.Tests.Shared
             Assert.Equal(System.Xml.Linq.XDocument.Load(System.IO.Path.Combine(SharedSettings.ApplicationFolder, "Keys.config")).Root.Element("PublicKeyXml").Value, settings.Keys.PublicKeyXml);
             // No Mapping.config: the defaults stand in.
             Assert.NotNull(settings.Mapping);
+        }
+
+        [Fact]
+        public void ClientInfoIsSavedWithoutItsCredentialsInPlainTextAndStillReadsAPlainFile()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(SharedSettings.Root, "client-info")).FullName;
+            var path = Path.Combine(folder, ClientInfo.SETTINGS_FILE_NAME);
+            var info = new ClientInfo { Name = "acme", DbCredential = new Credential { Username = "sa", Password = "Db-Secret-1" } };
+            // A file as it was written before: plain XML.
+            using (var file = File.Create(path))
+                new XmlSerializer(typeof(ClientInfo)).Serialize(file, info);
+            Assert.Equal("Db-Secret-1", ((ClientInfo)new ClientInfo().LoadFrom(folder)).DbCredential.Password);
+
+            Assert.True(info.Save(path));
+
+            Assert.DoesNotContain("Db-Secret-1", File.ReadAllText(path));
+            Assert.Equal("Db-Secret-1", ((ClientInfo)new ClientInfo().LoadFrom(folder)).DbCredential.Password);
         }
 
         /// <summary>
