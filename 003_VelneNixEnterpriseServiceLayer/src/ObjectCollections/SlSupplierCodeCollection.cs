@@ -157,7 +157,8 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
         /// <param name="codes">Specifies target collection where new collection will be added. If reference is null, a new collection will be created.</param>
         /// <param name="items">Specifies new collection to be added to an existing container.</param>
         /// <param name="clear">If set to true existing collection container will be cleared before adding a new collection.</param>
-        internal static void AddItems(SupplierCodeCollection codes, IEnumerable<SlSupplierCode> items, bool clear)
+        /// <returns>The target collection, the new one when the reference was null.</returns>
+        internal static SupplierCodeCollection AddItems(SupplierCodeCollection codes, IEnumerable<SlSupplierCode> items, bool clear)
         {
             // Adding scenario?
             if (codes == null)
@@ -170,6 +171,8 @@ namespace VelneNix.Enterprise.ServiceLayer.ObjectCollections
             // Fill supplier codes.
             foreach (SlSupplierCode code in items)
                 codes.Add((SupplierCode)code);
+
+            return codes;
         }
 
         #endregion
