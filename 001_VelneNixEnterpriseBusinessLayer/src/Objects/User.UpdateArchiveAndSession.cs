@@ -67,10 +67,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                 return ValidationResult.NoPermissions;
             }
 
-            // An ambient context is reused when one exists, so this update joins a caller's
-            // transaction; a new transaction context is only created when none is current.
-            using (DatabaseAccessContext context = DatabaseAccessContext.CurrentContext ??
-                                                    DatabaseAccessContext.CreateTransactionContext())
+            // The update runs in its own transaction context, which gives the caller's context back
+            // as the current one when it is disposed.
+            using (DatabaseAccessContext context = DatabaseAccessContext.CreateTransactionContext())
             {
                 try
                 {

@@ -4,6 +4,7 @@ using System.Linq;
 using VelneNix.Enterprise.BusinessLayer.Objects;
 using VelneNix.Enterprise.ServiceLayer.ObjectCollections;
 using VelneNix.Enterprise.ServiceLayer.Objects;
+using VelneNix.Shared.BusinessLayer.DAL;
 using VelneNix.Shared.ServiceLayer.Descriptors;
 using VelneNix.Tests.Shared;
 using Xunit;
@@ -91,6 +92,20 @@ namespace VelneNix.Tests.Organisation
             Assert.Equal(SlGroup.ValidationResult.NoPermissions, new SlGroup { Name = "Riders " + org.Tag }.Create(out messages));
             Assert.Equal(SlUser.ValidationResult.NoPermissions, Loaded(user.Id).Update(out messages));
             Assert.Equal(new[] { "User_NoPermissions_Message" }, messages);
+        }
+
+        [Fact]
+        public void UpdateInsideTheCallersTransactionLeavesThatTransactionToTheCaller()
+        {
+            var user = Loaded(org.NewUser("ida", null).Id);
+            user.FirstName = "Idalia";
+            using (var outer = DatabaseAccessContext.CreateTransactionContext())
+            {
+                Ok(user.Update(out var messages), messages);
+                Assert.Same(outer, DatabaseAccessContext.CurrentContext);
+                outer.Transaction.Commit();
+            }
+            Assert.Equal("Idalia", Loaded(user.Id).FirstName);
         }
 
         [Fact]
