@@ -163,3 +163,24 @@ LANGUAGE sql AS $$
         jsonb_build_object('SearchString', "SearchString", 'OnlyValid', coalesce("OnlyValid", false), 'MakerId', "MakerId"),
         "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Code''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
 $$;
+
+-- The supplier items a search finds: each given value narrows (the code, the item's name, the
+-- description, the price from and to, the supplier, the item, Status as active or not); archived
+-- ones only with IncludeArchived.
+CREATE FUNCTION "SupplierItem_GetBySearchParameters"("PageNumber" integer, "RowsPerPage" integer, "OrderBy" text DEFAULT NULL,
+    "OrderDirection" integer DEFAULT 1, "Code" varchar DEFAULT NULL, "Name" varchar DEFAULT NULL, "Description" varchar DEFAULT NULL,
+    "PriceFrom" numeric DEFAULT NULL, "PriceTo" numeric DEFAULT NULL, "SupplierId" integer DEFAULT NULL, "ItemId" integer DEFAULT NULL,
+    "Status" boolean DEFAULT NULL, "IncludeArchived" boolean DEFAULT NULL, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "OpenPage"("SupplierItem_Select"() || '
+            AND (coalesce(($1->>''IncludeArchived'')::boolean, false) OR NOT t."IsDeleted")
+            AND ($1->>''Code'' IS NULL OR t."Code" ILIKE ''%'' || ($1->>''Code'') || ''%'')
+            AND ($1->>''Name'' IS NULL OR i."Item_Name" ILIKE ''%'' || ($1->>''Name'') || ''%'')
+            AND ($1->>''Description'' IS NULL OR t."Description" ILIKE ''%'' || ($1->>''Description'') || ''%'')
+            AND ($1->>''PriceFrom'' IS NULL OR t."Price" >= ($1->>''PriceFrom'')::numeric)
+            AND ($1->>''PriceTo'' IS NULL OR t."Price" <= ($1->>''PriceTo'')::numeric)
+            AND ($1->>''Status'' IS NULL OR t."IsActive" = ($1->>''Status'')::boolean)',
+        jsonb_build_object('Code', "Code", 'Name', "Name", 'Description', "Description", 'PriceFrom', "PriceFrom", 'PriceTo', "PriceTo",
+            'SupplierId', "SupplierId", 'ItemId', "ItemId", 'Status', "Status", 'IncludeArchived', "IncludeArchived", 'OnlyValid', false),
+        "PageNumber", "RowsPerPage", "OrderBy", "OrderDirection", "DefaultOrder" => 'to_jsonb(q) -> ''Code''', "ThenBy" => '"Id"', "OrderKey" => 'to_jsonb(q) -> %L')
+$$;

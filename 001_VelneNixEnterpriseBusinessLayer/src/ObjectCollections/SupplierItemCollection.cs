@@ -270,8 +270,8 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                             break ;
                         }
                     
-                    // Expects exactly 9 arguments. args[5] and args[6] are both added under the
-                    // SUPPLIER_ID key, so the list holds two entries with the same name.
+                    // Expects exactly 9 arguments, in this order: code, name, description, price
+                    // from, price to, supplier, item, status, include archived.
                     case Filter.BySearchParameters:
                         {
                             if (args.Count() != 9)
@@ -292,7 +292,7 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                             parameters.Add(new KeyValuePair<string, object>
                                 (SupplierItemCollection.SearchArgs.SUPPLIER_ID, args[5]));
                             parameters.Add(new KeyValuePair<string, object>
-                                (SupplierItemCollection.SearchArgs.SUPPLIER_ID, args[6]));
+                                (SupplierItemCollection.SearchArgs.ITEM_ID, args[6]));
                             parameters.Add(new KeyValuePair<string, object>
                                 (SupplierItemCollection.SearchArgs.STATUS, args[7]));
                             parameters.Add(new KeyValuePair<string, object>

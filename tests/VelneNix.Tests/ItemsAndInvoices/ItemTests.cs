@@ -79,6 +79,18 @@ namespace VelneNix.Tests.ItemsAndInvoices
         }
 
         [Fact]
+        public void SupplierItemsAreSearchedBySupplierAndItem()
+        {
+            Buyers.SignIn(ItemRights);
+            var acme = NewSupplier();
+            var bolt = NewItem(new SupplierItem { SupplierId = acme.Id, Code = "AC-1", Price = 2m, UnitOfMeasure = "each" });
+            NewItem(new SupplierItem { SupplierId = acme.Id, Code = "AC-2", Price = 3m, UnitOfMeasure = "each" });
+            var found = SlSupplierItemCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 }, SlSupplierItemCollection.Filter.BySearchParameters,
+                null, null, null, null, null, acme.Id, bolt.Id, null, false);
+            Assert.Equal(new[] { "AC-1" }, found?.Select(s => ((SupplierItem)s).Code));
+        }
+
+        [Fact]
         public void ItemWithoutSupplierGoesToAllSuppliersAndIsRefusedWithoutTheRightOrUnderATakenName()
         {
             Buyers.SignIn(ItemRights);
