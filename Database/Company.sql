@@ -303,6 +303,16 @@ BEGIN
 END
 $$;
 
+-- The companies a user's (UserId's) permissions are picked from: those whose name or code holds the
+-- search text; with OnlyValid only active, not archived ones. No permission narrows them, so UserId
+-- is not read.
+CREATE FUNCTION "Company_GetForPermissions"("SearchString" varchar, "OnlyValid" boolean, "UserId" integer, "PageNumber" integer, "RowsPerPage" integer,
+    "OrderBy" text DEFAULT NULL, "OrderDirection" integer DEFAULT 1, OUT "RowCount" integer, OUT "Rows" refcursor)
+LANGUAGE sql AS $$
+    SELECT * FROM "Company_Page"(ARRAY(SELECT t."Id" FROM "Company" t WHERE ($1 IS NULL OR concat_ws(' ', t."Name", t."Code") ILIKE '%' || $1 || '%')
+        AND (NOT coalesce($2, false) OR (t."IsActive" AND NOT t."IsDeleted"))), $4, $5, $6, $7)
+$$;
+
 -- The companies in use that the user may raise orders (ForOrderingByUser) or invoices
 -- (ForInvoicingByUser) for; the second narrowed to a comma-separated list of codes.
 CREATE FUNCTION "Company_GetForOrderingByUser"("UserId" integer, "PageNumber" integer, "RowsPerPage" integer,

@@ -37,6 +37,7 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
             public const string FOREIGN_KEY = "ForeignKey";
             public const string SEARCH_STRING = "SearchString";
             public const string ID_COLLECTION = "IdCollection";
+            public const string ONLY_VALID = "OnlyValid";
         }
 
         #endregion Constants
@@ -72,8 +73,6 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
             : base(ConvertIntoMethodParams(filter, args))
         {
 
-            // ForPermissions has no case here, so it loads with "All". It also gets no parameters
-            // from ConvertIntoMethodParams.
             switch (filter)
             {
                 case Filter.All:
@@ -114,6 +113,9 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     break;
                 case Filter.ByIdCollection:
                     base.LoadMethod = "ByIdCollection";
+                    break;
+                case Filter.ForPermissions:
+                    base.LoadMethod = "ForPermissions";
                     break;
                 default:
                     base.LoadMethod = "All";
@@ -194,6 +196,13 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
                     vars.Add(new KeyValuePair<string, object>(SearchArgs.ENTITY_OBJECT_TYPE, EntityType.Company));
                     vars.Add(new KeyValuePair<string, object>(SearchArgs.INTEGRATION_TYPE, args[0]));
                     vars.Add(new KeyValuePair<string, object>(SearchArgs.FOREIGN_KEY, args[1]));
+                    break;
+                case Filter.ForPermissions:
+                    // Expects the search string, the only-valid flag, then the user id.
+                    if (args.Count() != 3) throw new Exception("Wrong number of parameters for query.");
+                    vars.Add(new KeyValuePair<string, object>(SearchArgs.SEARCH_STRING, args[0]));
+                    vars.Add(new KeyValuePair<string, object>(SearchArgs.ONLY_VALID, args[1]));
+                    vars.Add(new KeyValuePair<string, object>(SearchArgs.USER_ID, args[2]));
                     break;
             }
             return vars.ToArray();

@@ -48,6 +48,9 @@ namespace VelneNix.Tests.Organisation
             Assert.Equal(new[] { org.MainCompany.Name, "Northern " + org.Tag, "South " + org.Tag }, SlCompanyCollection.Load(All, SlCompanyCollection.Filter.BySearchParameters,
                 null, org.Tag, null, null, null, true, null, null).Select(c => c.Name).OrderBy(n => n));
 
+            // The companies a user's permissions are picked from: those in use the search finds.
+            Assert.Equal(new[] { org.MainCompany.Name, "Northern " + org.Tag }, SlCompanyCollection.Load(All, SlCompanyCollection.Filter.ForPermissions,
+                org.Tag, true, org.System.Id)?.Select(c => c.Name).OrderBy(n => n));
             Assert.Equal(SlCompany.ValidationResult.NameNotUnique, new SlCompany { Name = "NORTHERN " + org.Tag, Code = "X" + org.Tag }.Create(out messages));
             Assert.Equal(SlCompany.ValidationResult.Error, org.MainCompany.Archive(out messages));
             Assert.Equal(new[] { "Company_ArchiveError_Message" }, messages);
