@@ -329,15 +329,15 @@ namespace VelneNix.Enterprise.BusinessLayer.ObjectCollections
 
         /// <summary>
         /// Turns the positional args of a filter into named parameters. Each filter expects a fixed
-        /// count and order, and a wrong count throws. With no args at all, null is returned before
-        /// any filter is checked, so every case below runs only when at least one argument was
-        /// given.
+        /// count and order, and a wrong count throws. With no args at all, null is returned (the
+        /// import approvers aside, which take none), so every other case below runs only when at
+        /// least one argument was given.
         /// </summary>
         static KeyValuePair<string, object>[] ConvertIntoMethodParams(Filter filter, params Object[] args)
         {
             // An empty args array yields null rather than an empty array, so the base receives no
-            // parameters.
-            if (args.Count() == 0) return null;
+            // parameters; the import approvers still send the current user's id.
+            if (args.Count() == 0 && filter != Filter.FleetImportApprovers && filter != Filter.AssetImportApprovers) return null;
 
             var methodParams = new List<KeyValuePair<string, object>>();
             switch (filter)
