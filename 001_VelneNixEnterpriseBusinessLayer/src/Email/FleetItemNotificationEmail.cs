@@ -51,6 +51,7 @@ namespace VelneNix.Enterprise.BusinessLayer.Email
         public FleetItemNotificationEmail(FleetItem fleetItem)
         {
             this.fleetItem = fleetItem;
+            this.currentUser = User.CurrentUser;
         }
 
         internal string CreateBody()
