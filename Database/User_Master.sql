@@ -712,8 +712,7 @@ $$;
 
 -- The approvers of imports: the valid users who hold Approve on the fleet manager's vehicle import
 -- (User.HasApprovePermissionForImportFleetManagerVehicle) or the asset manager's asset import, and
--- the system users (who hold every right), by name. UserId, the one asking, narrows nothing (and is
--- not sent when the caller gives no arguments).
+-- the system users (who hold every right), by name. UserId, the one asking, narrows nothing.
 CREATE FUNCTION "User_Master_GetImportApprovers"("ObjectType" integer, "PageNumber" integer, "RowsPerPage" integer, "OrderDirection" integer,
     OUT "RowCount" integer, OUT "Rows" refcursor)
 LANGUAGE plpgsql AS $$
