@@ -1343,9 +1343,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <MetaDataID>{f89eff5c-7d37-4453-8b9d-7af1f642b501}</MetaDataID>
         private void HandleApprovalResult(ref ApproveValidationResult result)
         {
-            // Approve becomes Success only when email notifications are enabled. With them
-            // disabled, the caller gets Approve back unchanged and must treat it as a success too.
-            // Authorize always becomes Success and always sends its email, whatever the setting.
+            // Approve and Authorize both become Success. Approve sends its email only when email
+            // notifications are enabled; Authorize always sends its email, whatever the setting.
             if (result == ApproveValidationResult.Approve && this.EmailNotificationsEnabled)
             {
                 result = ApproveValidationResult.Success;
@@ -1354,6 +1353,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 // which may itself be null, goes with the email.
                 EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.FleetAssignmentApproval, Target.Id, Target.RequestedEmail != SlUser.CurrentUser.Email && this.IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null, GetUserBccEmailList(SlPermission.PermissionObjectType.FleetAssignmentInstance, EmailNotificationEvent.FleetAssignmentApproval));
             }
+            else if (result == ApproveValidationResult.Approve)
+                result = ApproveValidationResult.Success;
             else if (result == ApproveValidationResult.Authorize)
             {
                 result = ApproveValidationResult.Success;
@@ -1651,8 +1652,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         #region Enums
         /// <summary>
         /// Approve and Authorize come from the business layer and are rewritten to Success by
-        /// HandleApprovalResult. Approve reaches the caller only when email notifications are
-        /// disabled.
+        /// HandleApprovalResult, so neither reaches the caller.
         /// </summary>
         public enum ApproveValidationResult
         {

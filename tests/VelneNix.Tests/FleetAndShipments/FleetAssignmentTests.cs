@@ -66,9 +66,9 @@ namespace VelneNix.Tests.FleetAndShipments
             // The second step's approver cannot act at the first step.
             ActAs(second);
             Assert.Equal(SlFleetAssignment.ApproveValidationResult.HasNoApprovalRights, loaded.Approve(out messages));
-            // With e-mail notifications off a step's approval answers Approve, the last one Success.
+            // With e-mail notifications off a step's approval answers Success too, as the last one does.
             ActAs(first);
-            Assert.Equal(SlFleetAssignment.ApproveValidationResult.Approve, loaded.Approve(out messages));
+            Assert.Equal(SlFleetAssignment.ApproveValidationResult.Success, loaded.Approve(out messages));
             ActAs(second);
             Assert.Equal(SlFleetAssignment.ApproveValidationResult.Success, loaded.Approve(out messages));
 
