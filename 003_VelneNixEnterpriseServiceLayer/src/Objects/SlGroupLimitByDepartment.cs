@@ -122,9 +122,8 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public int UserId
         {
-            // Despite its name, this property reads and writes Target.GroupId.
-            get { return Target.GroupId; }
-            set { Target.GroupId = value; }
+            get { return Target.User?.Id ?? 0; }
+            set { Target.User = value != 0 ? new User(value) : null; }
         }
 
         /// <summary>
@@ -221,8 +220,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 
         public SlUser User
         {
-            // This maps to Target.User while UserId maps to GroupId. Nothing in this class keeps
-            // the two in step.
+            // This and UserId both map to Target.User, so they stay in step.
             get { return (SlUser)Target.User; }
             set { Target.User = (User)value; }
         }
