@@ -534,12 +534,12 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 {
                     emails = invoiceApproversOrCreatedByUser.Where(x => approversToNotify.Contains(x.Id)).Select(x => x.Email).ToList();
 
-                    notification.HanldeStandardExNotifications(emails, (int)Notification.NotificationTypes.InvoiceApproval, Target.Id, EntityType.Invoice, Number, comments);
+                    notification.HanldeStandardExNotifications(emails, (int)Notification.NotificationTypes.InvoiceRejection, Target.Id, EntityType.Invoice, Number, comments);
 
                     // Notificação Interna
-                    Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.InvoiceApproval, Target.Id, EntityType.Invoice, comments, objectCode: Number);
+                    Notification.CreateForListOfUsers(emails, Notification.NotificationTypes.InvoiceRejection, Target.Id, EntityType.Invoice, comments, objectCode: Number);
                     // Notificação Email
-                    emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceApproval);
+                    emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceRejection);
 
                     // The creator gets a separate InvoiceRejected notification, unless they are
                     // already among the selected approvers or are the user performing the

@@ -154,6 +154,22 @@ namespace VelneNix.Tests.ItemsAndInvoices
         }
 
         [Fact]
+        public void AnApproverChosenWhenAnInvoiceIsRejectedIsToldOfTheRejection()
+        {
+            var approver = Buyers.NewUser((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
+            var colleague = Buyers.NewUser((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
+            Buyers.SignIn(ClerkRights);
+            var invoice = Invoice(NewCompany(), ItemTests.NewSupplier(), ("Paper", 4m, 5m));
+            Assert.True(invoice.Save(out var messages));
+            Buyers.SignIn(approver);
+            var stored = new SlInvoice(invoice.Id);
+            Assert.True(stored.Load());
+            Assert.True(stored.Reject(new[] { colleague.Id }, "Sent twice", out messages));
+            Assert.Equal(new[] { SlNotification.NotificationTypes.InvoiceRejection },
+                SlNotificationCollection.Load(new SlObjectCollectionDescriptor(), SlNotificationCollection.Filter.ByUISearchParameters, colleague.Id).Select(n => n.Type).ToArray());
+        }
+
+        [Fact]
         public void ApprovedInvoicesOfACompanyArePostedTogetherAndOneIsUnpostedAgain()
         {
             var approver = Buyers.NewUser((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
