@@ -746,17 +746,17 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
                 if (approversToNotify != null && approversToNotify.Count() > 0)
                 {
                     // The email list is replaced here by the approvers picked from the loaded
-                    // list. These approvers get the NewInvoiceApprove notification type, not
-                    // InvoiceReject.
+                    // list. These approvers get the InvoiceRejection notification type, as the
+                    // creator does.
                     selectedEmailAddresses = contacts.Where(x => approversToNotify.Contains(x.Id)).Select(x => x.Email).ToList();
 
-                    notification.HanldeStandardExNotifications(selectedEmailAddresses, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproval,
+                    notification.HanldeStandardExNotifications(selectedEmailAddresses, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceRejection,
                                                     Target.Id, BusinessLayer.Base.EntityType.Invoice, Number, inDescription: comments);
 
-                    VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(selectedEmailAddresses, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproval,
+                    VelneNix.Enterprise.BusinessLayer.Objects.Notification.CreateForListOfUsers(selectedEmailAddresses, VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceRejection,
                         Target.Id,
                         BusinessLayer.Base.EntityType.Invoice, comments, objectCode: Number);
-                    selectedEmailAddresses = NotificationChannel.UsersToEmail(selectedEmailAddresses, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceApproval);
+                    selectedEmailAddresses = NotificationChannel.UsersToEmail(selectedEmailAddresses, (int)VelneNix.Enterprise.BusinessLayer.Objects.Notification.NotificationTypes.InvoiceRejection);
 
                     //if the creator is not among users notified above, send him an email
                     if (!approversToNotify.Contains(Target.CreatedById) && !(SlUser.CurrentUser.Id == Target.CreatedById))

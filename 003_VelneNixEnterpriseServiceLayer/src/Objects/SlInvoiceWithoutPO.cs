@@ -726,14 +726,14 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 					
 					slNotification.HanldeStandardExNotifications(
 						emails,
-						(int)Notification.NotificationTypes.InvoiceAuthorisation,
+						(int)Notification.NotificationTypes.InvoiceRejection,
 						Target.Id,
 						InvoiceEmail.InvoiceEntityType,
 						Number,
 						comments);
 					
 					Notification.CreateForListOfUsers(emails,
-						Notification.NotificationTypes.InvoiceAuthorisation,
+						Notification.NotificationTypes.InvoiceRejection,
 						Target.Id,
 						InvoiceEmail.InvoiceEntityType,
 						comments,
@@ -742,7 +742,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
 					// After this call, emails holds only the addresses whose users take this
 					// notification type by e-mail; the in-app notices above were already created
 					// for the full list.
-					emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceAuthorisation);
+					emails = NotificationChannel.UsersToEmail(emails, Notification.NotificationTypes.InvoiceRejection);
 
 					// si no pertenece a los destinatarios y no soy yo el user creador, notifico
 					if (!approversToNotify.Contains(Target.CreatedById) && !(SlUser.CurrentUser.Id == Target.CreatedById))

@@ -170,6 +170,20 @@ namespace VelneNix.Tests.ItemsAndInvoices
         }
 
         [Fact]
+        public void AnApproverChosenWhenAnInvoiceWithoutAnOrderIsRejectedIsToldOfTheRejection()
+        {
+            var approver = Buyers.NewUser((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
+            var colleague = Buyers.NewUser((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
+            Buyers.SignIn(ClerkRights);
+            var invoice = Invoice(NewCompany(), ItemTests.NewSupplier(), ("Ink", 2m, 15m));
+            Assert.True(invoice.Save(out var messages));
+            Buyers.SignIn(approver);
+            Assert.True(Stored(invoice.Id).Reject(new[] { colleague.Id }, "Wrong supplier", out messages));
+            Assert.Equal(new[] { SlNotification.NotificationTypes.InvoiceRejection },
+                SlNotificationCollection.Load(new SlObjectCollectionDescriptor(), SlNotificationCollection.Filter.ByUISearchParameters, colleague.Id).Select(n => n.Type).ToArray());
+        }
+
+        [Fact]
         public void ApprovedInvoicesOfACompanyArePostedTogetherAndOneIsUnpostedAgain()
         {
             var approver = Buyers.NewUser((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
