@@ -16,7 +16,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
     /// </summary>
     public static class SlQvInvoiceXeroExportToExcelCollection
     {
-        public static IEnumerable<SlQvInvoiceXeroExportToExcel> Load(SlObjectCollectionDescriptor descriptor, int userId, string invoiceNumber, string supplierName, string orderNumber, DateTime? invoiceDateFrom, DateTime? invoiceDateTo, SlInvoice.StatusApproval? status, string departmentName, string chargeToName, string generalLedgerCode, string taxCode, string companyCode, SlInvoice.StatusPosted postedStatus)
+        public static IEnumerable<SlQvInvoiceXeroExportToExcel> Load(SlObjectCollectionDescriptor descriptor, int userId, string invoiceNumber, string supplierName, string orderNumber, DateTime? invoiceDateFrom, DateTime? invoiceDateTo, SlInvoice.StatusApproval? status, string departmentName, string chargeToName, string generalLedgerCode, string taxCode, string companyCode, SlInvoice.StatusPosted? postedStatus)
         {
             // The service-layer status enums are cast to the business-layer Invoice enums by their
             // underlying value, so the two enum pairs must keep the same numeric values. A null
@@ -33,7 +33,7 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjectCollections
             return null;
         }
 
-        public static IEnumerable<SlQvInvoiceXeroExportToExcel> NextPage(SlObjectCollectionDescriptor descriptor, int userId, string invoiceNumber, string supplierName, string orderNumber, DateTime? invoiceDateFrom, DateTime? invoiceDateTo, SlInvoice.StatusApproval? status, string departmentName, string chargeToName, string generalLedgerCode, string taxCode, string companyCode, SlInvoice.StatusPosted postedStatus)
+        public static IEnumerable<SlQvInvoiceXeroExportToExcel> NextPage(SlObjectCollectionDescriptor descriptor, int userId, string invoiceNumber, string supplierName, string orderNumber, DateTime? invoiceDateFrom, DateTime? invoiceDateTo, SlInvoice.StatusApproval? status, string departmentName, string chargeToName, string generalLedgerCode, string taxCode, string companyCode, SlInvoice.StatusPosted? postedStatus)
         {
             var invoices = new QvInvoiceXeroExportToExcelCollection(userId, invoiceNumber, supplierName, orderNumber, invoiceDateFrom, invoiceDateTo, (VelneNix.Enterprise.BusinessLayer.Objects.Invoice.StatusApproval?)status, departmentName, chargeToName, generalLedgerCode, taxCode, companyCode, (VelneNix.Enterprise.BusinessLayer.Objects.Invoice.StatusPosted?)postedStatus);
             SetLoadParameters(descriptor, invoices);

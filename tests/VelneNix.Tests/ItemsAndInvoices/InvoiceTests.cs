@@ -207,6 +207,9 @@ namespace VelneNix.Tests.ItemsAndInvoices
             Assert.True(SlQvNotPostedInvoiceCollection.Post(new[] { invoices[1].Guid }.ToList(), company.Guid, NotPosted.PostAction.Unpost, isAPI: false));
             Assert.Equal(new[] { invoices[1].Id }, NotPostedOf(company));
             Assert.Equal(new[] { (invoices[1].Id, "Ink", 30m, 6m, "ea") }, LinesOf(company));
+            // The Excel export's list with no posted status: the posted invoice and the unposted one.
+            Assert.Equal(invoices.Select(i => i.Number).OrderBy(n => n), SlQvInvoiceXeroExportToExcelCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 },
+                approver.Id, null, null, null, null, null, null, null, null, null, null, company.Code, null).Select(l => l.InvoiceNumber));
             // Posting again what is posted changes nothing.
             Assert.False(SlQvNotPostedInvoiceCollection.Post(new[] { invoices[0].Guid }.ToList(), company.Guid, NotPosted.PostAction.Post, isAPI: false));
         }
