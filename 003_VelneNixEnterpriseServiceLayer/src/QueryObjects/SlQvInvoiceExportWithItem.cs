@@ -504,9 +504,9 @@ namespace VelneNix.Enterprise.ServiceLayer.QueryObjects
         {
             get
             {
-                // Formats ItemPrice, not an order-item price field, using the unit-price format
-                // chosen at construction.
-                return base.Target.ItemPrice.ConvertToFormatedNumberAtViewPage(this.decimalFormat);
+                // Formats the order item's price, using the unit-price format chosen at
+                // construction.
+                return base.Target.OrderItemPrice.ConvertToFormatedNumberAtViewPage(this.decimalFormat);
             }
         }
         public String OrderItemDiscountToString

@@ -287,9 +287,14 @@ namespace VelneNix.Tests.ItemsAndInvoices
             Assert.Equal(new[] { (order.OrderNumber, 208m) }, stored.GetItems(reload: true).Select(l => (l.PurchaseOrderNumber, l.Total)));
             Assert.Equal(208m, stored.GetGrossTotalByPONumber(order.OrderNumber));
             var clerk = (User)User.CurrentUser;
-            Buyers.SignIn((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
+            var approver = Buyers.SignIn((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
             Assert.True(stored.Approve(null, "Matches the order", out messages));
             Assert.True(Buyers.Mailed(clerk.Email, "InvoiceAuthorisation_Message_Subject"));
+            // The export's line shows the invoice's price of 104 and, as its order item's, the order's 100.
+            var exported = SlQvInvoiceExportWithItemCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = -1 },
+                SlQvInvoiceExportWithItemCollection.Filter.ByAuthorizedAndSearchParameters, approver.Id, invoice.Number, null, null, null, null,
+                SlInvoiceWithoutPO.StatusApproval.Approved, null, null, null, null, world.Company.Name, null, null).Single();
+            Assert.Equal((104m, "100.00"), (exported.ItemPrice, exported.OrderItemPriceToString));
             Assert.True(stored.MarkAsPosted(out messages));
             Buyers.SignIn(clerk);
 
