@@ -846,6 +846,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// <param name="clear">Determines if the current collection of related object should be erased.</param>
         public void AddRevisions(IEnumerable<SlFleetImport> items, bool clear = false)
         {
+            if (Target.Revisions == null) Target.Revisions = new FleetImportCollection();
             SlFleetImportCollection.AddItems(Target.Revisions, items, clear);
         }
 
@@ -909,8 +910,7 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         public bool EmailNotificationsEnabled
         {
-            // Read from the configuration on every access. HandleApprovalResult consults it after
-            // each approval.
+            // Read from the configuration on every access.
             get { return ShConfigurationManager.Instance.ClientApp.EmailNotificationsEnabled; }
         }
 
@@ -1048,9 +1048,6 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             var result = (ApproveValidationResult)Target.Approve(out validationMessages);
 
-            // The remapping reads EmailNotificationsEnabled at the moment of the call. The same
-            // raw result can therefore come back as Success or as Approve, depending on the
-            // configuration at that time.
             HandleApprovalResult(ref result);
             return (ApproveValidationResult)result;
         }
@@ -1060,18 +1057,13 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         /// </summary>
         private void HandleApprovalResult(ref ApproveValidationResult result)
         {
-            // Only two raw results are rewritten here. Approve becomes Success only while email
-            // notifications are enabled. With them disabled, the caller gets Approve unchanged.
-            // Every other value, including AlreadyApproved, StatusNotCorrect, HasNoApprovalRights
-            // and Error, passes through exactly as the business layer returned it. Callers
-            // comparing against Success must therefore also handle Approve.
+            // Only two raw results are rewritten here: Approve and Authorize become Success. Every
+            // other value, including AlreadyApproved, StatusNotCorrect, HasNoApprovalRights and
+            // Error, passes through exactly as the business layer returned it.
             if (result == ApproveValidationResult.Approve) // If 'this' case is Approve:
             {
-                if (EmailNotificationsEnabled) // With e-mail notifications enabled, this is considered a 'success' operation:
-                {
-                    result = ApproveValidationResult.Success;
-                    return;
-                }
+                result = ApproveValidationResult.Success;
+                return;
             }
 
             // Authorize maps to Success whatever the notification setting, so a caller of Approve

@@ -194,10 +194,11 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         }
 
         /// <summary>
-        /// Unlike AddNextRevision, this does not create the collection when it is null.
+        /// Like AddNextRevision, this creates the collection when it is null.
         /// </summary>
         public void AddNextRevisions(IEnumerable<SlStockRequisitionItem> items, bool clear = false)
         {
+            if (Target.NextRevisions == null) Target.NextRevisions = new StockRequisitionItemCollection();
             SlStockRequisitionItemCollection.AddItems(Target.NextRevisions, items, clear);
         }
 

@@ -78,7 +78,7 @@ namespace VelneNix.Tests.FleetAndShipments
                 // Approved only once it is forwarded, and authorised at the rule's second approval.
                 Assert.Equal(SlFleetImport.ApproveValidationResult.StatusNotCorrect, import.Approve(out messages));
                 Assert.True(import.Forward(out messages, "fuel for May", SlApprovalRule.ApprovalRuleType.Financial));
-                Assert.Equal(SlFleetImport.ApproveValidationResult.Approve, import.Approve(out messages));
+                Assert.Equal(SlFleetImport.ApproveValidationResult.Success, import.Approve(out messages));
                 Assert.Equal(SlFleetImport.ApproveValidationResult.Success, import.Approve(out messages));
                 Assert.Equal(SlFleetImport.FleetImportStatus.Closed, import.Status);
 
@@ -96,6 +96,8 @@ namespace VelneNix.Tests.FleetAndShipments
                 var byNumber = new SlFleetImport(SlFleetImport.Filter.ByFleetImportNumber, loaded.ImportNumber);
                 Assert.True(byNumber.Load());
                 Assert.Equal(import.Id, byNumber.Id);
+                loaded.AddRevisions(new[] { byNumber });
+                Assert.Equal(new[] { import.Id }, loaded.GetRevisions().Select(r => r.Id));
                 Assert.Equal(new[] { 60m }, new SlFleetItem(vehicles[0].Id).GetFuelCosts(true).Select(f => f.Cost));
                 Assert.Equal(new[] { 30m, 150m }, new SlFleetItem(vehicles[1].Id).GetFuelCosts(true).Select(f => f.Cost).OrderBy(c => c));
                 Assert.All(new SlFleetItem(vehicles[1].Id).GetFuelCosts(true), f => Assert.Equal(import.Id.ToString(), f.ImportNumber));
