@@ -154,33 +154,26 @@ namespace VelneNix.Tests.ItemsAndInvoices
         }
 
         [Fact]
-        public void AnApproverChosenWhenAnInvoiceIsRejectedIsToldOfTheRejection()
+        public void ApproversChosenWhenAnInvoiceIsRejectedAreToldOfTheRejection()
         {
             var approver = Buyers.NewUser((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
             var colleague = Buyers.NewUser((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
+            var other = Buyers.NewUser((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
             Buyers.SignIn(ClerkRights);
-            var invoice = Invoice(NewCompany(), ItemTests.NewSupplier(), ("Paper", 4m, 5m));
-            Assert.True(invoice.Save(out var messages));
+            var company = NewCompany();
+            var supplier = ItemTests.NewSupplier();
+            var paper = Invoice(company, supplier, ("Paper", 4m, 5m));
+            var ink = Invoice(company, supplier, ("Ink", 2m, 15m));
+            Assert.True(paper.Save(out var messages) && ink.Save(out messages));
             Buyers.SignIn(approver);
-            var stored = new SlInvoice(invoice.Id);
+            // Rejected as an invoice, and as an invoice without an order, each telling its own colleague.
+            var stored = new SlInvoice(paper.Id);
             Assert.True(stored.Load());
             Assert.True(stored.Reject(new[] { colleague.Id }, "Sent twice", out messages));
-            Assert.Equal(new[] { SlNotification.NotificationTypes.InvoiceRejection },
-                SlNotificationCollection.Load(new SlObjectCollectionDescriptor(), SlNotificationCollection.Filter.ByUISearchParameters, colleague.Id).Select(n => n.Type).ToArray());
-        }
-
-        [Fact]
-        public void AnApproverChosenWhenAnInvoiceWithoutAnOrderIsRejectedIsToldOfTheRejection()
-        {
-            var approver = Buyers.NewUser((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
-            var colleague = Buyers.NewUser((Operation.Approve, ObjectType.InvoiceInstance), (Operation.View, ObjectType.InvoiceInstance));
-            Buyers.SignIn(ClerkRights);
-            var invoice = Invoice(NewCompany(), ItemTests.NewSupplier(), ("Ink", 2m, 15m));
-            Assert.True(invoice.Save(out var messages));
-            Buyers.SignIn(approver);
-            Assert.True(Stored(invoice.Id).Reject(new[] { colleague.Id }, "Wrong supplier", out messages));
-            Assert.Equal(new[] { SlNotification.NotificationTypes.InvoiceRejection },
-                SlNotificationCollection.Load(new SlObjectCollectionDescriptor(), SlNotificationCollection.Filter.ByUISearchParameters, colleague.Id).Select(n => n.Type).ToArray());
+            Assert.True(Stored(ink.Id).Reject(new[] { other.Id }, "Wrong supplier", out messages));
+            foreach (var told in new[] { colleague, other })
+                Assert.Equal(new[] { SlNotification.NotificationTypes.InvoiceRejection },
+                    SlNotificationCollection.Load(new SlObjectCollectionDescriptor(), SlNotificationCollection.Filter.ByUISearchParameters, told.Id).Select(n => n.Type).ToArray());
         }
 
         [Fact]
