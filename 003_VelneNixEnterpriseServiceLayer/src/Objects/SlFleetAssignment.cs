@@ -1345,16 +1345,15 @@ namespace VelneNix.Enterprise.ServiceLayer.Objects
         {
             // Approve and Authorize both become Success. Approve sends its email only when email
             // notifications are enabled; Authorize always sends its email, whatever the setting.
-            if (result == ApproveValidationResult.Approve && this.EmailNotificationsEnabled)
+            if (result == ApproveValidationResult.Approve)
             {
                 result = ApproveValidationResult.Success;
                 // The requester is addressed only when they are not the current user and their
                 // account is valid. Otherwise the recipient list is null and only the BCC list,
                 // which may itself be null, goes with the email.
-                EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.FleetAssignmentApproval, Target.Id, Target.RequestedEmail != SlUser.CurrentUser.Email && this.IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null, GetUserBccEmailList(SlPermission.PermissionObjectType.FleetAssignmentInstance, EmailNotificationEvent.FleetAssignmentApproval));
+                if (this.EmailNotificationsEnabled)
+                    EmailProxy.SendFleetAssignmentEmail(FleetAssignmentEmail.EmailType.FleetAssignmentApproval, Target.Id, Target.RequestedEmail != SlUser.CurrentUser.Email && this.IsValidUser(Target.RequestedById) ? new List<string> { Target.RequestedEmail } : null, GetUserBccEmailList(SlPermission.PermissionObjectType.FleetAssignmentInstance, EmailNotificationEvent.FleetAssignmentApproval));
             }
-            else if (result == ApproveValidationResult.Approve)
-                result = ApproveValidationResult.Success;
             else if (result == ApproveValidationResult.Authorize)
             {
                 result = ApproveValidationResult.Success;
