@@ -104,9 +104,9 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         }
 
                         // The delivery location must have a root section, because every
-                        // distribution below is pinned to it. If none exists, one is created at
-                        // coordinates 0,0,0 and added to the cached collection so that later
-                        // lookups find it.
+                        // distribution below without a section of its own is put in it. If none
+                        // exists, one is created at coordinates 0,0,0 and added to the cached
+                        // collection so that later lookups find it.
                         if (DeliveryLocation.LocationSections.Count == 0)
                             DeliveryLocation.LocationSections.Load();
 
@@ -146,16 +146,16 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                                 item.Distributions.Add(d);
                             }
 
-                            // Every distribution, including ones supplied by the caller, is
-                            // overwritten with the item's quantity, account and the root section.
-                            // For example, an item of 10 with two distributions ends up with two
-                            // distributions of 10 each.
+                            // A sole distribution takes the item's quantity; with several, each
+                            // keeps its own quantity. Every distribution takes the item's account,
+                            // and one with no section of its own goes into the root section.
                             foreach (StockRequisitionItemDistribution dist in item.Distributions)
                             {
                                 dist.StockRequisitionItemId = item.Id;
-                                dist.Quantity = item.Quantity;
+                                if (item.Distributions.Count == 1)
+                                    dist.Quantity = item.Quantity;
                                 dist.ItemAccountId = item.ItemAccountId;
-                                dist.LocationSectionId = locationSection.Id;
+                                dist.LocationSectionId = dist.LocationSectionId ?? locationSection.Id;
                                 if (dist.Id == 0)
                                     dist.Save();
                                 else
@@ -684,9 +684,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         foreach (StockRequisitionItemDistribution dist in item.Distributions)
                         {
                             dist.StockRequisitionItemId = item.Id;
-                            dist.Quantity = item.Quantity;
+                            if (item.Distributions.Count == 1)
+                                dist.Quantity = item.Quantity;
                             dist.ItemAccountId = item.ItemAccountId;
-                            dist.LocationSectionId = locationSection.Id;
+                            dist.LocationSectionId = dist.LocationSectionId ?? locationSection.Id;
                             dist.Save();
 
                             foreach (StockRequisitionItemDistributionDetail detail in dist.DistributionDetails)
@@ -752,9 +753,10 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
                         foreach (StockRequisitionItemDistribution dist in item.Distributions)
                         {
                             dist.StockRequisitionItemId = item.Id;
-                            dist.Quantity = item.Quantity;
+                            if (item.Distributions.Count == 1)
+                                dist.Quantity = item.Quantity;
                             dist.ItemAccountId = item.ItemAccountId;
-                            dist.LocationSectionId = locationSection.Id;
+                            dist.LocationSectionId = dist.LocationSectionId ?? locationSection.Id;
                             dist.Save();
 
                             foreach (StockRequisitionItemDistributionDetail detail in dist.DistributionDetails)
@@ -840,12 +842,12 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                     foreach (StockRequisitionItemDistribution dist in item.Distributions)
                     {
-                        // Distributions that carry instance details are queued with the item's
+                        // Distributions that carry instance details are queued with their own
                         // quantity and one detail row per instance. Distributions without details
                         // use their own quantity.
                         if (dist.DistributionDetails.Count > 0)
                         {
-                            decimal quantity = item.Quantity;
+                            decimal quantity = dist.Quantity;
                             StockQueueDistribution sd = new StockQueueDistribution
                             {
                                 StockQueueId = queue.Id,

@@ -390,5 +390,29 @@ namespace VelneNix.Tests.Stock
                 SlStockRequisitionAuditTrailCollection.Filter.ByStockRequisitionAndDistribution, requisition.Id).Where(e => e.EventOrder == 1);
             Assert.Equal(details.Select(d => (d.StockItemInstanceInfoId, d.Identifier)).OrderBy(d => d), trail.Select(e => (e.ItemInstanceInfoId ?? 0, e.Identifier)));
         }
+
+        [Fact]
+        public void GoodsTakenInSplitOverTwoSectionsPutsEachItsShareInItsSection()
+        {
+            var shelf = new LocationSection { LocationId = world.Location.Id, Name = "Shelf " + world.Tag, Coordinate1 = 1, IsActive = true };
+            Assert.True(shelf.Save());
+            var intake = world.New(Type.GoodsIntake, (world.Bolts, 5));
+            intake.DeliveryLocationId = world.Location.Id;
+            // Two identified bolts in the root section, three more on the shelf.
+            var identified = new SlStockRequisitionItemDistribution { Quantity = 2 };
+            foreach (var serial in new[] { "SN-3", "SN-4" })
+                identified.AddStockRequisitionItemDistributionDetail(new SlStockRequisitionItemDistributionDetail { StockItemInstanceInfo = new SlStockItemInstanceInfo { Identifier = serial + world.Tag } });
+            intake.GetRequisitionItems().Single().AddStockRequisitionItemDistribution(identified);
+            intake.GetRequisitionItems().Single().AddStockRequisitionItemDistribution(new SlStockRequisitionItemDistribution { Quantity = 3, LocationSectionId = shelf.Id });
+
+            var requisition = Authorised(intake);
+
+            Assert.Equal(new[] { 2m, 3m }, world.Load(world.Approver, requisition.Id).GetRequisitionItems(true).Single().GetStockRequisitionItemDistributions(true).Select(d => d.Quantity).OrderBy(q => q));
+            Assert.Equal(5m, world.Holding(Owner.ByLocation, world.Location.Id)[world.Bolts.Id].Actual);
+            var batches = SlQvStockItemDistributionCollection.Load(new SlObjectCollectionDescriptor { PageNumber = 1, RowsPerPage = 10 },
+                SlQvStockItemDistributionCollection.Filter.ByItemLocationAndAccount, world.Requester.Id, world.Bolts.Id, world.Location.Id, null, null);
+            Assert.Equal(new[] { 3m }, batches.Where(b => b.LocationSectionId == shelf.Id).Select(b => b.Quantity));
+            Assert.Equal(new[] { 2m }, batches.Where(b => b.LocationSectionId != shelf.Id).Select(b => b.Quantity));
+        }
     }
 }
