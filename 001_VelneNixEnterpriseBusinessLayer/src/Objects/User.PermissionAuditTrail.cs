@@ -139,8 +139,29 @@ namespace VelneNix.Enterprise.BusinessLayer.Objects
 
                     if (oldUserData.UserPermissionCompanies != null && newUserData.UserPermissionCompanies != null)
                     {
-                        // Company scopes produce entries only for additions. This section never
-                        // writes a removal entry.
+                        // Removed company scopes are matched on UserPermissionId and CompanyId.
+                        foreach (UserPermissionCompany oldCompanyPermission in oldUserData.UserPermissionCompanies)
+                        {
+                            UserPermissionCompany newCompanyPermission = newUserData.UserPermissionCompanies.Where(nupd => (nupd.UserPermissionId == oldCompanyPermission.UserPermissionId) && nupd.CompanyId == oldCompanyPermission.CompanyId).FirstOrDefault();
+                            if (newCompanyPermission == null)
+                            {
+                                UserPermission currentUserPermission = oldUserData.UserPermissions.Where(up => up.Id == oldCompanyPermission.UserPermissionId).FirstOrDefault();
+                                string permissionName = GetFullPermissionName(currentUserPermission, false);
+                                string companyName = GetFullCompanyName(oldCompanyPermission);
+                                if (!string.IsNullOrWhiteSpace(permissionName))
+                                {
+                                    string messageWithParam = StaticProxy.Local.GetString("Admin", "UserPermissions_RemovedCompanyPermissionAuditTrail_Message");
+                                    string messageFormated = string.Format(messageWithParam, companyName, permissionName);
+                                    message = string.Format("{0};{1}", message, messageFormated);
+                                }
+                            }
+                        }
+                    }
+
+                    if (oldUserData.UserPermissionCompanies != null && newUserData.UserPermissionCompanies != null)
+                    {
+                        // Added company scopes use the same key, and the permission is looked up
+                        // in the new snapshot.
                         foreach (UserPermissionCompany newCompanyPermission in newUserData.UserPermissionCompanies)
                         {
                             UserPermissionCompany oldCompanyPermission = oldUserData.UserPermissionCompanies.Where(nupd => (nupd.UserPermissionId == newCompanyPermission.UserPermissionId) && nupd.CompanyId == newCompanyPermission.CompanyId).FirstOrDefault();

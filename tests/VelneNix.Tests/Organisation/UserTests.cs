@@ -60,6 +60,26 @@ namespace VelneNix.Tests.Organisation
         }
 
         [Fact]
+        public void CompanyScopeAddedAndRemovedIsWrittenInTheUsersTrail()
+        {
+            var ola = org.NewUser("ola", null);
+            var user = Loaded(ola.Id);
+            var companies = new SlUserPermission { Permission = Permission(Operation.Edit, ObjectType.Company, Access.SpecificSubset) };
+            companies.AddUserPermissionCompany(new SlUserPermissionCompany { CompanyId = org.MainCompany.Id });
+            user.AddUserPermission(companies);
+            Ok(user.Update(out var messages), messages);
+
+            user = Loaded(ola.Id);
+            user.GetUserPermissions(true).Single().AddUserPermissionCompanies(Enumerable.Empty<SlUserPermissionCompany>(), clear: true);
+            Ok(user.Update(out messages), messages);
+
+            Assert.Empty(Loaded(ola.Id).GetUserPermissions(true).Single().GetUserPermissionCompanies(true) ?? Enumerable.Empty<SlUserPermissionCompany>());
+            var trail = new User(ola.Id).AuditTrail.OrderBy(t => t.Id).Select(t => t.Value).ToList();
+            Assert.Contains(trail, value => value.Contains("UserPermissions_AddedCompanyPermissionAuditTrail_Message"));
+            Assert.Contains("UserPermissions_RemovedCompanyPermissionAuditTrail_Message", trail.Last());
+        }
+
+        [Fact]
         public void GroupPermissionsAreCopiedToItsUsersInABatchUpdate()
         {
             var depot = org.NewDepartment("Depot", 2000);
