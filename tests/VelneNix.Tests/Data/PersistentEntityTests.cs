@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using VelneNix.Shared.BusinessLayer;
 using VelneNix.Shared.BusinessLayer.ConfigurationManagement.Helpers;
 using VelneNix.Shared.BusinessLayer.DAL;
@@ -72,6 +73,7 @@ namespace VelneNix.Tests.Data
             Assert.Equal(expected.Count, page.RowCount);
             Assert.Equal(expected.Skip(2).Take(2).Select(s => s.StartDate), page.Select(s => s.StartDate));
             Assert.Contains(others[1].Id, expected.Select(s => s.Id));
+            Assert.ThrowsAny<OperationCanceledException>(() => new ShScheduleCollection(ShScheduleCollection.Filter.All).LoadAsync(new CancellationToken(true)).GetAwaiter().GetResult());
 
             loaded.EndDate = start.AddHours(1);
             loaded.Duration = null;

@@ -392,7 +392,7 @@ namespace VelneNix.Shared.BusinessLayer.DAL.Base
 
             }
             catch
-            { }
+            { throw; }
             return isSuccess;
         }
 
