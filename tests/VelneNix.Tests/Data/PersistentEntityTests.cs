@@ -57,6 +57,7 @@ namespace VelneNix.Tests.Data
             var schedule = NewSchedule(start, 1.25m);
 
             var loaded = Loaded(schedule.Id);
+            Assert.Throws<ArgumentException>(() => new WholeDurationSchedule(schedule.Id).Load(Guid.Empty));
             Assert.Equal((start, (DateTime?)null, (decimal?)1.25m, true, false, 4, 1),
                 (loaded.StartDate, loaded.EndDate, loaded.Duration, loaded.IsActive, loaded.IsArchived, loaded.ScheduleRecurrenceId, loaded.CreatedById));
 
@@ -99,6 +100,23 @@ namespace VelneNix.Tests.Data
             public UndeletableSchedule(int id) => this.id = id;
 
             public override bool CanDelete() => false;
+        }
+
+        /// <summary>
+        /// A schedule row read through a dynamic entity whose duration field holds whole numbers only.
+        /// </summary>
+        [System.ComponentModel.DataAnnotations.Schema.Table("shared.Schedule")]
+        private class WholeDurationSchedule : VelneNix.Shared.BusinessLayer.Entities.DynamicVolatileEntity
+        {
+            [System.ComponentModel.DataAnnotations.Key]
+            [System.ComponentModel.DataAnnotations.Schema.Column("Id")]
+            private int id;
+
+            [System.ComponentModel.DataAnnotations.Schema.Column("Duration")]
+            private int duration;
+
+            public WholeDurationSchedule(int id)
+                : base(VelneNix.Shared.BusinessLayer.ConfigurationManagement.ShConfigurationManager.Instance.ConnectionStrings.GetByName(DatabaseAccessContext.CONNECTION_STRING_NAME)) => this.id = id;
         }
 
         [Fact]

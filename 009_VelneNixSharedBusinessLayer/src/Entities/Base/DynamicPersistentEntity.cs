@@ -699,8 +699,8 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 
 					foreach (var item in fieldValues)
 					{
-						// A DBNull value becomes null. SetValue throws for a non-nullable
-						// value-type field, and the catch below logs that and ends the mapping.
+						// A DBNull value becomes null. A value the field cannot hold makes SetValue
+						// throw, and the catch below logs that and passes it on to the load.
 						if (item.value == DBNull.Value)
 						{
 							item.field.Field.SetValue(this, null);
@@ -732,10 +732,11 @@ namespace VelneNix.Shared.BusinessLayer.Entities.Base
 				catch (Exception ex)
 				{
 					StaticProxy.Logger.Log(ex);
+					throw;
 				}
 			}
 			
-			// The exists flag is set even when the mapping failed.
+			// The exists flag is set only when the mapping succeeded.
 			this.exists							= exists;
         }
 
