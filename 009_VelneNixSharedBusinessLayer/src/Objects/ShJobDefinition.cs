@@ -423,7 +423,8 @@ namespace VelneNix.Shared.BusinessLayer.Objects
 		public ShJobDefinition(Filter filter, params object[] args)
 			: this()
 		{
-			// ByName reads the Name property, so Name must be set before Load is called.
+			// ByName looks up the name given as the first argument, or the Name property when no
+			// argument is given.
 			this.filter = filter;
 			this.args = args;
 		}
@@ -658,7 +659,7 @@ namespace VelneNix.Shared.BusinessLayer.Objects
 			switch (this.filter)
 			{
 				case Filter.ByName:
-					return base.Load(BY_NAME_FILTER, new KeyValuePair<string, object>(FILTER_NAME, this.Name));
+					return base.Load(BY_NAME_FILTER, new KeyValuePair<string, object>(FILTER_NAME, this.args?.Length > 0 ? this.args[0] : this.Name));
 			}
 
 			// Any filter without a case loads nothing and reports false.

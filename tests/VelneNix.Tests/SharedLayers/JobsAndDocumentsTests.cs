@@ -61,6 +61,9 @@ namespace VelneNix.Tests.SharedLayers
             Assert.Equal(("2", "30", new DateTime(2025, 1, 1), true), (loaded.Hour, loaded.Min, loaded.StartDate, loaded.IsActive));
             var parameter = Assert.Single(loaded.Parameters);
             Assert.Equal(("days", "30"), (parameter.Name, parameter.Value));
+            var byName = new ShJobDefinition(ShJobDefinition.Filter.ByName, "Nightly" + Suffix);
+            Assert.True(byName.Load());
+            Assert.Equal(nightly.Id, byName.Id);
 
             var descriptor = new SlObjectCollectionDescriptor();
             var current = ShSlJobDefinitionCollection.Load(descriptor, ShSlJobDefinitionCollection.Filter.BySearchParameters, Suffix, true, false);
