@@ -184,6 +184,19 @@ namespace VelneNix.Tests.SharedLayers
             var loaded = new Item(item.Id);
             loaded.LoadAttributes(true);
             Assert.Equal(new[] { "Large", "Small" }, loaded.Attributes.GetAttribute(sizes.Name).Values.Select(v => v.Value).OrderBy(v => v).ToArray());
+
+            // Large swapped for Medium while another user removes Small, which this edit keeps: its
+            // update finds no row, so the edit fails and neither the delete nor the insert is kept.
+            var edited = loaded.Attributes.GetAttribute(sizes.Name);
+            var small = edited.Values.Single(v => v.Value == "Small");
+            Assert.True(edited.RemoveValue("Large"));
+            Assert.True(edited.AddValue("Medium"));
+            edited.Values.Single(v => v.Value == "Medium").Created += (sender, args) =>
+                System.Threading.Tasks.Task.Run(() => new ShAttributeValue(small.Id).Delete()).Wait();
+            Assert.False(edited.Update());
+            var afterFailedEdit = new Item(item.Id);
+            afterFailedEdit.LoadAttributes(true);
+            Assert.Equal(new[] { "Large" }, afterFailedEdit.Attributes.GetAttribute(sizes.Name).Values.Select(v => v.Value).ToArray());
         }
 
         [Fact]

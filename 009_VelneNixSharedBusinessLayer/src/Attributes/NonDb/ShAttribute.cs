@@ -436,7 +436,11 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.NonDb
                 {
                     foreach (var value in valuesToDelete)
                     {
-                        value.Delete();
+                        if (!value.Delete())
+                        {
+                            context.Transaction.Rollback();
+                            return false;
+                        }
                     }
 
                     foreach (var value in valuesToAdd)
@@ -446,12 +450,20 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.NonDb
                         value.AttributeDefinition = Definition;
                         value.AttributeContainerDefinition = Definition.AttributeContainerDefinition;
                         value.Container = Container;
-                        value.Save();
+                        if (!value.Save())
+                        {
+                            context.Transaction.Rollback();
+                            return false;
+                        }
                     }
 
                     foreach (var value in valuesToUpdate)
                     {
-                        value.Update();
+                        if (!value.Update())
+                        {
+                            context.Transaction.Rollback();
+                            return false;
+                        }
                     }
 
                     context.Transaction.Commit();
