@@ -211,6 +211,18 @@ namespace VelneNix.Tests.SharedLayers
             var stored = new ShAttributeListValueCollection(ShAttributeListValueCollection.Filter.ByAttributeDefinition, colours.Id);
             Assert.True(stored.Load());
             Assert.Equal(new[] { "Blue", "Red" }, stored.Select(v => v.Value).OrderBy(v => v).ToArray());
+
+            // Red swapped for Green while another user removes Blue, which this edit keeps: its
+            // update finds no row, so the edit fails and neither the delete nor the insert is kept.
+            var blue = colours.ListOfValues.Single(v => v.Value == "Blue");
+            colours.RemoveListValue("Red");
+            colours.AddListValue("Green");
+            colours.ListOfValues.Single(v => v.Value == "Green").Created += (sender, args) =>
+                System.Threading.Tasks.Task.Run(() => new ShAttributeListValue(blue.Id).Delete()).Wait();
+            Assert.False(colours.Update());
+            var afterFailedEdit = new ShAttributeListValueCollection(ShAttributeListValueCollection.Filter.ByAttributeDefinition, colours.Id);
+            Assert.True(afterFailedEdit.Load());
+            Assert.Equal(new[] { "Red" }, afterFailedEdit.Select(v => v.Value).ToArray());
         }
     }
 }

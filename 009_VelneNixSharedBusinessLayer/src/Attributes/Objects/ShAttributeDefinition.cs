@@ -486,18 +486,30 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.Objects
 
                         foreach (ShAttributeListValue av in avToDelete)
                         {
-                            av.Delete();
+                            if (!av.Delete())
+                            {
+                                temporaryContext.Transaction.Rollback();
+                                return false;
+                            }
                         }
 
                         foreach (ShAttributeListValue av in avToAttach)
                         {
                             av.AttributeDefinitionId = this.id;
-                            av.Save();
+                            if (!av.Save())
+                            {
+                                temporaryContext.Transaction.Rollback();
+                                return false;
+                            }
                         }
 
                         foreach (ShAttributeListValue av in avToUpdate)
                         {
-                            av.Update();
+                            if (!av.Update())
+                            {
+                                temporaryContext.Transaction.Rollback();
+                                return false;
+                            }
                         }
 
                         temporaryContext.Transaction.Commit();
