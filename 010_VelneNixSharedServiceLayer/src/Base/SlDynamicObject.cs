@@ -34,8 +34,7 @@ namespace VelneNix.Shared.ServiceLayer.Base
             get
             {
                 // Created lazily so a wrapper built with the parameterless constructor can still
-                // load data. Exists, ObjectUrl and UniqueId read the field directly and so throw
-                // until Target or a constructor has set it.
+                // load data.
                 if (targetEntity == null)
                     targetEntity = (T)Activator.CreateInstance(typeof(T));
 
@@ -46,14 +45,13 @@ namespace VelneNix.Shared.ServiceLayer.Base
         [Invisible]
         public bool Exists
         {
-            // Unlike Target, this does not create the entity on demand.
-            get { return targetEntity.Exists; }
+            get { return Target.Exists; }
         }
 
         [Invisible]
         public string ObjectUrl
         {
-            get { return targetEntity.Url; }
+            get { return Target.Url; }
         }
 
         public SlDynamicObject()
@@ -106,7 +104,7 @@ namespace VelneNix.Shared.ServiceLayer.Base
         [Invisible]
         public string UniqueId
         {
-            get { return targetEntity.UniqueId; }
+            get { return Target.UniqueId; }
         }
 
         #endregion

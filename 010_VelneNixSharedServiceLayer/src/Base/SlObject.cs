@@ -44,13 +44,13 @@ namespace VelneNix.Shared.ServiceLayer.Base
         }
 
         [Invisible]
-        public bool Exists => targetEntity.Exists;
+        public bool Exists => Target.Exists;
 
         [Invisible]
-        public string ObjectUrl => targetEntity.Url;
+        public string ObjectUrl => Target.Url;
 
         [Invisible]
-        public string ObjectUrlWithoutRoot => targetEntity.UrlWithoutRoot;
+        public string ObjectUrlWithoutRoot => Target.UrlWithoutRoot;
 
         public SlObject()
         {
@@ -96,7 +96,7 @@ namespace VelneNix.Shared.ServiceLayer.Base
         }
 
         [Invisible]
-        public string UniqueId => targetEntity.UniqueId;
+        public string UniqueId => Target.UniqueId;
 
         [Invisible]
         public bool IsAuditTrailEnabled => Target.IsAuditTrailEnabled;

@@ -98,6 +98,8 @@ namespace VelneNix.Tests.ServiceLayer
             Directory.CreateDirectory(folder);
             File.WriteAllText(Path.Combine(folder, "a.txt"), "a");
             var wrapper = new SlThing();
+            Assert.False(wrapper.Exists);
+            Assert.Null(wrapper.ObjectUrl);
 
             Assert.Equal(FileDeleteValidationResult.Success, wrapper.DeleteFile("a.txt", out _));
             Assert.False(File.Exists(Path.Combine(folder, "a.txt")));
