@@ -12,8 +12,8 @@ using VelneNix.Shared.BusinessLayer;
 namespace VelneNix.Shared.WebCommon.ModelValidators.Attributes
 {
     /// <summary>
-    /// Checks that Compare0 minus this value is at least Compare1, e.g. 100 - 30 = 70 passes
-    /// against 60 and fails against 80.
+    /// Checks that Compare0 minus this value is more than Compare1, or equal to it with
+    /// AllowEquality, e.g. 100 - 30 = 70 passes against 60 and fails against 80.
     /// </summary>
     public class LessThanReminderAttribute : ValidationAttribute, IClientValidatable
     {
@@ -90,13 +90,13 @@ namespace VelneNix.Shared.WebCommon.ModelValidators.Attributes
                     }
 
                     // An exact match passes only with AllowEquality; without it the next check
-                    // still passes it, because only a strictly smaller difference fails.
+                    // fails it along with a smaller difference.
                     if (comparedValue0 - attemptedValue == comparedValue1 && AllowEquality)
                     {
                         return validationResult;
                     }
 
-                    if (comparedValue0 - attemptedValue < comparedValue1)
+                    if (comparedValue0 - attemptedValue <= comparedValue1)
                     {
                         // The key uses the joined compare names instead of the property name, e.g.
                         // "Order_TotalPaid_LessThanReminderAttribute".
