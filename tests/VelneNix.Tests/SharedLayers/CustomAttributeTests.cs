@@ -212,9 +212,16 @@ namespace VelneNix.Tests.SharedLayers
             Assert.True(stored.Load());
             Assert.Equal(new[] { "Blue", "Red" }, stored.Select(v => v.Value).OrderBy(v => v).ToArray());
 
-            // Red swapped for Green while another user removes Blue, which this edit keeps: its
+            // A kept value renamed is written by the update.
+            colours.ListOfValues.Single(v => v.Value == "Blue").Value = "Navy";
+            Assert.True(colours.Update());
+            var renamed = new ShAttributeListValueCollection(ShAttributeListValueCollection.Filter.ByAttributeDefinition, colours.Id);
+            Assert.True(renamed.Load());
+            Assert.Equal(new[] { "Navy", "Red" }, renamed.Select(v => v.Value).OrderBy(v => v).ToArray());
+
+            // Red swapped for Green while another user removes Navy, which this edit keeps: its
             // update finds no row, so the edit fails and neither the delete nor the insert is kept.
-            var blue = colours.ListOfValues.Single(v => v.Value == "Blue");
+            var blue = colours.ListOfValues.Single(v => v.Value == "Navy");
             colours.RemoveListValue("Red");
             colours.AddListValue("Green");
             colours.ListOfValues.Single(v => v.Value == "Green").Created += (sender, args) =>

@@ -472,7 +472,7 @@ namespace VelneNix.Shared.BusinessLayer.Attributes.Objects
 
                 IEnumerable<ShAttributeListValue> avToDelete = existingAttDef.ListOfValues.Except(ListOfValues, new UniqueEntityPrimaryEqualityComparer<ShAttributeListValue>());
                 IEnumerable<ShAttributeListValue> avToAttach = ListOfValues.Where(listValue => existingAttDef.ListOfValues[listValue.UniqueId] == null);
-                IEnumerable<ShAttributeListValue> avToUpdate = existingAttDef.ListOfValues.Intersect(ListOfValues, new UniqueEntityPrimaryEqualityComparer<ShAttributeListValue>());
+                IEnumerable<ShAttributeListValue> avToUpdate = ListOfValues.Intersect(existingAttDef.ListOfValues, new UniqueEntityPrimaryEqualityComparer<ShAttributeListValue>());
 
                 using (DatabaseAccessContext temporaryContext = DatabaseAccessContext.CreateTransactionContext())
                 {
